@@ -1,0 +1,13 @@
+namespace Zenmezo.DataAccess.Entities;
+
+/// <summary>
+/// Green is the first member, so an unset Evaluation reads as Green.
+/// </summary>
+public enum Evaluation
+{
+    Green,
+    LightGreen,
+    White,
+    LightRed,
+    Red,
+}

@@ -1,0 +1,43 @@
+using Zenmezo.DataAccess.Entities;
+using LinqToDB;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Zenmezo.DataAccess.Repositories
+{
+    public class TeacherRepository : Repository<Teacher>
+    {
+        public TeacherRepository(UnitOfWork uow) : base(uow)
+        {
+        }
+
+        public IEnumerable<Teacher> GetTeachersWithUpcomingBirthday(int previousDays = 0, int nextDays = 7)
+        {
+            //Note: The comparison range is valid in a calendar year
+            var list = new List<Teacher>();
+
+            // Window bounds are day-of-year numbers from UTC today; e.g. day 100 with previousDays
+            // 3, nextDays 7 gives 97..107 inclusive.
+            int day = DateTime.UtcNow.AddDays(-previousDays).DayOfYear;
+            // If the window crosses a year boundary, this end wraps below the start and the
+            // inclusive range matches no teachers.
+            int dayOfYear = DateTime.UtcNow.AddDays(nextDays).DayOfYear;
+            var query = uow.Connection
+                .GetTable<Teacher>()
+                .Where(x => x.DayOfYearOfBirthDate >= day && x.DayOfYearOfBirthDate <= dayOfYear);
+            list.AddRange(query.ToList());
+            return list;
+        }
+
+        public void DeleteBy(Guid courseId)
+        {
+            var query = uow.Connection
+                .GetTable<Teacher>()
+                .Where(x => x.CourseId == courseId);
+
+            // Deletes in the database; returns count of removed rows.
+            int deleted = query.Delete();
+        }
+    }
+}

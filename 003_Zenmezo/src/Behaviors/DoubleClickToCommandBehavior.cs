@@ -1,0 +1,86 @@
+using System.Windows;
+using System.Windows.Input;
+namespace Zenmezo.Behaviors
+{
+    /// <summary>
+    /// 把双击事件绑定到命令
+    /// </summary>
+    public class DoubleClickToCommandBehavior
+    {
+        public DoubleClickToCommandBehavior()
+        {}
+
+        #region Fields
+
+        /// <summary>
+        /// 命令参数
+        /// </summary>
+        public static readonly DependencyProperty DoubleClickToCommandBehaviourCommandParameterProperty = DependencyProperty.RegisterAttached("DoubleClickToCommandBehaviourCommandParameter", typeof (object), typeof (DoubleClickToCommandBehavior), new UIPropertyMetadata(null));
+
+        /// <summary>
+        /// 绑定命令
+        /// </summary>
+        public static readonly DependencyProperty DoubleClickToCommandBehaviourProperty = DependencyProperty.RegisterAttached("DoubleClickToCommandBehaviour", typeof(ICommand), typeof(DoubleClickToCommandBehavior), new UIPropertyMetadata(null, OnDoubleClickToCommandBehaviourChanged));
+        #endregion
+
+        #region Methods
+
+        public static object GetDoubleClickToCommandBehaviourCommandParameter(DependencyObject obj)
+        {
+            return obj.GetValue(DoubleClickToCommandBehaviourCommandParameterProperty);
+        }
+
+        public static void SetDoubleClickToCommandBehaviourCommandParameter(DependencyObject obj, object value)
+        {
+            obj.SetValue(DoubleClickToCommandBehaviourCommandParameterProperty, value);
+        }
+
+        public static ICommand GetDoubleClickToCommandBehaviour(DependencyObject obj)
+        {
+            return (ICommand)obj.GetValue(DoubleClickToCommandBehaviourProperty);
+        }
+
+        public static void SetDoubleClickToCommandBehaviour(DependencyObject obj, ICommand value)
+        {
+            obj.SetValue(DoubleClickToCommandBehaviourProperty, value);
+        }
+
+        /// <summary>
+        /// Each change of the command adds another MouseDown handler holding that change's new
+        /// value, and no handler is removed here. Elements that are not a FrameworkElement are
+        /// ignored.
+        /// </summary>
+        private static void OnDoubleClickToCommandBehaviourChanged(DependencyObject dependencyObject,
+                                              DependencyPropertyChangedEventArgs e)
+        {
+
+            if (dependencyObject is FrameworkElement)
+            {
+                (dependencyObject as FrameworkElement).MouseDown += delegate(object sender, MouseButtonEventArgs args)
+                {
+                    // Only a click series of exactly two fires; a third click in the same series
+                    // has ClickCount 3.
+                    if (args.ClickCount == 2)
+                    {
+                        // When the new value is null, the handler does nothing.
+                        if (e.NewValue is ICommand)
+                        {
+                            ICommand command = e.NewValue as ICommand;
+                            // The parameter is read at click time, so later changes to it take
+                            // effect without re-subscribing.
+                            object commandParameter= dependencyObject.GetValue(DoubleClickToCommandBehaviourCommandParameterProperty);
+                            if (command.CanExecute(commandParameter))
+                            {
+                                command.Execute(commandParameter);
+                            }
+                        }
+                    }
+
+                };
+            }
+
+        }
+
+        #endregion
+    }
+}

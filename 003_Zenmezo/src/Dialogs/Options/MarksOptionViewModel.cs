@@ -1,0 +1,883 @@
+namespace Zenmezo.Dialogs.Options
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+    using System.Linq;
+    using System.Text;
+    using System.Windows;
+    using DevExpress.Mvvm;
+    using DevExpress.Xpf.Core;
+    using DevExpress.Xpf.Grid;
+    using Zenmezo.DataAccess;
+    using Zenmezo.DataAccess.Entities;
+    using Zenmezo.Extensions;
+    using Zenmezo.Messages;
+    using Zenmezo.Utils.Marks;
+
+    public partial class MarksOptionViewModel : BindableBase
+    {
+        private bool isDirty;
+        private ObservableCollection<AreaGroupItemViewModel> allAreaGroupItemViewModels = new ObservableCollection<AreaGroupItemViewModel>();
+        private ObservableCollection<SubjectAreaItemViewModel> allSubjectAreaItemViewModels = new ObservableCollection<SubjectAreaItemViewModel>();
+        private ObservableCollection<SubjectItemViewModel> allSubjectItemViewModels = new ObservableCollection<SubjectItemViewModel>();
+        private DelegateCommand importSubjectsCommand;
+        private DelegateCommand<DevExpress.Xpf.Grid.TableView> deleteSubjectAreaCommand;
+        private DelegateCommand<DevExpress.Xpf.Grid.TableView> deleteSubjectCommand;
+        private DelegateCommand addSubjectCommand;
+        private DelegateCommand addSubjectAreaCommand;
+        private DelegateCommand<DevExpress.Xpf.Grid.RowData> moveSubjectUpCommand;
+        private DelegateCommand<DevExpress.Xpf.Grid.RowData> moveSubjectDownCommand;
+        private List<Course> courses;
+        private Course currentCourse = null;
+        private MarkSystemBase currentMarkSystem;
+        private DelegateCommand editMarkSystemConfigCommand;
+
+        private DelegateCommand switchGroupAvgCommand;
+        private DelegateCommand switchAreaGroupCommand;
+        private bool useGroupAvg;
+        private bool hasAreaGroups = false;
+        private DelegateCommand switchWeightingByAreaCommand;
+        private bool useWeightingByArea;
+        private MarkSystemConfig markSystemConfig;
+        private DelegateCommand switchSubjectAreaAvgCommand;
+        private bool useSubjectAreaAvg;
+        private SubjectItemViewModel selectedSubject;
+        private SubjectAreaItemViewModel selectedSubjectArea;
+        private bool currentCourseHasTestSets;
+        private DelegateCommand gotoHelpCommand;
+
+        public MarksOptionViewModel()
+        {
+            // Only the constructor picks the starting course, and only when the application has
+            // one. Setting CurrentCourse runs Save and then BuildUp, so the grids are filled
+            // before the view binds.
+            if (this.currentCourse == null && ApplicationContext.Instance.CourseId != Guid.Empty)
+                this.CurrentCourse = this.Courses.FirstOrDefault(t => t.Id == ApplicationContext.Instance.CourseId);
+        }
+
+        public bool IsDirty
+        {
+            get
+            {
+                // The page counts as dirty if its own flag is set or any row in the three
+                // collections reports IsDirty. Setting IsDirty to false clears only the page flag,
+                // so a dirty row keeps this true.
+                if (!this.isDirty && (this.AllAreaGroupItemViewModels.Any<AreaGroupItemViewModel>(t => t.IsDirty) || this.AllSubjectAreaItemViewModels.Any<SubjectAreaItemViewModel>(t => t.IsDirty) || this.AllSubjectItemViewModels.Any<SubjectItemViewModel>(t => t.IsDirty)))
+                    return true;
+
+                return this.isDirty;
+            }
+
+            set => this.isDirty = value;
+        }
+
+        public bool HasAreaGroups
+        {
+            get => this.hasAreaGroups;
+
+            set
+            {
+                if (this.hasAreaGroups == value)
+                    return;
+
+                // Only switching area groups off needs a check. Area groups still assigned to the
+                // selected subject must either be released or the switch is refused.
+                if (!value)
+                {
+                    if (this.selectedSubject != null)
+                    {
+                        var list = this.AllAreaGroupItemViewModels.Where(t =>
+                                t.AssignedSubjectId == this.selectedSubject.Id).ToList();
+
+                        if (list.Any())
+                        {
+                            // On Yes, the selected subject's groups lose their assignment. Every
+                            // subject area, across all subjects, drops its selected group and its
+                            // group list, then refreshes its choices.
+                            if (DXMessageBox.Show(this.View, "Eine Area-Gruppe darf in einem Fach nicht verwendet werden, wenn keine Area-Gruppen aktiv sind.\r\nSoll die Zuordnung zu diesem Fach entfernt werden?", "Area-Gruppen nicht aktiv", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.None, MessageBoxOptions.None, FloatingMode.Window) == MessageBoxResult.Yes)
+                            {
+                                foreach (var areaGroupItemViewModel in list)
+                                    areaGroupItemViewModel.AssignedSubjectId = null;
+
+                                foreach (var allSubjectAreaItemViewModel in this.AllSubjectAreaItemViewModels.ToList<SubjectAreaItemViewModel>())
+                                {
+                                    allSubjectAreaItemViewModel.SelectedAreaGroup = null;
+                                    allSubjectAreaItemViewModel.AreaGroupItemViewModels = null;
+                                    allSubjectAreaItemViewModel.RaiseAreaGroupPossibilitiesChanged();
+                                }
+                            }
+                            else
+                                value = true;
+                        }
+                    }
+                }
+
+                this.hasAreaGroups = value;
+                // The group average follows the area group switch: turning groups on turns it on,
+                // turning them off turns it off.
+                this.UseGroupAvg = this.hasAreaGroups;
+                this.IsDirty = true;
+
+                this.RaisePropertyChanged(() => HasAreaGroups);
+                this.RaisePropertyChanged(() => UseGroupAvg);
+            }
+        }
+
+        public bool UseWeightingByArea
+        {
+            // The getter reloads the field from the current mark system whenever one exists. The
+            // mark system is the real source and the field is only a fallback when there is none.
+            get
+            {
+                if (this.CurrentMarkSystem != null)
+                    this.useWeightingByArea = this.CurrentMarkSystem.WeightingByArea;
+
+                return this.useWeightingByArea;
+            }
+
+            set
+            {
+                if (this.useWeightingByArea == value)
+                    return;
+
+                if (this.CurrentMarkSystem != null)
+                    this.CurrentMarkSystem.WeightingByArea = value;
+
+                this.IsDirty = true;
+
+                // SelectedSubject is raised as well so bindings that go through the selected
+                // subject reread the averaging options.
+                this.RaisePropertyChanged(() => SelectedSubject);
+                this.RaisePropertyChanged(() => UseWeightingByArea);
+            }
+        }
+
+        public bool UseSubjectAreaAvg
+        {
+            get
+            {
+                if (this.CurrentMarkSystem != null)
+                    this.useSubjectAreaAvg = this.CurrentMarkSystem.UseSubjectAreaAvg;
+
+                return this.useSubjectAreaAvg;
+            }
+
+            set
+            {
+                if (this.useSubjectAreaAvg == value)
+                    return;
+
+                this.useSubjectAreaAvg = value;
+
+                if (this.CurrentMarkSystem != null)
+                    this.CurrentMarkSystem.UseSubjectAreaAvg = value;
+
+                this.IsDirty = true;
+
+                this.RaisePropertyChanged(() => SelectedSubject);
+                this.RaisePropertyChanged(() => UseSubjectAreaAvg);
+            }
+        }
+
+        public bool UseGroupAvg
+        {
+            get
+            {
+                // The stored group average is read from the mark system only while area groups are
+                // on. Otherwise the last local value is returned.
+                if (this.CurrentMarkSystem != null)
+                    if (this.hasAreaGroups)
+                        this.useGroupAvg = this.CurrentMarkSystem.UseGroupAverage;
+                return this.useGroupAvg;
+            }
+
+            set
+            {
+                if (this.useGroupAvg == value)
+                    return;
+
+                this.useGroupAvg = value;
+
+                if (this.CurrentMarkSystem != null)
+                    this.CurrentMarkSystem.UseGroupAverage = value;
+
+                this.IsDirty = true;
+
+                this.RaisePropertyChanged(() => SelectedSubject);
+                this.RaisePropertyChanged(() => UseGroupAvg);
+            }
+        }
+
+        public bool IsSubjectSelected => this.SelectedSubject != null;
+
+        public List<Course> Courses => this.courses ?? (this.courses =
+                                           ApplicationContext.Instance.Courses.ToList<Course>());
+
+        public Course CurrentCourse
+        {
+            get => this.currentCourse;
+
+            set
+            {
+                if (this.currentCourse == value)
+                    return;
+
+                // Pending edits of the course being left are saved before the field is switched.
+                // Changing course therefore never drops unsaved changes, and the save still runs
+                // against the old course.
+                this.Save();
+                this.currentCourse = value;
+                // A course switch always counts as unsaved. BuildUp sets the flag again for the
+                // same reason.
+                this.IsDirty = true;
+                this.RaisePropertyChanged(() => CurrentCourse);
+
+                // If the new course is null, BuildUp is skipped. The collections and
+                // CurrentMarkSystem then still hold the previous course's data.
+                if (this.currentCourse != null)
+                    this.BuildUp();
+            }
+        }
+
+        public bool CurrentCourseHasTestSets
+        {
+            get
+            {
+                using (UnitOfWork unitOfWork = new UnitOfWork())
+                {
+                    // Each read runs a fresh database query, so the value always reflects the
+                    // stored test sets. It needs a current course; the query reads currentCourse
+                    // without a null check.
+                    var list = unitOfWork.Query<TestSet>().WhereCourse(this.currentCourse, this.currentCourse.InCurrentCourseYear()).ToList();
+                    this.currentCourseHasTestSets = list.Any<TestSet>();
+                }
+                return this.currentCourseHasTestSets;
+            }
+        }
+
+        /// <summary>
+        /// Each read resolves the service for the current database type and builds a new list. Code
+        /// that keeps a result holds a snapshot.
+        /// </summary>
+        public List<MarkSystemBase> MarkSystems =>
+            DI.Current.Resolve<IMarkSystemCollectionService>(ApplicationContext.Instance.CurrentDatabaseType.ToString()).GetList();
+
+        public MarkSystemBase CurrentMarkSystem => this.currentMarkSystem;
+
+        public SubjectItemViewModel SelectedSubject
+        {
+            get => this.selectedSubject;
+
+            // The setter has no equality check. Assigning the same subject again still raises
+            // every dependent property and recomputes hasAreaGroups.
+            set
+            {
+                this.selectedSubject = value;
+                this.RaisePropertyChanged(() => SelectedSubject);
+                this.RaisePropertyChanged(() => FilteredSubjectAreaItemViewModels);
+                this.RaisePropertyChanged(() => UseWeightingByArea);
+                this.RaisePropertyChanged(() => UseSubjectAreaAvg);
+                this.RaisePropertyChanged(() => UseGroupAvg);
+
+                if (this.selectedSubject != null)
+                {
+                    // A subject counts as having area groups only if it is marked groupable and at
+                    // least one area group is assigned to it. Null, false and no subject all give
+                    // false.
+                    if (this.selectedSubject.AreaIsGroupable != null && this.selectedSubject.AreaIsGroupable == true)
+                    {
+                        var list =
+                            this.AllAreaGroupItemViewModels.Where(t => t.AssignedSubjectId == this.selectedSubject.Id)
+                                .ToList<AreaGroupItemViewModel>();
+                        // The field is written directly, not through HasAreaGroups. That way the
+                        // release prompt, UseGroupAvg and the dirty flag are all bypassed when the
+                        // selection changes.
+                        this.hasAreaGroups = list.Any<AreaGroupItemViewModel>();
+                        this.RaisePropertyChanged(() => HasAreaGroups);
+                    }
+                    else
+                    {
+                        this.hasAreaGroups = false;
+                        this.RaisePropertyChanged(() => HasAreaGroups);
+                    }
+                }
+                else
+                {
+                    this.hasAreaGroups = false;
+                    this.RaisePropertyChanged(() => HasAreaGroups);
+                }
+
+                this.RaisePropertyChanged(() => OptionsHeader);
+                this.RaisePropertyChanged(() => SubjectAreaColumnHeader);
+                this.RaisePropertyChanged(() => IsSubjectSelected);
+            }
+        }
+
+        public SubjectAreaItemViewModel SelectedSubjectArea
+        {
+            get => this.selectedSubjectArea;
+
+            set
+            {
+                this.selectedSubjectArea = value;
+                this.RaisePropertyChanged(() => SelectedSubjectArea);
+            }
+        }
+
+        public DelegateCommand SwitchWeightingByAreaCommand => this.switchWeightingByAreaCommand ?? (this.switchWeightingByAreaCommand = new DelegateCommand(() =>
+                                                                   {
+                                                                       // The toggle reads the backing field, not the
+                                                                       // property. The getter keeps that field in line with
+                                                                       // the mark system.
+                                                                       this.UseWeightingByArea =
+                                                                           this.useWeightingByArea == false;
+                                                                   }, () => true));
+
+        public DelegateCommand SwitchAreaGroupCommand => this.switchAreaGroupCommand ?? (this.switchAreaGroupCommand = new DelegateCommand(() =>
+                                                            {
+                                                                this.HasAreaGroups = this.hasAreaGroups == false;
+                                                            }, () => true));
+
+        public DelegateCommand SwitchGroupAvgCommand => this.switchGroupAvgCommand ?? (this.switchGroupAvgCommand = new DelegateCommand(() =>
+                                                            {
+                                                                // Both averaging toggles first ask the user to
+                                                                // confirm overwriting per-subject settings. If the
+                                                                // user says No, nothing changes.
+                                                                if (!BeforeChangeUseGAverage())
+                                                                    return;
+
+                                                                this.UseGroupAvg = this.useGroupAvg == false;
+
+                                                                UpdateUseGAverage();
+                                                            }, () => true));
+
+        /// <summary>
+        /// This only asks when there are at least two subjects. With zero or one, there is nothing
+        /// to copy to.
+        /// </summary>
+        private void UpdateUseGAverage()
+        {
+            if (this.AllSubjectItemViewModels.Count <= 1)
+                return;
+
+            if (DXMessageBox.Show(this.View, "Soll die Einstellung für alle Fächer übernommen werden?", "Einstellung für alle Fächer übernehmen?", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.None, MessageBoxOptions.None, FloatingMode.Window) !=
+                MessageBoxResult.Yes)
+                return;
+
+            // On Yes, the page-wide value is copied to every subject in the list, including the
+            // selected one.
+            foreach (var subjectItemViewModel in this.AllSubjectItemViewModels)
+                subjectItemViewModel.UseGroupAverageForTests = this.useGroupAvg;
+        }
+
+        public DelegateCommand SwitchSubjectAreaAvgCommand => this.switchSubjectAreaAvgCommand ?? (this.switchSubjectAreaAvgCommand = new DelegateCommand(() =>
+                                                                     {
+                                                                         if (!BeforeChangeUseGAverage())
+                                                                             return;
+
+                                                                         this.UseSubjectAreaAvg =
+                                                                             this.useSubjectAreaAvg == false;
+
+                                                                         UpdateUseSubjectAreaAvg();
+                                                                     }, () => true));
+
+        private void UpdateUseSubjectAreaAvg()
+        {
+            if (this.AllSubjectItemViewModels.Count <= 1)
+                return;
+
+            if (DXMessageBox.Show(this.View, "Soll die Einstellung für alle Fächer übernommen werden?", "Einstellung für alle Fächer übernehmen?",
+                    MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.None, MessageBoxOptions.None, FloatingMode.Window) !=
+                MessageBoxResult.Yes)
+                return;
+
+            foreach (var subjectItemViewModel in this.AllSubjectItemViewModels)
+                subjectItemViewModel.UseSubjectAreaAverage = this.useSubjectAreaAvg;
+        }
+
+        /// <summary>
+        /// Returns true only if the user answers Yes to resetting input. Used as a guard before an
+        /// averaging toggle.
+        /// </summary>
+        private bool BeforeChangeUseGAverage()
+        {
+            var msg = new StringBuilder();
+
+            msg.AppendLine("Achtung:");
+            msg.AppendLine("In der aktuellen Version (30.05.2016) hat jedes Fach eigene Einstellungen für die Durchschnittsbildung.");
+            msg.AppendLine();
+            msg.AppendLine("Eingabe zurücksetzen?");
+
+            if (DXMessageBox.Show(this.View, msg.ToString(), "Voreinstellungen überschreiben", MessageBoxButton.YesNo,
+                    MessageBoxImage.Warning, MessageBoxResult.None, MessageBoxOptions.None, FloatingMode.Window) !=
+                MessageBoxResult.Yes)
+                return false;
+
+            return true;
+        }
+
+        public ObservableCollection<SubjectItemViewModel> AllSubjectItemViewModels => this.allSubjectItemViewModels;
+
+        public ObservableCollection<AreaGroupItemViewModel> AllAreaGroupItemViewModels => this.allAreaGroupItemViewModels;
+
+        public ObservableCollection<SubjectAreaItemViewModel> AllSubjectAreaItemViewModels => this.allSubjectAreaItemViewModels;
+
+        public List<SubjectAreaItemViewModel> FilteredSubjectAreaItemViewModels
+        {
+            // This list is rebuilt on every read. Callers get a new List each time, so it must be
+            // re-raised after AllSubjectAreaItemViewModels changes. Without a selected subject it
+            // is empty.
+            get => this.AllSubjectAreaItemViewModels != null && this.selectedSubject != null ? this.AllSubjectAreaItemViewModels.Where(t => t.AssignedSubjectId == this.selectedSubject.Id).ToList() : new List<SubjectAreaItemViewModel>();
+        }
+
+        public DelegateCommand EditMarkSystemConfigCommand => this.editMarkSystemConfigCommand
+                                                                ?? (this.editMarkSystemConfigCommand = new DelegateCommand(() =>
+                                                                    {
+                                                                        MarkSystemConfigWindow markSystemConfigWindow = new MarkSystemConfigWindow();
+                                                                        markSystemConfigWindow.Owner = (Window)this.View;
+                                                                        MarkSystemConfigWindow window = markSystemConfigWindow;
+
+                                                                        var systemConfigWindowViewModel =
+                                                                            new MarkSystemConfigWindowViewModel(
+                                                                                this.currentMarkSystem,
+                                                                                this.markSystemConfig,
+                                                                                this.CurrentCourse
+                                                                            ) {View = window};
+
+                                                                        window.DataContext =
+                                                                            systemConfigWindowViewModel;
+
+                                                                        // ShowDialog returns bool?. Null or false, meaning
+                                                                        // closed or cancelled, is treated as no change.
+                                                                        if (window.ShowDialog().GetValueOrDefault())
+                                                                        {
+                                                                            this.IsDirty = true;
+                                                                            // IsMarksOptionChanged is never reset here. Once a
+                                                                            // config edit or import sets it, it stays true for
+                                                                            // the lifetime of this view model.
+                                                                            this.IsMarksOptionChanged = true;
+                                                                        }
+                                                                    }, () => this.CanEditMarkSystemConfig()));
+
+        public DelegateCommand<DevExpress.Xpf.Grid.TableView> DeleteSubjectCommand => this.deleteSubjectCommand ?? (this.deleteSubjectCommand = new DelegateCommand<DevExpress.Xpf.Grid.TableView>(t =>
+                                                                                         {
+                                                                                             SubjectItemViewModel viewModel = t?.Grid.SelectedItem as SubjectItemViewModel;
+                                                                                             if (viewModel == null)
+                                                                                                 return;
+
+                                                                                             bool atLeastOneMarkPerSubject;
+                                                                                             // A subject that already has marks cannot be
+                                                                                             // deleted. The check goes to the database, so marks
+                                                                                             // added elsewhere count too.
+                                                                                             using (UnitOfWork unitOfWork = new UnitOfWork())
+                                                                                                 atLeastOneMarkPerSubject = unitOfWork.Marks.AtLeastOneMarkPerSubject(viewModel.Id);
+
+                                                                                            if (atLeastOneMarkPerSubject)
+                                                                                            {
+                                                                                                DXMessageBox.Show(this.View, $"Das Fach \"{viewModel.SubjectRealName}\" kann nicht gelöscht werden, da mindestens eine Markierung in diesem Fach vorhanden ist.", null, MessageBoxButton.OK, MessageBoxImage.Asterisk, MessageBoxResult.None, MessageBoxOptions.None, FloatingMode.Window);
+                                                                                                 return;
+                                                                                            }
+
+                                                                                            if (DXMessageBox.Show(this.View, $"Soll das Fach \"{viewModel.SubjectRealName}\" gelöscht werden?", null, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes, MessageBoxOptions.None, FloatingMode.Window) ==
+                                                                                                 MessageBoxResult.Yes)
+                                                                                             {
+                                                                                                 // A deleted subject is flagged and taken out of the
+                                                                                                 // list. Its position is set to zero and it is no
+                                                                                                 // longer groupable. Other listeners learn of it
+                                                                                                 // through the message.
+                                                                                                 viewModel.IsDeleted = true;
+                                                                                                 viewModel.Position = 0;
+                                                                                                 viewModel.AreaIsGroupable = false;
+                                                                                                 this.AllSubjectItemViewModels.Remove(viewModel);
+                                                                                                 Messenger.Default.Send(new MarksOptionItemDeletedMessage(viewModel));
+                                                                                                 int num = 0;
+                                                                                                 // The remaining subjects of the same field type are
+                                                                                                 // renumbered from zero in their current order, with
+                                                                                                 // name as tie-break. Example: positions 0,1,3 after
+                                                                                                 // deleting 2 become 0,1,2.
+                                                                                                 foreach (SubjectItemViewModel itemViewModel in this.AllSubjectItemViewModels.Where(item => item.SubjectFieldTypeId == viewModel.SubjectFieldTypeId).OrderBy<SubjectItemViewModel, int>(item => item.Position).ThenBy<SubjectItemViewModel, string>(item => item.SubjectRealName))
+                                                                                                     itemViewModel.Position = num++;
+                                                                                                 this.IsDirty = true;
+                                                                                             }
+                                                                                         }, t => this.CanDeleteItems()));
+
+        public DelegateCommand<DevExpress.Xpf.Grid.RowData> MoveSubjectUpCommand => this.moveSubjectUpCommand ?? (this.moveSubjectUpCommand = new DelegateCommand<DevExpress.Xpf.Grid.RowData>(t =>
+                                                                                        {
+                                                                                            if (t == null)
+                                                                                                return;
+
+                                                                                            SubjectItemViewModel row = t.Row as SubjectItemViewModel;
+                                                                                            if (row == null)
+                                                                                                return;
+
+                                                                                            if (!(t.View.DataControl is GridControl gridControl))
+                                                                                                return;
+
+                                                                                            var dataItems = gridControl.GetDataItems<SubjectItemViewModel>();
+
+                                                                                            // The loop starts at 1 because the top row has no
+                                                                                            // row above it to swap with. The positions of the
+                                                                                            // row and the one above swap by ±1, so this assumes
+                                                                                            // neighbouring rows have consecutive positions.
+                                                                                            for (int index = 1; index < dataItems.Count; ++index)
+                                                                                            {
+                                                                                                if (dataItems[index] == row)
+                                                                                                {
+                                                                                                    var r1 = dataItems[index];
+                                                                                                    var position = r1.Position;
+                                                                                                    r1.Position = position - 1;
+                                                                                                    var r2 = dataItems[index - 1];
+                                                                                                    position = r2.Position;
+                                                                                                    r2.Position = position + 1;
+                                                                                                }
+                                                                                            }
+                                                                                            // The grid is refreshed so its position sort shows
+                                                                                            // the new order.
+                                                                                            gridControl.RefreshData();
+                                                                                        }, dataItems => this.CanDeleteItems()));
+
+        public DelegateCommand<DevExpress.Xpf.Grid.RowData> MoveSubjectDownCommand => this.moveSubjectDownCommand ?? (this.moveSubjectDownCommand = new DelegateCommand<DevExpress.Xpf.Grid.RowData>(t =>
+                                                                                          {
+                                                                                              if (t == null)
+                                                                                                  return;
+
+                                                                                              SubjectItemViewModel row = t.Row as SubjectItemViewModel;
+                                                                                              if (row == null)
+                                                                                                  return;
+
+                                                                                              if (!(t.View.DataControl is GridControl gridControl))
+                                                                                                  return;
+
+                                                                                              var dataItems = gridControl.GetDataItems<SubjectItemViewModel>();
+
+                                                                                              // The loop stops one short of the end because the
+                                                                                              // last row cannot move down.
+                                                                                              for (int index = 0; index < dataItems.Count - 1; ++index)
+                                                                                              {
+                                                                                                  if (dataItems[index] == row)
+                                                                                                  {
+                                                                                                      var r1 = dataItems[index];
+                                                                                                      var position = r1.Position;
+                                                                                                      r1.Position = position + 1;
+                                                                                                      var r2 = dataItems[index + 1];
+                                                                                                      position = r2.Position;
+                                                                                                      r2.Position = position - 1;
+                                                                                                  }
+                                                                                              }
+                                                                                              gridControl.RefreshData();
+                                                                                          }, dataItems => this.CanDeleteItems()));
+
+        public DelegateCommand AddSubjectCommand => this.addSubjectCommand ?? (this.addSubjectCommand = new DelegateCommand(() =>
+        {
+            SubjectItemViewModel subjectViewModel = SubjectItemViewModel.CreateInstance(new Subject()
+                                                            {
+                                                                SubjectName = "Fachname"
+                                                            });
+
+            subjectViewModel.CourseId = new Guid?(ApplicationContext.Instance.CourseId);
+            // 999 places the new subject after existing ones. Existing subjects are then
+            // renumbered from zero, so it stays last until the next renumbering.
+            subjectViewModel.Position = 999;
+            subjectViewModel.UseSubjectAreaAverage = true;
+            subjectViewModel.UseGroupAverageForTests = false;
+            subjectViewModel.AreaGroupFunctionActive = false;
+
+            var items = this.AllSubjectItemViewModels.Where(item =>
+            {
+                bool? isDeleted = item.IsDeleted;
+                return !(isDeleted.GetValueOrDefault() == false & isDeleted.HasValue);
+            }).OrderBy<SubjectItemViewModel, int>(item => item.Position).ThenBy<SubjectItemViewModel, string>(item => item.SubjectRealName);
+
+            var num = 0;
+
+            foreach (SubjectItemViewModel itemViewModel in items)
+                itemViewModel.Position = num++;
+
+            // The subject is added after the renumbering, so it keeps 999 in memory.
+            this.AllSubjectItemViewModels.Add(subjectViewModel);
+
+            Messenger.Default.Send(new MarksOptionItemAddedMessage(subjectViewModel, AddCategory.Subject));
+            this.IsDirty = true;
+        }, () => this.CanAddItems()));
+
+        public DelegateCommand AddSubjectAreaCommand => this.addSubjectAreaCommand ?? (this.addSubjectAreaCommand = new DelegateCommand(() =>
+        {
+            SubjectAreaItemViewModel subjectAreaItemViewModel = SubjectAreaItemViewModel.CreateInstance(new SubjectArea()
+            {
+                SubjectAreaName = "Fachgebiet"
+            });
+
+            // Needs a selected subject, because the new area is attached to it. CanAddItems does
+            // not check the selection.
+            subjectAreaItemViewModel.AssignedSubjectId = this.SelectedSubject.Id;
+            subjectAreaItemViewModel.Position = 999;
+            subjectAreaItemViewModel.IsUserDefined = true;
+            // The new area shares the page's area group collection instance, like those built in
+            // BuildUp.
+            subjectAreaItemViewModel.AreaGroupItemViewModels = this.allAreaGroupItemViewModels;
+
+            this.AllSubjectAreaItemViewModels.Add(subjectAreaItemViewModel);
+            this.RaisePropertyChanged(() => FilteredSubjectAreaItemViewModels);
+
+            Messenger.Default.Send(new MarksOptionItemAddedMessage(subjectAreaItemViewModel, AddCategory.SubjectArea));
+            this.IsDirty = true;
+        }, () => this.CanAddItems()));
+
+        public DelegateCommand GotoHelpCommand => this.gotoHelpCommand ?? (this.gotoHelpCommand = new DelegateCommand(() =>
+        {
+            ApplicationContext.Instance.MainWindow.GotoHelpPage("Leistungsbewertung.md");
+        }, () => true));
+
+        public DelegateCommand ImportSubjectsCommand => this.importSubjectsCommand ?? (this.importSubjectsCommand = new DelegateCommand(() =>
+        {
+            // Pending edits are saved first so the import window works on stored data.
+            this.Save();
+            ImportSubjectsWindow importSubjectsWindow = new ImportSubjectsWindow(this.currentCourse)
+            {
+                Owner = (Window)this.View
+            };
+            // Cancelling the import reloads subjects, subject areas and area groups from the
+            // services and rebuilds the page. Anything the import window changed before closing is
+            // then picked up.
+            if (!importSubjectsWindow.ShowDialog().GetValueOrDefault())
+            {
+                DI.Current.Resolve<ISubjectService>(ApplicationContext.Instance.CurrentDatabaseType.ToString()).ReloadCourseData();
+                DI.Current.Resolve<ISubjectAreaService>(ApplicationContext.Instance.CurrentDatabaseType.ToString()).ReloadCourseData();
+                DI.Current.Resolve<IAreaGroupService>(ApplicationContext.Instance.CurrentDatabaseType.ToString()).ReloadCourseData();
+
+                this.BuildUp();
+                return;
+            }
+
+            List<SubjectItemViewModel> subjectItemViewModelList = importSubjectsWindow.SubjectItemViewModels;
+
+            if (subjectItemViewModelList == null)
+                return;
+
+            if (subjectItemViewModelList.Any())
+            {
+                foreach (var subject in subjectItemViewModelList)
+                {
+                    // Only subjects not yet known to the application are added. Re-importing an
+                    // existing subject is skipped.
+                    if (!ApplicationContext.Instance.Subjects.Any(t => t.Id == subject.Id))
+                    {
+                        DI.Current.Resolve<ISubjectService>(ApplicationContext.Instance.CurrentDatabaseType.ToString()).Add(subject.GetEntity(), ApplicationContext.Instance.CourseId);
+
+                        this.IsDirty = true;
+                        this.IsMarksOptionChanged = true;
+                    }
+                }
+
+                // The page is rebuilt only when the import returned at least one subject, even if
+                // all of them were already known.
+                this.BuildUp();
+            }
+        }, () => this.CanAddItems()));
+
+        public DelegateCommand<DevExpress.Xpf.Grid.TableView> DeleteSubjectAreaCommand => this.deleteSubjectAreaCommand ?? (this.deleteSubjectAreaCommand = new DelegateCommand<DevExpress.Xpf.Grid.TableView>(t =>
+        {
+            SubjectAreaItemViewModel viewModel = t?.Grid.SelectedItem as SubjectAreaItemViewModel;
+            if (viewModel == null)
+                return;
+
+            if (DXMessageBox.Show(this.View, "Soll das Fachgebiet \"" + viewModel.SubjectAreaName + "\" gelöscht werden?", "Fachgebiet löschen", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes, MessageBoxOptions.None, FloatingMode.Window) ==
+                MessageBoxResult.Yes)
+            {
+                viewModel.IsDeleted = true;
+                // The area is only flagged as deleted, not removed from the collection. Refreshing
+                // the grid lets its filter hide the row.
+                t.DataControl.RefreshData();
+                this.IsDirty = true;
+            }
+        }, t => this.CanDeleteSubjectArea(t)));
+
+        public OptionsWindow View { get; set; }
+
+        public string SubjectAreaColumnHeader
+        {
+            get => this.SelectedSubject == null ? "Zuordnung Subject-Areas" : string.Format("Subject-Areas\r\nzu {0} zuordnen", this.SelectedSubject.SubjectRealName);
+        }
+
+        public string OptionsHeader
+        {
+            get => this.SelectedSubject == null ? "Leistungsberechnung wählen" : string.Format("Leistungsberechnung für {0}", this.SelectedSubject.SubjectRealName);
+        }
+
+        public void RaiseSubjectNameChanged()
+        {
+            this.RaisePropertyChanged(() => SubjectAreaColumnHeader);
+            this.RaisePropertyChanged(() => OptionsHeader);
+        }
+
+        /// <summary>
+        /// Reloads subjects, area groups, subject areas and the mark system of the current course
+        /// from the database. This replaces all three collections with new instances, so their
+        /// change notifications are raised afterwards.
+        /// </summary>
+        private void BuildUp()
+        {
+            using (UnitOfWork unitOfWork = new UnitOfWork())
+            {
+                var courseSubjects = unitOfWork.Subjects.WhereCourse(this.CurrentCourse);
+
+                var subjectsSorted = courseSubjects
+                    .OrderBy(s => s.Position)
+                    .ThenBy(s => s.SubjectName);
+
+                var subjectViewModels = subjectsSorted.Select(SubjectItemViewModel.CreateInstance).ToList();
+
+                // Subjects are renumbered from zero in stored order, with name as tie-break. Gaps
+                // or duplicates in the stored positions disappear, for example 2,2,5 becomes
+                // 0,1,2.
+                var num = 0;
+                    foreach (SubjectItemViewModel subjectViewModel in subjectViewModels)
+                        subjectViewModel.Position = num++;
+
+                this.allSubjectItemViewModels = new ObservableCollection<SubjectItemViewModel>(subjectViewModels);
+
+                // The null subject argument loads area groups for the whole course, not for one
+                // subject.
+                var areaGroups = unitOfWork.AreaGroups.WhereSubject(null, CurrentCourse);
+
+                var areaGroupViewModels = areaGroups.Select(AreaGroupItemViewModel.CreateInstance).ToList();
+
+                foreach (AreaGroupItemViewModel areaGroupViewModel in areaGroupViewModels)
+                    areaGroupViewModel.AssignedSubject = courseSubjects.FirstOrDefault(s => s.Id == areaGroupViewModel.AssignedSubjectId);
+
+                this.allAreaGroupItemViewModels = new ObservableCollection<AreaGroupItemViewModel>(areaGroupViewModels);
+                var subjectAreas = unitOfWork.SubjectAreas.WhereActiveSubjects(null, CurrentCourse);
+
+                var subjectAreaViewModels =
+                    subjectAreas.Select(SubjectAreaItemViewModel.CreateInstance).ToList();
+
+                foreach (SubjectAreaItemViewModel areaItemViewModel in subjectAreaViewModels)
+                {
+                    areaItemViewModel.Course = CurrentCourse;
+                    areaItemViewModel.AssignedSubject =
+                        courseSubjects
+                        .FirstOrDefault(s =>
+                            s.Id == areaItemViewModel.AssignedSubjectId);
+                    areaItemViewModel.SelectedAreaGroup =
+                        areaGroups.FirstOrDefault(a =>
+                            a.Id == areaItemViewModel.SelectedAreaGroupId);
+                    // Every subject area shares the one area group collection, so a group added
+                    // later shows up in all of them.
+                    areaItemViewModel.AreaGroupItemViewModels = this.allAreaGroupItemViewModels;
+                    areaItemViewModel.UseGroupAverage = true;
+                }
+                this.allSubjectAreaItemViewModels = new ObservableCollection<SubjectAreaItemViewModel>(subjectAreaViewModels);
+
+                this.markSystemConfig = null;
+                if (this.CurrentCourse != null)
+                {
+                    if (unitOfWork.MarkSystemConfigs.Any())
+                    {
+                        if (CurrentCourse.MarkSystemConfigId != null && CurrentCourse.MarkSystemConfigId.HasValue)
+                        {
+                            if (CurrentCourse.MarkSystemConfigId != null && CurrentCourse.MarkSystemConfigId.HasValue)
+                                this.markSystemConfig = unitOfWork.MarkSystemConfigs.FirstOrDefault(t => t.Id == CurrentCourse.MarkSystemConfigId.Value);
+                        }
+
+                        // If the course has no mark system config, or it is not found, the 1 to 6
+                        // config is used instead. The page is marked dirty so this fallback gets
+                        // saved.
+                        if (this.markSystemConfig == null)
+                        {
+                            this.markSystemConfig = unitOfWork.MarkSystemConfigs.FirstOrDefault(t => t.MarkSystemTypeId == MarkSystemTypeIds.Mark_1_6);
+                            this.IsDirty = true;
+                        }
+
+                        // Lookup is by type, so the current mark system depends on the chosen
+                        // config. If no config exists at all, currentMarkSystem keeps its previous
+                        // value.
+                        this.currentMarkSystem =
+                            this.MarkSystems.FirstOrDefault(t => t.TypeId == this.markSystemConfig.MarkSystemTypeId);
+                    }
+                }
+            }
+
+            this.IsDirty = true;
+            this.RaisePropertyChanged(() => AllSubjectItemViewModels);
+            this.RaisePropertyChanged(() => AllAreaGroupItemViewModels);
+            this.RaisePropertyChanged(() => AllSubjectAreaItemViewModels);
+
+            // Selecting the first subject, or null when the list is empty, recomputes
+            // HasAreaGroups and the headers for the new data.
+            this.SelectedSubject = this.AllSubjectItemViewModels.FirstOrDefault();
+        }
+
+        public bool IsMarksOptionChanged { get; set; }
+
+        /// <summary>
+        /// Adding, deleting, reordering and editing the config all require a course and a defined
+        /// mark system.
+        /// </summary>
+        private bool CanAddItems() => this.CurrentCourse != null
+                                      && this.currentMarkSystem != null
+                                      && this.currentMarkSystem.TypeId !=
+                                      MarkSystemTypeIds.NotDefined;
+
+        private bool CanDeleteItems() => this.CurrentCourse != null
+                                         && this.currentMarkSystem != null
+                                         && this.currentMarkSystem.TypeId !=
+                                         MarkSystemTypeIds.NotDefined;
+
+        private bool CanEditMarkSystemConfig() => this.CurrentCourse != null
+                                                  && this.currentMarkSystem != null
+                                                  && this.currentMarkSystem.TypeId !=
+                                                  MarkSystemTypeIds.NotDefined;
+
+        private bool CanDeleteSubjectArea(TableView tableView) => this.CurrentCourse != null
+                                                          && this.currentMarkSystem != null
+                                                          && this.currentMarkSystem.TypeId !=
+                                                          MarkSystemTypeIds.NotDefined;
+
+        public void AddNewAreaGroup(string newAreaGroupName)
+        {
+            var selectedSubject = this.SelectedSubject;
+
+            if (selectedSubject == null)
+                return;
+
+            // Group names are unique across the whole course. A duplicate name is ignored
+            // silently.
+            if (this.AllAreaGroupItemViewModels.Any(t => t.AreaGroupName == newAreaGroupName))
+                return;
+
+            Zenmezo.DataAccess.Entities.AreaGroup areaGroupItem = new Zenmezo.DataAccess.Entities.AreaGroup();
+            areaGroupItem.AreaGroupName = newAreaGroupName;
+            // 9999 sorts the new group after existing ones.
+            areaGroupItem.Position = 9999;
+            areaGroupItem.CourseId = new Guid?(ApplicationContext.Instance.CourseId);
+
+            AreaGroupItemViewModel viewModel = AreaGroupItemViewModel.CreateInstance(areaGroupItem);
+            viewModel.CourseId = ApplicationContext.Instance.CourseId;
+            viewModel.IsUserDefined = true;
+            this.AllAreaGroupItemViewModels.Add(viewModel);
+
+            this.RaisePropertyChanged(() => AllAreaGroupItemViewModels);
+
+            // Only the selected subject's areas get the list assigned again. Any area built in
+            // BuildUp or added through AddSubjectAreaCommand already points at this collection.
+            foreach (var subjectAreaViewModel in this.FilteredSubjectAreaItemViewModels)
+                subjectAreaViewModel.AreaGroupItemViewModels = this.AllAreaGroupItemViewModels;
+
+            this.RefreshAreaGroups();
+
+            this.IsDirty = true;
+        }
+
+        public void RefreshAreaGroups()
+        {
+            foreach (var subjectAreaItemViewModel in this.AllSubjectAreaItemViewModels)
+            {
+                // Each area's selected group is reset to its own group view model, and its choice
+                // list is then refreshed so the new group appears.
+                subjectAreaItemViewModel.SelectedAreaGroup = subjectAreaItemViewModel.AreaGroupItemViewModel;
+                subjectAreaItemViewModel.RaiseAreaGroupPossibilitiesChanged();
+            }
+        }
+    }
+}

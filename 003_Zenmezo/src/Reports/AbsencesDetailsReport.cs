@@ -1,0 +1,70 @@
+#region using directives
+
+using System.Collections.Generic;
+using System.Windows;
+using System.ComponentModel;
+using Zenmezo.DataAccess.Entities;
+
+using Zenmezo.Utils.Files;
+using Zenmezo.ViewModels.Absences;
+using Zenmezo.ViewModels;
+#endregion
+
+namespace Zenmezo.Reports
+{
+    /// <summary>
+    /// Absence details for one pupil in one course, taken from the absence list passed in.
+    /// </summary>
+    public sealed class AbsencesDetailsReport : AbsenseBaseReport
+    {
+        #region Constants - Fields
+
+        public override PageOrientation DefaultPageOrientation
+        {
+            get
+            { return defaultPageOrientation; }
+            set { defaultPageOrientation = value; }
+        }
+
+        private readonly FilterCriteriaBase filterCriteria;
+        private PageOrientation defaultPageOrientation;
+
+        #endregion
+
+        #region Constructor
+
+        public AbsencesDetailsReport(PupilAbsencesViewModel pupilAbsencesViewModel, List<AbsenceItemViewModel> absences)
+        {
+            Absences = absences;
+            PupilAbsencesViewModel = pupilAbsencesViewModel;
+            // A fresh filter limited to this pupil and course, not the filter held by the view
+            // model.
+            var filterCriteriaBase = new FilterCriteriaBase();
+            filterCriteriaBase.SetPupilFilter(pupilAbsencesViewModel.Pupil.Id);
+            filterCriteriaBase.SetCourseFilter(pupilAbsencesViewModel.Course.Entity.Id);
+            filterCriteria = filterCriteriaBase;
+            // Must follow the assignments above, since the XML reads Absences, the view model and
+            // the filter.
+            CreateXml(Resources.ReportXmlAbsences);
+        }
+        #endregion
+
+        #region Methods
+
+        public override void CreateXml()
+        {
+            // The filter text puts the date range first, then the selected absence type, joined by
+            // the separator constant.
+            CreateXmlForAbsences(this, filterCriteria,
+                GetFilterDateText() + SpaceAndCircle + GetSelectedAbsenceTypeText(), Resources.XmlFiltersStartTitle);
+        }
+
+
+        [Localizable(false)]
+        public override void LoadResources()
+        {
+            base.LoadResources();
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,230 @@
+namespace Zenmezo.Reports
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Globalization;
+    using System.Linq;
+    using System.Xml;
+    using DataAccess.Entities;
+    using DevExpress.Printing.Utils;
+    using DevExpress.Xpf.Printing;
+    using Utils.Marks;
+    using ViewModels;
+    using ViewModels.Marks;
+
+
+    /// <summary>
+    /// Builds the certification XML for one course and period. It gives per-pupil subject marks and
+    /// a combined mark per pupil, then class averages per subject and overall.
+    /// </summary>
+    public sealed class MarksCertificationReport : ReportBase
+    {
+        private PageOrientation _defaultPageOrientation;
+        private readonly FilterCriteriaBase _filterCriteria;
+        private readonly CourseViewModel _courseViewModel;
+        private readonly int _period;
+        private readonly List<PupilViewModel> _pupils;
+        private readonly MarkSystemBase _markSystem;
+
+        /// <summary>
+        /// Marks are collected per subject id string, plus one "All" entry that holds each pupil's
+        /// combined mark. These lists are later combined into the class averages.
+        /// </summary>
+        private readonly Dictionary<string, List<Mark>> _subjectAverages = new Dictionary<string, List<Mark>>();
+        private readonly List<Subject> _subjects;
+        private static bool ShowPupilAndCourse = false;
+        private static int MaxDigits;
+
+        private readonly int _maxDigitsDisplay;
+
+        public MarksCertificationReport(CourseViewModel course, int period)
+        {
+            _courseViewModel = course;
+            _period = period;
+            _pupils = course.Children.OfType<PupilViewModel>().ToList();
+            var ms = _courseViewModel.MarkSystem;
+            _markSystem = MarkManager.CreateMarkSystem(GeneralConfiguration.Current, ms.MarkSystemType);
+            _subjects = GeneralConfiguration.Current.Subjects.Where(IsCourseSubject).OrderBy(x => x.Order).ThenBy(x => x.Name)
+                .ToList();
+            // Display digits above 5 are capped at 4, so 6 becomes 4 while 5 stays 5. Every
+            // combined mark in the report uses this limit.
+            _maxDigitsDisplay = ms.MaxDigits > 5 ? 4 : ms.MaxDigits;
+            _filterCriteria = new FilterCriteriaBase()
+            {
+                Course = _courseViewModel.Id
+            };
+            // Fewer than 10 subjects gives portrait pages, and 10 or more gives landscape. The
+            // property setter can still override this later.
+            if (_subjects.Count() < 10)
+            {
+                _defaultPageOrientation = PageOrientation.Portrait;
+            }
+            else
+            {
+                _defaultPageOrientation = PageOrientation.Landscape;
+            }
+
+            Debug.LogMethodCall(this, Log.ErrorMessage);
+        }
+
+        public override PageOrientation DefaultPageOrientation
+        {
+            get { return _defaultPageOrientation; }
+            set => _defaultPageOrientation = value;
+        }
+
+        /// <summary>
+        /// Creates the list on the first mark for a key, so later calls only append.
+        /// </summary>
+        private void AddAverage(string subjectId, Mark mark)
+        {
+            if (!_subjectAverages.ContainsKey(subjectId))
+            {
+                _subjectAverages[subjectId] = new List<Mark>();
+            }
+
+            _subjectAverages[subjectId].Add(mark);
+        }
+
+        public override void CreateXml()
+        {
+            XmlElement report = this.XmlDoc.CreateElement(ERROR_MESSAGE);
+            report.SetAttribute("Report", GetType().ToString());
+            var period = _period == 0 ? "Фамилия" : "Marks";
+            report.AppendChild(this.CreateFilterElement(_filterCriteria, period));
+            this.CreateCourseElement(_courseViewModel.Course);
+
+            report.AppendChild(this.CreateReportNameElement());
+
+            var attributes = new Dictionary<string, string>
+        {
+            { "FullName", "[FullName]" }
+        };
+            XmlNode main = report.AppendChild(this.CreateMainElement(attributes));
+
+
+            this.CreateSubElement(report, "MarkSystem", _markSystem.MarkSystemType.ToString());
+            XmlElement mw = this.CreateSubElement(report, "MarkWithDigits",
+                ShowPupilAndCourse.ToString(CultureInfo.InvariantCulture));
+            XmlElement items = this.CreateSubElement(report, "Items");
+            // With no pupils, the Items element stays empty and no averages are written.
+            if (_pupils.Any())
+            {
+                XmlElement pupil1 = this.CreateSubElement(items, "Pupil1");
+                int order = 1;
+                foreach (var pupil in _pupils)
+                {
+                    XmlElement pupilElement = this.CreateSubElement(pupil1, "Pupil");
+                    var marks = new List<Mark>();
+                    // A fresh mark manager is created per pupil, so one pupil's combined mark is
+                    // built only from that pupil's marks.
+                    var markManager = MarkManager.CreateMarkManager(null, _markSystem);
+                    if (_subjects.Any())
+                    {
+                        XmlElement subjects = this.CreateSubElement(pupilElement, "Subjects");
+                        // The width count starts at the length of the "[FullName]" placeholder,
+                        // which is 10 characters. Subject titles can only be measured against that
+                        // starting value.
+                        int subjectCount = attributes["FullName"].Length;
+                        foreach (var subject in _subjects)
+                        {
+                            XmlElement subjectRoot = this.CreateSubElement(subjects, "Subject");
+                            subjectRoot.SetAttribute("Id", subject.Id.ToString());
+                            subjectCount = GetLongestTitle(subject.Name, subjectCount);
+                            // Only the first certification item for a subject is used, and any
+                            // later duplicates are ignored.
+                            var cert = pupil.CertificationItems.FirstOrDefault(i => i.Subject == subject.Id);
+                            if (cert != null)
+                            {
+                                string markValue = cert.GetMarkValue();
+                                // Blank or whitespace marks are skipped. They leave the subject
+                                // cell empty and are left out of both the pupil's and the class
+                                // averages.
+                                if (!String.IsNullOrWhiteSpace(markValue))
+                                {
+                                    double mv = _markSystem.GetMarkFromText(markValue);
+                                    subjectRoot.InnerText = markValue;
+                                    Mark mark = new Mark();
+                                    mark.SetText(markValue);
+                                    mark.SetMark(mv);
+                                    mark.SetOrder(1);
+                                    marks.Add(mark);
+                                    AddAverage(subject.Id.ToString(), mark);
+                                }
+                            }
+                        }
+
+                        XmlElement subject1 = this.CreateSubElement(subjects, "Subject");
+                        subject1.SetAttribute("Id", "All");
+                        Mark allMark = markManager.CreateCombinedMark(marks, _maxDigitsDisplay);
+                        if (allMark != null)
+                        {
+                            allMark.SetOrder(100);
+                            subject1.InnerText = allMark.GetMarkValue();
+                            // Only a non-empty combined mark counts toward the class overall
+                            // average. Pupils without any marks do not pull it down.
+                            if (allMark.GetMarkValue() != string.Empty)
+                            {
+                                AddAverage("All", allMark);
+                            }
+                        }
+
+                        // This element is written once for every pupil who has subjects. Its value
+                        // is the count times 8, so a count of 12 gives 96.
+                        XmlElement mn =
+                            this.CreateSubElement(items, "maxSubjectText",
+                                (subjectCount * 8).ToString(CultureInfo.InvariantCulture));
+                    }
+
+                    this.CreateSubElement(pupilElement, "FullName", pupil.GetFullName(order));
+                    // Order values step by 10, giving 1, 11, 21 and so on for successive pupils.
+                    order = order + 10;
+                }
+
+                if (_subjects.Any())
+                {
+                    XmlElement averages = this.CreateSubElement(items, "Subjects");
+                    foreach (var subject in _subjects)
+                    {
+                        var id = subject.Id.ToString();
+                        XmlElement subjectRoot = this.CreateSubElement(averages, "Subject");
+                        XmlElement subjectElement = this.CreateSubElement(subjectRoot, "Title", subject.Name);
+                        subjectRoot.SetAttribute("Id", id);
+                        // A subject that no pupil has a mark for gets no "All" element at all.
+                        if (_subjectAverages.ContainsKey(id))
+                        {
+                            var mark = MarkManager.CreateMarkManager(_subjectAverages[id], _markSystem)
+                                .CreateCombinedMark(_subjectAverages[id], _maxDigitsDisplay);
+                            this.CreateSubElement(subjectRoot, "All",
+                                mark != null ? mark.GetMarkValue() : string.Empty);
+                        }
+                    }
+
+                    XmlElement lvAvg = this.CreateSubElement(averages, "Subject");
+                    var value = string.Empty;
+                    // The "All" key exists only if at least one pupil had a non-empty combined
+                    // mark. Otherwise the overall class value stays empty.
+                    if (_subjectAverages.Any(a => a.Key == "All"))
+                    {
+                        value = MarkManager.CreateMarkManager(_subjectAverages["All"], _markSystem)
+                            .CreateCombinedMark(_subjectAverages["All"], _maxDigitsDisplay)
+                            .GetMarkValue();
+                    }
+
+                    var allValue = this.CreateSubElement(lvAvg, "All", value);
+                    lvAvg.SetAttribute("Id", "All");
+                }
+            }
+
+            // The report element is attached to the document only after it is fully built, and
+            // then the whole document is saved to the report file path.
+            XmlNode generalXml = this.XmlDoc.AppendChild(report);
+            this.XmlDoc.Save(this.XmlFilePath);
+        }
+
+        private bool IsCourseSubject(Subject s)
+        {
+            return s.Course == _courseViewModel.Id;
+        }
+    }
+}

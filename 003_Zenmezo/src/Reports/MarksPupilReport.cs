@@ -1,0 +1,468 @@
+using Zenmezo.DataAccess.Entities;
+using Zenmezo.Models;
+using Zenmezo.Utils;
+using Zenmezo.Utils.Marks;
+using Zenmezo.ViewModels;
+using Zenmezo.ViewModels.Marks;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Globalization;
+using System.Linq;
+using System.Windows;
+using System.Windows.Media;
+using System.Xml;
+using Charts = DevExpress.Xpf.Charts;
+
+namespace Zenmezo.Reports
+{
+    public sealed class MarksPupilReport : ReportBase
+    {
+        private PageOrientation defaultPageOrientation;
+        private readonly FilterCriteriaBase _filterCriteria;
+
+        private CourseViewModel _courseViewModel;
+
+        /// <summary>
+        /// Static so that the static StyleChart, passed as a chart style callback, can read it.
+        /// Each new report overwrites it for every instance.
+        /// </summary>
+        private static MarkSystemBase _markSystem;
+        private MarkSystemConfig _markSystemConfig;
+
+        private PupilViewModel _pupil;
+        private bool showPupilAndCourse = false;
+
+        public MarksPupilReport(CourseViewModel course, PupilViewModel pupil)
+        {
+            _courseViewModel = course;
+            _pupil           = pupil;
+
+            _markSystemConfig = _courseViewModel.ConfigFile();
+            _markSystem       = MarkSystemBase.CreateFromMarkSystem(MarkSystemProvider.GetMarkSystem(), _markSystemConfig.MarkSystem);
+
+            _filterCriteria = new FilterCriteriaBase
+                              {
+                                Pupil  = pupil.Pupil.ID,
+                                Course = _courseViewModel.Course.ID
+                              };
+
+            // Reports default to A4. Orientation is left to whatever value DefaultPageOrientation
+            // is given.
+            DefaultPageSize = PageSize.A4;
+        }
+
+        public override PageOrientation DefaultPageOrientation
+        {
+            set { defaultPageOrientation = value; }
+            get { return defaultPageOrientation; }
+        }
+
+        private static void StyleChart(Charts.ChartControl chart)
+        {
+            // This assumes the chart uses a 2D XY diagram. Any other diagram type makes the cast
+            // throw.
+            var diagram = (Charts.XYDiagram2D) chart.Diagram;
+
+            var borderThickness = new Thickness();
+            Brush brush;
+
+            brush = System.Windows.Media.Brushes.Transparent;
+
+            //Add some space to set the size correctly
+            var fontSizeY = diagram.AxisY.Label.FontSize;
+            // The larger label font on both axes leaves room so the chart sizes correctly.
+            fontSizeY += 12;
+
+            chart.BorderBrush     = brush;
+            chart.Background      = brush;
+            chart.BorderThickness = borderThickness;
+
+            var palette = new Charts.CustomPalette();
+            // A single black palette entry keeps the line black to match the print colours.
+            palette.Colors.Add((Color)ColorConverter.ConvertFromString("#FF000000"));
+
+            chart.Palette = palette;
+
+            // Only the first series is styled as a line with markers.
+            var l1 = diagram.Series.FirstOrDefault() as Charts.LineSeries2D;
+            l1.MarkerVisible = true;
+            l1.MarkerSize    = 4;
+            l1.LineStyle     = new Charts.LineStyle(2);
+
+            diagram.BarDistance = 4;
+
+            diagram.DefaultPane = new Charts.Pane
+                                  {
+                                    MirrorHeight   = 100,
+                                    DomainBrush    = brush,
+                                    DomainBorderBrush = brush
+                                  };
+
+            var axisY   = diagram.AxisY;
+
+            // The Y range is pinned to the mark system's minimum and maximum, so every chart uses
+            // the same scale whatever the data.
+            axisY.WholeRange = new Charts.Range { AutoSideMargins = true };
+            axisY.WholeRange.SetMinMaxValues(_markSystem.MinValue, _markSystem.MaxValue);
+
+            axisY.CustomLabels.AddRange( _markSystem.GetCustomLabels());
+            // With the axis reversed, MinValue is drawn at the top.
+            axisY.Reverse                            = true;
+            axisY.Label.SetValue(System.Windows.Controls.Control.ForegroundProperty, new BrushConverter().ConvertFromString("#FF000000"));
+            axisY.Label.FontSize                     = fontSizeY;
+            axisY.SetValue(Charts.AxisBase.GridLinesBrushProperty, new BrushConverter().ConvertFromString("#FFE5E5E5"));
+            axisY.SetValue(Charts.Axis2D.BrushProperty, new BrushConverter().ConvertFromString("#FF000000"));
+            axisY.Interlaced                         = false;
+            axisY.TickmarksMinorVisible              = false;
+            axisY.TickmarksVisible                   = false;
+            //Font
+
+            const string font = "Titillium Web";
+            axisY.Label.ElementTemplate = (DataTemplate) TryFindResource(font);
+
+            var resolveOverlappingOptions = new Charts.AxisLabelResolveOverlappingOptions();
+
+            // Labels are never hidden, rotated or staggered, so every custom mark label stays in
+            // place even if labels overlap.
+            resolveOverlappingOptions.AllowHide   = false;
+            resolveOverlappingOptions.AllowRotate = false;
+            resolveOverlappingOptions.AllowStagger = false;
+
+            Charts.Axis2D.SetResolveOverlappingOptions(axisY.Label, resolveOverlappingOptions);
+
+            var axisX = diagram.AxisX;
+
+            // X labels are hidden, so the font and colour set below only matter if they are made
+            // visible.
+            axisX.Label.Visible             = false;
+            axisX.Label.FontSize                    = fontSizeY;
+            axisX.Label.SetValue(System.Windows.Controls.Control.ForegroundProperty, new BrushConverter().ConvertFromString("#FF000000"));
+            axisX.SetValue(Charts.AxisBase.GridLinesBrushProperty, new BrushConverter().ConvertFromString("#FFE5E5E5"));
+            axisX.SetValue(Charts.Axis2D.BrushProperty, new BrushConverter().ConvertFromString("#FF000000"));
+            axisX.Interlaced                         = false;
+            axisX.TickmarksMinorVisible              = false;
+            axisX.TickmarksVisible                   = false;
+        }
+
+        private void AppendNodeChart(XmlElement parent, string name, string subject, List<ChartSeriesItem> series)
+        {
+            // No image and no XML node are produced when there is nothing to plot.
+            if (!series.Any())
+                return;
+            // The file name is derived from the page data path plus the subject. The XML refers to
+            // it relative to an images folder.
+            string fileName = (PageDataPath + @"\" + subject).ToFileName() + ".png";
+
+            Charting c = new Charting(Charting.ChartingTypes.Line);
+            c.FileName = System.IO.Path.Combine(ImageDirectory, fileName);
+            c.DataOrientation = 0;
+            c.Horizontal = 0;
+            c.BackgroundColor = "#FFFFFF";
+            c.ForegroundColor = "#000000";
+            c.SetSeries(series);
+            c.SetStyle(StyleChart);
+            // The image must be rendered before Dispose. The XML node is added afterwards, so it
+            // points at a file that already exists.
+            c.RenderImage();
+            c.Dispose();
+            XmlElement node = CreateXmlElement(parent, name, "images/" + fileName);
+        }
+
+
+        public override void CreateXml()
+        {
+            // A null period means no certificate period is pending. Every test is then included
+            // below, whatever its period.
+            int? period = _pupil.PupilWorkAsMarks.NextCertification().Period;
+
+            XmlElement xmlData = XmlDocument.CreateElement("zenmezo");
+            xmlData.SetAttribute("reporttype", GetType().ToString());
+
+            string reportTitle = Defaults.CourseReportMarksCertificatesPeriodTitle;
+
+            // Only 0 and 1 add a suffix. Any other period, or null, leaves the base title
+            // unchanged.
+            if (period == 0)
+                reportTitle += " Semester";
+            else if (period == 1)
+                reportTitle += " Final";
+
+            xmlData.AppendChild(CreateXmlElementPageData(_filterCriteria, reportTitle));
+
+            CreateXmlElementsAddress(_pupil.User);
+
+            xmlData.AppendChild(CreateXmlElementMark());
+
+            XmlElement mainElement = CreateXmlElementLabels(
+
+                    new Dictionary<string, string>
+                    {
+                        ["area1"] = "Mark",
+                        ["area2"] = "Certification",
+                        ["area3"] = "Comment",
+                        ["area4"] = "Subject",
+                        ["area5"] = "Certificate Period",
+                        ["area6"] = "Teacher",
+                        ["area7"] = "Email",
+                        ["area8"] = "Class",
+                        ["area9"] = "Final",
+                        ["area10"] = "Semester",
+                        ["area11"] = "Certification Area",
+                    });
+
+            xmlData.AppendChild(mainElement);
+
+            CreateXmlElement(xmlData, "ShowPupilAndCourse", showPupilAndCourse.ToString());
+
+            XmlElement subjectsNode = CreateXmlElement(xmlData, "Subjects");
+
+
+            // The Where keeps tests of the current period, or all tests when the period is null.
+            var testItems = new System.Collections.ObjectModel.ObservableCollection<PupilTestItemViewModel>(
+
+                    _pupil.PupilWorkAsMarks.GetTests()
+                        .Where(i => i.Period == period || !period.HasValue)
+                        .ToList()
+
+                );
+
+
+            var certificationItems = _pupil.PupilWorkAsMarks.GetCertifications().ToList();
+
+            // Subjects are collected from the tests themselves, so a subject with no tests in the
+            // period gets no node. Nulls are dropped before sorting by Sequence, then by Name.
+            foreach (var subject in testItems.Select(s => s.SubjectAssigned).Distinct().Where(y => y != null).OrderBy(x => x.Sequence).ThenBy(x => x.Name).ToList())
+            {
+                var subjectMarks = testItems.Where(p => p.SubjectAssigned.ID == subject.ID).Select(x => x.Mark).ToList();
+
+                if (subjectMarks.Any())
+                {
+                    XmlElement subjectNode = CreateXmlElement(subjectsNode, "Subject");
+                    CreateXmlElementCData(subjectNode, "Name", subject.Name);
+                    var subj = new MarkManager(subjectMarks, _markSystem);
+                    var markAndSubjectTotal  = subj.TotalByCategory(subject, null);
+
+                    if (markAndSubjectTotal != null)
+                    {
+                        CreateXmlElement(subjectNode, "TotalMark", markAndSubjectTotal.GetFormattedText());
+                    }
+
+                    // This runs before the Certification element is written, so the written value
+                    // reflects the certification state after the subject is removed.
+                    _pupil.PupilWorkAsMarks.RemovePupilCertification(subject);
+                    CreateXmlElement(subjectNode, "Certification", subject.Name, _pupil.PupilWorkAsMarks.Certification);
+
+                    var hasCertifications = AppendCertifications(subjectNode, subject, certificationItems);
+                    // This lists only marks attached directly to the subject, with neither an area
+                    // group nor a subject area. Grouped marks are written by the two blocks below.
+                    var hasMarks          = AppendMarks(subjectNode, testItems.Where(x => x.SubjectAssigned.ID == subject.ID && x.AreaGroupAssigned == null && x.SubjectAreaAssigned == null));
+                    AppendAreaGroupMarks(testItems, subject, subjectMarks, subjectNode);
+
+                    // The area list comes from all of the subject's marks, but the query below
+                    // keeps only tests without an area group. An area used only inside groups
+                    // therefore adds no SubjectArea node, and SubjectAreas can end up empty.
+                    var sas = subjectMarks.Select(s => s.SubjectAreaAssigned).Distinct().Where(y => y != null).OrderBy(x => x.Name).ToList();
+
+                    if (sas.Any())
+                    {
+                        XmlElement areasNode = CreateXmlElement(subjectNode, "SubjectAreas");
+
+                        foreach (var subjectArea in sas)
+                        {
+                            var tests = testItems.Where(p => p.SubjectAssigned.ID == subject.ID && p.SubjectAreaAssigned != null && p.AreaGroupAssigned == null && p.SubjectAreaAssigned.ID == subjectArea.ID);
+                            AppendSubjectAreaMarks(areasNode, subjectArea,tests);
+                        }
+                    }
+
+                    // Empty=false is written only when the subject has at least one subject area.
+                    // Otherwise no Empty element is written for the subject.
+                    if (sas.Any() )
+                    {
+                        CreateXmlElement(subjectNode, "Empty", false.ToString());
+                    }
+                }
+            }
+
+            // This runs once after all subjects, so the per-subject removals above still apply
+            // while the XML is built.
+            _pupil.PupilWorkAsMarks.RemovePupilCertification(_pupil.PupilWorkAsMarks.ModelResetCertification());
+
+            // The root is attached only once complete, and the document is saved to the data file
+            // for the XSLT renderer.
+            XmlDocument.AppendChild(xmlData);
+            XmlDocument.Save(DataFilePath);
+        }
+
+        private bool AppendCertifications(XmlElement subjectNode, Subject subject, List<CertificationItemViewModel> certificationItems)
+        {
+            // A certification without a subject maps to Guid.Empty. It matches only a subject
+            // whose ID is Guid.Empty.
+            var items = certificationItems.Where(x => (x.SubjectAssigned == null ? Guid.Empty : x.SubjectAssigned.ID) == subject.ID);
+
+            if (items.Any())
+            {
+                XmlElement certificationsNode = CreateXmlElement(subjectNode, "Certifications");
+
+                var count = 1;
+
+                foreach (var certificationItem in items)
+                {
+                    // A certification without an assigned period is still listed, shown as "n.a.".
+                    var value = (certificationItem.PeriodAssigned == null) ? "n.a." : certificationItem.PeriodAssigned;
+
+                    // The Period element is the 1-based sequence, for example Sequence 0 is
+                    // written as "1".
+                    AppendCertification(certificationsNode, value, certificationItem.Comment, (certificationItem.Sequence + 1).ToString(CultureInfo.InvariantCulture));
+
+                    count += 1;
+                }
+
+                bool empty = false;
+
+                // Empty is true only when every certification lacks a period, for example 3 of 3
+                // unassigned. One assigned period makes it false.
+                if (items.Count(d => d.PeriodAssigned == null) == items.Count())
+                    empty = true;
+
+                CreateXmlElement(certificationsNode, "Empty", empty.ToString());
+
+                return true;
+            }
+            return false;
+        }
+
+        private void AppendCertification(XmlElement certificationsNode, string value, string comment, string period)
+        {
+            XmlElement certificationNode = CreateXmlElement(certificationsNode, "Certification");
+
+            CreateXmlElement(certificationNode, "Value", value);
+
+            CreateXmlElementCData(certificationNode, "Comment", comment);
+
+            CreateXmlElement(certificationNode, "Period", period);
+        }
+
+        /// <summary>
+        ///     Divide marks against groups in this method
+        /// </summary>
+        private bool AppendAreaGroupMarks(System.Collections.ObjectModel.ObservableCollection<PupilTestItemViewModel> testItems, Subject subject, List<Mark> subjectMarks,
+            XmlElement subjectNode)
+        {
+            // Groups are taken from the subject's marks, with nulls removed, and sorted by name.
+            var areaGroups        = subjectMarks.Select(x => x.AreaGroupAssigned).Distinct().Where(y => y != null).OrderBy(a => a.Name).ToList();
+
+            if (areaGroups.Any())
+            {
+                XmlElement ags = CreateXmlElement(subjectNode, "AreaGroups");
+
+                foreach (var areaGroup in areaGroups)
+                {
+                    var _xmlElement = CreateXmlElement(ags, "AreaGroup");
+
+                    var agms = subjectMarks.Where(x => x.AreaGroupAssigned != null && x.AreaGroupAssigned.ID == areaGroup.ID).ToList();
+
+                    var text = areaGroup.Name;
+
+                    // A nonzero sequence is appended to the name, for example "Algebra" with
+                    // Sequence 2 becomes "Algebra <2>". Sequence 0 shows the bare name.
+                    if (areaGroup.Sequence != 0)
+                    {
+                        text = text +" <"+ areaGroup.Sequence.ToString() + ">";
+                    }
+
+                    CreateXmlElementCData(_xmlElement, "Name", text);
+
+                    // The total covers only this group's marks. It is omitted when TotalByCategory
+                    // returns null.
+                    var ma = new MarkManager(agms, _markSystem).TotalByCategory(areaGroup, null);
+
+                    if (ma != null)
+                        CreateXmlElement(_xmlElement, "TotalMark", ma.GetFormattedText());
+
+                    var areas = agms.Select(s => s.SubjectAreaAssigned).Distinct().Where(y => y != null).OrderBy(x => x.Name).ToList();
+
+                    if (areas.Any())
+                    {
+                        XmlElement areasNode = CreateXmlElement(_xmlElement, "SubjectAreas");
+
+                        foreach (var area in areas)
+                        {
+                            // Tests must match subject, group and area all at once, so a test
+                            // lacking either a group or an area never appears here.
+                            var tests = testItems.Where(p => p.SubjectAssigned.ID == subject.ID && p.AreaGroupAssigned != null && p.AreaGroupAssigned.ID == areaGroup.ID && p.SubjectAreaAssigned != null && p.SubjectAreaAssigned.ID == area.ID);
+                            AppendSubjectAreaMarks(areasNode, area, tests);
+                        }
+                    }
+                }
+
+                return true;
+            }
+            return false;
+        }
+
+        private void AppendSubjectAreaMarks(XmlElement parent, SubjectArea subjectArea, IEnumerable<PupilTestItemViewModel> tests)
+        {
+            // No SubjectArea node is created for an area with no matching tests, which keeps empty
+            // areas out of the report.
+            if (!tests.Any())
+                return;
+
+            XmlElement subjectAreaNode = CreateXmlElement(parent, "SubjectArea");
+
+            var subjectAreaMarks = tests.Select(x => x.Mark).ToList();
+
+            var text = subjectArea.Name;
+
+            // This uses the same naming rule as area groups: "Name <n>" only for a nonzero
+            // sequence.
+            if (subjectArea.Sequence != 0)
+            {
+                text = text + " <" + subjectArea.Sequence.ToString() + ">";
+            }
+
+            CreateXmlElementCData(subjectAreaNode, "Name", text);
+
+            var ts = new MarkManager(subjectAreaMarks, _markSystem);
+            var ma = ts.TotalByCategory(subjectArea, null);
+
+            if (ma != null)
+                CreateXmlElement(subjectAreaNode, "TotalMark", ma.GetFormattedText());
+
+            var empty = AppendMarks(subjectAreaNode, tests);
+        }
+
+        private bool AppendMarks(XmlElement parent,  IEnumerable<PupilTestItemViewModel> tests)
+        {
+            // The Marks node is always created, even with no tests. The method returns true when
+            // nothing was written.
+            var empty = true;
+
+            XmlElement marksNode = CreateXmlElement(parent, "Marks");
+
+            // Marks are listed with the newest assignment first.
+            foreach (var testItem in tests.OrderByDescending(x => x.Assigned))
+            {
+                XmlElement markNode = CreateXmlElement(marksNode, "Mark");
+
+                CreateXmlElementCData(markNode, "TestName", testItem.Test.Name);
+                CreateXmlElementCData(markNode, "Comment", testItem.Comment);
+                CreateXmlElement(markNode, "Date", testItem.Assigned);
+                CreateXmlElement(markNode, "Weight", testItem.Mark.Weight.ToString(CultureInfo.InvariantCulture));
+                CreateXmlElement(markNode, "Value", testItem.Mark.GetFormattedText());
+
+                empty = false;
+            }
+
+            return empty;
+        }
+
+        [Localizable(false)]
+        public override void LoadResources()
+        {
+            base.LoadResources();
+            // The XSLT is added after the base resources are loaded.
+            AddResources(new List<string> { "MarksPupilReport.xslt" });
+        }
+    }
+}

@@ -1,0 +1,1015 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Xml;
+using Zenmezo.DataAccess;
+using Zenmezo.DataAccess.Entities;
+using Zenmezo.Dialogs;
+using Zenmezo.Mvvm;
+using Zenmezo.Utils;
+using Zenmezo.Utils.Marks;
+using Zenmezo.ViewModels;
+using Zenmezo.ViewModels.Marks;
+using Guids = Zenmezo.DataAccess.Guids;
+
+namespace Zenmezo.Reports
+{
+    /// <summary>
+    /// Builds the per-subject marks report XML and lays its columns out across pages. There is one
+    /// row per pupil, and the column blocks run in this order: subject-area tests and averages,
+    /// area-group averages, then (for MarksSubject only) half-year and certificate columns.
+    /// </summary>
+    public sealed class MarksSubjectReport : ReportBase
+    {
+        #region Private fields
+
+        private PageOrientation _defaultPageOrientation = PageOrientation.LandScape;
+
+        private readonly FilterCriteriaBase _filterCriteria;
+        private readonly CourseViewModel _courseViewModel;
+        private readonly List<PupilViewModel> _pupils;
+        private readonly MarkSystemBase _markSystem;
+        private readonly List<PupilTestItemViewModel> _testItems;
+        private readonly Subject _subject;
+        private readonly List<SubjectArea> _subjectareas;
+        private readonly List<AreaGroup> _subjectgroups;
+        private static bool ShowPupilAndCourse = false;
+        private static int MaxDigits = 0;
+        private readonly bool _showGroupAvgs = false;
+        private readonly int _maxDigitsDisplay;
+        private readonly bool _hasSubjectAreas;
+        private bool _shrinkToFitX = false;
+        private int _tolerancePage = 2;
+        private int _testsPerPage;
+        private readonly ReportTypes _reportType;
+
+        #endregion Private fields
+
+        public MarksSubjectReport(CourseViewModel course, Subject subject, bool showGroupAvgs,
+                                  ReportTypes reportType)
+        {
+            _courseViewModel = course;
+            _pupils = course.Children.OfType<PupilViewModel>().ToList();
+            _reportType = reportType;
+            var markSystemConfiguration = _courseViewModel.ToEntity();
+            _markSystem = Session.Instance.GetMarkSystem(markSystemConfiguration.ToMarkSystemConfig());
+            _testItems = GetTestItems();
+            _subject = subject;
+            _showGroupAvgs = showGroupAvgs;
+            _showGroupAvgs = true;
+            // Areas are sorted by name. Later steps match areas by name (maxItems, header
+            // dictionaries, line 379), so two areas with the same name share one header block, and
+            // the first of them gives the PK and weight.
+            _subjectareas = Session.Instance.SubjectAreas.Where(c => c.FK_Subject == _subject.PK).OrderBy(x => x.Name).ToList();
+            _hasSubjectAreas = _subjectareas.Any() ? true : false;
+
+            // A subject without areas gets one unnamed placeholder area with weight 1 and the
+            // fixed key Guids.OneMinus. Its test items that have no area are pointed at the
+            // placeholder, so the per-area loops still print them. CreateXml detaches them again
+            // after saving.
+            if (!_hasSubjectAreas)
+            {
+                SubjectArea c = new SubjectArea();
+                c.PK = Guids.OneMinus;
+                c.FK_Subject = _subject.PK;
+                c.Name = "";
+                c.Weight = 1;
+                _subjectareas.Add(c);
+
+                // This changes the shared test item view models, not copies. That is why CreateXml
+                // clears the placeholder area at its end.
+                foreach (PupilTestItemViewModel testItem in _testItems.Where(i => i.FK_Subject == _subject.PK && i.SubjectArea == null))
+                    testItem.SubjectArea = c;
+            }
+
+            // This must run before any layout, because every page computation divides by
+            // _testsPerPage.
+            SetTestsPerPage();
+            _subjectgroups = Session.Instance.AreaGroups.Where(c => c.FK_Subject == _subject.PK).OrderBy(x => x.Name).ToList();
+            // Uses the smaller of the configured digit count and MaxDigits.
+            _maxDigitsDisplay = markSystemConfiguration.MaxDigits > MaxDigits ? MaxDigits : markSystemConfiguration.MaxDigits;
+            _filterCriteria = new FilterCriteriaBase { ID_Course = _courseViewModel.CreateCourse().PK };
+            _defaultPageOrientation = PageOrientation.LandScape;
+            SetFileName(Enum.GetName(typeof(ReportTypes), reportType));
+        }
+
+        private void SetTestsPerPage()
+        {
+            // These two mark systems fit 10 test columns on a page; all others fit 8.
+            if (_markSystem.MarkSystemTypeId == MarkSystemTypeIds.Mark_E1_E4G1_G6
+                || _markSystem.MarkSystemTypeId == MarkSystemTypeIds.Mark_V1_V5G3_V5)
+            {
+                _testsPerPage = 10;
+            }
+            else
+            {
+                _testsPerPage = 8;
+            }
+        }
+
+        public override bool ShrinkToFitX
+        {
+            get { return _shrinkToFitX; }
+            set { _shrinkToFitX = value; }
+        }
+
+        public override PageOrientation DefaultPageOrientation
+        {
+            get { return _defaultPageOrientation; }
+            set { _defaultPageOrientation = value; }
+        }
+
+        #region Private methods
+
+        /// <summary>
+        /// Collects the test items of every pupil in the course, across all subjects and periods.
+        /// CreateXml filters them per pupil, period and subject.
+        /// </summary>
+        private List<PupilTestItemViewModel> GetTestItems()
+        {
+            List<PupilTestItemViewModel> list = new List<PupilTestItemViewModel>();
+
+            foreach (PupilViewModel pupilViewModel in _pupils)
+                list.AddRange(pupilViewModel.Tests.GetPupilTestItems());
+
+            return list;
+        }
+
+        /// <summary>
+        /// Writes the whole report in one pass. It first collects marks per pupil into the
+        /// dictionaries below, then lays out the header columns page by page. After that it appends
+        /// the class-wide averages and the page count, saves to FullPath, and finally undoes the
+        /// placeholder subject area.
+        /// </summary>
+        public override void CreateXml()
+        {
+            XmlElement reportNode = Document.CreateElement("Report");
+            reportNode.SetAttribute("ReportType", Enum.GetName(typeof(ReportTypes), _reportType));
+            string file = string.Empty;
+            // The period is taken from the selected pupil's settings and applies to every pupil.
+            // Null means all periods (see the filter at line 209). Periods 1 and 2 add "_1" or
+            // "_2" to the filter-criteria node name; any other value adds nothing.
+            int? period = _courseViewModel.SelectedPupil.Tests.Settings.Period;
+
+            if (period == 1)
+            {
+                file = "_1";
+            }
+            else if (period == 2)
+            {
+                file = "_2";
+            }
+
+            XmlNode markGeneralNode = reportNode.AppendChild(GenerateFilterCriteria(_filterCriteria, "FilterCriteria_S" + _subject.Name + file));
+
+            AddColumHeaders(_courseViewModel.Columns);
+
+            // Maps each test-category key to its certificate text. TcA's entry also seeds the
+            // column-width measure at line 188, and TcE's entry prefixes the average-column labels
+            // at line 271.
+            var certs = new Dictionary<string, string>
+                            {
+                                {Constants.TcA, Constants.TcACert},
+                                {Constants.TcB, Constants.TcBCert},
+                                {Constants.TcE, Constants.TcECert},
+                                {Constants.TcF, Constants.TcFCert},
+                                {Constants.TcH, Constants.TcHCert},
+                                {Constants.TcK, Constants.TcKCert},
+                                {Constants.TcL, Constants.TcLCert},
+                                {Constants.TcP, Constants.TcPCert},
+                                {Constants.TcS, Constants.TcSCert},
+                                {Constants.TcSE, Constants.TcSECert}
+                            };
+            XmlNode markGeneralPupilsNode = reportNode.AppendChild(GenerateCertificationCriteria(certs));
+
+            AppendChildElementWithValue(reportNode, "MarkSystem", _markSystem.MarkSystemTypeId.ToString());
+
+            XmlElement markGeneralPupilsNodeIsFromPreviousSchoolYear = AppendChildElementWithValue(reportNode, "MarkGeneralPupilsNodeIsFromPreviousSchoolYear", (ShowPupilAndCourse ? true : false).ToString());
+            XmlElement mainsubjectareapupilsgroupsNode = null;
+
+            // The element name depends on the report type (see AppendPupilsNode).
+            mainsubjectareapupilsgroupsNode = AppendPupilsNode(reportNode);
+
+            XmlElement mainsubjectareapupilgroupNode =
+                AppendChildElement(mainsubjectareapupilsgroupsNode, "mainsubjectareapupilgroup");
+
+            XmlElement mainsubjectareapupilNode =
+                AppendChildElement(mainsubjectareapupilgroupNode, "mainsubjectareapupilnode");
+
+            XmlElement subjectareapupilsgroupsNode =
+                AppendChildElement(mainsubjectareapupilNode, "subjectareapupilsgroup");
+
+            // These header holders are created for every report type. Their page numbers are only
+            // set by CalculateCertificationAndAveragesPage, which runs only for MarksSubject.
+            XmlElement subjectareapupilgroupNode =
+                AppendChildElement(mainsubjectareapupilNode, "subjectareapupilgroup");
+
+            XmlElement subjectareapupilNode =
+                AppendChildElement(mainsubjectareapupilNode, "subjectareapupilnode");
+
+            XmlElement certSecondHalfYearHeaderNode =
+                AppendChildElement(mainsubjectareapupilNode, "certsecondhalfyear");
+
+            XmlElement certTotalAverageNode =
+                AppendChildElement(mainsubjectareapupilNode, "certtotalaverage");
+
+            AppendChildElementWithValue(reportNode, "TestsPerPage", _testsPerPage.ToString());
+            #region AddingData
+            // With no pupils the report holds only the header skeleton: no marks, no page count
+            // and no ReportConfiguration.
+            if (_pupils.Any())
+            {
+                // count is a running width measure. It starts at the length of the TcA certificate
+                // text, is passed through GetMaxLength for every test name written, and sets the
+                // ReportConfiguration value at line 591.
+                int count = certs[Constants.TcA].Length;
+                XmlElement testitemsNode = AppendChildElement(mainsubjectareapupilsgroupsNode, "testitems");
+                // maxItems records each area that at least one pupil has items in. Its keys drive
+                // the header loop at line 376.
+                Dictionary<string, int> maxItems = new Dictionary<string, int>();
+                List<ReportHeader> averagesHeaders = new List<ReportHeader>();
+                Dictionary<string, List<ReportHeader>> subjecttestHeaders = new Dictionary<string, List<ReportHeader>>();
+                Dictionary<string, List<string>> avgsTestHeaders = new Dictionary<string, List<string>>();
+                Dictionary<Guid, List<Mark>> subjectareasTestMarks = new Dictionary<Guid, List<Mark>>();
+                Dictionary<string, List<Mark>> subjectareasAvgMarks = new Dictionary<string, List<Mark>>();
+                Dictionary<Guid, List<Mark>> averageMarks = new Dictionary<Guid, List<Mark>>();
+                List<Mark> averageAveragesFirstHalfYearPupilMarks = new List<Mark>();
+                List<Mark> averageAveragesSecondHalfYearPupilMarks = new List<Mark>();
+                List<Mark> averageCertsFirstHalfYearPupilMarks = new List<Mark>();
+                List<Mark> averageCertsSecondHalfYearPupilMarks = new List<Mark>();
+                List<Mark> averageTotalCertsPupilMarks = new List<Mark>();
+                List<Mark> markGeneralOfAllPupils = new List<Mark>();
+                int columnIndex = 1;
+                // Every average item gets its own label. Dictionary.Add throws if the same item
+                // view model is added twice.
+                Dictionary<PupilTestItemViewModel, string> groupedGroupTempValues = new Dictionary<PupilTestItemViewModel, string>();
+
+                foreach (PupilViewModel pupil in _pupils)
+                {
+                    XmlElement mainpupilmarkNode = AppendChildElement(testitemsNode, "mainpupilmark");
+                    // Keeps this pupil's items of the chosen period, or all periods when none is
+                    // chosen. The subject filter is applied later, per area and group.
+                    List<PupilTestItemViewModel> testitemsfromsubject = _testItems
+                                        .Where(p => p.PupilTest.FK_Pupil == pupil.Pupil.PK)
+                                        .Where(i => i.Period == period || !period.HasValue)
+                                        .ToList();
+
+                    // One mark manager is built over all of the pupil's items. The area, group and
+                    // subject averages below are all derived from it.
+                    MarkManager pupilGeneralMarkManager = testitemsfromsubject.ToList().Select(m => m.ToMark()).ToList().GenerateMarkManagerWithMarks(_markSystem);
+                    XmlElement subjectareapupilmarkNode = AppendChildElement(mainpupilmarkNode, "subjectareapupilmark");
+
+                    foreach (SubjectArea subjectarea in _subjectareas)
+                    {
+                        // Items are ordered by course date, so tests appear chronologically within
+                        // an area.
+                        List<PupilTestItemViewModel> items = testitemsfromsubject
+                            .Where(s => s.Subject.PK == _subject.PK && s.SubjectArea != null && s.SubjectArea.PK == subjectarea.PK)
+                            .OrderBy(x => x.CourseDate).ToList();
+
+                        // An area with no items for this pupil writes no pupilmark node. The pupil
+                        // then has no cell for that area, and its marks are left out of the area's
+                        // class average.
+                        if (items.Any())
+                        {
+                            XmlElement pupilmarkNode = AppendChildElement(subjectareapupilmarkNode, "pupilmark");
+                            pupilmarkNode.SetAttribute(Constants.SubjectArea, subjectarea.PK.ToString());
+                            List<PupilTestItemViewModel> tests = items.Where(x => x.WeightTest == WeightTestType.Test).ToList();
+                            List<PupilTestItemViewModel> avgs;
+
+                            Mark subjectareaMark;
+
+                            if (tests.Any())
+                            {
+                                var testsNode = AppendChildElement(pupilmarkNode, "tests");
+                                foreach (PupilTestItemViewModel testItem in tests)
+                                {
+                                    count = AddSubjectTestItems(count, testsNode, testItem);
+
+                                    // Marks are collected per test across all pupils. They feed
+                                    // the per-test class average written on the header at line
+                                    // 437.
+                                    if (!subjectareasTestMarks.ContainsKey(testItem.Test.PK))
+                                    {
+                                        subjectareasTestMarks.Add(
+                                            testItem.Test.PK, new List<Mark>());
+                                    }
+
+                                    subjectareasTestMarks[testItem.Test.PK].Add(testItem.ToMark());
+
+                                    if (!subjecttestHeaders.ContainsKey(subjectarea.Name))
+                                    {
+                                        subjecttestHeaders.Add(subjectarea.Name, new List<ReportHeader>());
+                                    }
+
+                                    // Only the first pupil who has a test adds its header. Later
+                                    // pupils just add marks, so each test gets one column.
+                                    if (!subjecttestHeaders[subjectarea.Name].Any(x => x.FK == testItem.Test.PK))
+                                    {
+                                        subjecttestHeaders[subjectarea.Name].Add(
+                                            new ReportHeader(
+                                                testItem.Test.PK, testItem.Name, testItem.CourseDate,
+                                                testItem.Test.Weight));
+                                    }
+                                }
+                            }
+
+                            avgs = items.Where(x => x.WeightTest == WeightTestType.Average).ToList();
+
+                            if (avgs.Any())
+                            {
+                                XmlElement avgresultNode = AppendChildElement(pupilmarkNode, "avgresult");
+                                // Average columns are numbered from 1 per pupil and per area. The
+                                // label (TcE certificate text + separator + number) lines up by
+                                // position, not by the average item's identity. For example, a
+                                // pupil's second average in an area is always labelled "...2".
+                                int tempColumnIndex = 1;
+                                foreach (PupilTestItemViewModel avgTestItem in avgs)
+                                {
+                                    count = AddSubjectTestItems(count, avgresultNode, avgTestItem, tempColumnIndex);
+                                    string averageAveragesTempValue = certs[Constants.TcE] + Constants.HeaderSeparation + tempColumnIndex.ToString();
+                                    groupedGroupTempValues.Add(avgTestItem, averageAveragesTempValue);
+
+                                    if (!avgsTestHeaders.ContainsKey(subjectarea.Name))
+                                    {
+                                        avgsTestHeaders.Add(subjectarea.Name, new List<string>());
+                                    }
+
+                                    if (!avgsTestHeaders[subjectarea.Name].Where(x => x == averageAveragesTempValue).Any())
+                                    {
+                                        avgsTestHeaders[subjectarea.Name].Add(averageAveragesTempValue);
+                                    }
+
+                                    tempColumnIndex = tempColumnIndex + 1;
+                                }
+                            }
+
+                            AppendChildElement(pupilmarkNode, "avgtestresult", subjectarea.Name);
+
+                            // This holds the item count of the first pupil seen with this area.
+                            // Only the key is used later.
+                            if (!maxItems.ContainsKey(subjectarea.Name))
+                            {
+                                maxItems.Add(subjectarea.Name, avgs.Count() + tests.Count());
+                            }
+
+                            subjectareaMark = pupilGeneralMarkManager.GenerateAverageMark(subjectarea, _maxDigitsDisplay);
+
+                            // Areas without a computable average write no markSubjectarea node and
+                            // add nothing to the class average.
+                            if (subjectareaMark != null)
+                            {
+                                XmlElement subjectareaAvgMarkNode = AppendChildElementWithValue(pupilmarkNode, "markSubjectarea", subjectareaMark.ToString());
+                                if (!subjectareasAvgMarks.ContainsKey(subjectarea.Name))
+                                {
+                                    subjectareasAvgMarks.Add(subjectarea.Name, new List<Mark>());
+                                }
+
+                                subjectareasAvgMarks[subjectarea.Name].Add(subjectareaMark);
+                            }
+                        }
+                    }
+
+                    if (_showGroupAvgs)
+                    {
+                        XmlElement pupilmarkgroupNode = AppendChildElement(mainpupilmarkNode, "subjectarea");
+
+                        foreach (AreaGroup areagroup in _subjectgroups)
+                        {
+                            var groupedItems = testitemsfromsubject
+                                .Where(s => s.Subject.PK == _subject.PK && s.AreaGroup != null && s.AreaGroup.PK == areagroup.PK)
+                                .OrderBy(x => x.CourseDate).ToList();
+
+                            if (groupedItems.Any())
+                            {
+                                XmlElement pupilmarkareaNode = AppendChildElement(pupilmarkgroupNode, Constants.MarkNode);
+                                pupilmarkareaNode.SetAttribute(Constants.SubjectArea, areagroup.PK.ToString());
+
+                                XmlElement avgtestresultNode = AppendChildElement(pupilmarkareaNode, "avgtestresult", areagroup.Name);
+
+                                // A group header is added once, the first time any pupil has items
+                                // in that group.
+                                if (averagesHeaders.All(x => x.FK != areagroup.PK))
+                                {
+                                    averagesHeaders.Add(new ReportHeader(areagroup.PK, areagroup.Name, areagroup.Weight));
+                                }
+
+                                Mark subjectGroupMark = pupilGeneralMarkManager.GenerateAverageMark(areagroup, _maxDigitsDisplay);
+
+                                if (subjectGroupMark != null)
+                                {
+                                    XmlElement subjectGroupMarkNode = AppendChildElementWithValue(pupilmarkareaNode, "avgMarkSubjectarea", subjectGroupMark.ToString());
+
+                                    if (!averageMarks.ContainsKey(areagroup.PK))
+                                    {
+                                        averageMarks.Add(areagroup.PK, new List<Mark>());
+                                    }
+
+                                    averageMarks[areagroup.PK].Add(subjectGroupMark);
+                                }
+                            }
+                        }
+                    }
+
+                    // A pupil with no average for the subject is left out of
+                    // markGeneralOfAllPupils, so they do not lower the class average.
+                    Mark subjectGeneralMark = pupilGeneralMarkManager.GenerateAverageMark(_subject, _maxDigitsDisplay);
+
+                    if (subjectGeneralMark != null)
+                    {
+                        AppendChildElementWithValue(
+                                    mainpupilmarkNode, "markgeneralresult",
+                                    subjectGeneralMark.ToString());
+
+                        markGeneralOfAllPupils.Add(subjectGeneralMark);
+                    }
+
+                    if (_reportType == ReportTypes.MarksSubject)
+                    {
+                        // Adding averages and certifications
+                        CalculateAndSetAveragesAndCertifications(averageAveragesFirstHalfYearPupilMarks, averageAveragesSecondHalfYearPupilMarks, averageCertsFirstHalfYearPupilMarks, averageCertsSecondHalfYearPupilMarks, averageTotalCertsPupilMarks, pupil, mainpupilmarkNode);
+                    }
+
+                    // columnIndex counts pupils from 1 in course order and is used only for the
+                    // display name.
+                    XmlElement pupilDisplayNameNode = AppendChildElement(
+                        mainpupilmarkNode, "pupilDisplayName",
+                        pupil.ToDisplayName(columnIndex));
+                    columnIndex = columnIndex + 1;
+                }
+
+                // pageColumnIndex is the absolute column position across all pages.
+                // columnIndexPerPage is the position within the current page. pageNr is the page
+                // the current column falls on, and it ends as the total page count.
+                int pageColumnIndex = 0;
+                int columnIndexPerPage = 0;
+                int pageNr = 0;
+
+                foreach (string subjectAreaKey in maxItems.Keys)
+                {
+                    XmlElement subjectAreaHeaderNode = AppendChildElement(mainsubjectareapupilgroupNode, "pupilmark");
+                    // Each key came from an entry in _subjectareas, so a match exists.
+                    SubjectArea subjectArea = _subjectareas.FirstOrDefault(x => x.Name == subjectAreaKey);
+                    subjectAreaHeaderNode.SetAttribute(Constants.SubjectArea, subjectArea.PK.ToString());
+                    int headerCount = 0;
+                    int testsWritten = 0;
+
+                    if (subjecttestHeaders.ContainsKey(subjectAreaKey))
+                    {
+                        headerCount += subjecttestHeaders[subjectAreaKey].Count();
+                    }
+
+                    if (avgsTestHeaders.ContainsKey(subjectAreaKey))
+                    {
+                        headerCount += avgsTestHeaders[subjectAreaKey].Count();
+                    }
+
+                    string shortenedName;
+                    XmlElement subjectAreaNameNode;
+                    XmlElement subjectAreaAverageNode;
+
+                    if (subjecttestHeaders.ContainsKey(subjectAreaKey))
+                    {
+                        // The +1 reserves a column for the area's own average, so the page fit
+                        // check covers the whole block.
+                        int testHeaderCount = subjecttestHeaders[subjectAreaKey].Count + 1;
+
+                        // Headers are sorted by the CreatedOn value given to ReportHeader, not by
+                        // first appearance.
+                        foreach (ReportHeader subjecttest in subjecttestHeaders[subjectAreaKey].OrderBy(x => x.CreatedOn))
+                        {
+                            if (avgsTestHeaders.ContainsKey(subjectAreaKey))
+                            {
+                                CalculatePageNumber(ref pageColumnIndex, testsWritten, testHeaderCount + avgsTestHeaders[subjectAreaKey].Count);
+                            }
+                            else
+                            {
+                                CalculatePageNumber(ref pageColumnIndex, testsWritten, testHeaderCount);
+                            }
+
+                            XmlElement testHeaderNode = AppendChildElement(subjectAreaHeaderNode, "testitem", GetShortenedName(subjecttest.Header, 20));
+                            testHeaderNode.SetAttribute(Constants.SubjectArea, subjecttest.FK.ToString());
+                            testHeaderNode.SetAttribute("ReportType", "tests");
+
+                            // A new page starts before the very first column, when this column
+                            // would reach the page limit, or when an area's first test would land
+                            // on the second-last column. The last rule keeps a block from starting
+                            // with a single column before the break. For example, with 8 per page
+                            // and columnIndexPerPage = 6, the first test of a block moves to a new
+                            // page.
+                            if (columnIndexPerPage == 0
+                                || columnIndexPerPage + 1 >= _testsPerPage
+                                || (subjecttestHeaders[subjectAreaKey].First() == subjecttest && columnIndexPerPage + 1 == _testsPerPage - 1))
+                            {
+                                columnIndexPerPage = 0;
+                                pageNr += 1;
+                            }
+
+                            testHeaderNode.SetAttribute("column", columnIndexPerPage.ToString());
+                            testHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
+                            pageColumnIndex += 1;
+                            columnIndexPerPage += 1;
+                            // Every header was added together with its mark list, so this key is
+                            // always present.
+                            List<Mark> testMarks = subjectareasTestMarks[subjecttest.FK];
+
+                            if (testMarks.Any())
+                            {
+                                Mark testAverage = testMarks.GenerateMarkManagerWithMarks(_markSystem).GenerateAverageMark(_maxDigitsDisplay);
+
+                                if (testAverage != null)
+                                {
+                                    testHeaderNode.SetAttribute("average", testAverage.ToString());
+                                }
+                            }
+
+                            testsWritten += 1;
+                        }
+                    }
+
+                    if (avgsTestHeaders.ContainsKey(subjectAreaKey))
+                    {
+                        int avgIndex = 0;
+                        int avgHeaderCount = avgsTestHeaders[subjectAreaKey].Count + 1;
+
+                        // Labels are sorted as strings, so with ten or more average columns "…10"
+                        // sorts before "…2".
+                        foreach (string avgTest in avgsTestHeaders[subjectAreaKey].OrderBy(x => x))
+                        {
+                            // Average columns continue the same block's position count after the
+                            // tests (avgIndex + testsWritten).
+                            CalculatePageNumber(ref pageColumnIndex, avgIndex + testsWritten, avgHeaderCount);
+                            XmlElement avgHeaderNode = AppendChildElement(subjectAreaHeaderNode, "testitem", avgTest);
+                            avgHeaderNode.SetAttribute("ReportType", "avgresult");
+
+                            if (columnIndexPerPage == 0
+                                || columnIndexPerPage + 1 >= _testsPerPage
+                                || (avgsTestHeaders[subjectAreaKey].First() == avgTest && columnIndexPerPage + 1 == _testsPerPage - 1))
+                            {
+                                columnIndexPerPage = 0;
+                                pageNr += 1;
+                            }
+
+                            avgHeaderNode.SetAttribute("column", columnIndexPerPage.ToString());
+                            avgHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
+                            pageColumnIndex += 1;
+                            columnIndexPerPage += 1;
+                            avgIndex += 1;
+                            avgHeaderNode.SetAttribute("index", avgIndex.ToString());
+                        }
+                    }
+
+                    // Area titles over blocks of two columns or fewer are cut to 12 characters so
+                    // they fit the narrow span. A weight other than 1 is appended in parentheses
+                    // after the cut, so it is never cut off.
+                    shortenedName = GetShortenedName(subjectAreaKey, subjectArea.Weight, 30);
+
+                    if (headerCount <= 2)
+                    {
+                        shortenedName = GetShortenedName(subjectAreaKey, subjectArea.Weight, 12);
+                    }
+
+                    subjectAreaNameNode = AppendChildElement(subjectAreaHeaderNode, "avgtestresult", shortenedName);
+
+                    if (subjectArea.Weight != 1)
+                    {
+                        subjectAreaNameNode.SetAttribute("weight", subjectArea.Weight.ToString());
+                    }
+
+                    subjectAreaNameNode.SetAttribute("numberOfPages", pageNr.ToString());
+                    XmlElement headerCountNode = AppendChildElementWithValue(subjectAreaHeaderNode, "count", headerCount.ToString());
+                    subjectAreaAverageNode = AppendChildElementWithValue(subjectAreaHeaderNode, "testitem", GetShortenedName(subjectAreaKey, 20));
+                    subjectAreaAverageNode.SetAttribute("outPutType", "header_item");
+                    subjectAreaAverageNode.SetAttribute("numberOfPages", pageNr.ToString());
+                    // The area's average column takes a layout slot right after its test and
+                    // average columns.
+                    pageColumnIndex += 1;
+                    columnIndexPerPage += 1;
+
+                    if (subjectareasAvgMarks.ContainsKey(subjectAreaKey))
+                    {
+                        Mark subjectAreaAverage = subjectareasAvgMarks[subjectAreaKey].GenerateMarkManagerWithMarks(_markSystem).GenerateAverageMark(_maxDigitsDisplay);
+                        subjectAreaAverageNode.SetAttribute("average", subjectAreaAverage.ToString());
+                    }
+
+                    subjectAreaHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
+
+                    // Copies the area's final page number onto every pupil cell of this area. It
+                    // matches on the first attribute, which AppendChildElement/SetAttribute leaves
+                    // as the SubjectArea PK for pupilmark nodes. Group nodes under "subjectarea"
+                    // carry group keys, so they are not touched here.
+                    foreach (XmlNode pupilMarkNode in testitemsNode)
+                    {
+                        foreach (XmlNode markGroupNode in pupilMarkNode)
+                        {
+                            foreach (XmlNode markNode in markGroupNode)
+                            {
+                                if (markNode.Attributes != null)
+                                {
+                                    if (markNode.Attributes.Count > 0)
+                                    {
+                                        if (markNode.Attributes[0].Value == subjectArea.PK.ToString())
+                                        {
+                                            foreach (XmlElement element in markNode)
+                                            {
+                                                element.SetAttribute("numberOfPages", pageNr.ToString());
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+
+                    // This adds one more gap column between area blocks, on top of the average
+                    // column at line 492.
+                    pageColumnIndex += 1;
+                    columnIndexPerPage += 1;
+                }
+
+                if (averagesHeaders.Any())
+                {
+                    int averagesWritten = 0;
+                    int averagesHeaderCount = 0;
+
+                    // Only the MarksCertificationSubject report reserves an extra column in the
+                    // group-average block's fit check.
+                    if (_reportType == ReportTypes.MarksCertificationSubject)
+                    {
+                        averagesHeaderCount = averagesHeaders.Count + 1;
+                    }
+
+                    if (_reportType == ReportTypes.MarksSubject)
+                    {
+                        averagesHeaderCount = averagesHeaders.Count;
+                    }
+
+                    foreach (ReportHeader averageHeader in averagesHeaders)
+                    {
+                        // Group averages are laid out in first-seen order, after all subject-area
+                        // blocks.
+                        CalculatePageNumber(ref pageColumnIndex, averagesWritten, averagesHeaderCount);
+                        pageColumnIndex += 1;
+                        XmlElement averageHeaderNode = AppendChildElement(mainsubjectareapupilgroupNode, Constants.MarkNode);
+                        averageHeaderNode.SetAttribute(Constants.SubjectArea, averageHeader.FK.ToString());
+
+                        if (columnIndexPerPage == 0
+                            || columnIndexPerPage + 1 >= _testsPerPage
+                            || (averagesHeaders.First() == averageHeader && columnIndexPerPage + 1 == _testsPerPage - 1))
+                        {
+                            columnIndexPerPage = 0;
+                            pageNr += 1;
+                        }
+
+                        averageHeaderNode.SetAttribute("column", columnIndexPerPage.ToString());
+                        averageHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
+                        XmlElement averageNameNode = AppendChildElement(averageHeaderNode, "avgtestresult", GetShortenedName(averageHeader.Header, averageHeader.Weight, 20));
+
+                        if (averageMarks.ContainsKey(averageHeader.FK))
+                        {
+                            Mark groupAverage = averageMarks[averageHeader.FK].GenerateMarkManagerWithMarks(_markSystem).GenerateAverageMark(_maxDigitsDisplay);
+                            averageNameNode.SetAttribute("groupAverage", groupAverage.ToString());
+                            averageNameNode.SetAttribute("numberOfPages", pageNr.ToString());
+                        }
+
+                        averagesWritten += 1;
+                    }
+                }
+
+                // The half-year and certificate columns follow the group averages and exist only
+                // for MarksSubject. The pupils' values for them were filled in at line 360.
+                if (_reportType == ReportTypes.MarksSubject)
+                {
+                    pageColumnIndex = CalculateCertificationAndAveragesPage(mainsubjectareapupilsgroupsNode, subjectareapupilsgroupsNode, subjectareapupilgroupNode, subjectareapupilNode, certSecondHalfYearHeaderNode, certTotalAverageNode, averageAveragesFirstHalfYearPupilMarks, averageAveragesSecondHalfYearPupilMarks, averageCertsFirstHalfYearPupilMarks, averageCertsSecondHalfYearPupilMarks, averageTotalCertsPupilMarks, pageColumnIndex, ref columnIndexPerPage, ref pageNr);
+                }
+
+                // Generate average for marks
+                Mark globalPartialAverage;
+                // This is the class average of the pupils' subject averages, not of all single
+                // marks.
+                globalPartialAverage = markGeneralOfAllPupils.GenerateMarkManagerWithMarks(_markSystem).GenerateAverageMark(_maxDigitsDisplay);
+                AppendChildElementWithValue(mainsubjectareapupilsgroupsNode, Constants.MarkGeneral, globalPartialAverage.ToString());
+
+                // Count of required pages
+                XmlElement numberOfPagesElem = AppendChildElementWithValue(mainsubjectareapupilsgroupsNode, "numberOfPages", pageNr.ToString());
+
+                // ReportName and TotalPages both receive the page count.
+                XmlElement reportNameElement = AppendChildElementWithValue(reportNode, "ReportName", pageNr.ToString());
+                XmlElement totalPagesElement = AppendChildElementWithValue(reportNode, "TotalPages", pageNr.ToString());
+
+                // Six units per character of the widest text, capped at 150. For example, a count
+                // of 20 gives 120, and a count of 30 or more gives 150.
+                int value = count * 6 >= 150
+                              ? 150
+                              : count * 6;
+
+                XmlElement configreportNode = AppendChildElementWithValue(mainsubjectareapupilsgroupsNode, "ReportConfiguration", value.ToString(CultureInfo.InvariantCulture));
+            }
+            #endregion AddingData
+            // The document is saved before the placeholder area is removed. The placeholder must
+            // stay on the items while the XML is being built.
+            XmlNode node = Document.AppendChild(reportNode);
+            Document.Save(FullPath);
+
+            // Undoes the constructor's placeholder. Items linked to the Guids.OneMinus area go
+            // back to having no area.
+            foreach (PupilTestItemViewModel pupilTestItemViewModel in _testItems.Where(i => i.SubjectArea != null && i.FK_SubjectArea == Guids.OneMinus))
+                pupilTestItemViewModel.SubjectArea = null;
+        }
+
+        private XmlElement AppendPupilsNode(XmlElement reportNode)
+        {
+            if (_reportType == ReportTypes.MarksCertificationSubject)
+            {
+                return AppendChildElement(reportNode, "mainpupilsgroups");
+            }
+            else
+            {
+                return AppendChildElement(reportNode, "pupilsgroups");
+            }
+        }
+
+        /// <summary>
+        /// Moves columnIndex to the start of the next page when the remaining columns of a block do
+        /// not fit in the space left. This only happens for small blocks (under 4 × _tolerancePage
+        /// = 8 columns), or when at most 2 slots are left and exactly 2 columns remain. Larger
+        /// blocks simply run over the page break. For example, with 8 per page, columnIndex 6 and a
+        /// 5-column block, 2 slots are left, 5 &lt; 8, and columnIndex becomes 8.
+        /// </summary>
+        private void CalculatePageNumber(ref int columnIndex, int testsWritten, int subjectAreaHeaderCount)
+        {
+            bool fitsOnPage = FitsOnPage(columnIndex, subjectAreaHeaderCount, testsWritten);
+            int testsOnCurrentPage = (_testsPerPage - (columnIndex % _testsPerPage));
+            int remainingTests = subjectAreaHeaderCount - testsWritten;
+
+            if (fitsOnPage)
+            {
+                return;
+            }
+
+            if (subjectAreaHeaderCount < 4 * _tolerancePage
+                || (testsOnCurrentPage <= _tolerancePage && remainingTests == _tolerancePage))
+            {
+                columnIndex = GetPageNumber(columnIndex) * _testsPerPage;
+            }
+        }
+
+        /// <summary>
+        /// Free slots on the current page are _testsPerPage − columnIndex mod _testsPerPage. At an
+        /// exact page boundary this is a full page: index 16 with 8 per page gives 8.
+        /// </summary>
+        private bool FitsOnPage(int columnIndex, int subjectAreaHeaderCount, int testCount)
+        {
+            int testsOnCurrentPage = (_testsPerPage - (columnIndex % _testsPerPage));
+            int testsToBeWritten = subjectAreaHeaderCount - testCount;
+
+            if (testsOnCurrentPage >= testsToBeWritten)
+            {
+                return true;
+            }
+            else
+            {
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// Cuts over-long names to maxlength − 1 characters plus ".", so the result is exactly
+        /// maxlength long. For example, a 25-character name with a maximum of 20 becomes 19
+        /// characters and ".". The name must not be null.
+        /// </summary>
+        private string GetShortenedName(string name, int maxlength)
+        {
+            if (name.Length > maxlength)
+            {
+                name = name.Substring(0, maxlength - 1) + ".";
+            }
+
+            return name;
+        }
+
+        /// <summary>
+        /// Returns the 1-based page after the column, except at an exact boundary. For example,
+        /// with 8 per page, 6 gives 1, 16 gives 2 and 17 gives 3. Index 0 gives 1, so callers then
+        /// jump to column 8.
+        /// </summary>
+        private int GetPageNumber(int columnIndex)
+        {
+            int minColumnIndex = columnIndex / _testsPerPage == 0 ? 1 : columnIndex / _testsPerPage;
+            int minColumnIndex2 = minColumnIndex * _testsPerPage;
+
+            if (columnIndex == minColumnIndex2)
+            {
+                return minColumnIndex;
+            }
+            else
+            {
+                return (columnIndex / _testsPerPage) + 1;
+            }
+        }
+
+        /// <summary>
+        /// The weight suffix is appended only when the weight is not 1, and only after truncation,
+        /// so the result can be longer than maxlength.
+        /// </summary>
+        private string GetShortenedName(string name, int weight, int maxlength)
+        {
+            string weightString = weight == 1 ? string.Empty : Constants.LeftParenthesis + weight.ToString() + Constants.FairRParenthesis;
+            return GetShortenedName(name, maxlength) + weightString;
+        }
+
+        /// <summary>
+        /// index 0 means "no index". Only average items, numbered from 1, get the index attribute.
+        /// The return value is the running width measure after GetMaxLength has seen this item's
+        /// name.
+        /// </summary>
+        private int AddSubjectTestItems(int len, XmlElement node, PupilTestItemViewModel testItem, int index = 0)
+        {
+            var testitemNode = AppendChildElement(node, "testitem");
+            testitemNode.SetAttribute(Constants.SubjectArea, testItem.Test.PK.ToString());
+            AppendChildElement(testitemNode, "courseDate", testItem.Name);
+            AppendChildElementWithValue(testitemNode, "createdOn", testItem.CreatedOn);
+            AppendChildElementWithValue(testitemNode, "weighted", testItem.Test.Weight.ToString());
+
+            if (index != 0)
+            {
+                testitemNode.SetAttribute("index", index.ToString());
+            }
+
+            return GetMaxLength(testItem.Name, len);
+        }
+
+        /// <summary>
+        /// Lays out the five summary blocks of the MarksSubject report: the two half-year averages
+        /// and the total certificate mark take 3 columns each, and the two half-year certificates
+        /// take 4 columns each. CreateXml passes subjectareapupilsgroup, subjectareapupilgroup,
+        /// subjectareapupilnode, certsecondhalfyear and certtotalaverage as the five header nodes,
+        /// in that order. It returns the absolute column after the last block.
+        /// </summary>
+        private int CalculateCertificationAndAveragesPage(XmlElement markGeneralPupilsNode, XmlElement averageFirstHalfYearHeaderNode, XmlElement averageSecondHalfYearHeaderNode, XmlElement certFirstHalfYearHeaderNode, XmlElement certSecondHalfYearHeaderNode, XmlElement certTotalAverageNode, List<Mark> averageAveragesFirstHalfYearPupilMarks, List<Mark> averageAveragesSecondHalfYearPupilMarks, List<Mark> averageCertsFirstHalfYearPupilMarks, List<Mark> averageCertsSecondHalfYearPupilMarks, List<Mark> averageTotalCertsPupilMarks, int columnIndex, ref int columnIndexPerPage, ref int pageNr)
+        {
+            // Start a new page if nothing is on the current one yet or it is already full.
+            if (columnIndexPerPage == 0 || columnIndexPerPage >= _testsPerPage)
+            {
+                columnIndexPerPage = 0;
+                pageNr = pageNr + 1;
+            }
+
+            // Each class average is built from the display values the pupils received in
+            // CalculateAndSetAveragesAndCertifications.
+            MarkManager averageAveragesFirstHalfYearMarkManager = averageAveragesFirstHalfYearPupilMarks.GenerateMarkManagerWithMarks(_markSystem);
+            AppendChildElementWithValue(markGeneralPupilsNode, "averageaveragesfirsthalfyear", averageAveragesFirstHalfYearMarkManager.GenerateAverageMark(_maxDigitsDisplay).ToString());
+            CalculatePageNumber(ref columnIndex, 0, 3);
+
+            averageFirstHalfYearHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
+            columnIndex += 3;
+
+            // Second Half Year Average
+            columnIndexPerPage = columnIndexPerPage + 1;
+
+            // Each following block takes one slot within the page and breaks to a new page when it
+            // reaches the limit.
+            if ((columnIndexPerPage == 0 ? 1 : columnIndexPerPage == _testsPerPage ? 1 : 0) == 1)
+            {
+                columnIndexPerPage = 0;
+                pageNr = pageNr + 1;
+            }
+
+            MarkManager averageAveragesSecondHalfYearMarkManager = averageAveragesSecondHalfYearPupilMarks.GenerateMarkManagerWithMarks(_markSystem);
+            AppendChildElementWithValue(markGeneralPupilsNode, "averageaveragessecondhalfyear", averageAveragesSecondHalfYearMarkManager.GenerateAverageMark(_maxDigitsDisplay).ToString());
+            CalculatePageNumber(ref columnIndex, 0, 3);
+            averageSecondHalfYearHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
+            columnIndex += 3;
+
+            // Total Average
+            columnIndexPerPage = columnIndexPerPage + 1;
+
+            if ((columnIndexPerPage == 0 ? 1 : columnIndexPerPage == _testsPerPage ? 1 : 0) == 1)
+            {
+                columnIndexPerPage = 0;
+                pageNr = pageNr + 1;
+            }
+
+            var averageTotalCertMarkManager = averageTotalCertsPupilMarks.GenerateMarkManagerWithMarks(_markSystem);
+            XmlElement element2 = AppendChildElementWithValue(markGeneralPupilsNode, "averagetotalcert", averageTotalCertMarkManager.GenerateAverageMark(_maxDigitsDisplay).ToString());
+            CalculatePageNumber(ref columnIndex, 0, 3);
+            certTotalAverageNode.SetAttribute("numberOfPages", pageNr.ToString());
+            columnIndex += 3;
+
+            // Certifications first half year
+            columnIndexPerPage = columnIndexPerPage + 1;
+
+            if ((columnIndexPerPage == 0 ? 1 : columnIndexPerPage == _testsPerPage ? 1 : 0) == 1)
+            {
+                columnIndexPerPage = 0;
+                pageNr = pageNr + 1;
+            }
+
+            certFirstHalfYearHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
+            MarkManager averageCertsFirstHalfYearMarkManager = averageCertsFirstHalfYearPupilMarks.GenerateMarkManagerWithMarks(_markSystem);
+            XmlElement element3 = AppendChildElementWithValue(markGeneralPupilsNode, "averagecertfirsthalfyear", averageCertsFirstHalfYearMarkManager.GenerateAverageMark(_maxDigitsDisplay).ToString());
+            CalculatePageNumber(ref columnIndex, 0, 4);
+            certFirstHalfYearHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
+            columnIndex += 4;
+
+            // Certifications second half year
+            columnIndexPerPage = columnIndexPerPage + 1;
+
+            if ((columnIndexPerPage == 0 ? 1 : columnIndexPerPage == _testsPerPage ? 1 : 0) == 1)
+            {
+                columnIndexPerPage = 0;
+                pageNr = pageNr + 1;
+            }
+
+            certSecondHalfYearHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
+            MarkManager averageCertsSecondHalfYearMarkManager = averageCertsSecondHalfYearPupilMarks.GenerateMarkManagerWithMarks(_markSystem);
+            XmlElement element4 = AppendChildElementWithValue(markGeneralPupilsNode, "averagecertsecondhalfyear", averageCertsSecondHalfYearMarkManager.GenerateAverageMark(_maxDigitsDisplay).ToString());
+            CalculatePageNumber(ref columnIndex, 0, 4);
+            certSecondHalfYearHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
+            columnIndex += 4;
+            columnIndexPerPage = columnIndexPerPage + 1;
+            return columnIndex;
+        }
+
+        /// <summary>
+        /// Needs more than four GroupTemps entries. Indexes 0 and 1 give the half-year averages,
+        /// index 2 goes to the certificate view model, and indexes 3 and 4 give the half-year
+        /// certificates. Pupils with fewer entries write none of these nodes and add nothing to the
+        /// class averages.
+        /// </summary>
+        private void CalculateAndSetAveragesAndCertifications(List<Mark> averageAveragesFirstHalfYearPupilMarks, List<Mark> averageAveragesSecondHalfYearPupilMarks, List<Mark> averageCertsFirstHalfYearPupilMarks, List<Mark> averageCertsSecondHalfYearPupilMarks, List<Mark> averageTotalCertsPupilMarks, PupilViewModel pupil, XmlElement pupilNode)
+        {
+            if (pupil.Tests.GroupTemps != null)
+            {
+                if (pupil.Tests.GroupTemps.Count > 4)
+                {
+                    Mark averageAveragesFirstHalfYearMark = pupil.Tests.GetAverageMark(pupil.Tests.GroupTemps[0]);
+                    Mark averageAveragesSecondHalfYearMark = pupil.Tests.GetAverageMark(pupil.Tests.GroupTemps[1]);
+                    CertificationDetailsWindowViewModel certificationDetailsWindowViewModel = new CertificationDetailsWindowViewModel(pupil.Tests.GroupTemps, pupil.Tests.GroupTemps[2], pupil.Pupil, _subject, _markSystem, ShowPupilAndCourse ? true : false);
+
+                    string averageAveragesFirstHalfYearMarkValueToString = string.Empty;
+
+                    // Average averages first half year
+                    if (averageAveragesFirstHalfYearMark != null)
+                    {
+                        var averageMarkForPrint = _markSystem.GetDisplayValueForMarkWithDisplayMarkDigits(averageAveragesFirstHalfYearMark.AverageMarkValue, _markSystem.Configuration.DisplayMarkDigits, _maxDigitsDisplay);
+                        averageAveragesFirstHalfYearMarkValueToString = averageMarkForPrint;
+                    }
+
+                    XmlElement markAveragesFirstHalfYear = AppendChildElementWithValue(pupilNode, "markaveragesfirsthalfyear", averageAveragesFirstHalfYearMarkValueToString);
+                    AddMarkToList(averageAveragesFirstHalfYearPupilMarks, averageAveragesFirstHalfYearMarkValueToString);
+                    string averageAveragesSecondHalfYearMarkValueToString = string.Empty;
+
+                    // Average averages second half year
+                    if (averageAveragesSecondHalfYearMark != null)
+                    {
+                        var averageMarkForPrint = _markSystem.GetDisplayValueForMarkWithDisplayMarkDigits(averageAveragesSecondHalfYearMark.AverageMarkValue, _markSystem.Configuration.DisplayMarkDigits, _maxDigitsDisplay);
+                        averageAveragesSecondHalfYearMarkValueToString = averageMarkForPrint;
+                    }
+
+                    XmlElement markAveragesSecondHalfYear = AppendChildElementWithValue(pupilNode, "markaveragessecondhalfyear", averageAveragesSecondHalfYearMarkValueToString);
+                    AddMarkToList(averageAveragesSecondHalfYearPupilMarks, averageAveragesSecondHalfYearMarkValueToString);
+
+                    string markTotalCertsValueToString = string.Empty;
+
+                    // For IsTo6 subjects the stored total is used with OSlash removed. All other
+                    // subjects compute it from the certificate details.
+                    if (!_subject.IsTo6)
+                    {
+                        markTotalCertsValueToString = certificationDetailsWindowViewModel.GetStringFromDetails(_subject, pupil.Tests.GroupTemps, _maxDigitsDisplay);
+                    }
+                    else
+                    {
+                        markTotalCertsValueToString = pupil.Tests.AverageMarkTotalCert.Replace(Constants.OSlash, "");
+                    }
+
+                    XmlElement markTotalCertification = AppendChildElementWithValue(pupilNode, "marktotalcert", markTotalCertsValueToString);
+                    AddMarkToList(averageTotalCertsPupilMarks, markTotalCertsValueToString);
+
+                    string certFirstHalfYearMarkValueToString = pupil.Tests.GroupTemps[3].ToDisplayValue();
+                    AppendChildElementWithValue(pupilNode, "markcertfirsthalf", certFirstHalfYearMarkValueToString);
+                    AddMarkToList(averageCertsFirstHalfYearPupilMarks, certFirstHalfYearMarkValueToString);
+
+                    string certSecondHalfYearMarkValueToString = pupil.Tests.GroupTemps[4].ToDisplayValue();
+                    XmlElement markCertSecondHalfYear = AppendChildElementWithValue(pupilNode, "marksecondcerticificationhalf", certSecondHalfYearMarkValueToString);
+                    AddMarkToList(averageCertsSecondHalfYearPupilMarks, certSecondHalfYearMarkValueToString);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Empty display values are skipped, so missing marks do not count toward a class average.
+        /// Each kept mark has weight 1 and its value converted back from the display text.
+        /// </summary>
+        private void AddMarkToList(List<Mark> markList, string displayValue)
+        {
+            if (!string.IsNullOrEmpty(displayValue))
+            {
+                markList.Add(new Mark() { DisplayValue = displayValue, MarkValue = _markSystem.ConvertMarkDisplayToValue(displayValue), Weight = 1 });
+            }
+        }
+
+        #endregion Private methods
+    }
+}

@@ -1,0 +1,149 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Controls;
+using System.Windows.Media.Imaging;
+using System.Xml;
+using Zenmezo.DataAccess.Entities;
+using Zenmezo.ViewModels;
+
+namespace Zenmezo.Reports
+{
+    /// <summary>
+    /// Blank checklist for one course, optionally writing each pupil's photo to disk and linking
+    /// it.
+    /// </summary>
+    public sealed class TemplateGeneralChecklistReport : ReportBase
+    {
+        public bool PrintImages { get; set; }
+
+        private PageOrientation defaultPageOrientation;
+        private readonly TaskFilterCriteria taskFilterCriteria;
+        private readonly CourseViewModel courseViewModel;
+        private bool showPupilAndCourse;
+
+        public TemplateGeneralChecklistReport(CourseViewModel courseViewModel, TaskFilterCriteria taskFilterCriteria,
+            bool showPupilAndCourse, bool _PrintImages = false)
+        {
+            PrintImages = _PrintImages;
+            this.courseViewModel = courseViewModel;
+            this.showPupilAndCourse = showPupilAndCourse;
+            this.taskFilterCriteria = taskFilterCriteria;
+            InitializeReport(IDT.ProductTypeEnum.JumpTestProfessional);
+        }
+
+        public override PageOrientation DefaultPageOrientation
+        {
+            get => defaultPageOrientation;
+            set => defaultPageOrientation = value;
+        }
+
+        private void appendNodeCData(XmlElement parentXmlElement, string name, string value)
+        {
+            if (value != string.Empty)
+            {
+                var xmlNode = xmlDoc.CreateElement(name);
+                var node = xmlDoc.CreateCDataSection(value);
+
+                parentXmlElement.AppendChild(xmlNode)
+                    .AppendChild(node);
+            }
+        }
+
+        public override void CreateXml()
+        {
+            var root = xmlDoc.CreateElement("report");
+            root.SetAttribute("generated-by", GetType().ToString());
+
+            // Written first so the end date is present regardless of what follows.
+            var reportEnd = root.AppendChild(base.CreateXmlNode(taskFilterCriteria, "end-date"));
+
+            // Dereferences courseViewModel before the null check below, so a null course throws
+            // here.
+            ResourceXML(courseViewModel.Course);
+
+            var component = root.AppendChild(CreateXmlComponent());
+
+            var param = base.CreateXmlNode(new Dictionary<string, string>
+            {
+                {"showPupilAndCourse", "False"},
+                {"percentile", "false"},
+                {"additional-descriptor-width", "100"}
+            });
+            var paramNode = root.AppendChild(param);
+
+            var node = xmlDoc.CreateElement("value");
+            node.InnerText = showPupilAndCourse.ToString();
+            var value = root.AppendChild(node);
+
+            var datasource = xmlDoc.CreateElement("datasource");
+            if (courseViewModel != null)
+            {
+                var listGroup = xmlDoc.CreateElement("listgroup");
+
+
+                var lc = courseViewModel.GetPupilListCollectionView();
+
+                for (var i = 0; i < lc.Count; i++)
+                {
+                    if ((lc.GetItemAt(i) as PupilViewModel) is PupilViewModel pupil)
+                    {
+                        var pupilElement = xmlDoc.CreateElement("pupil");
+                        // Runs for every pupil even when PrintImages is false, so photos are
+                        // always exported.
+                        AppendPupilImage(pupil, pupilElement);
+                        // Index i + 1 gives one-based numbering, e.g. the first row is passed 1.
+                        appendNodeCData(pupilElement, "full-name", pupil.GetPupilFullName(i + 1));
+
+                        var pupilNode = listGroup.AppendChild(pupilElement);
+                        // Re-appending moves the same listgroup, so the datasource keeps a single
+                        // one.
+                        var datasourceNode = datasource.AppendChild(listGroup);
+                    }
+                }
+            }
+
+
+            // Renderer reads this empty marker element to decide whether to show photos.
+            if (PrintImages)
+            {
+                var img = xmlDoc.CreateElement("printimages");
+                root.AppendChild(img);
+            }
+
+            var datasourceNod = root.AppendChild(datasource);
+
+            xmlDoc.AppendChild(root);
+            xmlDoc.Save(Path());
+        }
+
+        /// <summary>
+        /// Encodes the pupil's image as PNG under the report folder and records it as a file URI.
+        /// </summary>
+        private void AppendPupilImage(PupilViewModel pupil, XmlElement parent)
+        {
+            // File name uses StudentReferenceID, so pupils sharing an ID overwrite each other's
+            // photo.
+            var imageName = BrowseReports.ReportFolder(GetType().ToString()) + "\\" + pupil.StudentReferenceID +
+                            "image.png";
+            var filename = System.IO.Path.Combine(GetReportPath, imageName);
+            var encoder = new PngBitmapEncoder();
+            // The cast throws if Image is null or not a BitmapSource.
+            encoder.Frames.Add(BitmapFrame.Create((BitmapSource)pupil.Image));
+            // FileMode.Create replaces an existing file from an earlier run.
+            using (var stream = new FileStream(filename, FileMode.Create))
+            {
+                encoder.Save(stream);
+            }
+
+            // The URI is built from the relative name, not the combined full path.
+            AddNodeIfDataAvailable(parent, "image", "file:///" + imageName);
+        }
+
+        public override void LoadResources()
+        {
+            // Base resources load first, then the checklist resource is added.
+            base.LoadResources();
+            AddResources(new List<string> { "checklist-resource" });
+        }
+    }
+}

@@ -1,0 +1,124 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Controls;
+using System.Xml;
+using Zenmezo.DataAccess.Entities;
+using Zenmezo.ViewModels;
+
+namespace Zenmezo.Reports
+{
+    /// <summary>
+    /// Blank recording grid for one course: a list of pupil names plus one empty line of cells for
+    /// hand entry.
+    /// </summary>
+    public sealed class TemplateMultiFunctionColumnReport : ReportBase
+    {
+        private PageOrientation defaultPageOrientation;
+        private readonly TaskFilterCriteria taskFilterCriteria;
+        private readonly CourseViewModel courseViewModel;
+        private bool showPupilAndCourse;
+        private int columns;
+
+        public TemplateMultiFunctionColumnReport(CourseViewModel courseViewModel, TaskFilterCriteria taskFilterCriteria,
+            bool showPupilAndCourse, int columns = 15)
+        {
+            this.courseViewModel = courseViewModel;
+            this.showPupilAndCourse = showPupilAndCourse;
+            this.taskFilterCriteria = taskFilterCriteria;
+            this.columns = columns;
+            InitializeReport(IDT.ProductTypeEnum.JumpTestProfessional);
+        }
+
+        public override PageOrientation DefaultPageOrientation
+        {
+            get => defaultPageOrientation;
+            set => defaultPageOrientation = value;
+        }
+
+        /// <summary>
+        /// Skips the element entirely for an empty string, so an empty value produces no child
+        /// node; null is not skipped.
+        /// </summary>
+        private void appendNodeCData(XmlElement parentXmlElement, string name, string value)
+        {
+            if (value != string.Empty)
+            {
+                var xmlNode = xmlDoc.CreateElement(name);
+                var node = xmlDoc.CreateCDataSection(value);
+                parentXmlElement.AppendChild(xmlNode)
+                    .AppendChild(node);
+            }
+        }
+
+        public override void CreateXml()
+        {
+            var root = xmlDoc.CreateElement("report");
+            root.SetAttribute("generated-by", GetType().ToString());
+
+            // Appended before the course is read, so the end date is written even if later steps
+            // fail.
+            var reportEnd = root.AppendChild(base.CreateXmlNode(taskFilterCriteria, "end-date"));
+
+            // Dereferences courseViewModel before the null check below, so a null course throws
+            // here.
+            ResourceXML(courseViewModel.Course);
+
+            var component = root.AppendChild(CreateXmlComponent());
+
+            var param = base.CreateXmlNode(new Dictionary<string, string>
+            {
+                {"showPupilAndCourse", "False"}
+            });
+            var paramNode = root.AppendChild(param);
+
+            var node = xmlDoc.CreateElement("value");
+            node.InnerText = showPupilAndCourse.ToString();
+            var value = root.AppendChild(node);
+
+            var datasource = xmlDoc.CreateElement("datasource");
+            if (courseViewModel != null)
+            {
+                var listGroup = xmlDoc.CreateElement("listgroup");
+
+
+                // Iterates the collection view, so pupils appear in its current sort and filter
+                // order.
+                var lc = courseViewModel.GetPupilListCollectionView();
+
+                for (var i = 0; i < lc.Count; i++)
+                {
+                    // Items that are not PupilViewModel are skipped, but i still advances, so
+                    // numbering follows view position, not pupil count.
+                    if ((lc.GetItemAt(i) as PupilViewModel) is PupilViewModel pupil)
+                    {
+                        var pupilElement = xmlDoc.CreateElement("pupil");
+                        appendNodeCData(pupilElement, "full-name", pupil.GetPupilFullName(i + 1));
+
+                        var pupilNode = listGroup.AppendChild(pupilElement);
+                        // AppendChild on a node already in the tree moves it, so repeating this
+                        // leaves one listgroup; with no pupils no listgroup is added.
+                        var datasourceNode = datasource.AppendChild(listGroup);
+                    }
+                }
+
+                var line = xmlDoc.CreateElement("line");
+                for (var i = 0; i < columns; i += 3)
+                {
+                    var cell = xmlDoc.CreateElement("cell");
+                    // Passes an empty string, which appendNodeCData skips, so every cell element
+                    // stays empty.
+                    appendNodeCData(cell, "value", String.Empty);
+
+                    var cellNode = line.AppendChild(cell);
+                    var datasourceNode = datasource.AppendChild(line);
+                }
+            }
+
+            var datasourceNod = root.AppendChild(datasource);
+
+            xmlDoc.AppendChild(root);
+            xmlDoc.Save(Path());
+        }
+    }
+}

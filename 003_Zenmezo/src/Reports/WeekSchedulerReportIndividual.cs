@@ -1,0 +1,315 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Zenmezo.DataAccess;
+using Zenmezo.Helpers;
+using Zenmezo.ViewModels;
+using Zenmezo.ViewModels.WeekScheduler;
+using Zenmezo.DataAccess.Entities;
+using PageOrientation = Zenmezo.Enums.PageOrientation;
+
+namespace Zenmezo.Reports
+{
+    public sealed class WeekSchedulerReportIndividual : ReportBase
+    {
+        #region Private Fields
+
+        private readonly WeekSchedulerReportFilterCriteria reportFilter;
+        private PageOrientation defaultPageOrientation;
+        private bool showNotes;
+        private IEnumerable<ScheduleItem> _scheduleItems;
+        private bool _isColored;
+        private bool _showTimes;
+        private WeekSchedulerFilter _weekSchedulerFilter;
+        private WeekSchedulerViewModel weekSchedulerViewModel;
+
+        #endregion
+
+        #region Constructors
+
+        public WeekSchedulerReportIndividual(WeekSchedulerViewModel weekSchedulerViewModel,WeekSchedulerReportFilterCriteria weekSchedulerReportFilterCriteria, bool showNotes, WeekSchedulerFilter weekSchedulerFilter, bool isColored = false, bool showTimes = false)
+        {
+            reportFilter = weekSchedulerReportFilterCriteria;
+            this.showNotes = showNotes;
+            this.weekSchedulerViewModel = weekSchedulerViewModel;
+            _isColored = isColored;
+            _showTimes = showTimes;
+            _weekSchedulerFilter = weekSchedulerFilter;
+            Name = "ProgramarcaoSemanal - Individual";
+        }
+
+        #endregion
+
+        #region ScheduleItems
+
+        private IEnumerable<ScheduleItem> ScheduleItems
+        {
+            get
+            {
+                // Items are fetched once per report instance; a null result from the repository
+                // leaves the cache empty and the query runs again on the next read.
+                if (_scheduleItems == null)
+                {
+                    // The unit of work is disposed right after the query, so the returned sequence
+                    // must not depend on a live context when it is enumerated later.
+                    using (var unitOfWork = new UnitOfWork())
+                    {
+                        _scheduleItems = unitOfWork.ScheduleItemRepository.GetScheduleItems(intervalStart: reportFilter.IntervalStart,
+                            intervalEnd: reportFilter.IntervalEnd, employeeId: reportFilter.EmployeeId, placeUid: reportFilter.PlaceUid);
+                    }
+                }
+
+                // The cache holds the unsorted result; each read re-sorts and copies into a new
+                // list, so CreateXml's null check and foreach each pay for a sort. Sort order is
+                // StartTime, then RowIndex for items sharing a start.
+                return _scheduleItems
+                    .OrderBy(s => s.StartTime)
+                    .ThenBy(s => s.RowIndex)
+                    .ToList();
+            }
+        }
+        #endregion
+
+        #region Subjects
+
+        /// <summary>
+        /// Every read builds a new UnitOfWork and reloads all subjects; inside the item loop this
+        /// means one full load per subject lookup per item.
+        /// </summary>
+        private List<Subject> Subjects => new UnitOfWork().GetAllSubjects();
+
+        #endregion
+
+        #region Courses
+
+        /// <summary>
+        /// Like Subjects, each read reloads all courses, and the unit of work created here is never
+        /// disposed.
+        /// </summary>
+        private List<Course> Courses => new UnitOfWork().GetAllCourses();
+
+        #endregion
+
+        #region DefaultPageOrientation
+        public override PageOrientation DefaultPageOrientation
+        {
+            get { return defaultPageOrientation; }
+            set { defaultPageOrientation = value; }
+        }
+
+        #endregion
+
+        #region CreateXml
+
+        public override void CreateXml()
+        {
+			
+			// Root is appended to the document only at the end, after all children are built, and
+			// then saved to the report's XML path.
+			var root = this.doc.CreateElement("Root");
+            root.SetAttribute("ReportType", this.GetType().ToString());
+            var header = root.AppendChild(CreateWeekSchedulerHeaderXml(this.reportFilter, DateTime.Now));
+                
+			var pages = root.AppendChild(BuildXmlElementWithMultipleAttributes(new Dictionary<string, string>
+			{
+				{"name", EvaluatorName },
+				{"lastName", EvaluatorLastName },
+				{"userExternalId", UserExternalId },
+			}));
+
+            BuildXmlElementWithInnerText(root, "ShowNotes", showNotes.ToString());
+            var intervalStartHasValue = reportFilter.IntervalStart.HasValue;
+            // The flags record only whether each interval bound was given, not the bound values
+            // themselves.
+            var filterDisplayStartTimeXmlElement = BuildXmlElementWithInnerText(root, "IntervalStartHasValue", intervalStartHasValue.ToString());
+
+
+            var intervalEndHasValue = reportFilter.IntervalEnd.HasValue;
+            var filterDisplayEndTimeXmlElement = BuildXmlElementWithInnerText(root, "IntervalEndHasValue", intervalEndHasValue.ToString());
+
+            var showTimesElement = BuildXmlElementWithInnerText(root, "ShowTimesHasValue", _showTimes.ToString());
+
+            var All = this.doc.CreateElement("All");
+
+            // The header subject falls back to the default name when the filter's subject id
+            // matches no stored subject.
+            SubjectName = GetDefaultSubjectName();
+
+            var subject = Subjects.FirstOrDefault(es => es.UID == reportFilter.SubjectId);
+
+
+            if (subject != null)
+                SubjectName = subject.Description;
+
+            if (this.ScheduleItems != null) 
+            {
+                foreach (var scheduleItem in ScheduleItems)
+                {
+                    var iScheduleItem = this.doc.CreateElement("ScheduleItem");
+
+                    var xmlStartTimeElement = iScheduleItem.AppendChild(
+                        this.doc.CreateElement("StartTime"));
+                    xmlStartTimeElement.InnerText = scheduleItem.StartTime.ToString(XmlDateTimeFormat.Format);
+
+
+                    // A RowNumber of 0 is treated as unset and omitted from the output.
+                    if (scheduleItem.RowNumber != 0)
+                    {
+                        var xmlRowNumberElement = iScheduleItem.AppendChild(this.doc.CreateElement("RowNumber"))
+                            .AppendChild(this.doc.CreateCDataSection(scheduleItem.RowNumber.ToString()));
+                    }
+
+                    var rowIndex = scheduleItem.RowIndex;
+
+                    if (rowIndex >= 0)
+                    {
+
+                        var xmlRowIndexElement = this.doc.CreateElement("RowIndex");
+                        // Rows are written one-based, so RowIndex 0 appears as "1" and 4 as "5";
+                        // negative indexes produce no RowIndex element at all.
+                        var rowIndexStr = $"{rowIndex + 1}";
+
+                        if (_showTimes)
+                        {
+                            // RowIndex is used directly as a position in ScheduleTimeItems, so it
+                            // must be below that list's count; a larger index throws and aborts
+                            // the whole report.
+                            var timeItem = this.weekSchedulerViewModel.ScheduleTimeItems[rowIndex];
+                            if (timeItem != null)
+                            {
+                                xmlRowIndexElement.SetAttribute("RowIndex",timeItem.RowIndex.ToString());
+                                // Row times are converted to local time before formatting, while
+                                // the item StartTime above is written unconverted in the fixed XML
+                                // format.
+                                xmlRowIndexElement.SetAttribute("StartTime",FormatTime(timeItem.StartTime.ToLocalTime()));
+                                xmlRowIndexElement.SetAttribute("EndTime",FormatTime(timeItem.EndTime.ToLocalTime()));
+                            }
+                        }
+
+    
+                        var xmlRowIndexCdataSection = this.doc.CreateCDataSection(rowIndexStr);
+
+                        var appendChild11 = iScheduleItem.AppendChild(xmlRowIndexElement).AppendChild(xmlRowIndexCdataSection);
+                    }
+
+                    if (this._isColored)
+                    {
+                        
+                        // The invariant string of the colour is taken from position 3 on, so a
+                        // value such as "#FF1A2B3C" becomes "#1A2B3C"; a string shorter than three
+                        // characters throws.
+                        var itemcolor = string.Format("#{0}", scheduleItem.ColorCode.ToString(CultureInfo.InvariantCulture).Substring(3));
+                        iScheduleItem.SetAttribute("ColorCode", itemcolor);
+                    }
+
+                    var customerId = scheduleItem.CustomerId;
+
+                    if (customerId != null)
+                    {
+                        var xmlCustomerIdElement = this.doc.CreateElement("CustomerId");
+                        var cdataSectionCustomerId = this.doc.CreateCDataSection(customerId);
+
+
+                        var appendChild = iScheduleItem.AppendChild(xmlCustomerIdElement).AppendChild(cdataSectionCustomerId);
+
+                    }
+
+                    var courseId = scheduleItem.CourseId;
+                    if (courseId.HasValue)
+                    {
+                        // An unknown course id still writes a CourseId element, holding an empty
+                        // description.
+                        var courses = Courses.Where(c => c.UID == courseId);
+                        var courseDescription = string.Empty;
+                        if (courses.FirstOrDefault() != null)
+                        {
+                            courseDescription = courses.FirstOrDefault().Description;
+
+                        }
+
+                        var xmlCourseIdElement = this.doc.CreateElement("CourseId");
+                        var cdataSectionCourseId = this.doc.CreateCDataSection(courseDescription);
+
+
+                        iScheduleItem.AppendChild(xmlCourseIdElement).AppendChild(cdataSectionCourseId);
+                    }
+
+                    var subjectId = scheduleItem.SubjectId;
+                    if (subjectId.HasValue)
+                    {
+                        // As with courses, a subject id with no match writes an empty SubjectId
+                        // element rather than skipping it.
+                        var subjects = Subjects.Where(s => s.UID == subjectId);
+                        var subjectDescription = string.Empty;
+                        if (subjects.FirstOrDefault() != null)
+                        {
+                            subjectDescription = subjects.FirstOrDefault().Description;
+                        }
+
+                        var xmlSubjectIdElement = this.doc.CreateElement("SubjectId");
+                        var cdataSectionSubjectId = this.doc.CreateCDataSection(subjectDescription);
+
+                        iScheduleItem.AppendChild(xmlSubjectIdElement).AppendChild(cdataSectionSubjectId);
+                    }
+
+                    var notes = scheduleItem.Notes;
+                    // Notes are written only when the report was created with showNotes set and
+                    // the item has a note.
+                    if (notes != null && showNotes)
+                    {
+                        var xmlNotesElement = this.doc.CreateElement("Notes");
+                        var cdataSectionNotes = this.doc.CreateCDataSection(notes);
+
+                        iScheduleItem.AppendChild(xmlNotesElement).AppendChild(cdataSectionNotes);
+                    }
+
+                    var externalId = scheduleItem.ExternalId;
+                    if (externalId != null)
+                    {
+                        var xmlExternalIdElement = this.doc.CreateElement("ExternalId");
+                        var cdataSectionExternalId = this.doc.CreateCDataSection(externalId);
+
+                        var appendChild7 = iScheduleItem.AppendChild(xmlExternalIdElement).AppendChild(cdataSectionExternalId);
+                    }
+
+                    // This second subject pass writes the subject's ItemDescription rather than
+                    // Description, under its own ItemSubjectId element.
+                    var itemsubjectId = scheduleItem.SubjectId;
+
+                    if (itemsubjectId != null)
+                    {
+                        var itemsubjects = Subjects.Where(s => s.UID == subjectId);
+                        var itemsubjectDescription = string.Empty;
+                        if (itemsubjects.FirstOrDefault() != null)
+                        {
+                            itemsubjectDescription = itemsubjects.FirstOrDefault().ItemDescription;
+                        }
+
+                        var xmlItemSubjectIdElement = this.doc.CreateElement("ItemSubjectId");
+                        var cdataSectionItemSubjectId = this.doc.CreateCDataSection(itemsubjectDescription);
+
+                        var appendChild17 = iScheduleItem.AppendChild(xmlItemSubjectIdElement).AppendChild(cdataSectionItemSubjectId);
+                    }
+
+                    var appendChild18 = All.AppendChild(iScheduleItem);
+                }
+            }
+
+            var appendChild171 = root.AppendChild(All);
+
+            this.doc.AppendChild(root);
+            this.doc.Save(GetXmlFilePath());
+        }
+
+
+        #endregion
+
+        #region LoadResources
+        public override void LoadResources()
+        {
+            LoadDefaultResources();
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,116 @@
+using Zenmezo.Services.Marks.Archive;
+using Zenmezo.ViewModels.Marks;
+using System.Collections.Generic;
+
+namespace Zenmezo.Services.Marks
+{
+    /// <summary>
+    /// Chooses between base-only, trend and detailed rows from the output height and the trend flag
+    /// on the view model.
+    /// </summary>
+    public class MarkItemsService
+    {
+        private readonly BaseMarkScaleListGenerator _baseMarkScaleListGenerator;
+        private readonly MarksScaleManagerViewModel _viewModel;
+        private readonly TrendMarkScaleItemFactory _trendMarkScaleItemFactory;
+        private readonly DetailedMarkScaleItemFactory _detailedMarkScaleItemFactory;
+
+        private Common.MarkScaleOutputItem MarkScaleOutputItem => _viewModel.MarkScaleOutputItem;
+        private bool TrendMarkScaleResultsEnabled => _viewModel.TrendMarkScaleResultsEnabled;
+        private MarkItems MarkItems => _viewModel.MarkItems;
+
+        public MarkItemsService(MarksScaleManagerViewModel marksScaleManagerViewModel, MarkScaleItemFactory markScaleItemFactory, BaseMarkScaleListGenerator baseMarkScaleListGenerator)
+        {
+            _viewModel = marksScaleManagerViewModel;
+            _baseMarkScaleListGenerator = baseMarkScaleListGenerator;
+            _trendMarkScaleItemFactory = new TrendMarkScaleItemFactory(marksScaleManagerViewModel, markScaleItemFactory);
+            _detailedMarkScaleItemFactory = new DetailedMarkScaleItemFactory(marksScaleManagerViewModel, markScaleItemFactory);
+        }
+
+        public MarkItems GetMarkItems(bool outputTemplateChanged, bool markScaleTemplateChanged, bool typeChanged)
+        {
+            // When only the output template changes, the existing base rows are kept and just the
+            // finer rows are rebuilt.
+            if (outputTemplateChanged)
+            {
+                return GetMarkItems();
+            }
+            return GetRecomputedMarkItemsBySettingsChange(markScaleTemplateChanged, typeChanged);
+        }
+
+        private MarkItems GetRecomputedMarkItemsBySettingsChange(bool markScaleTemplateChanged, bool typeChanged)
+        {
+            List<MarkScaleItemViewModel> baseItems = GetBaseMarkScaleItemsForRecalclulation(markScaleTemplateChanged, typeChanged);
+
+            // A height of 1 means a single row per mark, so no finer rows are produced.
+            if (MarkScaleOutputItem.Height == 1)
+            {
+                return new MarkItems(baseItems);
+            }
+
+            List<MarkScaleItemViewModel> detailedItems;
+            if (MarkScaleOutputItem.IsTrendOutput)
+            {
+                detailedItems = _trendMarkScaleItemFactory.GetTrendItemsFromBaseItems(baseItems);
+                return new MarkItems(baseItems, detailedItems, TrendMarkScaleResultsEnabled);
+            }
+
+            detailedItems = _detailedMarkScaleItemFactory.GetDetailedItemsFromBaseItems(baseItems);
+            return new MarkItems(baseItems, detailedItems, TrendMarkScaleResultsEnabled);
+        }
+
+        private List<MarkScaleItemViewModel> GetBaseMarkScaleItemsForRecalclulation(bool outputTemplateChanged, bool typeChanged)
+        {
+            // The first parameter receives the scale template flag from its caller. Base rows are
+            // regenerated when that flag or the type changes, or when none exist yet.
+            if (outputTemplateChanged || typeChanged || MarkItems?.BaseItems is null)
+            {
+                return _baseMarkScaleListGenerator.GetBaseItemsList();
+            }
+
+            return MarkItems.BaseItems;
+        }
+
+        /// <summary>
+        /// Reads MarkItems.BaseItems without a null check, so this path needs MarkItems to be set
+        /// already.
+        /// </summary>
+        private MarkItems GetMarkItems()
+        {
+            if (MarkScaleOutputItem.Height == 1)
+            {
+                return new MarkItems(MarkItems.BaseItems);
+            }
+
+            List<MarkScaleItemViewModel> detailedItems;
+            if (MarkScaleOutputItem.IsTrendOutput)
+            {
+                detailedItems = _trendMarkScaleItemFactory.GetTrendItemsFromBaseItems(MarkItems.BaseItems);
+                return new MarkItems(MarkItems.BaseItems, detailedItems, TrendMarkScaleResultsEnabled);
+            }
+
+            detailedItems = _detailedMarkScaleItemFactory.GetDetailedItemsFromBaseItems(MarkItems.BaseItems);
+            return new MarkItems(MarkItems.BaseItems, detailedItems, TrendMarkScaleResultsEnabled);
+        }
+
+        /// <summary>
+        /// Replaces only DetailedItems on the current MarkItems instance; the base rows and the
+        /// trend flag stay untouched.
+        /// </summary>
+        public void RecalculateDetailedItemsFromBase()
+        {
+            var markItems = MarkItems;
+            List<MarkScaleItemViewModel> newItems;
+            if (MarkScaleOutputItem.IsTrendOutput)
+            {
+                newItems = _trendMarkScaleItemFactory.GetTrendItemsFromBaseItems(MarkItems.BaseItems);
+            }
+            else
+            {
+                newItems = _detailedMarkScaleItemFactory.GetDetailedItemsFromBaseItems(MarkItems.BaseItems);
+            }
+
+            markItems.DetailedItems = newItems;
+        }
+    }
+}

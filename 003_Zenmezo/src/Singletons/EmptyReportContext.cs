@@ -1,0 +1,9 @@
+namespace Singletons
+{
+    /// <summary>
+    /// Carries no data; its type alone marks an empty report.
+    /// </summary>
+    internal class EmptyReportContext
+    {
+    }
+}

@@ -1,0 +1,24 @@
+namespace Zenmezo.Updater.Services
+{
+    using Zenmezo.DataAccess;
+    using System.Diagnostics;
+
+    public class UpdateLauncher
+    {
+        public void StartUpdateProcess(string updateFilepath)
+        {
+            Process.Start(new ProcessStartInfo
+            {
+                UseShellExecute = true,
+                FileName = updateFilepath,
+                Arguments = GetBaseDirectory()
+            } );
+            Process.GetCurrentProcess().Kill();
+        }
+
+        private string GetBaseDirectory()
+        {
+            return "/BASEDIR=" + Paths.BaseDirectory + " /SILENT";
+        }
+    }
+}

@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using Zenmezo.ViewModels.Absences;
+using System;
+
+namespace Zenmezo.ViewModels
+{
+    /// <summary>
+    /// class to filter absence view
+    /// </summary>
+    [Serializable]
+    public class AbsenceFilterCriteria : FilterCriteriaBase
+    {
+        public AbsenceFilterCriteria() : base()
+        {
+        }
+
+        /// <summary>
+        /// Copy constructor. The lists are shared with the source rather than duplicated, so
+        /// changing a list's contents through either object also changes the other.
+        /// </summary>
+        public AbsenceFilterCriteria(AbsenceFilterCriteria absenceFilterCriteria) : this()
+        {
+            this.UserName = absenceFilterCriteria.UserName;
+            this.UserGroupIds = absenceFilterCriteria.UserGroupIds;
+            this.AbsenceUnits = absenceFilterCriteria.AbsenceUnits;
+            this.ExcusedTypes = absenceFilterCriteria.ExcusedTypes;
+            this.AbsenceReasons = absenceFilterCriteria.AbsenceReasons;
+            this.RangeType = absenceFilterCriteria.RangeType;
+            this.ApplyAttendanceFilter = absenceFilterCriteria.ApplyAttendanceFilter;
+        }
+
+        public List<AbsenceUnitFilterItem> AbsenceUnits { get; set; }
+
+        public List<ExcusedModel> ExcusedTypes { get; set; }
+
+        public List<string> AbsenceReasons { get; set; }
+    }
+}

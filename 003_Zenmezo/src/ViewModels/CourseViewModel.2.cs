@@ -1,0 +1,348 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Data;
+using System.Windows.Threading;
+using DevExpress.Mvvm;
+using Zenmezo.DataAccess.Entities;
+using Zenmezo.Messages;
+using Zenmezo.Messages.Base;
+using Zenmezo.Utils;
+using Zenmezo.Utils.Marks;
+using log4net;
+
+namespace Zenmezo.ViewModels;
+
+public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceViewModel
+{
+    private void OnRefreshMessage(RefreshMessage refreshMessage)
+    {
+        // Only refresh messages aimed at this course are handled.
+        if (refreshMessage.GetRelatedEntity() != this) return;
+
+        // The caches are cleared before pupils are reset so that later reads reload them from
+        // data.
+        markSystemCache = null;
+        certificationItemConfigCache = null;
+        ResetPupils();
+
+        RaisePropertyChanged(nameof(IsArchived));
+
+        var markSystemBase = MarkSystemNew.GetMarkSystem(App.UnitOfWork.Courses.GetById(Id));
+        if (markSystemBase == null) return;
+        // A change message is sent only for a defined mark system. A null result returns without
+        // sending anything.
+        if (markSystemBase.GetMarkSystemId() != MarkSystemTypeIds.NotDefined)
+            Messenger.Default.Send(new MarkSystemChangedMessage(markSystemBase.GetMarkSystemId()));
+    }
+
+    public string Name
+    {
+        get => Entity.Name;
+        set
+        {
+            if (Equals(Entity.Name, value)) return;
+
+            RefreshEntity();
+            Entity.Name = value;
+
+            RaisePropertyChanged(nameof(SchoolYearDisplayName));
+            RaisePropertyChanged(nameof(CourseStartDate));
+            RaisePropertyChanged(nameof(CourseEndDate));
+        }
+    }
+
+    public string SchoolYearDisplayName
+    {
+        get
+        {
+            if (Entity != null) return Entity.SchoolYearName;
+            return string.Empty;
+        }
+    }
+
+    public int CurrentSchoolYear
+    {
+        get
+        {
+            // An explicit override wins. Otherwise the start year of the school year is used, and
+            // the current year when none is set.
+            if (currentSchoolYearOverride.HasValue) return currentSchoolYearOverride.Value;
+            if (Entity.SchoolYear != null) return Entity.SchoolYear.StartDate.Year;
+            return DateTime.Today.Year;
+        }
+        set
+        {
+            if (currentSchoolYearOverride == value) return;
+            RefreshEntity();
+            currentSchoolYearOverride = value;
+            RaisePropertyChanged(nameof(CurrentSchoolYear));
+        }
+    }
+
+    public DateTime CourseStartDate => Entity.StartDate;
+
+    public DateTime CourseEndDate => Entity.EndDate;
+
+    public List<CertificationItemConfig> CertificationItemConfigs
+    {
+        get
+        {
+            if (certificationItemConfigCache != null) return certificationItemConfigCache;
+
+            using var unitOfWork = GetUnitOfWork();
+            certificationItemConfigCache = unitOfWork.CertificationItems.Find(Entity, Entity.EntityOperationStatus).ToList();
+
+            return certificationItemConfigCache;
+        }
+    }
+
+    public ObservableCollection<PupilViewModel> Pupils
+    {
+        get
+        {
+            if (pupils == null)
+            {
+                var list = App.UnitOfWork.GetPupilsByCourse(Entity);
+                pupils = new ObservableCollection<PupilViewModel>(
+                    list.Where(pupil => pupil.EntityState != EntityState.Deleted)
+                        .Select(CreatePupilViewModel));
+            }
+
+            return pupils;
+        }
+    }
+
+    public List<PupilViewModel> SelectedPupils => Pupils.Where(p => p.Selected).ToList();
+
+    public bool ShowArchivedPupils
+    {
+        // This value is stored in isSchoolYearLocked. Changing it rebuilds the pupil list and its
+        // sorted view.
+        get => isSchoolYearLocked;
+        set
+        {
+            if (isSchoolYearLocked == value) return;
+
+            isSchoolYearLocked = value;
+            RaisePropertyChanged(nameof(ShowArchivedPupils));
+            ResetPupils();
+        }
+    }
+
+    public bool HasArchivedPupils => Pupils.Any(p => p.Entity.IsArchived);
+
+    private void ResetPupils()
+    {
+        // The current pupil is kept before the list is dropped and assigned back afterwards, but
+        // that instance may no longer be in the rebuilt list.
+        var selectedPupil = CurrentPupilViewModel;
+
+        // Clearing the field makes the next read of Pupils reload from the unit of work.
+        pupils = null;
+        RaisePropertyChanged(nameof(HasArchivedPupils));
+        RaisePropertyChanged(nameof(Pupils));
+
+        CurrentPupilViewModel = selectedPupil;
+
+        RaisePropertyChanged(nameof(SortedPupils));
+
+        if (PupilsView != null)
+            PupilsView.Refresh();
+    }
+
+    public void SelectPupil(PupilViewModel? currentItem = null)
+    {
+        // The given item is mapped by Id to the instance in the current Pupils list. If no match
+        // is found, the first sorted pupil is used, and if there are none the selection becomes
+        // null.
+        if (currentItem != null)
+            currentItem = Pupils.FirstOrDefault(v => v.Id == currentItem.Id);
+
+        if (currentItem == null)
+            if (SortedPupils.Count > 0)
+                currentItem = SortedPupils.GetItemAt(0) as PupilViewModel;
+
+        CurrentPupilViewModel = currentItem;
+    }
+
+    public ListCollectionView SortedPupils
+    {
+        // A new view is built on every read. Sorting, filtering and numbering are redone each
+        // time, and a view held by a caller does not follow later setting changes.
+        get
+        {
+            var sortedPupilList = new ListCollectionView(Pupils);
+
+            // A sort is added only if the setting parses as a ListSortDirection. Last name is the
+            // primary key and first name the secondary key.
+            if (Enum.TryParse(Properties.Settings.Default.SortPupilsBy, out ListSortDirection result))
+                sortedPupilList.SortDescriptions.Add(new SortDescription(nameof(PupilViewModel.Lastname), result));
+
+            if (Enum.TryParse(Properties.Settings.Default.SegundoSortPupilsBy, out ListSortDirection result2))
+                sortedPupilList.SortDescriptions.Add(new SortDescription(nameof(PupilViewModel.Firstname), result2));
+
+            if (ShowArchivedPupils == false)
+                sortedPupilList.Filter = IsPupilVisible;
+
+            if (Properties.Settings.Default.ShowCompetitionNumber != 0)
+            {
+                var i = 1;
+                // Competition numbers follow the visible sorted order and step by 10, so the first
+                // three pupils get 1, 11 and 21. Archived pupils are skipped when the filter is
+                // on, so numbers shift when archived pupils are shown or hidden.
+                foreach (PupilViewModel? pupil in sortedPupilList.Cast<PupilViewModel>())
+                {
+                    // A competitor item is created on demand, so reading SortedPupils with
+                    // competition numbers enabled writes to pupil entities and is not a pure read.
+                    pupil.Entity.Competitor = pupil.Entity.Competitor ??
+                                              new CompetitionItem() { Id = Guid.NewGuid(), Pupil = pupil.Entity, };
+
+                    pupil.Entity.Competitor.CompetitionNumber = i;
+
+                    i += 10;
+                }
+            }
+
+            return sortedPupilList;
+        }
+    }
+
+    private bool IsPupilVisible(object item)
+    {
+        if (item is PupilViewModel pupilVm)
+            if (pupilVm.Entity.IsArchived)
+                return false;
+
+        return true;
+    }
+
+    /// <summary>
+    /// The first course teacher in repository order is treated as the main teacher.
+    /// </summary>
+    public TeacherViewModel? MainTeacher => IsNoCourse ? null : Teachers.FirstOrDefault();
+
+    public PupilViewModel? CurrentPupilViewModel
+    {
+        get => activePupil;
+        set
+        {
+            if (activePupil == value) return;
+            // While PostEvents is false, selection changes are ignored completely, so the current
+            // pupil stays as it was.
+            if (!PostEvents) return;
+
+            if (activePupil != null)
+                activePupil.OnDeactivated();
+
+            if (activePupil != null && activePupil.Entity.Competitor != null)
+            {
+                if (activePupil.Entity.Competitor.IsActive)
+                {
+                    if (activePupil.Entity.Competitor.MarkSystemTypeId ==
+                        MarkSystemTypeIds.Mistrzowska)
+                    {
+                        // For this mark system the new pupil becomes current at once, and the
+                        // previous pupil's deselection runs later at background dispatcher
+                        // priority. The early return skips unsubscribing, OnActivated and the
+                        // other steps below for the new pupil.
+                        var previousPupil = activePupil;
+                        activePupil = value;
+                        Application.Current.Dispatcher.BeginInvoke(
+                            new Action(() => PreviouseItemDeselectedMistrzowska(previousPupil)),
+                            DispatcherPriority.Background);
+                        return;
+                    }
+
+                    // Pending events for an active competitor are processed before the previous
+                    // pupil loses its message subscriptions and change handler.
+                    ProcessEvents(activePupil.Entity.Competitor);
+                }
+
+                activePupil.UnsubscribeMessages();
+                activePupil.PropertyChanged -= OnCurrentPupilPropertyChanged;
+            }
+
+            activePupil = value;
+            if (activePupil != null) activePupil.OnActivated();
+            if (activePupil != null)
+            {
+                activePupil.SubscribeMessages();
+                activePupil.PropertyChanged += OnCurrentPupilPropertyChanged;
+            }
+            RefreshEntity();
+            RaisePropertyChanged(nameof(SelectedPupils));
+            RefreshCommandStates();
+        }
+    }
+
+    internal void OnCurrentPupilPropertyChanged(object? sender, PropertyChangedEventArgs e)
+    {
+        if (e.PropertyName == nameof(PupilViewModel.Selected) ||
+            e.PropertyName == nameof(PupilViewModel.IsGoalJumperCompetition))
+            RefreshCommandStates();
+    }
+
+    public ObservableCollection<TeacherViewModel> Teachers
+    {
+        // Teachers are queried again on every read, and the stored field is replaced each time.
+        get
+        {
+            using (var uow = GetUnitOfWork())
+            {
+                var repo = uow.Teachers.GetAll()
+                    .Where(IsCourseTeacher).Select(t => new TeacherViewModel(t));
+
+                teachers = new ObservableCollection<TeacherViewModel>(repo);
+            }
+
+            return teachers;
+        }
+    }
+
+    public int TotalPupils
+    {
+        get
+        {
+            // Archived, deleted and non-Normal pupils are excluded. Pupils never returns null, so
+            // the 0 branch is not reached.
+            if (Pupils != null)
+                return Pupils.Count(p =>
+                    p.Entity.IsArchived == false && p.Entity.EntityState != EntityState.Deleted &&
+                    p.Entity.EntityOperationStatus == DataAccess.EntityOperationStatus.Normal);
+            return 0;
+        }
+    }
+
+    public int TotalMale
+    {
+        get
+        {
+            if (Pupils != null)
+                return Pupils.Count(p => p.Entity.IsMale && p.Entity.IsArchived == false &&
+                                         p.Entity.EntityState != EntityState.Deleted &&
+                                         p.Entity.EntityOperationStatus == DataAccess.EntityOperationStatus.Normal);
+            return 0;
+        }
+    }
+
+    public int TotalFemale
+    {
+        get
+        {
+            if (Pupils != null)
+                return Pupils.Count(p => p.Entity.IsMale == false && p.Entity.IsArchived == false &&
+                                         p.Entity.EntityState != EntityState.Deleted &&
+                                         p.Entity.EntityOperationStatus == DataAccess.EntityOperationStatus.Normal);
+            return 0;
+        }
+    }
+
+    public bool IsArchived => Entity.IsArchived == true;
+
+    public Visibility NoCourseVisibility => IsNoCourse ? Visibility.Visible : Visibility.Collapsed;
+    public Visibility NormalCourseVisibility => !IsNoCourse ? Visibility.Visible : Visibility.Collapsed;
+}

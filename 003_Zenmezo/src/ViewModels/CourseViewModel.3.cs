@@ -1,0 +1,400 @@
+namespace Zenmezo.ViewModels
+{
+	using System;
+	using System.ComponentModel;
+	using System.Linq;
+	using System.Windows;
+	using System.Windows.Input;
+	using DevExpress.Mvvm;
+	using Zenmezo.Dialogs;
+	using Zenmezo.Dialogs.Options;
+	using Zenmezo.Views;
+	using System.Collections.Generic;
+	using DataAccess;
+	using ViewModels.Absences;
+	using DataAccess.Entities;
+	using log4net;
+	using System.Windows.Threading;
+	using Messages;
+	using System.Collections;
+	using Resources;
+	using System.Collections.Concurrent;
+	using Extensions;
+	using Singletons;
+
+	public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceViewModel
+	{
+		public string Title => Course.Title;
+
+		public Uri Icon => new Uri("pack://application:,,,/Icons/student-gray-stroke.ico", UriKind.Absolute);
+
+		public ICommand CloseCommand { get => closeCommand; private set => closeCommand = value; }
+
+		public ICommand SaveCommand
+		{
+			get
+			{
+				if (closeSeatingPlannerCommand == null)
+					closeSeatingPlannerCommand = new DelegateCommand(Save);
+				return closeSeatingPlannerCommand;
+			}
+		}
+
+		public override void Save()
+		{
+			// In the person view only the selected pupil's absences are saved; otherwise the
+			// course-wide absences are saved. Either step is skipped when its view model is null.
+			if (IsPersonView)
+			{
+				PupilViewModel pupilViewModel = PupilVm;
+				pupilViewModel?.AbsencesVm?.SaveSuspend();
+			}
+			else
+			{
+				CourseAbsencesViewModel absencesViewModel = CourseAbsencesVm;
+				absencesViewModel?.SaveSuspend();
+			}
+
+			// The course is written only when it is dirty and has a non-empty LogoURL.
+			// SetDirty(false) runs only on that path, so otherwise the view model stays dirty.
+			if (Dirty)
+			{
+				if (!string.IsNullOrEmpty(Course.LogoURL))
+				{
+					if (Dirty)
+					{
+						using (UnitOfWork unitOfWork = DataAccessService.CreateUnitOfWork())
+						{
+							unitOfWork.CourseRepository.Update(Course);
+							SetDirty(false);
+						}
+					}
+				}
+			}
+
+			// Statistics are refreshed on every Save, even when nothing was written, and only
+			// while a main view model exists.
+			using (UnitOfWork unitOfWork = DataAccessService.CreateUnitOfWork())
+			{
+				if (ViewModelLocator.Main != null)
+					ViewModelLocator.Main.UpdateStatistics(unitOfWork);
+			}
+
+			foreach (TeacherViewModel teacher in Teachers)
+				MessengerService.SendSettingChangingMessage(teacher);
+
+			if (PupilVm != null)
+				MessengerService.SendSettingChangingMessage(PupilVm);
+		}
+
+		public override void RefreshItem()
+		{
+			using (UnitOfWork unitOfWork = DataAccessService.CreateUnitOfWork())
+				Entity = unitOfWork.CourseRepository.FindAll().FirstOrDefault(o => o.Id == Course.Id);
+		}
+
+		public bool Closed { get => closed; set => closed = value; }
+
+		public IWorkspaceView CurrentView
+		{
+			get => globalCourseView;
+			set => globalCourseView = value as GlobalCourseView;
+		}
+
+		public void UpdateStatistics()
+		{
+			OnPropertyChanged(nameof(GenderItemList));
+			OnPropertyChanged(nameof(NewPupilGenderItem));
+			OnPropertyChanged(nameof(NewPupilLastName));
+		}
+
+		private void AddPupil()
+		{
+			// Adding a pupil is refused while any dialog is active. The user gets a
+			// RestrictedActionMessage instead, and nothing is stored.
+			if (ZenmezoService.Instance.IsDialogActive)
+			{
+				Messenger.Default.Send(
+					new RestrictedActionMessage(ViewModelLocator.Main.GetInfoTxt()));
+				return;
+			}
+
+			// An empty first name stops the add. The last name may be empty.
+			if (string.IsNullOrEmpty(NewPupilName))
+			{
+				if (string.IsNullOrEmpty(NewPupilName))
+				{
+					Messenger.Default.Send(new EmptyReportContext());
+					return;
+				}
+			}
+
+			Pupil pupil;
+			CourseToPupil courseToPupil;
+
+			// The pupil and its course link are added through the same unit of work. The in-memory
+			// lists below are updated only after that unit is disposed.
+			using (UnitOfWork unitOfWork = DataAccessService.CreateUnitOfWork())
+			{
+				pupil = new Pupil();
+				pupil.FirstName = NewPupilName;
+				pupil.LastName = NewPupilLastName;
+				// The gender comes from the selected GenderItem's Id, cast directly to Gender, so
+				// item Ids must match the enum values.
+				pupil.Gender = (Gender)NewPupilGenderItem.Id;
+				unitOfWork.PupilRepository.Add(pupil);
+
+				courseToPupil = new CourseToPupil(Course, pupil);
+				unitOfWork.CourseToPupilRepository.Add(courseToPupil);
+			}
+			ZenmezoService.Instance.ActivePupils.Add(pupil);
+			ZenmezoService.Instance.CourseToPupilList.Add(courseToPupil);
+
+			Messenger.Default.Send(new ZenmezoServíceActiveItemsChanged());
+
+			PupilViewModel pupilViewModel = new PupilViewModel(pupil) { CourseVm = this };
+			CoursePupils.Add(pupilViewModel);
+
+			// Eingabefelder zurücksetzen & Messages
+			NewPupilName = string.Empty;
+			NewPupilLastName = string.Empty;
+
+			Messenger.Default.Send(new EmptyReportContext());
+			MessengerService.SendSettingChangingMessage(pupilViewModel);
+			if (ViewModelLocator.Main != null)
+				ViewModelLocator.Main.AddPupil(pupilViewModel);
+
+			SendZenmezoServiceActiveItemsChangedMessage();
+		}
+
+		public IEnumerable<GenderItem> GenderItemList => ZenmezoService.Instance.GenderItems;
+
+		public string NewPupilLastName
+		{
+			get => displayName;
+			set
+			{
+				// Typing in the new-pupil fields marks the whole course dirty, so Save then tries
+				// to update the course.
+				if (displayName == value)
+					return;
+
+				SetDirty(true);
+				displayName = value;
+				OnPropertyChanged(() => NewPupilLastName);
+			}
+		}
+
+		public string NewPupilName
+		{
+			get => newPupilName;
+			set
+			{
+				if (newPupilName == value)
+					return;
+
+				SetDirty(true);
+				newPupilName = value;
+				OnPropertyChanged(() => NewPupilName);
+			}
+		}
+
+		public GenderItem NewPupilGenderItem
+		{
+			// Single throws unless exactly one GenderItem has the Id of defaultGender. An empty or
+			// duplicated gender list breaks this getter.
+			get => GenderItemList.Single(o => o.Id == (int)defaultGender);
+			set
+			{
+				// Assigning null throws here, because value.Id is read before any check.
+				if (defaultGender == (Gender)value.Id)
+					return;
+
+				SetDirty(true);
+				defaultGender = (Gender)value.Id;
+				OnPropertyChanged("NewPupilGenderItem");
+			}
+		}
+
+		public ICommand ImportPupilsFromClipboardCommand
+		{
+			get
+			{
+				if (addAbsenceCommand == null)
+					addAbsenceCommand = new DelegateCommand(ImportPupilsFromClipboard, IsDisplayModeOne);
+				return addAbsenceCommand;
+			}
+		}
+
+		private void ImportPupilsFromClipboard()
+		{
+			if (PupilVm != null)
+				MessengerService.SendSettingChangingMessage(PupilVm);
+
+			ImportPupilsWindow window = new ImportPupilsWindow(this);
+			window.Owner = Application.Current.MainWindow;
+			window.ShowDialog();
+			// Pupil lists are reloaded only when the import window reports that pupils were
+			// imported. Closing it without importing leaves them as they are.
+			if (window.PupilsImported)
+			{
+				Messenger.Default.Send(new ZenmezoServícePupilsChanged());
+				ResetPupils();
+				SendZenmezoServiceActiveItemsChangedMessage();
+			}
+		}
+
+		public ICommand AddPupilCommand
+		{
+			get
+			{
+				if (addPupilCommand == null)
+					addPupilCommand = new DelegateCommand(AddPupil, IsDisplayModeTwo);
+				return addPupilCommand;
+			}
+		}
+
+		public ICommand InsertPupilsCommand
+		{
+			get
+			{
+				if (deleteAbsenceCommand == null)
+					deleteAbsenceCommand = new DelegateCommand(InsertPupils, IsDisplayModeThree);
+				return deleteAbsenceCommand;
+			}
+		}
+
+		private void InsertPupils()
+		{
+			InsertPupilsWindow window = new InsertPupilsWindow(ViewModelLocator.Main, Course, CoursePupils);
+			window.Owner = Application.Current.MainWindow;
+			bool? saved = window.ShowDialog();
+			// ShowDialog can return null or false. Only an explicit true reloads the pupils.
+			if (saved == true)
+			{
+				ResetPupils();
+				SendZenmezoServiceActiveItemsChangedMessage();
+			}
+		}
+
+		public DelegateCommand EditMarkOptionsCommand
+		{
+			get
+			{
+				if (editMarkOptionsCommand == null)
+					editMarkOptionsCommand = new DelegateCommand(EditMarkOptions, IsDisplayModeFour);
+				return editMarkOptionsCommand;
+			}
+		}
+
+		private void EditMarkOptions()
+		{
+			OptionsWindow window = DialogService.CreateOptionsWindow();
+			window.Owner = Application.Current.MainWindow;
+			// The dialog result is not used. A RefreshMessage is sent however the options window
+			// was closed.
+			var dialogResult = window.ShowOptionsDialog(OptionsWindow.OptionCategory.Marks);
+			Messenger.Default.Send(new RefreshMessage(this));
+		}
+
+		public ICommand OpenCourseInfoCommand
+		{
+			get
+			{
+				if (openCourseInfoCommand == null)
+					openCourseInfoCommand = new DelegateCommand(ShowCourseInfo, IsDetailView);
+				return openCourseInfoCommand;
+			}
+		}
+
+		public ICommand ShowPupilInputPanelCommand
+		{
+			get
+			{
+				if (exportMarksCommand == null)
+					exportMarksCommand = new DelegateCommand(SetIsEditing, IsEditingAllowed);
+				return exportMarksCommand;
+			}
+		}
+
+		public ICommand SelectAllPupilsCommand
+		{
+			get
+			{
+				if (importPupilsCommand == null)
+					importPupilsCommand = new DelegateCommand(ApplyBusyState, HasWorkerResult);
+				return importPupilsCommand;
+			}
+		}
+
+		private void SetAllPupilsSelected(bool value)
+		{
+			if (CoursePupils != null)
+				foreach (PupilViewModel viewModel in CoursePupils)
+					viewModel.Selected = value;
+		}
+
+		public DelegateCommand UndoArchivePupilsCommand
+		{
+			get
+			{
+				if (addMarkCommand == null)
+					addMarkCommand = new DelegateCommand(UndoArchivePupils, CanUndoArchivePupils);
+				return addMarkCommand;
+			}
+		}
+
+		private void UndoArchivePupils()
+		{
+			if (ArchivedPupils == null)
+				return;
+
+			// With exactly one archived pupil the singular wait text is chosen; otherwise the
+			// plural one is used, based on the whole list, not only the selected pupils.
+			string messageText = ArchivedPupils.Count == 1 ? Messages.PleaseWaitActionSingular : Messages.PleaseWaitActionPlural;
+			Messenger.Default.Send(new WaitingMessageContext(messageText));
+
+			BackgroundWorker backgroundWorker = new BackgroundWorker();
+			backgroundWorker.DoWork += ProcessPupilsInBackground;
+			backgroundWorker.RunWorkerCompleted += OnBackgroundWorkCompleted;
+			if (ViewModelLocator.Main != null)
+			{
+				ViewModelLocator.Main.ShowProgressPanel();
+			}
+			MessengerService.SendSettingChangingMessage(this);
+			// The work runs on a BackgroundWorker thread. Its completion handler is raised back on
+			// the UI thread when the call starts from the dispatcher.
+			backgroundWorker.RunWorkerAsync();
+		}
+
+		/// <summary>
+		/// Restoring is possible only when at least one archived pupil is selected. A null or empty
+		/// list disables the command.
+		/// </summary>
+		private bool CanUndoArchivePupils()
+		{
+			if (ArchivedPupils == null || ArchivedPupils.Count == 0)
+				return false;
+
+			return ArchivedPupils.Any(o => o.Selected);
+		}
+
+		/// <summary>
+		/// The archive and undo/delete flags are opposites, all derived from
+		/// BelongsToAllPupilsCourse.
+		/// </summary>
+		public bool CanDoArchiveCourse => Course.BelongsToAllPupilsCourse == false;
+		public bool CanUndoArchiveCourse => Course.BelongsToAllPupilsCourse;
+		public bool CanDeleteArchivedCourse => Course.BelongsToAllPupilsCourse;
+
+		public DelegateCommand ArchivePupilsCommand
+		{
+			get
+			{
+				if (archivePupilsCommand == null)
+					archivePupilsCommand = new DelegateCommand(ConfirmDeletePupils, IsPupilAssignmentAllowed);
+				return archivePupilsCommand;
+			}
+		}
+	}
+}

@@ -1,0 +1,343 @@
+using DevExpress.Xpf.Core;
+using DevExpress.Xpf.Grid;
+using DevExpress.Xpf.Printing;
+using Zenmezo.BusinessLogic.Messages;
+using Zenmezo.BusinessLogic.Actions;
+using Zenmezo.BusinessLogic.Comparers;
+using Zenmezo.BusinessLogic.Controllers;
+using Zenmezo.BusinessLogic.Topics;
+using Zenmezo.BusinessLogic.ViewModels.Helpers;
+using Zenmezo.DataAccess.Entities;
+using log4net;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows;
+using System.Windows.Input;
+using DevExpress.Mvvm;
+using DevExpress.Xpf.Printing;
+using DevExpress.XtraPrinting;
+using Zenmezo.BusinessLogic.Models.Grid;
+using Zenmezo.BusinessLogic.ViewModels.SubViewModels;
+using Zenmezo.BusinessLogic.WorkSpaceViewModels;
+using Zenmezo.Common.Additions;
+using Zenmezo.DataAccess.Types;
+using Zenmezo.Reports;
+using Zenmezo.Views;
+using Singletons;
+using DXMB = DevExpress.Xpf.Core.DXMessageBox;
+using DO = Zenmezo.DataAccess.Objects;
+using Zenmezo.Views;
+
+namespace Zenmezo.ViewModels
+{
+  public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceViewModel
+  {
+    #region Events
+
+    private void ConfirmDeletePupils()
+    {
+      // An empty or missing Pupils list returns without showing any dialog.
+      if (Pupils == null || Pupils.Count == 0)
+        return;
+
+      int pupCount = Pupils.Count;
+      // The confirmation uses one text for a single pupil and another for several, with the count
+      // filled into the plural format. For example, 3 pupils use the plural format with 3.
+      string text = (pupCount == 1) ? Properties.Resources.COURSE_ONE_PUPIL_CONFIRM_TEXT : String.Format(Properties.Resources.COURSE_MANY_PUPIL_CONFIRM_TEXT, pupCount);
+      string title = (pupCount == 1) ? Properties.Resources.COURSE_ONE_PUPIL_CONFIRM_TITLE : Properties.Resources.COURSE_MANY_PUPIL_CONFIRM_TITLE;
+
+      if (MessageBoxResult.OK == DXMB.Show(System.Windows.Application.Current.MainWindow, text, title, MessageBoxButton.OKCancel, MessageBoxImage.Warning, MessageBoxResult.OK, MessageBoxOptions.None, FloatingMode.Window))
+      {
+        string waitMessage = (pupCount == 1) ? Properties.Resources.COURSE_ONE_PUPIL_PROCESS : Properties.Resources.COURSE_MANY_PUPIL_PROCESS;
+        // The waiting message is sent before the worker starts. The completed handler is left to
+        // end the waiting state.
+        Messenger.Default.Send(new WaitingMessageContext(waitMessage));
+        BackgroundWorker worker = new BackgroundWorker();
+        worker.DoWork += AddPupilsInBackground;
+        worker.RunWorkerCompleted += OnAddPupilsCompleted;
+        // The edit form is hidden and this course is removed from OpenPupilDetails before the
+        // worker starts, so background work does not run while the detail view is still open.
+        if (CourseGridDetailView != null)
+        {
+          CourseGridDetailView.HideEditForm();
+        }
+        OpenPupilDetails.Remove(this);
+        worker.RunWorkerAsync();
+      }
+    }
+
+    private bool HasSelectedPupil()
+    {
+      // A new, unsaved pupil does not count as selected.
+      if (PupilSelected != null)
+        return !PupilSelected.IsNew;
+      return false;
+    }
+
+    private void DeletePupils()
+    {
+      // Если нет группы - выходим
+      if (Pupils == null || Pupils.Count == 0)
+        return;
+
+      // Готовим тексты сообщения
+      int pupCount = Pupils.Count();
+      string title = (pupCount == 1) ? Properties.Resources.PUPIL_ONE_PUPIL_DELETE_CONFIRM_TITLE : Properties.Resources.PUPIL_MANY_PUPIL_DELETE_CONFIRM_TITLE;
+
+      // Проверяем, нет ли учеников, которым выданы билеты-справки
+      var deletePupilsFound = Pupils.Any(p => p.IsDeleteAllowed == false);
+      string notDeletePupilTextMessage = String.Empty;
+      if (deletePupilsFound)
+      {
+        notDeletePupilTextMessage = Properties.Resources.PUPIL_ONE_OR_MORE_PUPIL_NO_DELETE_PLEEASE_TICKET_EXISTS;
+      }
+
+      // The warning and the confirm text are joined directly, with nothing placed between them.
+      string text = notDeletePupilTextMessage + ((pupCount == 1) ? Properties.Resources.PUPIL_ONE_PUPIL_DELETE_CONFIRM_TEXT : String.Format(Properties.Resources.PUPIL_MANY_PUPIL_DELETE_CONFIRM_TEXT, pupCount));
+
+      if (MessageBoxResult.OK == DXMB.Show(System.Windows.Application.Current.MainWindow, text, title, MessageBoxButton.OKCancel, MessageBoxImage.Warning, MessageBoxResult.OK, MessageBoxOptions.None, FloatingMode.Window))
+      {
+        // Удаляем
+        // Начало стадии обработки
+        string waitMessage = (pupCount == 1) ? Properties.Resources.PUPIL_ONE_PUPIL_DELETE_PROCESS : Properties.Resources.PUPIL_MANY_PUPIL_DELETE_PROCESS;
+        Messenger.Default.Send(new WaitingMessageContext(waitMessage));
+        BackgroundWorker worker = new BackgroundWorker();
+        worker.DoWork += SavePupilAssignmentsInBackground;
+        worker.RunWorkerCompleted += OnSavePupilAssignmentsCompleted;
+        worker.RunWorkerAsync();
+      }
+    }
+
+    private bool CanDeletePupil()
+    {
+      return PupilSelected != null;
+    }
+    #endregion Events
+
+    #region AddCommand
+
+    private void AddItemForActiveTab()
+    {
+      // When a control is open, the add goes to the selected item's own command and the pupil tab
+      // is ignored. Otherwise PupilSelected must be non-null, because its tab is read without a
+      // check.
+      if (ControlOpened)
+      {
+        SelectedItem.AddCommand.Execute(null);
+      }
+      else
+      {
+        switch (PupilSelected.PupilTab)
+        {
+          case PupilViewModel.PupilTabIndex.TaskTab:
+            {
+              // The selection is cleared first, so the add starts from an empty task rather than
+              // editing the current one.
+              PupilSelected.SelectedTask = null;
+              // The first add on an unlocked task tab only locks the tab for input. A later add,
+              // with the tab already locked, commits the new row through the first row control
+              // whose window allows adding. First throws if no such control exists.
+              if (!TabItemIsLocked(globalCourseView.PupilViewControl.TaskTabItem))
+              {
+                LockTabItem(globalCourseView.PupilViewControl.TaskTabItem, true);
+              }
+              else
+              {
+                (from a in NewTaskRowViewModel.RowControls.Keys where a.TaskViewWindow.AllowAddTask select a).First().AddTask(true);
+              }
+              break;
+            }
+          case PupilViewModel.PupilTabIndex.NoteTab:
+            {
+              PupilSelected.SelectedNote = null;
+              // The same two-step pattern as the task tab. The early return keeps the first press
+              // from also saving a note.
+              if (!TabItemIsLocked(globalCourseView.PupilViewControl.NoteTabItem))
+              {
+                LockTabItem(globalCourseView.PupilViewControl.NoteTabItem, true);
+                return;
+              }
+
+              (from a in NewNoteRowViewModel.instances.Keys where a.NoteView.AllowAddNote select a).First().SaveNote(true);
+              break;
+            }
+          case PupilViewModel.PupilTabIndex.AbsenceTab:
+            {
+              // Absence and marks adds go through CanExecute, so pressing add here does nothing
+              // when the sub-view refuses it.
+              if (PupilSelected.AbsenceViewModel != null && PupilSelected.AbsenceViewModel.AddCommand.CanExecute(null))
+              {
+                PupilSelected.AbsenceViewModel.AddCommand.Execute(null);
+              }
+              break;
+            }
+          case PupilViewModel.PupilTabIndex.MarksTab:
+            {
+              if (PupilSelected.CourseMarks.TestSetCommand.CanExecute(null))
+              {
+                PupilSelected.CourseMarks.TestSetCommand.Execute(null);
+              }
+              break;
+            }
+        }
+      }
+    }
+
+    /// <summary>
+    /// The command is created on first access and cached, so RaiseCanExecuteChanged always reaches
+    /// the same instance that the view is bound to.
+    /// </summary>
+    public DelegateCommand AddCommand => addCommand ?? (addCommand = new DelegateCommand(AddItemForActiveTab, CanAddPupil));
+    #endregion AddCommand
+
+    #region TaskTab++
+    public bool IsPupilInputPanelVisible
+    {
+      // This property reads and writes the isMarksTabEnabled field.
+      get { return isMarksTabEnabled; }
+      set
+      {
+        if (isMarksTabEnabled == value)
+          return;
+
+        isMarksTabEnabled = value;
+        RaisePropertyChanged("IsPupilInputPanelVisible");
+      }
+    }
+    #region DeletePupilCommand
+
+    public ICommand DeletePupilCommand => deletePupilCommand ?? (deletePupilCommand = new DelegateCommand(DeletePupils, CanDeletePupil));
+    #endregion DeletePupilCommand
+    #endregion TaskTab
+
+    #region ToString
+    public override string ToString()
+    {
+      return Entity.ToString();
+    }
+    #endregion ToString
+    #region PrintGeneralCheckListCommand
+    public void PrintTemplateGeneralCheckList(bool printImages = false)
+    {
+      log.Info("Start generating general CheckList report");
+      // создаем объект критериев фильтров по заданием
+      TaskFilterCriteria taskFilterCriteria = new TaskFilterCriteria();
+      // заполняем его
+      taskFilterCriteria.FilterCourseArray = new List<Guid>() {Entity.Id};
+
+      var engine = new ReportEngine();
+      // printImages is passed through to the report. The general checklist report is given true
+      // where the multi-column report is given false.
+      var checkListReport = new TemplateGeneralChecklistReport(this, taskFilterCriteria, true, printImages);
+      engine.ShowPrintPreview(checkListReport);
+      log.Info("Complete generating general CheckList report");
+    }
+    #endregion PrintGeneralCheckListCommand
+    #region PrintMultiFunctionColumnCommand
+
+    public void PrintTemplateMultiFunctionColumn(int columns, Zenmezo.Reports.PageOrientation pageOrientation)
+    {
+      log.Info("Start generating general CheckList report");
+      // создаем объект критериев фильтров по заданием
+      TaskFilterCriteria taskFilterCriteria = new TaskFilterCriteria();
+      // заполняем его
+      taskFilterCriteria.FilterCourseArray = new List<Guid>() {Entity.Id};
+
+      var engine = new ReportEngine();
+      // columns and pageOrientation go to the report unchanged, so range checks are left to the
+      // report.
+      var checkListReport = new TemplateMultiFunctionColumnReport(this, taskFilterCriteria, false, columns) { PageOrientation = pageOrientation};
+      engine.ShowPrintPreview(checkListReport);
+      log.Info("Complete generating general CheckList report");
+    }
+    #endregion PrintMultiFunctionColumnCommand
+
+    private void RefreshCommandStates()
+    {
+      DeleteCommand.RaiseCanExecuteChanged();
+      TestSetCommand.RaiseCanExecuteChanged();
+      DeleteTestSetCommand.RaiseCanExecuteChanged();
+      ReportMailEnableChangeCommand.RaiseCanExecuteChanged();
+      ReportMailDisableChangeCommand.RaiseCanExecuteChanged();
+      SendMarkByMailCommand.RaiseCanExecuteChanged();
+      ShowMarksTabCommand.RaiseCanExecuteChanged();
+      // AddCommand is refreshed with the others so that its CanAddPupil state follows selection
+      // changes.
+      AddCommand.RaiseCanExecuteChanged();
+      // Derived here rather than bound directly, so the marks-tab flag follows the selected
+      // pupil's open tab each time command states are refreshed; it is false whenever no pupil is
+      // selected.
+      IsMarksTabVisible = PupilSelected != null && PupilSelected.PupilTab == PupilViewModel.PupilTabIndex.MarksTab;
+      RaisePropertyChanged(nameof(IsDeleteCommandVisible));
+    }
+
+    public bool IsMarksTabVisible
+    {
+      get { return _isMarksTabVisible; }
+      set
+      {
+        if (_isMarksTabVisible == value) return;
+        _isMarksTabVisible = value;
+        RaisePropertyChanged("IsMarksTabVisible");
+      }
+    }
+
+    #region AddSingleTestSetCommand
+
+    public DelegateCommand AddSingleTestSetCommand
+    {
+      get
+      {
+        return addSingleTestSetCommand ?? (addSingleTestSetCommand = new DelegateCommand(AddSingleTestSet, CanAddSingleTestSet));
+      }
+    }
+
+    private void AddSingleTestSet()
+    {
+      // Callers rely on CanAddSingleTestSet having checked PupilSelected and CourseMarks, because
+      // this method does not check them.
+      PupilSelected.CourseMarks.TestSetCommand.Execute(null);
+    }
+
+    private bool CanAddSingleTestSet()
+    {
+      // The checks run left to right and stop at the first failure, so PupilSelected and
+      // CourseMarks are tested before TestSetCommand is read. Subjects must contain at least one
+      // subject for which IsSubjectOfCourse holds.
+      if (!IsMarksTabVisible || !SubjectsProvider.Instance.Subjects.Where(IsSubjectOfCourse).Any() || PupilSelected == null || PupilSelected.CourseMarks == null)
+        return false;
+      return PupilSelected.CourseMarks.TestSetCommand.CanExecute(null);
+    }
+
+    #endregion AddSingleTestSetCommand
+    #region AddCourseTestSetCommand
+
+    public DelegateCommand AddCourseTestSetCommand
+    {
+      get
+      {
+        return addCourseTestSetCommand ?? (addCourseTestSetCommand =
+            new DelegateCommand(
+                AddCourseTestSet,
+                CanAddCourseTestSet));
+      }
+    }
+
+    private void AddCourseTestSet()
+    {
+      PupilSelected.CourseMarks.CourseTestSetCommand.Execute(null);
+    }
+
+    private bool CanAddCourseTestSet()
+    {
+      // This mirrors CanAddSingleTestSet but needs at least one subject for which
+      // IsSubjectNotOfCourse holds, so the two test set commands depend on opposite subject sets.
+      if (!IsMarksTabVisible || !SubjectsProvider.Instance.Subjects.Where(IsSubjectNotOfCourse).Any() || PupilSelected == null || PupilSelected.CourseMarks == null)
+        return false;
+      return PupilSelected.CourseMarks.CourseTestSetCommand.CanExecute(null);
+    }
+    #endregion AddCourseTestSetCommand
+  }
+}

@@ -1,0 +1,396 @@
+using Zenmezo.Common;
+using Zenmezo.Common.Mvvm;
+using Zenmezo.DataAccess.Entities;
+using Singletons;
+using System;
+using System.Linq;
+
+namespace Zenmezo.ViewModels 
+{
+    /// <summary>
+    /// Wraps the Course entity class.
+    /// </summary>
+    public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceViewModel
+    {
+        /// <summary>
+        /// A new item defers to its own edit command. Without a pupil or view, the answer comes
+        /// from a pooled flag.
+        /// </summary>
+        private bool CanEdit()
+        {
+            if (IsNewItem)
+                return NewEntity.EditCommand.CanExecute(null);
+
+            if (CurrentPupil == null || globalCourseView == null)
+                return ConstantPool.ReadInt32(3720) != 0;
+
+            // An unknown tab index throws here rather than disabling the command, so a new
+            // PupilTabIndex value must be added to every Can method switch.
+            switch (CurrentPupil.TabIndex)
+            {
+                case PupilViewModel.PupilTabIndex.TaskTab:
+                    // While the task grid is visible, editing is allowed only if at least one task
+                    // row candidate passes IsCandidateAvailable. A hidden grid falls back to a
+                    // pooled flag.
+                    if (globalCourseView.PupilViewControl.taskGrid.IsVisible)
+                        return NewTaskRowViewModel.RowControls.Keys.Any(IsCandidateAvailable);
+                    return ConstantPool.ReadInt32(3724) != 0;
+                case PupilViewModel.PupilTabIndex.NoteTab:
+                    // Same rule for notes: while the note grid is visible, editing needs at least
+                    // one eligible note row.
+                    if (globalCourseView.PupilViewControl.noteGrid.IsVisible)
+                        return NewNoteRowViewModel.instances.Keys.Any(IsCandidateEligible);
+                    return ConstantPool.ReadInt32(3728) != 0;
+                case PupilViewModel.PupilTabIndex.AbsenceTab:
+                    // The absence grid parent may not exist yet. In that case a pooled flag
+                    // decides instead of the grid's edit command.
+                    if (CurrentPupil.AbsenceGridParent != null) return CurrentPupil.AbsenceGridParent.EditCommand.CanExecute(null);
+                    else return ConstantPool.ReadInt32(3732) != 0;
+                case PupilViewModel.PupilTabIndex.MarksTab:
+                    return CurrentPupil.CurrentMarkScreen.EditMarkCommand.CanExecute(null);
+                default:
+                    throw new Exception();
+            }
+        }
+
+        /// <summary>
+        /// The command is created on first access and cached, so every binding shares one instance
+        /// and its CanExecute state.
+        /// </summary>
+        public DevExpress.Mvvm.DelegateCommand 
+            EditCommand
+        {
+            get
+            {
+                return assignTeacherCommand ?? (assignTeacherCommand = 
+                    new DevExpress.Mvvm.DelegateCommand(Edit, CanEditCourse));
+                
+            }
+        }
+
+        private void Edit()
+        {
+            if (IsNewItem) return;
+
+            switch (CurrentPupil.TabIndex)
+            {
+                case PupilViewModel.PupilTabIndex.TaskTab:
+                    break;
+                case PupilViewModel.PupilTabIndex.NoteTab:
+                    break;
+                case PupilViewModel.PupilTabIndex.AbsenceTab:
+                    break;
+                case PupilViewModel.PupilTabIndex.MarksTab:
+                    // Only the marks tab forwards the edit. CanExecute is checked again here
+                    // because the inner command's state can change after this command was enabled.
+                    if (CurrentPupil.CurrentMarkScreen.EditCommand.CanExecute(null))
+                        CurrentPupil.CurrentMarkScreen.EditCommand.Execute(null);
+                    break;
+                default:
+                    throw new Exception();
+            }
+        }
+
+        /// <summary>
+        /// Tab-level edit availability. Task, note and absence tabs use pooled flags, and only the
+        /// marks tab asks a live command.
+        /// </summary>
+        private bool CanEditCurrentTab()
+        {
+            if (IsNewItem)
+                return ConstantPool.ReadInt32(3736) != 0;
+
+            if (CurrentPupil == null || globalCourseView == null)
+                return ConstantPool.ReadInt32(3740) != 0;
+
+            switch (CurrentPupil.TabIndex)
+            {
+                case PupilViewModel.PupilTabIndex.TaskTab:
+                    return ConstantPool.ReadInt32(3744) != 0;
+                case PupilViewModel.PupilTabIndex.NoteTab:
+                    return ConstantPool.ReadInt32(3748) != 0;
+                case PupilViewModel.PupilTabIndex.AbsenceTab:
+                    return ConstantPool.ReadInt32(3752) != 0;
+                case PupilViewModel.PupilTabIndex.MarksTab:
+                    return CurrentPupil.CurrentMarkScreen.EditCommand.CanExecute(null);
+                default:
+                    throw new Exception();
+            }
+        }
+
+        /// <summary>
+        /// Created once and cached like the other commands here.
+        /// </summary>
+        public DevExpress.Mvvm.DelegateCommand 
+            RemoveCommand
+        {
+            get
+            {
+                return removeCommandCache ?? (removeCommandCache =
+                    new DevExpress.Mvvm.DelegateCommand(Remove2, CanDeleteCourse));
+            }
+        }
+
+        /// <summary>
+        /// A new item removes its own entity. Otherwise removal is forwarded to the command behind
+        /// the active tab, and each step is guarded by that command's CanExecute.
+        /// </summary>
+        private void Remove2()
+        {
+            if (IsNewItem)
+            {
+                // The entity is passed as the parameter here, while CanRemoveSelected asks
+                // CanExecute with null.
+                NewEntity.RemoveCommand.Execute(NewEntity.Entity);
+                return;
+            }
+
+            // This switch has no default, so an unknown tab does nothing here, whereas the Can
+            // methods throw for one.
+            switch (CurrentPupil.TabIndex)
+            {
+                case PupilViewModel.PupilTabIndex.TaskTab:
+                    if (CurrentPupil.RemoveTaskCommand.CanExecute(null))
+                        CurrentPupil.RemoveTaskCommand.Execute(null);
+                    break;
+                case PupilViewModel.PupilTabIndex.NoteTab:
+                    if (CurrentPupil.RemoveNoteCommand.CanExecute(null))
+                        CurrentPupil.RemoveNoteCommand.Execute(null);
+                    break;
+                case PupilViewModel.PupilTabIndex.AbsenceTab:
+                    // Removal is skipped when the absence grid parent has not been created.
+                    if (CurrentPupil.AbsenceGridParent != null)
+                        if (CurrentPupil.AbsenceGridParent.RemoveCommand.CanExecute(null))
+                            CurrentPupil.AbsenceGridParent.RemoveCommand.Execute(null);
+                    break;
+                case PupilViewModel.PupilTabIndex.MarksTab:
+                    if (CurrentPupil.CurrentMarkScreen.RemoveCommand.CanExecute(null))
+                        CurrentPupil.CurrentMarkScreen.RemoveCommand.Execute(null);
+                    break;
+            }
+        }
+
+        /// <summary>
+        /// Reports whether the command for the current context can remove something: the new item's
+        /// own remove command, or the one behind the active tab.
+        /// </summary>
+        private bool CanRemoveSelected()
+        {
+            if (IsNewItem)
+                return NewEntity.RemoveCommand.CanExecute(null);
+
+            // Without a current pupil or course view there is no tab to ask, so a pooled flag
+            // decides.
+            if (CurrentPupil == null || globalCourseView == null)
+                return ConstantPool.ReadInt32(3756) != 0;
+
+            switch (CurrentPupil.TabIndex)
+            {
+                case PupilViewModel.PupilTabIndex.TaskTab:
+                    return CurrentPupil.RemoveTaskCommand.CanExecute(null);
+                case PupilViewModel.PupilTabIndex.NoteTab:
+                    return CurrentPupil.RemoveNoteCommand.CanExecute(null);
+                case PupilViewModel.PupilTabIndex.AbsenceTab:
+                    // Falls back to a pooled flag when the absence grid parent is missing.
+                    if (CurrentPupil.AbsenceGridParent != null)
+                        return CurrentPupil.AbsenceGridParent.RemoveCommand.CanExecute(null);
+                    else return ConstantPool.ReadInt32(3760) != 0;
+                case PupilViewModel.PupilTabIndex.MarksTab:
+                    return CurrentPupil.CurrentMarkScreen.RemoveCommand.CanExecute(null);
+                default:
+                    throw new Exception();
+            }
+        }
+
+        public DevExpress.Mvvm.DelegateCommand 
+            TodayCommand
+        {
+            get
+            {
+                return openMarkSystemCommand ?? (openMarkSystemCommand =
+                    new DevExpress.Mvvm.DelegateCommand(Today, CanSaveChanges));
+            }
+        }
+
+        /// <summary>
+        /// The finally block re-queries every command's CanExecute after the filter changes, even
+        /// when a filter call throws or the new-item branch returns early.
+        /// </summary>
+        private void Today()
+        {
+            try
+            {
+                if (IsNewItem)
+                {
+                    // If a new item is open but NewEntity is null, control falls through to the
+                    // tab switch below instead of returning.
+                    if (NewEntity != null)
+                    {
+                        NewEntity.TodayFilter();
+                        return;
+                    }
+                }
+
+                // This switch has no default, so the marks tab and any unlisted tab leave the
+                // filter unchanged without raising an error.
+                switch (CurrentPupil.TabIndex)
+                {
+                    case PupilViewModel.PupilTabIndex.TaskTab:
+                        CurrentPupil.TaskTodayFilter();
+                        break;
+                    case PupilViewModel.PupilTabIndex.NoteTab:
+                        CurrentPupil.NoteTodayFilter();
+                        break;
+                    case PupilViewModel.PupilTabIndex.AbsenceTab:
+                        PupilViewModel pivm = CurrentPupil;
+                        if (pivm == null) break;
+                        pivm.AbsenceGridParent.TodayFilter();
+                        break;
+                }
+            }
+            finally
+            {
+                RefreshCommandStates();
+            }
+        }
+
+        /// <summary>
+        /// The tab is compared as a raw int, so the result depends on the numeric values of
+        /// PupilTabIndex; renumbering or reordering that enum changes which tabs enable this
+        /// command.
+        /// </summary>
+        private bool CanToday()
+        {
+            if (IsNewItem)
+                return ConstantPool.ReadInt32(3780) != 0;
+
+            if (CurrentPupil == null)
+                return ConstantPool.ReadInt32(3776) != 0;
+
+            // Tab value 0 and one pooled value give a pooled flag; only the other pooled value
+            // returns true, and every other tab returns false.
+            int tab = (int)CurrentPupil.TabIndex;
+            if (tab == 0 || tab == ConstantPool.ReadInt32(3764))
+                return ConstantPool.ReadInt32(3772) != 0;
+
+            return tab == ConstantPool.ReadInt32(3768);
+        }
+
+        public DevExpress.Mvvm.DelegateCommand 
+            ThisWeekCommand
+        {
+            get
+            {
+                return closeMarkSystemCommand ?? (closeMarkSystemCommand =
+                    new DevExpress.Mvvm.DelegateCommand(ThisWeek, CanPrintReport));
+            }
+        }
+
+        /// <summary>
+        /// Mirrors Today: a new item filters its own list, otherwise the current pupil tab is
+        /// filtered, and command states are refreshed in every case.
+        /// </summary>
+        private void ThisWeek()
+        {
+            try
+            {
+                if (IsNewItem)
+                {
+                    if (NewEntity != null)
+                    {
+                        NewEntity.ThisWeekFilter();
+                        return;
+                    }
+                }
+                switch (CurrentPupil.TabIndex)
+                {
+                    case PupilViewModel.PupilTabIndex.TaskTab:
+                        CurrentPupil.TaskThisWeekFilter(); break;
+                    case PupilViewModel.PupilTabIndex.NoteTab:
+                        CurrentPupil.NoteThisWeekFilter(); break;
+                    case PupilViewModel.PupilTabIndex.AbsenceTab:
+                        PupilViewModel pivm = CurrentPupil;
+                        if (pivm == null) break;
+                        pivm.AbsenceGridParent.ThisWeekFilter(); break;
+                }
+            }
+            finally
+            {
+                RefreshCommandStates();
+            }
+        }
+
+        private bool CanThisWeek()
+        {
+            if (IsNewItem)
+                return ConstantPool.ReadInt32(3800) != 0;
+
+            if (CurrentPupil == null)
+                return ConstantPool.ReadInt32(3796) != 0;
+
+            int tab = (int)CurrentPupil.TabIndex;
+            if (tab == 0 || tab == ConstantPool.ReadInt32(3784))
+                return ConstantPool.ReadInt32(3792) != 0;
+
+            return tab == ConstantPool.ReadInt32(3788);
+        }
+
+        public DevExpress.Mvvm.DelegateCommand 
+            ThisMonthCommand
+        {
+            get
+            {
+                return savePupilsCommand ?? (savePupilsCommand =
+                    new DevExpress.Mvvm.DelegateCommand(ThisMonth, CanLoadPupils));
+            }
+        }
+
+        /// <summary>
+        /// Same pattern as Today and ThisWeek, applied to the current month.
+        /// </summary>
+        private void ThisMonth()
+        {
+            try
+            {
+                if (IsNewItem)
+                {
+                    if (NewEntity != null)
+                    {
+                        NewEntity.ThisMonthFilter();
+                        return;
+                    }
+                }
+                switch (CurrentPupil.TabIndex)
+                {
+                    case PupilViewModel.PupilTabIndex.TaskTab:
+                        CurrentPupil.TaskThisMonthFilter(); break;
+                    case PupilViewModel.PupilTabIndex.NoteTab:
+                        CurrentPupil.NoteThisMonthFilter(); break;
+                    case PupilViewModel.PupilTabIndex.AbsenceTab:
+                        PupilViewModel pivm = CurrentPupil;
+                        if (pivm == null) break;
+                        pivm.AbsenceGridParent.ThisMonthFilter(); break;
+                }
+            }
+            finally
+            {
+                RefreshCommandStates();
+            }
+        }
+
+        private bool CanThisMonth()
+        {
+            if (IsNewItem)
+                return ConstantPool.ReadInt32(3820) != 0;
+
+            if (CurrentPupil == null)
+                return ConstantPool.ReadInt32(3816) != 0;
+
+            int tab = (int)CurrentPupil.TabIndex;
+            if (tab == 0 || tab == ConstantPool.ReadInt32(3804))
+                return ConstantPool.ReadInt32(3812) != 0;
+
+            return tab == ConstantPool.ReadInt32(3808);
+        }
+    }
+}

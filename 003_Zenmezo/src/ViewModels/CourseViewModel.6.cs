@@ -1,0 +1,408 @@
+using Zenmezo.DataAccess;
+using Zenmezo.DataAccess.Entities;
+using Zenmezo.Dialogs;
+using Zenmezo.Messages;
+using Zenmezo.ReportPresenterDataSources;
+using Zenmezo.Utils.Marks;
+using System;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows;
+using DevExpress.Mvvm;
+using Singletons;
+
+namespace Zenmezo.ViewModels
+{
+    public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceViewModel
+    {
+        #region public API
+
+        // school year
+        public DelegateCommand SchoolYearCommand
+        {
+            get
+            {
+                return clearSelectionCommand ??
+                    (clearSelectionCommand = new DelegateCommand(ShowPupilTab, CanClose));
+            }
+        }
+
+        void ShowPupilTab()
+        {
+            try
+            {
+                // Course-absence mode takes precedence over the pupil tabs. In that mode the
+                // selected pupil's tab is ignored.
+                if (CourseAbsenceMode && CourseAbsences != null)
+                {
+                    CourseAbsences.EditExistingSchoolYear();
+                    return;
+                }
+
+                // The active tab of the selected pupil decides which school-year entries are
+                // edited. Any tab other than the three below does nothing.
+                switch (CurrentPupil.CurrentTabIndex)
+                {
+                    default:
+                        break;
+                    case PupilViewModel.PupilTabIndex.TaskTab:
+                        CurrentPupil.TaskInSchoolYear();
+                        break;
+                    case PupilViewModel.PupilTabIndex.NoteTab:
+                        CurrentPupil.NoteInSchoolYear();
+                        break;
+                    case PupilViewModel.PupilTabIndex.AbsenceTab:
+                        var currentPupil = CurrentPupil;
+
+                        if (currentPupil == null)
+                            return;
+
+                        currentPupil.PupilAbsencesVm.EditExistingSchoolYear();
+                        break;
+                }
+            }
+            finally
+            {
+                // Runs on every exit path, including the early returns and an exception. This
+                // keeps the enabled state of the commands in step with the new selection.
+                RefreshCommandStates();
+            }
+        }
+
+        bool CanShowPupilTab()
+        {
+            if (CourseAbsenceMode)
+                return ConstantPool.ReadInt32(3840) != 0;
+
+            if (CurrentPupil == null)
+                return ConstantPool.ReadInt32(3836) != 0;
+
+            var tabIndex = (int)CurrentPupil.CurrentTabIndex;
+
+            if (tabIndex != 0 && tabIndex != ConstantPool.ReadInt32(3824))
+                return tabIndex == ConstantPool.ReadInt32(3828);
+
+            return ConstantPool.ReadInt32(3832) != 0;
+        }
+
+        #region Clear/Delete command
+
+        public DelegateCommand ClearCommand
+        {
+            get
+            {
+                return clearCommand ??
+                       (clearCommand = new DelegateCommand(ClearPupilTab, CanRefresh));
+            }
+        }
+
+        private void ClearPupilTab()
+        {
+            try
+            {
+                // Same precedence as the school-year command. In course-absence mode the course's
+                // entries are deleted, not the pupil's.
+                if (CourseAbsenceMode && CourseAbsences != null)
+                {
+                    CourseAbsences.DeleteExistingSchoolYear();
+                    return;
+                }
+
+                switch (CurrentPupil.CurrentTabIndex)
+                {
+                    // Tabs without school-year entries leave the method here. The finally block
+                    // still refreshes command states.
+                    default:
+                        return;
+                    case PupilViewModel.PupilTabIndex.TaskTab:
+                        CurrentPupil.ClearTaskCommand.Execute(null);
+                        break;
+                    case PupilViewModel.PupilTabIndex.NoteTab:
+                        CurrentPupil.ClearNoteCommand.Execute(null);
+                        break;
+                    case PupilViewModel.PupilTabIndex.AbsenceTab:
+                        var currentPupil = CurrentPupil;
+
+                        if (currentPupil == null)
+                            return;
+
+                        currentPupil.PupilAbsencesVm.DeleteExistingSchoolYear();
+                        break;
+                }
+            }
+            finally
+            {
+                // Runs after each branch and after the early returns, so buttons never keep the
+                // state from before the clear.
+                RefreshCommandStates();
+            }
+        }
+
+        bool CanClearPupilTab()
+        {
+            if (CourseAbsenceMode)
+                return ConstantPool.ReadInt32(3860) != 0;
+
+            if (CurrentPupil == null)
+                return ConstantPool.ReadInt32(3856) != 0;
+
+            var tabIndex = (int)CurrentPupil.CurrentTabIndex;
+
+            if (tabIndex != 0 && tabIndex != ConstantPool.ReadInt32(3844))
+                return tabIndex == ConstantPool.ReadInt32(3848);
+
+            return ConstantPool.ReadInt32(3852) != 0;
+        }
+
+        #endregion
+
+        public void RefreshData()
+        {
+            pupils = null;
+            teachers = null;
+            // Dispatcher.Invoke runs CloseReports on the UI thread and blocks until it finishes.
+            // This lets RefreshData be called from a non-UI thread.
+            Application.Current.Dispatcher.Invoke(CloseReports);
+        }
+
+        public void RefreshCourseAbsences()
+        {
+            #region call SetCourseAbsenceMode
+            // The mode is recomputed before the pupil refresh, so the refresh runs under the
+            // current mode.
+            SetCourseAbsenceMode(IsCourseAbsence());
+            #endregion
+
+            var vm = CurrentPupil;
+
+            // With no pupil selected, only the course-level mode is updated.
+            if (vm == null)
+            {
+                return;
+            }
+
+            #region call RefreshPupilAbsences
+            vm.RefreshPupilAbsences();
+            #endregion
+        }
+
+        #region print absences batch
+
+        public void PrintBatchAbsencesDetails()
+        {
+            var printBatchAbsenceDetails = new PrintWindow { Owner = Application.Current.MainWindow };
+            var printData = new BatchAbsencesDetailsPresenter();
+
+            // Takes a snapshot of the pupils shown when the dialog opens. Later changes to
+            // DisplayPupils do not affect this print run.
+            printBatchAbsenceDetails.ItemsToPrint = DisplayPupils.Select(x => x.Pupil).Cast<object>().ToList();
+
+            // The callback captures this window and presenter, so each print run uses its own
+            // presenter instance.
+            printBatchAbsenceDetails.Print = data => PrintAbsences(printBatchAbsenceDetails, printData, data);
+
+            printBatchAbsenceDetails.ShowDialog();
+        }
+
+        #endregion
+
+        #endregion
+
+        #region private API
+
+        void UpdatePupilAbsences()
+        {
+            IsReadOnly = ConstantPool.ReadInt32(3864) != 0;
+            IsSaveEnabled = ConstantPool.ReadInt32(3868) != 0;
+
+            // Absences are loaded only when the pupil has no absence view model yet. An existing
+            // one is kept as it is.
+            var pupilAbsence = CurrentPupil?.PupilAbsencesVm;
+
+            if (pupilAbsence != null)
+                return;
+
+            var pupil = CurrentPupil;
+
+            if (pupil == null)
+                return;
+
+            pupil.LoadAbsences();
+        }
+
+        void OnNoteMessage(NotePupilCourseContext message)
+        {
+            // Every course instance receives these messages. Reference equality limits handling to
+            // the course and pupil that raised the message.
+            if (message.Course == null || !ReferenceEquals(message.Course, this))
+                return;
+
+            if (message.Pupil == null || !ReferenceEquals(message.Pupil, CurrentPupil))
+                return;
+
+            var notesVm = message.Note;
+
+            // The ids are copied from the current pupil and course just before saving, so the note
+            // is always stored against this selection.
+            notesVm.PupilId = CurrentPupil.Pupil.Id;
+            notesVm.CourseId = Course.Id;
+            notesVm.SelectedCourseId = Course.Id;
+
+            // The save runs inside its own unit of work, which is disposed right after.
+            using (new UnitOfWork())
+            {
+                notesVm.Save();
+            }
+        }
+
+        void OnTaskMessage(TaskPupilCourseContext message)
+        {
+            if (message.Course == null || !ReferenceEquals(message.Course, this))
+                return;
+
+            if (message.Pupil == null || !ReferenceEquals(message.Pupil, CurrentPupil))
+                return;
+
+            var tasksVm = message.Task;
+
+            // Existing values on the task are overwritten only when a pupil or course is present.
+            // A null keeps whatever the task already had.
+            if (CurrentPupil.Pupil != null)
+                tasksVm.Pupil = CurrentPupil.Pupil;
+
+            if (Course != null)
+            {
+                tasksVm.Course = Course;
+                tasksVm.CourseId = Course.Id;
+            }
+
+            using (new UnitOfWork())
+            {
+                tasksVm.Save();
+            }
+        }
+
+        bool IsMarkSystemMatch(MarkSystemBase markSystem)
+        {
+            return markSystem.Type == CourseType.JoinedMarkSystemType;
+        }
+
+        PupilViewModel CreatePupilViewModel(Pupil pupil)
+        {
+            var pupilVm = new PupilViewModel(pupil);
+            pupilVm.Course = this;
+            return pupilVm;
+        }
+
+        bool IsCourseTeacher(Teacher teacher)
+        {
+            var userId = teacher.UserId;
+            var courseUserId = Course.Id;
+
+            // A teacher with no user id does not take part in the id comparison and gets a fixed
+            // result.
+            if (userId == null)
+                return ConstantPool.ReadInt32(3872) != 0;
+
+            return userId.Value == courseUserId;
+        }
+
+        bool IsSameCourse(Course course)
+        {
+            return course.Id == Entity.Id;
+        }
+
+        bool IsSelectedGender(GenderItem genderType)
+        {
+            return genderType.GenderType == defaultGender;
+        }
+
+        bool IsDisplayModeOne()
+        {
+            return (ShowPupilsFromAllGroups ? 1 : 0) == ConstantPool.ReadInt32(3880);
+        }
+
+        bool IsDisplayModeTwo()
+        {
+            return (ShowPupilsFromAllGroups ? 1 : 0) == ConstantPool.ReadInt32(3884);
+        }
+
+        bool IsDisplayModeThree()
+        {
+            return (ShowPupilsFromAllGroups ? 1 : 0) == ConstantPool.ReadInt32(3888);
+        }
+
+        bool IsDisplayModeFour()
+        {
+            return (ShowPupilsFromAllGroups ? 1 : 0) == ConstantPool.ReadInt32(3892);
+        }
+
+        void SetIsEditing()
+        {
+            IsEditing = ConstantPool.ReadInt32(3896) != 0;
+        }
+
+        bool IsEditingAllowed()
+        {
+            if (IsEditing)
+                return (ShowPupilsFromAllGroups ? 1 : 0) == ConstantPool.ReadInt32(3900);
+
+            return ConstantPool.ReadInt32(3904) != 0;
+        }
+
+        void ApplyBusyState()
+        {
+            SetAllPupilsSelected(ConstantPool.ReadInt32(3908) != 0);
+        }
+
+        bool HasWorkerResult()
+        {
+            return WorkerResult != null;
+        }
+
+        /// <summary>
+        /// Runs on the background worker. One unit of work covers the whole loop, so all pupils
+        /// share the same data context.
+        /// </summary>
+        void ProcessPupilsInBackground(object data, DoWorkEventArgs e)
+        {
+            using (var uow = new UnitOfWork())
+            {
+                foreach (var pupil in DisplayPupils)
+                {
+                    uow.PupilAbsenceRepository.EnsureAbsencesHeaderUpdatedToDisplayTerms(
+                        pupil.Pupil, Course);
+                    // ToList materialises the matching enrolments before ForEach changes them, so
+                    // the cache sequence is not enumerated while it is being modified.
+                    var enrolments =
+                        CourseEnrolmentCache.Instance.CourseToPupils.Where(x => x.PupilId == pupil.Pupil.Id).ToList();
+                    enrolments.ForEach(ClearEnrolmentDate);
+                    // Each pupil is refreshed after its header and enrolment dates are updated, so
+                    // it reloads the changed data.
+                    pupil.Refresh();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Runs when the background work finishes. The pupil list is rebuilt before the search is
+        /// cleared and the selected tab reloads its source.
+        /// </summary>
+        void OnBackgroundWorkCompleted(object data, RunWorkerCompletedEventArgs e)
+        {
+            ResetPupils();
+            ClearSearch();
+
+            if (SelectedTab != null)
+            {
+                SelectedTab.RefreshDataSource();
+            }
+
+            // Ends the waiting state started for the background work, then tells listeners that
+            // active items changed.
+            Messenger.Default.Send(new EndWaitingContext());
+            Messenger.Default.Send(new ZenmezoServíceActiveItemsChanged());
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,171 @@
+using DevExpress.Mvvm;
+using Zenmezo.DataAccess;
+using Zenmezo.DataAccess.Entities;
+using Zenmezo.Messages;
+using Singletons;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+
+namespace Zenmezo.ViewModels
+{
+    public partial class CourseViewModel: EntityViewModelBase<Course>, IWorkspaceViewModel
+    {
+        #region Methods
+
+        private bool IsPupilAssignmentAllowed()
+        {
+            if (IsValid)
+            {
+                return HasSelectedPupil();
+            }
+
+            return true;
+        }
+
+        private bool CanAddPupil()
+        {
+            return IsAllowed(CanEdit());
+        }
+
+        private bool IsSubjectOfCourse(Subject subject)
+        {
+            return subject.CourseId == Entity.Id;
+        }
+
+        private bool IsSubjectNotOfCourse(Subject subject)
+        {
+            return subject.CourseId == Entity.Id;
+        }
+
+        private bool CanEditCourse()
+        {
+            return IsAllowed(CanEditCurrentTab());
+        }
+
+        private bool CanDeleteCourse()
+        {
+            return IsAllowed(CanRemoveSelected());
+        }
+
+        private bool CanSaveChanges()
+        {
+            return CanToday();
+        }
+
+        private bool CanPrintReport()
+        {
+            return CanThisWeek();
+        }
+
+        private bool CanLoadPupils()
+        {
+            return CanThisMonth();
+        }
+
+        private bool CanClose()
+        {
+            return CanShowPupilTab();
+        }
+
+        private bool CanRefresh()
+        {
+            return CanClearPupilTab();
+        }
+
+        private void CloseReports()
+        {
+            ResetPupils();
+            base.OnPropertyChanged();
+            if (SelectedPupil != null)
+            {
+                SelectedPupil.ResetNoteFilter();
+                SelectedPupil.ResetTaskFilter();
+                SelectedPupil.ApplyNoteFilter();
+                SelectedPupil.ApplyTaskFilter();
+            }
+        }
+
+        #endregion
+
+        #region AddPupils
+        void AddPupilsInBackground(object sender, DoWorkEventArgs e)
+        {
+            // One unit of work serves the whole batch and is disposed when the loop ends, even if
+            // a call throws.
+            using (UnitOfWork uof = new UnitOfWork())
+            {
+
+                // With no selection nothing is written, but the completed handler still runs and
+                // resets the view.
+                if (this.SelectedPupils != null)
+                {
+                    foreach (var vPupil in SelectedPupils)
+                    {
+                        uof.Courses.AddPupil(vPupil.Pupil, Entity);
+                        // Every cached link row for this pupil and course gets today's date, so
+                        // duplicate rows all carry the same enrolment date.
+                        DataStore.Instance.CoursesToPupils.Where(x => x.PupilId == vPupil.Pupil.Id && x.CourseId == Id).ToList().ForEach(x => x.EnrolmentDate = DateTime.Today);
+                        vPupil.Refresh();
+                    }
+                }
+            }
+        }
+        void OnAddPupilsCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            // The active pupil is cleared before the list is rebuilt so no stale reference
+            // outlives the reset.
+            activePupil = null;
+            ResetPupils();
+            base.OnPropertyChanged();
+            if (Pupils != null)
+            {
+                Pupils.Refresh();
+            }
+            // Ends the waiting state shown while the background work ran, then tells other screens
+            // that active items changed.
+            Messenger.Default.Send(new EndWaitingContext());
+            Messenger.Default.Send(new ZenmezoServíceActiveItemsChanged());
+        }
+        #endregion
+
+        #region SavePupilAssignments
+        void SavePupilAssignmentsInBackground(object sender, DoWorkEventArgs e)
+        {
+            using (UnitOfWork uof = new UnitOfWork())
+            {
+                if (this.SelectedPupils != null)
+                {
+                    foreach (var vPupil in SelectedPupils)
+                    {
+                        uof.Courses.DeletePupil(vPupil.Pupil, Entity);
+                        // Drops this course's cached link rows for the pupil so the local store
+                        // matches the database deletion.
+                        int rowsDeleted = DataStore.Instance.CoursesToPupils.RemoveAll(x => x.PupilId == vPupil.Pupil.Id && x.CourseId == Id);
+                        // The pupil leaves the cached pupil list only when no link to any course
+                        // remains.
+                        if (DataStore.Instance.CoursesToPupils.All(x => x.PupilId != vPupil.Pupil.Id))
+                        {
+                            bool removed = DataStore.Instance.Pupils.Remove(vPupil.Pupil);
+                        }
+                        if (this.Pupils != null)
+                        {
+                            this.Pupils.Remove(vPupil, uof);
+                        }
+                    }
+                }
+            }
+        }
+        void OnSavePupilAssignmentsCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            // Same reset order as after adding, but other screens are not told that active items
+            // changed.
+            activePupil = null;
+            ResetPupils();
+            base.OnPropertyChanged();
+            Messenger.Default.Send(new EndWaitingContext());
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,70 @@
+using DevExpress.Mvvm;
+using DevExpress.Mvvm.DataAnnotations;
+using Zenmezo.DataAccess;
+using Zenmezo.DataAccess.Entities;
+using Zenmezo.Dialogs;
+using Zenmezo.Menu;
+using Zenmezo.Messages;
+using Zenmezo.Reports;
+using Zenmezo.Tools;
+using Zenmezo.ViewModels.Absences;
+using Zenmezo.ViewModels.Enums;
+using Zenmezo.ViewModels.Extensions;
+using Newtonsoft.Json;
+using System.Linq;
+using Cyterix.Wpf.Mvvm;
+
+namespace Zenmezo.ViewModels
+{
+    public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceViewModel
+    {
+        private sealed partial class AbsencesPrintContext
+        {
+            /// <summary>
+            /// Print handler for one list item; anything that is not a Pupil is ignored without
+            /// printing.
+            /// </summary>
+            internal void PrintAbsences(object item)
+            {
+                var pupil = item as Pupil;
+                if (pupil == null)
+                    return;
+
+                // The model is disposed as soon as the report has been printed or previewed.
+                using (var model = Course3._showAbsencesWindows(pupil))
+                {
+                    var detailReport = new AbsencesDetailsReport(model, model.AbsenceItems.ToList());
+                    Engine.Print(detailReport, Settings.Default.ShowPrintPreview, Window);
+                }
+            }
+        }
+
+        private sealed class PupilFilterContext
+        {
+            public PupilViewModel Pupil;
+
+            internal bool MatchesPupil(PupilViewModel other)
+            {
+                // Two pupil view models with no model behind either side never match, even each
+                // other.
+                if (other.Model != null && Pupil.Model != null)
+                    return other.Model.Id == Pupil.Model.Id;
+
+                return false;
+            }
+        }
+
+        private sealed class PupilAssignContext
+        {
+            public CourseViewModel Owner;
+            public PupilViewModel Pupil;
+
+            internal void AssignPupil()
+            {
+                Owner.activePupil = Pupil;
+                // An empty property name tells WPF bindings that every property may have changed.
+                Owner.RaisePropertyChanged("");
+            }
+        }
+    }
+}

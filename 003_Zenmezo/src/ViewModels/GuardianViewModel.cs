@@ -1,0 +1,448 @@
+using DevExpress.Mvvm;
+using Zenmezo.DataAccess;
+using Zenmezo.DataAccess.Entities;
+using Cyterix.Wpf;
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Linq;
+
+namespace Zenmezo.ViewModels
+{
+    public class GuardianViewModel : EntityViewModelBase<Guardian>
+    {
+        PupilViewModel pupilViewModel;
+        public GuardianViewModel(Guardian guardian)
+            : base(guardian)
+        {
+        }
+
+        public GuardianViewModel(Guardian guardian, PupilViewModel pupilViewModel)
+            : base(guardian)
+        {
+            this.pupilViewModel = pupilViewModel;
+        }
+
+        /// <summary>
+        /// A parameterless instance wraps a new, empty Guardian and has no owning pupil view model.
+        /// </summary>
+        public GuardianViewModel() : this(new Guardian())
+        {
+                
+        }
+
+        public Guardian Guardian => _entity;
+
+        public string Name
+        {
+            get => _entity.Name;
+            set
+            {
+                if (_entity.Name == value) return;
+                _isModified = Name != value;
+                _entity.Name = value;
+                OnPropertyChanged();
+                // The full name shown in lists depends on this value, so its change is raised as
+                // well.
+                OnPropertyChanged("GuardiansFullName");
+            }
+        }
+
+        public string LastName
+        {
+            get => _entity.LastName;
+            set
+            {
+                if (_entity.LastName == value) return;
+                _isModified = LastName != value;
+                _entity.LastName = value;
+                OnPropertyChanged();
+                OnPropertyChanged("GuardiansFullName");
+            }
+        }
+
+        public string EMail
+        {
+            get
+            {
+                // E-mail and phone share one Email object. Either getter returns empty while it is
+                // null.
+                if (_entity.EMail == null) return String.Empty;
+                return _entity.EMail.EMail;
+            }
+            set
+            {
+                if (_entity.EMail == null)
+                {
+                    // The Email object is created on first write, so setting only a phone also
+                    // creates the holder for the e-mail.
+                    _entity.EMail = new Email();
+                }
+
+                if (_entity.EMail.EMail == value) return;
+                _isModified = true;
+                _entity.EMail.EMail = value;
+                OnPropertyChanged();
+            }
+        }
+
+        public string Phone
+        {
+            get
+            {
+                if (_entity.EMail == null) return String.Empty;
+                return _entity.EMail.Number;
+            }
+            set
+            {
+                if (_entity.EMail == null)
+                {
+                    _entity.EMail = new Email();
+                }
+
+                if (_entity.EMail.Number == value) return;
+                _isModified = true;
+                _entity.EMail.Number = value;
+                OnPropertyChanged();
+            }
+        }
+
+        public string LetterGreeting
+        {
+            get => _entity.LetterGreeting;
+            set
+            {
+                if (_entity.LetterGreeting == value) return;
+                _isModified = true;
+                _entity.LetterGreeting = value;
+                OnPropertyChanged();
+            }
+        }
+
+        public string Zip
+        {
+            get
+            {
+                if (_entity.Address == null) return string.Empty;
+                return _entity.Address.Zip;
+            }
+            set
+            {
+                if (_entity.Address == null)
+                {
+                    // The address object is created on first write to any of its fields and is
+                    // shared by Zip, Street, City and Country.
+                    _entity.Address = new Address();
+                }
+
+                if (_entity.Address.Zip == value) return;
+                _isModified = true;
+                _entity.Address.Zip = value;
+                OnPropertyChanged();
+            }
+        }
+
+        public string Street
+        {
+            get
+            {
+                if (_entity.Address == null) return string.Empty;
+                return _entity.Address.Street;
+            }
+            set
+            {
+                if (_entity.Address == null)
+                {
+                    _entity.Address = new Address();
+                }
+
+                if (_entity.Address.Street == value) return;
+                _isModified = true;
+                _entity.Address.Street = value;
+                OnPropertyChanged();
+            }
+        }
+
+        public string City
+        {
+            get
+            {
+                if (_entity.Address == null) return string.Empty;
+                return _entity.Address.City;
+            }
+            set
+            {
+                if (_entity.Address == null)
+                {
+                    _entity.Address = new Address();
+                }
+
+                if (_entity.Address.City == value) return;
+                _isModified = true;
+                _entity.Address.City = value;
+                OnPropertyChanged();
+            }
+        }
+
+        public string Country
+        {
+            get
+            {
+                if (_entity.Address == null) return string.Empty;
+                return _entity.Address.Country;
+            }
+            set
+            {
+                if (_entity.Address == null)
+                {
+                    _entity.Address = new Address();
+                }
+
+                // The country list can yield an empty string where the entity still holds null, so
+                // null and empty count as equal here; otherwise a binding pushing "" would mark an
+                // untouched guardian as modified.
+                if (_entity.Address.Country == null && value == string.Empty ||
+                    _entity.Address.Country == value) return;
+                _isModified = true;
+                _entity.Address.Country = value;
+                OnPropertyChanged();
+            }
+        }
+
+        public string Comment
+        {
+            get => _entity.Comment;
+            set
+            {
+                if (_entity.Comment == value) return;
+                _isModified = true;
+                _entity.Comment = value;
+                OnPropertyChanged();
+            }
+        }
+
+        public string Role
+        {
+            get
+            {
+                // An empty or whitespace role is shown as Constants.NotAssigned, so the getter
+                // never returns blank. The setter stores whatever it gets.
+                if (_entity == null || String.IsNullOrWhiteSpace(_entity.Role)) { return Constants.NotAssigned; }
+                return _entity.Role;
+            }
+            set
+            {
+                if (_entity.Role == value) return;
+                _isModified = true;
+                _entity.Role = value;
+                OnPropertyChanged();
+                OnPropertyChanged("GuardiansFullName");
+            }
+        }
+
+        public static List<string> RoleSuggestions { get => UnitOfWork.Current.RoleSuggestions; }
+
+        public ObservableCollection<string> LetterGreetingList
+        {
+            get
+            {
+                // The list is rebuilt on every read from the current name, last name and greeting,
+                // so the returned collection is not kept between reads.
+                return Person.GetPossibleLetterGreetings(Name, LastName, null, LetterGreeting);
+            }
+        }
+        public IEnumerable<string> Countries => UnitOfWork.Current.Countrys;
+        
+        public String PupilFullname { get; set; }
+
+        public string ContextMenuPupilHeader { get => Zenmezo.Swim.Core.Constants.Pupil; }
+        /// <summary>
+        /// These headers come from the owning pupil view model, so they carry the same need for a
+        /// PupilViewModel as Guardians.
+        /// </summary>
+        public string ContextMenuGuardian0Header { get => pupilViewModel.ContextMenuGuardian0Header; }
+        public string ContextMenuGuardian1Header { get => pupilViewModel.ContextMenuGuardian1Header; }
+        public string ContextMenuGuardian2Header { get => pupilViewModel.ContextMenuGuardian2Header; }
+
+        public bool IsGuardian0Visible
+        {
+            get
+            {
+                // The menu entry for slot 0 is shown when fewer than one guardian exists, or when
+                // this is the guardian in slot 0. Slots 1 and 2 follow the same rule with counts 2
+                // and 3.
+                if (Guardians.Count < 1) { return true; }
+                if ((this == Guardians[0]))
+                {
+                    return true;
+                }
+                else
+                {
+                    return false;
+                }
+            }
+        }
+
+        public bool IsGuardian1Visible
+        {
+            get
+            {
+                if (Guardians.Count < 2) { return true; }
+                if ((this == Guardians[1]))
+                {
+                    return true;
+                }
+                else
+                {
+                    return false;
+                }
+            }
+        }
+
+        public bool IsGuardian2Visible
+        {
+            get
+            {
+                if (Guardians.Count < 3) { return true; }
+                if ((this == Guardians[2]))
+                {
+                    return true;
+                }
+                else
+                {
+                    return false;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Each read returns a new command instance.
+        /// </summary>
+        public DelegateCommand GetEmailFromPupilCommand { get => new DelegateCommand(GetEmailFromPupil); }
+
+        public void GetEmailFromPupil()
+        {
+            // The pupil is found by PupilID in the current unit of work's loaded pupils. If none
+            // matches, nothing is copied.
+            var pupil = UnitOfWork.Current.Pupils.Where(x => x.ID == _entity.PupilID).FirstOrDefault();
+            if (pupil != null)
+            {
+                // This goes through the EMail setter, so the change is marked as modified and
+                // raised only when the value differs.
+                EMail = pupil.EMail.EMail;
+            }
+        }
+
+        public DelegateCommand GetPhoneFromPupilCommand { get => new DelegateCommand(GetPhoneFromPupil); }
+
+        public void GetPhoneFromPupil()
+        {
+            var pupil = UnitOfWork.Current.Pupils.Where(x => x.ID == _entity.PupilID).FirstOrDefault();
+            if (pupil != null)
+            {
+                Phone = pupil.EMail.Number;
+            }
+        }
+
+        public DelegateCommand GetAddressFromPupilCommand { get => new DelegateCommand(GetAddressFromPupil); }
+
+        public void GetAddressFromPupil()
+        {
+            var pupil = UnitOfWork.Current.Pupils.Where(x => x.ID == _entity.PupilID).FirstOrDefault();
+            if (pupil != null)
+            {
+                // Each field is copied through its own setter, so only fields that differ raise
+                // change notifications and mark the guardian modified.
+                City = pupil.Address.City;
+                Street = pupil.Address.Street;
+                Zip = pupil.Address.Zip;
+                Country = pupil.Address.Country;
+            }
+        }
+        
+        public DelegateCommand<object> GetGuardianAddressCommand { get => new DelegateCommand<object>(GetGuardianAddress); }
+
+        public void GetGuardianAddress(object parameter)
+        {
+            // The parameter is the source guardian from the context menu. Anything else is
+            // ignored.
+            var guardian = parameter as GuardianViewModel;
+            if (guardian != null)
+            {
+                City = guardian.City;
+                Street = guardian.Street;
+                Country = guardian.Country;
+                Zip = guardian.Zip;
+            }
+        }
+
+        public DelegateCommand<object> GetLastNameOfGuardianCommand { get => new DelegateCommand<object>(GetLastNameOfGuardian); }
+
+        public void GetLastNameOfGuardian(object parameter)
+        {
+            var guardian = parameter as GuardianViewModel;
+            if (guardian != null)
+            {
+                LastName = guardian.LastName;
+            }
+        }
+
+        public DelegateCommand<object> GetEmailOfGuardianCommand { get => new DelegateCommand<object>(GetEmailOfGuardian); }
+
+        public void GetEmailOfGuardian(object parameter)
+        {
+            var guardian = parameter as GuardianViewModel;
+            if (guardian != null)
+            {
+                EMail = guardian.EMail;
+            }
+        }
+
+        public DelegateCommand<object> GetPhoneOfGuardianCommand { get => new DelegateCommand<object>(GetPhoneOfGuardian); }
+
+        public void GetPhoneOfGuardian(object parameter)
+        {
+            var guardian = parameter as GuardianViewModel;
+            if (guardian != null)
+            {
+                Phone = guardian.Phone;
+            }
+        }
+
+        public ObservableCollection<GuardianViewModel> Guardians
+        {
+            get
+            {
+                // This reads the pupil's guardian list, so it needs the constructor that takes a
+                // PupilViewModel. With the other constructors pupilViewModel stays null and this
+                // throws.
+                return pupilViewModel.mGuardianVMs;
+            }
+        }
+
+        public override void Save()
+        {
+            // Nothing is written unless a setter changed a value since the last save.
+            if (_isModified)
+            {
+                using (var unitOfWork = UnitOfWork.CreateWithTransaction())
+                {
+                    unitOfWork.Savetransaction.Attach(_entity);
+                }
+                // The flag is cleared only after the unit of work is disposed. If Attach throws,
+                // the guardian stays marked as modified.
+                _isModified = false;
+            }
+        }
+
+        public override void RefreshItem()
+        {
+            using (var unitOfWork = UnitOfWork.CreateWithTransaction())
+            {
+                // This replaces the wrapped entity. If no guardian with this ID is found, _entity
+                // becomes null, and only the Role getter guards against that.
+                _entity = unitOfWork.Savetransaction.Guardians.FirstOrDefault(gua => gua.ID == Guardian.ID);
+            }
+        }
+    }
+}

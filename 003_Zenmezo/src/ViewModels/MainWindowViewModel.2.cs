@@ -1,0 +1,370 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Windows;
+using System.Windows.Input;
+using System.Windows.Media;
+using DevExpress.Data;
+using DevExpress.Mvvm;
+using DevExpress.XtraPrinting;
+using Zenmezo.Dialogs;
+using Zenmezo.Dialogs.Absences.Jump;
+using Zenmezo.Dialogs.Backup;
+using Zenmezo.Dialogs.Help;
+using Zenmezo.Dialogs.Options;
+using Zenmezo.Dialogs.WeekScheduler;
+using Zenmezo.Messages;
+using Zenmezo.ViewModels.Absences.Jump;
+using Zenmezo.ViewModels.Options;
+using Zenmezo.ViewModels.Reporting.Popups;
+using Zenmezo.ViewModels.WeekScheduler;
+using CyvaTec;
+using CyvaTec.ClientSettings;
+using Zenmezo.DataAccess;
+using Zenmezo.DataAccess.Entities;
+using Zenmezo.DataAccess.Enums;
+using Zenmezo.DataAccess.Exporting;
+using Zenmezo.DataAccess.Global;
+using Zenmezo.DataAccess.Helpers;
+using Zenmezo.DataAccess.Import.FromThueringenWebUntisSqlite;
+using Zenmezo.DataAccess.Import.FromThueringenWebUntisSqlServerCe;
+using Zenmezo.DataAccess.Messages;
+using Zenmezo.DataAccess.Reporting;
+using Zenmezo.DataAccess.Restoring;
+using Zenmezo.DataAccess.ViewSource;
+using Zenmezo.Dialogs.Courses;
+using Zenmezo.Dialogs.Evaluations;
+using Zenmezo.Dialogs.InputBoxes.Lesson;
+using Zenmezo.Dialogs.NoteImporters;
+using Zenmezo.Dialogs.Performances;
+using Zenmezo.Dialogs.Reporting;
+using Zenmezo.Dialogs.Reporting.Popups;
+using Zenmezo.Helpers;
+using Zenmezo.Strings;
+using Zenmezo.ViewModels.Absences;
+using Zenmezo.ViewModels.Courses;
+using Zenmezo.ViewModels.Messages;
+using Zenmezo.ViewModels.Pupils;
+using Zenmezo.ViewModels.Reporting;
+using Zenmezo.ViewModels.Reporting.Criterias;
+using Zenmezo.Views;
+
+namespace Zenmezo.ViewModels {
+    public partial class MainWindowViewModel : ViewModelBase {
+
+        /// <summary>
+        /// Backed by the isCockpitVisible field. It raises a change only when the value actually
+        /// differs, so setting the same value twice notifies once.
+        /// </summary>
+        public bool IsGlobalTasksVisible {
+            get {
+                return this.isCockpitVisible;
+            }
+            set {
+                if (this.isCockpitVisible != value) {
+                    this.isCockpitVisible = value;
+                    this.RaisePropertyChanged("IsGlobalTasksVisible");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Every command built with () =&gt; false as its CanExecute reports itself as not
+        /// executable to bound controls.
+        /// </summary>
+        public ICommand OpenWeekSchedulerCommand {
+            get {
+                return this.openWeekSchedulerCommand ??
+                       (this.openWeekSchedulerCommand =
+                           new DelegateCommand(this.HandleArchiveUpdate, () => false));
+            }
+        }
+
+        /// <summary>
+        /// Each command is created once on first access and cached in its field. Later reads return
+        /// the same instance.
+        /// </summary>
+        public DelegateCommand EditOptionsCommand {
+            get {
+                return this.closeCommand ??
+                               (this.closeCommand = new DelegateCommand(this.ShowOptions));
+            }
+        }
+
+        public DelegateCommand BuyMeCommand {
+            get {
+                return this.buyMeCommand ??
+                               (this.buyMeCommand = new DelegateCommand(() => {
+                                                                           ApplicationServices.Default.WebBrowser(PrivacyNoticeFile.DonateRemainingsUrl);
+                                          }));
+            }
+        }
+
+        public DelegateCommand EditSecurityOptionsCommand {
+            get {
+                return this.editSecurityOptionsCommand ??
+                               (this.editSecurityOptionsCommand = new DelegateCommand(() => {
+                                              OptionsWindow optionsWindow = new OptionsWindow();
+                                              optionsWindow.Owner = Application.Current.MainWindow;
+                                              optionsWindow.ShowDialog(OptionsWindow.OptionCategory.SecurityOptions);
+                                              // Sent after the modal dialog closes, whatever the
+                                              // outcome, so the current tab rereads any changed
+                                              // security options.
+                                              Messenger.Default.Send(new RefreshMessage(this.CurrentTabItem));
+                                          }));
+            }
+        }
+
+        public DelegateCommand OpenAboutBoxCommand {
+            get {
+                return this.logoutCommand ??
+                               (this.logoutCommand = new DelegateCommand(this.ShowSecondaryDialog));
+            }
+        }
+
+        public DelegateCommand GotoHelpCommand {
+            get {
+                return this.gotoHelpCommand ??
+                               (this.gotoHelpCommand = new DelegateCommand(() => {
+                                                                           ApplicationServices.Default.WebBrowser(PrivacyNoticeFile.HelpOnlineUrl);
+                                          }));
+            }
+        }
+
+        public ICommand OpenGlobalTasksCommand {
+            get {
+                return this.openGlobalTasksCommand ??
+                       (this.openGlobalTasksCommand =
+                           new DelegateCommand(() => {
+                               // The waiting message goes out before the workspace is shown. If
+                               // ShowWorkspace returns false, the command returns early and
+                               // neither the refresh nor the done message is sent.
+                               Messenger.Default.Send(new InfoMessage(InfoMessageResources.OpeningGlobalTasks, InfoMessageType.Waiting));
+                               if (!this.ShowWorkspace(this.GlobalTasksView, this.GlobalTasksViewModel)) {
+                                   return;
+                               }
+                               // The refresh is sent only after the workspace is shown, so the
+                               // task list loads into a view that is already displayed.
+                               Messenger.Default.Send(new RefreshMessage(this.GlobalTasksViewModel));
+                               Messenger.Default.Send(new InfoMessage(InfoMessageResources.OpeningGlobalTasksDone, InfoMessageType.Done));
+                           }, () => false));
+            }
+        }
+
+        public GlobalTasksView GlobalTasksView {
+            get {
+                return this.globalTasksView;
+            }
+        }
+
+        public ICommand StartLicenseManagerCommand {
+            get {
+                return this.aboutCommand ??
+                       (this.aboutCommand =
+                           new DelegateCommand(() => {
+                               // The Name field is editable and takes its text from the
+                               // application title. The customer name field is hidden.
+                               var settings = new Settings();
+                               settings.Fields = new[] {
+                                    new FieldSettings(FieldType.Name, text:Properties.Settings.Default.Title, requirePrivateKey:true, readOnly:false, visable:true),
+                                    new FieldSettings(FieldType.UserEMail, "licensing@mail.example", null, null, readOnly:false, visable:true),
+                                    new FieldSettings(FieldType.CustomerName, null, null, null, visable: false),
+                                };
+                               settings.WindowBackground = new SolidColorBrush(Colors.White);
+
+                               LicenseManager.ShowDialog(settings);
+
+                               LicenseManager.UpdateLicenseStatus(); // Update the license status
+
+                               // The license state is read after UpdateLicenseStatus, so the title
+                               // reflects whatever was just entered in the dialog.
+                               if (Cyterix.Wpf.Mvvm.LicenseState.Default.IsLicensed) {
+                                   ((Window) this.MainWindow).Title = $"{Properties.Settings.Default.FullProductName} {Properties.Settings.Default.ProductVersion}";
+                               }
+                               else {
+                                   ((Window) this.MainWindow).Title = $"{Properties.Settings.Default.FullProductName} {Properties.Settings.Default.ProductVersion} (Nicht registriert)";
+                               }
+
+                               // IsActivated has no backing field and raises no change by itself.
+                               // This notification is what lets bindings pick up a new activation.
+                               this.RaisePropertyChanged(() => this.IsActivated);
+                           }, () => false));
+            }
+        }
+
+        public bool IsActivated=> Cyterix.Wpf.Mvvm.LicenseState.Default.IsLicensed;
+
+        public ICommand StartSupportCommand {
+            get {
+                return this.startSupportCommand ??
+                               (this.startSupportCommand =
+                                   new DelegateCommand(() => {
+                                       Window window = new SupportWindow();
+                                       window.Owner = Application.Current.MainWindow;
+                                       // ShowDialog returns a nullable bool. A null or false
+                                       // result is treated as cancel, and the release page opens
+                                       // only on true.
+                                       if (window.ShowDialog() ?? false) {
+                                           Process.Start(PrivacyNoticeFile.LatestReleaseUrl);
+                                       }
+                                   }, () => false));
+            }
+        }
+
+        public ICommand CreateBackupCommand {
+            get {
+                return this.createBackupCommand ??
+                       (this.createBackupCommand =
+                           new DelegateCommand(() => {
+                               // The unit of work is disposed right after the backup call, even if
+                               // CreateBackup throws.
+                               using (UnitOfWork unitOfWork = UnitOfWorkFactory.Create()) {
+                                   unitOfWork.CreateBackup(null);
+                               }
+                           }, () => false));
+            }
+        }
+
+        /// <summary>
+        /// A new command instance is created on every read, unlike the cached commands above.
+        /// </summary>
+        public ICommand RestoreBackupCommand {
+            get {
+                return new DelegateCommand(
+                    () => {
+
+                        });
+            }
+        }
+
+        public ICommand OpenGlobalNotesCommand {
+            get {
+                return this.importCommand ??
+                                               (this.importCommand =
+                           new DelegateCommand(this.NotifyAndRefresh, () => false));
+            }
+        }
+
+        public ICommand ExecuteAbsenceJumpCommand {
+            get {
+                return this.backupCommand ??
+                       (this.backupCommand =
+                           new DelegateCommand(() => {
+                               CourseIdPupilSelection selection = this.CurrentCourseIdPupilSelection;
+                               // Both arguments can be null when no course tab is active and no
+                               // course is selected. The pupil list is read again from the
+                               // property here, not from the local selection, so it comes from a
+                               // second snapshot.
+                               AbsencesJumpViewModel viewModel = AbsencesJumpViewModel.Create(selection?.CourseId, this.CurrentCourseIdPupilSelection?.Pupils);
+                               AbsencesJumpDialog dialog = new AbsencesJumpDialog();
+                               dialog.DataContext = viewModel;
+                               dialog.Owner = Application.Current.MainWindow;
+                               bool? result = dialog.ShowDialog();
+                           },() => false));
+            }
+        }
+
+        public ICommand ExecuteDelayJumpCommand {
+            get {
+                return this.archiveCommand ??
+                       (this.archiveCommand =
+                           new DelegateCommand(this.ShowAbsencesJumpDialogWithFilter, () => false));
+            }
+        }
+
+        public ICommand ExecuteIllnessJumpCommand {
+            get {
+                return this.executeIllnessJumpCommand ??
+                       (this.executeIllnessJumpCommand =
+                           new DelegateCommand(this.ShowAbsencesJumpDialog, () => false));
+            }
+        }
+
+        public ICommand OpenPrivacyNoticeCommand {
+            get {
+                return this.deleteCommand ??
+                               (this.deleteCommand =
+                                   new DelegateCommand(() => {
+                                       Window window = new PrivacyNoticeWindow();
+                                       window.Owner = Application.Current.MainWindow;
+                                       bool? result = window.ShowDialog();
+                                   }, () => false));
+            }
+        }
+
+        public ICommand ExecuteTestCompletedJumpCommand {
+            get {
+                return this.editCommand ??
+                       (this.editCommand =
+                           new DelegateCommand(this.JumpToNote, () => false));
+            }
+        }
+
+        public ICommand ExecuteForgotHomeworkJumpCommand {
+            get {
+                return this.addCommand ??
+                       (this.addCommand =
+                           new DelegateCommand(this.JumpToNewNote, () => false));
+            }
+        }
+
+        public ICommand ExecuteGroupNoteJumpCommand {
+            get {
+                return this.executeGroupNoteJumpCommand ??
+                       (this.executeGroupNoteJumpCommand =
+                           new DelegateCommand(() => {
+                              // The new note starts on today's date with empty synopsis and text,
+                              // which gives the jump window a prefilled template.
+                              Note note = new Note();
+                               note.TemplateTimeOfDay = DateTime.Today;
+                               note.Reason = Evaluation.AssiIsNonAchievingObjective ;
+                               note.Synopsis = string.Empty;
+                               note.NoteText = string.Empty;
+                               Note newNote = note;
+                               NoteJumpWindow window = new NoteJumpWindow(UnitOfWorkFactory, this.CurrentCourseIdPupilSelection, newNote);
+                               window.Owner = Application.Current.MainWindow;
+                               bool? result = window.ShowDialog();
+                               // The current tab is refreshed only when the window reports
+                               // success. Cancel or close leaves it untouched.
+                               if (result == true) {
+                                   Messenger.Default.Send(new RefreshMessage(this.CurrentTabItem));
+                               }
+
+                           }, () => false));
+            }
+        }
+
+        /// <summary>
+        /// A Pupils value of null means no course tab supplied a selection. CourseId is null when
+        /// no course could be determined.
+        /// </summary>
+        public class CourseIdPupilSelection {
+            public List<PupilViewModel> Pupils { get; set; }
+            public Guid? CourseId { get; set; }
+        }
+
+        /// <summary>
+        /// Built anew on each read, so callers see the state at that moment. When the current tab
+        /// is a course, the course id and its selected pupils are taken from it. Otherwise only the
+        /// globally selected course id is filled in, and only when it is not empty. In that case
+        /// Pupils stays null and CourseId may stay null too.
+        /// </summary>
+        public CourseIdPupilSelection CurrentCourseIdPupilSelection {
+            get {
+                CourseIdPupilSelection result = new CourseIdPupilSelection();
+                CourseViewModel courseViewModel = CurrentTabItem as CourseViewModel;
+                if (courseViewModel == null) {
+                    if (CourseViewSource.Default.SelectedCourseId.IsNotEmpty()) {
+                        result.CourseId = CourseViewSource.Default.SelectedCourseId;
+                    }
+                }
+                else {
+                    result.CourseId = courseViewModel.Course.Id;
+                    result.Pupils = courseViewModel.GetSelectedPupils();
+                }
+                return result;
+            }
+        }
+    }
+}

@@ -1,0 +1,277 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Data;
+using System.Linq;
+using System.Windows;
+using System.Windows.Input;
+using DevExpress.Mvvm;
+using DevExpress.Xpf.Charts;
+using DevExpress.Xpf.Editors;
+using Zenmezo.DataAccess.Entities;
+using Zenmezo.DataAccess.Messages;
+using Zenmezo.Dialogs;
+using Zenmezo.Messages;
+using Zenmezo.Utils;
+using Zenmezo.Views;
+using Zenmezo.Views.WeekScheduler;
+
+namespace Zenmezo.ViewModels
+{
+    public partial class MainWindowViewModel : ViewModelBase
+    {
+        public ICommand ImportLegacyCoursesCommand =>
+            exitCommand ?? ( exitCommand = new DelegateCommand( ShowCurrentViewDialog ) );
+
+        void NotifyAndRefresh()
+        {
+            // switch to Cockpit view
+            Messenger.Default.Send( new InfoMessage( "Switching to Cockpit view", InfoMessageType.Info ) );
+
+            // Stops before refreshing or announcing the import when the workspace switch is
+            // refused, so no refresh is sent to a view that is not shown.
+            if( !ShowWorkspace( CockpitView, CockpitViewModel ) ) return;
+
+            Messenger.Default.Send( new RefreshMessage( CockpitViewModel ) );
+
+            Messenger.Default.Send( new InfoMessage( "Importing Courses", InfoMessageType.Info ) );
+        }
+
+        public ICommand ExecuteTaskJumpCommand =>
+            executeTaskJumpCommand ?? ( executeTaskJumpCommand = new DelegateCommand( JumpToTask, () => CanExec ) );
+
+        void JumpToTask()
+        {
+            var taskJumpWindow = new TaskJumpWindow( GlobalCockpitView, this, null );
+            // Owning the dialog by the main window keeps it modal over the main window and centred
+            // on it.
+            taskJumpWindow.Owner = Application.Current.MainWindow;
+            var result = taskJumpWindow.ShowDialog();
+            // ShowDialog returns a nullable bool; only an explicit true, not false or null,
+            // triggers the refresh.
+            if( result == true )
+            {
+                Messenger.Default.Send( new RefreshMessage( CurrentViewModel ) );
+            }
+        }
+
+        void JumpToNote()
+        {
+            // A fresh empty note dated now is handed to the dialog as the starting entry.
+            var note = new Note
+            {
+                Date = DateTime.Now,
+                Evaluation = Evaluation.None,
+                Title = "",
+                Text = ""
+            };
+            var noteJumpWindow = new NoteJumpWindow( "", this, note );
+            noteJumpWindow.Owner = Application.Current.MainWindow;
+            var result = noteJumpWindow.ShowDialog();
+            if( result == true )
+            {
+                Messenger.Default.Send( new RefreshMessage( CurrentViewModel ) );
+            }
+        }
+
+        void JumpToNewNote()
+        {
+            var note = new Note
+            {
+                Date = DateTime.Now,
+                Evaluation = Evaluation.None,
+                Title = "",
+                Text = ""
+            };
+            var noteJumpWindow = new NoteJumpWindow( "", this, note );
+            noteJumpWindow.Owner = Application.Current.MainWindow;
+            var result = noteJumpWindow.ShowDialog();
+            if( result == true )
+            {
+                Messenger.Default.Send( new RefreshMessage( CurrentViewModel ) );
+            }
+        }
+
+        public GlobalNotesView GlobalNotesView => globalNotesView;
+
+        public CockpitView CockpitView => cockpitView;
+
+        /// <summary>
+        /// Created lazily on first read and reused afterwards, so all callers share one instance.
+        /// </summary>
+        public CockpitViewModel CockpitViewModel =>
+            cockpitViewModel ?? ( cockpitViewModel = new CockpitViewModel() );
+
+        public WeekSchedulerView WeekSchedulerView => weekSchedulerView;
+
+        void HandleTodayUpdate()
+        {
+            Messenger.Default.Send( new InfoMessage( "", InfoMessageType.Info ) );
+
+            // With no week scheduler model, the date reset, switch and refresh are skipped, but
+            // both info messages are still sent.
+            if( WeekSchedulerViewModel != null )
+            {
+                // The date is set before the switch so the scheduler opens already on today.
+                WeekSchedulerViewModel.SelectedDate = DateTime.Today;
+
+                // Returning here skips the closing info message as well as the refresh.
+                if( !ShowWorkspace( WeekSchedulerView, WeekSchedulerViewModel ) ) return;
+
+                Messenger.Default.Send( new RefreshMessage( WeekSchedulerViewModel ) );
+            }
+
+            Messenger.Default.Send( new InfoMessage( "", InfoMessageType.Info ) );
+        }
+
+        void HandleArchiveUpdate()
+        {
+            Messenger.Default.Send( new InfoMessage( "", InfoMessageType.Info ) );
+
+            // A refused switch also skips the closing info message.
+            if( !ShowWorkspace( GlobalCourseView, GlobalCourseViewModel ) ) return;
+
+            Messenger.Default.Send( new InfoMessage( "", InfoMessageType.Info ) );
+        }
+
+        /// <summary>
+        /// Rebuilt on every read, so each binding refresh gets new item objects and new commands;
+        /// selection or state kept on an old item is not carried over.
+        /// </summary>
+        public ObservableCollection<RibbonCourseItem> RibbonCourseItems
+        {
+            get
+            {
+                var ribbonCourseItems = new ObservableCollection<RibbonCourseItem>();
+
+                // non archived course items
+                foreach( var courseItem in Courses.Where( e => !e.IsArchived ).OrderByDescending( e => e.IsSelected ).ThenBy( e => e.Description ) )
+                {
+                    ribbonCourseItems.Add( new RibbonCourseItemSelectCourse
+                    {
+                        CourseItem = courseItem,
+                        Command = new DelegateCommand<RibbonCourseItemSelectCourse>( def =>
+                        {
+                            SelectCourse( def );
+                        } )
+                    } );
+                }
+
+                // add an empty RibbonCourseItem so that everything is better aligned
+                ribbonCourseItems.Add( new RibbonSeparator() );
+
+                // Create New course button
+                var createNewCourseItem = new RibbonCourseItemCreateNew
+                {
+                    CourseItem = CreateNewCourseItem
+                };
+                createNewCourseItem.Command = new DelegateCommand<RibbonCourseItemCreateNew>( def =>
+                    {
+                        SelectCourse( def );
+                    } );
+                ribbonCourseItems.Add( createNewCourseItem );
+
+                // archive button
+                var doArchive = new RibbonCourseItemDoArchive()
+                {
+                    CourseItem = SelectedCourseItem
+                };
+                // CanDoArchiveCourse is read through a lambda, so the button state follows the
+                // current view each time the command is re-queried, not the value at build time.
+                doArchive.Command = new DelegateCommand( () =>
+                    {
+                        OnDoArchiveCourseItemCommand();
+                    },() =>
+                    {
+                        return CanDoArchiveCourse;
+                    }
+                    );
+                ribbonCourseItems.Add( doArchive );
+
+                // Undo archive button
+                var undoArchive = new RibbonCourseItemUndoArchive()
+                {
+                    CourseItem = SelectedCourseItem
+                };
+                undoArchive.Command = new DelegateCommand( () => { OnUndoArchiveCourseItemCommand(); }, CanUndoArchive
+                );
+                ribbonCourseItems.Add( undoArchive );
+
+                // delete button
+                var delete = new RibbonCourseItemDelete()
+                {
+                    CourseItem = SelectedCourseItem
+                };
+                delete.Command = new DelegateCommand<RibbonCourseItemDelete>( def => { OnDeleteCourseItemCommand( def ); }, CanDeleteCourseItem
+                    );
+                ribbonCourseItems.Add( delete );
+
+                // Evaluates the archived getter once just to test for any archived course,
+                // building a full list that is then thrown away.
+                if( RibbonArchivedCourseItems.Any() )
+                {
+                    ribbonCourseItems.Add( new RibbonSeparator() );
+                    ribbonCourseItems.Add( new RibbonGroupHeader() );
+                    // Raising the archived list's change from inside this getter makes bindings
+                    // re-read it whenever the main list is read, keeping both ribbon groups built
+                    // from the same Courses state.
+                    RaisePropertyChanged( () => RibbonArchivedCourseItems );
+                }
+
+                ribbonCourseItems.Add( new RibbonSeparator() );
+
+                return ribbonCourseItems;
+            }
+        }
+
+        public ObservableCollection<RibbonCourseItem> RibbonArchivedCourseItems
+        {
+            get
+            {
+                var ribbonArchivedCourseItems = new ObservableCollection<RibbonCourseItem>();
+
+                // archived course items
+                foreach( var courseItem in Courses.Where( e => e.IsArchived ).OrderByDescending( e => e.IsSelected ).ThenBy( e => e.Description ) )
+                {
+                    ribbonArchivedCourseItems.Add( new RibbonCourseItemSelectCourse
+                    {
+                        CourseItem = courseItem,
+                        Command = new DelegateCommand<RibbonCourseItemSelectCourse>( def =>
+                        {
+                            SelectCourse( def );
+                        } )
+                    } );
+                }
+
+                return ribbonArchivedCourseItems;
+            }
+        }
+
+        /// <summary>
+        /// Archive, undo-archive and delete all share the same test: allowed only while the course
+        /// workspace shows a CourseViewModel.
+        /// </summary>
+        public bool CanDoArchiveCourse
+        {
+            get
+            {
+                if( CurrentView is GlobalCourseView && CurrentViewModel is CourseViewModel ) return true;
+
+                return false;
+            }
+        }
+
+        bool CanUndoArchive()
+        {
+            if( CurrentView is GlobalCourseView && CurrentViewModel is CourseViewModel ) return true;
+
+            return false;
+        }
+
+        bool CanDeleteCourseItem( RibbonCourseItemDelete courseItem )
+        {
+            if( CurrentView is GlobalCourseView && CurrentViewModel is CourseViewModel ) return true;
+
+            return false;
+        }
+    }
+}

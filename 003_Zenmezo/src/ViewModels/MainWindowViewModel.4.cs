@@ -1,0 +1,332 @@
+#region
+
+using System;
+using System.ComponentModel;
+using System.Linq;
+using System.Windows;
+using DevExpress.Mvvm;
+using DevExpress.Xpf.Core;
+using Zenmezo.DataAccess;
+using Zenmezo.DataAccess.Entities;
+using Zenmezo.DataAccess.Messages;
+using Zenmezo.Dialogs;
+using Zenmezo.Dialogs.Options;
+using Zenmezo.Messages;
+using Zenmezo.Utils;
+using Zenmezo.Utils.Marks;
+using Zenmezo.Views;
+using Singletons;
+
+#endregion
+
+namespace Zenmezo.ViewModels;
+
+public partial class MainWindowViewModel : ViewModelBase
+{
+    public GlobalCourseView GlobalCourseView => globalCourseView;
+
+    #region Commands
+
+    #region IsCockpitActive
+
+    private bool IsCockpitActive()
+    {
+        return CurrentViewModel is CockpitViewModel;
+    }
+
+    #endregion
+
+    #region ArchiveCourse
+
+    private void ArchiveCourse()
+    {
+        var context = new ArchiveCourseContext();
+        context.Course = CurrentViewModel as CourseViewModel;
+
+        if (context.Course == null || context.Course.Course.IsArchived)
+            return;
+
+        if (DXMessageBox.Show(Application.Current.MainWindow,
+                string.Format(
+                    QueryResources.StrIdDatabase,
+                    context.Course.ClassName), "Kurs", MessageBoxButton.YesNo, MessageBoxImage.Question)
+            == MessageBoxResult.Yes)
+        {
+            context.Course.Course.ArchiveDate = DateTime.UtcNow;
+            Messenger.Default.Send(new WaitingMessageContext(QueryResources.StrIdBackingUpDatabase));
+            var backgroundWorker = new BackgroundWorker();
+            backgroundWorker.DoWork += context.ArchivePupils;
+            backgroundWorker.RunWorkerCompleted += context.OnCourseArchived;
+            SaveCurrentWorkspace();
+            // The flag change is saved before the worker starts, so the background pupil work runs
+            // against a course already marked archived; completion is reported through the
+            // context's handler, not here.
+            backgroundWorker.RunWorkerAsync();
+        }
+    }
+
+    #endregion
+
+    #region RestoreCourse
+
+    private void RestoreCourse()
+    {
+        var context = new RestoreCourseState();
+        context.Course = CurrentViewModel as CourseViewModel;
+
+        if (context.Course == null || !context.Course.Course.IsArchived)
+            return;
+
+        if (DXMessageBox.Show(Application.Current.MainWindow,
+                string.Format(
+                    QueryResources.StrRestoreDatabase,
+                    context.Course.ClassName), "Kurs",
+                MessageBoxButton.YesNo, MessageBoxImage.Question)
+            == MessageBoxResult.Yes)
+        {
+            context.Course.Course.ArchiveDate = null;
+            Messenger.Default.Send(new WaitingMessageContext(QueryResources.StrIdRestoringDatabaseStarted));
+            var backgroundWorker = new BackgroundWorker();
+            backgroundWorker.DoWork += context.UndoArchivePupils;
+            backgroundWorker.RunWorkerCompleted += context.OnCourseUndoArchived;
+            // Clearing ArchiveDate must be saved before the worker runs so the restored state is
+            // persisted even while the pupils are still being processed.
+            SaveCurrentWorkspace();
+            backgroundWorker.RunWorkerAsync();
+        }
+    }
+
+    #endregion
+
+    #region CreateCourse
+
+    private void CreateCourse()
+    {
+        Course newCourse;
+
+        using (var unitOfWork = new UnitOfWork())
+        {
+            var beginOfSchoolYear = Zenmezo.Options.ZenmezoOptions.Instance.BeginOfSchoolYear;
+            var endOfSchoolYear = Zenmezo.Options.ZenmezoOptions.Instance.EndOfSchoolYear;
+            var markSystemConfig = CourseData.Instance.GetMarkSystem(MarkSystemTypeIds.Mark_1_6).DefaultConfig;
+
+            // The course is stored before the dialog opens because CourseInfoViewModel loads it by
+            // id; an empty name is used until the user fills it in.
+            newCourse = unitOfWork.CourseItem.Create(string.Empty, beginOfSchoolYear, endOfSchoolYear,
+                markSystemConfig);
+        }
+
+        var courseInfoWindow = new CourseInfoWindow();
+
+        courseInfoWindow.Owner = MainView;
+
+        var courseInfoViewModel = new CourseInfoViewModel(newCourse.Id, null);
+        courseInfoViewModel.View = courseInfoWindow;
+        courseInfoViewModel.IsNewCourse = true;
+
+        courseInfoWindow.DataContext = courseInfoViewModel;
+
+        if (courseInfoWindow.ShowDialog() == true)
+        {
+            var courseViewModel = new CourseViewModel(courseInfoViewModel.Course);
+
+            CourseData.Instance.Courses.Add(courseInfoViewModel.Course);
+
+            Messenger.Default.Send(new OpenCourseMessage(courseViewModel));
+        }
+        else
+        {
+            using (var unitOfWork = new UnitOfWork())
+            {
+                unitOfWork.CourseItem.Remove(newCourse);
+            }
+        }
+
+        // Runs whether the dialog was accepted or cancelled.
+        RefreshWeekScheduler();
+    }
+
+    #endregion
+
+    #region ProcessCourse
+
+    private void ProcessCourse()
+    {
+        var context = new DeleteCourseContext();
+        context.Course = CurrentViewModel as CourseViewModel;
+
+        if (context.Course == null)
+            return;
+
+        if (!context.Course.CanBeDeleted)
+        {
+            DXMessageBox.Show(Application.Current.MainWindow, StringResources.ErrDeleteCourseLocked,
+                StringResources.StrDeleteCourse, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+            return;
+        }
+
+        // ResetData asks its own question and may reset data even if the user then declines the
+        // deletion below.
+        ResetData();
+
+        if (DXMessageBox.Show(Application.Current.MainWindow,
+                string.Format(
+                    StringResources.MsgDeleteCourseItem,
+                    context.Course.ClassName), StringResources.TitleDeleteCourseItem,
+                MessageBoxButton.YesNo, MessageBoxImage.Question)
+            != MessageBoxResult.Yes)
+            return;
+
+        // A second confirmation is shown only when the course has pupils; Pupils is enumerated
+        // again for the count in the message.
+        if (context.Course.Pupils.Count() > 0)
+            if (DXMessageBox.Show(Application.Current.MainWindow,
+                    string.Format(StringResources.MsgDeleteCoursePupils, context.Course.Pupils.Count()),
+                    StringResources.TitleDeleteCoursePupils, MessageBoxButton.YesNo, MessageBoxImage.Question)
+                != MessageBoxResult.Yes)
+                return;
+
+        // Deletion is not preceded by SaveCurrentWorkspace, unlike archive and restore.
+        Messenger.Default.Send(new WaitingMessageContext(StringResources.InfoIdDeletingCourse));
+        var backgroundWorker = new BackgroundWorker();
+        backgroundWorker.DoWork += context.DeletePupils;
+        backgroundWorker.RunWorkerCompleted += context.OnCourseDeleted;
+        backgroundWorker.RunWorkerAsync();
+    }
+
+    #endregion
+
+    #region ResetData
+
+    private void ResetData()
+    {
+        if (DXMessageBox.Show(Application.Current.MainWindow, StringResources.MsgResetData,
+                StringResources.TitleResetData, MessageBoxButton.YesNo, MessageBoxImage.Question)
+            == MessageBoxResult.Yes)
+            using (var unitOfWork = new UnitOfWork())
+            {
+                // Reset receives null and runs inside its own unit of work, disposed straight
+                // after.
+                unitOfWork.Reset(null);
+            }
+    }
+
+    #endregion
+
+    #region OpenCourseCommand
+
+    /// <summary>
+    ///     Opens a course.
+    /// </summary>
+    /// <param name="courseItemViewModel"> The course item to open. If this parameter is null then unload the current course.</param>
+    public void OpenCourse(CourseItemViewModel courseItemViewModel)
+    {
+        Messenger.Default.Send(new InfoMessage(StringResources.InfoIdLoading));
+
+        if (courseItemViewModel != null)
+        {
+            // The id is stored before the workspace is shown, so it stays set even if
+            // ShowWorkspace refuses the switch and the method returns early.
+            Zenmezo.Options.ZenmezoOptions.Instance.CurrentCourseId = courseItemViewModel.Course.Id;
+
+            var viewModel = new CourseViewModel(courseItemViewModel.Course);
+
+            if (!ShowWorkspace(WorkspaceView, viewModel))
+                return;
+
+            // Only reached when the new workspace was actually shown.
+            viewModel.RosterUpdated(null);
+            Messenger.Default.Send(
+                new InfoMessage(string.Format(StringResources.InfoIdLoadedCourse, courseItemViewModel.Course.Name)));
+
+            // Without a graph descriptor the mark system settings are broadcast instead, but only
+            // for a known mark system type; a null or NotDefined system sends nothing.
+            if (!viewModel.CourseItem.HasGraphDescriptor)
+            {
+                var markSystem =
+                    CourseData.Instance.GetMarkSystem(viewModel.CourseItem.MarkSystemTypeId);
+
+                if (markSystem != null)
+                    if (markSystem.MarkSystemTypeId != MarkSystemTypeIds.NotDefined)
+                        Messenger.Default.Send(new MarkSystemChangedMessage(markSystem.Settings));
+            }
+
+            // A non-archived course with no pupils is opened read-only after warning the user;
+            // archived courses skip this check.
+            if (!viewModel.Pupils.Any())
+                if (!courseItemViewModel.Course.IsArchived)
+                {
+                    DXMessageBox.Show(MainView, StringResources.StrReadOnlyCourse,
+                        StringResources.TitleReadOnlyCourse, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                    viewModel.IsReadOnly = true;
+                }
+        }
+        else
+        {
+            // A null item unloads the course: the content is cleared and an empty info message
+            // resets the status text.
+            MainView.GlobalCourseContent.Content = null;
+            Messenger.Default.Send(new InfoMessage());
+        }
+    }
+
+    private void OnOpenCourseMessage(OpenCourseMessage message)
+    {
+        // The ribbon list is refreshed first so the newly selected item is present in it.
+        RaisePropertyChanged(() => RibbonCourseItems);
+
+        var courseViewModel = message.CourseViewModel;
+
+        if (courseViewModel != null)
+        {
+            SelectedRibbonCourseItem = new RibbonCourseItem(courseViewModel.Course);
+            Messenger.Default.Send(new ZenmezoServíceActiveItemsChanged());
+            return;
+        }
+
+        // A message without a course view model falls back to the today view update.
+        HandleTodayUpdate();
+    }
+
+    #endregion
+
+    #region OptionsCommand
+
+    /// <summary>
+    ///     Opens the general options window.
+    /// </summary>
+    private void ShowOptions()
+    {
+        var optionsWindow = new OptionsWindow();
+        optionsWindow.Owner = Application.Current.MainWindow;
+        // The window is not shown modally here, so the refresh message below is sent right after
+        // setup rather than after the user closes it.
+        optionsWindow.OpenCathegory(OptionsWindow.OptionCategory.General);
+
+        Messenger.Default.Send(new RefreshMessage(CurrentViewModel));
+    }
+
+    private void ShowCurrentViewDialog()
+    {
+        var window = new MarkSystemConfigConverterWindow(this);
+        window.Owner = Application.Current.MainWindow;
+        window.ShowDialog();
+    }
+    #endregion
+
+    #region Information
+
+    /// <summary>
+    ///     Opens the about window.
+    /// </summary>
+    private void ShowSecondaryDialog()
+    {
+        var aboutWindow = new AboutWindow();
+        aboutWindow.Owner = Application.Current.MainWindow;
+        var result = aboutWindow.ShowDialog();
+    }
+
+    #endregion
+
+    #endregion
+}

@@ -1,0 +1,403 @@
+#nullable enable
+using DevExpress.Xpf.Core;
+using Zenmezo.DataAccess;
+using Zenmezo.DataAccess.DataProvider;
+using Zenmezo.DataAccess.Messages;
+using Zenmezo.Dialogs;
+using Zenmezo.Functions;
+using Zenmezo.Messages;
+using Zenmezo.Models;
+using Zenmezo.Reports;
+using Zenmezo.Theme;
+using Zenmezo.ViewModels.WeekScheduler;
+using Zenmezo.Views;
+using DevExpress.Mvvm;
+using Zenmezo.Classes;
+using System;
+using System.Linq;
+
+namespace Zenmezo.ViewModels
+{
+    public partial class MainWindowViewModel : ViewModelBase
+    {
+        #region Commands
+
+        private void SavePupils(IWorkspaceView viewModel)
+        {
+
+            if (GetSelectedTab() is CourseViewModel courseViewModel)
+            {
+                // A focused pupil and a selection list must both exist before exporting, even
+                // though the table covers every pupil in the course.
+                if (courseViewModel.SelectedPupil is not null && courseViewModel.SelectedPupils is not null)
+                {
+                    try
+                    {
+                        // Only PupilViewModel items are taken, so other entries in the view are
+                        // skipped.
+                        SaveReport(ReportIntensityTableAsExcel(courseViewModel.Pupils.OfType<PupilViewModel>().ToList()));
+                    }
+                    catch (Exception ex)
+                    {
+                        // Any failure while building or saving the report is shown to the user in
+                        // German instead of ending the command.
+                        System.Windows.MessageBoxResult messageBoxResult = DXMessageBox.Show("Fehler beim Erstellen des Berichtes: " + ex.Message, "Zenmezo", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                    }
+                }
+            }
+
+        }
+
+        private void SavePupilsAlt(IWorkspaceView viewModel)
+        {
+            if (GetSelectedTab() is CourseViewModel courseViewModel)
+            {
+
+                if (courseViewModel.SelectedPupil is not null && courseViewModel.SelectedPupils is not null)
+                {
+                    try
+                    {
+                        // Same export as SavePupils but as a graph instead of a table.
+                        SaveReport(ReportIntensityGraphAsExcel(courseViewModel.Pupils.OfType<PupilViewModel>().ToList()));
+                    }
+                    catch (Exception ex)
+                    {
+                        System.Windows.MessageBoxResult messageBoxResult = DXMessageBox.Show("Fehler beim Erstellen des Berichtes: " + ex.Message, "Zenmezo", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                    }
+                }
+            }
+        }
+
+        private void PrintCourse(IWorkspaceView viewModel)
+        {
+            if (GetSelectedTab() is CourseViewModel courseViewModel)
+            {
+                if (courseViewModel.SelectedPupil is null)
+                    return;
+
+                if (courseViewModel.SelectedPupils is null)
+                    return;
+
+                // With no multi-selection, only the focused pupil's profile is printed and no
+                // dialog is shown.
+                if (courseViewModel.SelectedPupils.Count == 0)
+                {
+                    courseViewModel.SelectedPupil.PrintProfile();
+                    return;
+                }
+
+                var printContext = new PrintContext();
+
+                var dlg = new PrintWindow()
+                {
+                    Owner = System.Windows.Application.Current.MainWindow
+                };
+
+                printContext.Window = dlg;
+                printContext.Pupil = courseViewModel.SelectedPupil;
+                printContext.Engine = new ReportEngine();
+
+                // The dialog lists the items selected in SelectedCourse, not in courseViewModel,
+                // so both must refer to the same course for the list to match.
+                printContext.Window.ItemsToPrint = SelectedCourse.SelectedItems.Cast<object>().ToList();
+                printContext.Window.Print = printContext.PrintPupilProfile;
+                // The dialog is modal and owned by the main window, so it stays on top and blocks
+                // the main window until closed.
+                _ = printContext.Window.ShowDialog();
+
+            }
+
+        }
+
+        private void SelectFirstPupil(IWorkspaceView viewModel)
+        {
+
+            if (GetSelectedTab() is CourseViewModel courseViewModel)
+            {
+                // When nothing is focused, the first pupil in the view becomes the focus. On an
+                // empty list CurrentItem is null, so SelectedPupil stays null.
+                if (courseViewModel.SelectedPupil is null)
+                {
+                    var pupils = courseViewModel.Pupils;
+                    _ = pupils.MoveCurrentToFirst();
+                    courseViewModel.SelectedPupil = pupils.CurrentItem as PupilViewModel;
+                }
+                // Runs whether or not a pupil was just selected, and may receive null on an empty
+                // list.
+                ReportWords(courseViewModel.SelectedPupil);
+            }
+        }
+
+        private void ShowMarksReport(IWorkspaceView viewModel)
+        {
+            if (GetSelectedTab() is CourseViewModel courseViewModel)
+            {
+                if (courseViewModel.SelectedPupil is not null && courseViewModel.SelectedPupils is not null)
+                {
+                    // The report needs the focused pupil's mark subject, so it is shown only when
+                    // marks and a subject exist.
+                    if (courseViewModel.SelectedPupil.CourseMarks is not null)
+                    {
+                        if (courseViewModel.SelectedPupil.CourseMarks.MarkSubject != null)
+                        {
+                            var reportEngine = new ReportEngine();
+                            // The Overview type gives the course overview for that subject.
+                            var report = new MarksSubjectReport(courseViewModel, courseViewModel.SelectedPupil.CourseMarks.MarkSubject, false, ReportTypes.Overview);
+                            reportEngine.ShowReport(report, true);
+                        }
+                    }
+                }
+            }
+        }
+
+        private void PreviewMarksReport(IWorkspaceView viewModel)
+        {
+            if (GetSelectedTab() is CourseViewModel courseViewModel)
+            {
+                if (courseViewModel.SelectedPupil is not null)
+                {
+                    if (courseViewModel.SelectedPupils is not null)
+                    {
+                        if (courseViewModel.SelectedPupil.CourseMarks is not null)
+                        {
+                            if (courseViewModel.SelectedPupil.CourseMarks.MarkSubject != null)
+                            {
+                                var reportEngine = new ReportEngine();
+                                // The Certificate type renders the same subject report in
+                                // certificate layout.
+                                var report = new MarksSubjectReport(courseViewModel, courseViewModel.SelectedPupil.CourseMarks.MarkSubject, false, ReportTypes.Certificate);
+                                reportEngine.ShowReport(report, true);
+                            }
+                        }
+                    }
+                }
+            }
+        }
+
+        private void PrintPupils(IWorkspaceView viewModel)
+        {
+            var marksPrinter = new MarksPrinter();
+            // A tab that is not a course gives a null Course, and then nothing is printed.
+            marksPrinter.Course = GetSelectedTab() as CourseViewModel;
+
+            if (marksPrinter.Course is not null && marksPrinter.Course.SelectedPupil is not null)
+            {
+                if (marksPrinter.Course.SelectedPupils is null)
+                    return;
+
+                // With no multi-selection, only the focused pupil's marks are printed directly.
+                if (marksPrinter.Course.SelectedPupils.Count == 0)
+                {
+                    marksPrinter.Course.SelectedPupil.PrintMarks();
+                    return;
+                }
+
+                var dlg = new PrintWindow()
+                {
+                    Owner = System.Windows.Application.Current.MainWindow
+                };
+
+                marksPrinter.Window = dlg;
+                marksPrinter.Engine = new ReportEngine();
+
+                marksPrinter.Window.ItemsToPrint = SelectedCourse.SelectedItems.Cast<object>().ToList();
+                marksPrinter.Window.Print = marksPrinter.PrintMarks;
+                _ = marksPrinter.Window.ShowDialog();
+
+            }
+        }
+
+        private void PrintCourseSheet(IWorkspaceView viewModel)
+        {
+            var certificationCardPrinter = new CertificationCardPrinter();
+            certificationCardPrinter.Course = GetSelectedTab() as CourseViewModel;
+
+            if (certificationCardPrinter.Course is not null)
+            {
+                if (certificationCardPrinter.Course.SelectedPupil is not null && certificationCardPrinter.Course.SelectedPupils is not null)
+                {
+                    // With no multi-selection, only the focused pupil's certification card is
+                    // printed and no dialog is opened.
+                    if (certificationCardPrinter.Course.SelectedPupils.Count == 0)
+                    {
+                        certificationCardPrinter.Course.SelectedPupil.PrintCertificationCard();
+                        return;
+                    }
+
+                    var dlg = new PrintWindow()
+                    {
+                        Owner = System.Windows.Application.Current.MainWindow
+                    };
+
+                    certificationCardPrinter.Window = dlg;
+                    certificationCardPrinter.Engine = new ReportEngine();
+
+                    certificationCardPrinter.Window.ItemsToPrint = SelectedCourse.SelectedItems.Cast<object>().ToList();
+                    certificationCardPrinter.Window.Print = certificationCardPrinter.PrintCertificationCard;
+                    _ = certificationCardPrinter.Window.ShowDialog();
+
+                }
+            }
+        }
+
+        private bool CanExecuteCourseCommand(IWorkspaceView viewModel)
+        {
+            // The selected tab's view wrapper decides whether course commands are enabled. With no
+            // tab selected they are always disabled.
+            return GetSelectedTab() is not null
+                ? GetSelectedTab()!.DataViewWrapper.CanExecute(null)
+                : false;
+        }
+
+        /// <summary>
+        /// The toggle state passed in is ignored; availability depends only on the selected tab.
+        /// </summary>
+        private bool CanExecuteCourseToggle(bool parameter)
+        {
+            return GetSelectedTab() is not null
+                ? GetSelectedTab()!.DataViewWrapper.CanExecute(null)
+                : false;
+        }
+
+        private void ExecuteCourseCommand(IWorkspaceView viewModel)
+        {
+            if (GetSelectedTab() is not null)
+            {
+                GetSelectedTab()!.DataViewWrapper.Execute(null);
+            }
+        }
+
+
+        private bool CanExecuteWeekCommand(IWorkspaceView viewModel)
+        {
+            // Availability follows the previous-week command only, and the next-week command
+            // shares it.
+            return WeekSchedulerViewModel is not null
+                ? WeekSchedulerViewModel.PreviousWeekCommand.CanExecute(null)
+                : false;
+        }
+
+        private void ExecuteWeekCommand(IWorkspaceView viewModel)
+        {
+            if (WeekSchedulerViewModel is not null)
+                WeekSchedulerViewModel.PreviousWeekCommand.Execute(null);
+        }
+
+        /// <summary>
+        /// Moves the week schedule forward, while ExecuteWeekCommand moves it back.
+        /// </summary>
+        private void ExecuteWeekSecondaryCommand(IWorkspaceView viewModel)
+        {
+            if (WeekSchedulerViewModel is not null)
+                WeekSchedulerViewModel.NextWeekCommand.Execute(null);
+        }
+
+        #endregion
+
+        #region Recevied Messages
+
+        private void ShowInfoMessage(Zenmezo.DataAccess.Messages.InfoMessage message)
+        {
+            // Info messages can arrive from any thread, so the text is set on the UI dispatcher.
+            // BeginInvoke does not wait, and if no dispatcher exists the message is dropped.
+            System.Windows.Application.Current.Dispatcher?.BeginInvoke(new Action(() => InfoMessage = message.MessageText));
+        }
+
+        #endregion
+
+
+        public System.Windows.Input.ICommand CloseApplicationCommand => closeApplicationCommand ??= new DelegateCommand(SendCloseWindowMessage);
+
+        /// <summary>
+        /// The command is built once on first access and then reused, so whatever the field already
+        /// holds is returned on later reads.
+        /// </summary>
+        public System.Windows.Input.ICommand OnClosingMainWindowCommand => newCourseCommand ??= new DelegateCommand(HandleClosingMainWindow);
+
+        /// <summary>
+        /// Runs when the main window is closing. Sync happens only when the user has enabled sync
+        /// on close; otherwise closing proceeds without it.
+        /// </summary>
+        private void HandleClosingMainWindow()
+        {
+            if (UserSettings.Current.SyncSettings.SyncOnClose)
+            {
+                PerformSync();
+            }
+        }
+
+        /// <summary>
+        /// Same as the closing handler but gated by the confirm setting, so either setting alone
+        /// can trigger a sync.
+        /// </summary>
+        private void ConfirmClosingMainWindow()
+        {
+            if (UserSettings.Current.SyncSettings.ConfirmSyncOnClose)
+            {
+                PerformSync();
+            }
+        }
+        /// <summary>
+        /// Currently does nothing when executed.
+        /// </summary>
+        public System.Windows.Input.ICommand HelpCommand => new DelegateCommand(() => { });
+
+        public System.Windows.Input.ICommand LaunchRustdeskCommand => new DelegateCommand(HelpDesk.LaunchRustdesk);
+
+
+        /// <summary>
+        /// The order matters. The theme is applied before any view refreshes. The course selector
+        /// is rebuilt before the current course is reloaded, and the pupil selector after it, so
+        /// the pupil list reflects the reloaded course.
+        /// </summary>
+        public void RefreshEverything(bool switchToCockpit)
+        {
+            // Only when asked does this jump to today's view. A plain refresh keeps the current
+            // view.
+            if (switchToCockpit) HandleTodayUpdate();
+            ThemeSwitcher.SwitchTheme(UserSettings.Current);
+            RefreshGlobalTasks();
+            RefreshGlobalNotes();
+            SendRefreshMessage();
+            RefreshWeekScheduler();
+            ModelProvider.Common.CreateCourseSelector(this);
+            ReloadCurrentCourse();
+            ModelProvider.Common.CreatePupilSelector(this);
+        }
+
+        private void RefreshGlobalTasks()
+        {
+            var globalTasksViewModel = GlobalTasksViewModel;
+            if (globalTasksViewModel is null)
+                return;
+            globalTasksViewModel.RefreshDataCommand.Execute(null);
+        }
+
+        private void RefreshGlobalNotes()
+        {
+            var globalNotesViewModel = GlobalNotesViewModel;
+            if (globalNotesViewModel is null)
+                return;
+            globalNotesViewModel.RefreshDataCommand.Execute(null);
+        }
+
+        private void SendRefreshMessage()
+        {
+            if (CockpitViewModel is null)
+                return;
+
+            // The date is reset to today before the message is sent, so receivers of the refresh
+            // always load today's data rather than a date picked earlier.
+            CockpitViewModel.SelectedDate = DateTime.Today;
+            Messenger.Default.Send(new RefreshMessage(CockpitViewModel));
+        }
+
+        private void RefreshWeekScheduler()
+        {
+            var weekSchedulerViewModel = WeekSchedulerViewModel;
+            if (weekSchedulerViewModel is null)
+                return;
+            weekSchedulerViewModel.RefreshData();
+        }
+    }
+}

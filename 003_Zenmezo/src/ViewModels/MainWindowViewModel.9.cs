@@ -1,0 +1,440 @@
+using DevExpress.Mvvm;
+using Zenmezo.DataAccess;
+using Zenmezo.DataAccess.Entities;
+using Zenmezo.DataAccess.Enums;
+using Zenmezo.DataAccess.Messages;
+using Zenmezo.Dialogs;
+using Zenmezo.Extensions;
+using Zenmezo.Messages;
+using Zenmezo.Reports;
+using Zenmezo.ViewModels.Absences;
+using Zenmezo.Views;
+using Singletons;
+using System;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Threading;
+
+namespace Zenmezo.ViewModels
+{
+    public partial class MainWindowViewModel : ViewModelBase
+    {
+        internal sealed partial class CommandActions
+        {
+            internal void RunLicenseRefresh(object sender, DoWorkEventArgs e)
+            {
+                // The delay runs on the worker thread, so the UI stays responsive while the
+                // licence refresh waits.
+                Thread.Sleep(ConstantPool.ReadInt32(22152));
+                CyvaTec.LicenseManager.UpdateLicenseStatus(ConstantPool.ReadInt32(22156) != 0);
+
+                // When the check fails, the shared instance is updated and a NotActivatedMessage
+                // is sent; otherwise an InfoMessage goes out instead. LicenseRefreshedMessage is
+                // sent in both cases.
+                if (!SingletonHolder1315.Invoke(InstanceHolder0732.Create()))
+                {
+                    SingletonHolder0653.Invoke(InstanceHolder0732.Create());
+                    Messenger.Default.Send<NotActivatedMessage>(SingletonHolder0045.Create(SingletonHolder0362.Create()));
+                }
+                else
+                {
+                    Messenger.Default.Send<InfoMessage>(Holder0182.Create(SingletonHolder0672.Create(), (InfoMessageType)ConstantPool.ReadInt32(22160)));
+                }
+
+                // Sent last and always, so listeners can rely on it arriving after any activation
+                // or info message.
+                Messenger.Default.Send<LicenseRefreshedMessage>(StaticHolder64.Create());
+            }
+
+            internal bool IsLicenseFeature1()
+            {
+                return ConstantPool.ReadInt32(22164) != 0;
+            }
+
+            internal bool IsLicenseFeature2()
+            {
+                return ConstantPool.ReadInt32(22168) != 0;
+            }
+
+            internal bool IsLicenseFeature3()
+            {
+                return ConstantPool.ReadInt32(22172) != 0;
+            }
+
+            internal bool IsLicenseFeature4()
+            {
+                return ConstantPool.ReadInt32(22176) != 0;
+            }
+
+            internal bool IsLicenseFeature5()
+            {
+                return ConstantPool.ReadInt32(22180) != 0;
+            }
+
+            internal bool IsLicenseFeature6()
+            {
+                return ConstantPool.ReadInt32(22184) != 0;
+            }
+
+            internal void ApplySessionState()
+            {
+                StateHolder113.Invoke(InstanceHolder0732.Create());
+            }
+
+            internal bool IsLicenseFeature7()
+            {
+                return ConstantPool.ReadInt32(22188) != 0;
+            }
+
+            internal bool IsLicenseFeature8()
+            {
+                return ConstantPool.ReadInt32(22192) != 0;
+            }
+
+            internal bool IsLicenseFeature9()
+            {
+                return ConstantPool.ReadInt32(22196) != 0;
+            }
+
+            internal bool IsLicenseFeature10()
+            {
+                return ConstantPool.ReadInt32(22200) != 0;
+            }
+
+            internal bool IsLicenseFeature11()
+            {
+                return ConstantPool.ReadInt32(22204) != 0;
+            }
+
+            internal bool IsLicenseFeature12()
+            {
+                return ConstantPool.ReadInt32(22208) != 0;
+            }
+
+            internal bool IsLicenseFeature13()
+            {
+                return ConstantPool.ReadInt32(22212) != 0;
+            }
+
+            internal bool IsLicenseFeature14()
+            {
+                return ConstantPool.ReadInt32(22216) != 0;
+            }
+
+            internal bool IsLicenseFeature15()
+            {
+                return ConstantPool.ReadInt32(22220) != 0;
+            }
+
+            /// <summary>
+            /// The flag is turned into 1 or 0 so it can be compared with a pooled integer; any
+            /// pooled value other than 0 or 1 would never match.
+            /// </summary>
+            internal bool IsCourseItemMatchingFlag(CourseItemViewModel item)
+            {
+                return (CourseItemFlagReader.Invoke(item) ? 1 : 0) == ConstantPool.ReadInt32(22224);
+            }
+
+            internal string GetCourseItemName(CourseItemViewModel item)
+            {
+                return KestrelMark.Invoke(item);
+            }
+
+            internal string GetCourseItemCode2(CourseItemViewModel item)
+            {
+                return CourseItemCodeReader.Invoke(item);
+            }
+
+            internal bool IsCourseItemEnabled(CourseItemViewModel item)
+            {
+                return CourseItemFlagReader.Invoke(item);
+            }
+
+            internal string GetCourseItemLabel(CourseItemViewModel item)
+            {
+                return KestrelMark.Invoke(item);
+            }
+
+            internal string GetCourseItemSummary(CourseItemViewModel item)
+            {
+                return CourseItemCodeReader.Invoke(item);
+            }
+
+            internal bool IsLicenseFeature16()
+            {
+                return ConstantPool.ReadInt32(22228) != 0;
+            }
+
+            /// <summary>
+            /// Same comparison as IsCourseItemMatchingFlag but against a different pooled value, so
+            /// the two can be set independently.
+            /// </summary>
+            internal bool IsCourseItemFlagMatch(CourseItemViewModel item)
+            {
+                return (CourseItemFlagReader.Invoke(item) ? 1 : 0) == ConstantPool.ReadInt32(22232);
+            }
+
+            internal string GetCourseItemDescription(CourseItemViewModel item)
+            {
+                return KestrelMark.Invoke(item);
+            }
+
+            internal string GetCourseItemNotes(CourseItemViewModel item)
+            {
+                return CourseItemCodeReader.Invoke(item);
+            }
+
+            /// <summary>
+            /// Deliberately empty; kept for callers that need a handler which takes no action.
+            /// </summary>
+            internal void DoNothing()
+            {
+            }
+
+            internal void LaunchRemoteDesktop()
+            {
+                // Process.Start throws if the path is missing or cannot be started; nothing here
+                // catches the exception.
+                Process.Start(Paths.RustdeskPath);
+            }
+
+            internal bool IsLicenseFeature17()
+            {
+                return ConstantPool.ReadInt32(22236) != 0;
+            }
+
+            internal bool IsLicenseFeature18()
+            {
+                return ConstantPool.ReadInt32(22240) != 0;
+            }
+
+            internal bool IsAbsenceUnitPrimary(AbsenceUnitItem item)
+            {
+                return Holder0392.Invoke(item) == SingletonHolder1332.Create((AbsenceUnit)ConstantPool.ReadInt32(22244));
+            }
+
+            internal bool IsPrimaryAbsenceCode(string code)
+            {
+                return code == SingletonHolder1415.Create();
+            }
+
+            internal bool IsAbsenceUnitSecondary(AbsenceUnitItem item)
+            {
+                return Holder0392.Invoke(item) == SingletonHolder1332.Create((AbsenceUnit)ConstantPool.ReadInt32(22248));
+            }
+
+            internal bool IsSecondaryAbsenceCode(string code)
+            {
+                return code == SecondaryAbsenceCodeProvider.Create();
+            }
+        }
+
+        /// <summary>
+        /// Runs on a background worker: the DoWork handler archives the course and its pupils, and
+        /// the completion handler announces the change on the UI side.
+        /// </summary>
+        private sealed class ArchiveCourseContext
+        {
+            public CourseViewModel Course;
+
+            internal void ArchivePupils(object sender, DoWorkEventArgs e)
+            {
+                using (UnitOfWork unitOfWork = Holder100.Create())
+                {
+                    // The course is stamped with the current UTC time as its archive moment before
+                    // its pupils are processed; the restore path passes null in the same position.
+                    Holder0993.Invoke(Sentinel047.Invoke(unitOfWork), DateTime.UtcNow, Singleton131.Invoke(Course));
+
+                    // The pupils are looked up through the same unit of work that stamped the
+                    // course, so both steps happen inside one using block and are disposed
+                    // together.
+                    foreach (var pupil in SingletonHolder0473.Invoke(PupilContextProvider.Invoke(unitOfWork), Singleton131.Invoke(Course)))
+                    {
+                        Sentinel027.Invoke(PupilContextProvider.Invoke(unitOfWork), pupil, Singleton131.Invoke(Course));
+                    }
+                }
+            }
+
+            internal void OnCourseArchived(object sender, RunWorkerCompletedEventArgs e)
+            {
+                IMessenger messenger = Messenger.Default;
+                CourseArchivedMessage message = InstanceHolder0673.Create();
+                DeltaToken.Invoke(message, Course);
+                messenger.Send<CourseArchivedMessage>(message);
+                // EndWaitingContext is sent only after the archive message, so whatever waits on
+                // it sees the updated course state first.
+                Messenger.Default.Send<EndWaitingContext>(new EndWaitingContext());
+            }
+        }
+
+        private sealed class RestoreCourseState
+        {
+            public CourseViewModel Course;
+
+            internal void UndoArchivePupils(object sender, DoWorkEventArgs e)
+            {
+                // Clearing the archive stamp uses its own unit of work, disposed before the pupils
+                // are touched; the pupil loop then opens a second one.
+                using (UnitOfWork unitOfWork = Holder100.Create())
+                {
+                    Holder0993.Invoke(Sentinel047.Invoke(unitOfWork), null, Singleton131.Invoke(Course));
+                }
+
+                using (UnitOfWork unitOfWork = Holder100.Create())
+                {
+                    foreach (var pupil in SingletonHolder0473.Invoke(PupilContextProvider.Invoke(unitOfWork), Singleton131.Invoke(Course)))
+                    {
+                        Sentinel82.Invoke(PupilContextProvider.Invoke(unitOfWork), pupil, Singleton131.Invoke(Course));
+                    }
+                }
+            }
+
+            internal void OnCourseUndoArchived(object sender, RunWorkerCompletedEventArgs e)
+            {
+                IMessenger messenger = Messenger.Default;
+                CourseUndoArchivedMessage message = CourseUndoArchivedMessageFactory.Create();
+                DeltaToken.Invoke(message, Course);
+                messenger.Send<CourseUndoArchivedMessage>(message);
+                // EndWaitingContext follows the restore message, in the same order as the archive
+                // path.
+                Messenger.Default.Send<EndWaitingContext>(new EndWaitingContext());
+            }
+        }
+
+        private sealed class DeleteCourseContext
+        {
+            public CourseViewModel Course;
+
+            internal void DeletePupils(object sender, DoWorkEventArgs e)
+            {
+                // The course is removed from the list held by the shared instance before anything
+                // is deleted in storage, and the result of that removal is not checked, so
+                // deletion goes ahead even when the course was not in the list.
+                var removed = CourseListConverter.Invoke(InstanceHolder0732.Create()).Remove(Singleton131.Invoke(Course));
+
+                using (UnitOfWork unitOfWork = Holder100.Create())
+                {
+                    StaticHolder1102.Invoke(Sentinel047.Invoke(unitOfWork), Singleton131.Invoke(Course));
+                }
+
+                using (UnitOfWork unitOfWork = Holder100.Create())
+                {
+                    // Unlike archive and restore, this loop walks the pupils returned without any
+                    // course argument, and the course is passed to each pupil call instead.
+                    foreach (var pupil in Holder033.Invoke(PupilContextProvider.Invoke(unitOfWork)))
+                    {
+                        Sentinel007.Invoke(PupilContextProvider.Invoke(unitOfWork), pupil, Singleton131.Invoke(Course));
+                    }
+                }
+            }
+
+            internal void OnCourseDeleted(object sender, RunWorkerCompletedEventArgs e)
+            {
+                IMessenger messenger = Messenger.Default;
+                CourseDeletedMessage message = CourseDeletedMessageFactory.Create();
+                DeltaToken.Invoke(message, Course);
+                messenger.Send<CourseDeletedMessage>(message);
+                // EndWaitingContext follows the delete message, in the same order as the archive
+                // path.
+                Messenger.Default.Send<EndWaitingContext>(new EndWaitingContext());
+            }
+        }
+
+        private sealed class CourseSubjectFilter
+        {
+            public CourseViewModel Course;
+
+            /// <summary>
+            /// Subjects with no course id are accepted or rejected by a single pooled setting;
+            /// subjects that have an id match only when it equals this course's id.
+            /// </summary>
+            internal bool IsSubjectMatch(Subject subject)
+            {
+                Guid? subjectCourseId = SubjectCourseIdReader.Invoke(subject);
+                Guid courseId = Singleton81.Invoke(Singleton131.Invoke(Course));
+
+                if (!subjectCourseId.HasValue)
+                {
+                    return ConstantPool.ReadInt32(22252) != 0;
+                }
+
+                return subjectCourseId.GetValueOrDefault() == courseId;
+            }
+        }
+
+        private sealed class CourseSubjectFallbackFilter
+        {
+            public CourseViewModel Course;
+
+            /// <summary>
+            /// Follows the same rule as IsSubjectMatch, but reads a different pooled setting for
+            /// subjects without a course id.
+            /// </summary>
+            internal bool IsSubjectMatchFallback(Subject subject)
+            {
+                Guid? subjectCourseId = SubjectCourseIdReader.Invoke(subject);
+                Guid courseId = Singleton81.Invoke(Singleton131.Invoke(Course));
+
+                if (!subjectCourseId.HasValue)
+                {
+                    return ConstantPool.ReadInt32(22260) != 0;
+                }
+
+                return subjectCourseId.GetValueOrDefault() == courseId;
+            }
+        }
+
+        private sealed class NotesPrintContext
+        {
+            public PupilViewModel Pupil;
+            public NoteControl NotesGrid;
+            public ReportEngine Reporter;
+            public PrintWindow Printer;
+
+            /// <summary>
+            /// Does nothing unless the parameter is a PupilViewModel. The filter is built from the
+            /// Pupil field, while the pupil id comes from the parameter, so the two may refer to
+            /// different pupils.
+            /// </summary>
+            internal void PrintNotesReport(object parameter)
+            {
+                if (parameter is PupilViewModel pupil)
+                {
+                    NoteFilterCriteria criteria = SingletonHolder0714.Create(StateHolder99.Invoke(Pupil));
+                    StaticHolder03.Invoke(criteria, new Guid?(StaticHolder063.Invoke(PupilIdReader.Invoke(pupil))));
+                    // The filter must be applied to the grid before GetDataItems is read, because
+                    // the report is built from the rows the grid shows after filtering.
+                    SubtitleReader.Invoke(NotesGrid, criteria);
+
+                    NotesReport report = Keystone.Create(NotesGrid.NotesGrid.GetDataItems<NoteViewModel>(), TextureAtlas.Invoke(NotesGrid), ConstantPool.ReadInt32(22268) != 0);
+                    StateHolder04.Invoke(Reporter, report, ConstantPool.ReadInt32(22272) != 0, SettingsImporter.Invoke(Printer));
+                }
+            }
+        }
+
+        private sealed class PrintSessionWithDialog
+        {
+            public PupilViewModel Pupil;
+            public TaskControl TasksGrid;
+            public ReportEngine Reporter;
+            public PrintWindow Printer;
+
+            /// <summary>
+            /// Does nothing unless the parameter is a PupilViewModel. As with the notes report, the
+            /// filter must be applied to the grid before its rows are read.
+            /// </summary>
+            internal void PrintTasksReport(object parameter)
+            {
+                if (parameter is PupilViewModel pupil)
+                {
+                    TaskFilterCriteria criteria = StateHolder06.Create(InstanceHolder0593.Invoke(Pupil));
+                    StaticHolder03.Invoke(criteria, new Guid?(StaticHolder063.Invoke(PupilIdReader.Invoke(pupil))));
+                    InstanceHolder0203.Invoke(TasksGrid, criteria);
+
+                    TasksReport report = TasksReportFactory.Create(TasksGrid.TasksGrid.GetDataItems<TaskViewModel>(), Holder1103.Invoke(TasksGrid), ConstantPool.ReadInt32(22276) != 0);
+                    StateHolder04.Invoke(Reporter, report, ConstantPool.ReadInt32(22280) != 0, SettingsImporter.Invoke(Printer));
+                }
+            }
+        }
+    }
+}

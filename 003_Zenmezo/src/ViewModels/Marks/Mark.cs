@@ -1,0 +1,73 @@
+using System;
+
+using Zenmezo.DataAccess.Entities;
+
+namespace Zenmezo.ViewModels.Marks
+{
+	/// <summary>
+	/// Plain data holder for a single mark: numeric value, its display text, weight, subject, area,
+	/// area group and test date; raises no change notifications.
+	/// </summary>
+	public class Mark
+	{
+		public Mark()
+		{
+		}
+
+		private double value;
+
+		public double Value
+		{
+			get { return this.value; }
+			set { this.value = value; }
+		}
+
+		private String displayValue;
+
+		public String DisplayValue
+		{
+			get { return this.displayValue; }
+			set { this.displayValue = value; }
+		}
+
+		private int weight;
+
+		public int Weight
+		{
+			get { return this.weight; }
+			set { this.weight = value; }
+		}
+
+		private Subject subject;
+
+		public Subject Subject
+		{
+			get { return this.subject; }
+			set { this.subject = value; }
+		}
+
+		private SubjectArea subjectArea;
+
+		public SubjectArea SubjectArea
+		{
+			get { return this.subjectArea; }
+			set { this.subjectArea = value; }
+		}
+
+		private AreaGroup areaGroup;
+
+		public AreaGroup AreaGroup
+		{
+			get { return this.areaGroup; }
+			set { this.areaGroup = value; }
+		}
+
+		private DateTime testDate;
+
+		public DateTime TestDate
+		{
+			get { return this.testDate; }
+			set { this.testDate = value; }
+		}
+	}
+}

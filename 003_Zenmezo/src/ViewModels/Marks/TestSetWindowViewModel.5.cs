@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using DevExpress.Xpf.Core;
+using DevExpress.Xpf.Grid.TreeList;
+using Zenmezo.DataAccess.Entities;
+using System.Windows;
+using Zenmezo.DataAccess.Repository;
+using Zenmezo.Zenmezo2.MainLib.Services;
+using Zenmezo.Zenmezo2.Service;
+using DevExpress.Mvvm;
+using Zenmezo.Zenmezo2.MainLib;
+using Zenmezo.MainLib;
+
+namespace Zenmezo.ViewModels.Marks
+{
+    public partial class TestSetWindowViewModel : ViewModelBase
+    {
+        /// <summary>
+        /// Backed by the includeInactive field; every test item is switched to the same mode
+        /// whenever this changes.
+        /// </summary>
+        public bool IsMarksScaleManagerUsed 
+        { 
+            get { return includeInactive; } 
+            set 
+            {
+                if (includeInactive == value)
+                    return;
+                includeInactive = value;
+                if (testItems != null)
+                {
+                    testItems.ForEach(item => item.IsMarksScaleManagerUsed = includeInactive);
+
+                    // The warning appears only when switching on and some item holds a typed score
+                    // other than "A" or empty; switching off never prompts.
+                    if (includeInactive)
+                    {
+                        // Non-short-circuit & evaluates both sides, so a null Score throws in
+                        // ToUpper before the empty check runs.
+                        if (testItems.Any(taivm => taivm.Score.ToUpper() != "A" & taivm.Score != ""))
+                        {
+                            StringBuilder sb = new StringBuilder();
+                            sb.AppendLine("UWAGA");
+                            sb.AppendLine("Oceny wpisywane w poszczególnych pracach będą kasowane");
+                            if (DXMessageBox.Show(View, sb.ToString(), "Uwaga", MessageBoxButton.OK, MessageBoxImage.Hand, MessageBoxResult.OK, MessageBoxOptions.None, FloatingMode.Adorner) == MessageBoxResult.OK)
+                            {
+                                // Confirming recalculates every item against the scale, which
+                                // replaces the typed scores.
+                                OnMarkScaleChanged(this, null);
+                            }
+                            else
+                            {
+                                // Re-entering the setter with false resets the items and raises
+                                // change notifications before returning from this call.
+                                IsMarksScaleManagerUsed = false;
+                                return;
+                            }
+                        }
+                    }
+                }
+                RaisePropertyChanged(() => IsMarksScaleManagerUsed);
+                RaisePropertyChanged(() => ScoreColumnHeader);
+            }
+        }
+
+        public string ScoreColumnHeader
+        {
+            // The header falls back to "Ocena końcowa" when no catalog is set; the percentage text
+            // keeps a {0:n2} placeholder for formatting elsewhere.
+            get { return marksScaleManager.MarkScalesCatalog != null ? (marksScaleManager.MarkScalesCatalog.MarkScaleType == CatalogMarkScaleTypes.PercentageResults ? "Procent punktów: {0:n2} %" : "Ocena końcowa") : "Ocena końcowa"; }
+        }
+
+        public SubjectArea SelectedSubjectArea 
+        { 
+            get { return selectedSubjectArea; }
+            set 
+            { 
+                if (selectedSubjectArea == value) 
+                    return;
+                selectedSubjectArea = value;
+                // Throws if value is null, since AreaGroupId is read from it; the group is set
+                // through its field so its own setter logic is skipped.
+                AreaGroup dfd = AreaGroups.FirstOrDefault(item => item.Id == selectedSubjectArea.AreaGroupId);
+                selectedAreaGroup = dfd;
+                RaisePropertyChanged(() => SelectedSubjectArea);
+                RaisePropertyChanged(() => SelectedAreaGroup);
+                IsModified = true;
+            }
+        }
+        public List<Zenmezo.DataAccess.Entities.Subject> Subjects
+        {
+            // Each read queries the repository again and returns a new list.
+            get { return UserLogin.GetUserRepository().Subjects.Where(MatchesSubject).OrderBy(item => item.Name).ToList(); }
+        }
+
+        public List<AreaGroup> AreaGroups
+        {
+            get
+            {
+                List<AreaGroup> list;
+                if (SelectedSubject == null)
+                {
+                    list = UserLogin.GetUserRepository().AreaGroups.OrderBy(item => item.Name).ToList();
+                }
+                else
+                {
+                    list = UserLogin.GetUserRepository().AreaGroups.Where(MatchesCourseAreaGroup).OrderBy(item => item.Name).ToList();
+                    // The getter also sets AreaGroupVisible, but only when a subject is selected,
+                    // so visibility keeps its last value otherwise.
+                    AreaGroupVisible = list.Any();
+                }
+                return list;
+            }
+        }
+
+        public List<SubjectArea> SubjectAreas
+        {
+            get
+            {
+                IQueryable<SubjectArea> iqSa = UserLogin.GetUserRepository().SubjectAreas.AsQueryable();
+                if (SelectedSubject != null)
+                {
+                    // Subject and group filters combine, so both must match when both are
+                    // selected.
+                    iqSa = iqSa.Where(item => item.SubjectId == SelectedSubject.Id);
+                }
+                if (SelectedAreaGroup != null)
+                {
+                    iqSa = iqSa.Where(item => item.AreaGroupId == SelectedAreaGroup.Id);
+                }
+                return iqSa.OrderBy(item => item.Name).ToList();
+            }
+        }
+
+        public void OnMarkScaleChanged(object sender, EventArgs args)
+        {
+            // Items are recalculated before the view refresh so the grid shows the converted
+            // values.
+            TestItemViewModels.ForEach(item => item.CalculateToMarkScaleIfNeeded());
+            View.RefreshData();
+            RaisePropertyChanged(() => ScoreColumnHeader);
+            RaisePropertyChanged(() => ScoreInputMask);
+            RaisePropertyChanged(() => MarkScaleTypeName);
+        }
+
+        public void RaiseStatisticChanged()
+        {
+            RaisePropertyChanged(() => TestItemViewModelsHavingMarks);
+            RaisePropertyChanged(() => TestItemViewModelsHavingMarksGrouped);
+            RaisePropertyChanged(() => TestSetStatisticLabel);
+        }
+    }
+}

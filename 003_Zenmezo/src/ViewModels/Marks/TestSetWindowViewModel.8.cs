@@ -1,0 +1,21 @@
+using DevExpress.Mvvm;
+using Zenmezo.DataAccess.Entities;
+
+namespace Zenmezo.ViewModels.Marks
+{
+    /// <summary>
+    /// 测试集录入ViewModel
+    /// </summary>
+    public partial class TestSetWindowViewModel : ViewModelBase
+    {
+        private sealed partial class NullableGuidHolder
+        {
+            internal bool MatchesPupil(Pupil pupil)
+            {
+                // Compares against the Id held by this holder; a null pupil argument is not
+                // guarded and would throw.
+                return pupil.Id == pupilId;
+            }
+        }
+    }
+}

@@ -1,0 +1,239 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Input;
+using Zenmezo.DataAccess;
+using Zenmezo.DataAccess.Entities;
+using Zenmezo.ViewModels.Wrappers;
+using Zenmezo.ViewModels.Wrappers.Interfaces;
+using Zenmezo.Views;
+
+namespace Zenmezo.ViewModels
+{
+    public class NoteViewModel :  EntityViewModelBase<Note>, IWorkspaceViewModel
+    {
+        #region Konstruktor
+        public NoteViewModel(Note note) : base(note)
+        {
+        }
+
+        #endregion
+
+        #region Věci, co se tahají z modelu pro binding, např ID
+
+        /// <summary>
+        /// Exposes the wrapped entity itself, so changes made through it skip VarToCancel and
+        /// change notification.
+        /// </summary>
+        public Note Note
+        {
+            get { return InnerEntity; }
+        }
+
+        public DateTime? Date
+        {
+            get { return InnerEntity.Date; }
+        }
+
+        public string Comment
+        {
+            get { return InnerEntity.Comment; }
+            set
+            {
+                if (InnerEntity.Comment == value)
+                    return;
+                // VarToCancel marks pending edits; it is set before the change and cleared only by
+                // a valid Save.
+                VarToCancel = true;
+                InnerEntity.Comment = value;
+                SetChanged(nameof(Comment));
+            }
+        }
+
+        public string Tag
+        {
+            get { return InnerEntity.Tag; }
+            set
+            {
+                if (InnerEntity.Tag == value)
+                    return;
+                VarToCancel = true;
+                InnerEntity.Tag = value;
+                SetChanged(nameof(Tag));
+            }
+        }
+
+        public Evaluation? CurrentEvaluation
+        {
+            get { return InnerEntity.Evaluation; }
+            set
+            {
+                if (InnerEntity.Evaluation == value)
+                    return;
+                VarToCancel = true;
+                InnerEntity.Evaluation = value;
+                // The integer id is refreshed because the combo binds to CurrentEvaluationItemId;
+                // CurrentEvaluation itself is not raised here.
+                SetChanged(nameof(CurrentEvaluationItemId));
+            }
+        }
+        public Guid Id
+        {
+            get { return InnerEntity.Id; }
+        }
+        public int CurrentEvaluationItemId
+        {
+            get
+            {
+                if (InnerEntity != null)
+                {
+                    // The id is the enum value cast to int; with no evaluation, or no entity, the
+                    // id is 0.
+                    if (CurrentEvaluation.HasValue) { return (int)CurrentEvaluation.Value; }
+                        
+                }
+                return 0;
+            }
+            set
+            {
+                
+                if (CurrentEvaluationItemId == value)
+                    return;
+                VarToCancel = true;
+                // Unknown ids leave the stored evaluation unchanged, but the edit is still marked
+                // as pending.
+                var item = Startup.Evaluations.SingleOrDefault(x => x.Id == value);
+                if (item != null)
+                {
+                    InnerEntity.Evaluation = item.Evaluation;
+                }
+                // Both names are raised because the enum value and its integer id show the same
+                // data, and bindings may use either.
+                SetChanged(nameof(CurrentEvaluation));
+                SetChanged(nameof(CurrentEvaluationItemId));
+            }
+        }
+
+        public List<Pupil> AllPupils
+        {
+            get
+            {
+                return Startup.AllPupils;
+            }
+        }
+
+        public List<Course> AllCourses
+        {
+            get
+            {
+                return Startup.AllCurses;
+            }
+        }
+
+        public List<CourseToPupil> AllCoursesToPupils
+        {
+            get
+            {
+                return Startup.AllCoursesToPupils;
+            }
+        }
+
+        public List<Pupil> Pupils
+        {
+            get
+            {
+                // With a set course the list is limited to that course's pupils; otherwise every
+                // pupil is offered.
+                if (CourseId != null && ViewModelHelpers.IsCourseSet(CourseId.Value))
+                {
+                    return Startup.GetStudentsOfCourse(CourseId.Value);
+                }
+                return AllPupils;
+            }
+        }
+
+        public Guid? PupilId
+        {
+            get
+            {
+                return InnerEntity.PupilId;
+            }
+        }
+        public Guid? CourseId
+        {
+            get
+            {
+                return InnerEntity.CourseId;
+            }
+        }
+        public Guid? OriginalCourseId
+        {
+            get
+            {
+                return InnerEntity.OriginalCourseIdFromAtt;
+            }
+        }
+
+        #endregion
+
+        #region Ostatní propriety
+
+        private string _title;
+        public string Title
+        {
+            get { return _title; }
+            private set { _title = value; }
+        }
+
+        private Uri _icon;
+        public Uri Icon
+        {
+            get { return _icon; }
+            private set { _icon = value; }
+        }
+
+        public ICommand CloseCommand { get; private set; }
+        public ICommand SaveCommand { get; private set; }
+
+        public bool Closed { get; set; }
+
+        private IWorkspaceView _currentView;
+        public IWorkspaceView CurrentView
+        {
+            get { return _currentView; }
+            set { _currentView = value; }
+        }
+
+        #endregion
+        #region Metody
+        public override void Save()
+        {
+            // An invalid note is not written, and VarToCancel stays true so the edit remains
+            // pending.
+            if (IsValid)
+            {
+                // Each save uses its own unit of work, disposed right after the write.
+                using (var unitOfWork = Startup.UnitOfWorkFactory())
+                {
+                    unitOfWork.NoteRepository.SaveNote(InnerEntity);
+                }
+                VarToCancel = false;
+            }
+        }
+
+        /// <summary>
+        /// Reloads the note by its current Id; if it no longer exists InnerEntity becomes null.
+        /// </summary>
+        public override void RefreshItem()
+        {
+            using (var unitOfWork = Startup.UnitOfWorkFactory())
+            {
+                // The Id is read before the reload replaces InnerEntity.
+                InnerEntity =
+                    unitOfWork.NoteRepository.GetAll().FirstOrDefault(cp => cp.Id == Note.Id);
+            }
+        }
+        #endregion
+    }
+
+}

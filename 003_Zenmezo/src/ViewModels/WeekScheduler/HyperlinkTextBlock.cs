@@ -1,0 +1,111 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Text.RegularExpressions;
+using System.Windows.Controls;
+using System.Windows.Documents;
+
+namespace Zenmezo.ViewModels.WeekScheduler
+{
+	public class HyperlinkTextBlock : TextBlock
+	{
+		public HyperlinkTextBlock()
+		{
+
+		}
+
+		/// <summary>
+		/// Hides TextBlock.Text with its own property so each change rebuilds the inlines as runs
+		/// and hyperlinks.
+		/// </summary>
+		public static readonly System.Windows.DependencyProperty TextProperty =
+			System.Windows.DependencyProperty.Register(@"Text", typeof(string), typeof(HyperlinkTextBlock), new System.Windows.PropertyMetadata(OnTextChanged));
+
+		public new string Text
+		{
+			get { return (string)GetValue(TextProperty); }
+			set { SetValue(TextProperty, value); }
+		}
+
+		private static void OnTextChanged(System.Windows.DependencyObject d, System.Windows.DependencyPropertyChangedEventArgs e)
+		{
+			if (d is HyperlinkTextBlock textBlock)
+			{
+				// Old inlines are cleared first; null or empty text leaves the block empty.
+				textBlock.Inlines.Clear();
+				string newValue = (string)e.NewValue;
+				if (string.IsNullOrEmpty(newValue))
+				{
+					return;
+				}
+
+				Regex regex = new Regex(@"(http[s]?:\/\/www.[^\s]+)|(http[s]?:\/\/[^\s]+)|([^\s]+\.com\b)");
+				// Only the link-like matches are kept; text between them is not added to the
+				// inlines.
+				MatchCollection matches = regex.Matches(newValue);
+				List<string> segments = new List<string>();
+				foreach (Match match in matches)
+				{
+					segments.Add(match.Value);
+				}
+
+				foreach (string segment in segments)
+				{
+					ProcessSegment(textBlock, segment);
+					// A space or empty run is appended after every segment, including the last.
+					textBlock.Inlines.Add(ContainsLineBreak(segment) ? new Run() : new Run(@" "));
+				}
+			}
+		}
+
+		private static void ProcessSegment(HyperlinkTextBlock textBlock, string segment)
+		{
+			// Only the matched prefix, not the whole segment, becomes the link text and target.
+			MatchCollection regularexpressionMatchCollection = Regex.Matches(segment, @"(http[s]?:\/\/)|(www.)");
+			if (regularexpressionMatchCollection.Count > 0)
+			{
+				string uriString = regularexpressionMatchCollection[0].Value;
+				bool uriCreated = Uri.TryCreate(uriString, UriKind.RelativeOrAbsolute, out Uri uri);
+				AddHyperlink(textBlock, uriString, uriCreated ? uri : new Uri(@"http://" + uriString));
+			}
+			else
+			{
+				textBlock.Inlines.Add(new Run(segment));
+			}
+		}
+
+		private static void AddHyperlink(HyperlinkTextBlock textBlock, string uriString, Uri uri)
+		{
+			try
+			{
+				Hyperlink hyperlink = new Hyperlink(new Run(uriString)) { NavigateUri = uri };
+				hyperlink.RequestNavigate += (sender, args) =>
+				{
+					// Only absolute http or https addresses are opened; other schemes are ignored,
+					// and the event is always marked handled.
+					if (args.Uri != null
+						&& args.Uri.IsAbsoluteUri
+						&& (args.Uri.Scheme == Uri.UriSchemeHttp || args.Uri.Scheme == Uri.UriSchemeHttps))
+					{
+						Process.Start(new ProcessStartInfo(args.Uri.AbsoluteUri));
+					}
+
+					args.Handled = true;
+				};
+				textBlock.Inlines.Add(hyperlink);
+			}
+			catch (ArgumentException)
+			{
+				textBlock.Inlines.Add(new Run(uriString));
+			}
+		}
+
+		private static bool ContainsLineBreak(string text)
+		{
+			// The pattern includes "$", which matches at the end of any string, so this returns
+			// true for every input.
+			Regex regex = new Regex(@"(\\r\\n)|$");
+			return regex.IsMatch(text);
+		}
+	}
+}

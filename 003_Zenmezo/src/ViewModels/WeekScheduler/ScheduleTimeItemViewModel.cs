@@ -1,0 +1,128 @@
+using System;
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Input;
+using DevExpress.Mvvm;
+using Zenmezo.DataAccess;
+using Zenmezo.DataAccess.Entities;
+using Zenmezo.DataAccess.Model;
+using Zenmezo.DataAccess.ViewModels;
+using log4net;
+using Cyterix.Wpf.Mvvm;
+
+namespace Zenmezo.ViewModels.WeekScheduler
+{
+    public class ScheduleTimeItemViewModel : ViewModelBase
+    {
+        ScheduleTimeItem scheduleTimeItem;
+        ICommand _acceptCommand;
+
+        public ScheduleTimeItemViewModel(ScheduleTimeItem scheduleTimeItem, WeekSchedulerViewModel weekSchedulerViewModel)
+        {
+            this.scheduleTimeItem = scheduleTimeItem;
+            WeekSchedulerViewModel = weekSchedulerViewModel;
+            // Subscribes to the shared settings instance so the hour-times flag re-raises on this
+            // item when changed elsewhere; the handler keeps this item reachable from
+            // Settings.Default.
+            Settings.Default.PropertyChanged += OnSettingsPropertyChanged;
+        }
+
+        void OnSettingsPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            // Only the hour-times setting is forwarded; other settings changes raise nothing here.
+            if (e.PropertyName == nameof(Settings.ShowSchedulerHourTimes))
+            {
+                OnPropertyChanged(nameof(ShowSchedulerHourTimes));
+            }
+        }
+
+        /// <summary>
+        /// Derived from the stored hour plus five, so hour 0 displays as 5 and hour 3 as 8.
+        /// </summary>
+        public int DisplayHour { get => Hour + 5; }
+        public string StartTimeAsString { get => FormatTime(StartTime); }
+        public string EndTimeAsString { get => FormatTime(EndTime); }
+        /// <summary>
+        /// Reads and writes the application-wide setting, so changing it here affects every slot
+        /// through the subscription above.
+        /// </summary>
+        public bool ShowSchedulerHourTimes
+        {
+            get { return Settings.Default.ShowSchedulerHourTimes; }
+            set { Settings.Default.ShowSchedulerHourTimes = value; }
+        }
+        public WeekSchedulerViewModel WeekSchedulerViewModel { get; private set; }
+
+        public ScheduleTimeItem ScheduleTimeItem
+        {
+            get { return scheduleTimeItem; }
+            set
+            {
+                scheduleTimeItem = value;
+                OnPropertyChanged(nameof(ScheduleTimeItem));
+            }
+        }
+
+        public bool HasChanges { get; set; }
+
+        public int Hour
+        {
+            get { return scheduleTimeItem.Hour; }
+            set
+            {
+                // Writes go straight to the wrapped item, and the derived display value is raised
+                // too so bindings to it refresh.
+                scheduleTimeItem.Hour = value;
+                OnPropertyChanged(nameof(Hour));
+                OnPropertyChanged(nameof(DisplayHour));
+            }
+        }
+
+        public DateTime StartTime
+        {
+            get { return scheduleTimeItem.StartTime; }
+            set
+            {
+                scheduleTimeItem.StartTime = value;
+                OnPropertyChanged(nameof(StartTime));
+                OnPropertyChanged(nameof(StartTimeAsString));
+            }
+        }
+
+        public DateTime EndTime
+        {
+            get { return scheduleTimeItem.EndTime; }
+            set
+            {
+                scheduleTimeItem.EndTime = value;
+                OnPropertyChanged(nameof(EndTime));
+                OnPropertyChanged(nameof(EndTimeAsString));
+            }
+        }
+
+        public ICommand AcceptCommand { get => _acceptCommand ?? (_acceptCommand = new DelegateCommand(Accept)); }
+
+        public static string FormatTime(DateTime dt)
+        {
+            // Converts to local time before formatting with two-digit hour and minute, so 7:05
+            // local becomes "07:05".
+            return string.Format("{0}:{1}", dt.ToLocalTime().Hour.ToString("00"), dt.ToLocalTime().Minute.ToString("00"));
+        }
+
+        void Accept()
+        {
+            // Nothing is marked changed when editing is not allowed.
+            if (ScheduleHelper.CanEditSchedule(this))
+            {
+                HasChanges = true;
+                using (var uow = UnitOfWork.FromContext())
+                {
+                    // The unit of work is disposed right after reverting pending deletes for this
+                    // slot, before the week is flagged as changed.
+                    ScheduleHelper.RevertPendingDeletes(uow, ScheduleTimeItem);
+                }
+                WeekSchedulerViewModel.HasChanges = true;
+            }
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System.Windows;
+using System.Windows.Controls;
+using DevExpress.Xpf.Charts;
+using Zenmezo.Model;
+using Zenmezo.Model.Entity;
+using Zenmezo.Model.Statistics;
+using Zenmezo.ViewModels;
+
+namespace Zenmezo.Views.Absences
+{
+    /// <summary>
+    /// Interaction logic for AbsenceStatisticsControl.xaml
+    /// </summary>
+    public partial class AbsenceStatisticsControl : UserControl
+    {
+        /// <summary>
+        /// Code-behind only loads the XAML; this file holds no statistics logic.
+        /// </summary>
+        public AbsenceStatisticsControl()
+        {
+            InitializeComponent();
+        }
+    }
+}

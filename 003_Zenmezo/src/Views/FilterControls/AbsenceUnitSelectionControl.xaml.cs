@@ -1,0 +1,46 @@
+using System.Collections.Generic;
+using System.Windows;
+using System.Windows.Controls;
+using DevExpress.Mvvm;
+using Zenmezo.Events.Absences;
+using Zenmezo.ViewModels.Absences;
+using Zenmezo.ViewModels.Absences.Base;
+
+namespace Zenmezo.Views.FilterControls
+{
+	/// <summary>
+	/// Interaction logic for AbsenceUnitSelectionControl.xaml
+	/// </summary>
+	public partial class AbsenceUnitSelectionControl : UserControl
+	{
+        public AbsenceUnitSelectionControl()
+        {
+            InitializeComponent();
+        }
+
+        private void DoFilter_Click(object sender, RoutedEventArgs e)
+        {
+            var viewModel = DataContext as IAbsencesViewModel;
+            var selection = viewModel?.SelectedAbsenceUnitFilterValues as List<object>;
+            // No selection, or exactly two selected units, sets the filter to null rather than a
+            // list, so views receive no unit restriction.
+            if (selection == null || (selection.Count == 0 || selection.Count == 2))
+            {
+                viewModel.Absences.SelectedAbsenceUnits = null;
+            }
+            else
+            {
+                // A fresh list replaces any earlier filter instead of adding to it. Each selected
+                // item must be an AbsenceUnitFilterItem, or the cast throws.
+                viewModel.Absences.SelectedAbsenceUnits = new List<AbsenceUnitFilterItem>();
+                foreach (var item in selection)
+                {
+                    viewModel.Absences.SelectedAbsenceUnits.Add((AbsenceUnitFilterItem) item);
+                }
+            }
+            // Sent in every case, including the null filter, so listeners refresh after the filter
+            // is cleared too.
+            Messenger.Default.Send(new AbsencesFilterUpdatedEvent(viewModel?.Absences, viewModel));
+        }
+	}
+}

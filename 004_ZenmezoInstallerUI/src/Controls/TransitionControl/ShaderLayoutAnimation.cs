@@ -1,0 +1,9 @@
+namespace Zenmezo.Installer.UI.Controls.TransitionControl
+{
+    public enum ShaderLayoutAnimation
+    {
+        Instant,
+        Fit,
+        Animated
+    }
+}
