@@ -25,8 +25,7 @@ namespace GarvaZo
         private readonly DbProvider provider;
 
         /// <summary>
-        /// Null until Run assigns it, so the VersionTable built in the constructor always gets a
-        /// null logger.
+        /// Null until Run assigns it; Run hands it on to the VersionTable too.
         /// </summary>
         private ILogger logger;
         public long InitialVersion { get; protected set; }
@@ -39,8 +38,6 @@ namespace GarvaZo
             provider = dbProvider;
             factory = sessionFactory;
             assembly = migrationsAssembly;
-            // Passes the logger field, which is still null at this point, so version table errors
-            // are never logged.
             versionHandler = new VersionTable(sessionFactory, versionTable, versionColumn, logger);
         }
 
@@ -79,6 +76,12 @@ namespace GarvaZo
         /// <param name="migrationParams">the migration parameters; defaults are used when null</param>
         public void Run(MigrationParameters migrationParams)
         {
+            if (migrationParams == null)
+                migrationParams = new MigrationParameters();
+
+            logger = migrationParams.Logger;
+            versionHandler.Logger = logger;
+
             // Same side effect as HasMigrations: the version table may be created here.
             InitialVersion = versionHandler.GetVersion();
 
@@ -93,13 +96,8 @@ namespace GarvaZo
                 var migration = Activator.CreateInstance(type) as Migration;
                 migrations.Add(migration);
             }
-            //filters the migrations
-            migrations = migrations.Where(m => m.Version > InitialVersion).OrderBy(m => m.Version).ToList();
-
-            if (migrationParams == null)
-                migrationParams = new MigrationParameters();
-
-            logger = migrationParams.Logger;
+            //filters the migrations: up runs those newer than the stored version, down those already applied
+            migrations = migrations.Where(m => migrationParams.Direction == MigrationDirection.Up ? m.Version > InitialVersion : m.Version <= InitialVersion).OrderBy(m => m.Version).ToList();
 
             if (migrationParams.Direction == MigrationDirection.Down)
             {
@@ -145,11 +143,12 @@ namespace GarvaZo
                                 logger.MigrateDown(m.Version, m.MigrationName);
                         }
 
-                        // Set before the commit. If the commit throws, the finally block still
-                        // records this version even though the step was not saved.
-                        FinalVersion = m.Version;
-
                         transaction.Commit();
+
+                        // Set after the commit, so a step that was not saved is not recorded. Going
+                        // down, the version reached is the next lower migration's, or -1.
+                        FinalVersion = migrationParams.Direction == MigrationDirection.Up ? m.Version
+                            : migrations.Select(x => x.Version).Where(v => v < m.Version).DefaultIfEmpty(-1).Max();
                     }
 
                     // The target is checked only after a step runs. A target that matches no
@@ -192,7 +191,7 @@ namespace GarvaZo
             // Guards that each implementation reports the same provider it was chosen for.
             if (s.Provider != provider)
                 throw new MigrationException("Incorect provider implementation: " + s.GetType().FullName);
-            if (s.Provider == DbProvider.Void)
+            if (s.Provider == DbProvider.NotSpecified)
                 throw new MigrationException("Provider: " + s.GetType().FullName + " cannot be: " + provider.ToString());
 
             return s;

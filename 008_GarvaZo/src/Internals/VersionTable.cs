@@ -21,6 +21,8 @@ namespace GarvaZo.Internals
             this.logger = logger;
         }
 
+        internal ILogger Logger { set { logger = value; } }
+
         /// <summary>
         /// The delegate's result becomes the result of the call. A HibernateException is turned
         /// into false instead of being thrown.
@@ -126,17 +128,13 @@ namespace GarvaZo.Internals
         /// <returns>the version of the database</returns>
         public long GetVersion()
         {
-            // If the table is missing, creating it succeeds and the stored -1 is not returned. The
-            // result is 0, so a migration numbered 0 would be skipped.
             long version = 0;
             if (!TryGetVersion(out version))
             {
-                if (!CreateVersionTable())
-                {
-                    // When both the read and the create fail, -1 means that every migration counts
-                    // as pending.
-                    version = -1;
-                }
+                // A newly created table holds -1, the state before any migration; when both the
+                // read and the create fail, -1 too means that every migration counts as pending.
+                CreateVersionTable();
+                version = -1;
             }
             return version;
         }

@@ -4,6 +4,7 @@ using GarvaZo.Db;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Text;
 
