@@ -32,6 +32,7 @@ namespace CyvaTec
 		public LicenseManagerWindow(ClientSettings.Settings settings)
 		{
 			InitializeComponent();
+			ShowLicenseState();
 
 			if (settings != null)
 			{
@@ -49,7 +50,7 @@ namespace CyvaTec
 
 					var fieldsWeWant = new List<FieldInfo>();
 
-					foreach (var field in settings.Fields)
+					foreach (var field in settings.Fields.Where(fs => fs.Visible))
 					{
 						// This looks up a field by its type. If settings lists the same type
 						// twice, the same FieldInfo is added twice. That pair keeps the row and
@@ -81,6 +82,7 @@ namespace CyvaTec
 							Grid.SetRow(f.TextBox, i);
 							f.Label.Visibility = System.Windows.Visibility.Visible;
 							f.TextBox.Visibility = System.Windows.Visibility.Visible;
+							f.TextBox.IsReadOnly = f.Setting.ReadOnly;
 
 							// If the caption or tooltip is empty, the XAML defaults stay in place.
 							if (!string.IsNullOrEmpty(f.Setting.Text))
@@ -100,6 +102,25 @@ namespace CyvaTec
 					}
 				}
 			}
+		}
+
+		/// <summary>
+		/// Sends the entered customer details with the entered key to the licensing library,
+		/// then shows the state it reports.
+		/// </summary>
+		private void Activate_Click(object sender, RoutedEventArgs e)
+		{
+			if (!string.IsNullOrEmpty(tbCompany.Text)) LicenseCheck.Company = tbCompany.Text;
+			if (!string.IsNullOrEmpty(tbEmail.Text)) LicenseCheck.Email = tbEmail.Text;
+			if (!string.IsNullOrEmpty(tbFullName.Text)) LicenseCheck.UserName = tbFullName.Text;
+			LicenseCheck.Register(tbLicenseKey.Text);
+			ShowLicenseState();
+		}
+
+		private void ShowLicenseState()
+		{
+			ModulesListBox.ItemsSource = LicenseCheck.GetModuleInfosList();
+			txtStatus.Text = LicenseCheck.IsActivated ? "Activated" : "Not activated (" + LicenseCheck.GetLastStatus() + ")";
 		}
 
 		FieldInfo[] GetAllFieldInfo()

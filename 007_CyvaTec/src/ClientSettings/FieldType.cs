@@ -15,5 +15,10 @@ namespace CyvaTec.ClientSettings
     Email         = 4,
     UserDefined1  = 5,
     UserDefined2  = 6,
+
+    // The names the host program uses for the same fields.
+    Name          = FullName,
+    UserEMail     = Email,
+    CustomerName  = Company,
   }
 }
