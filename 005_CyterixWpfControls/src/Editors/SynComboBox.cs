@@ -390,6 +390,11 @@ namespace Cyterix.Wpf.Controls.Editors
         #endregion
 
         #region Ctor
+        static SynComboBox()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(SynComboBox), new FrameworkPropertyMetadata(typeof(SynComboBox)));
+        }
+
         public SynComboBox()
         {
             // Starts as an empty collection so the search can clear and fill it; assigning a null

@@ -30,6 +30,11 @@ namespace Cyterix.Wpf.Controls.Editors
         private PasswordBox passwordBox;
         private SynTextBox textBox;
 
+        static SynPasswordBox()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(SynPasswordBox), new FrameworkPropertyMetadata(typeof(SynPasswordBox)));
+        }
+
         /// <summary>
         /// HasError follows ErrorMessage, and a null or whitespace-only message counts as no error.
         /// </summary>

@@ -168,6 +168,11 @@ namespace Cyterix.Wpf.Controls.Editors
 
         private SynListBox PART_LIST;
 
+        static TextBoxIntellisense()
+        {
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(TextBoxIntellisense), new FrameworkPropertyMetadata(typeof(TextBoxIntellisense)));
+        }
+
         /// <summary>
         /// The handlers are attached in the constructor. The selection command detaches TextChanged
         /// while it writes Text and then attaches it again.

@@ -1,4 +1,5 @@
 using System.Windows;
+using System.Windows.Media.Animation;
 
 namespace Cyterix.Wpf.Controls.Transitioning.Animation
 {

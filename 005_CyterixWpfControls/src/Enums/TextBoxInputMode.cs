@@ -1,0 +1,7 @@
+namespace Cyterix.Wpf.Controls.Enums
+{
+    public enum TextBoxInputMode
+    {
+        None
+    }
+}

@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace Cyterix.Wpf.Controls.Lists
+{
+    /// <summary>
+    /// Container SynListBox makes for each item.
+    /// </summary>
+    public class SynListBoxItem : ListBoxItem
+    {
+    }
+}
