@@ -223,7 +223,7 @@ namespace Zenmezo
             {
                 if (!UnitOfWork.IsSystemTimeCorrect)
                 {
-                    messageBoxResult = DXMessageBox.Show(Zenmezo.Properties.Resources.IncorrectSystemTime,
+                    messageBoxResult = DXMessageBox.Show(Zenmezo.Properties.Resources.App_ContinueWithWrongTimeSettings,
                                                          Zenmezo.Properties.Resources.Attention,
                                                          MessageBoxButton.OK,
                                                          MessageBoxImage.Warning);

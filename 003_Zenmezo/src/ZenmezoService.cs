@@ -20,7 +20,7 @@ namespace Zenmezo
     using Zenmezo.Events.Absences;
     using Zenmezo.Extensions;
     using Zenmezo.Messages;
-    using Zenmezo.Resources;
+    using Zenmezo.Localization;
     using Zenmezo.Utils.Marks;
     using Zenmezo.ViewModels.Marks;
     using Zenmezo.ViewModels.Wrappers;
@@ -38,7 +38,7 @@ namespace Zenmezo
 
         public List<YearFilterItem> YearFilterItems { get; } = new List<YearFilterItem>
                                                               {
-                                                                  new YearFilterItem {Year = Messages.All},
+                                                                  new YearFilterItem {Year = MessagesResources.All},
                                                                   new YearFilterItem
                                                                   {
                                                                       Year = Texts.ThisSchoolYear,
@@ -514,7 +514,7 @@ namespace Zenmezo
             = new List<AbsenceCategoryItem>
               {
                   new AbsenceCategoryItem(AbsenceCategory.Absent, Texts.Absent),
-                  new AbsenceCategoryItem(AbsenceCategory.SeeBelow, Messages.SeeBelow)
+                  new AbsenceCategoryItem(AbsenceCategory.SeeBelow, MessagesResources.SeeBelow)
               };
 
         public List<AbsenceCategoryItem> AllAbsenceCategoryItems =>
@@ -693,11 +693,11 @@ namespace Zenmezo
                 {
                     if (Thread.CurrentThread.CurrentCulture.Name == "de-DE")
                     {
-                        defaultNoteTags = GetTextListFromLocalResource("NoteTagsTranslated_de-DE.txt");
+                        defaultNoteTags = PopulateListFromResource("NoteTagsTranslated_de-DE.txt");
                     }
                     else
                     {
-                        defaultNoteTags = GetTextListFromLocalResource("NoteTags.txt");
+                        defaultNoteTags = PopulateListFromResource("NoteTags.txt");
                     }
                 }
 
@@ -743,11 +743,11 @@ namespace Zenmezo
                 {
                     if (Thread.CurrentThread.CurrentCulture.Name == "de-DE")
                     {
-                        guardianRoles = GetTextListFromLocalResource("GuardianRolesDe.txt");
+                        guardianRoles = PopulateListFromResource("GuardianRolesDe.txt");
                     }
                     else
                     {
-                        guardianRoles = GetTextListFromLocalResource("GuardianRolesEn.txt");
+                        guardianRoles = PopulateListFromResource("GuardianRolesEn.txt");
                     }
                 }
 
@@ -765,11 +765,11 @@ namespace Zenmezo
                 {
                     if (Thread.CurrentThread.CurrentCulture.Name == "de-DE")
                     {
-                        countries = GetTextListFromLocalResource("Countries_de-DE.txt");
+                        countries = PopulateListFromResource("Countries_de-DE.txt");
                     }
                     else
                     {
-                        countries = GetTextListFromLocalResource("Countries.txt");
+                        countries = PopulateListFromResource("Countries.txt");
                     }
                 }
 
@@ -787,11 +787,11 @@ namespace Zenmezo
                 {
                     if (Thread.CurrentThread.CurrentCulture.Name == "de-DE")
                     {
-                        religiousDenominations = GetTextListFromLocalResource("ReligiousDenominations.txt");
+                        religiousDenominations = PopulateListFromResource("ReligiousDenominations.txt");
                     }
                     else
                     {
-                        religiousDenominations = GetTextListFromLocalResource("ReligiousDenominations.txt");
+                        religiousDenominations = PopulateListFromResource("ReligiousDenominations.txt");
                     }
                 }
 
@@ -875,7 +875,7 @@ namespace Zenmezo
                 }
                 else
                 {
-                    var result = DXMessageBox.Show(Messages.PasswordWrong, Texts.DatabaseAdministration, MessageBoxButton.OK, MessageBoxImage.Stop);
+                    var result = DXMessageBox.Show(MessagesResources.PasswordWrong, Texts.DatabaseAdministration, MessageBoxButton.OK, MessageBoxImage.Stop);
                 }
             }
         }
@@ -906,10 +906,10 @@ namespace Zenmezo
         {
             if (Thread.CurrentThread.CurrentCulture.Name == "de-DE")
             {
-                return GetTextFromLocalresource("zenmezo_privacy_de.html");
+                return GetTextFromResource("zenmezo_privacy_de.html");
             }
 
-            return GetTextFromLocalresource("zenmezo_privacy_en.html");
+            return GetTextFromResource("zenmezo_privacy_en.html");
         }
 
 
@@ -923,7 +923,7 @@ namespace Zenmezo
             {
                 if (femaleFirstNames == null)
                 {
-                    femaleFirstNames = GetTextListFromLocalResource("female_first_names.txt");
+                    femaleFirstNames = PopulateListFromResource("female_first_names.txt");
                 }
 
                 return femaleFirstNames;
@@ -938,7 +938,7 @@ namespace Zenmezo
             {
                 if (maleFirstNames == null)
                 {
-                    maleFirstNames = GetTextListFromLocalResource("male_first_names.txt");
+                    maleFirstNames = PopulateListFromResource("male_first_names.txt");
                 }
 
                 return maleFirstNames;
@@ -967,8 +967,8 @@ namespace Zenmezo
                 {
                     markScaleItems = new List<MarkScaleItem>
                                      {
-                                         new MarkScaleItem(Messages.CompetenceRating, MarkScaleType.Score),
-                                         new MarkScaleItem(Messages.ViolationsOfTheRulesOfProcedure,
+                                         new MarkScaleItem(MessagesResources.CompetenceRating, MarkScaleType.Score),
+                                         new MarkScaleItem(MessagesResources.ViolationsOfTheRulesOfProcedure,
                                                            MarkScaleType.Fault)
                                      };
                 }
@@ -991,10 +991,10 @@ namespace Zenmezo
                 {
                     markScaleScoreInputItems = new List<MarkScaleInputItem>
                                                {
-                                                   new MarkScaleInputItem(Messages.VeryGood, 1),
-                                                   new MarkScaleInputItem(Messages.Good, 2),
-                                                   new MarkScaleInputItem(Messages.Satisfactory, 3),
-                                                   new MarkScaleInputItem(Messages.Adequate, 5),
+                                                   new MarkScaleInputItem(MessagesResources.VeryGood, 1),
+                                                   new MarkScaleInputItem(MessagesResources.Good, 2),
+                                                   new MarkScaleInputItem(MessagesResources.Satisfactory, 3),
+                                                   new MarkScaleInputItem(MessagesResources.Adequate, 5),
                                                };
                 }
 
@@ -1016,10 +1016,10 @@ namespace Zenmezo
                 {
                     markScaleFaultInputItems = new List<MarkScaleInputItem>
                                                {
-                                                   new MarkScaleInputItem(Messages.Low, 5),
-                                                   new MarkScaleInputItem(Messages.Noticeable, 4),
-                                                   new MarkScaleInputItem(Messages.Serious, 3),
-                                                   new MarkScaleInputItem(Messages.VerySerious, 1),
+                                                   new MarkScaleInputItem(MessagesResources.Low, 5),
+                                                   new MarkScaleInputItem(MessagesResources.Noticeable, 4),
+                                                   new MarkScaleInputItem(MessagesResources.Serious, 3),
+                                                   new MarkScaleInputItem(MessagesResources.VerySerious, 1),
                                                };
                 }
 
@@ -1043,14 +1043,14 @@ namespace Zenmezo
                     pupilSortDisplayOptions = new List<PupilSortDisplayOption>
                                               {
                                                   new PupilSortDisplayOption(Texts.ListLastnameThenFirstname,
-                                                                             Messages.PupilFullLastnameFirstname,
-                                                                             Messages.TrueString),
+                                                                             MessagesResources.PupilFullLastnameFirstname,
+                                                                             MessagesResources.TrueString),
                                                   new PupilSortDisplayOption(Texts.ListFirstnameThenLastname,
-                                                                             Messages.PupilFullFirstnameLastname,
-                                                                             Messages.FalseString),
+                                                                             MessagesResources.PupilFullFirstnameLastname,
+                                                                             MessagesResources.FalseString),
                                                   new PupilSortDisplayOption(Texts.OnlyFirstname,
-                                                                             Messages.Firstname,
-                                                                             Messages.FalseString),
+                                                                             MessagesResources.Firstname,
+                                                                             MessagesResources.FalseString),
                                               };
                 }
 
@@ -1071,13 +1071,13 @@ namespace Zenmezo
                                                    new NumerationDisplayOption(NumerationOption.NoNumeration,
                                                                                Texts.NoNumeration, string.Empty),
                                                    new NumerationDisplayOption(NumerationOption.Point, Texts.Point,
-                                                                               Messages.PointNumerationPattern),
+                                                                               MessagesResources.PointNumerationPattern),
                                                    new NumerationDisplayOption(NumerationOption.Minus, Texts.Minus,
-                                                                               Messages.MinusNumerationPattern),
+                                                                               MessagesResources.MinusNumerationPattern),
                                                    new NumerationDisplayOption(NumerationOption.Colon, Texts.Colon,
-                                                                               Messages.ColonNumerationPattern),
+                                                                               MessagesResources.ColonNumerationPattern),
                                                    new NumerationDisplayOption(NumerationOption.Brackets, Texts.Brackets,
-                                                                               Messages.BracketsNumerationPattern),
+                                                                               MessagesResources.BracketsNumerationPattern),
                                                };
                 }
 
@@ -1099,11 +1099,11 @@ namespace Zenmezo
                 {
                     pupilGenderSortOptions = new List<PupilGenderSortOption>
                                              {
-                                                 new PupilGenderSortOption(Messages.MaleThenFemale,
-                                                                           Messages.FalseString),
-                                                 new PupilGenderSortOption(Messages.FemaleThenMale,
-                                                                           Messages.TrueString),
-                                                 new PupilGenderSortOption(Messages.SortByFirstname, string.Empty),
+                                                 new PupilGenderSortOption(MessagesResources.MaleThenFemale,
+                                                                           MessagesResources.FalseString),
+                                                 new PupilGenderSortOption(MessagesResources.FemaleThenMale,
+                                                                           MessagesResources.TrueString),
+                                                 new PupilGenderSortOption(MessagesResources.SortByFirstname, string.Empty),
                                              };
                 }
 

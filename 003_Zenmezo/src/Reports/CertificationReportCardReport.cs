@@ -12,7 +12,7 @@ using Zenmezo.ViewModels;
 
 using Zenmezo.ViewModels.Marks;
 using Zenmezo.Utils.Files;
-using Zenmezo.Resources;
+using Zenmezo.Properties;
 
 #endregion
 

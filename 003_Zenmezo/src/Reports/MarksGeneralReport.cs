@@ -62,7 +62,7 @@ namespace Zenmezo.Reports
             {
                 this._defaultPageOrientation = PageOrientation.Landscape;
             }
-            this.CreateXml(Zenmezo.Resources.Strings.MarksGeneralReport);
+            this.CreateXml(Strings.MarksGeneralReport);
         }
         public override PageOrientation DefaultPageOrientation
         {
@@ -101,9 +101,9 @@ namespace Zenmezo.Reports
         }
         public override void CreateXml()
         {
-            XmlElement xmlElement1 = this.XmlDoc.CreateElement(Zenmezo.Resources.Strings.MarksGeneralReport_XRT);
-            xmlElement1.SetAttribute(Zenmezo.Resources.Strings.MgrTypeAttr, this.GetType().ToString());
-            string str = Zenmezo.Resources.Strings.MarksGeneralReport_Title;
+            XmlElement xmlElement1 = this.XmlDoc.CreateElement(Strings.MarksGeneralReport_XRT);
+            xmlElement1.SetAttribute(Strings.MgrTypeAttr, this.GetType().ToString());
+            string str = Strings.MarksGeneralReport_Title;
             XmlNode xmlNode = xmlElement1.AppendChild((XmlNode)this.CreateGeneralInfoElement());
             int? period = this._courseViewModel.InstanceData.Period;
             int num1 = 1;
@@ -111,14 +111,14 @@ namespace Zenmezo.Reports
             // plain title.
             if (period.GetValueOrDefault() == num1 & period.HasValue)
             {
-                str += Zenmezo.Resources.Strings.Course_FirstTerm_Suffix;
+                str += Strings.Course_FirstTerm_Suffix;
             }
             else
             {
                 int num2 = 2;
                 if (period.GetValueOrDefault() == num2 & period.HasValue)
                 {
-                    str += Zenmezo.Resources.Strings.Course_SecondTerm_Suffix;
+                    str += Strings.Course_SecondTerm_Suffix;
                 }
             }
             XmlNode pageHeaderElement = xmlElement1.AppendChild((XmlNode)this.CreatePageHeaderElement(this._filterCriteria, str));
@@ -126,21 +126,21 @@ namespace Zenmezo.Reports
             Dictionary<string, string> columnWidths = new Dictionary<string, string>()
       {
         {
-          Zenmezo.Resources.Strings.MarksGeneralReport_HeaderWidths,
-          Zenmezo.Resources.Strings.MarksGeneralReport_ColumnWidths
+          Strings.MarksGeneralReport_HeaderWidths,
+          Strings.MarksGeneralReport_ColumnWidths
         }
       };
             XmlNode columnWidthsNode = xmlElement1.AppendChild((XmlNode)this.CreateColumnWidthsElement(columnWidths));
-            XmlElement markSystemElement = this.CreateElement(xmlElement1, Zenmezo.Resources.Strings.Query_EntityType, this._markSystem.GetType().ToString());
-            this.CreateElement(xmlElement1, Zenmezo.Resources.Strings.MarksGeneralReport_ShowPupilAndCourse, ShowPupilAndCourse.ToString());
-            XmlElement xmlElement2 = this.CreateElement(xmlElement1, Zenmezo.Resources.Strings.ReportElement_BODY);
+            XmlElement markSystemElement = this.CreateElement(xmlElement1, Strings.Query_EntityType, this._markSystem.GetType().ToString());
+            this.CreateElement(xmlElement1, Strings.MarksGeneralReport_ShowPupilAndCourse, ShowPupilAndCourse.ToString());
+            XmlElement xmlElement2 = this.CreateElement(xmlElement1, Strings.ReportElement_BODY);
             if (this._pupils.Any<PupilViewModel>())
             {
-                XmlElement pupilListElement = this.CreateElement(xmlElement2, Zenmezo.Resources.Strings.MarksGeneralReport_PupilList);
+                XmlElement pupilListElement = this.CreateElement(xmlElement2, Strings.MarksGeneralReport_PupilList);
                 int num3 = 1;
                 foreach (PupilViewModel pupil in this._pupils)
                 {
-                    XmlElement xmlElement3 = this.CreateElement(pupilListElement, Zenmezo.Resources.Strings.MarksGeneralReport_PupilNode);
+                    XmlElement xmlElement3 = this.CreateElement(pupilListElement, Strings.MarksGeneralReport_PupilNode);
                     // A test item with no PupilId passes this filter for every pupil, so it counts
                     // toward each pupil's marks, not just one.
                     List<Zenmezo.ViewModels.Marks.Mark> pupilMarks = this._testItems.Where(p =>
@@ -161,14 +161,14 @@ namespace Zenmezo.Reports
                     Zenmezo.Utils.Marks.MarkManager currentMarkManager = pupilMarks.GetCurrentMarkManager(this._markSystem);
                     if (this._subjects.Any<Subject>())
                     {
-                        XmlElement markListElement = this.CreateElement(xmlElement3, Zenmezo.Resources.Strings.MgrMarkList);
+                        XmlElement markListElement = this.CreateElement(xmlElement3, Strings.MgrMarkList);
                         // The width count starts from the length of the header-widths resource
                         // string; AddToMaxDigits then grows it with each subject name.
-                        int num = columnWidths[Zenmezo.Resources.Strings.MarksGeneralReport_HeaderWidths].Length;
+                        int num = columnWidths[Strings.MarksGeneralReport_HeaderWidths].Length;
                         foreach (Subject subject in this._subjects)
                         {
-                            XmlElement xmlElement4 = this.CreateElement(markListElement, Zenmezo.Resources.Strings.MgrMark);
-                            xmlElement4.SetAttribute(Zenmezo.Resources.Strings.MgrType, subject.Id.ToString());
+                            XmlElement xmlElement4 = this.CreateElement(markListElement, Strings.MgrMark);
+                            xmlElement4.SetAttribute(Strings.MgrType, subject.Id.ToString());
                             num = this.AddToMaxDigits((object)subject.Name, num);
                             Zenmezo.ViewModels.Marks.Mark currentWholeMark = currentMarkManager.GetCurrentWholeMark(subject, this._maxDigitsDisplay);
                             // A subject with no whole mark leaves its cell empty and adds nothing
@@ -188,8 +188,8 @@ namespace Zenmezo.Reports
                                 }
                             }
                         }
-                        XmlElement xmlElement6 = this.CreateElement(markListElement, Zenmezo.Resources.Strings.MgrMark);
-                        xmlElement6.SetAttribute(Zenmezo.Resources.Strings.MgrType, Zenmezo.Resources.Strings.MarksGeneralReport_WholeMark);
+                        XmlElement xmlElement6 = this.CreateElement(markListElement, Strings.MgrMark);
+                        xmlElement6.SetAttribute(Strings.MgrType, Strings.MarksGeneralReport_WholeMark);
                         // The pupil's overall average is taken over the per-subject whole marks
                         // collected above, not over the raw test marks.
                         Zenmezo.ViewModels.Marks.Mark avgMark = currentMarkManager.GetAverageMark(marksList, this._maxDigitsDisplay);
@@ -202,52 +202,52 @@ namespace Zenmezo.Reports
                                 // Each pupil's overall average is stored under the WholeMark key,
                                 // so the class-wide overall average is an average of pupil
                                 // averages.
-                                this.AddAverage(Zenmezo.Resources.Strings.MarksGeneralReport_WholeMark, avgMark);
+                                this.AddAverage(Strings.MarksGeneralReport_WholeMark, avgMark);
                             }
                         }
                         XmlElement element = xmlElement2;
-                        string localName = Zenmezo.Resources.Strings.MgrWidth;
+                        string localName = Strings.MgrWidth;
                         // The width element is written once per pupil into the body, each time
                         // with 14 units per counted character.
                         string innerText = (num * 14).ToString((IFormatProvider)CultureInfo.InvariantCulture);
                         this.CreateElement(element, localName, innerText);
                     }
-                    XmlElement xmlElement7 = this.CreateElement(xmlElement3, Zenmezo.Resources.Strings.MgrGeneralInfo, pupil.GetDisplayName(num3));
+                    XmlElement xmlElement7 = this.CreateElement(xmlElement3, Strings.MgrGeneralInfo, pupil.GetDisplayName(num3));
                     num3++;
                 }
                 // The class-average row is written only when there are pupils and subjects,
                 // matching the per-pupil mark lists.
                 if (this._subjects.Any<Subject>())
                 {
-                    XmlElement markListElement = this.CreateElement(xmlElement2, Zenmezo.Resources.Strings.MgrMarkList);
+                    XmlElement markListElement = this.CreateElement(xmlElement2, Strings.MgrMarkList);
                     using (List<Subject>.Enumerator enumerator = this._subjects.GetEnumerator())
                     {
                         while (enumerator.MoveNext())
                         {
                             Subject current = enumerator.Current;
                             string subjectId = current.Id.ToString();
-                            XmlElement xmlElement3 = this.CreateElement(markListElement, Zenmezo.Resources.Strings.MgrMark);
-                            XmlElement xmlElement4 = this.CreateElement(xmlElement3, Zenmezo.Resources.Strings.MgrGeneralInfo, current.Name);
-                            xmlElement3.SetAttribute(Zenmezo.Resources.Strings.MgrType, subjectId);
+                            XmlElement xmlElement3 = this.CreateElement(markListElement, Strings.MgrMark);
+                            XmlElement xmlElement4 = this.CreateElement(xmlElement3, Strings.MgrGeneralInfo, current.Name);
+                            xmlElement3.SetAttribute(Strings.MgrType, subjectId);
                             // A subject with no recorded marks gets its name but no WholeMark
                             // child.
                             if (this._subjectAverages.ContainsKey(subjectId))
                             {
                                 Zenmezo.ViewModels.Marks.Mark avgMark = this._subjectAverages[subjectId].GetCurrentMarkManager(this._markSystem).GetAverageMark(this._subjectAverages[subjectId], this._maxDigitsDisplay);
-                                XmlElement xmlElement6 = this.CreateElement(xmlElement3, Zenmezo.Resources.Strings.MarksGeneralReport_WholeMark, avgMark != null ? avgMark.ToString() : string.Empty);
+                                XmlElement xmlElement6 = this.CreateElement(xmlElement3, Strings.MarksGeneralReport_WholeMark, avgMark != null ? avgMark.ToString() : string.Empty);
                             }
                         }
                     }
-                    XmlElement xmlElement5 = this.CreateElement(markListElement, Zenmezo.Resources.Strings.MgrMark);
+                    XmlElement xmlElement5 = this.CreateElement(markListElement, Strings.MgrMark);
                     string wholeAverage = string.Empty;
                     // The overall class average stays empty when no pupil produced an overall
                     // average.
-                    if (this._subjectAverages.Any(x => x.Key == Zenmezo.Resources.Strings.MarksGeneralReport_WholeMark))
+                    if (this._subjectAverages.Any(x => x.Key == Strings.MarksGeneralReport_WholeMark))
                     {
-                        wholeAverage = this._subjectAverages[Zenmezo.Resources.Strings.MarksGeneralReport_WholeMark].GetCurrentMarkManager(this._markSystem).GetAverageMark(this._subjectAverages[Zenmezo.Resources.Strings.MarksGeneralReport_WholeMark], this._maxDigitsDisplay).ToString();
+                        wholeAverage = this._subjectAverages[Strings.MarksGeneralReport_WholeMark].GetCurrentMarkManager(this._markSystem).GetAverageMark(this._subjectAverages[Strings.MarksGeneralReport_WholeMark], this._maxDigitsDisplay).ToString();
                     }
-                    XmlElement xmlElement7 = this.CreateElement(xmlElement5, Zenmezo.Resources.Strings.MarksGeneralReport_WholeMark, wholeAverage);
-                    xmlElement5.SetAttribute(Zenmezo.Resources.Strings.MgrType, Zenmezo.Resources.Strings.MarksGeneralReport_WholeMark);
+                    XmlElement xmlElement7 = this.CreateElement(xmlElement5, Strings.MarksGeneralReport_WholeMark, wholeAverage);
+                    xmlElement5.SetAttribute(Strings.MgrType, Strings.MarksGeneralReport_WholeMark);
                 }
             }
             // The root is attached to the document only after its whole tree is built, then saved

@@ -76,13 +76,13 @@ namespace Zenmezo.Reports
 					return "<div style=\"border-top:1px solid transparent;width:100%;font-size:8pt;text-align:center;padding:20px 0 3px 0;vertical-align:middle;font-family:sans-serif;\">" +
 					       DateTime.Today.ToShortDateString() + "<br>" +
 					       "Registriert an: " + LicenseCheck.UserName + "<br>" +
-					       Zenmezo.Reports.Properties.Resources.ReportFooterCopyrightFooter + "</div>";
+					       Zenmezo.Properties.Resources.ReportFooterCopyrightFooter + "</div>";
 				}
 
 				return "<div style=\"border-top:1px solid transparent;width:100%;font-size:8pt;text-align:center;padding:20px 0 3px 0;vertical-align:middle;font-family:sans-serif;\">" +
 				       DateTime.Today.ToShortDateString() + "<br>" +
-				       "Registriert an: " + Zenmezo.Reports.Properties.Resources.ReportProductNotActivated + "<br>" +
-				       Zenmezo.Reports.Properties.Resources.ReportFooterCopyrightFooter + "</div>";
+				       "Registriert an: " + Zenmezo.Properties.Resources.ReportProductNotActivated + "<br>" +
+				       Zenmezo.Properties.Resources.ReportFooterCopyrightFooter + "</div>";
 			}
 		}
 

@@ -8,7 +8,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using Resources = Zenmezo.Resources;
+using Resources = Zenmezo.Properties;
 
 namespace Singletons
 {

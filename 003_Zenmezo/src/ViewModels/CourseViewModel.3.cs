@@ -164,7 +164,7 @@ namespace Zenmezo.ViewModels
 			if (ViewModelLocator.Main != null)
 				ViewModelLocator.Main.AddPupil(pupilViewModel);
 
-			SendZenmezoServiceActiveItemsChangedMessage();
+			Messenger.Default.Send(new ZenmezoServíceActiveItemsChanged());
 		}
 
 		public IEnumerable<GenderItem> GenderItemList => ZenmezoService.Instance.GenderItems;
@@ -240,7 +240,7 @@ namespace Zenmezo.ViewModels
 			{
 				Messenger.Default.Send(new ZenmezoServícePupilsChanged());
 				ResetPupils();
-				SendZenmezoServiceActiveItemsChangedMessage();
+				Messenger.Default.Send(new ZenmezoServíceActiveItemsChanged());
 			}
 		}
 
@@ -273,7 +273,7 @@ namespace Zenmezo.ViewModels
 			if (saved == true)
 			{
 				ResetPupils();
-				SendZenmezoServiceActiveItemsChangedMessage();
+				Messenger.Default.Send(new ZenmezoServíceActiveItemsChanged());
 			}
 		}
 
@@ -351,7 +351,7 @@ namespace Zenmezo.ViewModels
 
 			// With exactly one archived pupil the singular wait text is chosen; otherwise the
 			// plural one is used, based on the whole list, not only the selected pupils.
-			string messageText = ArchivedPupils.Count == 1 ? Messages.PleaseWaitActionSingular : Messages.PleaseWaitActionPlural;
+			string messageText = ArchivedPupils.Count == 1 ? MessagesResources.PleaseWaitActionSingular : MessagesResources.PleaseWaitActionPlural;
 			Messenger.Default.Send(new WaitingMessageContext(messageText));
 
 			BackgroundWorker backgroundWorker = new BackgroundWorker();

@@ -99,7 +99,7 @@ namespace Zenmezo.ViewModels
 		private DelegateCommand<IWorkspaceView> focusWorkspaceCommand;
 		private DelegateCommand<int> printMarksCertificationOverviewCommand;
 
-		private readonly List<Language> languageList = Javagger.GetAllPossibleLanguages();
+		private readonly List<Language> languageList = Localization.Services.LocalizationService.GetLanguages();
 		private readonly GlobalTasksView globalTasksView = new GlobalTasksView();
 		private readonly GlobalNotesView globalNotesView = new GlobalNotesView();
 		private readonly CockpitView cockpitView = new CockpitView();

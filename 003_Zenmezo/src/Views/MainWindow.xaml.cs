@@ -131,7 +131,7 @@ namespace Zenmezo.Views
             {
                 // The command runs only when the user answers Yes. The text asks for a restart, so
                 // the new language is not expected to apply at once.
-                language.Record.ChangeLanguageCommand.Execute(null);
+                Localization.Services.LocalizationService.ChangeApplicationLanguage(language);
             }
 
         }

@@ -1,5 +1,6 @@
 namespace Zenmezo.Localization.Attributes
 {
+	using Cyterix.Wpf.Mvvm.Attributes;
 	using Zenmezo.Attributes.Base;
 
 	/// <summary>

@@ -66,10 +66,10 @@ namespace Zenmezo.Localization.Services
             {
                 using (var unitOfWork = new UnitOfWork())
                 {
-                    var config = unitOfWork.ConfigItems.ReadAll().FirstOrDefault(x => x.ConfigName == DataAccess.Entities.ConfigItem.ConfigItemName.Language);
+                    var config = unitOfWork.ConfigItemRepository.GetAll().FirstOrDefault(x => x.Name == DataAccess.Entities.ConfigItem.ConfigItemName.Language);
                     // A missing, blank or non-numeric stored value falls back to the OS UI
                     // language. So does an enum value that CreateLanguage maps to null.
-                    return !string.IsNullOrWhiteSpace(config?.ConfigValue) && int.TryParse(config.ConfigValue, out var value)
+                    return !string.IsNullOrWhiteSpace(config?.Value) && int.TryParse(config.Value, out var value)
                         ? ((LanguageType)value).CreateLanguage() ?? GetDefaultLanguage()
                         : GetDefaultLanguage();
                 }
@@ -85,13 +85,13 @@ namespace Zenmezo.Localization.Services
 
         private static Language GetDefaultLanguage()
         {
-            // Only English and Czech are recognised. Any other OS language falls back to English.
+            // Only English and German are recognised. Any other OS language falls back to English.
             switch (System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName)
             {
                 case "en":
                     return LanguageType.English.CreateLanguage();
-                case "cs":
-                    return LanguageType.Czech.CreateLanguage();
+                case "de":
+                    return LanguageType.German.CreateLanguage();
                 default:
                     return LanguageType.English.CreateLanguage();
             }
@@ -105,9 +105,9 @@ namespace Zenmezo.Localization.Services
                 {
                     // The config row is created if missing, so the first save works on a fresh
                     // database.
-                    var config = unitOfWork.ConfigItems.ReadAll().FirstOrDefault(x => x.ConfigName == DataAccess.Entities.ConfigItem.ConfigItemName.Language) ?? new DataAccess.Entities.ConfigItem { ConfigName = DataAccess.Entities.ConfigItem.ConfigItemName.Language };
-                    config.ConfigValue = ((int)language.Type).ToString();
-                    unitOfWork.ConfigItems.Update(config);
+                    var config = unitOfWork.ConfigItemRepository.GetAll().FirstOrDefault(x => x.Name == DataAccess.Entities.ConfigItem.ConfigItemName.Language) ?? new DataAccess.Entities.ConfigItem { Name = DataAccess.Entities.ConfigItem.ConfigItemName.Language };
+                    config.Value = ((int)language.Type).ToString();
+                    unitOfWork.ConfigItemRepository.Save(config);
                 }
             }
             catch (Exception e)

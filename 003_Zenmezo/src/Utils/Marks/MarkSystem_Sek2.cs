@@ -6,6 +6,7 @@ using DevExpress.Xpf.Charts;
 using Zenmezo.Common;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.ViewModels.Marks;
+using Resources = Zenmezo.Properties;
 
 namespace Zenmezo.Utils.Marks
 {

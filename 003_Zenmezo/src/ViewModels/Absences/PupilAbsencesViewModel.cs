@@ -10,7 +10,6 @@ using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.DataAccess.Enums;
 using Zenmezo.Events.Absences;
-using Zenmezo.Resources.Strings.Absences;
 using Zenmezo.ViewModels.Absences.Base;
 
 namespace Zenmezo.ViewModels.Absences
@@ -125,7 +124,7 @@ namespace Zenmezo.ViewModels.Absences
             };
             // ClassName becomes the matching filter item, or null when the illness text is not
             // among ExcusedFilterItems.
-            absence.ClassName = ExcusedFilterItems.FirstOrDefault(i => i == Resources.Strings.Absences.AbsenceResources.Illness);
+            absence.ClassName = ExcusedFilterItems.FirstOrDefault(i => i == AbsenceResources.Illness);
 
             AddAbsence(absence);
         }
@@ -142,7 +141,7 @@ namespace Zenmezo.ViewModels.Absences
                 Duration = 20
             };
             // Null when the delay text is not among ExcusedFilterItems.
-            absence.ClassName = ExcusedFilterItems.FirstOrDefault(i => i == Resources.Strings.Absences.AbsenceResources.Delay);
+            absence.ClassName = ExcusedFilterItems.FirstOrDefault(i => i == AbsenceResources.Delay);
 
             AddAbsence(absence);
         }

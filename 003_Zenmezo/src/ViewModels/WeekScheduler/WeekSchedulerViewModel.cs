@@ -1049,7 +1049,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
             {
                 bool isSuccess = SaveScheduleItems();
             }
-            if (DXMessageBox.Show(string.Format(Messages.ScheduleViewConfirmDeleteSelectedItem, itemvm.Caption), Messages.ConfirmHeader, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+            if (DXMessageBox.Show(string.Format(MessagesResources.ScheduleViewConfirmDeleteSelectedItem, itemvm.Caption), MessagesResources.ConfirmHeader, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
             {
                 using (UnitOfWork unitOfWork = UnitOfWorkFactory.NewUnitOfWork())
                 {
@@ -1231,7 +1231,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
             {
                 bool isSuccess = SaveScheduleItems();
             }
-            if (DXMessageBox.Show(Messages.ScheduleViewConfirmDeleteAllItems, Messages.ConfirmHeader, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
+            if (DXMessageBox.Show(MessagesResources.ScheduleViewConfirmDeleteAllItems, MessagesResources.ConfirmHeader, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
             {
                 using (UnitOfWork unitOfWork = UnitOfWorkFactory.NewUnitOfWork())
                 {
@@ -1326,7 +1326,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
             // landing on top of existing ones.
             if (ScheduleItemViewModels.Count > 0)
             {
-                DXMessageBox.Show(Messages.ScheduleViewCanOnlyPasteOnePaste, Messages.CopyHeader);
+                DXMessageBox.Show(MessagesResources.ScheduleViewCanOnlyPasteOnePaste, MessagesResources.CopyHeader);
                 return;
             }
             else
@@ -1425,7 +1425,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
 
             if (ScheduleItemViewModels.Count > 0)
             {
-                var result = DXMessageBox.Show(Messages.ScheduleViewCanOnlyPasteOnePaste, Messages.CopyHeader);
+                var result = DXMessageBox.Show(MessagesResources.ScheduleViewCanOnlyPasteOnePaste, MessagesResources.CopyHeader);
                 return;
             }
             else

@@ -9,7 +9,7 @@ namespace Zenmezo.Dialogs.Absences.Jump
         {
             // The title is the localized dialog title with the formatted version appended
             // directly; no separator is added here.
-            Title = Properties.Resources.frm_AbsencesDialogTitle + Utils.FormattedVersion;
+            Title = Properties.Resources.Window_Title_Absence_Jump + Utils.FormattedVersion;
             // Loads the XAML markup that declares the pupil selection control.
             this.InitializeComponentUsingBamlAndVisualStateManager();
         }

@@ -1,0 +1,9 @@
+namespace Zenmezo.Messages
+{
+    /// <summary>
+    /// Carries no data; ZenmezoService drops its membership and active pupil caches.
+    /// </summary>
+    public class ZenmezoServíceCourseToPupilsChanged
+    {
+    }
+}

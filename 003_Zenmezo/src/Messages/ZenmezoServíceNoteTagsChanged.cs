@@ -1,0 +1,9 @@
+namespace Zenmezo.Messages
+{
+    /// <summary>
+    /// Carries no data; ZenmezoService drops its note tag caches.
+    /// </summary>
+    public class ZenmezoServíceNoteTagsChanged
+    {
+    }
+}

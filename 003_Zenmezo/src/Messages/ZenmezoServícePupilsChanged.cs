@@ -1,0 +1,9 @@
+namespace Zenmezo.Messages
+{
+    /// <summary>
+    /// Carries no data; ZenmezoService drops its pupil and membership caches.
+    /// </summary>
+    public class ZenmezoServícePupilsChanged
+    {
+    }
+}
