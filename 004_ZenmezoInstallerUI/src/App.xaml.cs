@@ -16,6 +16,7 @@ using Unity;
 using Unity.Injection;
 using Unity.Resolution;
 using Resources = Zenmezo.Installer.UI.Properties.Resources;
+using EventManager = Zenmezo.Installer.UI.Services.EventManager;
 
 namespace Zenmezo.Installer.UI
 {
@@ -36,6 +37,11 @@ namespace Zenmezo.Installer.UI
     public static Dispatcher Dispatcher { get; private set; }
 
     public static bool IsSilent { get; set; }
+
+    /// <summary>
+    /// The status of the last plan or apply, handed to Engine.Quit as the setup's exit code.
+    /// </summary>
+    public static int ExitCode { get; set; }
 
     private static bool MutexFailed { get; set; }
 
@@ -64,7 +70,7 @@ namespace Zenmezo.Installer.UI
 
         ShowMainView();
         // Quit is reached only after the dispatcher loop in ShowMainView has ended.
-        Engine.Quit(0);
+        Engine.Quit(ExitCode);
       }
       finally
       {

@@ -42,7 +42,7 @@ namespace Zenmezo.Installer.UI
 
 		public const string ZenmezoBundleName = "Zenmezo_Installer_Bundle";
 
-		public static readonly string LocalApplicationDataPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+		public static readonly string LocalApplicationDataPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.LocalApplicationData);
 
 		public static readonly string RegistryZenmezoPath = @"Software\Northwind Labs\Zenmezo Neo";
 

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Zenmezo.Installer.UI.Enums;
 using Zenmezo.Installer.UI.Models;
 using Microsoft.Win32;

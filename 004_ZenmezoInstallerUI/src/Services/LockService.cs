@@ -1,3 +1,5 @@
+using System;
+
 namespace Zenmezo.Installer.UI.Services;
 
 /// <summary>

@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Zenmezo.Installer.UI.Enums;
 using Zenmezo.Installer.UI.Events;
 using Zenmezo.Installer.UI.ViewModels.Sections.Base;

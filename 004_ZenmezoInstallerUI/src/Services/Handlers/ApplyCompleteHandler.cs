@@ -56,6 +56,8 @@ namespace Zenmezo.Installer.UI.Services.Handlers
 			// The completion event is sent even when the user cancelled, so listeners always learn
 			// that the apply has ended.
 			this.messenger.Send(new ApplyCompletedEvent());
+			// The engine's status becomes the setup's exit code.
+			App.ExitCode = e.Status;
 
             if (e.Result == Result.Cancel)
             {
@@ -108,7 +110,15 @@ namespace Zenmezo.Installer.UI.Services.Handlers
 								this.portableInstallationPostProcessor.OnSuccessfulInstallation();
 							}
 
-							this.navigation.ShowSuccess();
+							if (!App.IsSilent)
+							{
+								this.navigation.ShowSuccess();
+							}
+							else
+							{
+								// As after a silent uninstall: no page to read, so the run ends.
+								App.Dispatcher.Invoke(() => App.Current.MainWindow.Close());
+							}
 						}
 					}
 				});
@@ -120,7 +130,7 @@ namespace Zenmezo.Installer.UI.Services.Handlers
 		}
 
 		/// <summary>
-		/// Cancels the installation and navigates to the cancelled page.
+		/// Cancels the installation and navigates to the cancelled page, or ends a silent run.
 		/// </summary>
 		private void CancelInstallation()
 		{
@@ -128,7 +138,16 @@ namespace Zenmezo.Installer.UI.Services.Handlers
 			// The state is set to Applied so that other handlers no longer treat the install as
 			// running.
 			this.environment.InstallationState = InstallationState.Applied;
-			this.navigation.ShowCancelled();
+
+			if (!App.IsSilent)
+			{
+				this.navigation.ShowCancelled();
+			}
+			else
+			{
+				// As after a silent uninstall: no page to read, so the run ends.
+				App.Dispatcher.Invoke(() => App.Current.MainWindow.Close());
+			}
 		}
 	}
 }

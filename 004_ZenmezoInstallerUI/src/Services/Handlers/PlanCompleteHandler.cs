@@ -52,6 +52,7 @@ namespace Zenmezo.Installer.UI.Services.Handlers
 				}
 				else
 				{
+					App.ExitCode = e.Status;
 					this.navigation.ShowError(Resources.Text_Installation_Failed);
 					this.environment.InstallationState = InstallationState.Failed;
 				}

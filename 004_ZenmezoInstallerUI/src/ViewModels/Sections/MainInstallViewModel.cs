@@ -23,7 +23,10 @@ public class MainInstallViewModel : SectionViewModel
     public Environment Environment { get => Get<Environment>(); set => Set(value); }
 
     public ICommand ShowLicenseCommand => GetCommand(ShowLicense);
-    public ICommand InstallCommand => GetCommand(Install);
+    /// <summary>
+    /// Install is offered only once the licence has been accepted.
+    /// </summary>
+    public ICommand InstallCommand => GetCommand(Install, () => Environment.LicenseAccepted);
     public ICommand ShowAdvancedOptionsCommand => GetCommand(ShowAdvancedOptions);
 
     public MainInstallViewModel(Environment environment, DirectoryAccessService directoryAccessService, NavigationService navigationService, RegistryService registryService, AdvancedOptions advancedOptions)
