@@ -68,5 +68,12 @@ namespace Zenmezo.DataAccess
         public static readonly string UpdatesTemporaryDirectory = Path.Combine(TemporaryDirectory, "UpdateDownload");
 
         public static readonly string CockpitLogoPath = Path.Combine(DataDirectory, CockpitPhotoFilename);
+
+        public static readonly string BackupFileExtension = DatabaseAccess.Constants.BackupFileExtension;
+
+        /// <summary>
+        /// The connection string of the database copy in the synchronisation directory.
+        /// </summary>
+        public static string ConnectionStringForSyncFile => UnitOfWork.RemoteConnectionString;
     }
 }

@@ -21,6 +21,8 @@ using LinqToDB.DataProvider.SQLite;
 using Zenmezo.DataAccess.Messages;
 using Singletons;
 using static Singletons.EmbeddedStringReader;
+using AppSettings = Zenmezo.DataAccess.Properties.Settings;
+using Constants = Zenmezo.DataAccess.DatabaseAccess.Constants;
 
 namespace Zenmezo.DataAccess {
     /// <summary>
@@ -291,8 +293,66 @@ namespace Zenmezo.DataAccess {
 
             // Without a configured connection string no local connection is opened. The
             // DataConnection property then throws on first use.
-            if (AppSettings.DataConnectionString != null) {
-                _dataConnection = SQLiteTools.CreateDataConnection(AppSettings.DataConnectionString);
+            if (_connectionString != null) {
+                _dataConnection = SQLiteTools.CreateDataConnection(_connectionString);
+            }
+        }
+
+        /// <summary>
+        /// Makes a unit of work; the migrator's name for the constructor.
+        /// </summary>
+        public static UnitOfWork CreateTransient() => new UnitOfWork();
+
+        /// <summary>
+        /// The one local connection, under the names the repositories and migrations use.
+        /// </summary>
+        public DataConnection GetDBContext() => DataConnection;
+
+        public DataConnection Connection => DataConnection;
+
+        public DataConnection Db => DataConnection;
+
+        public DataConnection GetMigrationDBL() => DataConnection;
+
+        public DataConnection GetLinqToDbConnection() => DataConnection;
+
+        public UnitOfWork ConnectionProvider => this;
+
+        public UnitOfWork Database => this;
+
+        public UnitOfWork DbConnectionFactory => this;
+
+        /// <summary>
+        /// A further connection to the same local database, for callers that dispose theirs.
+        /// </summary>
+        public DataConnection CreateDataConnection() => SQLiteTools.CreateDataConnection(ConnectionString);
+
+        /// <summary>
+        /// Set while the local database is opened from the copy in the synchronisation directory.
+        /// </summary>
+        public static readonly Flag OpenLocalDbFromSyncFile = new Flag();
+
+        public class Flag {
+            public bool Value { get; private set; }
+
+            public void SetValue(bool value) => Value = value;
+        }
+
+        /// <summary>
+        /// True when a remote database is configured, its file exists and it opens.
+        /// </summary>
+        public bool HasRemoteDatabase() {
+            return !string.IsNullOrEmpty(_remoteDatabasePath) && File.Exists(_remoteDatabasePath) && TestRemoteConnection();
+        }
+
+        /// <summary>
+        /// Waits while another program holds a live synchronisation lock on the shared directory.
+        /// </summary>
+        public static void WaitIfReportingOnServer() {
+            while (!string.IsNullOrEmpty(_remoteDatabaseLockPath) && File.Exists(_remoteDatabaseLockPath)
+                   && File.GetLastWriteTime(_remoteDatabaseLockPath).AddMinutes(Constants.SynchronizationIntervalInMinutes) > DateTime.Now
+                   && File.ReadAllText(_remoteDatabaseLockPath) != Constants.CurrentSessionLock.ToString()) {
+                Thread.Sleep(1000);
             }
         }
 
@@ -568,6 +628,8 @@ namespace Zenmezo.DataAccess {
                                                                  (_weekSchedulerRepository =
                                                                   new WeekSchedulerRepository(this));
 
+        public WeekSchedulerRepository ScheduleItemRepository => WeekSchedulerRepository;
+
         /// <summary>
         /// Gets the week scheduler time repository
         /// </summary>
@@ -823,7 +885,8 @@ namespace Zenmezo.DataAccess {
                 throw new Exception(message);
             }
 
-            string dbSourceFilename = Paths.DatabasePath;
+            // The configured database is the one copied.
+            string dbSourceFilename = _temporaryDataPath ?? Paths.DatabasePath;
            
             DoBackup(dbSourceFilename, dbTargetFileName);
         }
@@ -903,13 +966,13 @@ namespace Zenmezo.DataAccess {
         /// </summary>
         /// <returns>True if the backup was successful</returns>
         public bool BackupBeforeRestore() {
-            string fileName = $"{DateTime.Now} {Paths.DatabaseName}";
+            string fileName = $"{DateTime.Now.ToString(Constants.BackupDateTimeFormatString)} {Paths.DatabaseName}";
             string target = Path.Combine(Paths.BackupDirectory, fileName);
 
             try {
                 // The copy overwrites an existing file of the same name. Failure is reported
                 // through the return value instead of an exception.
-                File.Copy(Paths.DatabasePath, target, true);
+                File.Copy(_temporaryDataPath ?? Paths.DatabasePath, target, true);
                 return true;
             } catch (Exception ex) {
                 _logger.Error(ex.Message);
@@ -929,7 +992,7 @@ namespace Zenmezo.DataAccess {
             _logger.Info(NewCheckTime.Info02);
             if (IsAutoBackupEnabled) {
                 _logger.Info(NewCheckTime.Info03);
-                var lastCheck = AppSettings.Default.LastAutoBackupCheck;
+                var lastCheck = AppSettings.Default.LastAutoBackup;
                 // Only whole days are compared. For example, with an interval of 7 and a last
                 // check on day D, the backup runs on any call from day D + 7 onward. An interval
                 // of 0 runs on every call.
@@ -937,8 +1000,11 @@ namespace Zenmezo.DataAccess {
                 var bo = lastCheck.AddDays(AutoBackupInterval) <= DateTime.Today;
                 if (bo) {
                     _logger.Info(NewCheckTime.Info04);
+                    // Without a usable configured directory the backup goes to the backup directory.
+                    var backupDirectory = AutoBackupFilePath;
                     if (string.IsNullOrWhiteSpace(AutoBackupFilePath) || !Directory.Exists(AutoBackupFilePath)) {
                         Directory.CreateDirectory(Paths.BackupDirectory);
+                        backupDirectory = Paths.BackupDirectory;
                     }
 
                     var filePath = string.Empty;
@@ -946,7 +1012,7 @@ namespace Zenmezo.DataAccess {
                         
                         // The file name combines the current time in the backup format, the
                         // separating sign, the database name and the backup extension.
-                        filePath = Path.Combine(AutoBackupFilePath,
+                        filePath = Path.Combine(backupDirectory,
                                                             DateTime.Now.ToString(Constants.BackupDateTimeFormatString) +
                                                             Constants.BackupSeparatingSign +
                                                             Paths.DatabaseName + Constants.BackupFileExtension);
@@ -956,7 +1022,7 @@ namespace Zenmezo.DataAccess {
 
                     // The check date is updated only after DoBackup returned. A failed backup
                     // throws before this line, so it is retried on the next call.
-                    AppSettings.Default.LastAutoBackupCheck = DateTime.Today;
+                    AppSettings.Default.LastAutoBackup = DateTime.Today;
                 }
             } else {
                 _logger.Info(NewCheckTime.Info07);
@@ -1188,7 +1254,7 @@ namespace Zenmezo.DataAccess {
         public static void CheckSystemTime() {
             // IsSystemTimeCorrect is filled through the out argument. CouldTimeBeChecked tells
             // whether that value means anything.
-            CouldTimeBeChecked = NewTimeSrv.GetCurrentUtcDateTime(out IsSystemTimeCorrect);
+            CouldTimeBeChecked = TimeClient.TryGetIsTimeCorrect(out IsSystemTimeCorrect);
         }
 
         /// <summary>
@@ -1196,7 +1262,11 @@ namespace Zenmezo.DataAccess {
         /// </summary>
         void ReleaseLock() {                        
             // The lock text is compared with this session's identifier so that a lock written by
-            // another instance is never deleted.
+            // another instance is never deleted. A lock file that was never written is left alone,
+            // so the error that stopped the run is the one reported.
+            if (!File.Exists(_remoteDatabaseLockPath)) {
+                return;
+            }
             var currentLockText = File.ReadAllText(_remoteDatabaseLockPath);
             if (!string.IsNullOrEmpty(currentLockText) && Equals(currentLockText, Constants.CurrentSessionLock.ToString())) {
                 File.Delete(_remoteDatabaseLockPath);

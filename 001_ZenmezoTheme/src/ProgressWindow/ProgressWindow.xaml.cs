@@ -7,6 +7,9 @@ namespace Zenmezo.Theme.ProgressWindow
         private bool _isOkButtonEnabled;
         private string _descriptionToolTip;
 
+        // A Storyboard in Window.Resources gets no generated field, so it is fetched from there.
+        private System.Windows.Media.Animation.Storyboard CloseAnimation => (System.Windows.Media.Animation.Storyboard)FindResource("CloseAnimation");
+
         private readonly log4net.ILog Logger = log4net.LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
         public ProgressWindow(bool isIndeterminate, double minimum = 0, double maximum = 0)
         {
@@ -119,8 +122,8 @@ namespace Zenmezo.Theme.ProgressWindow
 
         private void OkButton_Click(object sender, System.Windows.RoutedEventArgs e)
         {
-            DialogResult = true;
-            Close();
+            // The close animation's Completed handler closes the window.
+            CloseAnimation.Begin(this);
         }
 
         private void Window_MouseDown(object sender, System.Windows.Input.MouseButtonEventArgs e)

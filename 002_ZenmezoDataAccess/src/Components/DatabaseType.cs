@@ -7,5 +7,10 @@ public enum DatabaseType
 {
     Local,
 
-    Remote
+    Remote,
+
+    /// <summary>
+    /// The program's start-up names the local database so.
+    /// </summary>
+    JetOleDb = Local
 }

@@ -92,6 +92,10 @@ namespace Zenmezo.DataAccess.Components
             _dbType = dbType;
         }
 
+        public static Migrator Create(DatabaseType dbType) => new Migrator(dbType);
+
+        public void Migrate(Action doSystemBackup = null) => Perform(doSystemBackup);
+
         /// <summary>
         /// Errors are logged and swallowed, so Perform goes on to the next migration even when
         /// recording a version fails.
@@ -102,7 +106,8 @@ namespace Zenmezo.DataAccess.Components
             {
                 using (var uow = UnitOfWork.CreateTransient())
                 {
-                    var count = uow.ExecuteSql<int>(_dbType, "SELECT COUNT(*) FROM sqlite_master WHERE name='SchemaInfo' AND type='table'");
+                    // The one version row is inserted when SchemaInfo is still empty, updated after.
+                    var count = uow.ExecuteSql<int>(_dbType, "SELECT COUNT(*) FROM SchemaInfo");
                     if (count <= 0)
                     {
                         uow.ExecuteSql(_dbType, $"INSERT INTO SchemaInfo (Version) VALUES ('{ versionNumber.ToString()}')");
@@ -136,7 +141,7 @@ namespace Zenmezo.DataAccess.Components
                     var result = uow.ExecuteSql<string>(_dbType, "SELECT name FROM sqlite_schema WHERE type='table' AND name='SchemaInfo'");
                     if (result == null)
                     {
-                        uow.ExecuteSql(_dbType, "CREATE TABLE SchemaInfo ");
+                        uow.ExecuteSql(_dbType, "CREATE TABLE SchemaInfo (Version INTEGER NOT NULL)");
                         return 0;
                     }
 

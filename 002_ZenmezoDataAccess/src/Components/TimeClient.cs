@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 
@@ -42,8 +43,8 @@ namespace Zenmezo.DataAccess.Components
             var ntpData = new byte[48];
             ntpData[0] = 0x1B;
 
-            var hostEntry = Dns.GetHostEntry("pool.ntp.org");
-            var address = hostEntry.AddressList[0];
+            // The host is a setting (pool.ntp.org by default); the socket below speaks IPv4.
+            var address = Dns.GetHostAddresses(Properties.Settings.Default.TimeServerHost).First(a => a.AddressFamily == AddressFamily.InterNetwork);
 
             var ipEndpoint = new IPEndPoint(address, 123);
 

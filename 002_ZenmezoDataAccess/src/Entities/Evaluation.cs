@@ -10,4 +10,7 @@ public enum Evaluation
     White,
     LightRed,
     Red,
+
+    /// <summary>Filter value only: notes without an evaluation also pass.</summary>
+    WithEvaluation,
 }

@@ -73,7 +73,7 @@ namespace Zenmezo.DataAccess.Entities
             get
             {
                 if (this.m_contact is null)
-                    this.m_contact = Contact.Empty();
+                    this.m_contact = new Contact();
 
                 return this.m_contact;
             }
@@ -93,7 +93,7 @@ namespace Zenmezo.DataAccess.Entities
             get
             {
                 if (m_address is null)
-                    m_address = Address.Empty();
+                    m_address = new Address();
 
                 return m_address;
             }

@@ -7,5 +7,8 @@ public enum MarkScaleType
 {
     Manual,
     Score,
-    Fault
+    Fault,
+    Certification,
+    ModernState,
+    StateSchoolForGymnasiumLevel
 }

@@ -43,8 +43,14 @@ public partial class Note : EntityBaseWithGenericId<Guid, Note>, ISync
     public virtual DateTime? ArchiveDate { get; set; }
 
     /// <summary>Buffer for the list of categories.</summary>
-    [Column, Nullable]
+    [NotColumn]
     private readonly List<string> _categories = new();
+
+    /// <summary>The categories as stored, comma-separated in Tag.</summary>
+    [NotColumn]
+    public virtual string CategoriesString => Tag;
+
+    public List<string> GetOriginalTags() => Categories;
 
     /// <summary>If the note was archived.</summary>
     [NotColumn]

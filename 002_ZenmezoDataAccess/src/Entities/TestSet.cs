@@ -62,14 +62,14 @@ namespace Zenmezo.DataAccess.Entities
             var strTestType = string.Empty;
             switch (testSetType)
             {
-                case TestSetType.Test:
-                    strTestType = Lang.Test;
+                case TestSetType.Single:
+                    strTestType = Properties.Resources.TestSetType_Single;
                     break;
-                case TestSetType.Exam:
-                    strTestType = Lang.Exam;
+                case TestSetType.Group:
+                    strTestType = Properties.Resources.TestSetType_GroupTest;
                     break;
-                case TestSetType.Assignment:
-                    strTestType = Lang.Assignment;
+                case TestSetType.Course:
+                    strTestType = Properties.Resources.TestSetType_CourseTest;
                     break;
             }
             return strTestType;

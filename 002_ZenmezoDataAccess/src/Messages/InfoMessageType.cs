@@ -7,5 +7,8 @@ public enum InfoMessageType
 {
     Info,
     Error,
-    Fatal
+    Fatal,
+    Author,
+    Waiting,
+    Done
 }

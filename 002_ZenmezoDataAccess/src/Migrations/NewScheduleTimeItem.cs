@@ -18,9 +18,9 @@ namespace Zenmezo.DataAccess.Migrations
                     unitOfWork.Database.Connection.ExecSqlString(this, $"DROP VIEW IF EXISTS v_CommentToDate;");
                     unitOfWork.Database.Connection.ExecSqlString(this, $"DROP VIEW IF EXISTS v_ScheduleOverview;");
                     unitOfWork.Database.Connection.ExecSqlString(this, $"DROP VIEW IF EXISTS v_Duty;");
-                    // The dependent views are dropped first, then the tables are dropped and
-                    // refilled.
-                    unitOfWork.Database.Connection.ExecSqlString(this, $"DROP TABLE IF EXISTS ScheduleTimeItem;");
+                    // The dependent views are dropped first, then the old grid table is dropped and
+                    // the schedule times are emptied and refilled.
+                    unitOfWork.Database.Connection.ExecSqlString(this, $"DELETE FROM ScheduleTimeItem;");
                     unitOfWork.Database.Connection.ExecSqlString(this, $"DROP TABLE IF EXISTS GridSizeConfig;");
                     var timeStep = 45;
                     DateTime startingPoint;
@@ -39,7 +39,7 @@ namespace Zenmezo.DataAccess.Migrations
                         // values 1, 14, 27, ….
                         var hourIndex = row - 1;
                         time = time.AddMinutes(timeStep);
-                        string createStatment = $@"INSERT INTO GridSizeConfig (ID, ItemPosition, ItemStartTime, ItemEndTime, IsBreak) VALUES ('{Guids.WeekSchedulerHourGuids[hourIndex].DataProviderId()}', {hourIndex}, '{startingPoint.DataProviderTime()}', '{time.DataProviderTime()}', '{DateTime.MinValue.DataProviderTime()}');";
+                        string createStatment = $@"INSERT INTO ScheduleTimeItem (Id, Hour, StartTime, EndTime) VALUES ('{Guids.WeekSchedulerHourGuids[hourIndex].DataProviderId()}', {hourIndex}, '{startingPoint.DataProviderTime()}', '{time.DataProviderTime()}');";
                         unitOfWork.Database.Connection.ExecSqlString(this, createStatment);
                         // A 5-minute gap after the first period.
                         if (row == 2)

@@ -3,7 +3,7 @@ namespace Zenmezo.DataAccess.Properties {
     
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "17.7.0.0")]
-    internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase {
+    public sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase {
         private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
         
         public static Settings Default {
@@ -57,6 +57,30 @@ namespace Zenmezo.DataAccess.Properties {
             }
             set {
                 this["AutoBackupInterval"] = value;
+            }
+        }
+
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("0")]
+        public int LatestTestDataVersion {
+            get {
+                return ((int)(this["LatestTestDataVersion"]));
+            }
+            set {
+                this["LatestTestDataVersion"] = value;
+            }
+        }
+
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("pool.ntp.org")]
+        public string TimeServerHost {
+            get {
+                return ((string)(this["TimeServerHost"]));
+            }
+            set {
+                this["TimeServerHost"] = value;
             }
         }
     }

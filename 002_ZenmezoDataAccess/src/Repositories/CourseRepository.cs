@@ -44,24 +44,25 @@ namespace Zenmezo.DataAccess.Repositories {
         #endregion
         #region Delete
         public void DeleteCourse(Course course) {
-            UnitOfWork.TeacherRepository.DeleteByCourseId(course.Id);
+            UnitOfWork.TeacherRepository.DeleteBy(course.Id);
 
             // A course may have no mark system config; a null Id skips its delete.
             if (course.MarkSystemConfigId is Guid markSystemConfigId) {
                 UnitOfWork.MarkSystemConfigRepository.Delete(markSystemConfigId);
             }
 
-            UnitOfWork.ActivityMarkRepository.DeleteByCourse(course);
-            UnitOfWork.StudentRepository.DeleteByCourse(course);
-            UnitOfWork.RecordBookRepository.DeleteByCourse(course);
-            UnitOfWork.AssessmentItemRepository.DeleteByCourse(course);
-            UnitOfWork.ActivityRepository.DeleteByCourse(course);
-            UnitOfWork.LearningSituationRepository.DeleteByCourse(course);
-            UnitOfWork.SemesterConfigRepository.DeleteByCourse(course);
+            // Test items go before their test sets, subject areas and area groups before their
+            // subjects, since each is found through the other.
+            UnitOfWork.TestItemRepository.DeleteBy(course);
+            UnitOfWork.CourseToPupilRepository.DeleteBy(course);
+            UnitOfWork.NoteRepository.DeleteBy(course);
+            UnitOfWork.TestSetRepository.DeleteByCourse(course);
+            UnitOfWork.TaskRepository.DeleteBy(course);
+            UnitOfWork.SubjectAreaRepository.DeleteBy(course);
+            UnitOfWork.AreaGroupRepository.DeleteBy(course);
             UnitOfWork.CertificationItemConfigRepository.DeleteByCourse(course);
-            UnitOfWork.CertificationConfigRepository.DeleteByCourse(course);
-            UnitOfWork.StudentCertificationRepository.DeleteByCourse(course);
-            UnitOfWork.AbsenceRepository.DeleteByCourse(course);
+            UnitOfWork.CertificationItemRepository.DeleteByCourse(course);
+            UnitOfWork.SubjectRepository.DeleteBy(course);
             // The course row goes last, after every table that refers to it by course has been
             // cleared.
             UnitOfWork.CourseRepository.Delete(course);
@@ -73,16 +74,15 @@ namespace Zenmezo.DataAccess.Repositories {
             Course course
         ) {
             // Passing null as archiveDate restores the course; a date archives it. The same value
-            // is passed on to the students and record books of the course so they stay in step
-            // with it.
+            // is passed on to the tasks and notes of the course so they stay in step with it.
             UnitOfWork.Connection.GetTable<Course>()
                 .Where(c => c.Id == course.Id)
                 .Set(c => c.ArchiveDate, c => archiveDate)
                 .Set(c => c.Modified, c => DateTime.UtcNow)
                 .Update();
 
-            UnitOfWork.StudentRepository.SetArchiveDate(archiveDate, course);
-            UnitOfWork.RecordBookRepository.SetArchiveDate(archiveDate, course);
+            UnitOfWork.TaskRepository.SetArchiveDate(archiveDate, course);
+            UnitOfWork.NoteRepository.SetArchiveDate(archiveDate, course);
         }
         #endregion
         #endregion
@@ -101,8 +101,8 @@ namespace Zenmezo.DataAccess.Repositories {
             // positions 0 and 1 are kept. Only entries at or above the limit are deleted here, so
             // a negative position is left in place and still counts in the total checked further
             // down.
-            if (certificationItemConfigs.Any(c => c.Position < 0 || c.Position >= MaxCertificationPeriods)) {
-                foreach (CertificationItemConfig certificationItemConfig in certificationItemConfigs.Where(c => c.Position >= MaxCertificationPeriods)) {
+            if (certificationItemConfigs.Any(c => c.Period < 0 || c.Period >= MaxCertificationPeriods)) {
+                foreach (CertificationItemConfig certificationItemConfig in certificationItemConfigs.Where(c => c.Period >= MaxCertificationPeriods)) {
                     UnitOfWork.CertificationItemConfigRepository.Delete(certificationItemConfig);
                 }
 
@@ -113,11 +113,9 @@ namespace Zenmezo.DataAccess.Repositories {
 
             // If any entry uses a different mark system type, every entry is reset to the given
             // type with the calculated default value, so all periods of a course share one type.
-            if (certificationItemConfigs.Any(c => c.MarkSystemConfigComponentTypeId != markSystemTypeId)) {
+            if (certificationItemConfigs.Any(c => c.MarkSystemTypeId != markSystemTypeId)) {
                 foreach (CertificationItemConfig certificationItemConfig in certificationItemConfigs) {
-                    certificationItemConfig.MarkSystemConfigComponentTypeId = markSystemTypeId;
-                    certificationItemConfig.IsCalculated = true;
-                    certificationItemConfig.ConfigValue = MarkSystemOperator.CertificationsReactiveDefaultConfigValue;
+                    certificationItemConfig.MarkSystemTypeId = markSystemTypeId;
                     UnitOfWork.CertificationItemConfigRepository.InsertOrReplace(certificationItemConfig);
                 }
 
@@ -128,16 +126,14 @@ namespace Zenmezo.DataAccess.Repositories {
             // Positions already present are skipped, so existing entries are never duplicated.
             if (certificationItemConfigs.Count() != MaxCertificationPeriods) {
                 for (int i = 0; i < MaxCertificationPeriods; i++) {
-                    if (certificationItemConfigs.Any(c => c.Position == i)) {
+                    if (certificationItemConfigs.Any(c => c.Period == i)) {
                         continue;
                     }
 
                     CertificationItemConfig certificationItemConfig = new CertificationItemConfig {
                         CourseId = course.Id,
-                        MarkSystemConfigComponentTypeId = markSystemTypeId,
-                        Position = i,
-                        IsCalculated = true,
-                        ConfigValue = MarkSystemOperator.CertificationsReactiveDefaultConfigValue
+                        MarkSystemTypeId = markSystemTypeId,
+                        Period = i
                     };
                     UnitOfWork.CertificationItemConfigRepository.InsertOrReplace(certificationItemConfig);
                 }

@@ -34,6 +34,11 @@ namespace Zenmezo.DataAccess.Repositories {
                 .Delete();
         }
 
+        /// <summary>
+        /// Enrols the pupil in the course, as PupilRepository.AddPupilToCourse does.
+        /// </summary>
+        public CourseToPupil Insert(Pupil pupil, Course course) => UnitOfWork.PupilRepository.AddPupilToCourse(pupil, course);
+
         public void DeleteBy(Pupil pupil, Course course) {
             GetTable().Where(x => x.PupilId == pupil.Id && x.CourseId == course.Id)
                 .Delete();

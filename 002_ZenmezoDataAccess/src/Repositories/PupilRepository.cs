@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using LinqToDB;
 using Zenmezo.DataAccess.Entities;
 
 namespace Zenmezo.DataAccess.Repositories
@@ -30,91 +31,96 @@ namespace Zenmezo.DataAccess.Repositories
             }
             
             var courseToPupil = new CourseToPupil(course, pupil);
-            DataAccessFacade.Linq2DbConnection(UnitOfWork).Insert(courseToPupil);
+            // Save gives the new link its Id.
+            UnitOfWork.CourseToPupilRepository.Save(courseToPupil);
             return courseToPupil;
         }
         
         public void ArchivePupilFromCourse(Pupil pupil, Course course)
         {
-            // Only ArchiveTimestamp is set by this partial update; the filter limits it to the one
-            // enrolment row, leaving the pupil's other enrolments untouched.
-            DataAccessFacade.Linq2DbConnection(UnitOfWork).Update(new CourseToPupil{ ArchiveTimestamp = DateTime.UtcNow}, x=> x.PupilId == pupil.Id && x.CourseId == course.Id);
+            // Only the archive date of the one enrolment row is set, leaving the pupil's other
+            // enrolments untouched.
+            UnitOfWork.CourseToPupilRepository.SetArchiveDate(DateTime.UtcNow, course, pupil);
             ArchivePupilItems(pupil, course);
         }
         
         public void ArchivePupilItems(Pupil pupil, Course course)
         {
-            // With one course only, every participation and document of the pupil is archived,
-            // including rows whose course does not match the given one.
+            // With one course only, every task and note of the pupil is archived, including rows
+            // whose course does not match the given one.
             if (HasSeveralCourses(pupil))
             {
-                DataAccessFacade.Linq2DbConnection(UnitOfWork).Update(new Participation{ArchiveTimestamp = DateTime.UtcNow},
-                    x => x.PupilId == pupil.Id && x.Course.Id == course.Id);
-                DataAccessFacade.Linq2DbConnection(UnitOfWork).Update(new PupilDocument{ArchiveTimestamp = DateTime.UtcNow},
-                    x => x.PupilId == pupil.Id && x.CourseId == course.Id);
+                UnitOfWork.TaskRepository.SetArchiveDate(DateTime.UtcNow, course, pupil);
+                UnitOfWork.NoteRepository.SetArchiveDate(DateTime.UtcNow, course, pupil);
             }
             else
             {
-                DataAccessFacade.Linq2DbConnection(UnitOfWork).Update(new Participation{ArchiveTimestamp = DateTime.UtcNow},
-                    x => x.PupilId == pupil.Id);
-                DataAccessFacade.Linq2DbConnection(UnitOfWork).Update(new PupilDocument{ArchiveTimestamp = DateTime.UtcNow},
-                    x => x.PupilId == pupil.Id);
+                UnitOfWork.TaskRepository.SetArchiveDate(DateTime.UtcNow, pupil);
+                UnitOfWork.NoteRepository.SetArchiveDate(DateTime.UtcNow, pupil);
             }
            
         }
 
         public void UndoArchivePupilFromCourse(Pupil pupil, Course course)
         {
-            DataAccessFacade.Linq2DbConnection(UnitOfWork).Update(new CourseToPupil{ ArchiveTimestamp = null}, x=> x.PupilId == pupil.Id && x.CourseId == course.Id);
+            UnitOfWork.CourseToPupilRepository.SetArchiveDate(null, course, pupil);
             UndoArchivePupilItems(pupil, course);
         }
         
         public void UndoArchivePupilItems(Pupil pupil, Course course)
         {
             // Items are restored only while the course itself is not archived; restoring the
-            // enrolment of an archived course leaves its participations and documents archived.
-            if (course.ArchiveTimestamp == null)
+            // enrolment of an archived course leaves its tasks and notes archived.
+            if (course.ArchiveDate == null)
             {
-                DataAccessFacade.Linq2DbConnection(UnitOfWork).Update(new Participation{ArchiveTimestamp = null},
-                    x => x.PupilId == pupil.Id && x.Course.Id == course.Id);
-                DataAccessFacade.Linq2DbConnection(UnitOfWork).Update(new PupilDocument{ArchiveTimestamp = null},
-                    x => x.PupilId == pupil.Id && x.CourseId == course.Id);
+                UnitOfWork.TaskRepository.SetArchiveDate(null, course, pupil);
+                UnitOfWork.NoteRepository.SetArchiveDate(null, course, pupil);
             }
         }
 
 
         /// <summary>
-        /// Files and related entities are removed before the rows they may be looked up through are
-        /// deleted.
+        /// The pupil's rows of the course are removed; the pupil row itself only when the pupil
+        /// belongs to no other course.
         /// </summary>
         public void DeletePupil(Pupil pupil, Course course)
         {
-            DeleteFiles(pupil, course);
-            RemoveRelatedEntities(pupil, course);
-            if (BelongsToSeveralCourses(pupil))
+            if (HasSeveralCourses(pupil))
             {
-                DataAccessFacade.Linq2DbConnection(UnitOfWork).Delete(new Participation{}, x=> x.PupilId == pupil.Id && x.Course.Id == course.Id);
-                DataAccessFacade.Linq2DbConnection(UnitOfWork).Delete(new PupilDocument{}, x=> x.PupilId == pupil.Id && x.CourseId == course.Id);
-                // Returning here keeps the pupil row and skips the deletion log, since the pupil
-                // still belongs to other courses.
+                UnitOfWork.TaskRepository.DeleteBy(course, pupil);
+                UnitOfWork.NoteRepository.DeleteBy(course, pupil);
+                UnitOfWork.CourseToPupilRepository.DeleteBy(pupil, course);
+                // Returning here keeps the pupil row, since the pupil still belongs to other
+                // courses.
                 return;
             }
             else
             {
-                DataAccessFacade.Linq2DbConnection(UnitOfWork).Delete(new Participation{}, x=> x.PupilId == pupil.Id);
-                DataAccessFacade.Linq2DbConnection(UnitOfWork).Delete(new PupilDocument{}, x => x.PupilId == pupil.Id);
-                DataAccessFacade.Linq2DbConnection(UnitOfWork).Delete(new CourseToPupil{}, x=> x.PupilId == pupil.Id);
-                DataAccessFacade.Linq2DbConnection(UnitOfWork).Delete(new Absence{}, x=> x.PupilId == pupil.Id);
-         
+                UnitOfWork.TaskRepository.DeleteBy(pupil);
+                UnitOfWork.NoteRepository.DeleteBy(pupil);
+                GetTable<CourseToPupil>().Where(x => x.PupilId == pupil.Id).Delete();
+                UnitOfWork.AbsenceRepository.DeleteBy(pupil);
+                UnitOfWork.GuardianRepository.DeleteBy(pupil);
             }
-            
-            string text = $"{pupil}";
-            // The logged text is cut to at most 100 characters, e.g. a 130-character name keeps
-            // its first 100.
-            text = text.Substring(0, Math.Min(100, text.Length));
-            // The history entry is written before the pupil row is deleted.
-            DataAccessFacade.Linq2DbConnection(UnitOfWork).Update(new HistoryDelete{ItemText = text}, x=> x.PupilId == pupil.Id);
-            DataAccessFacade.Linq2DbConnection(UnitOfWork).Delete(new Pupil{}, x=> x.Id == pupil.Id);
+
+            Delete(pupil);
+        }
+
+        /// <summary>
+        /// True when the pupil is enrolled in more than one course.
+        /// </summary>
+        public bool HasSeveralCourses(Pupil pupil)
+        {
+            return GetTable<CourseToPupil>().Count(x => x.PupilId == pupil.Id) > 1;
+        }
+
+        /// <summary>
+        /// The pupils enrolled in the course.
+        /// </summary>
+        public IEnumerable<Pupil> GetRelatedPupils(Course course)
+        {
+            var pupilIds = GetTable<CourseToPupil>().Where(x => x.CourseId == course.Id).Select(x => x.PupilId);
+            return GetTable().Where(x => pupilIds.Contains((Guid?)x.Id)).ToList();
         }
 
         public IEnumerable<Pupil> GetPupilsOfCourse(Guid? courseId)

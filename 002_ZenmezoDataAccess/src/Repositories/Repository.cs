@@ -5,6 +5,7 @@ using System.Linq.Expressions;
 using Zenmezo.DataAccess.Entities;
 using LinqToDB;
 using LinqToDB.Expressions;
+using LinqToDB.Data;
 namespace Zenmezo.DataAccess.Repositories
 {
     /// <summary>
@@ -14,7 +15,7 @@ namespace Zenmezo.DataAccess.Repositories
     public class Repository<T> : IRepository<T>
         where T : EntityBaseWithGenericId<Guid, T>
     {
-        private readonly UnitOfWork _uow;
+        protected readonly UnitOfWork _uow;
 
         public Repository(UnitOfWork uow)
         {
@@ -22,6 +23,27 @@ namespace Zenmezo.DataAccess.Repositories
         }
 
         public UnitOfWork UnitOfWork => _uow;
+
+        public UnitOfWork Uow => _uow;
+
+        protected UnitOfWork uow => _uow;
+
+        /// <summary>
+        /// The unit of work's one connection, under the names the subclasses use.
+        /// </summary>
+        protected DataConnection DataConnection => _uow.DataConnection;
+
+        protected DataConnection DataContext => _uow.DataConnection;
+
+        protected DataConnection GetLinqToDbConnection() => _uow.DataConnection;
+
+        protected ITable<T> GetTable() => _uow.DataConnection.GetTable<T>();
+
+        protected ITable<TOther> GetTable<TOther>() where TOther : class => _uow.DataConnection.GetTable<TOther>();
+
+        public void Insert(T value) => Save(value);
+
+        public void InsertOrReplace(T value) => Save(value);
 
         public void Delete(T value)
         {

@@ -8,6 +8,19 @@ namespace Zenmezo.DataAccess.Services.Absences
 {
     public class AbsenceDataService
     {
+        // The names the absence view models call.
+        public void Insert(Absence absence) => AddAbsences(absence);
+
+        public void AddAbsences(List<Absence> absences) => AddJumpAbsences(absences);
+
+        public void Save(List<Absence> modified) => SaveAbsences(modified);
+
+        public void Update(Absence absence) => UpdateAbsence(absence);
+
+        public void Remove(Absence absence) => RemoveAbsence(absence);
+
+        public void DeleteAbsence(Absence absence) => RemoveAbsence(absence);
+
         public void AddAbsences(Absence absence)
         {
             using (var uow = new UnitOfWork())

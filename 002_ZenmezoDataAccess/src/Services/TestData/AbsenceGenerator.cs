@@ -13,8 +13,8 @@ namespace Zenmezo.DataAccess.Services.TestData
         }
 
         /// <summary>
-        /// Requires at least ten pupil ids, or indexing throws IndexOutOfRangeException; ids past
-        /// the tenth are ignored.
+        /// Requires at least ten pupil slots, or indexing throws IndexOutOfRangeException; slots past
+        /// the tenth are ignored, and so are empty slots.
         /// </summary>
         public void GenerateAbsences(DateTime currentDate, Guid[] pupils)
         {
@@ -25,8 +25,8 @@ namespace Zenmezo.DataAccess.Services.TestData
                 // Create sample absences for demonstration
                 var newAbsences = CreateSampleAbsences(currentDate, pupils);
 
-                // Save each absence
-                newAbsences.ToList().ForEach(absence => unitOfWork.Absence.Add(absence));
+                // Save each absence of a filled slot
+                newAbsences.Where(absence => absence.PupilId != Guid.Empty).ToList().ForEach(absence => unitOfWork.AbsenceRepository.Save(absence));
             }
         }
 
@@ -42,13 +42,13 @@ namespace Zenmezo.DataAccess.Services.TestData
             // Example absences
             absences.Add(CreateSampleAbsence(pupilIds[0], baseDate.AddDays(-5), AbsenceUnit.Day, true, 1, "Sick"));
             absences.Add(CreateSampleAbsence(pupilIds[1], baseDate.AddDays(-3), AbsenceUnit.Day, false, 1, "Late"));
-            absences.Add(CreateSampleAbsence(pupilIds[2], baseDate.AddDays(-2), AbsenceUnit.Half, false, 1));
-            absences.Add(CreateSampleAbsence(pupilIds[3], baseDate.AddDays(-1), AbsenceUnit.Period, true, 2, "Appointment"));
+            absences.Add(CreateSampleAbsence(pupilIds[2], baseDate.AddDays(-2), AbsenceUnit.Session, false, 1));
+            absences.Add(CreateSampleAbsence(pupilIds[3], baseDate.AddDays(-1), AbsenceUnit.Time, true, 2, "Appointment"));
             absences.Add(CreateSampleAbsence(pupilIds[4], baseDate, AbsenceUnit.Day, false, 1));
-            absences.Add(CreateSampleAbsence(pupilIds[5], baseDate.AddDays(1), AbsenceUnit.Period, false, 2));
-            absences.Add(CreateSampleAbsence(pupilIds[6], baseDate.AddDays(2), AbsenceUnit.Half, true, 1, "Illness"));
+            absences.Add(CreateSampleAbsence(pupilIds[5], baseDate.AddDays(1), AbsenceUnit.Time, false, 2));
+            absences.Add(CreateSampleAbsence(pupilIds[6], baseDate.AddDays(2), AbsenceUnit.Session, true, 1, "Illness"));
             absences.Add(CreateSampleAbsence(pupilIds[7], baseDate.AddDays(3), AbsenceUnit.Day, false, 1));
-            absences.Add(CreateSampleAbsence(pupilIds[8], baseDate.AddDays(4), AbsenceUnit.Period, true, 3, "Medical"));
+            absences.Add(CreateSampleAbsence(pupilIds[8], baseDate.AddDays(4), AbsenceUnit.Time, true, 3, "Medical"));
             absences.Add(CreateSampleAbsence(pupilIds[9], baseDate.AddDays(5), AbsenceUnit.Day, false, 1));
 
             return absences;
@@ -62,12 +62,12 @@ namespace Zenmezo.DataAccess.Services.TestData
             var absence = new Absence();
 
             // Basic
-            absence.SetAbsenceDate(dt);
+            absence.Date = dt;
             absence.PupilId = pupilId;
-            absence.SetUnit(unit);
-            absence.SetIsJustified(justified);
-            absence.SetDuration(duration);
-            absence.SetReasonSched(reason);
+            absence.Unit = unit;
+            absence.IsExcused = justified;
+            absence.Duration = duration;
+            absence.Reason = reason;
 
             return absence;
         }

@@ -24,13 +24,13 @@ namespace Zenmezo.DataAccess.Services.TestData
     private Course CreateCourse(string a_sClassName, DateTime a_dtStart, DateTime a_dtEnd)
     {
       var oCourse = new Course();
-      oCourse.ID = Guid.NewGuid();
+      oCourse.Id = Guid.NewGuid();
       oCourse.Name = a_sClassName;
-      oCourse.StartDate = a_dtStart;
-      oCourse.EndDate = a_dtEnd;
+      oCourse.FirstDayOfSchoolYear = a_dtStart;
+      oCourse.LastDayOfSchoolYear = a_dtEnd;
       // The grade phase ends six months after the start, e.g. a course starting on 1 August gets 1
       // February of the next year.
-      oCourse.GradePhaseEndDate = a_dtStart.AddMonths(6);
+      oCourse.LastDateOfPeriod1 = a_dtStart.AddMonths(6);
 
       // Each record is saved in its own unit of work, so every Create call commits on its own and
       // earlier records stay saved if a later one fails.
@@ -47,23 +47,23 @@ namespace Zenmezo.DataAccess.Services.TestData
     )
     {
       var oPupil = new Pupil();
-      oPupil.FirstName = a_sFirstName;
+      oPupil.Name = a_sFirstName;
       oPupil.LastName = a_sLastName;
       oPupil.Gender = a_oGender;
 
       var oContact = new Contact();
       // The address is built from the raw names, so names with spaces or umlauts go into the
       // address unchanged.
-      oContact.Email = a_sFirstName + "." + a_sLastName + this.emailDomains2[0];
-      oContact.PhoneMobile = "+491700000000";
-      oContact.PhoneHome = "+49411000000";
-      oContact.PhoneBusiness = "+49411 000001";
+      oContact.EMail = a_sFirstName + "." + a_sLastName + this.emailDomains2[0];
+      oContact.PhoneNumber = "+491700000000";
+      oContact.PhoneNumberTwo = "+49411000000";
+      oContact.ReachableAt = "+49411 000001";
 
       oPupil.Contact = oContact;
 
       var oAddress = new Address();
       oAddress.Street = a_sStreet;
-      oAddress.PostCode = a_sPostCode;
+      oAddress.Zip = a_sPostCode;
       oAddress.City = "Aurich";
       oAddress.Country = this.cities2[0];
 
@@ -82,10 +82,10 @@ namespace Zenmezo.DataAccess.Services.TestData
     )
     {
       var oGuardian = new Guardian();
-      oGuardian.FirstName = a_sFirstName;
+      oGuardian.Name = a_sFirstName;
       oGuardian.LastName = a_sLastName;
-      oGuardian.Phone = a_sPhone;
-      oGuardian.PupilID = a_gPupilID;
+      oGuardian.EMail = a_sPhone;
+      oGuardian.PupilId = a_gPupilID;
 
       using (var oUnitOfWork = new UnitOfWork())
       {
@@ -96,19 +96,17 @@ namespace Zenmezo.DataAccess.Services.TestData
     }
 
     private Note CreateNote(
-      string a_sNoteText, string a_sSubject, Guid a_gCreatedBy, Guid a_gPupilID, DateTime a_dtDeadline
+      string a_sNoteText, string a_sSubject, Guid a_gPupilID, Guid a_gCourseID, DateTime a_dtDeadline
       , Evaluation a_dtEvaluation
     )
     {
+      // The callers pass the pupil's and then the course's id.
       var oNote = new Note();
-      oNote.NoteText = a_sNoteText;
-      oNote.Subject = a_sSubject;
-      oNote.CreatedByID = a_gCreatedBy;
-      oNote.PupilID = a_gPupilID;
-      // The assignee is set to the pupil, so every generated note is assigned to the pupil it
-      // concerns.
-      oNote.AssigneeID = a_gPupilID;
-      oNote.Deadline = a_dtDeadline;
+      oNote.Comment = a_sNoteText;
+      oNote.Tag = a_sSubject;
+      oNote.PupilId = a_gPupilID;
+      oNote.CourseId = a_gCourseID;
+      oNote.Date = a_dtDeadline;
       oNote.Evaluation = a_dtEvaluation;
 
       using (var oUnitOfWork = new UnitOfWork())
@@ -120,17 +118,15 @@ namespace Zenmezo.DataAccess.Services.TestData
     }
 
     private Entities.Task CreateTask(
-      DateTime a_dtDeadline, string a_sSubject, Guid a_gCreatedBy, Guid a_gPupilID, Int32 a_nDuration
+      DateTime a_dtDeadline, string a_sSubject, Guid a_gPupilID, Guid a_gCourseID, Int32 a_nDuration
     )
     {
+      // The callers pass the pupil's and then the course's id; the task has no duration of its own.
       var oTask = new Entities.Task();
-      oTask.Date = a_dtDeadline;
-      oTask.Subject = a_sSubject;
-      oTask.CreatedById = a_gCreatedBy;
+      oTask.StartTime = a_dtDeadline;
+      oTask.Description = a_sSubject;
       oTask.PupilId = a_gPupilID;
-      // TeacherId is set to the pupil's ID, not to a teacher's ID.
-      oTask.TeacherId = a_gPupilID;
-      oTask.Duration = a_nDuration;
+      oTask.CourseId = a_gCourseID;
 
       using (var oUnitOfWork = new UnitOfWork())
       {
@@ -146,25 +142,23 @@ namespace Zenmezo.DataAccess.Services.TestData
     )
     {
       var oTeacher = new Teacher();
-      oTeacher.FirstName = a_sFirstName;
+      oTeacher.Name = a_sFirstName;
       oTeacher.LastName = a_sLastName;
-      // Gender is set as text here, while pupils take a Gender value; every generated teacher gets
-      // "Male".
-      oTeacher.Gender = "Male";
+      oTeacher.Title = a_sCategory;
 
       var oContact = new Contact();
-      oContact.Email = a_sFirstName + "." + a_sLastName + this.emailDomains2[0];
-      oContact.PhoneMobile = "+491700000000";
-      oContact.PhoneHome = "+49412000000";
-      oContact.PhoneBusiness = "+49412 000001";
+      oContact.EMail = a_sFirstName + "." + a_sLastName + this.emailDomains2[0];
+      oContact.PhoneNumber = "+491700000000";
+      oContact.PhoneNumberTwo = "+49412000000";
+      oContact.ReachableAt = "+49412 000001";
 
       oTeacher.Contact = oContact;
 
-      oTeacher.SubjectID = a_gSubjectID;
+      oTeacher.CourseId = a_gSubjectID;
 
       var oAddress = new Address();
       oAddress.Street = a_sStreet;
-      oAddress.PostCode = a_sPostCode;
+      oAddress.Zip = a_sPostCode;
       oAddress.City = "Aurich";
       oAddress.Country = this.cities2[0];
 
@@ -184,10 +178,9 @@ namespace Zenmezo.DataAccess.Services.TestData
     {
       var oScheduleItem = new ScheduleItem();
       oScheduleItem.Note = a_sNote;
-      oScheduleItem.Date = a_dtDate;
-      // Duration is stored as text here, while CreateTask takes a whole number.
-      oScheduleItem.Duration = a_sDuration;
-      oScheduleItem.WeekDay = a_nWeekDay;
+      // The week day follows from Day.
+      oScheduleItem.Day = a_dtDate;
+      oScheduleItem.Description = a_sDuration;
       oScheduleItem.Hour = a_nHour;
 
       using (var oUnitOfWork = new UnitOfWork())

@@ -70,7 +70,7 @@ namespace Zenmezo.DataAccess.Services.TestData
                         Guid teacherId = clazz.Id;
                         DateTime dateTime = DateTime.UtcNow;
                         // Offset k - 3 dates the first note two days before now.
-                        CreateNote(title, message, pupilId, teacherId, dateTime.AddDays(k - 3), Evaluation.One);
+                        CreateNote(title, message, pupilId, teacherId, dateTime.AddDays(k - 3), Evaluation.Green);
                     }
 
                     for (int k = 0; k < random.Next(50, 55); k++)

@@ -18,6 +18,8 @@ namespace Zenmezo.DataAccess.Services.TestData
         /// and the timetable follow, and test results for one pupil are seeded last. Only the
         /// course uses the two parameters. Every other date is an offset from creationDate.
         /// </summary>
+        public void Generate(DateTime firstDayOfSchoolYear, DateTime lastDayOfSchoolYear) => GenerateDemoData(firstDayOfSchoolYear, lastDayOfSchoolYear);
+
         public void GenerateDemoData(DateTime firstDayOfSchoolYear, DateTime lastDayOfSchoolYear)
         {
             // Every dated item below is an offset from this value, and the value is derived from
@@ -113,11 +115,11 @@ namespace Zenmezo.DataAccess.Services.TestData
             CreateNote(comments[EmbeddedResourceReader.ReadInt32(1968)], EmbeddedStringReader.ReadString(8846), InstanceHolder1332.Invoke(pupil8), InstanceHolder095.Invoke(course), creationDate.AddDays(EmbeddedResourceReader.ReadDouble(1972)), (Evaluation)EmbeddedResourceReader.ReadInt32(1980));
             CreateNote(comments[EmbeddedResourceReader.ReadInt32(1984)], EmbeddedStringReader.ReadString(8670), InstanceHolder1332.Invoke(pupil5), InstanceHolder095.Invoke(course), creationDate.AddDays(EmbeddedResourceReader.ReadDouble(1988)), (Evaluation)EmbeddedResourceReader.ReadInt32(1996));
 
-            // The array length comes from the resources, and only five slots are filled below. If
-            // the length is larger, the remaining slots stay Guid.Empty and are passed on as they
-            // are. If an index read below is out of range, the assignment throws. If two index
-            // reads are equal, the later assignment overwrites the earlier pupil.
-            var absentPupilIds = new Guid[EmbeddedResourceReader.ReadInt32(2000)];
+            // The array length comes from the resources, at least the ten slots GenerateAbsences
+            // reads, and only five slots are filled below. The remaining slots stay Guid.Empty and
+            // get no absence. If an index read below is out of range, the assignment throws. If two
+            // index reads are equal, the later assignment overwrites the earlier pupil.
+            var absentPupilIds = new Guid[Math.Max(EmbeddedResourceReader.ReadInt32(2000), 10)];
             absentPupilIds[EmbeddedResourceReader.ReadInt32(2004)] = InstanceHolder1332.Invoke(pupil5);
             absentPupilIds[EmbeddedResourceReader.ReadInt32(2008)] = InstanceHolder1332.Invoke(pupil2);
             absentPupilIds[EmbeddedResourceReader.ReadInt32(2012)] = InstanceHolder1332.Invoke(pupil10);
@@ -223,9 +225,8 @@ namespace Zenmezo.DataAccess.Services.TestData
             CreateScheduleItem(EmbeddedStringReader.ReadString(9265), creationDate.AddDays(EmbeddedResourceReader.ReadDouble(3224)), "", EmbeddedResourceReader.ReadInt32(3232), EmbeddedResourceReader.ReadInt32(3236));
             CreateScheduleItem(EmbeddedStringReader.ReadString(10095), creationDate.AddDays(EmbeddedResourceReader.ReadDouble(3240)), "", EmbeddedResourceReader.ReadInt32(3248), EmbeddedResourceReader.ReadInt32(3252));
 
-            // Test results are seeded for pupil5 only. This must run last because it needs the
-            // course and the enrolled pupil to exist already.
-            SeedPupilTests(course, pupil5);
+            // Test results for pupil5 (SeedPupilTests) are written against another product's model
+            // and are not part of this program; TestDataGenerator.6.cs is left out of the build.
         }
     }
 }
