@@ -1,0 +1,375 @@
+// Stand-in for DevExpress.Xpf.Editors (DevExpress WPF Editors): each editor is the matching WPF control with an
+// EditValue kept in step with the control's own value. BaseEdit and TextEditBase are interfaces here, because the
+// editors derive from different WPF classes.
+using System;
+using System.Collections.ObjectModel;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Markup;
+
+namespace DevExpress.Xpf.Editors
+{
+    public interface BaseEdit
+    {
+        object EditValue { get; set; }
+    }
+
+    public interface TextEditBase : BaseEdit
+    {
+        string Text { get; set; }
+    }
+
+    public class EditValueChangedEventArgs : RoutedEventArgs
+    {
+        public EditValueChangedEventArgs(object oldValue, object newValue)
+        {
+            OldValue = oldValue;
+            NewValue = newValue;
+        }
+
+        public object OldValue { get; }
+
+        public object NewValue { get; }
+    }
+
+    public class CustomDisplayTextEventArgs : RoutedEventArgs
+    {
+        public object EditValue { get; set; }
+
+        public string DisplayText { get; set; }
+    }
+
+    public class ProcessNewValueEventArgs : RoutedEventArgs
+    {
+        public string DisplayText { get; set; }
+    }
+
+    public delegate void ProcessNewValueEventHandler(DependencyObject sender, ProcessNewValueEventArgs e);
+
+    public enum PopupCloseMode
+    {
+        Normal,
+        Cancel
+    }
+
+    public class ClosePopupEventArgs : RoutedEventArgs
+    {
+        public ClosePopupEventArgs(PopupCloseMode closeMode)
+        {
+            CloseMode = closeMode;
+        }
+
+        public PopupCloseMode CloseMode { get; }
+    }
+
+    static class EditValueRegistration
+    {
+        public static DependencyProperty Register(Type ownerType, PropertyChangedCallback changed)
+        {
+            return DependencyProperty.Register("EditValue", typeof(object), ownerType,
+                new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault, changed));
+        }
+    }
+
+    public class TextEdit : TextBox, TextEditBase
+    {
+        public static readonly DependencyProperty EditValueProperty = EditValueRegistration.Register(typeof(TextEdit),
+            (d, e) => ((TextEdit)d).OnEditValueChanged(e.OldValue, e.NewValue));
+
+        public event EventHandler<EditValueChangedEventArgs> EditValueChanged;
+
+        public object EditValue
+        {
+            get { return GetValue(EditValueProperty); }
+            set { SetValue(EditValueProperty, value); }
+        }
+
+        protected virtual void OnEditValueChanged(object oldValue, object newValue)
+        {
+            var text = Convert.ToString(newValue);
+            if (Text != text)
+                Text = text;
+            EditValueChanged?.Invoke(this, new EditValueChangedEventArgs(oldValue, newValue));
+        }
+
+        protected override void OnTextChanged(TextChangedEventArgs e)
+        {
+            base.OnTextChanged(e);
+            if (Convert.ToString(EditValue) != Text)
+                EditValue = Text;
+        }
+    }
+
+    public class ButtonInfo : FrameworkContentElement
+    {
+        public event RoutedEventHandler Click;
+
+        public GlyphKind GlyphKind { get; set; }
+    }
+
+    public enum GlyphKind
+    {
+        None,
+        User,
+        Regular,
+        Apply,
+        Cancel
+    }
+
+    public class ButtonInfoCollection : ObservableCollection<ButtonInfo>
+    {
+    }
+
+    public class ButtonEdit : TextEdit
+    {
+        public bool AllowDefaultButton { get; set; } = true;
+
+        public bool ShowText { get; set; } = true;
+
+        public ButtonInfoCollection Buttons { get; } = new ButtonInfoCollection();
+    }
+
+    public class SpinEdit : TextEdit
+    {
+        public bool IsFloatValue { get; set; }
+
+        public decimal Increment { get; set; } = 1m;
+
+        public decimal Value
+        {
+            get { return EditValue == null ? 0m : Convert.ToDecimal(EditValue); }
+            set { EditValue = value; }
+        }
+
+        public void SpinUp()
+        {
+            Value += Increment;
+        }
+
+        public void SpinDown()
+        {
+            Value -= Increment;
+        }
+    }
+
+    public class ComboBoxEdit : ComboBox, BaseEdit
+    {
+        public static readonly DependencyProperty EditValueProperty = EditValueRegistration.Register(typeof(ComboBoxEdit),
+            (d, e) => ((ComboBoxEdit)d).OnEditValueChanged(e.OldValue, e.NewValue));
+
+        public event EventHandler<EditValueChangedEventArgs> EditValueChanged;
+
+        public event EventHandler<CustomDisplayTextEventArgs> CustomDisplayText;
+
+        public event EventHandler<ClosePopupEventArgs> PopupClosing;
+
+        public object EditValue
+        {
+            get { return GetValue(EditValueProperty); }
+            set { SetValue(EditValueProperty, value); }
+        }
+
+        public string DisplayMember
+        {
+            get { return DisplayMemberPath; }
+            set { DisplayMemberPath = value; }
+        }
+
+        public string DisplayText
+        {
+            get { return Text; }
+        }
+
+        public bool IsPopupOpen
+        {
+            get { return IsDropDownOpen; }
+        }
+
+        public void ShowPopup()
+        {
+            IsDropDownOpen = true;
+        }
+
+        public void ClosePopup()
+        {
+            IsDropDownOpen = false;
+        }
+
+        public void AcceptPopupValue()
+        {
+            EditValue = SelectedItem;
+        }
+
+        protected virtual void OnEditValueChanged(object oldValue, object newValue)
+        {
+            if (!Equals(SelectedItem, newValue))
+                SelectedItem = newValue;
+            EditValueChanged?.Invoke(this, new EditValueChangedEventArgs(oldValue, newValue));
+        }
+
+        protected override void OnSelectionChanged(SelectionChangedEventArgs e)
+        {
+            base.OnSelectionChanged(e);
+            if (!Equals(EditValue, SelectedItem))
+                EditValue = SelectedItem;
+        }
+
+        protected override void OnDropDownClosed(EventArgs e)
+        {
+            PopupClosing?.Invoke(this, new ClosePopupEventArgs(PopupCloseMode.Normal));
+            base.OnDropDownClosed(e);
+        }
+    }
+
+    public class DateEdit : DatePicker, BaseEdit
+    {
+        public static readonly DependencyProperty EditValueProperty = EditValueRegistration.Register(typeof(DateEdit),
+            (d, e) => ((DateEdit)d).OnEditValueChanged(e.OldValue, e.NewValue));
+
+        public event EventHandler<EditValueChangedEventArgs> EditValueChanged;
+
+        public object EditValue
+        {
+            get { return GetValue(EditValueProperty); }
+            set { SetValue(EditValueProperty, value); }
+        }
+
+        public DateTime DateTime
+        {
+            get { return EditValue is DateTime date ? date : DateTime.MinValue; }
+            set { EditValue = value; }
+        }
+
+        public DateTime? MinValue
+        {
+            get { return DisplayDateStart; }
+            set { DisplayDateStart = value; }
+        }
+
+        public DateTime? MaxValue
+        {
+            get { return DisplayDateEnd; }
+            set { DisplayDateEnd = value; }
+        }
+
+        public bool HasValidationError
+        {
+            get { return Validation.GetHasError(this); }
+        }
+
+        public void ShowPopup()
+        {
+            IsDropDownOpen = true;
+        }
+
+        protected virtual void OnEditValueChanged(object oldValue, object newValue)
+        {
+            var date = newValue as DateTime?;
+            if (SelectedDate != date)
+                SelectedDate = date;
+            EditValueChanged?.Invoke(this, new EditValueChangedEventArgs(oldValue, newValue));
+        }
+
+        protected override void OnSelectedDateChanged(SelectionChangedEventArgs e)
+        {
+            base.OnSelectedDateChanged(e);
+            if (!Equals(EditValue as DateTime?, SelectedDate))
+                EditValue = SelectedDate;
+        }
+    }
+
+    public class CheckEdit : CheckBox, BaseEdit
+    {
+        public object EditValue
+        {
+            get { return IsChecked; }
+            set { IsChecked = value as bool?; }
+        }
+    }
+
+    public class ListBoxEdit : ListBox, BaseEdit
+    {
+        public object EditValue
+        {
+            get { return SelectedItem; }
+            set { SelectedItem = value; }
+        }
+    }
+
+    public class ProgressBarEdit : ProgressBar, BaseEdit
+    {
+        public object EditValue
+        {
+            get { return Value; }
+            set { Value = Convert.ToDouble(value); }
+        }
+    }
+
+    public class PasswordBoxEdit : ContentControl, TextEditBase
+    {
+        public static readonly DependencyProperty EditValueProperty = EditValueRegistration.Register(typeof(PasswordBoxEdit),
+            (d, e) => ((PasswordBoxEdit)d).OnEditValueChanged(e.NewValue));
+
+        readonly PasswordBox passwordBox = new PasswordBox();
+
+        public PasswordBoxEdit()
+        {
+            Content = passwordBox;
+            passwordBox.PasswordChanged += (sender, e) =>
+            {
+                if (Convert.ToString(EditValue) != passwordBox.Password)
+                    EditValue = passwordBox.Password;
+            };
+        }
+
+        public object EditValue
+        {
+            get { return GetValue(EditValueProperty); }
+            set { SetValue(EditValueProperty, value); }
+        }
+
+        public string Password
+        {
+            get { return passwordBox.Password; }
+            set { EditValue = value; }
+        }
+
+        string TextEditBase.Text
+        {
+            get { return Password; }
+            set { Password = value; }
+        }
+
+        void OnEditValueChanged(object newValue)
+        {
+            var password = Convert.ToString(newValue);
+            if (passwordBox.Password != password)
+                passwordBox.Password = password;
+        }
+    }
+
+    public class DateNavigator : Calendar
+    {
+    }
+}
+
+namespace DevExpress.Xpf.Editors.Settings
+{
+    public class BaseEditSettings : DependencyObject
+    {
+    }
+
+    public class ImageEditSettings : BaseEditSettings
+    {
+        public double MaxWidth { get; set; }
+    }
+}
+
+namespace DevExpress.Xpf.Grid.LookUp
+{
+    public class LookUpEdit : Editors.ComboBoxEdit
+    {
+        public event Editors.ProcessNewValueEventHandler ProcessNewValue;
+    }
+}
