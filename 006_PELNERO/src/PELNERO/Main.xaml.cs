@@ -1,4 +1,4 @@
-using PELNERO.Enums;
+using Zenmezo.Installer.UI.Enums;
 using UX.Model;
 using System.ComponentModel;
 using System.Diagnostics;

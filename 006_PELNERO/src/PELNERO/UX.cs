@@ -1,4 +1,4 @@
-using PELNERO.Enums;
+using Zenmezo.Installer.UI.Enums;
 using UX.Model;
 using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 using System;

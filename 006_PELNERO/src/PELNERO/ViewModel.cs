@@ -1,4 +1,4 @@
-using PELNERO.Enums;
+using Zenmezo.Installer.UI.Enums;
 using PELNERO.Helpers;
 using PELNERO.Models;
 using PELNERO.Properties;
@@ -294,6 +294,7 @@ namespace PELNERO
         }
         else
         {
+          UX.Model.Result = e.Status;
           UX.Dispatcher.Invoke(new Action(delegate
           {
             this.ErrorMessage = Resources.Text_Installation_Failed;
@@ -351,6 +352,8 @@ namespace PELNERO
     }
     private void ApplyComplete(object sender, ApplyCompleteEventArgs e)
     {
+      // The apply's status is what Run hands to Engine.Quit.
+      UX.Model.Result = e.Status;
       if (e.Result != Result.Cancel)
       {
         if (Hresult.Succeeded(e.Status))
@@ -412,12 +415,20 @@ namespace PELNERO
         }
         else
         {
-          // A non-cancelled apply with a failed status is reported to the user as missing
-          // administrator rights, whatever the actual HRESULT was.
+          // A failed apply is reported to the user as missing administrator rights, whatever the
+          // actual HRESULT was; an apply the user cancelled ends on the cancelled page.
           this.ErrorMessage = Resources.Text_Admin_Rights_Required;
           UX.Dispatcher.Invoke(new Action(delegate
           {
-            this.CancelInstallation();
+            if (this.InstallCancelled)
+            {
+              this.CancelInstallation();
+            }
+            else
+            {
+              this.State = InstallationState.Failed;
+              this.ShowError();
+            }
           }), new object[0]);
         }
       }

@@ -3,10 +3,12 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using Dornezo.Windows.Controls.Animation;
-using Dornezo.Windows.Controls.TransitionControl;
-using PELNERO.Enums;
-using Dornezo.Windows.Controls.TransitionEffects;
+using Zenmezo.Installer.UI.Controls.Animation;
+using Zenmezo.Installer.UI.Controls.Extensions;
+using Zenmezo.Installer.UI.Controls.TransitionControl;
+using Zenmezo.Installer.UI.Enums;
+using Zenmezo.Installer.UI.Controls.TransitionControl.TransitionEffects.TransitionProviders;
+using Zenmezo.Installer.UI.Controls.TransitionControl.TransitionEffects.TransitionProviders.PerspectiveTransition;
 
 
 namespace Dornezo.Windows.Controls
@@ -55,7 +57,7 @@ namespace Dornezo.Windows.Controls
         /// The default is computed once, when the type is loaded; SetTransition overrides it for
         /// some transition types.
         /// </summary>
-        public static readonly DependencyProperty DurationProperty = DependencyProperty.Register("Duration", typeof(TimeSpan), typeof(DornezoTransitionControl), new PropertyMetadata(TimeSpan.FromSeconds(DornezoAnimation.GetDurationSecondsForLength(500))));
+        public static readonly DependencyProperty DurationProperty = DependencyProperty.Register("Duration", typeof(TimeSpan), typeof(DornezoTransitionControl), new PropertyMetadata(TimeSpan.FromSeconds(RadAnimation.GetDurationSecondsForLength(500))));
 
         public bool IsTransitionIdle
         {

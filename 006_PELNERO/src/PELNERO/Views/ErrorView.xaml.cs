@@ -1,0 +1,10 @@
+namespace PELNERO
+{
+    public partial class ErrorView
+    {
+        public ErrorView()
+        {
+            InitializeComponent();
+        }
+    }
+}

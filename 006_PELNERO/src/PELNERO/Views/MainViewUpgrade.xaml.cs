@@ -1,0 +1,10 @@
+namespace PELNERO
+{
+    public partial class MainViewUpgrade
+    {
+        public MainViewUpgrade()
+        {
+            InitializeComponent();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace PELNERO
+{
+    public partial class ProgressView
+    {
+        public ProgressView()
+        {
+            InitializeComponent();
+        }
+    }
+}
