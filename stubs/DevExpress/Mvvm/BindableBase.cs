@@ -13,7 +13,7 @@ namespace DevExpress.Mvvm
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public static string GetPropertyName<T>(Expression<Func<T>> expression)
+        static string GetPropertyName<T>(Expression<Func<T>> expression)
         {
             var body = expression.Body as MemberExpression ?? (MemberExpression)((UnaryExpression)expression.Body).Operand;
             return body.Member.Name;
@@ -52,11 +52,6 @@ namespace DevExpress.Mvvm
             return SetValue(value, GetPropertyName(expression));
         }
 
-        protected bool SetProperty<T>(ref T storage, T value, Expression<Func<T>> expression)
-        {
-            return SetValue(ref storage, value, GetPropertyName(expression));
-        }
-
         public void RaisePropertyChanged(string propertyName)
         {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
@@ -65,12 +60,6 @@ namespace DevExpress.Mvvm
         protected void RaisePropertyChanged<T>(Expression<Func<T>> expression)
         {
             RaisePropertyChanged(GetPropertyName(expression));
-        }
-
-        protected void RaisePropertiesChanged(params string[] propertyNames)
-        {
-            foreach (var propertyName in propertyNames)
-                RaisePropertyChanged(propertyName);
         }
     }
 }

@@ -11,7 +11,6 @@ namespace DevExpress.Mvvm
         void Register<TMessage>(object recipient, Action<TMessage> action);
         void Send<TMessage>(TMessage message);
         void Unregister<TMessage>(object recipient);
-        void Unregister(object recipient);
     }
 
     public class Messenger : IMessenger
@@ -45,12 +44,6 @@ namespace DevExpress.Mvvm
         {
             lock (sync)
                 registrations.RemoveAll(r => r.Item1 == typeof(TMessage) && ReferenceEquals(r.Item2, recipient));
-        }
-
-        public void Unregister(object recipient)
-        {
-            lock (sync)
-                registrations.RemoveAll(r => ReferenceEquals(r.Item2, recipient));
         }
     }
 }

@@ -16,11 +16,6 @@ namespace DevExpress.Xpf.Core
 
         public string AssemblyName { get; set; }
 
-        public static IList<Theme> Themes
-        {
-            get { return themes; }
-        }
-
         public static void RegisterTheme(Theme theme)
         {
             themes.Add(theme);

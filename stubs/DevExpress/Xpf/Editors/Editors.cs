@@ -77,12 +77,22 @@ namespace DevExpress.Xpf.Editors
         public static readonly DependencyProperty EditValueProperty = EditValueRegistration.Register(typeof(TextEdit),
             (d, e) => ((TextEdit)d).OnEditValueChanged(e.OldValue, e.NewValue));
 
+        /// <summary>The input mask; the stand-in keeps it but does not apply it.</summary>
+        public static readonly DependencyProperty MaskProperty = DependencyProperty.Register(
+            "Mask", typeof(string), typeof(TextEdit), new PropertyMetadata(null));
+
         public event EventHandler<EditValueChangedEventArgs> EditValueChanged;
 
         public object EditValue
         {
             get { return GetValue(EditValueProperty); }
             set { SetValue(EditValueProperty, value); }
+        }
+
+        public string Mask
+        {
+            get { return (string)GetValue(MaskProperty); }
+            set { SetValue(MaskProperty, value); }
         }
 
         protected virtual void OnEditValueChanged(object oldValue, object newValue)
@@ -184,6 +194,12 @@ namespace DevExpress.Xpf.Editors
         public bool IsPopupOpen
         {
             get { return IsDropDownOpen; }
+        }
+
+        public bool IsTextEditable
+        {
+            get { return IsEditable; }
+            set { IsEditable = value; }
         }
 
         public void ShowPopup()

@@ -59,11 +59,6 @@ namespace DevExpress.Xpf.Grid
             set { SetValue(FocusedRowHandleProperty, value); }
         }
 
-        public object FocusedRow
-        {
-            get { return DataControl?.GetRow(FocusedRowHandle); }
-        }
-
         public ColumnBase FocusedColumn
         {
             get { return focusedColumn; }
