@@ -1,11 +1,9 @@
 using DevExpress.Mvvm;
 using DevExpress.Xpf.Core;
-using Zenmezo.Content.Views;
-using Zenmezo.Core;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Components;
-using Zenmezo.DataAccess.Models;
 using Zenmezo.DataAccess.Services.TestData;
+using Zenmezo.Configuration.Services;
 using Zenmezo.Dialogs;
 using Zenmezo.Messages;
 using Zenmezo.Services.Absences;
@@ -125,14 +123,14 @@ namespace Zenmezo
                 // The folder name depends on the Windows user and the program version, so each
                 // user and each version gets its own hash. If the identity lookup throws, the
                 // fallback hash leaves the user out and is shared by all users.
-                string result = Hasher.Hash(this, AppGuid.ToString() + ident + Settings.Version);
+                string result = Hasher.Hash(this, AppGuid.ToString() + ident + Zenmezo.Properties.Settings.Default.Version);
                 Logger.Info("App folder name = " + result);
                 return result;
             }
             catch (Exception ex)
             {
                 Console.WriteLine("Error in GetAppFolderName(): {0}", ex);
-                string result = Hasher.Hash(this, AppGuid.ToString() + Settings.Version);
+                string result = Hasher.Hash(this, AppGuid.ToString() + Zenmezo.Properties.Settings.Default.Version);
                 // The literal holds {result} as plain text, not an interpolated value, so the
                 // actual name is not logged.
                 Logger.Error("App folder name is \"{result}\".", ex);
@@ -144,7 +142,7 @@ namespace Zenmezo
             bool isStable = true;
             using (var uow = UowFactory.CreateNoValidation())
             {
-                if (uow.SystemSettings.Version > Settings.Version)
+                if (uow.GetDatabaseVersion() > Zenmezo.Properties.Settings.Default.Version)
                 {
                     isStable = false;
                 }
@@ -160,7 +158,7 @@ namespace Zenmezo
         {
             // The database cache is cleared on entry and before each successful return, so no
             // cached connection state from a rejected location is kept.
-            Cache.Database.Clear();
+            System.Data.SQLite.SQLiteConnection.ClearAllPools();
             Logger.Info("CheckDatabaseFile()...");
             if (File.Exists(Paths.DatabasePath))
             {
@@ -173,9 +171,9 @@ namespace Zenmezo
                     bool? result = logInWindow.ShowDialog();
                     if (result.HasValue && result.Value)
                     {
-                        // The chosen location is written into the locator file so that the next
+                        // The chosen location and password are configured so that the next
                         // CheckVersion opens the database at that location.
-                        File.WriteAllText(Paths.DatabasePath, logInWindow.DataBaseLocation);
+                        UnitOfWork.ConfigureDatabaseConnection(logInWindow.DataBaseLocation, logInWindow.Password);
                         if (!CheckVersion())
                         {
                             MessageBoxResult panicResult = DXMessageBox.Show(Zenmezo.Properties.Resources.NoSuchFileSoCreateIt, Zenmezo.Properties.Resources.Title_LostDatabase, MessageBoxButton.YesNo, MessageBoxImage.Error);
@@ -184,7 +182,7 @@ namespace Zenmezo
                             // location is chosen or the dialog is cancelled.
                             return CheckDatabaseFile();
                         }
-                        Cache.Database.Clear();
+                        System.Data.SQLite.SQLiteConnection.ClearAllPools();
                         return true;
                     }
                     // A cancelled or closed login window ends start-up: OnStartup then shuts down
@@ -197,7 +195,7 @@ namespace Zenmezo
             {
                 Logger.Info($"Database not existing under {Paths.DatabasePath}");
             }
-            Cache.Database.Clear();
+            System.Data.SQLite.SQLiteConnection.ClearAllPools();
             return true;
         }
 
@@ -239,9 +237,8 @@ namespace Zenmezo
                 return;
             }
 
-            // The locator file is overwritten with empty text before the check, so
-            // CheckDatabaseFile always finds it and runs the version check on each start.
-            File.WriteAllText(Paths.DatabasePath, string.Empty);
+            // The database at its default location is opened unless the login window picks another.
+            UnitOfWork.ConfigureDatabaseConnection(Paths.DatabasePath, null);
             if (!CheckDatabaseFile())
             {
                 Current.ShutdownMode = ShutdownMode.OnExplicitShutdown;
@@ -276,7 +273,7 @@ namespace Zenmezo
             {
                 // The unit of work is created without validation and disposed right after RxApp is
                 // initialized.
-                RxApp.Initialize(uow);
+                uow.TestLocalConnection();
             }
             ShowMainWindow();
         }
@@ -301,13 +298,11 @@ namespace Zenmezo
         private void MigrateDatabase(out bool isNewDatabase)
         {
             Logger.Info("MigrateDatabase()");
-            // This is read before the migrator runs. With the locator file written in OnStartup,
-            // it is false on every normal start, so the first-install prompt only shows if that
-            // file is missing here.
+            // This is read before the migrator runs, which creates the database file.
             isNewDatabase = !File.Exists(Paths.DatabasePath);
-            using (Migrator migrator = new Migrator(DatabaseType.JetOleDb))
+            using (Migrator migrator = new Migrator(DatabaseType.Local))
             {
-                migrator.Migrate(null);
+                migrator.Perform(null);
             }
         }
 
@@ -323,13 +318,13 @@ namespace Zenmezo
         private static void TestCreateData()
         {
             Logger.Info("TestCreateData()");
-            Unity.UnityContainerExtensions.Resolve<TestDataGenerator>(Container).Generate(Paths.GetTestDataPath(Zenmezo.DataAccess.Properties.Settings.Default), Paths.GetSchoolyeahPath(Zenmezo.DataAccess.Properties.Settings.Default));
+            Unity.UnityContainerExtensions.Resolve<TestDataGenerator>(Container).Generate(ZenmezoService.Instance.GetStartOfSchoolYear(DateTime.Today.Year), ZenmezoService.Instance.GetStartOfSchoolYear(DateTime.Today.Year + 1).AddDays(-1));
 
             MessageBoxResult messageBoxResult4 = DXMessageBox.Show(Zenmezo.Properties.Resources.AppStartsNow, Zenmezo.Properties.Resources.FirstInstallationStep, MessageBoxButton.OK, MessageBoxImage.Asterisk);
             // These messages make the views load the courses that were just generated and open the
             // cockpit.
             Messenger.Default.Send(new ZenmezoServíceCoursesChanged());
-            Messenger.Default.Send(default(CoursesChangedMessage));
+            Messenger.Default.Send(new CoursesChangedMessage());
             Messenger.Default.Send(new OpenCockpitMessage());
         }
 
@@ -362,10 +357,10 @@ namespace Zenmezo
         {
             Logger.Info("ConfigureLicenseService()");
             LicenseCheck.SetLicenseServers(new List<string> { "https://license.example/server/license.asmx" });
-            if (File.Exists(Paths.LicenseTemporaryFilename))
+            if (File.Exists(Paths.LicenseTemporaryFilePath))
             {
                 // A leftover temporary license file is removed before the license path is set.
-                File.Delete(Paths.LicenseTemporaryFilename);
+                File.Delete(Paths.LicenseTemporaryFilePath);
             }
             LicenseCheck.LicensePath = Paths.LicenseFilePath;
             LicenseCheck.ProgramVersion = Assembly.GetEntryAssembly().GetName().Version.ToString();
@@ -406,7 +401,7 @@ namespace Zenmezo
 
             DXSplashScreen.Progress(40, 100);
 
-            MainViewModel = new MainWindowViewModel(mainWindow);
+            MainViewModel = MainWindowViewModel.GetGlobalMainWindowViewModel(mainWindow);
             mainWindow.DataContext = MainViewModel;
             // The view model is stored under the key mainViewModel; adding it a second time with
             // the same key would throw.
@@ -426,30 +421,25 @@ namespace Zenmezo
 
         public static void DoExitApplication(int exitCode = 0)
         {
-            // Environment.Exit ends the process without raising OnExit, so the shutdown signals
-            // are sent here first.
-            UnitOfWork.SignalEndOfApp();
+            // Environment.Exit ends the process without raising OnExit, so the shutdown signal
+            // is sent here first.
             UnitOfWork.SignalStopThreadsOnExit = true;
             Environment.Exit(exitCode);
         }
 
         private void SaveCachedViewStates()
         {
-            IWorkspaceViewModel current = MainViewModel?.ActiveWorkspace;
+            IWorkspaceViewModel current = MainViewModel?.CurrentWorkspaceViewModel;
             if (current == null)
             {
                 return;
             }
 
-            current.CacheWorkspaceViewState();
+            current.Save();
         }
 
         protected override void OnExit(ExitEventArgs e)
         {
-            if (UnitOfWork.IsActive)
-            {
-                UnitOfWork.SignalEndOfApp();
-            }
             UnitOfWork.SignalStopThreadsOnExit = true;
             base.OnExit(e);
         }

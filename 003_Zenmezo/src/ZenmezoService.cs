@@ -12,7 +12,8 @@ namespace Zenmezo
     using DevExpress.Xpf.Core;
     using DevExpress.Mvvm;
     using Zenmezo.Common;
-    using Zenmezo.DataAccess;
+    using Zenmezo.Configuration;
+using Zenmezo.DataAccess;
     using Zenmezo.DataAccess.Entities;
     using Zenmezo.DataAccess.Enums;
     using Zenmezo.DbSyncManager;
@@ -38,16 +39,16 @@ namespace Zenmezo
 
         public List<YearFilterItem> YearFilterItems { get; } = new List<YearFilterItem>
                                                               {
-                                                                  new YearFilterItem {Year = MessagesResources.All},
+                                                                  new YearFilterItem {Name = MessagesResources.All},
                                                                   new YearFilterItem
                                                                   {
-                                                                      Year = Texts.ThisSchoolYear,
-                                                                      YearNumeric = 0
+                                                                      Name = Texts.ThisSchoolYear,
+                                                                      Period = 0
                                                                   },
                                                                   new YearFilterItem
                                                                   {
-                                                                      Year = Texts.NextSchoolYear,
-                                                                      YearNumeric = 1
+                                                                      Name = Texts.NextSchoolYear,
+                                                                      Period = 1
                                                                   }
                                                               };
 
@@ -60,7 +61,7 @@ namespace Zenmezo
                 {
                     new GenderItem
                     {
-                        Gender = Gender.Unknown,
+                        Gender = Gender.Neutral,
                         Name = string.Empty,
                     },
                     new GenderItem
@@ -142,12 +143,12 @@ namespace Zenmezo
 
             using (var u = new UnitOfWork())
             {
-                count += u.Pupils.Count();
-                count += u.Courses.Count();
-                count += u.Notes.Count();
-                count += u.Tasks.Count();
-                count += u.ScheduleItems.Count();
-                count += u.TestItems.Count();
+                count += u.PupilRepository.GetAll().Count();
+                count += u.CourseRepository.GetAll().Count();
+                count += u.NoteRepository.GetAll().Count();
+                count += u.TaskRepository.GetAll().Count();
+                count += u.ScheduleItemRepository.GetAll().Count();
+                count += u.TestItemRepository.GetAll().Count();
             }
 
             return count;
@@ -190,7 +191,7 @@ namespace Zenmezo
                 {
                     using (var u = new UnitOfWork())
                     {
-                        allSubjects = u.Subjects.ToList();
+                        allSubjects = u.SubjectRepository.GetAll().ToList();
                     }
                 }
 
@@ -208,7 +209,7 @@ namespace Zenmezo
                 {
                     using (var u = new UnitOfWork())
                     {
-                        allAreaGroups = u.AreaGroups.ToList();
+                        allAreaGroups = u.AreaGroupRepository.GetAll().ToList();
                     }
                 }
 
@@ -226,7 +227,7 @@ namespace Zenmezo
                 {
                     using (var u = new UnitOfWork())
                     {
-                        allSubjectAreas = u.SubjectAreas.ToList();
+                        allSubjectAreas = u.SubjectAreaRepository.GetAll().ToList();
                     }
                 }
 
@@ -248,7 +249,7 @@ namespace Zenmezo
                 {
                     using (var u = new UnitOfWork())
                     {
-                        allCourses = u.Courses.ToList();
+                        allCourses = u.CourseRepository.GetAll().ToList();
                         allCourses.Insert(0, new AllCourse());
                     }
                 }
@@ -368,7 +369,7 @@ namespace Zenmezo
                 {
                     using (var u = new UnitOfWork())
                     {
-                        allPupils = u.Pupils.ToList();
+                        allPupils = u.PupilRepository.GetAll().ToList();
                     }
 
                     allPupils.Insert(0, new Pupil {Id = Guids.OneMinus});
@@ -394,7 +395,7 @@ namespace Zenmezo
                 {
                     using (var u = new UnitOfWork())
                     {
-                        allCoursesToPupils = u.CoursesToPupils.ToList();
+                        allCoursesToPupils = u.CourseToPupilRepository.GetAll().ToList();
                     }
                 }
 
@@ -500,11 +501,11 @@ namespace Zenmezo
         private static readonly List<EvaluationItem> allEvaluationItems
             = new List<EvaluationItem>
               {
-                  new EvaluationItem(Evaluation.VeryGood, string.Empty),
-                  new EvaluationItem(Evaluation.Adequat, string.Empty),
-                  new EvaluationItem(Evaluation.Inadequat, string.Empty),
-                  new EvaluationItem(Evaluation.VeryInadequat, string.Empty),
-                  new EvaluationItem(Evaluation.NoEvaluation, string.Empty)
+                  new EvaluationItem(Evaluation.Green, string.Empty),
+                  new EvaluationItem(Evaluation.LightGreen, string.Empty),
+                  new EvaluationItem(Evaluation.LightRed, string.Empty),
+                  new EvaluationItem(Evaluation.Red, string.Empty),
+                  new EvaluationItem(Evaluation.White, string.Empty)
               };
 
         public List<EvaluationItem> AllEvaluationItems =>
@@ -513,8 +514,8 @@ namespace Zenmezo
         private static readonly List<AbsenceCategoryItem> allAbsenceCategoryItems
             = new List<AbsenceCategoryItem>
               {
-                  new AbsenceCategoryItem(AbsenceCategory.Absent, Texts.Absent),
-                  new AbsenceCategoryItem(AbsenceCategory.SeeBelow, MessagesResources.SeeBelow)
+                  new AbsenceCategoryItem(AbsenceCategory.Daily, Texts.Absent),
+                  new AbsenceCategoryItem(AbsenceCategory.Partly, MessagesResources.SeeBelow)
               };
 
         public List<AbsenceCategoryItem> AllAbsenceCategoryItems =>
@@ -533,7 +534,7 @@ namespace Zenmezo
                 {
                     using (var u = new UnitOfWork())
                     {
-                        allUserdefinedNoteTags = u.NoteTags.OrderBy(tag => tag.Name).ToList();
+                        allUserdefinedNoteTags = u.NoteTagRepository.GetAll().OrderBy(tag => tag.Name).ToList();
                     }
                 }
 
@@ -551,7 +552,7 @@ namespace Zenmezo
                 {
                     using (var u = new UnitOfWork())
                     {
-                        userDefinedAbsenceReasons = u.AbsenceReasons.OrderBy(reason => reason.Name).ToList();
+                        userDefinedAbsenceReasons = u.AbsenceReasonRepository.GetAll().OrderBy(reason => reason.Name).ToList();
                     }
                 }
 
@@ -565,7 +566,7 @@ namespace Zenmezo
         /// </summary>
         public string GetSynchronizationDirectory()
         {
-            return Path.GetFullPath(AppSettings.Instance.SynchronizationPath);
+            return Path.GetFullPath(GetSyncSettings().DirectoryPath);
         }
 
         /// <summary>
@@ -576,7 +577,7 @@ namespace Zenmezo
         {
             using (var u = new UnitOfWork())
             {
-                var config = u.ConfigItems.FirstOrDefault(item =>
+                var config = u.ConfigItemRepository.GetAll().FirstOrDefault(item =>
                                                                item.Name == ConfigItem.ConfigItemName.SyncSettings);
                 if (config != null)
                 {
@@ -595,7 +596,7 @@ namespace Zenmezo
         {
             using (var u = new UnitOfWork())
             {
-                var config = u.ConfigItems.FirstOrDefault(item =>
+                var config = u.ConfigItemRepository.GetAll().FirstOrDefault(item =>
                                                                item.Name == ConfigItem.ConfigItemName.SyncSettings);
                 if (config == null)
                 {
@@ -603,7 +604,7 @@ namespace Zenmezo
                 }
 
                 config.Value = settings;
-                u.ConfigItems.AddOrUpdate(config);
+                u.ConfigItemRepository.Save(config);
             }
         }
 
@@ -633,7 +634,7 @@ namespace Zenmezo
         /// </summary>
         public DateTime GetStartOfSchoolYear(int startYear)
         {
-            var startMonth = CommonAppSettings.Instance.SchoolYearStartMonth + 3;
+            var startMonth = UserSettings.Default.StartMonthIndex + 3;
             return new DateTime(startYear, startMonth, 11);
         }
 
@@ -845,7 +846,7 @@ namespace Zenmezo
 
             using (var u = new UnitOfWork())
             {
-                absenceReasonsExist = u.AbsenceReasons.Any();
+                absenceReasonsExist = u.AbsenceReasonRepository.GetAll().Any();
             }
 
             if (!absenceReasonsExist)
@@ -856,9 +857,9 @@ namespace Zenmezo
 
             // Without a configured password, the backup is copied right away and the stored
             // database password is cleared.
-            if (AppSettings.Instance.Password.IsEmpty())
+            if (string.IsNullOrEmpty(UnitOfWork.UiDatabasePassword))
             {
-                AppSettings.Instance.DbPassword = null;
+                UnitOfWork.DatabasePassword = UnitOfWork.CreateDatabasePassword(null);
                 ValidateUserAndCopyFile(fileName);
                 return;
             }
@@ -868,9 +869,9 @@ namespace Zenmezo
             {
                 // Only a matching password is stored as the database password before the copy. A
                 // mismatch shows a message and changes nothing.
-                if (AppSettings.Instance.Password == loginWindow.PasswordBox.Password)
+                if (UnitOfWork.UiDatabasePassword == loginWindow.Password)
                 {
-                    AppSettings.Instance.DbPassword = loginWindow.PasswordBox.Password;
+                    UnitOfWork.DatabasePassword = UnitOfWork.CreateDatabasePassword(loginWindow.Password);
                     ValidateUserAndCopyFile(fileName);
                 }
                 else
@@ -894,7 +895,7 @@ namespace Zenmezo
                 var result = DXMessageBox.Show(Texts.YouMustRestartZenmezoToSeeNewData, Texts.PleaseConfirm, MessageBoxButton.OK, MessageBoxImage.Information);
                 // The process exits after the copy, so the in-memory caches never see the restored
                 // data.
-                AppSettings.Instance.AppShutdown(0);
+                App.DoExitApplication(0);
             }
             catch (Exception ex)
             {
@@ -1266,7 +1267,7 @@ namespace Zenmezo
             {
                 // New tags are stored with IsDefault set to true. The message afterwards clears
                 // the tag caches so that the new tags appear.
-                noteTags.ToList().ForEach(tag => u.NoteTags.Add(tag));
+                noteTags.ToList().ForEach(tag => u.NoteTagRepository.Save(tag));
             }
 
             Messenger.Default.Send(new ZenmezoServíceNoteTagsChanged());

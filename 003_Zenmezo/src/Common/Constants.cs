@@ -11,6 +11,20 @@ namespace Zenmezo.Common
         /// </summary>
         public const double EPSILON = 0.0001;
 
+        // Registered names of TemplatedAdornerBehavior's dependency properties.
+        public const string ShowOnMouseOver = "ShowOnMouseOver";
+        public const string AdornerTemplateProperty = "AdornerTemplate";
+        public const string AdornerMarginProperty = "AdornerMargin";
+        public const string AdornerVisibleProperty = "AdornerVisible";
+
+        public static string AppName => Zenmezo.Properties.Settings.Default.Title;
+
+        // Texts of the synchronisation window.
+        public static string SYNCHRO => Resources.ResourceManager.GetString(nameof(SYNCHRO), Resources.Culture);
+        public static string SYNC_WITH_SERVER => Resources.ResourceManager.GetString(nameof(SYNC_WITH_SERVER), Resources.Culture);
+        public static string SYNC_EXPLANATION => Resources.ResourceManager.GetString(nameof(SYNC_EXPLANATION), Resources.Culture);
+        public static string SYNC_NOT_PROPERLY_SET => Resources.ResourceManager.GetString(nameof(SYNC_NOT_PROPERLY_SET), Resources.Culture);
+
         public const string OSlash = "Ø";
 
         #region non breaking spaces

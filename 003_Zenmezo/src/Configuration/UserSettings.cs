@@ -219,7 +219,7 @@ namespace Zenmezo.Configuration
         /// </summary>
         public static void Save()
         {
-            UserSettingsExtensions.SaveUserSettings(Default);
+            Services.UserSettingsService.SaveUserSettings(Default);
         }
 
         /// <summary>

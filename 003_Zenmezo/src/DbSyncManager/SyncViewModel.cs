@@ -12,7 +12,6 @@ using System.Windows.Media.Imaging;
 using DevExpress.Mvvm;
 using DevExpress.Xpf.Core;
 using Zenmezo.DataAccess;
-using Zenmezo.DataAccess.Localization;
 using Zenmezo.DataAccess.Messages;
 using Zenmezo.Dialogs;
 using Zenmezo.Theme.ProgressWindow;

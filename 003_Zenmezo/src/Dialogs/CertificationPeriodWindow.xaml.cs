@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.TextFormatting;
 
-using Zenmezo.Dialogs.Properties;
 using Zenmezo.ViewModels;
 
 using DevExpress.Xpf.Core;

@@ -45,11 +45,11 @@ namespace Zenmezo.Dialogs
 
             if (task != null)
             {
-                if (task.DueDate.HasValue)
+                if (task.StartTime.HasValue)
                 {
-                    dueDateEdit.DateTime = task.DueDate.Value;
+                    dueDateEdit.DateTime = task.StartTime.Value;
                 }
-                titleTextEdit.EditValue = task.Comment;
+                titleTextEdit.EditValue = task.Description;
                 finishedCheckEdit.IsChecked = task.Status == TaskStatus.Finished;
             }
 
@@ -115,13 +115,13 @@ namespace Zenmezo.Dialogs
             // as no due date.
             if (dueDateEdit.DateTime == DateTime.MinValue)
             {
-                oldTask.DueDate = null;
+                oldTask.StartTime = null;
             }
             else
             {
-                oldTask.DueDate = dueDateEdit.DateTime;
+                oldTask.StartTime = dueDateEdit.DateTime;
             }
-            oldTask.Comment = titleTextEdit.Text;
+            oldTask.Description = titleTextEdit.Text;
             // An indeterminate (null) check state counts as not finished and is saved as Open.
             var isFinished = finishedCheckEdit.IsChecked.GetValueOrDefault();
             oldTask.Status = isFinished ? TaskStatus.Finished : TaskStatus.Open;

@@ -12,8 +12,6 @@ using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Editors;
 using System.Windows.Forms;
 using Zenmezo.Converters;
-using Zenmezo.Data;
-using Zenmezo.Entities;
 using Zenmezo.Theme.ProgressWindow;
 using Zenmezo.ViewModels;
 using log4net;

@@ -7,7 +7,6 @@ using DevExpress.Mvvm;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.Messages;
-using Zenmezo.Messages.Creators;
 using Zenmezo.ViewModels;
 using System.Windows;
 using System.Windows.Controls;
@@ -201,7 +200,7 @@ namespace Zenmezo.Dialogs
                     pupilViewModels.AddRange(newRecords.Select(p =>
                     {
                         var pupil = new PupilViewModel(p);
-                        pupil.CourseViewModel = CourseViewModel;
+                        pupil.CurrentCourseViewModel = CourseViewModel;
                         return pupil;
                     }));
                 }
@@ -317,7 +316,7 @@ namespace Zenmezo.Dialogs
             {
                 // Read-only databases reject the insert before any pupil is collected or any
                 // worker is created.
-                Messenger.Default.Send(RestrictedActionMessageCreator.CreateWithMessage(MessageTexts.ActionNotAllowedInMiniDb));
+                Messenger.Default.Send(new RestrictedActionMessage(MessageTexts.ActionNotAllowedInMiniDb));
                 return;
             }
 

@@ -27,6 +27,11 @@ namespace Zenmezo.Dialogs
     /// </summary>
     public string Password => passwordBox.Password;
 
+    /// <summary>
+    /// The database file the user chose.
+    /// </summary>
+    public string DataBaseLocation => dataBaseLocationEdit.Text;
+
     private void LoginWindow_OnLoaded(object sender, RoutedEventArgs e)
     {
       // Focusing on Loaded lets the user type the password at once.

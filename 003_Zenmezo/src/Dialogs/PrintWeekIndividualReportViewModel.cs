@@ -5,13 +5,7 @@ using System.Windows;
 using System.Windows.Input;
 using DevExpress.Mvvm;
 using DevExpress.Xpf.Core;
-using JP.Common;
-using JP.Common.DB.DashboardManager;
 using Zenmezo.Common;
-using Zenmezo.Common.Helpers;
-using Zenmezo.Common.ReportHelpers.Mark;
-using Zenmezo.Common.Symbols;
-using Zenmezo.Management.ViewModels.Dashboard;
 using log4net;
 using Cyterix.Wpf.Mvvm;
 

@@ -7,7 +7,6 @@ using System.Windows;
 using DevExpress.Xpf.Core;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
-using Zenmezo.Utilities;
 using log4net;
 
 namespace Zenmezo.Dialogs

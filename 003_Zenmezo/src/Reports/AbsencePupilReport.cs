@@ -9,7 +9,6 @@ using Zenmezo.DataAccess.Entities;
 using Zenmezo.Extensions;
 using Zenmezo.ViewModels;
 
-using Zenmezo.Utils.Files;
 using Zenmezo.ViewModels.Absences;
 #endregion
 

@@ -6,7 +6,6 @@ using System.ComponentModel;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.Extensions;
 
-using Zenmezo.Utils.Files;
 using Zenmezo.ViewModels.Absences;
 using Zenmezo.ViewModels;
 

@@ -5,7 +5,6 @@ using System.Windows;
 using System.ComponentModel;
 using Zenmezo.DataAccess.Entities;
 
-using Zenmezo.Utils.Files;
 using Zenmezo.ViewModels.Absences;
 using Zenmezo.ViewModels;
 #endregion

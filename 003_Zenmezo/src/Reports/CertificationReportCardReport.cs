@@ -11,7 +11,6 @@ using Zenmezo.Utils.Marks;
 using Zenmezo.ViewModels;
 
 using Zenmezo.ViewModels.Marks;
-using Zenmezo.Utils.Files;
 using Zenmezo.Properties;
 
 #endregion

@@ -7,7 +7,6 @@ using System.Xml;
 
 using DevExpress.Xpf.Charts;
 
-using Core.Common.Extensions;
 
 using Zenmezo.Annotations;
 using Zenmezo.Common;

@@ -6,7 +6,6 @@ using System.Xml;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.Dialogs;
-using Zenmezo.Mvvm;
 using Zenmezo.Utils;
 using Zenmezo.Utils.Marks;
 using Zenmezo.ViewModels;

@@ -111,6 +111,68 @@ namespace Zenmezo.Reports
 			protected set => _saveAsFileNameSuggestion = value;
 		}
 
+		/// <summary>
+		/// Writes the report's data into MainDocument; each report type overrides it.
+		/// </summary>
+		public virtual void CreateXml()
+		{
+		}
+
+		/// <summary>
+		/// Copies the style sheet and images the report's XSLT refers to; ReportEngine.Print runs it
+		/// before every print.
+		/// </summary>
+		public virtual void Initialize()
+		{
+			LoadResources();
+		}
+
+		/// <summary>
+		/// Gives the report its scratch file names (unless it set them itself) and writes its XML.
+		/// </summary>
+		public virtual void LoadData()
+		{
+			if (InputXmlFilePath == null)
+			{
+				SetFilePaths(GetType().Name);
+			}
+			CreateXml();
+		}
+
+		/// <summary>
+		/// Embedded XSLT that turns this report's XML into HTML.
+		/// </summary>
+		public virtual string ReportXsltResourceName => "Zenmezo.Reports.Resources." + GetType().Name + ".xslt";
+
+		// What ReportEngine.Print reads.
+		public string PrintPreviewXmlFilePath => InputXmlFilePath;
+		public string PrintPreviewHtmlFilePath => OutputHtmlFilePath;
+		public string PrintPreviewPortraitPdfFilePath => OutputPortraitPdfFilePath;
+		public string PrintPreviewLandscapePdfFilePath => OutputLandscapePdfFilePath;
+		public string PrintPreviewReportStyleResourceName => ReportXsltResourceName;
+		public PageOrientation PrintPreviewReportPageOrientation => DefaultPageOrientation;
+		public string PrintPreviewSaveAsPath => SaveAsFileNameSuggestion;
+
+		public HtmlToPdfOptions ToHtmlToPdfOptions(PageOrientation pageOrientation) => GetHtmlToPdfOptions(pageOrientation);
+
+		private static string DateFormat => System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern;
+
+		/// <summary>
+		/// The given variables, plus every default whose key they do not set.
+		/// </summary>
+		private static Dictionary<string, string> MergeLeft(Dictionary<string, string> variables, Dictionary<string, string> defaults)
+		{
+			var merged = new Dictionary<string, string>(variables);
+			foreach (var pair in defaults)
+			{
+				if (!merged.ContainsKey(pair.Key))
+				{
+					merged.Add(pair.Key, pair.Value);
+				}
+			}
+			return merged;
+		}
+
 		public virtual string HeaderHtmlFormat => string.Empty;
 
 		public virtual float FooterHtmlPosition => 15;
@@ -270,7 +332,7 @@ namespace Zenmezo.Reports
 			if (name != string.Empty && value.HasValue)
 			{
 				XmlElement elem = MainDocument.CreateElement(name);
-				elem.InnerText = value.Value.ToString(App.DateFormat);
+				elem.InnerText = value.Value.ToString(DateFormat);
 				parentXmlElement.AppendChild(elem);
 				return elem;
 			}
@@ -369,7 +431,7 @@ namespace Zenmezo.Reports
 		{
 			// When no variables are given, the defaults are written as they stand.
 			Dictionary<string, string> mergedDictionary =
-				variables != null ? variables.MergeLeft(defaultVariables) : defaultVariables;
+				variables != null ? MergeLeft(variables, defaultVariables) : defaultVariables;
 
 			XmlElement variablesNode = MainDocument.CreateElement("Variables");
 			if (mergedDictionary != null)
@@ -410,11 +472,11 @@ namespace Zenmezo.Reports
 				// finds no record adds no node.
 				if (filterCriteria.CourseId.HasValue || filterCriteria.PupilId.HasValue)
 				{
-					using (UnitOfWork unitOfWork = Connection.CreateUnitOfWork())
+					using (UnitOfWork unitOfWork = new UnitOfWork())
 					{
 						if (filterCriteria.CourseId.HasValue)
 						{
-							var entity = unitOfWork.Courses.GetById(filterCriteria.CourseId.Value);
+							var entity = unitOfWork.CourseRepository.Get(filterCriteria.CourseId.Value);
 							if (entity != null)
 							{
 								_filteredCourseName = entity.Name;
@@ -432,10 +494,10 @@ namespace Zenmezo.Reports
 
 						if (filterCriteria.PupilId.HasValue)
 						{
-							var pupil = unitOfWork.Pupils.GetById(filterCriteria.PupilId.Value);
+							var pupil = unitOfWork.PupilRepository.Get(filterCriteria.PupilId.Value);
 							if (pupil != null)
 							{
-								_filteredPupilFullName = CorrectPupilFullName(pupil.Firstname, pupil.Lastname);
+								_filteredPupilFullName = CorrectPupilFullName(pupil.Lastname, pupil.Firstname);
 								XmlElement pupilNode = MainDocument.CreateElement("Pupil");
 								XmlElement pupilNodeName = MainDocument.CreateElement("Name");
 								XmlCDataSection pupilCDataName = MainDocument.CreateCDataSection(pupil.Lastname);
@@ -454,19 +516,19 @@ namespace Zenmezo.Reports
 			{
 				// DateRange is written only when at least one bound is set, and it holds only the
 				// bounds present.
-				if (filterCriteria.DateFrom != null || filterCriteria.DateTo != null)
+				if (filterCriteria.FromDate != null || filterCriteria.ToDate != null)
 				{
 					XmlElement dateRangeNode = MainDocument.CreateElement("DateRange");
-					if (filterCriteria.DateFrom != null)
+					if (filterCriteria.FromDate != null)
 					{
 						XmlElement dateRangeFrom = MainDocument.CreateElement("DateFrom");
-						dateRangeFrom.InnerText = filterCriteria.DateFrom.Value.ToString(App.DateFormat);
+						dateRangeFrom.InnerText = filterCriteria.FromDate.Value.ToString(DateFormat);
 						XmlNode dateTermNodeCDataFrom = dateRangeNode.AppendChild(dateRangeFrom);
 					}
-					if (filterCriteria.DateTo != null)
+					if (filterCriteria.ToDate != null)
 					{
 						XmlElement dateRangeTo = MainDocument.CreateElement("DateTo");
-						dateRangeTo.InnerText = filterCriteria.DateTo.Value.ToString(App.DateFormat);
+						dateRangeTo.InnerText = filterCriteria.ToDate.Value.ToString(DateFormat);
 						XmlNode dateTermNodeCDataTo = dateRangeNode.AppendChild(dateRangeTo);
 					}
 					XmlNode pageHeaderNodeCDataDateRange = pageHeaderNode.AppendChild(dateRangeNode);
@@ -484,8 +546,8 @@ namespace Zenmezo.Reports
 			{
 				XmlElement variableNode = MainDocument.CreateElement("variable");
 				variableNode.SetAttribute("name", hideFullName.ToString());
-				defaultVariables.Add("name", Properties.Settings.Default.FullName);
-				defaultVariables.Add("prename", Properties.Settings.Default.FirstName);
+				defaultVariables["name"] = Properties.Settings.Default.FullName;
+				defaultVariables["prename"] = Properties.Settings.Default.FirstName;
 				XmlNode variableNodeFooter = pageFooterNode.AppendChild(variableNode);
 			}
 			return pageFooterNode;

@@ -11,7 +11,6 @@ using System.Xml.Xsl;
 using DevExpress.Mvvm;
 using EO.Base;
 using EO.Pdf;
-using JumpLinks.Resources;
 using Zenmezo.DataAccess;
 using Singletons;
 using log4net;

@@ -5,13 +5,8 @@ using System.Xml;
 using System.Windows;
 using System.Windows.Controls;
 using System.Printing;
-using Zenmezo.BusinessRules;
-using Zenmezo.BusinessRules.ExtensionMethods;
 using Zenmezo.DataAccess;
-using Zenmezo.DataAccess.ExtensionMethods;
-using Zenmezo.ViewModels.Agendas;
 using Zenmezo.ViewModels.WeekScheduler;
-using Zenmezo.CustomControls.Printing;
 
 namespace Zenmezo.Reports
 {

@@ -7,7 +7,6 @@ using Zenmezo.Helpers;
 using Zenmezo.ViewModels;
 using Zenmezo.ViewModels.WeekScheduler;
 using Zenmezo.DataAccess.Entities;
-using PageOrientation = Zenmezo.Enums.PageOrientation;
 
 namespace Zenmezo.Reports
 {
@@ -15,7 +14,7 @@ namespace Zenmezo.Reports
     {
         #region Private Fields
 
-        private readonly WeekSchedulerReportFilterCriteria reportFilter;
+        private readonly FilterCriteriaBase reportFilter;
         private PageOrientation defaultPageOrientation;
         private bool showNotes;
         private IEnumerable<ScheduleItem> _scheduleItems;
@@ -28,7 +27,7 @@ namespace Zenmezo.Reports
 
         #region Constructors
 
-        public WeekSchedulerReportIndividual(WeekSchedulerViewModel weekSchedulerViewModel,WeekSchedulerReportFilterCriteria weekSchedulerReportFilterCriteria, bool showNotes, WeekSchedulerFilter weekSchedulerFilter, bool isColored = false, bool showTimes = false)
+        public WeekSchedulerReportIndividual(WeekSchedulerViewModel weekSchedulerViewModel,FilterCriteriaBase weekSchedulerReportFilterCriteria, bool showNotes, WeekSchedulerFilter weekSchedulerFilter, bool isColored = false, bool showTimes = false)
         {
             reportFilter = weekSchedulerReportFilterCriteria;
             this.showNotes = showNotes;

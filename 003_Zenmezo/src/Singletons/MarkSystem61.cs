@@ -1,9 +1,7 @@
 using DevExpress.Xpf.Charts;
 using Zenmezo.Common;
 using Zenmezo.DataAccess.Entities;
-using Zenmezo.Utils.Exceptions;
 using Zenmezo.Utils.Marks;
-using SynLicense.Common.Utils;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -13,9 +13,7 @@ using DevExpress.Xpf.Grid;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.Messages;
-using Zenmezo.Tools;
 using Zenmezo.ViewModels;
-using Zenmezo.ViewModels.Extensions;
 using Zenmezo.Views;
 using Task = Zenmezo.DataAccess.Entities.Task;
 
@@ -178,8 +176,8 @@ namespace Singletons
             var task = new Task
             {
                 Status = Status ? TaskStatus.Done : TaskStatus.ToDo,
-                Date = Date,
-                Comment = Comment
+                StartTime = Date,
+                Description = Comment
             };
 
             var taskListed = task.GetDefaultTaskListItem();
@@ -206,7 +204,7 @@ namespace Singletons
                 PupilViewModel currentPupil = null;
                 if (currentCourse != null)
                 {
-                    currentPupil = currentCourse.SelectedPupil;
+                    currentPupil = currentCourse.CurrentPupilViewModel;
                     // Without a selected pupil, or under the all-courses item, the task date
                     // becomes today.
                     if (currentPupil == null || currentCourse.IsAllCourse)
@@ -261,11 +259,11 @@ namespace Singletons
         {
             var row = RowControls.Keys.FirstOrDefault(model => model.CanAddTask());
             if (Equals(row, null))
-                return HidingNewRow.NothingToAdd;
+                return HidingNewRow.Null;
 
             row.AddTask(false);
             row.ResetInput();
-            return HidingNewRow.TaskAdded;
+            return HidingNewRow.Save;
         }
 
         #endregion AddTaskCommand

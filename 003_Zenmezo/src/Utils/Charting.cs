@@ -1,5 +1,4 @@
 using DevExpress.Xpf.Charts;
-using Cyterix.Wpf.Mvvm.Annotations;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -35,6 +35,21 @@ namespace Zenmezo.Utils
         public static readonly BitmapImage CourseLargeImage =
             new BitmapImage(new Uri("pack://application:,,,/Zenmezo;component/Images/Lesson_32x32.png", UriKind.RelativeOrAbsolute));
 
+        /// <summary>
+        /// Gives the image of a TestSetType; the parameter "Large" asks for the 32x32 set.
+        /// </summary>
+        public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
+        {
+            bool large = parameter as string == "Large";
+            switch (value as DataAccess.Entities.TestSetType?)
+            {
+                case DataAccess.Entities.TestSetType.Single: return large ? SingleLargeImage : SingleSmallImage;
+                case DataAccess.Entities.TestSetType.Group: return large ? GroupLargeImage : GroupSmallImage;
+                case DataAccess.Entities.TestSetType.Course: return large ? CourseLargeImage : CourseSmallImage;
+                default: return null;
+            }
+        }
+
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
         {
             throw new NotImplementedException();

@@ -20,13 +20,13 @@ namespace Zenmezo.ViewModels
         /// </summary>
         public AbsenceFilterCriteria(AbsenceFilterCriteria absenceFilterCriteria) : this()
         {
-            this.UserName = absenceFilterCriteria.UserName;
-            this.UserGroupIds = absenceFilterCriteria.UserGroupIds;
+            this.PupilId = absenceFilterCriteria.PupilId;
+            this.CourseId = absenceFilterCriteria.CourseId;
             this.AbsenceUnits = absenceFilterCriteria.AbsenceUnits;
             this.ExcusedTypes = absenceFilterCriteria.ExcusedTypes;
             this.AbsenceReasons = absenceFilterCriteria.AbsenceReasons;
-            this.RangeType = absenceFilterCriteria.RangeType;
-            this.ApplyAttendanceFilter = absenceFilterCriteria.ApplyAttendanceFilter;
+            this.FromDate = absenceFilterCriteria.FromDate;
+            this.ToDate = absenceFilterCriteria.ToDate;
         }
 
         public List<AbsenceUnitFilterItem> AbsenceUnits { get; set; }

@@ -9,7 +9,7 @@ using System.Windows.Threading;
 using DevExpress.Mvvm;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.Messages;
-using Zenmezo.Messages.Base;
+using Cyterix.Wpf.Mvvm.ViewModels;
 using Zenmezo.Utils;
 using Zenmezo.Utils.Marks;
 using log4net;
@@ -93,7 +93,7 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
         {
             if (certificationItemConfigCache != null) return certificationItemConfigCache;
 
-            using var unitOfWork = GetUnitOfWork();
+            using var unitOfWork = new UnitOfWork();
             certificationItemConfigCache = unitOfWork.CertificationItems.Find(Entity, Entity.EntityOperationStatus).ToList();
 
             return certificationItemConfigCache;
@@ -106,7 +106,7 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
         {
             if (pupils == null)
             {
-                var list = App.UnitOfWork.GetPupilsByCourse(Entity);
+                var list = new UnitOfWork().PupilRepository.GetPupilsOfCourse(Entity.Id);
                 pupils = new ObservableCollection<PupilViewModel>(
                     list.Where(pupil => pupil.EntityState != EntityState.Deleted)
                         .Select(CreatePupilViewModel));
@@ -116,7 +116,7 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
         }
     }
 
-    public List<PupilViewModel> SelectedPupils => Pupils.Where(p => p.Selected).ToList();
+    public List<PupilViewModel> SelectedPupils => Pupils.Where(p => p.IsChecked).ToList();
 
     public bool ShowArchivedPupils
     {
@@ -150,8 +150,8 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
 
         RaisePropertyChanged(nameof(SortedPupils));
 
-        if (PupilsView != null)
-            PupilsView.Refresh();
+        if (SortedPupils != null)
+            SortedPupils.Refresh();
     }
 
     public void SelectPupil(PupilViewModel? currentItem = null)
@@ -160,7 +160,7 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
         // is found, the first sorted pupil is used, and if there are none the selection becomes
         // null.
         if (currentItem != null)
-            currentItem = Pupils.FirstOrDefault(v => v.Id == currentItem.Id);
+            currentItem = Pupils.FirstOrDefault(v => v.Entity.Id == currentItem.Entity.Id);
 
         if (currentItem == null)
             if (SortedPupils.Count > 0)
@@ -180,10 +180,10 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
             // A sort is added only if the setting parses as a ListSortDirection. Last name is the
             // primary key and first name the secondary key.
             if (Enum.TryParse(Properties.Settings.Default.SortPupilsBy, out ListSortDirection result))
-                sortedPupilList.SortDescriptions.Add(new SortDescription(nameof(PupilViewModel.Lastname), result));
+                sortedPupilList.SortDescriptions.Add(new SortDescription(nameof(PupilViewModel.LastName), result));
 
             if (Enum.TryParse(Properties.Settings.Default.SegundoSortPupilsBy, out ListSortDirection result2))
-                sortedPupilList.SortDescriptions.Add(new SortDescription(nameof(PupilViewModel.Firstname), result2));
+                sortedPupilList.SortDescriptions.Add(new SortDescription(nameof(PupilViewModel.Name), result2));
 
             if (ShowArchivedPupils == false)
                 sortedPupilList.Filter = IsPupilVisible;
@@ -281,7 +281,7 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
 
     internal void OnCurrentPupilPropertyChanged(object? sender, PropertyChangedEventArgs e)
     {
-        if (e.PropertyName == nameof(PupilViewModel.Selected) ||
+        if (e.PropertyName == nameof(PupilViewModel.IsChecked) ||
             e.PropertyName == nameof(PupilViewModel.IsGoalJumperCompetition))
             RefreshCommandStates();
     }
@@ -291,7 +291,7 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
         // Teachers are queried again on every read, and the stored field is replaced each time.
         get
         {
-            using (var uow = GetUnitOfWork())
+            using (var uow = new UnitOfWork())
             {
                 var repo = uow.Teachers.GetAll()
                     .Where(IsCourseTeacher).Select(t => new TeacherViewModel(t));

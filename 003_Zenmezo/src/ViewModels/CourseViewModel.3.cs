@@ -17,7 +17,7 @@ namespace Zenmezo.ViewModels
 	using System.Windows.Threading;
 	using Messages;
 	using System.Collections;
-	using Resources;
+	using Cyterix.Wpf.Mvvm.ViewModels;
 	using System.Collections.Concurrent;
 	using Extensions;
 	using Singletons;
@@ -29,6 +29,8 @@ namespace Zenmezo.ViewModels
 		public Uri Icon => new Uri("pack://application:,,,/Icons/student-gray-stroke.ico", UriKind.Absolute);
 
 		public ICommand CloseCommand { get => closeCommand; private set => closeCommand = value; }
+
+		public DelegateCommand<IWorkspaceView> PrintCommand => null;
 
 		public ICommand SaveCommand
 		{
@@ -46,27 +48,27 @@ namespace Zenmezo.ViewModels
 			// course-wide absences are saved. Either step is skipped when its view model is null.
 			if (IsPersonView)
 			{
-				PupilViewModel pupilViewModel = PupilVm;
+				PupilViewModel pupilViewModel = CurrentPupilViewModel;
 				pupilViewModel?.AbsencesVm?.SaveSuspend();
 			}
 			else
 			{
-				CourseAbsencesViewModel absencesViewModel = CourseAbsencesVm;
+				CourseAbsencesViewModel absencesViewModel = AbsencesVM;
 				absencesViewModel?.SaveSuspend();
 			}
 
 			// The course is written only when it is dirty and has a non-empty LogoURL.
-			// SetDirty(false) runs only on that path, so otherwise the view model stays dirty.
-			if (Dirty)
+			// IsModified = false runs only on that path, so otherwise the view model stays dirty.
+			if (IsModified)
 			{
 				if (!string.IsNullOrEmpty(Course.LogoURL))
 				{
-					if (Dirty)
+					if (IsModified)
 					{
-						using (UnitOfWork unitOfWork = DataAccessService.CreateUnitOfWork())
+						using (UnitOfWork unitOfWork = new UnitOfWork())
 						{
 							unitOfWork.CourseRepository.Update(Course);
-							SetDirty(false);
+							IsModified = false;
 						}
 					}
 				}
@@ -74,7 +76,7 @@ namespace Zenmezo.ViewModels
 
 			// Statistics are refreshed on every Save, even when nothing was written, and only
 			// while a main view model exists.
-			using (UnitOfWork unitOfWork = DataAccessService.CreateUnitOfWork())
+			using (UnitOfWork unitOfWork = new UnitOfWork())
 			{
 				if (ViewModelLocator.Main != null)
 					ViewModelLocator.Main.UpdateStatistics(unitOfWork);
@@ -83,14 +85,14 @@ namespace Zenmezo.ViewModels
 			foreach (TeacherViewModel teacher in Teachers)
 				MessengerService.SendSettingChangingMessage(teacher);
 
-			if (PupilVm != null)
-				MessengerService.SendSettingChangingMessage(PupilVm);
+			if (CurrentPupilViewModel != null)
+				MessengerService.SendSettingChangingMessage(CurrentPupilViewModel);
 		}
 
 		public override void RefreshItem()
 		{
-			using (UnitOfWork unitOfWork = DataAccessService.CreateUnitOfWork())
-				Entity = unitOfWork.CourseRepository.FindAll().FirstOrDefault(o => o.Id == Course.Id);
+			using (UnitOfWork unitOfWork = new UnitOfWork())
+				Entity = unitOfWork.CourseRepository.GetAll().FirstOrDefault(o => o.Id == Course.Id);
 		}
 
 		public bool Closed { get => closed; set => closed = value; }
@@ -103,9 +105,9 @@ namespace Zenmezo.ViewModels
 
 		public void UpdateStatistics()
 		{
-			OnPropertyChanged(nameof(GenderItemList));
-			OnPropertyChanged(nameof(NewPupilGenderItem));
-			OnPropertyChanged(nameof(NewPupilLastName));
+			RaisePropertyChanged(nameof(GenderItemList));
+			RaisePropertyChanged(nameof(NewPupilGenderItem));
+			RaisePropertyChanged(nameof(NewPupilLastName));
 		}
 
 		private void AddPupil()
@@ -134,26 +136,26 @@ namespace Zenmezo.ViewModels
 
 			// The pupil and its course link are added through the same unit of work. The in-memory
 			// lists below are updated only after that unit is disposed.
-			using (UnitOfWork unitOfWork = DataAccessService.CreateUnitOfWork())
+			using (UnitOfWork unitOfWork = new UnitOfWork())
 			{
 				pupil = new Pupil();
-				pupil.FirstName = NewPupilName;
+				pupil.Name = NewPupilName;
 				pupil.LastName = NewPupilLastName;
 				// The gender comes from the selected GenderItem's Id, cast directly to Gender, so
 				// item Ids must match the enum values.
-				pupil.Gender = (Gender)NewPupilGenderItem.Id;
+				pupil.Gender = (Gender)NewPupilGenderItem.Gender;
 				unitOfWork.PupilRepository.Add(pupil);
 
 				courseToPupil = new CourseToPupil(Course, pupil);
 				unitOfWork.CourseToPupilRepository.Add(courseToPupil);
 			}
-			ZenmezoService.Instance.ActivePupils.Add(pupil);
-			ZenmezoService.Instance.CourseToPupilList.Add(courseToPupil);
+			ZenmezoService.Instance.AllActivePupils.Add(pupil);
+			ZenmezoService.Instance.AllCoursesToPupils.Add(courseToPupil);
 
 			Messenger.Default.Send(new ZenmezoServíceActiveItemsChanged());
 
-			PupilViewModel pupilViewModel = new PupilViewModel(pupil) { CourseVm = this };
-			CoursePupils.Add(pupilViewModel);
+			PupilViewModel pupilViewModel = new PupilViewModel(pupil) { CurrentCourseViewModel = this };
+			Pupils.Add(pupilViewModel);
 
 			// Eingabefelder zurücksetzen & Messages
 			NewPupilName = string.Empty;
@@ -167,7 +169,7 @@ namespace Zenmezo.ViewModels
 			Messenger.Default.Send(new ZenmezoServíceActiveItemsChanged());
 		}
 
-		public IEnumerable<GenderItem> GenderItemList => ZenmezoService.Instance.GenderItems;
+		public IEnumerable<GenderItem> GenderItemList => ZenmezoService.Instance.GenderItemList;
 
 		public string NewPupilLastName
 		{
@@ -179,9 +181,9 @@ namespace Zenmezo.ViewModels
 				if (displayName == value)
 					return;
 
-				SetDirty(true);
+				IsModified = true;
 				displayName = value;
-				OnPropertyChanged(() => NewPupilLastName);
+				RaisePropertyChanged(() => NewPupilLastName);
 			}
 		}
 
@@ -193,9 +195,9 @@ namespace Zenmezo.ViewModels
 				if (newPupilName == value)
 					return;
 
-				SetDirty(true);
+				IsModified = true;
 				newPupilName = value;
-				OnPropertyChanged(() => NewPupilName);
+				RaisePropertyChanged(() => NewPupilName);
 			}
 		}
 
@@ -203,16 +205,16 @@ namespace Zenmezo.ViewModels
 		{
 			// Single throws unless exactly one GenderItem has the Id of defaultGender. An empty or
 			// duplicated gender list breaks this getter.
-			get => GenderItemList.Single(o => o.Id == (int)defaultGender);
+			get => GenderItemList.Single(o => o.Gender == (int)defaultGender);
 			set
 			{
 				// Assigning null throws here, because value.Id is read before any check.
-				if (defaultGender == (Gender)value.Id)
+				if (defaultGender == (Gender)value.Gender)
 					return;
 
-				SetDirty(true);
-				defaultGender = (Gender)value.Id;
-				OnPropertyChanged("NewPupilGenderItem");
+				IsModified = true;
+				defaultGender = (Gender)value.Gender;
+				RaisePropertyChanged("NewPupilGenderItem");
 			}
 		}
 
@@ -228,15 +230,15 @@ namespace Zenmezo.ViewModels
 
 		private void ImportPupilsFromClipboard()
 		{
-			if (PupilVm != null)
-				MessengerService.SendSettingChangingMessage(PupilVm);
+			if (CurrentPupilViewModel != null)
+				MessengerService.SendSettingChangingMessage(CurrentPupilViewModel);
 
 			ImportPupilsWindow window = new ImportPupilsWindow(this);
 			window.Owner = Application.Current.MainWindow;
 			window.ShowDialog();
 			// Pupil lists are reloaded only when the import window reports that pupils were
 			// imported. Closing it without importing leaves them as they are.
-			if (window.PupilsImported)
+			if (window.ArePupilsImported)
 			{
 				Messenger.Default.Send(new ZenmezoServícePupilsChanged());
 				ResetPupils();
@@ -266,7 +268,7 @@ namespace Zenmezo.ViewModels
 
 		private void InsertPupils()
 		{
-			InsertPupilsWindow window = new InsertPupilsWindow(ViewModelLocator.Main, Course, CoursePupils);
+			InsertPupilsWindow window = new InsertPupilsWindow(ViewModelLocator.Main, Course, Pupils);
 			window.Owner = Application.Current.MainWindow;
 			bool? saved = window.ShowDialog();
 			// ShowDialog can return null or false. Only an explicit true reloads the pupils.
@@ -329,9 +331,9 @@ namespace Zenmezo.ViewModels
 
 		private void SetAllPupilsSelected(bool value)
 		{
-			if (CoursePupils != null)
-				foreach (PupilViewModel viewModel in CoursePupils)
-					viewModel.Selected = value;
+			if (Pupils != null)
+				foreach (PupilViewModel viewModel in Pupils)
+					viewModel.IsChecked = value;
 		}
 
 		public DelegateCommand UndoArchivePupilsCommand
@@ -346,12 +348,12 @@ namespace Zenmezo.ViewModels
 
 		private void UndoArchivePupils()
 		{
-			if (ArchivedPupils == null)
+			if (Pupils == null)
 				return;
 
 			// With exactly one archived pupil the singular wait text is chosen; otherwise the
 			// plural one is used, based on the whole list, not only the selected pupils.
-			string messageText = ArchivedPupils.Count == 1 ? MessagesResources.PleaseWaitActionSingular : MessagesResources.PleaseWaitActionPlural;
+			string messageText = Pupils.Count == 1 ? MessagesResources.PleaseWaitActionSingular : MessagesResources.PleaseWaitActionPlural;
 			Messenger.Default.Send(new WaitingMessageContext(messageText));
 
 			BackgroundWorker backgroundWorker = new BackgroundWorker();
@@ -373,10 +375,10 @@ namespace Zenmezo.ViewModels
 		/// </summary>
 		private bool CanUndoArchivePupils()
 		{
-			if (ArchivedPupils == null || ArchivedPupils.Count == 0)
+			if (Pupils == null || Pupils.Count == 0)
 				return false;
 
-			return ArchivedPupils.Any(o => o.Selected);
+			return Pupils.Any(o => o.Selected);
 		}
 
 		/// <summary>

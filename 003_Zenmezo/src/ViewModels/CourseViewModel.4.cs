@@ -1,12 +1,6 @@
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid;
 using DevExpress.Xpf.Printing;
-using Zenmezo.BusinessLogic.Messages;
-using Zenmezo.BusinessLogic.Actions;
-using Zenmezo.BusinessLogic.Comparers;
-using Zenmezo.BusinessLogic.Controllers;
-using Zenmezo.BusinessLogic.Topics;
-using Zenmezo.BusinessLogic.ViewModels.Helpers;
 using Zenmezo.DataAccess.Entities;
 using log4net;
 using System;
@@ -18,16 +12,11 @@ using System.Windows.Input;
 using DevExpress.Mvvm;
 using DevExpress.Xpf.Printing;
 using DevExpress.XtraPrinting;
-using Zenmezo.BusinessLogic.Models.Grid;
-using Zenmezo.BusinessLogic.ViewModels.SubViewModels;
-using Zenmezo.BusinessLogic.WorkSpaceViewModels;
-using Zenmezo.Common.Additions;
-using Zenmezo.DataAccess.Types;
 using Zenmezo.Reports;
 using Zenmezo.Views;
 using Singletons;
 using DXMB = DevExpress.Xpf.Core.DXMessageBox;
-using DO = Zenmezo.DataAccess.Objects;
+using Cyterix.Wpf.Mvvm.ViewModels;
 using Zenmezo.Views;
 
 namespace Zenmezo.ViewModels
@@ -71,8 +60,8 @@ namespace Zenmezo.ViewModels
     private bool HasSelectedPupil()
     {
       // A new, unsaved pupil does not count as selected.
-      if (PupilSelected != null)
-        return !PupilSelected.IsNew;
+      if (CurrentPupilViewModel != null)
+        return !CurrentPupilViewModel.IsNew;
       return false;
     }
 
@@ -112,7 +101,7 @@ namespace Zenmezo.ViewModels
 
     private bool CanDeletePupil()
     {
-      return PupilSelected != null;
+      return CurrentPupilViewModel != null;
     }
     #endregion Events
 
@@ -129,13 +118,13 @@ namespace Zenmezo.ViewModels
       }
       else
       {
-        switch (PupilSelected.PupilTab)
+        switch (CurrentPupilViewModel.CurrentTabIndexAsEnum)
         {
           case PupilViewModel.PupilTabIndex.TaskTab:
             {
               // The selection is cleared first, so the add starts from an empty task rather than
               // editing the current one.
-              PupilSelected.SelectedTask = null;
+              CurrentPupilViewModel.SelectedTask = null;
               // The first add on an unlocked task tab only locks the tab for input. A later add,
               // with the tab already locked, commits the new row through the first row control
               // whose window allows adding. First throws if no such control exists.
@@ -151,7 +140,7 @@ namespace Zenmezo.ViewModels
             }
           case PupilViewModel.PupilTabIndex.NoteTab:
             {
-              PupilSelected.SelectedNote = null;
+              CurrentPupilViewModel.SelectedNote = null;
               // The same two-step pattern as the task tab. The early return keeps the first press
               // from also saving a note.
               if (!TabItemIsLocked(globalCourseView.PupilViewControl.NoteTabItem))
@@ -160,24 +149,24 @@ namespace Zenmezo.ViewModels
                 return;
               }
 
-              (from a in NewNoteRowViewModel.instances.Keys where a.NoteView.AllowAddNote select a).First().SaveNote(true);
+              (from a in NewNoteRowViewModel.Instances.Keys where a.NoteView.AllowAddNote select a).First().SaveNote(true);
               break;
             }
           case PupilViewModel.PupilTabIndex.AbsenceTab:
             {
               // Absence and marks adds go through CanExecute, so pressing add here does nothing
               // when the sub-view refuses it.
-              if (PupilSelected.AbsenceViewModel != null && PupilSelected.AbsenceViewModel.AddCommand.CanExecute(null))
+              if (CurrentPupilViewModel.AbsencesViewModel != null && CurrentPupilViewModel.AbsencesViewModel.AddCommand.CanExecute(null))
               {
-                PupilSelected.AbsenceViewModel.AddCommand.Execute(null);
+                CurrentPupilViewModel.AbsencesViewModel.AddCommand.Execute(null);
               }
               break;
             }
           case PupilViewModel.PupilTabIndex.MarksTab:
             {
-              if (PupilSelected.CourseMarks.TestSetCommand.CanExecute(null))
+              if (CurrentPupilViewModel.PupilMarksViewModel.TestSetCommand.CanExecute(null))
               {
-                PupilSelected.CourseMarks.TestSetCommand.Execute(null);
+                CurrentPupilViewModel.PupilMarksViewModel.TestSetCommand.Execute(null);
               }
               break;
             }
@@ -269,7 +258,7 @@ namespace Zenmezo.ViewModels
       // Derived here rather than bound directly, so the marks-tab flag follows the selected
       // pupil's open tab each time command states are refreshed; it is false whenever no pupil is
       // selected.
-      IsMarksTabVisible = PupilSelected != null && PupilSelected.PupilTab == PupilViewModel.PupilTabIndex.MarksTab;
+      IsMarksTabVisible = CurrentPupilViewModel != null && CurrentPupilViewModel.CurrentTabIndexAsEnum == PupilViewModel.PupilTabIndex.MarksTab;
       RaisePropertyChanged(nameof(IsDeleteCommandVisible));
     }
 
@@ -298,7 +287,7 @@ namespace Zenmezo.ViewModels
     {
       // Callers rely on CanAddSingleTestSet having checked PupilSelected and CourseMarks, because
       // this method does not check them.
-      PupilSelected.CourseMarks.TestSetCommand.Execute(null);
+      CurrentPupilViewModel.PupilMarksViewModel.TestSetCommand.Execute(null);
     }
 
     private bool CanAddSingleTestSet()
@@ -306,9 +295,9 @@ namespace Zenmezo.ViewModels
       // The checks run left to right and stop at the first failure, so PupilSelected and
       // CourseMarks are tested before TestSetCommand is read. Subjects must contain at least one
       // subject for which IsSubjectOfCourse holds.
-      if (!IsMarksTabVisible || !SubjectsProvider.Instance.Subjects.Where(IsSubjectOfCourse).Any() || PupilSelected == null || PupilSelected.CourseMarks == null)
+      if (!IsMarksTabVisible || !SubjectsProvider.Instance.Subjects.Where(IsSubjectOfCourse).Any() || CurrentPupilViewModel == null || CurrentPupilViewModel.PupilMarksViewModel == null)
         return false;
-      return PupilSelected.CourseMarks.TestSetCommand.CanExecute(null);
+      return CurrentPupilViewModel.PupilMarksViewModel.TestSetCommand.CanExecute(null);
     }
 
     #endregion AddSingleTestSetCommand
@@ -327,16 +316,16 @@ namespace Zenmezo.ViewModels
 
     private void AddCourseTestSet()
     {
-      PupilSelected.CourseMarks.CourseTestSetCommand.Execute(null);
+      CurrentPupilViewModel.PupilMarksViewModel.CourseTestSetCommand.Execute(null);
     }
 
     private bool CanAddCourseTestSet()
     {
       // This mirrors CanAddSingleTestSet but needs at least one subject for which
       // IsSubjectNotOfCourse holds, so the two test set commands depend on opposite subject sets.
-      if (!IsMarksTabVisible || !SubjectsProvider.Instance.Subjects.Where(IsSubjectNotOfCourse).Any() || PupilSelected == null || PupilSelected.CourseMarks == null)
+      if (!IsMarksTabVisible || !SubjectsProvider.Instance.Subjects.Where(IsSubjectNotOfCourse).Any() || CurrentPupilViewModel == null || CurrentPupilViewModel.PupilMarksViewModel == null)
         return false;
-      return PupilSelected.CourseMarks.CourseTestSetCommand.CanExecute(null);
+      return CurrentPupilViewModel.PupilMarksViewModel.CourseTestSetCommand.CanExecute(null);
     }
     #endregion AddCourseTestSetCommand
   }

@@ -1,5 +1,5 @@
 using Zenmezo.Common;
-using Zenmezo.Common.Mvvm;
+using Cyterix.Wpf.Mvvm.ViewModels;
 using Zenmezo.DataAccess.Entities;
 using Singletons;
 using System;
@@ -21,12 +21,12 @@ namespace Zenmezo.ViewModels
             if (IsNewItem)
                 return NewEntity.EditCommand.CanExecute(null);
 
-            if (CurrentPupil == null || globalCourseView == null)
+            if (CurrentPupilViewModel == null || globalCourseView == null)
                 return ConstantPool.ReadInt32(3720) != 0;
 
             // An unknown tab index throws here rather than disabling the command, so a new
             // PupilTabIndex value must be added to every Can method switch.
-            switch (CurrentPupil.TabIndex)
+            switch (CurrentPupilViewModel.CurrentTabIndexAsEnum)
             {
                 case PupilViewModel.PupilTabIndex.TaskTab:
                     // While the task grid is visible, editing is allowed only if at least one task
@@ -39,15 +39,15 @@ namespace Zenmezo.ViewModels
                     // Same rule for notes: while the note grid is visible, editing needs at least
                     // one eligible note row.
                     if (globalCourseView.PupilViewControl.noteGrid.IsVisible)
-                        return NewNoteRowViewModel.instances.Keys.Any(IsCandidateEligible);
+                        return NewNoteRowViewModel.Instances.Keys.Any(IsCandidateEligible);
                     return ConstantPool.ReadInt32(3728) != 0;
                 case PupilViewModel.PupilTabIndex.AbsenceTab:
                     // The absence grid parent may not exist yet. In that case a pooled flag
                     // decides instead of the grid's edit command.
-                    if (CurrentPupil.AbsenceGridParent != null) return CurrentPupil.AbsenceGridParent.EditCommand.CanExecute(null);
+                    if (CurrentPupilViewModel.AbsencesViewModel != null) return CurrentPupilViewModel.AbsencesViewModel.EditCommand.CanExecute(null);
                     else return ConstantPool.ReadInt32(3732) != 0;
                 case PupilViewModel.PupilTabIndex.MarksTab:
-                    return CurrentPupil.CurrentMarkScreen.EditMarkCommand.CanExecute(null);
+                    return CurrentPupilViewModel.PupilMarksViewModel.EditMarkCommand.CanExecute(null);
                 default:
                     throw new Exception();
             }
@@ -72,7 +72,7 @@ namespace Zenmezo.ViewModels
         {
             if (IsNewItem) return;
 
-            switch (CurrentPupil.TabIndex)
+            switch (CurrentPupilViewModel.CurrentTabIndexAsEnum)
             {
                 case PupilViewModel.PupilTabIndex.TaskTab:
                     break;
@@ -83,8 +83,8 @@ namespace Zenmezo.ViewModels
                 case PupilViewModel.PupilTabIndex.MarksTab:
                     // Only the marks tab forwards the edit. CanExecute is checked again here
                     // because the inner command's state can change after this command was enabled.
-                    if (CurrentPupil.CurrentMarkScreen.EditCommand.CanExecute(null))
-                        CurrentPupil.CurrentMarkScreen.EditCommand.Execute(null);
+                    if (CurrentPupilViewModel.PupilMarksViewModel.EditCommand.CanExecute(null))
+                        CurrentPupilViewModel.PupilMarksViewModel.EditCommand.Execute(null);
                     break;
                 default:
                     throw new Exception();
@@ -100,10 +100,10 @@ namespace Zenmezo.ViewModels
             if (IsNewItem)
                 return ConstantPool.ReadInt32(3736) != 0;
 
-            if (CurrentPupil == null || globalCourseView == null)
+            if (CurrentPupilViewModel == null || globalCourseView == null)
                 return ConstantPool.ReadInt32(3740) != 0;
 
-            switch (CurrentPupil.TabIndex)
+            switch (CurrentPupilViewModel.CurrentTabIndexAsEnum)
             {
                 case PupilViewModel.PupilTabIndex.TaskTab:
                     return ConstantPool.ReadInt32(3744) != 0;
@@ -112,7 +112,7 @@ namespace Zenmezo.ViewModels
                 case PupilViewModel.PupilTabIndex.AbsenceTab:
                     return ConstantPool.ReadInt32(3752) != 0;
                 case PupilViewModel.PupilTabIndex.MarksTab:
-                    return CurrentPupil.CurrentMarkScreen.EditCommand.CanExecute(null);
+                    return CurrentPupilViewModel.PupilMarksViewModel.EditCommand.CanExecute(null);
                 default:
                     throw new Exception();
             }
@@ -147,25 +147,25 @@ namespace Zenmezo.ViewModels
 
             // This switch has no default, so an unknown tab does nothing here, whereas the Can
             // methods throw for one.
-            switch (CurrentPupil.TabIndex)
+            switch (CurrentPupilViewModel.CurrentTabIndexAsEnum)
             {
                 case PupilViewModel.PupilTabIndex.TaskTab:
-                    if (CurrentPupil.RemoveTaskCommand.CanExecute(null))
-                        CurrentPupil.RemoveTaskCommand.Execute(null);
+                    if (CurrentPupilViewModel.RemoveTaskCommand.CanExecute(null))
+                        CurrentPupilViewModel.RemoveTaskCommand.Execute(null);
                     break;
                 case PupilViewModel.PupilTabIndex.NoteTab:
-                    if (CurrentPupil.RemoveNoteCommand.CanExecute(null))
-                        CurrentPupil.RemoveNoteCommand.Execute(null);
+                    if (CurrentPupilViewModel.RemoveNoteCommand.CanExecute(null))
+                        CurrentPupilViewModel.RemoveNoteCommand.Execute(null);
                     break;
                 case PupilViewModel.PupilTabIndex.AbsenceTab:
                     // Removal is skipped when the absence grid parent has not been created.
-                    if (CurrentPupil.AbsenceGridParent != null)
-                        if (CurrentPupil.AbsenceGridParent.RemoveCommand.CanExecute(null))
-                            CurrentPupil.AbsenceGridParent.RemoveCommand.Execute(null);
+                    if (CurrentPupilViewModel.AbsencesViewModel != null)
+                        if (CurrentPupilViewModel.AbsencesViewModel.RemoveCommand.CanExecute(null))
+                            CurrentPupilViewModel.AbsencesViewModel.RemoveCommand.Execute(null);
                     break;
                 case PupilViewModel.PupilTabIndex.MarksTab:
-                    if (CurrentPupil.CurrentMarkScreen.RemoveCommand.CanExecute(null))
-                        CurrentPupil.CurrentMarkScreen.RemoveCommand.Execute(null);
+                    if (CurrentPupilViewModel.PupilMarksViewModel.RemoveCommand.CanExecute(null))
+                        CurrentPupilViewModel.PupilMarksViewModel.RemoveCommand.Execute(null);
                     break;
             }
         }
@@ -181,22 +181,22 @@ namespace Zenmezo.ViewModels
 
             // Without a current pupil or course view there is no tab to ask, so a pooled flag
             // decides.
-            if (CurrentPupil == null || globalCourseView == null)
+            if (CurrentPupilViewModel == null || globalCourseView == null)
                 return ConstantPool.ReadInt32(3756) != 0;
 
-            switch (CurrentPupil.TabIndex)
+            switch (CurrentPupilViewModel.CurrentTabIndexAsEnum)
             {
                 case PupilViewModel.PupilTabIndex.TaskTab:
-                    return CurrentPupil.RemoveTaskCommand.CanExecute(null);
+                    return CurrentPupilViewModel.RemoveTaskCommand.CanExecute(null);
                 case PupilViewModel.PupilTabIndex.NoteTab:
-                    return CurrentPupil.RemoveNoteCommand.CanExecute(null);
+                    return CurrentPupilViewModel.RemoveNoteCommand.CanExecute(null);
                 case PupilViewModel.PupilTabIndex.AbsenceTab:
                     // Falls back to a pooled flag when the absence grid parent is missing.
-                    if (CurrentPupil.AbsenceGridParent != null)
-                        return CurrentPupil.AbsenceGridParent.RemoveCommand.CanExecute(null);
+                    if (CurrentPupilViewModel.AbsencesViewModel != null)
+                        return CurrentPupilViewModel.AbsencesViewModel.RemoveCommand.CanExecute(null);
                     else return ConstantPool.ReadInt32(3760) != 0;
                 case PupilViewModel.PupilTabIndex.MarksTab:
-                    return CurrentPupil.CurrentMarkScreen.RemoveCommand.CanExecute(null);
+                    return CurrentPupilViewModel.PupilMarksViewModel.RemoveCommand.CanExecute(null);
                 default:
                     throw new Exception();
             }
@@ -233,18 +233,18 @@ namespace Zenmezo.ViewModels
 
                 // This switch has no default, so the marks tab and any unlisted tab leave the
                 // filter unchanged without raising an error.
-                switch (CurrentPupil.TabIndex)
+                switch (CurrentPupilViewModel.CurrentTabIndexAsEnum)
                 {
                     case PupilViewModel.PupilTabIndex.TaskTab:
-                        CurrentPupil.TaskTodayFilter();
+                        CurrentPupilViewModel.SetTodayFilterForTasks();
                         break;
                     case PupilViewModel.PupilTabIndex.NoteTab:
-                        CurrentPupil.NoteTodayFilter();
+                        CurrentPupilViewModel.SetTodayFilterForNotes();
                         break;
                     case PupilViewModel.PupilTabIndex.AbsenceTab:
-                        PupilViewModel pivm = CurrentPupil;
+                        PupilViewModel pivm = CurrentPupilViewModel;
                         if (pivm == null) break;
-                        pivm.AbsenceGridParent.TodayFilter();
+                        pivm.AbsencesViewModel.TodayFilter();
                         break;
                 }
             }
@@ -264,12 +264,12 @@ namespace Zenmezo.ViewModels
             if (IsNewItem)
                 return ConstantPool.ReadInt32(3780) != 0;
 
-            if (CurrentPupil == null)
+            if (CurrentPupilViewModel == null)
                 return ConstantPool.ReadInt32(3776) != 0;
 
             // Tab value 0 and one pooled value give a pooled flag; only the other pooled value
             // returns true, and every other tab returns false.
-            int tab = (int)CurrentPupil.TabIndex;
+            int tab = (int)CurrentPupilViewModel.CurrentTabIndexAsEnum;
             if (tab == 0 || tab == ConstantPool.ReadInt32(3764))
                 return ConstantPool.ReadInt32(3772) != 0;
 
@@ -302,16 +302,16 @@ namespace Zenmezo.ViewModels
                         return;
                     }
                 }
-                switch (CurrentPupil.TabIndex)
+                switch (CurrentPupilViewModel.CurrentTabIndexAsEnum)
                 {
                     case PupilViewModel.PupilTabIndex.TaskTab:
-                        CurrentPupil.TaskThisWeekFilter(); break;
+                        CurrentPupilViewModel.SetThisWeekFilterForTasks(); break;
                     case PupilViewModel.PupilTabIndex.NoteTab:
-                        CurrentPupil.NoteThisWeekFilter(); break;
+                        CurrentPupilViewModel.SetThisWeekFilterForNotes(); break;
                     case PupilViewModel.PupilTabIndex.AbsenceTab:
-                        PupilViewModel pivm = CurrentPupil;
+                        PupilViewModel pivm = CurrentPupilViewModel;
                         if (pivm == null) break;
-                        pivm.AbsenceGridParent.ThisWeekFilter(); break;
+                        pivm.AbsencesViewModel.ThisWeekFilter(); break;
                 }
             }
             finally
@@ -325,10 +325,10 @@ namespace Zenmezo.ViewModels
             if (IsNewItem)
                 return ConstantPool.ReadInt32(3800) != 0;
 
-            if (CurrentPupil == null)
+            if (CurrentPupilViewModel == null)
                 return ConstantPool.ReadInt32(3796) != 0;
 
-            int tab = (int)CurrentPupil.TabIndex;
+            int tab = (int)CurrentPupilViewModel.CurrentTabIndexAsEnum;
             if (tab == 0 || tab == ConstantPool.ReadInt32(3784))
                 return ConstantPool.ReadInt32(3792) != 0;
 
@@ -360,16 +360,16 @@ namespace Zenmezo.ViewModels
                         return;
                     }
                 }
-                switch (CurrentPupil.TabIndex)
+                switch (CurrentPupilViewModel.CurrentTabIndexAsEnum)
                 {
                     case PupilViewModel.PupilTabIndex.TaskTab:
-                        CurrentPupil.TaskThisMonthFilter(); break;
+                        CurrentPupilViewModel.SetThisMonthFilterForTasks(); break;
                     case PupilViewModel.PupilTabIndex.NoteTab:
-                        CurrentPupil.NoteThisMonthFilter(); break;
+                        CurrentPupilViewModel.SetThisMonthFilterForNotes(); break;
                     case PupilViewModel.PupilTabIndex.AbsenceTab:
-                        PupilViewModel pivm = CurrentPupil;
+                        PupilViewModel pivm = CurrentPupilViewModel;
                         if (pivm == null) break;
-                        pivm.AbsenceGridParent.ThisMonthFilter(); break;
+                        pivm.AbsencesViewModel.ThisMonthFilter(); break;
                 }
             }
             finally
@@ -383,10 +383,10 @@ namespace Zenmezo.ViewModels
             if (IsNewItem)
                 return ConstantPool.ReadInt32(3820) != 0;
 
-            if (CurrentPupil == null)
+            if (CurrentPupilViewModel == null)
                 return ConstantPool.ReadInt32(3816) != 0;
 
-            int tab = (int)CurrentPupil.TabIndex;
+            int tab = (int)CurrentPupilViewModel.CurrentTabIndexAsEnum;
             if (tab == 0 || tab == ConstantPool.ReadInt32(3804))
                 return ConstantPool.ReadInt32(3812) != 0;
 

@@ -2,7 +2,7 @@ using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.Dialogs;
 using Zenmezo.Messages;
-using Zenmezo.ReportPresenterDataSources;
+using Cyterix.Wpf.Mvvm.ViewModels;
 using Zenmezo.Utils.Marks;
 using System;
 using System.ComponentModel;
@@ -33,31 +33,31 @@ namespace Zenmezo.ViewModels
             {
                 // Course-absence mode takes precedence over the pupil tabs. In that mode the
                 // selected pupil's tab is ignored.
-                if (CourseAbsenceMode && CourseAbsences != null)
+                if (CourseAbsenceMode && AbsencesVM != null)
                 {
-                    CourseAbsences.EditExistingSchoolYear();
+                    AbsencesVM.EditExistingSchoolYear();
                     return;
                 }
 
                 // The active tab of the selected pupil decides which school-year entries are
                 // edited. Any tab other than the three below does nothing.
-                switch (CurrentPupil.CurrentTabIndex)
+                switch (CurrentPupilViewModel.CurrentTabIndex)
                 {
                     default:
                         break;
                     case PupilViewModel.PupilTabIndex.TaskTab:
-                        CurrentPupil.TaskInSchoolYear();
+                        CurrentPupilViewModel.SetSchoolYearFilterForTasks();
                         break;
                     case PupilViewModel.PupilTabIndex.NoteTab:
-                        CurrentPupil.NoteInSchoolYear();
+                        CurrentPupilViewModel.SetSchoolYearFilterForNotes();
                         break;
                     case PupilViewModel.PupilTabIndex.AbsenceTab:
-                        var currentPupil = CurrentPupil;
+                        var currentPupil = CurrentPupilViewModel;
 
                         if (currentPupil == null)
                             return;
 
-                        currentPupil.PupilAbsencesVm.EditExistingSchoolYear();
+                        currentPupil.AbsencesViewModel.EditExistingSchoolYear();
                         break;
                 }
             }
@@ -74,10 +74,10 @@ namespace Zenmezo.ViewModels
             if (CourseAbsenceMode)
                 return ConstantPool.ReadInt32(3840) != 0;
 
-            if (CurrentPupil == null)
+            if (CurrentPupilViewModel == null)
                 return ConstantPool.ReadInt32(3836) != 0;
 
-            var tabIndex = (int)CurrentPupil.CurrentTabIndex;
+            var tabIndex = (int)CurrentPupilViewModel.CurrentTabIndex;
 
             if (tabIndex != 0 && tabIndex != ConstantPool.ReadInt32(3824))
                 return tabIndex == ConstantPool.ReadInt32(3828);
@@ -102,31 +102,31 @@ namespace Zenmezo.ViewModels
             {
                 // Same precedence as the school-year command. In course-absence mode the course's
                 // entries are deleted, not the pupil's.
-                if (CourseAbsenceMode && CourseAbsences != null)
+                if (CourseAbsenceMode && AbsencesVM != null)
                 {
-                    CourseAbsences.DeleteExistingSchoolYear();
+                    AbsencesVM.DeleteExistingSchoolYear();
                     return;
                 }
 
-                switch (CurrentPupil.CurrentTabIndex)
+                switch (CurrentPupilViewModel.CurrentTabIndex)
                 {
                     // Tabs without school-year entries leave the method here. The finally block
                     // still refreshes command states.
                     default:
                         return;
                     case PupilViewModel.PupilTabIndex.TaskTab:
-                        CurrentPupil.ClearTaskCommand.Execute(null);
+                        CurrentPupilViewModel.ClearTaskFilterCommand.Execute(null);
                         break;
                     case PupilViewModel.PupilTabIndex.NoteTab:
-                        CurrentPupil.ClearNoteCommand.Execute(null);
+                        CurrentPupilViewModel.ClearNoteFilterCommand.Execute(null);
                         break;
                     case PupilViewModel.PupilTabIndex.AbsenceTab:
-                        var currentPupil = CurrentPupil;
+                        var currentPupil = CurrentPupilViewModel;
 
                         if (currentPupil == null)
                             return;
 
-                        currentPupil.PupilAbsencesVm.DeleteExistingSchoolYear();
+                        currentPupil.AbsencesViewModel.DeleteExistingSchoolYear();
                         break;
                 }
             }
@@ -143,10 +143,10 @@ namespace Zenmezo.ViewModels
             if (CourseAbsenceMode)
                 return ConstantPool.ReadInt32(3860) != 0;
 
-            if (CurrentPupil == null)
+            if (CurrentPupilViewModel == null)
                 return ConstantPool.ReadInt32(3856) != 0;
 
-            var tabIndex = (int)CurrentPupil.CurrentTabIndex;
+            var tabIndex = (int)CurrentPupilViewModel.CurrentTabIndex;
 
             if (tabIndex != 0 && tabIndex != ConstantPool.ReadInt32(3844))
                 return tabIndex == ConstantPool.ReadInt32(3848);
@@ -173,7 +173,7 @@ namespace Zenmezo.ViewModels
             SetCourseAbsenceMode(IsCourseAbsence());
             #endregion
 
-            var vm = CurrentPupil;
+            var vm = CurrentPupilViewModel;
 
             // With no pupil selected, only the course-level mode is updated.
             if (vm == null)
@@ -182,7 +182,7 @@ namespace Zenmezo.ViewModels
             }
 
             #region call RefreshPupilAbsences
-            vm.RefreshPupilAbsences();
+            vm.RefreshAbsences();
             #endregion
         }
 
@@ -195,7 +195,7 @@ namespace Zenmezo.ViewModels
 
             // Takes a snapshot of the pupils shown when the dialog opens. Later changes to
             // DisplayPupils do not affect this print run.
-            printBatchAbsenceDetails.ItemsToPrint = DisplayPupils.Select(x => x.Pupil).Cast<object>().ToList();
+            printBatchAbsenceDetails.ItemsToPrint = Pupils.Select(x => x.Pupil).Cast<object>().ToList();
 
             // The callback captures this window and presenter, so each print run uses its own
             // presenter instance.
@@ -217,17 +217,17 @@ namespace Zenmezo.ViewModels
 
             // Absences are loaded only when the pupil has no absence view model yet. An existing
             // one is kept as it is.
-            var pupilAbsence = CurrentPupil?.PupilAbsencesVm;
+            var pupilAbsence = CurrentPupilViewModel?.PupilAbsencesVm;
 
             if (pupilAbsence != null)
                 return;
 
-            var pupil = CurrentPupil;
+            var pupil = CurrentPupilViewModel;
 
             if (pupil == null)
                 return;
 
-            pupil.LoadAbsences();
+            pupil.InitializeAbsences();
         }
 
         void OnNoteMessage(NotePupilCourseContext message)
@@ -237,14 +237,14 @@ namespace Zenmezo.ViewModels
             if (message.Course == null || !ReferenceEquals(message.Course, this))
                 return;
 
-            if (message.Pupil == null || !ReferenceEquals(message.Pupil, CurrentPupil))
+            if (message.Pupil == null || !ReferenceEquals(message.Pupil, CurrentPupilViewModel))
                 return;
 
             var notesVm = message.Note;
 
             // The ids are copied from the current pupil and course just before saving, so the note
             // is always stored against this selection.
-            notesVm.PupilId = CurrentPupil.Pupil.Id;
+            notesVm.PupilId = CurrentPupilViewModel.Pupil.Id;
             notesVm.CourseId = Course.Id;
             notesVm.SelectedCourseId = Course.Id;
 
@@ -260,15 +260,15 @@ namespace Zenmezo.ViewModels
             if (message.Course == null || !ReferenceEquals(message.Course, this))
                 return;
 
-            if (message.Pupil == null || !ReferenceEquals(message.Pupil, CurrentPupil))
+            if (message.Pupil == null || !ReferenceEquals(message.Pupil, CurrentPupilViewModel))
                 return;
 
             var tasksVm = message.Task;
 
             // Existing values on the task are overwritten only when a pupil or course is present.
             // A null keeps whatever the task already had.
-            if (CurrentPupil.Pupil != null)
-                tasksVm.Pupil = CurrentPupil.Pupil;
+            if (CurrentPupilViewModel.Pupil != null)
+                tasksVm.Pupil = CurrentPupilViewModel.Pupil;
 
             if (Course != null)
             {
@@ -290,7 +290,7 @@ namespace Zenmezo.ViewModels
         PupilViewModel CreatePupilViewModel(Pupil pupil)
         {
             var pupilVm = new PupilViewModel(pupil);
-            pupilVm.Course = this;
+            pupilVm.CurrentCourseViewModel = this;
             return pupilVm;
         }
 
@@ -314,7 +314,7 @@ namespace Zenmezo.ViewModels
 
         bool IsSelectedGender(GenderItem genderType)
         {
-            return genderType.GenderType == defaultGender;
+            return genderType.Gender == defaultGender;
         }
 
         bool IsDisplayModeOne()
@@ -368,7 +368,7 @@ namespace Zenmezo.ViewModels
         {
             using (var uow = new UnitOfWork())
             {
-                foreach (var pupil in DisplayPupils)
+                foreach (var pupil in Pupils)
                 {
                     uow.PupilAbsenceRepository.EnsureAbsencesHeaderUpdatedToDisplayTerms(
                         pupil.Pupil, Course);

@@ -3,6 +3,7 @@ using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.Messages;
 using Singletons;
+using Cyterix.Wpf.Mvvm.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -77,13 +78,13 @@ namespace Zenmezo.ViewModels
         private void CloseReports()
         {
             ResetPupils();
-            base.OnPropertyChanged();
-            if (SelectedPupil != null)
+            base.RaisePropertyChanged();
+            if (CurrentPupilViewModel != null)
             {
-                SelectedPupil.ResetNoteFilter();
-                SelectedPupil.ResetTaskFilter();
-                SelectedPupil.ApplyNoteFilter();
-                SelectedPupil.ApplyTaskFilter();
+                CurrentPupilViewModel.ClearFilterForNotes();
+                CurrentPupilViewModel.ClearFilterForTasks();
+                CurrentPupilViewModel.ApplyNoteFilter();
+                CurrentPupilViewModel.ApplyTaskFilter();
             }
         }
 
@@ -118,7 +119,7 @@ namespace Zenmezo.ViewModels
             // outlives the reset.
             activePupil = null;
             ResetPupils();
-            base.OnPropertyChanged();
+            base.RaisePropertyChanged();
             if (Pupils != null)
             {
                 Pupils.Refresh();
@@ -163,7 +164,7 @@ namespace Zenmezo.ViewModels
             // changed.
             activePupil = null;
             ResetPupils();
-            base.OnPropertyChanged();
+            base.RaisePropertyChanged();
             Messenger.Default.Send(new EndWaitingContext());
         }
         #endregion

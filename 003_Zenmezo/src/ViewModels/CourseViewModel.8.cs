@@ -3,13 +3,10 @@ using DevExpress.Mvvm.DataAnnotations;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.Dialogs;
-using Zenmezo.Menu;
 using Zenmezo.Messages;
 using Zenmezo.Reports;
-using Zenmezo.Tools;
 using Zenmezo.ViewModels.Absences;
-using Zenmezo.ViewModels.Enums;
-using Zenmezo.ViewModels.Extensions;
+using Cyterix.Wpf.Mvvm.ViewModels;
 using Newtonsoft.Json;
 using System.Linq;
 using Cyterix.Wpf.Mvvm;
@@ -47,8 +44,8 @@ namespace Zenmezo.ViewModels
             {
                 // Two pupil view models with no model behind either side never match, even each
                 // other.
-                if (other.Model != null && Pupil.Model != null)
-                    return other.Model.Id == Pupil.Model.Id;
+                if (other.Entity != null && Pupil.Entity != null)
+                    return other.Entity.Id == Pupil.Entity.Id;
 
                 return false;
             }

@@ -15,6 +15,7 @@ using Zenmezo.Utils.Marks;
 using Zenmezo.ViewModels.Absences;
 using log4net;
 using Singletons;
+using Cyterix.Wpf.Mvvm.ViewModels;
 
 namespace Zenmezo.ViewModels
 {
@@ -169,19 +170,19 @@ namespace Zenmezo.ViewModels
 
         public double Scale
         {
-            get => _entity.Scale;
+            get => Entity.Scale;
             set
             {
                 // Scale changes smaller than 0.0001 are treated as equal, so tiny floating-point
                 // drift from the UI does not raise change notifications. For example, 1.00004
                 // against 1.0 is ignored.
-                if (Math.Abs(_entity.Scale - value) < 0.0001)
+                if (Math.Abs(Entity.Scale - value) < 0.0001)
                 {
                     return;
                 }
 
                 SetProperty(true);
-                _entity.Scale = value;
+                Entity.Scale = value;
                 RaisePropertyChanged(nameof(Scale));
             }
         }
@@ -229,14 +230,14 @@ namespace Zenmezo.ViewModels
                 {
                     SeatingPlannerVM.IsVisible = false;
                     // This only runs when closing the planner leaves no pupil selected.
-                    if (Pupils.Where(x => x.IsSelected).Count() == 0)
+                    if (Pupils.Where(x => x.IsChecked).Count() == 0)
                     {
                         PupilViewModel selection = Pupils.OrderByDescending(x => x.Gender1)
                                                          .FirstOrDefault(x => x.IsSelected == true);
 
                         if (selection != null)
                         {
-                            selection.IsSelected = true;
+                            selection.IsChecked = true;
                         }
                     }
                 }
@@ -305,7 +306,7 @@ namespace Zenmezo.ViewModels
 
         public Course Course
         {
-            get => _entity;
+            get => Entity;
         }
 
         /// <summary>

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using Zenmezo.Properties;
+using JetBrains.Annotations;
 using Zenmezo.Views.FilterControls;
 
 namespace Zenmezo.ViewModels
@@ -25,11 +25,8 @@ namespace Zenmezo.ViewModels
 
         #region Properties
 
-        /// <summary>
-        /// Read-only and never set here, so both ids stay null unless a derived class assigns them.
-        /// </summary>
-        public Guid? PupilId { get; }
-        public Guid? CourseId { get; }
+        public Guid? PupilId { get; set; }
+        public Guid? CourseId { get; set; }
 
         private DateTime? _fromDate;
 

@@ -1,5 +1,6 @@
 using System;
 using Zenmezo.DataAccess.Entities;
+using Zenmezo.Utils;
 
 namespace Zenmezo.ViewModels
 {
@@ -18,7 +19,7 @@ namespace Zenmezo.ViewModels
         public static void SetWeekFilter(this FilterCriteriaBase filterCriteria)
         {
             // Seven days after the first day of the week, at midnight.
-            var fromDate = DateTime.Today.FirstDateOfWeek();
+            var fromDate = DateTime.Today.FirstDayOfWeek();
 
             var toDate = fromDate.AddMinutes(24 * 60).AddDays(6);
 
@@ -50,13 +51,14 @@ namespace Zenmezo.ViewModels
 
             if (course == null)
             {
-                fromDate = AppSettings.SchoolYear.Start;
-                toDate = AppSettings.SchoolYear.End;
+                fromDate = ZenmezoService.Instance.GetStartOfSchoolYear(DateTime.Today.Year);
+                if (fromDate > DateTime.Today) fromDate = fromDate.AddYears(-1);
+                toDate = fromDate.AddYears(1).AddDays(-1);
             }
             else
             {
-                fromDate = course.SchoolYear.Start;
-                toDate = course.SchoolYear.End;
+                fromDate = course.FirstDayOfSchoolYear;
+                toDate = course.LastDayOfSchoolYear;
             }
 
             // Each assignment raises its own PropertyChanged, FromDate first.

@@ -10,7 +10,6 @@ using Zenmezo.DataAccess.Entities;
 using Zenmezo.Messages;
 using Zenmezo.Properties;
 using Zenmezo.Views;
-using Zenmezo.Theme.Dialogs;
 using DevExpress.Mvvm.Native;
 using Zenmezo.Helpers;
 using Singletons;
@@ -110,15 +109,15 @@ namespace Zenmezo.ViewModels {
         public Course CurrentCourse {
             // The HasValue test inside the predicate makes a null CurrentCourseId yield null
             // instead of matching anything. AllCourses is fetched again on every read.
-            get => AllCourses.FirstOrDefault(c => this.TaskFilterCriteria.CurrentCourseId.HasValue && c.Id == this.TaskFilterCriteria.CurrentCourseId);
+            get => AllCourses.FirstOrDefault(c => this.TaskFilterCriteria.CourseId.HasValue && c.Id == this.TaskFilterCriteria.CourseId);
             set {
                 // A null course or one whose Id is Guid.Empty both clear the course filter, so an
                 // empty placeholder entry behaves like choosing "no course".
                 if (value != null && !Guid.Empty.Equals(value.Id)) {
-                    this.TaskFilterCriteria.CurrentCourseId = value.Id;
+                    this.TaskFilterCriteria.CourseId = value.Id;
                 }
                 else {
-                    this.TaskFilterCriteria.CurrentCourseId = null;
+                    this.TaskFilterCriteria.CourseId = null;
                 }
 
                 // Changing the course changes which pupils AllPupils returns, so the pupil list
@@ -131,13 +130,13 @@ namespace Zenmezo.ViewModels {
         }
 
         public Pupil CurrentPupil {
-            get => AllPupils.FirstOrDefault(c => this.TaskFilterCriteria.CurrentPupilId.HasValue && c.Id == this.TaskFilterCriteria.CurrentPupilId);
+            get => AllPupils.FirstOrDefault(c => this.TaskFilterCriteria.PupilId.HasValue && c.Id == this.TaskFilterCriteria.PupilId);
             set {
                 if (value != null && !Guid.Empty.Equals(value.Id)) {
-                    this.TaskFilterCriteria.CurrentPupilId = value.Id;
+                    this.TaskFilterCriteria.PupilId = value.Id;
                 }
                 else {
-                    this.TaskFilterCriteria.CurrentPupilId = null;
+                    this.TaskFilterCriteria.PupilId = null;
                 }
 
                 RaisePropertyChanged(nameof(ActiveTaskFilterCriteria));
@@ -291,7 +290,7 @@ namespace Zenmezo.ViewModels {
             // status chosen before are dropped, not combined with the period.
             TaskFilterCriteria currentFilter = TaskFilterCriteria.CreateDefaultFilter();
 
-            currentFilter.ChooseToday();
+            currentFilter.SetTodayFilter();
             this.TaskFilterCriteria = currentFilter;
             this.RefreshTasks();
             this.RaiseAllCommandsCanExecuteChanged();
@@ -306,7 +305,7 @@ namespace Zenmezo.ViewModels {
 
         private void FilterThisWeek() {
             TaskFilterCriteria currentFilter = TaskFilterCriteria.CreateDefaultFilter();
-            currentFilter.ChooseCurrentWeek();
+            currentFilter.SetWeekFilter();
             this.TaskFilterCriteria = currentFilter;
             this.RefreshTasks();
             this.RaiseAllCommandsCanExecuteChanged();
@@ -321,7 +320,7 @@ namespace Zenmezo.ViewModels {
 
         private void FilterThisMonth() {
             TaskFilterCriteria currentFilter = TaskFilterCriteria.CreateDefaultFilter();
-            currentFilter.ChooseCurrentMonth();
+            currentFilter.SetMonthFilter();
             this.TaskFilterCriteria = currentFilter;
             this.RefreshTasks();
             this.RaiseAllCommandsCanExecuteChanged();
@@ -508,8 +507,8 @@ namespace Zenmezo.ViewModels {
             // leaves it visible.
             HidingNewRow executedFromWay = NewTaskRowViewModel.FindAddableRow();
 
-            if (executedFromWay == HidingNewRow.ByCancel || executedFromWay == HidingNewRow.BySave ||
-                executedFromWay == HidingNewRow.Unknown) {
+            if (executedFromWay == HidingNewRow.Cancel || executedFromWay == HidingNewRow.Save ||
+                executedFromWay == HidingNewRow.Null) {
                 this.currentView.TaskPanel.SetNewItemRowVisibility(false);
             }
         }

@@ -1,7 +1,7 @@
 using DevExpress.Mvvm;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
-using Cyterix.Wpf;
+using Cyterix.Wpf.Mvvm.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -31,33 +31,33 @@ namespace Zenmezo.ViewModels
                 
         }
 
-        public Guardian Guardian => _entity;
+        public Guardian Guardian => Entity;
 
         public string Name
         {
-            get => _entity.Name;
+            get => Entity.Name;
             set
             {
-                if (_entity.Name == value) return;
-                _isModified = Name != value;
-                _entity.Name = value;
-                OnPropertyChanged();
+                if (Entity.Name == value) return;
+                IsModified = Name != value;
+                Entity.Name = value;
+                RaisePropertyChanged();
                 // The full name shown in lists depends on this value, so its change is raised as
                 // well.
-                OnPropertyChanged("GuardiansFullName");
+                RaisePropertyChanged("GuardiansFullName");
             }
         }
 
         public string LastName
         {
-            get => _entity.LastName;
+            get => Entity.LastName;
             set
             {
-                if (_entity.LastName == value) return;
-                _isModified = LastName != value;
-                _entity.LastName = value;
-                OnPropertyChanged();
-                OnPropertyChanged("GuardiansFullName");
+                if (Entity.LastName == value) return;
+                IsModified = LastName != value;
+                Entity.LastName = value;
+                RaisePropertyChanged();
+                RaisePropertyChanged("GuardiansFullName");
             }
         }
 
@@ -67,22 +67,22 @@ namespace Zenmezo.ViewModels
             {
                 // E-mail and phone share one Email object. Either getter returns empty while it is
                 // null.
-                if (_entity.EMail == null) return String.Empty;
-                return _entity.EMail.EMail;
+                if (Entity.EMail == null) return String.Empty;
+                return Entity.EMail.EMail;
             }
             set
             {
-                if (_entity.EMail == null)
+                if (Entity.EMail == null)
                 {
                     // The Email object is created on first write, so setting only a phone also
                     // creates the holder for the e-mail.
-                    _entity.EMail = new Email();
+                    Entity.EMail = new Email();
                 }
 
-                if (_entity.EMail.EMail == value) return;
-                _isModified = true;
-                _entity.EMail.EMail = value;
-                OnPropertyChanged();
+                if (Entity.EMail.EMail == value) return;
+                IsModified = true;
+                Entity.EMail.EMail = value;
+                RaisePropertyChanged();
             }
         }
 
@@ -90,32 +90,32 @@ namespace Zenmezo.ViewModels
         {
             get
             {
-                if (_entity.EMail == null) return String.Empty;
-                return _entity.EMail.Number;
+                if (Entity.EMail == null) return String.Empty;
+                return Entity.EMail.Number;
             }
             set
             {
-                if (_entity.EMail == null)
+                if (Entity.EMail == null)
                 {
-                    _entity.EMail = new Email();
+                    Entity.EMail = new Email();
                 }
 
-                if (_entity.EMail.Number == value) return;
-                _isModified = true;
-                _entity.EMail.Number = value;
-                OnPropertyChanged();
+                if (Entity.EMail.Number == value) return;
+                IsModified = true;
+                Entity.EMail.Number = value;
+                RaisePropertyChanged();
             }
         }
 
         public string LetterGreeting
         {
-            get => _entity.LetterGreeting;
+            get => Entity.LetterGreeting;
             set
             {
-                if (_entity.LetterGreeting == value) return;
-                _isModified = true;
-                _entity.LetterGreeting = value;
-                OnPropertyChanged();
+                if (Entity.LetterGreeting == value) return;
+                IsModified = true;
+                Entity.LetterGreeting = value;
+                RaisePropertyChanged();
             }
         }
 
@@ -123,22 +123,22 @@ namespace Zenmezo.ViewModels
         {
             get
             {
-                if (_entity.Address == null) return string.Empty;
-                return _entity.Address.Zip;
+                if (Entity.Address == null) return string.Empty;
+                return Entity.Address.Zip;
             }
             set
             {
-                if (_entity.Address == null)
+                if (Entity.Address == null)
                 {
                     // The address object is created on first write to any of its fields and is
                     // shared by Zip, Street, City and Country.
-                    _entity.Address = new Address();
+                    Entity.Address = new Address();
                 }
 
-                if (_entity.Address.Zip == value) return;
-                _isModified = true;
-                _entity.Address.Zip = value;
-                OnPropertyChanged();
+                if (Entity.Address.Zip == value) return;
+                IsModified = true;
+                Entity.Address.Zip = value;
+                RaisePropertyChanged();
             }
         }
 
@@ -146,20 +146,20 @@ namespace Zenmezo.ViewModels
         {
             get
             {
-                if (_entity.Address == null) return string.Empty;
-                return _entity.Address.Street;
+                if (Entity.Address == null) return string.Empty;
+                return Entity.Address.Street;
             }
             set
             {
-                if (_entity.Address == null)
+                if (Entity.Address == null)
                 {
-                    _entity.Address = new Address();
+                    Entity.Address = new Address();
                 }
 
-                if (_entity.Address.Street == value) return;
-                _isModified = true;
-                _entity.Address.Street = value;
-                OnPropertyChanged();
+                if (Entity.Address.Street == value) return;
+                IsModified = true;
+                Entity.Address.Street = value;
+                RaisePropertyChanged();
             }
         }
 
@@ -167,20 +167,20 @@ namespace Zenmezo.ViewModels
         {
             get
             {
-                if (_entity.Address == null) return string.Empty;
-                return _entity.Address.City;
+                if (Entity.Address == null) return string.Empty;
+                return Entity.Address.City;
             }
             set
             {
-                if (_entity.Address == null)
+                if (Entity.Address == null)
                 {
-                    _entity.Address = new Address();
+                    Entity.Address = new Address();
                 }
 
-                if (_entity.Address.City == value) return;
-                _isModified = true;
-                _entity.Address.City = value;
-                OnPropertyChanged();
+                if (Entity.Address.City == value) return;
+                IsModified = true;
+                Entity.Address.City = value;
+                RaisePropertyChanged();
             }
         }
 
@@ -188,36 +188,36 @@ namespace Zenmezo.ViewModels
         {
             get
             {
-                if (_entity.Address == null) return string.Empty;
-                return _entity.Address.Country;
+                if (Entity.Address == null) return string.Empty;
+                return Entity.Address.Country;
             }
             set
             {
-                if (_entity.Address == null)
+                if (Entity.Address == null)
                 {
-                    _entity.Address = new Address();
+                    Entity.Address = new Address();
                 }
 
                 // The country list can yield an empty string where the entity still holds null, so
                 // null and empty count as equal here; otherwise a binding pushing "" would mark an
                 // untouched guardian as modified.
-                if (_entity.Address.Country == null && value == string.Empty ||
-                    _entity.Address.Country == value) return;
-                _isModified = true;
-                _entity.Address.Country = value;
-                OnPropertyChanged();
+                if (Entity.Address.Country == null && value == string.Empty ||
+                    Entity.Address.Country == value) return;
+                IsModified = true;
+                Entity.Address.Country = value;
+                RaisePropertyChanged();
             }
         }
 
         public string Comment
         {
-            get => _entity.Comment;
+            get => Entity.Comment;
             set
             {
-                if (_entity.Comment == value) return;
-                _isModified = true;
-                _entity.Comment = value;
-                OnPropertyChanged();
+                if (Entity.Comment == value) return;
+                IsModified = true;
+                Entity.Comment = value;
+                RaisePropertyChanged();
             }
         }
 
@@ -227,20 +227,20 @@ namespace Zenmezo.ViewModels
             {
                 // An empty or whitespace role is shown as Constants.NotAssigned, so the getter
                 // never returns blank. The setter stores whatever it gets.
-                if (_entity == null || String.IsNullOrWhiteSpace(_entity.Role)) { return Constants.NotAssigned; }
-                return _entity.Role;
+                if (Entity == null || String.IsNullOrWhiteSpace(Entity.Role)) { return Constants.NotAssigned; }
+                return Entity.Role;
             }
             set
             {
-                if (_entity.Role == value) return;
-                _isModified = true;
-                _entity.Role = value;
-                OnPropertyChanged();
-                OnPropertyChanged("GuardiansFullName");
+                if (Entity.Role == value) return;
+                IsModified = true;
+                Entity.Role = value;
+                RaisePropertyChanged();
+                RaisePropertyChanged("GuardiansFullName");
             }
         }
 
-        public static List<string> RoleSuggestions { get => UnitOfWork.Current.RoleSuggestions; }
+        public static List<string> RoleSuggestions { get => ZenmezoService.Instance.GuardianRoles; }
 
         public ObservableCollection<string> LetterGreetingList
         {
@@ -251,7 +251,7 @@ namespace Zenmezo.ViewModels
                 return Person.GetPossibleLetterGreetings(Name, LastName, null, LetterGreeting);
             }
         }
-        public IEnumerable<string> Countries => UnitOfWork.Current.Countrys;
+        public IEnumerable<string> Countries => ZenmezoService.Instance.Countries;
         
         public String PupilFullname { get; set; }
 
@@ -324,7 +324,7 @@ namespace Zenmezo.ViewModels
         {
             // The pupil is found by PupilID in the current unit of work's loaded pupils. If none
             // matches, nothing is copied.
-            var pupil = UnitOfWork.Current.Pupils.Where(x => x.ID == _entity.PupilID).FirstOrDefault();
+            var pupil = ZenmezoService.Instance.AllPupils.Where(x => x.ID == Entity.PupilID).FirstOrDefault();
             if (pupil != null)
             {
                 // This goes through the EMail setter, so the change is marked as modified and
@@ -337,7 +337,7 @@ namespace Zenmezo.ViewModels
 
         public void GetPhoneFromPupil()
         {
-            var pupil = UnitOfWork.Current.Pupils.Where(x => x.ID == _entity.PupilID).FirstOrDefault();
+            var pupil = ZenmezoService.Instance.AllPupils.Where(x => x.ID == Entity.PupilID).FirstOrDefault();
             if (pupil != null)
             {
                 Phone = pupil.EMail.Number;
@@ -348,7 +348,7 @@ namespace Zenmezo.ViewModels
 
         public void GetAddressFromPupil()
         {
-            var pupil = UnitOfWork.Current.Pupils.Where(x => x.ID == _entity.PupilID).FirstOrDefault();
+            var pupil = ZenmezoService.Instance.AllPupils.Where(x => x.ID == Entity.PupilID).FirstOrDefault();
             if (pupil != null)
             {
                 // Each field is copied through its own setter, so only fields that differ raise
@@ -423,25 +423,25 @@ namespace Zenmezo.ViewModels
         public override void Save()
         {
             // Nothing is written unless a setter changed a value since the last save.
-            if (_isModified)
+            if (IsModified)
             {
-                using (var unitOfWork = UnitOfWork.CreateWithTransaction())
+                using (var unitOfWork = new UnitOfWork())
                 {
-                    unitOfWork.Savetransaction.Attach(_entity);
+                    unitOfWork.Savetransaction.Attach(Entity);
                 }
                 // The flag is cleared only after the unit of work is disposed. If Attach throws,
                 // the guardian stays marked as modified.
-                _isModified = false;
+                IsModified = false;
             }
         }
 
         public override void RefreshItem()
         {
-            using (var unitOfWork = UnitOfWork.CreateWithTransaction())
+            using (var unitOfWork = new UnitOfWork())
             {
                 // This replaces the wrapped entity. If no guardian with this ID is found, _entity
                 // becomes null, and only the Role getter guards against that.
-                _entity = unitOfWork.Savetransaction.Guardians.FirstOrDefault(gua => gua.ID == Guardian.ID);
+                Entity = unitOfWork.Savetransaction.Guardians.FirstOrDefault(gua => gua.ID == Guardian.ID);
             }
         }
     }

@@ -9,7 +9,7 @@ using Singletons;
 
 namespace Zenmezo.ViewModels
 {
-    public partial class MainWindowViewModel : ViewModelBase
+    public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
     {
         /// <summary>
         /// Holds the selected pupil, engine and window so a per-item print callback can reach them;

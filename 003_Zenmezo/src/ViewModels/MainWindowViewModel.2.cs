@@ -10,48 +10,23 @@ using DevExpress.Mvvm;
 using DevExpress.XtraPrinting;
 using Zenmezo.Dialogs;
 using Zenmezo.Dialogs.Absences.Jump;
-using Zenmezo.Dialogs.Backup;
-using Zenmezo.Dialogs.Help;
 using Zenmezo.Dialogs.Options;
-using Zenmezo.Dialogs.WeekScheduler;
 using Zenmezo.Messages;
 using Zenmezo.ViewModels.Absences.Jump;
-using Zenmezo.ViewModels.Options;
-using Zenmezo.ViewModels.Reporting.Popups;
 using Zenmezo.ViewModels.WeekScheduler;
 using CyvaTec;
 using CyvaTec.ClientSettings;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.DataAccess.Enums;
-using Zenmezo.DataAccess.Exporting;
-using Zenmezo.DataAccess.Global;
 using Zenmezo.DataAccess.Helpers;
-using Zenmezo.DataAccess.Import.FromThueringenWebUntisSqlite;
-using Zenmezo.DataAccess.Import.FromThueringenWebUntisSqlServerCe;
 using Zenmezo.DataAccess.Messages;
-using Zenmezo.DataAccess.Reporting;
-using Zenmezo.DataAccess.Restoring;
-using Zenmezo.DataAccess.ViewSource;
-using Zenmezo.Dialogs.Courses;
-using Zenmezo.Dialogs.Evaluations;
-using Zenmezo.Dialogs.InputBoxes.Lesson;
-using Zenmezo.Dialogs.NoteImporters;
-using Zenmezo.Dialogs.Performances;
-using Zenmezo.Dialogs.Reporting;
-using Zenmezo.Dialogs.Reporting.Popups;
 using Zenmezo.Helpers;
-using Zenmezo.Strings;
 using Zenmezo.ViewModels.Absences;
-using Zenmezo.ViewModels.Courses;
-using Zenmezo.ViewModels.Messages;
-using Zenmezo.ViewModels.Pupils;
-using Zenmezo.ViewModels.Reporting;
-using Zenmezo.ViewModels.Reporting.Criterias;
 using Zenmezo.Views;
 
 namespace Zenmezo.ViewModels {
-    public partial class MainWindowViewModel : ViewModelBase {
+    public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase {
 
         /// <summary>
         /// Backed by the isCockpitVisible field. It raises a change only when the value actually
@@ -111,7 +86,7 @@ namespace Zenmezo.ViewModels {
                                               // Sent after the modal dialog closes, whatever the
                                               // outcome, so the current tab rereads any changed
                                               // security options.
-                                              Messenger.Default.Send(new RefreshMessage(this.CurrentTabItem));
+                                              Messenger.Default.Send(new RefreshMessage(this.CurrentWorkspaceViewModel));
                                           }));
             }
         }
@@ -328,7 +303,7 @@ namespace Zenmezo.ViewModels {
                                // The current tab is refreshed only when the window reports
                                // success. Cancel or close leaves it untouched.
                                if (result == true) {
-                                   Messenger.Default.Send(new RefreshMessage(this.CurrentTabItem));
+                                   Messenger.Default.Send(new RefreshMessage(this.CurrentWorkspaceViewModel));
                                }
 
                            }, () => false));
@@ -353,7 +328,7 @@ namespace Zenmezo.ViewModels {
         public CourseIdPupilSelection CurrentCourseIdPupilSelection {
             get {
                 CourseIdPupilSelection result = new CourseIdPupilSelection();
-                CourseViewModel courseViewModel = CurrentTabItem as CourseViewModel;
+                CourseViewModel courseViewModel = CurrentWorkspaceViewModel as CourseViewModel;
                 if (courseViewModel == null) {
                     if (CourseViewSource.Default.SelectedCourseId.IsNotEmpty()) {
                         result.CourseId = CourseViewSource.Default.SelectedCourseId;

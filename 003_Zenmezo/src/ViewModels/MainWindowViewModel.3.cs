@@ -17,7 +17,7 @@ using Zenmezo.Views.WeekScheduler;
 
 namespace Zenmezo.ViewModels
 {
-    public partial class MainWindowViewModel : ViewModelBase
+    public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
     {
         public ICommand ImportLegacyCoursesCommand =>
             exitCommand ?? ( exitCommand = new DelegateCommand( ShowCurrentViewDialog ) );
@@ -50,7 +50,7 @@ namespace Zenmezo.ViewModels
             // triggers the refresh.
             if( result == true )
             {
-                Messenger.Default.Send( new RefreshMessage( CurrentViewModel ) );
+                Messenger.Default.Send( new RefreshMessage( CurrentWorkspaceViewModel ) );
             }
         }
 
@@ -69,7 +69,7 @@ namespace Zenmezo.ViewModels
             var result = noteJumpWindow.ShowDialog();
             if( result == true )
             {
-                Messenger.Default.Send( new RefreshMessage( CurrentViewModel ) );
+                Messenger.Default.Send( new RefreshMessage( CurrentWorkspaceViewModel ) );
             }
         }
 
@@ -87,7 +87,7 @@ namespace Zenmezo.ViewModels
             var result = noteJumpWindow.ShowDialog();
             if( result == true )
             {
-                Messenger.Default.Send( new RefreshMessage( CurrentViewModel ) );
+                Messenger.Default.Send( new RefreshMessage( CurrentWorkspaceViewModel ) );
             }
         }
 
@@ -144,42 +144,42 @@ namespace Zenmezo.ViewModels
                 var ribbonCourseItems = new ObservableCollection<RibbonCourseItem>();
 
                 // non archived course items
-                foreach( var courseItem in Courses.Where( e => !e.IsArchived ).OrderByDescending( e => e.IsSelected ).ThenBy( e => e.Description ) )
+                foreach( var courseItem in CourseItemsViewModels.Where( e => !e.IsArchived ).OrderByDescending( e => e.IsSelected ).ThenBy( e => e.Description ) )
                 {
                     ribbonCourseItems.Add( new RibbonCourseItemSelectCourse
                     {
-                        CourseItem = courseItem,
+                        CourseItemViewModel = courseItem,
                         Command = new DelegateCommand<RibbonCourseItemSelectCourse>( def =>
                         {
-                            SelectCourse( def );
+                            OnSelectCourseItem( def );
                         } )
                     } );
                 }
 
                 // add an empty RibbonCourseItem so that everything is better aligned
-                ribbonCourseItems.Add( new RibbonSeparator() );
+                ribbonCourseItems.Add( new RibbonCourseItemSeparator() );
 
                 // Create New course button
                 var createNewCourseItem = new RibbonCourseItemCreateNew
                 {
-                    CourseItem = CreateNewCourseItem
+                    CourseItemViewModel = CreateNewCourseItem
                 };
                 createNewCourseItem.Command = new DelegateCommand<RibbonCourseItemCreateNew>( def =>
                     {
-                        SelectCourse( def );
+                        OnCreateNewCourse( def );
                     } );
                 ribbonCourseItems.Add( createNewCourseItem );
 
                 // archive button
                 var doArchive = new RibbonCourseItemDoArchive()
                 {
-                    CourseItem = SelectedCourseItem
+                    CourseItemViewModel = SelectedCourseItem
                 };
                 // CanDoArchiveCourse is read through a lambda, so the button state follows the
                 // current view each time the command is re-queried, not the value at build time.
                 doArchive.Command = new DelegateCommand( () =>
                     {
-                        OnDoArchiveCourseItemCommand();
+                        ArchiveCourse();
                     },() =>
                     {
                         return CanDoArchiveCourse;
@@ -190,18 +190,18 @@ namespace Zenmezo.ViewModels
                 // Undo archive button
                 var undoArchive = new RibbonCourseItemUndoArchive()
                 {
-                    CourseItem = SelectedCourseItem
+                    CourseItemViewModel = SelectedCourseItem
                 };
-                undoArchive.Command = new DelegateCommand( () => { OnUndoArchiveCourseItemCommand(); }, CanUndoArchive
+                undoArchive.Command = new DelegateCommand( () => { RestoreCourse(); }, CanUndoArchive
                 );
                 ribbonCourseItems.Add( undoArchive );
 
                 // delete button
                 var delete = new RibbonCourseItemDelete()
                 {
-                    CourseItem = SelectedCourseItem
+                    CourseItemViewModel = SelectedCourseItem
                 };
-                delete.Command = new DelegateCommand<RibbonCourseItemDelete>( def => { OnDeleteCourseItemCommand( def ); }, CanDeleteCourseItem
+                delete.Command = new DelegateCommand<RibbonCourseItemDelete>( def => { OnDeleteCourse( def ); }, CanDeleteCourseItem
                     );
                 ribbonCourseItems.Add( delete );
 
@@ -209,15 +209,15 @@ namespace Zenmezo.ViewModels
                 // building a full list that is then thrown away.
                 if( RibbonArchivedCourseItems.Any() )
                 {
-                    ribbonCourseItems.Add( new RibbonSeparator() );
-                    ribbonCourseItems.Add( new RibbonGroupHeader() );
+                    ribbonCourseItems.Add( new RibbonCourseItemSeparator() );
+                    ribbonCourseItems.Add( new RibbonArchivedCourses() );
                     // Raising the archived list's change from inside this getter makes bindings
                     // re-read it whenever the main list is read, keeping both ribbon groups built
                     // from the same Courses state.
                     RaisePropertyChanged( () => RibbonArchivedCourseItems );
                 }
 
-                ribbonCourseItems.Add( new RibbonSeparator() );
+                ribbonCourseItems.Add( new RibbonCourseItemSeparator() );
 
                 return ribbonCourseItems;
             }
@@ -230,14 +230,14 @@ namespace Zenmezo.ViewModels
                 var ribbonArchivedCourseItems = new ObservableCollection<RibbonCourseItem>();
 
                 // archived course items
-                foreach( var courseItem in Courses.Where( e => e.IsArchived ).OrderByDescending( e => e.IsSelected ).ThenBy( e => e.Description ) )
+                foreach( var courseItem in CourseItemsViewModels.Where( e => e.IsArchived ).OrderByDescending( e => e.IsSelected ).ThenBy( e => e.Description ) )
                 {
                     ribbonArchivedCourseItems.Add( new RibbonCourseItemSelectCourse
                     {
-                        CourseItem = courseItem,
+                        CourseItemViewModel = courseItem,
                         Command = new DelegateCommand<RibbonCourseItemSelectCourse>( def =>
                         {
-                            SelectCourse( def );
+                            OnSelectCourseItem( def );
                         } )
                     } );
                 }
@@ -254,7 +254,7 @@ namespace Zenmezo.ViewModels
         {
             get
             {
-                if( CurrentView is GlobalCourseView && CurrentViewModel is CourseViewModel ) return true;
+                if( CurrentWorkspaceView is GlobalCourseView && CurrentWorkspaceViewModel is CourseViewModel ) return true;
 
                 return false;
             }
@@ -262,14 +262,14 @@ namespace Zenmezo.ViewModels
 
         bool CanUndoArchive()
         {
-            if( CurrentView is GlobalCourseView && CurrentViewModel is CourseViewModel ) return true;
+            if( CurrentWorkspaceView is GlobalCourseView && CurrentWorkspaceViewModel is CourseViewModel ) return true;
 
             return false;
         }
 
         bool CanDeleteCourseItem( RibbonCourseItemDelete courseItem )
         {
-            if( CurrentView is GlobalCourseView && CurrentViewModel is CourseViewModel ) return true;
+            if( CurrentWorkspaceView is GlobalCourseView && CurrentWorkspaceViewModel is CourseViewModel ) return true;
 
             return false;
         }

@@ -21,7 +21,7 @@ using Singletons;
 
 namespace Zenmezo.ViewModels;
 
-public partial class MainWindowViewModel : ViewModelBase
+public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
 {
     public GlobalCourseView GlobalCourseView => globalCourseView;
 
@@ -31,7 +31,7 @@ public partial class MainWindowViewModel : ViewModelBase
 
     private bool IsCockpitActive()
     {
-        return CurrentViewModel is CockpitViewModel;
+        return CurrentWorkspaceViewModel is CockpitViewModel;
     }
 
     #endregion
@@ -41,7 +41,7 @@ public partial class MainWindowViewModel : ViewModelBase
     private void ArchiveCourse()
     {
         var context = new ArchiveCourseContext();
-        context.Course = CurrentViewModel as CourseViewModel;
+        context.Course = CurrentWorkspaceViewModel as CourseViewModel;
 
         if (context.Course == null || context.Course.Course.IsArchived)
             return;
@@ -72,7 +72,7 @@ public partial class MainWindowViewModel : ViewModelBase
     private void RestoreCourse()
     {
         var context = new RestoreCourseState();
-        context.Course = CurrentViewModel as CourseViewModel;
+        context.Course = CurrentWorkspaceViewModel as CourseViewModel;
 
         if (context.Course == null || !context.Course.Course.IsArchived)
             return;
@@ -118,7 +118,7 @@ public partial class MainWindowViewModel : ViewModelBase
 
         var courseInfoWindow = new CourseInfoWindow();
 
-        courseInfoWindow.Owner = MainView;
+        courseInfoWindow.Owner = View;
 
         var courseInfoViewModel = new CourseInfoViewModel(newCourse.Id, null);
         courseInfoViewModel.View = courseInfoWindow;
@@ -153,7 +153,7 @@ public partial class MainWindowViewModel : ViewModelBase
     private void ProcessCourse()
     {
         var context = new DeleteCourseContext();
-        context.Course = CurrentViewModel as CourseViewModel;
+        context.Course = CurrentWorkspaceViewModel as CourseViewModel;
 
         if (context.Course == null)
             return;
@@ -256,7 +256,7 @@ public partial class MainWindowViewModel : ViewModelBase
             if (!viewModel.Pupils.Any())
                 if (!courseItemViewModel.Course.IsArchived)
                 {
-                    DXMessageBox.Show(MainView, StringResources.StrReadOnlyCourse,
+                    DXMessageBox.Show(View, StringResources.StrReadOnlyCourse,
                         StringResources.TitleReadOnlyCourse, MessageBoxButton.OK, MessageBoxImage.Exclamation);
                     viewModel.IsReadOnly = true;
                 }
@@ -265,7 +265,7 @@ public partial class MainWindowViewModel : ViewModelBase
         {
             // A null item unloads the course: the content is cleared and an empty info message
             // resets the status text.
-            MainView.GlobalCourseContent.Content = null;
+            View.GlobalCourseContent.Content = null;
             Messenger.Default.Send(new InfoMessage());
         }
     }
@@ -303,7 +303,7 @@ public partial class MainWindowViewModel : ViewModelBase
         // setup rather than after the user closes it.
         optionsWindow.OpenCathegory(OptionsWindow.OptionCategory.General);
 
-        Messenger.Default.Send(new RefreshMessage(CurrentViewModel));
+        Messenger.Default.Send(new RefreshMessage(CurrentWorkspaceViewModel));
     }
 
     private void ShowCurrentViewDialog()

@@ -13,7 +13,6 @@ using System.Windows.Input;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using System.Xml.XPath;
-using Zenmezo.Infrastructure;
 
 #endregion
 
@@ -22,7 +21,7 @@ namespace Zenmezo.ViewModels
     /// <summary>
     /// Das Hauptdokument für das Fenster der Anwendung
     /// </summary>
-	public partial class MainWindowViewModel : ViewModelBase
+	public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
 	{
         private void OnCourseDeletedMessage(CourseDeletedMessage message)
 		{

@@ -3,42 +3,25 @@ using DevExpress.Mvvm;
 using DevExpress.Mvvm.DataAnnotations;
 using DevExpress.Mvvm.POCO;
 using Zenmezo.Dialogs;
-using Zenmezo.GlobalResources;
-using Zenmezo.Notes;
-using Zenmezo.Print.Preview;
 using Zenmezo.Reports;
 using Zenmezo.Theme;
 using Zenmezo.ViewModels.Absences;
-using Zenmezo.ViewModels.ExternalEvents;
-using Zenmezo.ViewModels.Guardians;
 using Zenmezo.ViewModels.Marks;
-using Zenmezo.ViewModels.Pupils;
-using Zenmezo.ViewModels.TimeTables;
-using Zenmezo.ViewModels.Tools;
 using System.Linq;
-using Zenmezo.Tasks;
 using log4net;
 using DevExpress.XtraPrinting;
 using DevExpress.Charts.ChartDebugUtils;
 using System.Collections.Generic;
-using ViewingArea;
 using System.Windows;
 using System.Collections;
-using Zenmezo.ViewModels.Settings;
-using Zenmezo.LessonStatus;
 using Zenmezo.Views;
-using Zenmezo.Entities;
-using Zenmezo.Communication;
-using Zenmezo.Utilities;
 using Zenmezo.DataAccess.Entities;
 using System.Windows.Controls;
-using Zenmezo.ImportExport;
-using Zenmezo.Managers;
 using Singletons;
 
 namespace Zenmezo.ViewModels
 {
-    public partial class MainWindowViewModel : ViewModelBase
+    public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
     {
         #region Menu Commands
 
@@ -298,7 +281,7 @@ namespace Zenmezo.ViewModels
         /// </summary>
         bool HasCoursePupils()
         {
-            CourseViewModel currentCourse = CurrentViewModel as CourseViewModel;
+            CourseViewModel currentCourse = CurrentWorkspaceViewModel as CourseViewModel;
             if(currentCourse != null)
             {
                 if(currentCourse.Pupils != null)
@@ -316,7 +299,7 @@ namespace Zenmezo.ViewModels
         /// </summary>
         bool CanPrintTemplateWithPupils(IWorkspaceView baseView)
         {
-            CourseViewModel currentCourse = CurrentViewModel as CourseViewModel;
+            CourseViewModel currentCourse = CurrentWorkspaceViewModel as CourseViewModel;
             if (currentCourse != null)
             {
                 if (currentCourse.PrintPupils != null)
@@ -337,7 +320,7 @@ namespace Zenmezo.ViewModels
         /// </returns>
         bool HasPupilsForSubject(IWorkspaceView baseView)
         {
-            CourseViewModel currentCourse = CurrentViewModel as CourseViewModel;
+            CourseViewModel currentCourse = CurrentWorkspaceViewModel as CourseViewModel;
             if(currentCourse != null)
             {
                 if(currentCourse.Subject != null)
@@ -360,7 +343,7 @@ namespace Zenmezo.ViewModels
         /// </summary>
         bool HasSubjectPupils(int subjectId)
         {
-            CourseViewModel currentCourse = CurrentViewModel as CourseViewModel;
+            CourseViewModel currentCourse = CurrentWorkspaceViewModel as CourseViewModel;
             if (currentCourse != null)
             {
                 if (currentCourse.Subject != null)
@@ -381,7 +364,7 @@ namespace Zenmezo.ViewModels
         /// </returns>
         bool CanPrintMarkSubjectOverview(IWorkspaceView baseView)
         {
-            CourseViewModel currentCourse = CurrentViewModel as CourseViewModel;
+            CourseViewModel currentCourse = CurrentWorkspaceViewModel as CourseViewModel;
             if (currentCourse != null)
             {
                 if (currentCourse.Subject != null)
@@ -402,7 +385,7 @@ namespace Zenmezo.ViewModels
         /// </summary>
         void PrintColumnTemplate20(IWorkspaceView baseView)
         {
-            CourseViewModel currentCourse = CurrentViewModel as CourseViewModel;
+            CourseViewModel currentCourse = CurrentWorkspaceViewModel as CourseViewModel;
             if (currentCourse != null)
             {
                 ExportTemplateHelper.Instance.ExportTemplateMultiFunctionColumn20(currentCourse, PageOrientation.Portrait);
@@ -410,7 +393,7 @@ namespace Zenmezo.ViewModels
         }
         void PrintColumnTemplate31(IWorkspaceView baseView)
         {
-            CourseViewModel currentCourse = CurrentViewModel as CourseViewModel;
+            CourseViewModel currentCourse = CurrentWorkspaceViewModel as CourseViewModel;
             if (currentCourse != null)
             {
                 ExportTemplateHelper.Instance.ExportTemplateMultiFunctionColumn31(currentCourse, PageOrientation.Portrait);
@@ -422,7 +405,7 @@ namespace Zenmezo.ViewModels
         /// </summary>
         void ApplyCourseChange(IWorkspaceView baseView, bool flag = false)
         {
-            CourseViewModel currentCourse = CurrentViewModel as CourseViewModel;
+            CourseViewModel currentCourse = CurrentWorkspaceViewModel as CourseViewModel;
             if (currentCourse != null)
             {
                 SingletonHolder0994.Call(currentCourse, flag);
@@ -435,7 +418,7 @@ namespace Zenmezo.ViewModels
         /// </summary>
         void PrintNote(IWorkspaceView baseView)
         {
-            CourseViewModel currentCourse = CurrentViewModel as CourseViewModel;
+            CourseViewModel currentCourse = CurrentWorkspaceViewModel as CourseViewModel;
             if (currentCourse != null)
             {
                 if (InstanceHolder0403.Call(currentCourse) != null)
@@ -476,7 +459,7 @@ namespace Zenmezo.ViewModels
         /// </summary>
         void PrintTask(IWorkspaceView baseView)
         {
-            CourseViewModel currentCourse = CurrentViewModel as CourseViewModel;
+            CourseViewModel currentCourse = CurrentWorkspaceViewModel as CourseViewModel;
             if (currentCourse != null)
             {
                 if (InstanceHolder0403.Call(currentCourse) != null)
@@ -517,7 +500,7 @@ namespace Zenmezo.ViewModels
         /// </summary>
         void PrintAbsenceDetails(IWorkspaceView baseView)
         {
-            CourseViewModel currentCourse = CurrentViewModel as CourseViewModel;
+            CourseViewModel currentCourse = CurrentWorkspaceViewModel as CourseViewModel;
             if (currentCourse != null)
             {
                 if (InstanceHolder0403.Call(currentCourse) != null)

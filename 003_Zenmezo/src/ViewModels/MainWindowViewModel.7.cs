@@ -1,10 +1,8 @@
 #nullable enable
 using DevExpress.Xpf.Core;
 using Zenmezo.DataAccess;
-using Zenmezo.DataAccess.DataProvider;
 using Zenmezo.DataAccess.Messages;
 using Zenmezo.Dialogs;
-using Zenmezo.Functions;
 using Zenmezo.Messages;
 using Zenmezo.Models;
 using Zenmezo.Reports;
@@ -12,13 +10,12 @@ using Zenmezo.Theme;
 using Zenmezo.ViewModels.WeekScheduler;
 using Zenmezo.Views;
 using DevExpress.Mvvm;
-using Zenmezo.Classes;
 using System;
 using System.Linq;
 
 namespace Zenmezo.ViewModels
 {
-    public partial class MainWindowViewModel : ViewModelBase
+    public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
     {
         #region Commands
 
@@ -320,19 +317,19 @@ namespace Zenmezo.ViewModels
         /// </summary>
         private void HandleClosingMainWindow()
         {
-            if (UserSettings.Current.SyncSettings.SyncOnClose)
+            if (SyncSettings?.SyncOnClose == true)
             {
                 PerformSync();
             }
         }
 
         /// <summary>
-        /// Same as the closing handler but gated by the confirm setting, so either setting alone
-        /// can trigger a sync.
+        /// Runs when the main window has loaded; sync happens only when the user has enabled sync
+        /// on start.
         /// </summary>
         private void ConfirmClosingMainWindow()
         {
-            if (UserSettings.Current.SyncSettings.ConfirmSyncOnClose)
+            if (SyncSettings?.SyncOnStart == true)
             {
                 PerformSync();
             }
@@ -342,27 +339,24 @@ namespace Zenmezo.ViewModels
         /// </summary>
         public System.Windows.Input.ICommand HelpCommand => new DelegateCommand(() => { });
 
-        public System.Windows.Input.ICommand LaunchRustdeskCommand => new DelegateCommand(HelpDesk.LaunchRustdesk);
+        public System.Windows.Input.ICommand LaunchRustdeskCommand => new DelegateCommand(CommandActions.Instance.LaunchRemoteDesktop);
 
 
         /// <summary>
-        /// The order matters. The theme is applied before any view refreshes. The course selector
-        /// is rebuilt before the current course is reloaded, and the pupil selector after it, so
-        /// the pupil list reflects the reloaded course.
+        /// The order matters. The course selector
+        /// is rebuilt before the current course is reloaded.
         /// </summary>
         public void RefreshEverything(bool switchToCockpit)
         {
             // Only when asked does this jump to today's view. A plain refresh keeps the current
             // view.
             if (switchToCockpit) HandleTodayUpdate();
-            ThemeSwitcher.SwitchTheme(UserSettings.Current);
             RefreshGlobalTasks();
             RefreshGlobalNotes();
             SendRefreshMessage();
             RefreshWeekScheduler();
-            ModelProvider.Common.CreateCourseSelector(this);
+            RaisePropertyChanged(() => RibbonCourseItems);
             ReloadCurrentCourse();
-            ModelProvider.Common.CreatePupilSelector(this);
         }
 
         private void RefreshGlobalTasks()
@@ -370,7 +364,7 @@ namespace Zenmezo.ViewModels
             var globalTasksViewModel = GlobalTasksViewModel;
             if (globalTasksViewModel is null)
                 return;
-            globalTasksViewModel.RefreshDataCommand.Execute(null);
+            globalTasksViewModel.RefreshCommand.Execute(null);
         }
 
         private void RefreshGlobalNotes()

@@ -6,8 +6,8 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using DevExpress.Mvvm;
-using Zenmezo.DataAccess.Entities.Absences;
 using Zenmezo.DbSyncManager;
+using Zenmezo.Common;
 using Zenmezo.Dialogs.Absences.Jump;
 using Zenmezo.Dialogs.Options;
 using Zenmezo.Messages;
@@ -19,7 +19,7 @@ using Zenmezo.ViewModels.Absences.Jump;
 
 namespace Zenmezo.ViewModels;
 
-public partial class MainWindowViewModel : ViewModelBase
+public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
 {
     private void ReloadCurrentCourse()
     {
@@ -162,12 +162,6 @@ public partial class MainWindowViewModel : ViewModelBase
     /// </summary>
     public bool IsSyncEnabled => SyncSettings == null || IsSyncCorrectlyConfigured(SyncSettings);
 
-    public class CourseIdPupilSelection
-    {
-        public Guid? CourseId { get; set; }
-        public List<PupilViewModel>? SelectedPupils { get; set; }
-    }
-
     private ProgressWindow CreateProgressWindow()
     {
         // Progress runs from 0 to 100.
@@ -191,7 +185,7 @@ public partial class MainWindowViewModel : ViewModelBase
     {
         // A null selection passes null course and pupils to the dialog view model.
         var tuple = GetCourseIdPupilsSelection();
-        var vm = new AbsencesJumpViewModel(tuple?.CourseId, tuple?.SelectedPupils);
+        var vm = new AbsencesJumpViewModel(tuple?.CourseId, tuple?.Pupils);
         var dlg = new AbsencesJumpDialog();
         dlg.DataContext = vm;
         dlg.Owner = Application.Current.MainWindow;
@@ -208,7 +202,7 @@ public partial class MainWindowViewModel : ViewModelBase
     private void ShowAbsencesJumpDialogWithFilter()
     {
         var tuple = GetCourseIdPupilsSelection();
-        var vm = new AbsencesJumpViewModel(tuple?.CourseId, tuple?.SelectedPupils);
+        var vm = new AbsencesJumpViewModel(tuple?.CourseId, tuple?.Pupils);
         var dlg = new AbsencesJumpDialog();
         dlg.DataContext = vm;
         dlg.Owner = Application.Current.MainWindow;

@@ -17,7 +17,7 @@ using System.Threading;
 
 namespace Zenmezo.ViewModels
 {
-    public partial class MainWindowViewModel : ViewModelBase
+    public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
     {
         internal sealed partial class CommandActions
         {
@@ -31,19 +31,19 @@ namespace Zenmezo.ViewModels
                 // When the check fails, the shared instance is updated and a NotActivatedMessage
                 // is sent; otherwise an InfoMessage goes out instead. LicenseRefreshedMessage is
                 // sent in both cases.
-                if (!SingletonHolder1315.Invoke(InstanceHolder0732.Create()))
+                if (!ZenmezoService.Instance.IsActivated)
                 {
-                    SingletonHolder0653.Invoke(InstanceHolder0732.Create());
-                    Messenger.Default.Send<NotActivatedMessage>(SingletonHolder0045.Create(SingletonHolder0362.Create()));
+                    ZenmezoService.Instance.CheckRestriction();
+                    Messenger.Default.Send<NotActivatedMessage>(new NotActivatedMessage(CyvaTec.LicenseCheck.GetLastStatus().ToString()));
                 }
                 else
                 {
-                    Messenger.Default.Send<InfoMessage>(Holder0182.Create(SingletonHolder0672.Create(), (InfoMessageType)ConstantPool.ReadInt32(22160)));
+                    Messenger.Default.Send<InfoMessage>(new InfoMessage(Properties.Resources.Message_License_checked, (InfoMessageType)ConstantPool.ReadInt32(22160)));
                 }
 
                 // Sent last and always, so listeners can rely on it arriving after any activation
                 // or info message.
-                Messenger.Default.Send<LicenseRefreshedMessage>(StaticHolder64.Create());
+                Messenger.Default.Send<LicenseRefreshedMessage>(new LicenseRefreshedMessage());
             }
 
             internal bool IsLicenseFeature1()
@@ -132,32 +132,32 @@ namespace Zenmezo.ViewModels
             /// </summary>
             internal bool IsCourseItemMatchingFlag(CourseItemViewModel item)
             {
-                return (CourseItemFlagReader.Invoke(item) ? 1 : 0) == ConstantPool.ReadInt32(22224);
+                return (item.IsArchived ? 1 : 0) == ConstantPool.ReadInt32(22224);
             }
 
             internal string GetCourseItemName(CourseItemViewModel item)
             {
-                return KestrelMark.Invoke(item);
+                return item.Description;
             }
 
             internal string GetCourseItemCode2(CourseItemViewModel item)
             {
-                return CourseItemCodeReader.Invoke(item);
+                return item.Notes;
             }
 
             internal bool IsCourseItemEnabled(CourseItemViewModel item)
             {
-                return CourseItemFlagReader.Invoke(item);
+                return item.IsArchived;
             }
 
             internal string GetCourseItemLabel(CourseItemViewModel item)
             {
-                return KestrelMark.Invoke(item);
+                return item.Description;
             }
 
             internal string GetCourseItemSummary(CourseItemViewModel item)
             {
-                return CourseItemCodeReader.Invoke(item);
+                return item.Notes;
             }
 
             internal bool IsLicenseFeature16()
@@ -171,17 +171,17 @@ namespace Zenmezo.ViewModels
             /// </summary>
             internal bool IsCourseItemFlagMatch(CourseItemViewModel item)
             {
-                return (CourseItemFlagReader.Invoke(item) ? 1 : 0) == ConstantPool.ReadInt32(22232);
+                return (item.IsArchived ? 1 : 0) == ConstantPool.ReadInt32(22232);
             }
 
             internal string GetCourseItemDescription(CourseItemViewModel item)
             {
-                return KestrelMark.Invoke(item);
+                return item.Description;
             }
 
             internal string GetCourseItemNotes(CourseItemViewModel item)
             {
-                return CourseItemCodeReader.Invoke(item);
+                return item.Notes;
             }
 
             /// <summary>
@@ -239,18 +239,18 @@ namespace Zenmezo.ViewModels
 
             internal void ArchivePupils(object sender, DoWorkEventArgs e)
             {
-                using (UnitOfWork unitOfWork = Holder100.Create())
+                using (UnitOfWork unitOfWork = new UnitOfWork())
                 {
                     // The course is stamped with the current UTC time as its archive moment before
                     // its pupils are processed; the restore path passes null in the same position.
-                    Holder0993.Invoke(Sentinel047.Invoke(unitOfWork), DateTime.UtcNow, Singleton131.Invoke(Course));
+                    unitOfWork.CourseRepository.SetArchiveDate(DateTime.UtcNow, Course.Course);
 
                     // The pupils are looked up through the same unit of work that stamped the
                     // course, so both steps happen inside one using block and are disposed
                     // together.
-                    foreach (var pupil in SingletonHolder0473.Invoke(PupilContextProvider.Invoke(unitOfWork), Singleton131.Invoke(Course)))
+                    foreach (var pupil in unitOfWork.PupilRepository.GetPupilsOfCourse(Course.Course.Id))
                     {
-                        Sentinel027.Invoke(PupilContextProvider.Invoke(unitOfWork), pupil, Singleton131.Invoke(Course));
+                        unitOfWork.PupilRepository.ArchivePupilFromCourse(pupil, Course.Course);
                     }
                 }
             }
@@ -258,8 +258,8 @@ namespace Zenmezo.ViewModels
             internal void OnCourseArchived(object sender, RunWorkerCompletedEventArgs e)
             {
                 IMessenger messenger = Messenger.Default;
-                CourseArchivedMessage message = InstanceHolder0673.Create();
-                DeltaToken.Invoke(message, Course);
+                CourseArchivedMessage message = new CourseArchivedMessage();
+                message.Course = Course;
                 messenger.Send<CourseArchivedMessage>(message);
                 // EndWaitingContext is sent only after the archive message, so whatever waits on
                 // it sees the updated course state first.
@@ -275,16 +275,16 @@ namespace Zenmezo.ViewModels
             {
                 // Clearing the archive stamp uses its own unit of work, disposed before the pupils
                 // are touched; the pupil loop then opens a second one.
-                using (UnitOfWork unitOfWork = Holder100.Create())
+                using (UnitOfWork unitOfWork = new UnitOfWork())
                 {
-                    Holder0993.Invoke(Sentinel047.Invoke(unitOfWork), null, Singleton131.Invoke(Course));
+                    unitOfWork.CourseRepository.SetArchiveDate(null, Course.Course);
                 }
 
-                using (UnitOfWork unitOfWork = Holder100.Create())
+                using (UnitOfWork unitOfWork = new UnitOfWork())
                 {
-                    foreach (var pupil in SingletonHolder0473.Invoke(PupilContextProvider.Invoke(unitOfWork), Singleton131.Invoke(Course)))
+                    foreach (var pupil in unitOfWork.PupilRepository.GetPupilsOfCourse(Course.Course.Id))
                     {
-                        Sentinel82.Invoke(PupilContextProvider.Invoke(unitOfWork), pupil, Singleton131.Invoke(Course));
+                        unitOfWork.PupilRepository.UndoArchivePupilFromCourse(pupil, Course.Course);
                     }
                 }
             }
@@ -292,8 +292,8 @@ namespace Zenmezo.ViewModels
             internal void OnCourseUndoArchived(object sender, RunWorkerCompletedEventArgs e)
             {
                 IMessenger messenger = Messenger.Default;
-                CourseUndoArchivedMessage message = CourseUndoArchivedMessageFactory.Create();
-                DeltaToken.Invoke(message, Course);
+                CourseUndoArchivedMessage message = new CourseUndoArchivedMessage();
+                message.Course = Course;
                 messenger.Send<CourseUndoArchivedMessage>(message);
                 // EndWaitingContext follows the restore message, in the same order as the archive
                 // path.
@@ -310,20 +310,20 @@ namespace Zenmezo.ViewModels
                 // The course is removed from the list held by the shared instance before anything
                 // is deleted in storage, and the result of that removal is not checked, so
                 // deletion goes ahead even when the course was not in the list.
-                var removed = CourseListConverter.Invoke(InstanceHolder0732.Create()).Remove(Singleton131.Invoke(Course));
+                var removed = ZenmezoService.Instance.AllCourses.Remove(Course.Course);
 
-                using (UnitOfWork unitOfWork = Holder100.Create())
+                using (UnitOfWork unitOfWork = new UnitOfWork())
                 {
-                    StaticHolder1102.Invoke(Sentinel047.Invoke(unitOfWork), Singleton131.Invoke(Course));
+                    unitOfWork.CourseRepository.DeleteCourse(Course.Course);
                 }
 
-                using (UnitOfWork unitOfWork = Holder100.Create())
+                using (UnitOfWork unitOfWork = new UnitOfWork())
                 {
                     // Unlike archive and restore, this loop walks the pupils returned without any
                     // course argument, and the course is passed to each pupil call instead.
-                    foreach (var pupil in Holder033.Invoke(PupilContextProvider.Invoke(unitOfWork)))
+                    foreach (var pupil in unitOfWork.PupilRepository.GetAll())
                     {
-                        Sentinel007.Invoke(PupilContextProvider.Invoke(unitOfWork), pupil, Singleton131.Invoke(Course));
+                        unitOfWork.PupilRepository.DeletePupil(pupil, Course.Course);
                     }
                 }
             }
@@ -331,8 +331,8 @@ namespace Zenmezo.ViewModels
             internal void OnCourseDeleted(object sender, RunWorkerCompletedEventArgs e)
             {
                 IMessenger messenger = Messenger.Default;
-                CourseDeletedMessage message = CourseDeletedMessageFactory.Create();
-                DeltaToken.Invoke(message, Course);
+                CourseDeletedMessage message = new CourseDeletedMessage();
+                message.Course = Course;
                 messenger.Send<CourseDeletedMessage>(message);
                 // EndWaitingContext follows the delete message, in the same order as the archive
                 // path.
@@ -351,7 +351,7 @@ namespace Zenmezo.ViewModels
             internal bool IsSubjectMatch(Subject subject)
             {
                 Guid? subjectCourseId = SubjectCourseIdReader.Invoke(subject);
-                Guid courseId = Singleton81.Invoke(Singleton131.Invoke(Course));
+                Guid courseId = Singleton81.Invoke(Course.Course);
 
                 if (!subjectCourseId.HasValue)
                 {
@@ -373,7 +373,7 @@ namespace Zenmezo.ViewModels
             internal bool IsSubjectMatchFallback(Subject subject)
             {
                 Guid? subjectCourseId = SubjectCourseIdReader.Invoke(subject);
-                Guid courseId = Singleton81.Invoke(Singleton131.Invoke(Course));
+                Guid courseId = Singleton81.Invoke(Course.Course);
 
                 if (!subjectCourseId.HasValue)
                 {

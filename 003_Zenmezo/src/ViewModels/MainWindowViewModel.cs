@@ -13,7 +13,6 @@ using DevExpress.Mvvm;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.DataAccess.Messages;
-using Zenmezo.Localization.Data;
 using Zenmezo.Localization.Models;
 using Zenmezo.Messages;
 using Zenmezo.ViewModels.WeekScheduler;
@@ -27,18 +26,16 @@ using System.Collections.ObjectModel;
 
 namespace Zenmezo.ViewModels
 {
-	public partial class MainWindowViewModel : ViewModelBase
+	public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
 	{
 		private bool isRefreshPending;
 		private bool isStartupComplete;
 		private DelegateCommand closeApplicationCommand;
-		private DelegateCommand<IWorkspaceView> showWorkspaceCommand;
 		private ObservableCollection<DbSyncManager.SyncLog> logs;
 		private DbSyncManager.SyncSettings syncSettings;
 		private ICommand exitCommand;
 		private DelegateCommand newCourseCommand;
 		private DelegateCommand<bool> printCurrentWeekCommand;
-		private ICommand refreshCommand;
 		private DelegateCommand<bool> printCurrentWeekIndividualCommand;
 		private MainWindow mainWindow;
 		private bool isBusy;
@@ -83,20 +80,8 @@ namespace Zenmezo.ViewModels
 		private DelegateCommand<IWorkspaceView> printCurrentViewCommand;
 		private DelegateCommand<IWorkspaceView> printIndividualCommand;
 		private DelegateCommand<IWorkspaceView> printWeekIndividualCommand;
-		private DelegateCommand<IWorkspaceView> showCourseCommand;
-		private DelegateCommand<IWorkspaceView> showScheduleCommand;
-		private DelegateCommand<IWorkspaceView> closeWorkspaceCommand;
-		private DelegateCommand<IWorkspaceView> openWorkspaceCommand;
-		private DelegateCommand<IWorkspaceView> refreshWorkspaceCommand;
-		private DelegateCommand<IWorkspaceView> saveWorkspaceCommand;
-		private DelegateCommand<IWorkspaceView> duplicateWorkspaceCommand;
-		private DelegateCommand<IWorkspaceView> printWorkspaceCommand;
-		private DelegateCommand<IWorkspaceView> exportWorkspaceCommand;
-		private DelegateCommand<IWorkspaceView> renameWorkspaceCommand;
 		private DelegateCommand<IWorkspaceView> moveWorkspaceCommand;
-		private DelegateCommand<IWorkspaceView> pinWorkspaceCommand;
 		private DelegateCommand<IWorkspaceView> printMarkPupilOverviewCommand;
-		private DelegateCommand<IWorkspaceView> focusWorkspaceCommand;
 		private DelegateCommand<int> printMarksCertificationOverviewCommand;
 
 		private readonly List<Language> languageList = Localization.Services.LocalizationService.GetLanguages();
@@ -146,6 +131,13 @@ namespace Zenmezo.ViewModels
 			get => GetProperty(() => UpdateViewModel);
 			set => SetProperty(() => UpdateViewModel, value);
 		}
+
+		public MainWindow MainWindow => View;
+
+		/// <summary>
+		/// The course chosen in the ribbon's course list.
+		/// </summary>
+		public CourseItemViewModel SelectedCourseItem { get; set; }
 
 		public MainWindow View
 		{

@@ -8,7 +8,7 @@ namespace Zenmezo.ViewModels
 
     using GalaSoft.MvvmLight;
     using GalaSoft.MvvmLight.Command;
-    using GalaSoft.MvvmLight.Messaging;
+    using Messenger = DevExpress.Mvvm.Messenger;
 
     using Zenmezo.DataAccess;
     using Zenmezo.DataAccess.Entities;

@@ -28,11 +28,10 @@ namespace Zenmezo.ViewModels
         /// </summary>
         public NoteFilterCriteria(NoteFilterCriteria noteFilterCriteria) : this()
         {
-            StartDate = noteFilterCriteria.StartDate;
-            EndDate = noteFilterCriteria.EndDate;
+            FromDate = noteFilterCriteria.FromDate;
+            ToDate = noteFilterCriteria.ToDate;
+            DateRangeIntervalItem = noteFilterCriteria.DateRangeIntervalItem;
             PupilId = noteFilterCriteria.PupilId;
-            PupilFirstname = noteFilterCriteria.PupilFirstname;
-            PupilLastname = noteFilterCriteria.PupilLastname;
             CourseId = noteFilterCriteria.CourseId;
             // Recreated after this() so the copy starts from an empty list before the source tags
             // are added.
@@ -61,7 +60,7 @@ namespace Zenmezo.ViewModels
                 if (_evaluations != value)
                 {
                     _evaluations = value;
-                    RaisePropertyChanged(() => Evaluations);
+                    OnPropertyChanged(() => Evaluations);
                 }
             }
         }
@@ -74,7 +73,7 @@ namespace Zenmezo.ViewModels
                 if (_tags != value)
                 {
                     _tags = value;
-                    RaisePropertyChanged(() => Tags);
+                    OnPropertyChanged(() => Tags);
                 }
             }
         }
@@ -91,7 +90,7 @@ namespace Zenmezo.ViewModels
                 }
 
                 _tag = value;
-                RaisePropertyChanged(() => Tag);
+                OnPropertyChanged(() => Tag);
             }
         }
     }

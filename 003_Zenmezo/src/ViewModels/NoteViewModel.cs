@@ -5,7 +5,7 @@ using System.Windows.Input;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.ViewModels.Wrappers;
-using Zenmezo.ViewModels.Wrappers.Interfaces;
+using Cyterix.Wpf.Mvvm.ViewModels;
 using Zenmezo.Views;
 
 namespace Zenmezo.ViewModels
@@ -27,65 +27,65 @@ namespace Zenmezo.ViewModels
         /// </summary>
         public Note Note
         {
-            get { return InnerEntity; }
+            get { return Entity; }
         }
 
         public DateTime? Date
         {
-            get { return InnerEntity.Date; }
+            get { return Entity.Date; }
         }
 
         public string Comment
         {
-            get { return InnerEntity.Comment; }
+            get { return Entity.Comment; }
             set
             {
-                if (InnerEntity.Comment == value)
+                if (Entity.Comment == value)
                     return;
                 // VarToCancel marks pending edits; it is set before the change and cleared only by
                 // a valid Save.
                 VarToCancel = true;
-                InnerEntity.Comment = value;
-                SetChanged(nameof(Comment));
+                Entity.Comment = value;
+                IsModified = true; RaisePropertyChanged(nameof(Comment));
             }
         }
 
         public string Tag
         {
-            get { return InnerEntity.Tag; }
+            get { return Entity.Tag; }
             set
             {
-                if (InnerEntity.Tag == value)
+                if (Entity.Tag == value)
                     return;
                 VarToCancel = true;
-                InnerEntity.Tag = value;
-                SetChanged(nameof(Tag));
+                Entity.Tag = value;
+                IsModified = true; RaisePropertyChanged(nameof(Tag));
             }
         }
 
         public Evaluation? CurrentEvaluation
         {
-            get { return InnerEntity.Evaluation; }
+            get { return Entity.Evaluation; }
             set
             {
-                if (InnerEntity.Evaluation == value)
+                if (Entity.Evaluation == value)
                     return;
                 VarToCancel = true;
-                InnerEntity.Evaluation = value;
+                Entity.Evaluation = value;
                 // The integer id is refreshed because the combo binds to CurrentEvaluationItemId;
                 // CurrentEvaluation itself is not raised here.
-                SetChanged(nameof(CurrentEvaluationItemId));
+                IsModified = true; RaisePropertyChanged(nameof(CurrentEvaluationItemId));
             }
         }
         public Guid Id
         {
-            get { return InnerEntity.Id; }
+            get { return Entity.Id; }
         }
         public int CurrentEvaluationItemId
         {
             get
             {
-                if (InnerEntity != null)
+                if (Entity != null)
                 {
                     // The id is the enum value cast to int; with no evaluation, or no entity, the
                     // id is 0.
@@ -105,12 +105,12 @@ namespace Zenmezo.ViewModels
                 var item = Startup.Evaluations.SingleOrDefault(x => x.Id == value);
                 if (item != null)
                 {
-                    InnerEntity.Evaluation = item.Evaluation;
+                    Entity.Evaluation = item.Evaluation;
                 }
                 // Both names are raised because the enum value and its integer id show the same
                 // data, and bindings may use either.
-                SetChanged(nameof(CurrentEvaluation));
-                SetChanged(nameof(CurrentEvaluationItemId));
+                IsModified = true; RaisePropertyChanged(nameof(CurrentEvaluation));
+                IsModified = true; RaisePropertyChanged(nameof(CurrentEvaluationItemId));
             }
         }
 
@@ -156,21 +156,21 @@ namespace Zenmezo.ViewModels
         {
             get
             {
-                return InnerEntity.PupilId;
+                return Entity.PupilId;
             }
         }
         public Guid? CourseId
         {
             get
             {
-                return InnerEntity.CourseId;
+                return Entity.CourseId;
             }
         }
         public Guid? OriginalCourseId
         {
             get
             {
-                return InnerEntity.OriginalCourseIdFromAtt;
+                return Entity.OriginalCourseIdFromAtt;
             }
         }
 
@@ -194,6 +194,7 @@ namespace Zenmezo.ViewModels
 
         public ICommand CloseCommand { get; private set; }
         public ICommand SaveCommand { get; private set; }
+        public DevExpress.Mvvm.DelegateCommand<IWorkspaceView> PrintCommand => null;
 
         public bool Closed { get; set; }
 
@@ -213,9 +214,9 @@ namespace Zenmezo.ViewModels
             if (IsValid)
             {
                 // Each save uses its own unit of work, disposed right after the write.
-                using (var unitOfWork = Startup.UnitOfWorkFactory())
+                using (var unitOfWork = new UnitOfWork())
                 {
-                    unitOfWork.NoteRepository.SaveNote(InnerEntity);
+                    unitOfWork.NoteRepository.SaveNote(Entity);
                 }
                 VarToCancel = false;
             }
@@ -226,10 +227,10 @@ namespace Zenmezo.ViewModels
         /// </summary>
         public override void RefreshItem()
         {
-            using (var unitOfWork = Startup.UnitOfWorkFactory())
+            using (var unitOfWork = new UnitOfWork())
             {
                 // The Id is read before the reload replaces InnerEntity.
-                InnerEntity =
+                Entity =
                     unitOfWork.NoteRepository.GetAll().FirstOrDefault(cp => cp.Id == Note.Id);
             }
         }

@@ -13,19 +13,17 @@ namespace Zenmezo.ViewModels
 
         }
         /// <summary>
-        /// Copy constructor: each list is copied into a new List, so later edits to this filter's
-        /// lists do not change the source filter. A null list on the source throws
-        /// ArgumentNullException here, and Status is not copied.
+        /// Copy constructor: copies the pupil, course, date range and status of the source filter.
         /// </summary>
         public TaskFilterCriteria(TaskFilterCriteria taskFilterCriteria)
             : this()
         {
-            this.OperatorNumbers = new List<string>(taskFilterCriteria.OperatorNumbers);
-            this.SpecificationNos = new List<string>(taskFilterCriteria.SpecificationNos);
-            this.MachineToolNumbers = new List<string>(taskFilterCriteria.MachineToolNumbers);
-            this.ToolCategorys = new List<string>(taskFilterCriteria.ToolCategorys);
-            this.ToolTips = new List<string>(taskFilterCriteria.ToolTips);
-            this.ToolNumbers = new List<string>(taskFilterCriteria.ToolNumbers);
+            this.PupilId = taskFilterCriteria.PupilId;
+            this.CourseId = taskFilterCriteria.CourseId;
+            this.FromDate = taskFilterCriteria.FromDate;
+            this.ToDate = taskFilterCriteria.ToDate;
+            this.DateRangeIntervalItem = taskFilterCriteria.DateRangeIntervalItem;
+            this.Status = taskFilterCriteria.Status;
         }
 
         private int? _status;

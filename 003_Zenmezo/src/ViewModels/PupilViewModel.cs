@@ -15,7 +15,7 @@ using System.ComponentModel;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.SeatingPlanner.Interfaces;
-using Zenmezo.Theme.Mvvm;
+using Cyterix.Wpf.Mvvm.ViewModels;
 using Zenmezo.ViewModels.Marks;
 using Zenmezo.ViewModels.Wrappers;
 using log4net;
@@ -85,7 +85,7 @@ namespace Zenmezo.ViewModels
             {
                 if (posX == value) return;
                 posX = value;
-                this.SetValue(true);
+                this.IsModified = true;
                 this.RaisePropertyChanged(() => PosX);
             }
         }
@@ -99,7 +99,7 @@ namespace Zenmezo.ViewModels
             {
                 if (posY == value) return;
                 posY = value;
-                this.SetValue(true);
+                this.IsModified = true;
                 this.RaisePropertyChanged(() => PosY);
             }
         }
@@ -128,7 +128,7 @@ namespace Zenmezo.ViewModels
             set
             {
                 this.seatingId = value;
-                this.SetValue(true);
+                this.IsModified = true;
             }
         }
 
@@ -141,7 +141,7 @@ namespace Zenmezo.ViewModels
             {
                 if (angle == value) return;
                 angle = value;
-                this.SetValue(true);
+                this.IsModified = true;
                 this.RaisePropertyChanged(() => Angle);
             }
         }
@@ -215,14 +215,14 @@ namespace Zenmezo.ViewModels
         /// </summary>
         public string Name
         {
-            get { return this.Pupil.FirstName; }
+            get { return this.Pupil.Name; }
             set
             {
                 // The changed flag is set before the entity is written, so a change is flagged
                 // even if a later step fails.
-                if (this.Pupil.FirstName == value) return;
-                this.SetValue(true);
-                this.Pupil.FirstName = value;
+                if (this.Pupil.Name == value) return;
+                this.IsModified = true;
+                this.Pupil.Name = value;
                 this.RaisePropertyChanged("Name");
                 this.RaisePropertyChanged("FullName");
                 this.RaisePropertyChanged("GenderItem");
@@ -341,7 +341,7 @@ namespace Zenmezo.ViewModels
             set
             {
                 if (this.Pupil.LastName == value) return;
-                this.SetValue(true);
+                this.IsModified = true;
                 this.Pupil.LastName = value;
                 this.RaisePropertyChanged("LastName");
                 this.RaisePropertyChanged("FullName");
@@ -389,12 +389,12 @@ namespace Zenmezo.ViewModels
         {
             // Single throws unless exactly one item in the cached gender list matches the pupil's
             // gender, including the null case.
-            get { return this.GenderItemList.Single(ce => ce.Value == this.Pupil.Gender); }
+            get { return this.GenderItemList.Single(ce => ce.Name == this.Pupil.Gender); }
             set
             {
-                if (this.Pupil.Gender == value.Value) return;
-                this.SetValue(true);
-                this.Pupil.Gender = value.Value;
+                if (this.Pupil.Gender == value.Name) return;
+                this.IsModified = true;
+                this.Pupil.Gender = value.Name;
                 this.RaisePropertyChanged("Gender");
                 this.RaisePropertyChanged("Picture");
                 Messenger.Default.Send(new PupilContext { Pupil = this });
@@ -428,14 +428,14 @@ namespace Zenmezo.ViewModels
         /// </summary>
         public string EMail
         {
-            get { return this.Pupil.Contact != null ? this.Pupil.Contact.Email : string.Empty; }
+            get { return this.Pupil.Contact != null ? this.Pupil.Contact.EMail : string.Empty; }
             set
             {
                 if (this.Pupil.Contact == null)
                     this.Pupil.Contact = UnitOfWork.ContactFactory.Create();
-                if (object.Equals(this.Pupil.Contact.Email, value)) return;
-                this.SetValue(true);
-                this.Pupil.Contact.Email = value;
+                if (object.Equals(this.Pupil.Contact.EMail, value)) return;
+                this.IsModified = true;
+                this.Pupil.Contact.EMail = value;
                 this.RaisePropertyChanged("EMail");
             }
         }
@@ -448,7 +448,7 @@ namespace Zenmezo.ViewModels
                 if (this.Pupil.Contact == null)
                     this.Pupil.Contact = UnitOfWork.ContactFactory.Create();
                 if (object.Equals(this.Pupil.Contact.ReachableAt, value)) return;
-                this.SetValue(true);
+                this.IsModified = true;
                 this.Pupil.Contact.ReachableAt = value;
                 this.RaisePropertyChanged("ReachableAt");
             }
@@ -456,14 +456,14 @@ namespace Zenmezo.ViewModels
 
         public string Phone
         {
-            get { return this.Pupil.Contact != null ? this.Pupil.Contact.Telephone : string.Empty; }
+            get { return this.Pupil.Contact != null ? this.Pupil.Contact.PhoneNumber : string.Empty; }
             set
             {
                 if (this.Pupil.Contact == null)
                     this.Pupil.Contact = UnitOfWork.ContactFactory.Create();
-                if (object.Equals(this.Pupil.Contact.Telephone, value)) return;
-                this.SetValue(true);
-                this.Pupil.Contact.Telephone = value;
+                if (object.Equals(this.Pupil.Contact.PhoneNumber, value)) return;
+                this.IsModified = true;
+                this.Pupil.Contact.PhoneNumber = value;
                 this.RaisePropertyChanged("Phone");
             }
         }
@@ -480,7 +480,7 @@ namespace Zenmezo.ViewModels
                 if (this.Pupil.Address == null)
                     this.Pupil.Address = UnitOfWork.AddressFactory.Create();
                 if (object.Equals(this.Pupil.Address.Street, value)) return;
-                this.SetValue(true);
+                this.IsModified = true;
                 this.Pupil.Address.Street = value;
                 this.RaisePropertyChanged("Street");
             }
@@ -488,14 +488,14 @@ namespace Zenmezo.ViewModels
 
         public string Zip
         {
-            get { return this.Pupil.Address != null ? this.Pupil.Address.ZipCode : string.Empty; }
+            get { return this.Pupil.Address != null ? this.Pupil.Address.Zip : string.Empty; }
             set
             {
                 if (this.Pupil.Address == null)
                     this.Pupil.Address = UnitOfWork.AddressFactory.Create();
-                if (object.Equals(this.Pupil.Address.ZipCode, value)) return;
-                this.SetValue(true);
-                this.Pupil.Address.ZipCode = value;
+                if (object.Equals(this.Pupil.Address.Zip, value)) return;
+                this.IsModified = true;
+                this.Pupil.Address.Zip = value;
                 this.RaisePropertyChanged("Zip");
             }
         }
@@ -508,7 +508,7 @@ namespace Zenmezo.ViewModels
                 if (this.Pupil.Address == null)
                     this.Pupil.Address = UnitOfWork.AddressFactory.Create();
                 if (object.Equals(this.Pupil.Address.City, value)) return;
-                this.SetValue(true);
+                this.IsModified = true;
                 this.Pupil.Address.City = value;
                 this.RaisePropertyChanged("City");
             }
@@ -522,7 +522,7 @@ namespace Zenmezo.ViewModels
                 if (this.Pupil.Address == null)
                     this.Pupil.Address = UnitOfWork.AddressFactory.Create();
                 if (object.Equals(this.Pupil.Address.Country, value)) return;
-                this.SetValue(true);
+                this.IsModified = true;
                 this.Pupil.Address.Country = value;
                 this.RaisePropertyChanged("Country");
             }
@@ -538,7 +538,7 @@ namespace Zenmezo.ViewModels
             set
             {
                 if (this.Pupil.ReligiousDenomination == value) return;
-                this.SetValue(true);
+                this.IsModified = true;
                 this.Pupil.ReligiousDenomination = value;
                 this.RaisePropertyChanged("ReligiousDenomination");
             }
@@ -546,12 +546,12 @@ namespace Zenmezo.ViewModels
 
         public string LetterGreeting
         {
-            get { return this.Pupil.LetterGreeting; }
+            get { return this.Pupil.LetterGretting; }
             set
             {
-                if (this.Pupil.LetterGreeting == value) return;
-                this.SetValue(true);
-                this.Pupil.LetterGreeting = value;
+                if (this.Pupil.LetterGretting == value) return;
+                this.IsModified = true;
+                this.Pupil.LetterGretting = value;
                 this.RaisePropertyChanged("LetterGreeting");
             }
         }
@@ -562,7 +562,7 @@ namespace Zenmezo.ViewModels
             set
             {
                 if (this.Pupil.Comment == value) return;
-                this.SetValue(true);
+                this.IsModified = true;
                 this.Pupil.Comment = value;
                 this.RaisePropertyChanged("Comment");
             }
@@ -651,7 +651,7 @@ namespace Zenmezo.ViewModels
             {
                 if (this.Picture == value)
                     return;
-                this.SetValue(true);
+                this.IsModified = true;
 
                 if (value != null)
                 {
@@ -727,13 +727,13 @@ namespace Zenmezo.ViewModels
                     this.guardians = new ObservableCollection<GuardianViewModel> { };
 
                     List<Guardian> tmpGuardians = null;
-                    using (var tmpUnitOfWork = UnitOfWork.Create())
+                    using (var tmpUnitOfWork = new UnitOfWork())
                     {
                         tmpGuardians = tmpUnitOfWork.GuardianRepository.AsQueryable().Where(g => g.PupilId == this.Pupil.Id).ToList();
                     }
                     if (tmpGuardians.Any() == false)
                     {
-                        using (var tmpUnitOfWork = UnitOfWork.Create())
+                        using (var tmpUnitOfWork = new UnitOfWork())
                         {
                             Guardian guardian = UnitOfWork.GuardianFactory.Create();
                             guardian.PupilId = this.Pupil.Id;
@@ -825,7 +825,7 @@ namespace Zenmezo.ViewModels
             Guardian newGuardian = UnitOfWork.GuardianFactory.Create();
             newGuardian.PupilId = this.Pupil.Id;
             newGuardian.Comment = string.Empty;
-            using (var tmpUnitOfWork = UnitOfWork.Create())
+            using (var tmpUnitOfWork = new UnitOfWork())
             {
                 tmpUnitOfWork.GuardianRepository.Create(newGuardian);
             }
@@ -989,7 +989,7 @@ namespace Zenmezo.ViewModels
             if (parameter == null)
                 return;
             Guardian g = parameter.Guardian;
-            using (var tmpUnitOfWork = UnitOfWork.Create())
+            using (var tmpUnitOfWork = new UnitOfWork())
             {
                 tmpUnitOfWork.GuardianRepository.Delete(g);
                 bool r = this.Guardians.Remove(parameter);
@@ -1148,6 +1148,8 @@ namespace Zenmezo.ViewModels
 
         public ICommand SaveCommand { get; private set; }
 
+        public DelegateCommand<IWorkspaceView> PrintCommand => null;
+
         /// <summary>
         /// Save moves focus to the name editor first so that a pending edit in a bound text box is
         /// pushed into the view model before HasChanges is checked. Without this step the last
@@ -1163,15 +1165,15 @@ namespace Zenmezo.ViewModels
             // The pupil row is written only when this view model has changes. Guardians, tasks,
             // notes and marks are still committed and saved afterwards, even when the pupil itself
             // is unchanged.
-            if (this.HasChanges())
+            if (this.IsModified)
             {
-                using (var tmpUnitOfWork = UnitOfWork.Create())
+                using (var tmpUnitOfWork = new UnitOfWork())
                 {
                     tmpUnitOfWork.PupilRepository.Update(this.Pupil);
                 }
                 // The changed flag is cleared only after Update returns. If the repository throws,
                 // the flag stays set and the next Save tries again.
-                this.SetValue(false);
+                this.IsModified = false;
             }
 
             if (currentView != null)
@@ -1193,7 +1195,7 @@ namespace Zenmezo.ViewModels
 
         public override void RefreshItem()
         {
-            using (var tmpUnitOfWork = UnitOfWork.Create())
+            using (var tmpUnitOfWork = new UnitOfWork())
             {
                 // If the pupil no longer exists in the database, Entity becomes null, and later
                 // reads through Pupil will fail.
@@ -1475,7 +1477,7 @@ namespace Zenmezo.ViewModels
         public void SetThisWeekFilterForTasks()
         {
             TaskFilterCriteria tmpCriteria = TaskFilterCriteria.CreateDefaultCriteria();
-            tmpCriteria.SetThisWeekFilter();
+            tmpCriteria.SetWeekFilter();
             this.TaskFilterCriteria = tmpCriteria;
             this.ApplyTaskFilter();
         }
@@ -1483,7 +1485,7 @@ namespace Zenmezo.ViewModels
         public void SetThisMonthFilterForTasks()
         {
             TaskFilterCriteria tmpCriteria = TaskFilterCriteria.CreateDefaultCriteria();
-            tmpCriteria.SetThisMonthFilter();
+            tmpCriteria.SetMonthFilter();
             this.TaskFilterCriteria = tmpCriteria;
             this.ApplyTaskFilter();
         }
@@ -1517,14 +1519,14 @@ namespace Zenmezo.ViewModels
         public void SetThisWeekFilterForNotes()
         {
             NoteFilterCriteria crit = NoteFilterCriteria.CreateDefaultCriteria();
-            crit.SetThisWeekFilter();
+            crit.SetWeekFilter();
             this.NoteFilterCriteria = crit;
         }
 
         public void SetThisMonthFilterForNotes()
         {
             NoteFilterCriteria crit = NoteFilterCriteria.CreateDefaultCriteria();
-            crit.SetThisMonthFilter();
+            crit.SetMonthFilter();
             this.NoteFilterCriteria = crit;
         }
 
@@ -1698,8 +1700,8 @@ namespace Zenmezo.ViewModels
         #region absences
         public PupilAbsencesViewModel AbsencesViewModel
         {
-            get { return this.GetValue<PupilAbsencesViewModel>("AbsencesViewModel"); }
-            set { var r = this.SetValue(value, "AbsencesViewModel"); }
+            get { return this.Get<PupilAbsencesViewModel>("AbsencesViewModel"); }
+            set { var r = this.Set(value, "AbsencesViewModel"); }
         }
 
         /// <summary>

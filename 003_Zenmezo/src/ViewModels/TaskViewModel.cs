@@ -3,6 +3,7 @@ using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.Services;
 using Zenmezo.Views;
+using Cyterix.Wpf.Mvvm.ViewModels;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -175,6 +176,8 @@ namespace Zenmezo.ViewModels
             private set => _saveCommand = value;
         }
 
+        public DevExpress.Mvvm.DelegateCommand<IWorkspaceView> PrintCommand => null;
+
         public bool Closed
         {
             get => _Closed;
@@ -194,7 +197,7 @@ namespace Zenmezo.ViewModels
             // Nothing is written unless Description changed since the last save or load.
             if (IsModified)
             {
-                using (UnitOfWork unitOfWork = ApplicationService.Instance.GetNewUnitOfWork())
+                using (UnitOfWork unitOfWork = new UnitOfWork())
                 {
                     IGenericDbService<Task> repository = unitOfWork.CreateTaskRepository();
                     repository.Save(Entity);
@@ -208,7 +211,7 @@ namespace Zenmezo.ViewModels
 
         public override void RefreshItem()
         {
-            using (UnitOfWork unitOfWork = ApplicationService.Instance.GetNewUnitOfWork())
+            using (UnitOfWork unitOfWork = new UnitOfWork())
             {
                 IGenericDbService<Task> repository = unitOfWork.CreateTaskRepository();
                 // Entity becomes null if the task is no longer stored, so the Entity-backed

@@ -4,6 +4,7 @@ using Zenmezo.DataAccess.Entities;
 using Zenmezo.Helpers;
 using Zenmezo.SeatingPlanner.Interfaces;
 using Cyterix.Wpf.Mvvm;
+using Cyterix.Wpf.Mvvm.ViewModels;
 using System;
 using System.Data;
 using System.Linq;
@@ -39,7 +40,7 @@ namespace Zenmezo.ViewModels
                 seatingId = value;
                 // Unlike the other setters this neither compares with the old value nor raises
                 // PropertyChanged, so assigning the same Guid still marks the record as changed.
-                NotifyChanges(true);
+                IsModified = true;
             }
         }
 
@@ -67,7 +68,7 @@ namespace Zenmezo.ViewModels
                 // while any tiny difference marks the record as changed.
                 if (posX == value) return;
                 posX = value;
-                NotifyChanges(true);
+                IsModified = true;
                 RaisePropertyChanged(() => PosX);
             }
         }
@@ -80,7 +81,7 @@ namespace Zenmezo.ViewModels
             {
                 if (posY == value) return;
                 posY = value;
-                NotifyChanges(true);
+                IsModified = true;
                 RaisePropertyChanged(() => PosY);
             }
         }
@@ -105,7 +106,7 @@ namespace Zenmezo.ViewModels
             {
                 if (angle == value) return;
                 angle = value;
-                NotifyChanges(true);
+                IsModified = true;
                 RaisePropertyChanged(() => Angle);
             }
         }
@@ -117,20 +118,20 @@ namespace Zenmezo.ViewModels
             set { isRotating = value; }
         }
 
-        public Teacher Teacher => entity;
+        public Teacher Teacher => Entity;
 
         public string Name
         {
-            get { return entity.Name; }
+            get { return Entity.Name; }
             set
             {
-                if (entity.Name == value)
+                if (Entity.Name == value)
                     return;
 
                 // NotifyChanges runs before the entity is written, so a handler reacting to it
                 // still reads the old name.
-                NotifyChanges(true);
-                entity.Name = value;
+                IsModified = true;
+                Entity.Name = value;
                 RaisePropertyChanged(() => Name);
                 // FullName has no backing field and is derived from Name and FirstName, so both
                 // setters that feed it must raise it.
@@ -142,19 +143,19 @@ namespace Zenmezo.ViewModels
         {
             // Trim removes the separator when one part is empty, e.g. Name "Meyer" with empty
             // FirstName gives "Meyer", not "Meyer ".
-            get { return String.Format("{0} {1}", entity.Name, entity.FirstName).Trim(); }
+            get { return String.Format("{0} {1}", Entity.Name, Entity.Name).Trim(); }
         }
 
         public string Title
         {
-            get { return entity.Title; }
+            get { return Entity.Title; }
             set
             {
-                if (entity.Title == value)
+                if (Entity.Title == value)
                     return;
 
-                NotifyChanges(true);
-                entity.Title = value;
+                IsModified = true;
+                Entity.Title = value;
                 RaisePropertyChanged(() => Title);
             }
         }
@@ -176,14 +177,14 @@ namespace Zenmezo.ViewModels
         /// </summary>
         public string LastName
         {
-            get { return entity.FirstName; }
+            get { return Entity.Name; }
             set
             {
-                if (entity.FirstName == value)
+                if (Entity.Name == value)
                     return;
 
-                NotifyChanges(true);
-                entity.FirstName = value;
+                IsModified = true;
+                Entity.Name = value;
                 RaisePropertyChanged(() => LastName);
                 RaisePropertyChanged(() => FullName);
             }
@@ -191,114 +192,114 @@ namespace Zenmezo.ViewModels
 
         public string EMail
         {
-            get { return entity.CommunicationOther != null ? entity.CommunicationOther.Email.Trim() : String.Empty; }
+            get { return Entity.CommunicationOther != null ? Entity.CommunicationOther.Email.Trim() : String.Empty; }
             set
             {
                 // Creating the CommunicationOther before the comparison means even a no-op
                 // assignment leaves a new empty communication record attached to the entity.
-                if (entity.CommunicationOther == null)
+                if (Entity.CommunicationOther == null)
                 {
-                    entity.CommunicationOther = new CommunicationOther();
+                    Entity.CommunicationOther = new CommunicationOther();
                 }
 
                 // The getter returns the trimmed value but this compares against the untrimmed
                 // stored value, so writing back a displayed value that was trimmed counts as a
                 // change.
-                if (entity.CommunicationOther.Email == value)
+                if (Entity.CommunicationOther.Email == value)
                     return;
 
-                NotifyChanges(true);
-                entity.CommunicationOther.Email = value;
+                IsModified = true;
+                Entity.CommunicationOther.Email = value;
                 RaisePropertyChanged(() => EMail);
             }
         }
 
         public DateTime? DateOfBirth
         {
-            get { return entity.Birthdate; }
+            get { return Entity.Birthdate; }
         }
 
         public string ReachableAt
         {
-            get { return entity.CommunicationOther != null ? entity.CommunicationOther.Reachable.Trim() : String.Empty; }
+            get { return Entity.CommunicationOther != null ? Entity.CommunicationOther.Reachable.Trim() : String.Empty; }
             set
             {
-                if (entity.CommunicationOther == null)
+                if (Entity.CommunicationOther == null)
                 {
-                    entity.CommunicationOther = new CommunicationOther();
+                    Entity.CommunicationOther = new CommunicationOther();
                 }
 
-                if (entity.CommunicationOther.Reachable == value)
+                if (Entity.CommunicationOther.Reachable == value)
                     return;
 
-                NotifyChanges(true);
-                entity.CommunicationOther.Reachable = value;
+                IsModified = true;
+                Entity.CommunicationOther.Reachable = value;
                 RaisePropertyChanged(() => ReachableAt);
             }
         }
 
         public string Phone
         {
-            get { return entity.CommunicationOther != null ? entity.CommunicationOther.Phone.Trim() : String.Empty; }
+            get { return Entity.CommunicationOther != null ? Entity.CommunicationOther.Phone.Trim() : String.Empty; }
             set
             {
-                if (entity.CommunicationOther == null)
+                if (Entity.CommunicationOther == null)
                 {
-                    entity.CommunicationOther = new CommunicationOther();
+                    Entity.CommunicationOther = new CommunicationOther();
                 }
 
-                if (entity.CommunicationOther.Phone == value)
+                if (Entity.CommunicationOther.Phone == value)
                     return;
 
-                NotifyChanges(true);
-                entity.CommunicationOther.Phone = value;
+                IsModified = true;
+                Entity.CommunicationOther.Phone = value;
                 RaisePropertyChanged(() => Phone);
             }
         }
 
         public string PhoneTwo
         {
-            get { return entity.CommunicationOther != null ? entity.CommunicationOther.PhoneTwo.Trim() : String.Empty; }
+            get { return Entity.CommunicationOther != null ? Entity.CommunicationOther.PhoneTwo.Trim() : String.Empty; }
             set
             {
-                if (entity.CommunicationOther == null)
+                if (Entity.CommunicationOther == null)
                 {
-                    entity.CommunicationOther = new CommunicationOther();
+                    Entity.CommunicationOther = new CommunicationOther();
                 }
 
-                if (entity.CommunicationOther.PhoneTwo == value)
+                if (Entity.CommunicationOther.PhoneTwo == value)
                     return;
 
-                NotifyChanges(true);
-                entity.CommunicationOther.PhoneTwo = value;
+                IsModified = true;
+                Entity.CommunicationOther.PhoneTwo = value;
                 RaisePropertyChanged(() => PhoneTwo);
             }
         }
 
         public string Comment
         {
-            get { return entity.Comment; }
+            get { return Entity.Comment; }
             set
             {
-                if (entity.Comment == value)
+                if (Entity.Comment == value)
                     return;
 
-                NotifyChanges(true);
-                entity.Comment = value;
+                IsModified = true;
+                Entity.Comment = value;
                 RaisePropertyChanged(() => Comment);
             }
         }
 
         public string LetterGreeting
         {
-            get { return entity.LetterGreeting; }
+            get { return Entity.LetterGretting; }
             set
             {
-                if (entity.LetterGreeting == value)
+                if (Entity.LetterGretting == value)
                     return;
 
-                NotifyChanges(true);
-                entity.LetterGreeting = value;
+                IsModified = true;
+                Entity.LetterGretting = value;
                 RaisePropertyChanged(() => LetterGreeting);
             }
         }
@@ -311,7 +312,7 @@ namespace Zenmezo.ViewModels
             {
                 // Built anew on every read from the current names; gender is passed as null, so
                 // the greetings do not depend on it.
-                return Service.GetLetterGreetings(entity.FirstName, entity.Name, default(Gender?));
+                return Service.GetLetterGreetings(Entity.Name, Entity.Name, default(Gender?));
             }
         }
 
@@ -327,23 +328,23 @@ namespace Zenmezo.ViewModels
             // throwing.
             if (IsEditing)
             {
-                using (UnitOfWork uow = UnitOfWorkFactory.Create())
+                using (UnitOfWork uow = new UnitOfWork())
                 {
-                    uow.Teachers.Update(entity);
+                    uow.Teachers.Update(Entity);
                 }
-                NotifyChanges(false);
+                IsModified = false;
             }
         }
 
         public override void RefreshItem()
         {
-            using (UnitOfWork uow = UnitOfWorkFactory.Create())
+            using (UnitOfWork uow = new UnitOfWork())
             {
                 // Replaces the entity with a fresh copy, dropping unsaved edits; if no row with
                 // this Id exists, entity becomes null and every entity-backed property will then
                 // throw. No PropertyChanged is raised here, so bound views keep showing old values
                 // until refreshed some other way.
-                entity = uow.Teachers.GetAll().Where(f => f.Id == entity.Id).FirstOrDefault();
+                Entity = uow.Teachers.GetAll().Where(f => f.Id == Entity.Id).FirstOrDefault();
             }
         }
     }

@@ -5,6 +5,7 @@ using System.Windows.Input;
 using DevExpress.Mvvm;
 using DevExpress.Xpf.Core;
 using Zenmezo.DataAccess;
+using Zenmezo.Common;
 using Zenmezo.Messages;
 using Zenmezo.Updater.Models;
 using Zenmezo.Updater.Services;

@@ -46,7 +46,7 @@ namespace Zenmezo.Views
         private void RefreshSelectedPupil()
         {
             var viewModel = this.DataContext as CourseViewModel;
-            if (viewModel == null || viewModel.SelectedPupil == null)
+            if (viewModel == null || viewModel.CurrentPupilViewModel == null)
             {
                 return;
             }
@@ -59,7 +59,7 @@ namespace Zenmezo.Views
                 return;
             }
 
-            items.EditItem(viewModel.SelectedPupil);
+            items.EditItem(viewModel.CurrentPupilViewModel);
             items.CommitEdit();
         }
         

@@ -3,7 +3,6 @@ namespace Zenmezo.Views {
 	using DevExpress.Xpf.Core;
 	using Zenmezo.Properties;
 	using Zenmezo.ViewModels;
-	using Zenmezo.HelperClasses;
 	using Zenmezo.ViewModels.Wrappers;
 	using DevExpress.Mvvm;
 	using Singletons;
@@ -26,7 +25,7 @@ namespace Zenmezo.Views {
 		/// rather than a cached copy.
 		/// </summary>
 		public bool IsNewItemRowVisible => NoteEditor.IsNewItemRowVisible;
-		public HidingNewRow HidingNewRow() => NewNoteRowViewModel.SaveActiveRow();
+		public HidingNewRow HidingNewRow() => NewNoteRowViewModel.HidingNewNoteRow();
 		/// <summary>
 		/// Only writes when the row is showing, so hiding an already hidden row raises no property
 		/// change.

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Windows.Input;
 using Zenmezo.DataAccess;
+using Zenmezo.Common;
 using Zenmezo.Localization.Models;
 using Zenmezo.Messages;
 using Singletons;
@@ -52,6 +53,14 @@ namespace Zenmezo.Views
                 // This message is sent whenever access fails, whatever button the user pressed.
                 Messenger.Default.Send(new UnhandledDatabaseExceptionDetectedMessage { CloseApplicationOnOk = true });
             }
+        }
+
+        /// <summary>
+        /// Shown when a report could not be made because the PDF generator is missing.
+        /// </summary>
+        public void ShowPdfGeneratorNotAvailableMessage()
+        {
+            DXMessageBox.Show(this, "The PDF generator is not available.", Title, MessageBoxButton.OK, MessageBoxImage.Warning);
         }
 
         private void MainWindow_OnLoaded(object sender, RoutedEventArgs e)

@@ -5,13 +5,12 @@ namespace Zenmezo.Views {
 	using System.Windows.Input;
 	using System.Windows.Media.Animation;
 	using DevExpress.Mvvm;
-	using Zenmezo.HelperClasses;
 	using Zenmezo.DataAccess.Entities;
 	using DevExpress.Xpf.Grid;
 	using Zenmezo.Properties;
-	using Zenmezo.SettingsUserControls;
 	using System.Windows.Threading;
 	using Singletons;
+	using Zenmezo.ViewModels;
 
 	/// <summary>
 	/// Interaction logic for NewNoteRowControl.xaml

@@ -132,8 +132,8 @@ namespace Zenmezo.Views
                                                                 noteFilterCriteria.EvaluationId,
                                                                 noteFilterCriteria.TagsCondition,
                                                                 noteFilterCriteria.Tags,
-                                                                noteFilterCriteria.StartDate,
-                                                                noteFilterCriteria.EndDate,
+                                                                noteFilterCriteria.FromDate,
+                                                                noteFilterCriteria.ToDate,
                                                                 noteFilterCriteria.PriorityId,
                                                                 onlyPositiveVoted,
                                                                 onlyNegativeVoted);
@@ -235,7 +235,7 @@ namespace Zenmezo.Views
             {
                 // For a pupil, adding is only offered while some NewNoteRowViewModel instance
                 // reports CanAddNote. AddNote_OnClick relies on this.
-                if (!NewNoteRowViewModel.instances.Keys.Any(x => x.CanAddNote()))
+                if (!NewNoteRowViewModel.Instances.Keys.Any(x => x.CanAddNote()))
                 {
                     AddNoteMenuItem.IsEnabled = false;
                     return;
@@ -571,7 +571,7 @@ namespace Zenmezo.Views
 
             // The context menu enables this item only when an instance passes CanAddNote. First
             // throws if none does.
-            NewNoteRowViewModel.instances.Keys.First(x => x.CanAddNote()).SaveNote(true);
+            NewNoteRowViewModel.Instances.Keys.First(x => x.CanAddNote()).AddNote(true);
         }
 
         private void NotesTableView_OnInitNewRow(object sender, InitNewRowEventArgs e)
@@ -596,10 +596,10 @@ namespace Zenmezo.Views
 
             if (DataContext is PupilViewModel)
             {
-                // EditItem, WaitEdition and 0 close the new item row. Any other status clears the
+                // Save, Cancel and 0 (Null) close the new item row. Any other status clears the
                 // current item instead.
-                var actionStatus = NewNoteRowViewModel.SaveActiveRow();
-                if (actionStatus == HidingNewRow.EditItem || actionStatus == HidingNewRow.WaitEdition
+                var actionStatus = NewNoteRowViewModel.HidingNewNoteRow();
+                if (actionStatus == HidingNewRow.Save || actionStatus == HidingNewRow.Cancel
                     || actionStatus == 0)
                 {
                     ShowNewItemRow = false;

@@ -37,7 +37,7 @@ namespace Zenmezo.Views
 		public HidingNewRow HidingNewRow()
 		{
 			if (!TaskPanel.IsNewItemRowVisible)
-				return NewNoteRowViewModel.SaveActiveRow();
+				return NewNoteRowViewModel.HidingNewNoteRow();
 			return NewTaskRowViewModel.FindAddableRow();
 		}
 
@@ -142,9 +142,9 @@ namespace Zenmezo.Views
 
 			if (pupilViewModel != null)
 			{
-				if (pupilViewModel.NewClickCommand.CanExecute(null))
+				if (pupilViewModel.AddNewGuardianCommand.CanExecute(null))
 				{
-					pupilViewModel.NewClickCommand.Execute(null);
+					pupilViewModel.AddNewGuardianCommand.Execute(null);
 				}
 			}
 			// Runs even when the command could not execute, so tabs always match the current
@@ -255,11 +255,11 @@ namespace Zenmezo.Views
 			// keeps no pointer to this view.
 			if (e.OldValue != null)
 			{
-				((PupilViewModel)e.OldValue).View = null;
+				((PupilViewModel)e.OldValue).CurrentView = null;
 			}
 			if (e.NewValue != null)
 			{
-				((PupilViewModel)e.NewValue).View = this;
+				((PupilViewModel)e.NewValue).CurrentView = this;
 			}
 		}
 	}

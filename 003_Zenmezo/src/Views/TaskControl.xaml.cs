@@ -182,14 +182,14 @@ namespace Zenmezo.Views
         {
             // Each call opens its own unit of work. ToList materialises the result before the unit
             // of work is disposed.
-            using (var unitOfWork = UnitOfWork.Start())
+            using (var unitOfWork = new UnitOfWork())
             {
                 return unitOfWork.Tasks.GetFilteredTasks(filterCriteria.PupilId,
                     filterCriteria.CourseId,
                     includeSubtasks,
-                    filterCriteria.TaskStatus,
-                    filterCriteria.From,
-                    filterCriteria.Until,
+                    filterCriteria.Status,
+                    filterCriteria.FromDate,
+                    filterCriteria.ToDate,
                     includeArchived).ToList();
             }
         }
@@ -205,11 +205,11 @@ namespace Zenmezo.Views
                 control.OpenStatusMenuItem.IsChecked = false;
                 control.FinishedStatusMenuItem.IsChecked = false;
                 control.AllStatusesMenuItem.IsChecked = false;
-                if (filterCriteria.TaskStatus == TaskStatus.Open)
+                if (filterCriteria.Status == TaskStatus.Open)
                 {
                     control.OpenStatusMenuItem.IsChecked = true;
                 }
-                else if (filterCriteria.TaskStatus == TaskStatus.Finished)
+                else if (filterCriteria.Status == TaskStatus.Finished)
                 {
                     control.FinishedStatusMenuItem.IsChecked = true;
                 }
@@ -279,9 +279,9 @@ namespace Zenmezo.Views
                 filterCriteria.CourseId != null ? false :
                 true;
 
-            var noDates = filterCriteria.From == null
-                          && filterCriteria.Until == null;
-            var taskStatus = noDates && filterCriteria.TaskStatus == TaskStatus.Undefined;
+            var noDates = filterCriteria.FromDate == null
+                          && filterCriteria.ToDate == null;
+            var taskStatus = noDates && filterCriteria.Status == TaskStatus.Undefined;
             return isNull && taskStatus;
         }
 
@@ -363,7 +363,7 @@ namespace Zenmezo.Views
                     foreach (var taskViewModel in toRemove)
                     {
                         // Each removed task is deleted in its own unit of work.
-                        using (var unitOfWork = UnitOfWork.Start())
+                        using (var unitOfWork = new UnitOfWork())
                         {
                             unitOfWork.Tasks.Delete(taskViewModel.Task);
                         }
@@ -377,7 +377,7 @@ namespace Zenmezo.Views
             ThrowIfWrongControl();
             // The status is reset first, so a sender that is not a MenuItem leaves the filter on
             // "All tasks".
-            TaskFilterCriteria.TaskStatus = TaskStatus.Undefined;
+            TaskFilterCriteria.Status = TaskStatus.Undefined;
             var menuItem = sender as MenuItem;
             if (menuItem != null)
             {
@@ -389,17 +389,17 @@ namespace Zenmezo.Views
                 // names.
                 if (menuItem.Name == this.AllStatusesMenuItem.Name)
                 {
-                    TaskFilterCriteria.TaskStatus = TaskStatus.Undefined;
+                    TaskFilterCriteria.Status = TaskStatus.Undefined;
                 }
 
                 if (menuItem.Name == this.OpenStatusMenuItem.Name)
                 {
-                    TaskFilterCriteria.TaskStatus = TaskStatus.Open;
+                    TaskFilterCriteria.Status = TaskStatus.Open;
                 }
 
                 if (menuItem.Name == this.FinishedStatusMenuItem.Name)
                 {
-                    TaskFilterCriteria.TaskStatus = TaskStatus.Finished;
+                    TaskFilterCriteria.Status = TaskStatus.Finished;
                 }
             }
 
@@ -420,7 +420,7 @@ namespace Zenmezo.Views
                     MessageBoxButton.YesNo,
                     MessageBoxImage.Warning)) return;
             int numDeleted;
-            using (var unitOfWork = UnitOfWork.Start())
+            using (var unitOfWork = new UnitOfWork())
             {
                 // The delete is limited by pupil and course only. Dates in the filter do not
                 // narrow it.
@@ -431,7 +431,7 @@ namespace Zenmezo.Views
 
             // After deleting, the status resets to Undefined and the grid reloads directly so that
             // the remaining tasks are shown.
-            TaskFilterCriteria.TaskStatus = TaskStatus.Undefined;
+            TaskFilterCriteria.Status = TaskStatus.Undefined;
             OnTaskFilterCriteriaChanged(this,
                 new DependencyPropertyChangedEventArgs(TaskFilterCriteriaProperty, null, TaskFilterCriteria));
 
@@ -470,7 +470,7 @@ namespace Zenmezo.Views
                 .Where(viewModel => viewModel.IsModified).ToList();
             if (toBeSaved.Any())
             {
-                using (UnitOfWork.Start())
+                using (new UnitOfWork())
                 {
                     foreach (var task in toBeSaved)
                     {
@@ -554,7 +554,7 @@ namespace Zenmezo.Views
                 var empty = task.Task == null;
                 if (empty)
                 {
-                    using (UnitOfWork.Start())
+                    using (new UnitOfWork())
                     {
                         task.Save();
                     }
@@ -691,15 +691,15 @@ namespace Zenmezo.Views
             }
 
 
-            // In the pending, requested or none states the new-item row is hidden. Otherwise
+            // After a save, a cancel or with nothing to add the new-item row is hidden. Otherwise
             // clearing the current item is deferred at Background priority so it runs after the
             // grid finishes moving focus.
             if (ShowNewItemRow)
             {
                 var request = NewTaskRowViewModel.FindAddableRow();
-                if (request == HidingNewRow.NewItemRowPending ||
-                    request == HidingNewRow.NewItemRowRequested ||
-                    request == HidingNewRow.None)
+                if (request == HidingNewRow.Save ||
+                    request == HidingNewRow.Cancel ||
+                    request == HidingNewRow.Null)
                 {
                     ShowNewItemRow = false;
                 }

@@ -7,6 +7,7 @@ namespace Zenmezo.Behaviors.Adorners
 	using System.Windows.Input;
 	using Microsoft.Expression.Interactivity.Core;
 	using Singletons;
+	using Zenmezo.Common;
 	using Interactivity = System.Windows.Interactivity;
 
 	/// <summary>

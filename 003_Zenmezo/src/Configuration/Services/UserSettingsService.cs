@@ -26,7 +26,7 @@ namespace Zenmezo.Configuration.Services
             {
                 using (var unitOfWork = new UnitOfWork())
                 {
-                    var configsList = unitOfWork.ConfigItems.GetAll();
+                    var configsList = unitOfWork.ConfigItemRepository.GetAll();
                     var userSettingsItem =
                         configsList.FirstOrDefault(c =>
                             c.Name == DataAccess.Entities.ConfigItem.ConfigItemName.UserSettings);
@@ -102,7 +102,7 @@ namespace Zenmezo.Configuration.Services
             {
                 using (var unitOfWork = new UnitOfWork())
                 {
-                    var configsList = unitOfWork.ConfigItems.GetAll();
+                    var configsList = unitOfWork.ConfigItemRepository.GetAll();
 
                     // Creates the config item on first save, when none exists yet.
                     var configItem =
@@ -113,7 +113,7 @@ namespace Zenmezo.Configuration.Services
 
                     configItem.Value = JsonConvert.SerializeObject(userSettings);
 
-                    unitOfWork.ConfigItems.AddOrUpdate(configItem);
+                    unitOfWork.ConfigItemRepository.Save(configItem);
                 }
             }
             catch (Exception e)

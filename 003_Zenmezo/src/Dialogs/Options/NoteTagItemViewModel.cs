@@ -2,9 +2,6 @@ using System.Xml.Serialization;
 using DevExpress.Mvvm;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
-using Zenmezo.ViewModels.Options;
-using Zenmezo.Dialogs.MyProg;
-using Zenmezo.Controls.Repositories;
 
 namespace Zenmezo.Dialogs.Options
 {

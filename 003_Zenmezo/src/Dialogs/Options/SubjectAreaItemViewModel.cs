@@ -6,7 +6,6 @@ using Zenmezo.DataAccess;
 using Zenmezo.ViewModels;
 using Zenmezo.DataAccess.Entities;
 using System.Collections.ObjectModel;
-using Zenmezo.Controls.Repositories;
 
 namespace Zenmezo.Dialogs.Options
 {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Zenmezo.Extensions;
 using Zenmezo.Reports;
@@ -19,7 +20,7 @@ namespace Zenmezo.Services.Absences
 
         /// <summary>
         /// The report dialog runs in between the two log entries, so "finished" is written only if
-        /// PrintWithDialog returns without throwing.
+        /// Print returns without throwing.
         /// </summary>
         public void PrintAllAbsences(
             List<AbsenceItemViewModel> absenceItemViewModels, 
@@ -31,7 +32,7 @@ namespace Zenmezo.Services.Absences
             var reportEngine = new ReportEngine();
 
             var allAbsencesReport = new AllAbsencesReport(absenceItemViewModels,filterCriteria, courseAbsencesViewModel);
-            reportEngine.PrintWithDialog(allAbsencesReport, true);
+            reportEngine.Print(allAbsencesReport, true);
             
             Log.Info("PrintAllAbsences finished.");
 
@@ -45,8 +46,8 @@ namespace Zenmezo.Services.Absences
 
             // Rows are taken from the grid control, so the report follows whatever the grid
             // currently shows rather than a separate list.
-            var allAbsencesReport = new AbsencesDetailsReport(pupilAbsencesViewModel, pupilAbsencesViewModel.GridControl.GetDataItems<AbsenceItemViewModel>());
-            reportEngine.PrintWithDialog(allAbsencesReport, true);
+            var allAbsencesReport = new AbsencesDetailsReport(pupilAbsencesViewModel, pupilAbsencesViewModel.GridControl.GetDataItems<AbsenceItemViewModel>().ToList());
+            reportEngine.Print(allAbsencesReport, true);
             
             Log.Info("PrintPupilAbsences finished.");
 

@@ -7,7 +7,6 @@ namespace Zenmezo.Updater.Services
     using System.Net.Http;
     using System.Reflection;
     using System.Threading.Tasks;
-    using Zenmezo.Core.Shared;
 
     public class UpdateFileHandler
     {

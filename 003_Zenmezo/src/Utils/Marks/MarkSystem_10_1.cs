@@ -1,7 +1,6 @@
 using DevExpress.Xpf.Charts;
 using Zenmezo.Common;
 using Zenmezo.DataAccess.Entities;
-using Zenmezo.Resx;
 using Singletons;
 using System;
 using System.Collections.Generic;

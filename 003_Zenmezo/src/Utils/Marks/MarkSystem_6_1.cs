@@ -16,11 +16,11 @@ namespace Zenmezo.Utils.Marks
         #region Eigenschaften
 
         /// <summary>
-        /// Gibt den MarkSystemType zurück.
+        /// Gibt die MarkSystemTypeId zurück.
         /// </summary>
-        public override MarkSystemType MarkSystemType
+        public override Guid MarkSystemTypeId
         {
-            get { return MarkSystemType.Mark_6_1; }
+            get { return MarkSystemTypeIds.Mark_6_1; }
         }
 
         /// <summary>

@@ -3,9 +3,9 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using Cyterix.Wpf.Mvvm.ViewModels;
 using Zenmezo.DataAccess.Entities;
-using Zenmezo.Client.Extensions;
 using Zenmezo.DataAccess.Enums;
 using System.Windows;
+using Zenmezo.Utils;
 
 namespace Zenmezo.ViewModels.Absences
 {
@@ -120,7 +120,7 @@ namespace Zenmezo.ViewModels.Absences
         {
             get
             {
-                return Entity.Unit.GetName();
+                return Entity.Unit.GetLabel();
             }
         }
 
@@ -134,7 +134,7 @@ namespace Zenmezo.ViewModels.Absences
             {
                 // Throws if the bound value is not an AbsenceUnitItem, for example null.
                 var unitObject = (AbsenceUnitItem)value;
-                Unit = unitObject.Value;
+                Unit = unitObject.Unit;
                 // Raised even when the unit is unchanged, so Duration displays refresh after every
                 // combo box choice.
                 RaisePropertyChanged(() => Unit);
@@ -195,16 +195,6 @@ namespace Zenmezo.ViewModels.Absences
             get { return Date.Day; }
         }
 
-        private bool _isModified;
-        /// <summary>
-        /// 修改标识
-        /// </summary>
-        public bool IsModified
-        {
-            get { return _isModified; }
-            private set { _isModified = value; }
-        }
-
         /// <summary>
         /// 原始学生Id是否改变，即本质上删除了原始学生的记录
         /// </summary>
@@ -224,7 +214,7 @@ namespace Zenmezo.ViewModels.Absences
         /// <returns></returns>
         private Pupil GetPupils()
         {
-            return PupilId == Guid.Empty ? null : Repo.Query.Pupils().FirstOrDefault(c => c.Id == PupilId);
+            return PupilId == Guid.Empty ? null : ZenmezoService.Instance.AllPupils.FirstOrDefault(c => c.Id == PupilId);
         }
 
         /// <summary>
@@ -255,6 +245,16 @@ namespace Zenmezo.ViewModels.Absences
             if (OriginalPupilId == null)
                 OriginalPupilId = PupilId;
         }
+        /// <summary>
+        /// Takes over the entity another view has saved and refreshes every binding.
+        /// </summary>
+        public void RefreshEntity(Absence entity)
+        {
+            Entity = entity;
+            Set(GetPupils(), nameof(Pupil));
+            RaisePropertyChanged(string.Empty);
+        }
+
         /// <summary>
         /// 保存后处理
         /// </summary>

@@ -141,11 +141,11 @@ namespace Zenmezo.ViewModels.Absences
         private void GetDayStats()
         {
             // Absences whose unit is not Dayly, Session or Time are counted in no property at all.
-            var list = FilterList(AbsenceUnit.Dayly);
+            var list = FilterList(AbsenceUnit.Day);
             // Counts are weighted by AbsenceCount, not by the number of items: two excused entries
             // of 3 and 1 give DayExcused = 4.
-            DayExcused = list.Where(c => c.IsExcused).Sum(c => c.AbsenceCount);
-            DayNotExcused = list.Where(c => !c.IsExcused).Sum(c => c.AbsenceCount);
+            DayExcused = list.Where(c => c.IsExcused).Sum(c => c.Duration);
+            DayNotExcused = list.Where(c => !c.IsExcused).Sum(c => c.Duration);
             // The total is computed from the two properties just set, so it must come after them;
             // with 4 excused and 2 not excused, TotalDay = 6.
             TotalDay = DayExcused + DayNotExcused;
@@ -158,8 +158,8 @@ namespace Zenmezo.ViewModels.Absences
         {
             var list = FilterList(AbsenceUnit.Session);
             // Same weighting as the day counts, applied to the Session items.
-            SessionExcused = list.Where(c => c.IsExcused).Sum(c => c.AbsenceCount);
-            SessionNotExcused = list.Where(c => !c.IsExcused).Sum(c => c.AbsenceCount);
+            SessionExcused = list.Where(c => c.IsExcused).Sum(c => c.Duration);
+            SessionNotExcused = list.Where(c => !c.IsExcused).Sum(c => c.Duration);
             TotalSession = SessionExcused + SessionNotExcused;
         }
 
@@ -170,8 +170,8 @@ namespace Zenmezo.ViewModels.Absences
         {
             var list = FilterList(AbsenceUnit.Time);
             // Same weighting as the day counts, applied to the Time items.
-            TimeExcused = list.Where(c => c.IsExcused).Sum(c => c.AbsenceCount);
-            TimeNotExcused = list.Where(c => !c.IsExcused).Sum(c => c.AbsenceCount);
+            TimeExcused = list.Where(c => c.IsExcused).Sum(c => c.Duration);
+            TimeNotExcused = list.Where(c => !c.IsExcused).Sum(c => c.Duration);
             TotalTime = TimeExcused + TimeNotExcused;
         }
 

@@ -8,6 +8,7 @@ using DevExpress.Mvvm;
 using DevExpress.Xpf.Core;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
+using Zenmezo.DataAccess.Enums;
 using Zenmezo.DataAccess.Extensions;
 using Zenmezo.Events.Absences;
 using Zenmezo.Extensions;
@@ -19,35 +20,41 @@ namespace Zenmezo.ViewModels.Absences
     {
         public CourseAbsencesViewModel(CourseViewModel course) : base(course)
         {
+            Initialize();
         }
 
         private readonly bool isSinglePupil = false;
+
+        // Presets of the illness and delay rows; the pupil is picked in the new-absence row.
+        private readonly bool defaultExcusedValue = false;
+        private readonly AbsenceUnit defaultAbsenceUnit = AbsenceUnit.Session;
+        private readonly int defaultMinutesCount = 1;
+        private readonly string illnessExcuseText = AbsenceResources.Illness;
+        private readonly string delayExcuseText = AbsenceResources.Delay;
 
         public override bool IsSinglePupil => isSinglePupil;
 
         public List<Pupil> FilterPupils
         {
             get { return Get<List<Pupil>>(); }
-            set { Set(value, dependExpressions: () => IsFilterVisible); }
+            set { Set(value); RaisePropertyChanged(nameof(IsFilterVisible)); }
         }
 
         public ICommand PrintCommand => GetCommand(PrintAbsences);
 
         public List<Pupil> CoursePupils =>
-        UnitOfWork.PupilRepository.GetByCourseId(CourseId)
-                .Where(p => p.IsActive == true).ToList();
+        ZenmezoService.Instance.ActivePupilsFromCourse(CourseId);
         /// <summary>
-        /// The filter counts as visible unless every criterion is in its default state: no start
-        /// date, no day count, no pupil, and non-empty excused, unit and type lists. Any one
-        /// deviation makes it visible.
+        /// The filter counts as visible unless every criterion is in its default state: no date
+        /// range, no pupil, and empty excused, unit and reason lists. Any one deviation makes it
+        /// visible.
         /// </summary>
-        public override bool IsFilterVisible => Filter != null &&
-                (!Filter.DateFrom.HasValue &&
-                 Filter.ExcusedList != null && Filter.ExcusedList.Any() &&
-                 !Filter.DaysToShow.HasValue &&
-                 !Filter.PupilId.HasValue &&
-                 Filter.AbsenceUnitList != null && Filter.AbsenceUnitList.Any() &&
-                 Filter.AbsenceType != null && Filter.AbsenceType.Any()) == false;
+        public override bool IsFilterVisible => FilterCriteria != null &&
+                (!FilterCriteria.FromDate.HasValue && !FilterCriteria.ToDate.HasValue &&
+                 !FilterCriteria.PupilId.HasValue &&
+                 (FilterCriteria.ExcusedTypes == null || !FilterCriteria.ExcusedTypes.Any()) &&
+                 (FilterCriteria.AbsenceUnits == null || !FilterCriteria.AbsenceUnits.Any()) &&
+                 (FilterCriteria.AbsenceReasons == null || !FilterCriteria.AbsenceReasons.Any())) == false;
 
         public Pupil CurrentFilterPupil
         {
@@ -59,18 +66,18 @@ namespace Zenmezo.ViewModels.Absences
                     return null;
                 }
 
-                return pupils.FirstOrDefault(p => p.Id == Filter.PupilId);
+                return pupils.FirstOrDefault(p => p.Id == FilterCriteria.PupilId);
             }
             set
             {
                 // A pupil without an Id, such as the blank first entry, clears the pupil filter.
                 if (!(value is null) && value.Id is Guid id)
                 {
-                    Filter.PupilId = id;
+                    FilterCriteria.PupilId = id;
                 }
                 else
                 {
-                    Filter.PupilId = null;
+                    FilterCriteria.PupilId = null;
                 }
 
                 RaisePropertyChanged(nameof(CurrentFilterPupil));
@@ -81,11 +88,11 @@ namespace Zenmezo.ViewModels.Absences
         {
             var absence = new Absence();
 
-            absence.AbsenceDate = DateTime.Today;
+            absence.Date = DateTime.Today;
             absence.IsExcused = defaultExcusedValue;
-            absence.AbsenceUnit = defaultAbsenceUnit;
-            absence.MinutesCount = defaultMinutesCount;
-            absence.Comment = context.Responses
+            absence.Unit = defaultAbsenceUnit;
+            absence.Duration = defaultMinutesCount;
+            absence.Comment = AbsenceReasons
                 .FirstOrDefault(r => r == illnessExcuseText);
 
             ShowAddAbsenceRow(absence);
@@ -95,11 +102,11 @@ namespace Zenmezo.ViewModels.Absences
         {
             var absence = new Absence();
 
-            absence.AbsenceDate = DateTime.Today;
+            absence.Date = DateTime.Today;
             absence.IsExcused = defaultExcusedValue;
-            absence.AbsenceUnit = defaultAbsenceUnit;
-            absence.MinutesCount = defaultMinutesCount;
-            absence.Comment = context.Responses
+            absence.Unit = defaultAbsenceUnit;
+            absence.Duration = defaultMinutesCount;
+            absence.Comment = AbsenceReasons
                 .FirstOrDefault(r => r == delayExcuseText);
 
             ShowAddAbsenceRow(absence);
@@ -116,23 +123,22 @@ namespace Zenmezo.ViewModels.Absences
             // A course without pupils leaves Absences empty and skips the database query.
             if (!pupilIds.Any())
                 return;
-            using var unitOfWork = DataAccessFactory.CreateUnitOfWork();
-            // Both bounds use whole dates, so the range includes DateTo itself only for absences
-            // stored at midnight.
-            unitOfWork.AbsenceRepository.GetAll()
-                .Where(a => pupilIds.Contains(a.PupilId.Value)
-                            && a.AbsenceDate >= DateFrom.Date
-                            && a.AbsenceDate <= DateTo.Date)
+            using var unitOfWork = new UnitOfWork();
+            // The upper bound is the last second of the course's end day.
+            unitOfWork.PupilRepository.LoadCourseAbsences(Course.Course, CourseStartDate.Date)
+                .Where(a => pupilIds.Contains(a.PupilId)
+                            && a.Date >= CourseStartDate.Date
+                            && a.Date <= CourseEndDate)
                 .ToList()
                 .ForEach(a => Absences.Add(
-                    GetAbsenceItemViewModel(a)));
+                    new AbsenceItemViewModel(a)));
         }
 
         protected override void RemoveAbsence(AbsenceItemViewModel absence)
         {
             // A null argument falls back to the selected row; with no selection nothing is
             // removed.
-            absence = absence ?? CurrentAbsence;
+            absence = absence ?? SelectedAbsence;
 
             if (absence is null)
                 return;
@@ -145,7 +151,7 @@ namespace Zenmezo.ViewModels.Absences
             }
             catch (Exception e)
             {
-                var result = DXMessageBox.Show(Loc.ErrorRemoveAbsence + Environment.NewLine + e.Message, Loc.ErrorCaptionPrint, MessageBoxButton.OK, MessageBoxImage.Error);
+                var result = DXMessageBox.Show(AbsenceResources.AbsenceRemoveFailedErrorMessage + Environment.NewLine + e.Message, AbsenceResources.AbsenceRemoveFailedErrorMessageTitle, MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -158,8 +164,8 @@ namespace Zenmezo.ViewModels.Absences
 
             // Selection is cleared before removal so the grid does not keep pointing at a missing
             // item.
-            if (relevantAbsenceViewmodel.Equals(CurrentAbsence))
-                CurrentAbsence = null;
+            if (relevantAbsenceViewmodel.Equals(SelectedAbsence))
+                SelectedAbsence = null;
 
             Absences.Remove(relevantAbsenceViewmodel);
             OnFilterCriteriaChanged();
@@ -169,15 +175,15 @@ namespace Zenmezo.ViewModels.Absences
         {
             try
             {
-                UpdateCourseReason(absenceItemViewModel);
+                UpdateAbsenceReason(absenceItemViewModel);
                 AbsenceDataService.Update(absenceItemViewModel.Entity);
                 Messenger.Default.Send(new AbsenceUpdatedEvent(absenceItemViewModel, this));
-                // Icons are refreshed only after the save and the broadcast succeed.
-                absenceItemViewModel.UpdateDataLayerIcons();
+                // The row counts as saved only after the save and the broadcast succeed.
+                absenceItemViewModel.OnSaved();
             }
             catch (Exception e)
             {
-                DXMessageBox.Show(Loc.ErrorSaveAbsence + Environment.NewLine + e.Message, Loc.ErrorCaptionPrint, MessageBoxButton.OK, MessageBoxImage.Error);
+                DXMessageBox.Show(AbsenceResources.AbsenceUpdateFailedErrorMessage + Environment.NewLine + e.Message, AbsenceResources.AbsenceRemoveFailedErrorMessageTitle, MessageBoxButton.OK, MessageBoxImage.Error);
                 // The error is shown and then rethrown, so callers still see the failure, unlike
                 // removal, which swallows it.
                 throw;
@@ -207,25 +213,24 @@ namespace Zenmezo.ViewModels.Absences
 
         protected override void ShowAddAbsenceRow(Absence absence)
         {
-            NewAbsence = GetNewAbsenceItemViewModel(CourseId, DateFrom, DateTo, absence);
+            NewAbsenceRowViewModel = new NewAbsenceRowViewModel(CourseId, CourseStartDate, CourseEndDate, absence);
         }
 
         protected override bool CanAddAbsence()
         {
-            // Adding needs at least one non-deleted entry in the filter pupils; the blank first
-            // entry is not marked deleted, so it counts.
-            return !(FilterPupils is null) && FilterPupils.Any(p => !p.IsDeleted);
+            // Adding needs at least one entry in the filter pupils; the blank first entry counts.
+            return !(FilterPupils is null) && FilterPupils.Any();
         }
 
         protected override void OnAbsenceCreated(AbsenceCreatedEvent @event)
         {
-            var newAbsenceViewModel = GetAbsenceItemViewModel(@event.Absence);
+            var newAbsenceViewModel = new AbsenceItemViewModel(@event.Absence);
 
             Absences.Add(newAbsenceViewModel);
             // Clearing NewAbsence closes the add row once the created absence is in the list and
             // selected.
-            NewAbsence = null;
-            CurrentAbsence = newAbsenceViewModel;
+            NewAbsenceRowViewModel = null;
+            SelectedAbsence = newAbsenceViewModel;
             OnFilterCriteriaChanged();
         }
 
@@ -236,31 +241,31 @@ namespace Zenmezo.ViewModels.Absences
             {
                 // Without active filtering the whole list is copied, so Filtered never shares the
                 // Absences instance.
-                Filtered = new ObservableCollection<AbsenceItemViewModel>(
+                FilteredAbsences = new ObservableCollection<AbsenceItemViewModel>(
                         Absences);
                 return;
             }
 
             var filtered =
-            Absences.Where(FilterCriteria);
-            Filtered = new ObservableCollection<AbsenceItemViewModel>(filtered);
+            Absences.Where(FilterCriteria.Matches);
+            FilteredAbsences = new ObservableCollection<AbsenceItemViewModel>(filtered);
         }
 
         private void MakeFilterPupils()
         {
             // Filter pupils come only from loaded absences, not from the course roster, so a pupil
             // without absences in the range cannot be picked.
-            FilterPupils = Absences.Select(a => a.Pupil).Distinct().OrderBy(a => a.Lastname).ToList();
+            FilterPupils = Absences.Select(a => a.Pupil).Distinct().OrderBy(a => a?.LastName).ToList();
             // A blank pupil goes first so the pupil picker has an empty choice; selecting it sets
             // its Id as PupilId or clears it, depending on whether Id has a value.
             FilterPupils.Insert(0, new Pupil());
         }
 
-        protected void PrintAbsences()
+        protected override void PrintAbsences()
         {
             // Printing uses the grid's current items, so grid sorting and grouping carry into the
             // printout.
-            AbsencesPrintingService.PrintAbsences(GridControl.GetDataItems<AbsenceItemViewModel>(), Filter, this);
+            AbsencesPrintingService.PrintAllAbsences(GridControl.GetDataItems<AbsenceItemViewModel>().ToList(), FilterCriteria, this);
         }
     }
 }

@@ -9,7 +9,7 @@ namespace Zenmezo.ViewModels.Absences {
 
         public ExcusedModel(bool isExcused) {
             this.isExcused = isExcused;
-            name = isExcused ? LanguageSelection.Excused : LanguageSelection.NotExcused;
+            name = isExcused ? Properties.Resources.Absence_Excused : Properties.Resources.Absence_NotExcused;
         }
 
         public bool IsExcused => isExcused;

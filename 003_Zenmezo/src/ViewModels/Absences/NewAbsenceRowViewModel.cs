@@ -15,6 +15,7 @@ namespace Zenmezo.ViewModels.Absences {
     using Cyterix.Wpf.Mvvm.Extensions;
     using Cyterix.Wpf.Mvvm.ViewModels;
     using Unity;
+    using ViewModelBase = Cyterix.Wpf.Mvvm.ViewModels.ViewModelBase;
 
     public class NewAbsenceRowViewModel : ViewModelBase {
         private readonly AbsenceDataService absenceDataService = App.Container.Resolve<AbsenceDataService>();
@@ -46,7 +47,7 @@ namespace Zenmezo.ViewModels.Absences {
                 if (Set(value)) {
                     if (value != null) {
                         // A null selection leaves the absence's unit unchanged.
-                        Absence.AbsenceUnit = value.AbsenceUnit;
+                        Absence.Unit = value.Unit;
                     }
                 }
             }
@@ -74,20 +75,20 @@ namespace Zenmezo.ViewModels.Absences {
             }
             // An empty enrolment id means no pupil was given, so the row lets the user pick from
             // the course's pupils.
-            if (absence.EnrolmentId != Guid.Empty) {
-                pupilId = absence.EnrolmentId;
+            if (absence.PupilId != Guid.Empty) {
+                pupilId = absence.PupilId;
             }
 
             this.minDate = minDate;
             this.maxDate = maxDate;
 
             Absence = new AbsenceItemViewModel(absence);
-            Pupils = PupilContainer.Instance.GetPupilsByCourseId(courseId);
+            Pupils = ZenmezoService.Instance.ActivePupilsFromCourse(courseId);
 
             // With a given pupil the enrolment is kept; otherwise the first pupil of the course is
             // preselected, and none is set when the course has no pupils.
             if (pupilId.HasValue) {
-                Absence.EnrolmentId = pupilId.Value;
+                Absence.PupilId = pupilId.Value;
             } else if (Pupils.Any()) {
                 Absence.Pupil = Pupils.First();
             }
@@ -101,26 +102,25 @@ namespace Zenmezo.ViewModels.Absences {
         }
 
         /// <summary>
-        /// New absences default to today, forenoon and two lesson units.
+        /// New absences default to today and two session units.
         /// </summary>
         private static Absence CreateDefaultAbsence() {
             var absence = new Absence();
-            absence.AbsenceDate = DateTime.Today;
-            absence.AbsenceTimeLessonUnit = true;
-            absence.AbsenceUnit = AbsenceUnit.Forenoon;
-            absence.AbsenceTime = 2;
+            absence.Date = DateTime.Today;
+            absence.Unit = AbsenceUnit.Session;
+            absence.Duration = 2;
             return absence;
         }
 
         private void InitSelectedAbsenceUnit() {
-            SelectedAbsenceUnit = AbsenceUnits.FirstOrDefault(c => c.AbsenceUnit == Absence.AbsenceUnit);
+            SelectedAbsenceUnit = AbsenceUnits.FirstOrDefault(c => c.Unit == Absence.Unit);
         }
 
         private void InitAbsenceUnits() {
             AbsenceUnits = new ObservableCollection<AbsenceUnitItem>() {
-                new AbsenceUnitItem(AbsenceUnit.Forenoon),
-                new AbsenceUnitItem(AbsenceUnit.Afternoon),
-                new AbsenceUnitItem(AbsenceUnit.WholeDay),
+                new AbsenceUnitItem(AbsenceUnit.Day),
+                new AbsenceUnitItem(AbsenceUnit.Session),
+                new AbsenceUnitItem(AbsenceUnit.Time),
             };
         }
 
@@ -137,13 +137,13 @@ namespace Zenmezo.ViewModels.Absences {
             } catch (Exception ex) {
                 // Any failure while saving is shown to the user instead of being thrown, and no
                 // created event is sent.
-                DXMessageBox.Show(MessageBoxText.Error + Environment.NewLine + ex.Message, MessageBoxCaption.Error, MessageBoxButton.OK, MessageBoxImage.Error);
+                DXMessageBox.Show(Zenmezo.Properties.Resources.Absence_Creation_Failed + Environment.NewLine + ex.Message, Zenmezo.Properties.Resources.Absence_Creation_Failed, MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
         private bool CanCreateAbsence() {
-            // An absence cannot be created without a non-blank remark.
-            if (Absence.EnrolmentId == null || string.IsNullOrWhiteSpace(Absence.Remark)) {
+            // An absence cannot be created without a pupil and a non-blank reason.
+            if (Absence.PupilId == Guid.Empty || string.IsNullOrWhiteSpace(Absence.Reason)) {
                 return false;
             }
             return true;
@@ -167,17 +167,17 @@ namespace Zenmezo.ViewModels.Absences {
         }
 
         public void LoadAbsenceReasons() {
-            AbsenceReasons = PupilContainer.Instance.AbsenceReasons.ToObservableCollection();
+            AbsenceReasons = ZenmezoService.Instance.AllAbsenceReasons.ToObservableCollection();
         }
 
         private void AddAbsenceReason() {
-            if (string.IsNullOrWhiteSpace(Absence.Remark)) {
+            if (string.IsNullOrWhiteSpace(Absence.Reason)) {
                 return;
             }
-            // The comparison ignores case and trims only the new remark, so "Ill " matches a
+            // The comparison ignores case and trims only the new reason, so "Ill " matches a
             // stored "ill" and no reason is inserted or announced.
-            if (!PupilContainer.Instance.AbsenceReasons.Any((c) => c.ToLowerInvariant() == Absence.Remark.Trim().ToLowerInvariant())) {
-                absenceReasonDataService.InsertOrIgnore(Absence.Remark);
+            if (!ZenmezoService.Instance.AllAbsenceReasons.Any((c) => c.ToLowerInvariant() == Absence.Reason.Trim().ToLowerInvariant())) {
+                absenceReasonDataService.InsertOrIgnore(Absence.Reason);
                 Messenger.Default.Send(new AbsenceReasonsChangedEvent());
             }
         }

@@ -28,7 +28,7 @@ namespace Zenmezo.ViewModels.Absences
         {
             Pupil = pupil;
 
-            RegisterEvents();
+            Initialize();
         }
 
         public override bool IsSinglePupil => isSinglePupil;
@@ -42,7 +42,7 @@ namespace Zenmezo.ViewModels.Absences
         /// </summary>
         public ICommand PrintPupilAbsenceDetailsCommand => GetCommand(() =>
         {
-            AbsencesPrintingService.PrintIndividualAbsences(this);
+            AbsencesPrintingService.PrintPupilAbsences(this);
         });
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace Zenmezo.ViewModels.Absences
             get
             {
                 var enumerable = ExcusedFilterItems;
-                if (enumerable == null || !enumerable.Any() || FilterExcused.HasValue || FilterReceivedLetter.HasValue || AbsenceUnitFilterItems == null || !AbsenceUnitFilterItems.Any() || FilterClassName != null && FilterClassName.Any())
+                if (enumerable == null || !enumerable.Any() || FilterCriteria?.ExcusedTypes?.Any() == true || FilterCriteria?.PupilId != null || AbsenceFilterUnits == null || !AbsenceFilterUnits.Any() || FilterCriteria?.AbsenceReasons != null && FilterCriteria.AbsenceReasons.Any())
                 {
                     return false;
                 }
@@ -100,15 +100,15 @@ namespace Zenmezo.ViewModels.Absences
                 {
                     Date = DateTime.Today,
                     PupilId = Pupil.Id,
-                    IsValid = false,
-                    Unit = AbsenceUnit.Hour,
+                    IsExcused = false,
+                    Unit = AbsenceUnit.Session,
                     Duration = 1,
-                    ClassName = string.Empty
+                    Reason = string.Empty
                 };
             }
 
             // The edit row gets the current date range together with the absence to edit.
-            CurrentEditBox = new AddAbsenceRowViewModel(CourseId, FilterDateFrom, FilterDateTo, absence);
+            NewAbsenceRowViewModel = new NewAbsenceRowViewModel(CourseId, CourseStartDate, CourseEndDate, absence);
         }
 
         protected override void AddIllnessAbsence()
@@ -118,13 +118,13 @@ namespace Zenmezo.ViewModels.Absences
             {
                 Date = DateTime.Today,
                 PupilId = Pupil.Id,
-                IsValid = true,
-                Unit = AbsenceUnit.Hour,
+                IsExcused = true,
+                Unit = AbsenceUnit.Session,
                 Duration = 1
             };
-            // ClassName becomes the matching filter item, or null when the illness text is not
-            // among ExcusedFilterItems.
-            absence.ClassName = ExcusedFilterItems.FirstOrDefault(i => i == AbsenceResources.Illness);
+            // Reason becomes the matching stored reason, or null when the illness text is not
+            // among AbsenceReasons.
+            absence.Reason = AbsenceReasons?.FirstOrDefault(i => i == AbsenceResources.Illness);
 
             AddAbsence(absence);
         }
@@ -136,12 +136,12 @@ namespace Zenmezo.ViewModels.Absences
             {
                 Date = DateTime.Today,
                 PupilId = Pupil.Id,
-                IsValid = false,
-                Unit = AbsenceUnit.Minute,
+                IsExcused = false,
+                Unit = AbsenceUnit.Time,
                 Duration = 20
             };
-            // Null when the delay text is not among ExcusedFilterItems.
-            absence.ClassName = ExcusedFilterItems.FirstOrDefault(i => i == AbsenceResources.Delay);
+            // Null when the delay text is not among AbsenceReasons.
+            absence.Reason = AbsenceReasons?.FirstOrDefault(i => i == AbsenceResources.Delay);
 
             AddAbsence(absence);
         }
@@ -154,11 +154,9 @@ namespace Zenmezo.ViewModels.Absences
 
             using (var unitOfWork = new UnitOfWork())
             {
-                // ToList runs the query while the unit of work is still open. Both bounds drop
-                // their time of day and are inclusive, so FilterDateFrom 03.02 14:00 still
-                // includes absences dated 03.02.
-                unitOfWork.Context.Absences
-                    .Where(p => p.PupilId == Pupil.Id && p.Date >= FilterDateFrom.Date && p.Date <= FilterDateTo.Date)
+                // ToList runs the query while the unit of work is still open. The year runs from
+                // the course's start day.
+                unitOfWork.PupilRepository.LoadPupilAbsences(Pupil.Id, CourseStartDate)
                     .ToList()
                     .ForEach(absence => Absences.Add(new AbsenceItemViewModel(absence)));
             }
@@ -171,11 +169,7 @@ namespace Zenmezo.ViewModels.Absences
             if (IsFilterVisible)
             {
                 // A criterion that is null or empty does not restrict the result.
-                IEnumerable<AbsenceItemViewModel> filteredAbsences = Absences.Where(
-                    absence => (!FilterExcused.HasValue || FilterExcused.Value == absence.Entity.IsValid)
-                    && (!FilterReceivedLetter.HasValue || FilterReceivedLetter.Value == absence.Entity.ReceivedMark)
-                    && (AbsenceUnitFilterItems == null || !AbsenceUnitFilterItems.Any() || AbsenceUnitFilterItems.Any(item => item.AbsenceUnit == absence.Entity.Unit))
-                    && (FilterClassName == null || !FilterClassName.Any() || FilterClassName.Contains(absence.Entity.ClassName)));
+                IEnumerable<AbsenceItemViewModel> filteredAbsences = Absences.Where(FilterCriteria.Matches);
 
                 FilteredAbsences = new ObservableCollection<AbsenceItemViewModel>(filteredAbsences);
             }
@@ -207,18 +201,24 @@ namespace Zenmezo.ViewModels.Absences
             RemoveAbsenceFromPupilCollection(@event.Absence);
         }
 
+        protected override void OnAbsenceUpdated(AbsenceUpdatedEvent @event)
+        {
+            // Another view's item is a separate instance, so its entity is copied into this one.
+            if (!@event.IsOwnEvent(this))
+                Absences?.FirstOrDefault(a => a.Id == @event.AbsenceItemViewModel.Id)?.RefreshEntity(@event.AbsenceItemViewModel.Entity);
+
+            OnFilterCriteriaChanged();
+        }
+
         public override void UpdateAbsence(AbsenceItemViewModel absenceItemViewModel)
         {
             try
             {
-                // The added flag is set before saving, so it is stored with the update.
-                SetAddedFlag(absenceItemViewModel);
-
                 AbsenceDataService.UpdateAbsence(absenceItemViewModel.Entity);
                 // Listeners are notified and editing ends only after the update has been stored.
                 Messenger.Default.Send(new AbsenceUpdatedEvent(absenceItemViewModel, this));
 
-                EndEditAbsenceItem(absenceItemViewModel);
+                absenceItemViewModel.OnSaved();
             }
             catch (Exception exception)
             {
@@ -228,6 +228,15 @@ namespace Zenmezo.ViewModels.Absences
                 // failed.
                 throw;
             }
+        }
+
+        /// <summary>
+        /// Stores a preset absence at once; the list is updated through OnAbsenceCreated.
+        /// </summary>
+        private void AddAbsence(Absence absence)
+        {
+            AbsenceDataService.Insert(absence);
+            Messenger.Default.Send(new AbsenceCreatedEvent(absence));
         }
 
         private bool IsAbsenceOfPupil(AbsenceItemViewModel absence)
@@ -241,7 +250,7 @@ namespace Zenmezo.ViewModels.Absences
             Absences.Add(absenceItemViewModel);
 
             // close the edit box
-            CurrentEditBox = null;
+            NewAbsenceRowViewModel = null;
 
             // select created absence
             SelectedAbsence = absenceItemViewModel;
@@ -281,7 +290,7 @@ namespace Zenmezo.ViewModels.Absences
             base.RegisterEvents();
 
             // Reload the absences whenever the absences view is activated.
-            Messenger.Default.Register<AbsencesViewActivatedEvent>(this, e => EnsureAbsencesUpdated());
+            Messenger.Default.Register<AbsencesViewActivatedEvent>(this, e => RefreshAbsences());
         }
 
         public override void UnregisterEvents()
@@ -295,9 +304,9 @@ namespace Zenmezo.ViewModels.Absences
         /// <summary>
         /// Prints all absences
         /// </summary>
-        protected void PrintAbsences()
+        protected override void PrintAbsences()
         {
-            AbsencesPrintingService.PrintIndividualAbsences(this);
+            AbsencesPrintingService.PrintPupilAbsences(this);
         }
 
         #endregion

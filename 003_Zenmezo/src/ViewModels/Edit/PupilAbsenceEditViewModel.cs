@@ -9,7 +9,7 @@ using Zenmezo.DataAccess.Entities;
 using Zenmezo.Messages;
 using Zenmezo.Properties;
 using Zenmezo.ViewModels.Absences;
-using VeldeFen.Zenmezo.Presentation.ViewModels.Edit;
+using Zenmezo.DataAccess.Enums;
 
 namespace Zenmezo.ViewModels.Edit
 {

@@ -4,7 +4,6 @@ using System.Windows;
 using DevExpress.Mvvm;
 
 using Zenmezo.DataAccess.Entities;
-using Zenmezo.DataAccess.Units;
 
 namespace Zenmezo.ViewModels.Marks
 {

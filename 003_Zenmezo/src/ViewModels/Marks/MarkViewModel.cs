@@ -7,7 +7,6 @@ namespace Zenmezo.ViewModels.Marks
    using Zenmezo.DataAccess.Repositories;
    using Zenmezo.Messages;
    using Zenmezo.Properties;
-   using VeldeFen.Zenmezo.Presentation.Constants;
    using System.Windows;
 
    /// <summary>

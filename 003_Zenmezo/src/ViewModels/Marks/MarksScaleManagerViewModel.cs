@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Data.Entity;
 using System.Text;
 using DevExpress.Mvvm;
 using Zenmezo.DataAccess.Entities;
@@ -11,7 +10,6 @@ using Zenmezo.Utils;
 using Zenmezo.Utils.Marks;
 using System.Globalization;
 using Zenmezo.Common;
-using Zenmezo.Services.Parser;
 using Zenmezo.Services.Marks;
 using DevExpress.Xpf.Editors.Settings;
 using DevExpress.Xpf.Editors;
@@ -21,10 +19,8 @@ using Zenmezo.DataAccess;
 using System.Windows.Interop;
 using EO.Pdf;
 using System.Windows.Threading;
-using Zenmezo.Services.Parser.HTMLParser;
 using Cyterix.Wpf.Mvvm.Helpers;
 using log4net;
-using Zenmezo.Services.Services;
 using Zenmezo.Dialogs;
 using Zenmezo.Services.Marks.Archive;
 

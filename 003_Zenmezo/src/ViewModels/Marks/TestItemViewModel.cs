@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.DataAccess.Interfaces;
-using Zenmezo.ViewModels.Pupils;
 using DevExpress.Mvvm;
 
 namespace Zenmezo.ViewModels.Marks

@@ -1,9 +1,6 @@
 using DevExpress.Mvvm;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
-using Zenmezo.ViewModels.ExtensionMethods;
-using Zenmezo.ViewModels.Marks.TestItemCloningProcessors;
-using Cyterix.MsSqlCe;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,5 +1,4 @@
 using DevExpress.Mvvm;
-using Zenmezo.BusinessLogic;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.DataAccess.Repositories;

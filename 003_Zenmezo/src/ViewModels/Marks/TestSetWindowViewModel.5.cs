@@ -6,12 +6,7 @@ using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid.TreeList;
 using Zenmezo.DataAccess.Entities;
 using System.Windows;
-using Zenmezo.DataAccess.Repository;
-using Zenmezo.Zenmezo2.MainLib.Services;
-using Zenmezo.Zenmezo2.Service;
 using DevExpress.Mvvm;
-using Zenmezo.Zenmezo2.MainLib;
-using Zenmezo.MainLib;
 
 namespace Zenmezo.ViewModels.Marks
 {

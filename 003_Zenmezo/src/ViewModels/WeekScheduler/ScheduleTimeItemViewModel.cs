@@ -5,8 +5,6 @@ using System.Windows.Input;
 using DevExpress.Mvvm;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
-using Zenmezo.DataAccess.Model;
-using Zenmezo.DataAccess.ViewModels;
 using log4net;
 using Cyterix.Wpf.Mvvm;
 

@@ -9,7 +9,6 @@ using DevExpress.Xpf.Grid;
 using DevExpress.Utils;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Services.TestData;
-using Zenmezo.Theme.Data;
 using System.Linq;
 using System.Text;
 using Zenmezo.Reports;

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Globalization;
 using System.Linq;
 using Zenmezo.Definitions;
+using JetBrains.Annotations;
 using Zenmezo.ViewModels.Absences;
 
 namespace Zenmezo.Views.Absences {

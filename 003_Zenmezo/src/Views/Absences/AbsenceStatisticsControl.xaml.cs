@@ -1,9 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Charts;
-using Zenmezo.Model;
-using Zenmezo.Model.Entity;
-using Zenmezo.Model.Statistics;
 using Zenmezo.ViewModels;
 
 namespace Zenmezo.Views.Absences

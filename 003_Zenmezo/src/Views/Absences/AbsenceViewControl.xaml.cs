@@ -34,10 +34,10 @@ namespace Zenmezo.Views.Absences
         private void OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
             if (e.OldValue is IAbsencesViewModel oldViewModel)
-                oldViewModel.UnregisterGridControl();
+                oldViewModel.GridControl = null;
 
             if (e.NewValue is IAbsencesViewModel newViewModel)
-                newViewModel.RegisterGridControl(AbsencesGrid);
+                newViewModel.GridControl = AbsencesGrid;
         }
 
         /// <summary>
@@ -48,11 +48,11 @@ namespace Zenmezo.Views.Absences
         {
             if (e.Row is AbsenceItemViewModel viewModel)
             {
-                if (viewModel.IsChanged)
+                if (viewModel.IsModified)
                 {
                     if (DataContext is IAbsencesViewModel absencesViewModel)
                     {
-                        absencesViewModel.SaveOrUpdateAbsence(viewModel);
+                        absencesViewModel.UpdateAbsence(viewModel);
                     }
                 }
             }
@@ -67,10 +67,10 @@ namespace Zenmezo.Views.Absences
             if (sender is TableView view)
                 view.PostEditor();
 
-            if (e.Column.FieldName == nameof(AbsenceItemViewModel.Excused))
+            if (e.Column.FieldName == nameof(AbsenceItemViewModel.IsExcused))
             {
                 if (DataContext is IAbsencesViewModel context)
-                    Messenger.Default.Send(new AbsencesFilterUpdatedEvent(context.AbsenceItems, context));
+                    Messenger.Default.Send(new AbsencesFilterUpdatedEvent(context.FilterCriteria, context));
             }
         }
 
@@ -82,10 +82,10 @@ namespace Zenmezo.Views.Absences
         {
             if (e.NewItem is AbsenceItemViewModel && DataContext is IAbsencesViewModel viewModel)
             {
-                if (viewModel.IsNewAbsenceRowExpanded)
+                if (viewModel.IsNewRowVisible)
                 {
-                    if (viewModel.NewAbsenceRow.CollapseNewAbsenceRowCommand.CanExecute(null))
-                        viewModel.NewAbsenceRow.CollapseNewAbsenceRowCommand.Execute(null);
+                    if (viewModel.NewAbsenceRowViewModel.CloseCommand.CanExecute(null))
+                        viewModel.NewAbsenceRowViewModel.CloseCommand.Execute(null);
 
                     else
                         Messenger.Default.Send(new CollapseNewAbsenceRowRequest());

@@ -26,21 +26,21 @@ namespace Zenmezo.Views.FilterControls
             IAbsencesViewModel ViewModel = this.DataContext as IAbsencesViewModel;
             // Only a List of objects is read here; any other collection type counts as no
             // selection.
-            List<object> selectedItems = ViewModel.ExcusedSelected as List<object>;
+            List<object> selectedItems = ViewModel.SelectedExcusedFilterItems as List<object>;
 
             // No selection and all three options selected both mean no filtering, shown as a null
             // filter.
             if (selectedItems == null || selectedItems.Count == 0 || selectedItems.Count == 3)
             {
-                ViewModel.ExcusedFilter = null;
+                ViewModel.FilterCriteria.ExcusedTypes = null;
             }
             else
             {
                 // A new list replaces the previous filter, so earlier choices never carry over.
-                ViewModel.ExcusedFilter = new List<ExcusedModel>();
+                ViewModel.FilterCriteria.ExcusedTypes = new List<ExcusedModel>();
                 foreach (object item in selectedItems)
                 {
-                    ViewModel.ExcusedFilter.Add((ExcusedModel)item);
+                    ViewModel.FilterCriteria.ExcusedTypes.Add((ExcusedModel)item);
                 }
 
             }

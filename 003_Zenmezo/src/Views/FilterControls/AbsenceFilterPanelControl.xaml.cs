@@ -34,7 +34,7 @@ namespace Zenmezo.Views.FilterControls
 
         public List<Course> AllCourses
         {
-            get { return Helpers.ReferenceData.Courses; }
+            get { return ZenmezoService.Instance.AllCourses; }
         }
 
         public AbsenceFilterPanelControl()
@@ -68,11 +68,11 @@ namespace Zenmezo.Views.FilterControls
             if (filter == null) return;
 
             string text = "";
-            if (filter.AbsenceWeek != null || filter.AbsenceYM != null)
+            if (filter.FromDate != null || filter.ToDate != null)
             {
                 // Shows "start - end"; a missing side renders as an empty string, so only
-                // AbsenceYM set gives " - 2024-05-31" in the UI date format.
-                text += string.Format("{0} - {1}", dtDate(filter.AbsenceWeek), dtDate(filter.AbsenceYM));
+                // ToDate set gives " - 2024-05-31" in the UI date format.
+                text += string.Format("{0} - {1}", dtDate(filter.FromDate), dtDate(filter.ToDate));
             }
 
             if (text != "")
@@ -81,9 +81,9 @@ namespace Zenmezo.Views.FilterControls
                 ContentPanel.Children.Add(t);
             }
             // Null and empty lists are treated alike: no line is added.
-            if ((filter.ExcusedPeriods != null) && (filter.ExcusedPeriods.Any()))
+            if ((filter.ExcusedTypes != null) && (filter.ExcusedTypes.Any()))
             {
-                text = $"{Properties.Resources.PeriodSummaryLabel}: {Properties.Resources.Label_Excuse}:\r\n\t" + string.Join(", ", filter.ExcusedPeriods.Select(p => p.Sigil)) + $" {Properties.Resources._Label_Unexcused}";
+                text = $"{Properties.Resources.PeriodSummaryLabel}: {Properties.Resources.Label_Excuse}:\r\n\t" + string.Join(", ", filter.ExcusedTypes.Select(p => p.Name)) + $" {Properties.Resources._Label_Unexcused}";
                 TextBlock t = new TextBlock() { Text = text };
                 ContentPanel.Children.Add(t);
             }
@@ -96,11 +96,11 @@ namespace Zenmezo.Views.FilterControls
                     ContentPanel.Children.Add(t);
                 }
             }
-            if (filter.AbsenceCategory != null)
+            if (filter.AbsenceUnits != null)
             {
-                if (filter.AbsenceCategory.Any())
+                if (filter.AbsenceUnits.Any())
                 {
-                    text = $"{Properties.Resources.PeriodSummaryLabel}: {Properties.Resources.Label_AbsenceCategory}:\r\n\t" + string.Join(", ", filter.AbsenceCategory.Select(i => i.DisplayText));
+                    text = $"{Properties.Resources.PeriodSummaryLabel}: {Properties.Resources.Label_AbsenceCategory}:\r\n\t" + string.Join(", ", filter.AbsenceUnits.Select(i => i.Name));
                     TextBlock t = new TextBlock() { Text = text };
                     ContentPanel.Children.Add(t);
                 }
@@ -108,11 +108,11 @@ namespace Zenmezo.Views.FilterControls
 
             if (ShowPupilAndCourse)
             {
-                if (filter.CourseID != null)
+                if (filter.CourseId != null)
                 {
-                    // The CourseID is looked up in the shared reference data; a match adds a
+                    // The CourseId is looked up in the shared reference data; a match adds a
                     // course line.
-                    var course = this.AllCourses.FirstOrDefault(cc => cc.Id == filter.CourseID.Value);
+                    var course = this.AllCourses.FirstOrDefault(cc => cc.Id == filter.CourseId.Value);
                     if (course != null)
                     {
                         text = string.Format(Properties.Resources._Lbl_EG, course?.Name);
@@ -123,12 +123,12 @@ namespace Zenmezo.Views.FilterControls
                     {                        
                         // An ID with no matching course is cleared from the filter itself, which
                         // changes the criteria, not only the display.
-                        filter.CourseID = null;
+                        filter.CourseId = null;
                     }
                 }
-                if (filter.PupilID != null)
+                if (filter.PupilId != null)
                 {
-                    var pupil = Helpers.ReferenceData.Pupils.FirstOrDefault(p => p.Id == filter.PupilID.Value);
+                    var pupil = ZenmezoService.Instance.AllPupils.FirstOrDefault(p => p.Id == filter.PupilId.Value);
                     if (pupil != null)
                     {
                         // The pupil object is passed to the format string as is, so its ToString
@@ -139,14 +139,14 @@ namespace Zenmezo.Views.FilterControls
                     }
                     else
                     {                    
-                        // As with the course, an unknown PupilID is removed from the filter.
-                        filter.PupilID = null;
+                        // As with the course, an unknown PupilId is removed from the filter.
+                        filter.PupilId = null;
                     }
                 }
             }
 
             // Tells other views whether the panel has any lines, so an empty filter can hide it.
-            Messenger.Default.Send(new PanelState { IsVisible = ContentPanel.Children.Count > 0, ShowPupilAndCourse = ShowPupilAndCourse });
+            Messenger.Default.Send(new PanelState { ShowPanel = ContentPanel.Children.Count > 0, InGeneral = ShowPupilAndCourse });
         }
 
         /// <summary>
@@ -156,7 +156,7 @@ namespace Zenmezo.Views.FilterControls
         {
             if (date.HasValue)
             {
-                return date.Value.ToString(Constants.DateTimeUiFormat);
+                return date.Value.ToString(Properties.Resources.Constants_DateTimeUiFormat);
             }
             else
             {

@@ -19,14 +19,14 @@ namespace Zenmezo.Views.FilterControls
 
 		private void DoFilter_Click(object sender, System.Windows.RoutedEventArgs e)
 		{
-			this.UpdateTemplate();
+			this.UpdateLayout();
 			// The event is sent only when the DataContext is an absences view model; otherwise the
 			// click does nothing more.
 			if (DataContext is Zenmezo.ViewModels.Absences.Base.IAbsencesViewModel model)
 			{
 				// The criteria are passed on unchanged; this control does not copy the pupil
 				// selection into them.
-				Messenger.Default.Send<Zenmezo.Events.Absences.AbsencesFilterUpdatedEvent>(new Zenmezo.Events.Absences.AbsencesFilterUpdatedEvent(model.Criteria, model));
+				Messenger.Default.Send<Zenmezo.Events.Absences.AbsencesFilterUpdatedEvent>(new Zenmezo.Events.Absences.AbsencesFilterUpdatedEvent(model.FilterCriteria, model));
 			}
 		}
 	}

@@ -21,26 +21,26 @@ namespace Zenmezo.Views.FilterControls
         private void DoFilter_Click(object sender, RoutedEventArgs e)
         {
             var viewModel = DataContext as IAbsencesViewModel;
-            var selection = viewModel?.SelectedAbsenceUnitFilterValues as List<object>;
+            var selection = viewModel?.SelectedAbsenceFilterUnits as List<object>;
             // No selection, or exactly two selected units, sets the filter to null rather than a
             // list, so views receive no unit restriction.
             if (selection == null || (selection.Count == 0 || selection.Count == 2))
             {
-                viewModel.Absences.SelectedAbsenceUnits = null;
+                viewModel.FilterCriteria.AbsenceUnits = null;
             }
             else
             {
                 // A fresh list replaces any earlier filter instead of adding to it. Each selected
                 // item must be an AbsenceUnitFilterItem, or the cast throws.
-                viewModel.Absences.SelectedAbsenceUnits = new List<AbsenceUnitFilterItem>();
+                viewModel.FilterCriteria.AbsenceUnits = new List<AbsenceUnitFilterItem>();
                 foreach (var item in selection)
                 {
-                    viewModel.Absences.SelectedAbsenceUnits.Add((AbsenceUnitFilterItem) item);
+                    viewModel.FilterCriteria.AbsenceUnits.Add((AbsenceUnitFilterItem) item);
                 }
             }
             // Sent in every case, including the null filter, so listeners refresh after the filter
             // is cleared too.
-            Messenger.Default.Send(new AbsencesFilterUpdatedEvent(viewModel?.Absences, viewModel));
+            Messenger.Default.Send(new AbsencesFilterUpdatedEvent(viewModel?.FilterCriteria, viewModel));
         }
 	}
 }

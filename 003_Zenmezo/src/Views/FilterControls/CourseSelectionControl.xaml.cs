@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Mvvm;
 using Zenmezo.ViewModels;
-using Zenmezo.ViewModels.Base;
 using Zenmezo.Views.FilterControls;
 using Singletons;
 

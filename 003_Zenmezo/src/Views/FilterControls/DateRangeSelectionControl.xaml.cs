@@ -120,16 +120,16 @@ namespace Zenmezo.Views.FilterControls
                 {
                     try {
                         dateRangeSelectionControl._isDateChanging = true;
-                        if (filterCriteria.FinalDateRangeFrom.HasValue)
+                        if (filterCriteria.FromDate.HasValue)
                         {
-                            dateRangeSelectionControl.fromDateEdit.EditValue = filterCriteria.FinalDateRangeFrom.Value;
+                            dateRangeSelectionControl.fromDateEdit.EditValue = filterCriteria.FromDate.Value;
                         }
                         else
                             dateRangeSelectionControl.fromDateEdit.EditValue = null;
 
-                        if (filterCriteria.FinalDateRangeTo.HasValue)
+                        if (filterCriteria.ToDate.HasValue)
                         {
-                            dateRangeSelectionControl.toDateEdit.EditValue = filterCriteria.FinalDateRangeTo.Value;
+                            dateRangeSelectionControl.toDateEdit.EditValue = filterCriteria.ToDate.Value;
                         }
                         else
                             dateRangeSelectionControl.toDateEdit.EditValue = null;
@@ -302,25 +302,25 @@ namespace Zenmezo.Views.FilterControls
                 // open-ended side is kept open.
                 if (this.fromDateEdit.DateTime == DateTime.MinValue)
                 {
-                    this.CurrentFilterCriteria.FinalDateRangeFrom = null;
+                    this.CurrentFilterCriteria.FromDate = null;
                 }
                 else
                 {
-                    this.CurrentFilterCriteria.FinalDateRangeFrom = this.fromDateEdit.DateTime;
+                    this.CurrentFilterCriteria.FromDate = this.fromDateEdit.DateTime;
                 }
 
                 if (this.toDateEdit.DateTime == DateTime.MinValue)
                 {
-                    this.CurrentFilterCriteria.FinalDateRangeTo = null;
+                    this.CurrentFilterCriteria.ToDate = null;
                 }
                 else
                 {
-                    this.CurrentFilterCriteria.FinalDateRangeTo = this.toDateEdit.DateTime;
+                    this.CurrentFilterCriteria.ToDate = this.toDateEdit.DateTime;
                 }
             }
         }
 
-        [Properties.NotifyPropertyChangedInvocator]
+        [JetBrains.Annotations.NotifyPropertyChangedInvocator]
         [Localizable(false)]
         protected virtual void OnPropertyChanged(string propertyName)
         {

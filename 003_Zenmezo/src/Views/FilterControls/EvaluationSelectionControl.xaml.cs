@@ -53,12 +53,12 @@ namespace Zenmezo.Views.FilterControls
       // The criteria list is rebuilt from scratch, so grades deselected since the last click are
       // dropped. This fails when CurrentFilterCriteria has not been bound, because its default is
       // null.
-      CurrentFilterCriteria.EvaluationList.Clear();
+      CurrentFilterCriteria.Evaluations.Clear();
       // SelectedItems keeps the list's selection order, so the criteria list takes that order too.
       // With nothing selected, the criteria list ends up empty.
       foreach (EvaluationItem item in EvaluationListBox.SelectedItems)
       {
-        CurrentFilterCriteria.EvaluationList.Add(item.ConcreteItem.Value);
+        CurrentFilterCriteria.Evaluations.Add(item.ConcreteItem.Value);
       }
       // The message carries DataContext as the sender's context, so views can tell whether the
       // filter change belongs to them. The message is sent only after the list is complete.

@@ -87,9 +87,9 @@ namespace Zenmezo.Views.FilterControls
       }
       
       string actualMessage = "";
-      if (currentCriteria.StartDate != null || currentCriteria.EndDate != null)
+      if (currentCriteria.FromDate != null || currentCriteria.ToDate != null)
       {
-        actualMessage += string.Format("Von: {0}, Bis: {1}", DateToString(currentCriteria.StartDate), DateToString(currentCriteria.EndDate));
+        actualMessage += string.Format("Von: {0}, Bis: {1}", DateToString(currentCriteria.FromDate), DateToString(currentCriteria.ToDate));
       }
       // A single note type is not listed; only two or more appear. When both dates and types are
       // present, the two parts are joined with no separator.
@@ -113,12 +113,12 @@ namespace Zenmezo.Views.FilterControls
 
       // As with note types, grades appear only when two or more are chosen. Each grade icon is
       // preceded by a spacer.
-      if (currentCriteria.EvaluationList.Count > 1)
+      if (currentCriteria.Evaluations.Count > 1)
       {
         var tb = new TextBlock {Text = "Zensuren:"};
         filterPanel.Children.Add(tb);
 
-        foreach (var grading in currentCriteria.EvaluationList)
+        foreach (var grading in currentCriteria.Evaluations)
         {
           tb = new TextBlock {Text = "   "};
           filterPanel.Children.Add(tb);
@@ -132,11 +132,11 @@ namespace Zenmezo.Views.FilterControls
 
       if (ShowPupilAndCourse)
       {
-        if (currentCriteria.SelectedCourseId != null)
+        if (currentCriteria.CourseId != null)
         {
           // If the stored course no longer exists, the id is cleared, so a stale id stops
           // filtering silently.
-          Course currentCourse = AllCourses.FirstOrDefault(c => c.Entid == currentCriteria.SelectedCourseId.Value);
+          Course currentCourse = AllCourses.FirstOrDefault(c => c.Entid == currentCriteria.CourseId.Value);
           if (currentCourse != null)
           {
             actualMessage = string.Format("Klasse/Kurs: {0}", currentCourse.Name);
@@ -145,13 +145,13 @@ namespace Zenmezo.Views.FilterControls
           }
           else
           {
-            currentCriteria.SelectedCourseId = null;
+            currentCriteria.CourseId = null;
           }
         }
-        if (currentCriteria.SelectedPupid != null)
+        if (currentCriteria.PupilId != null)
         {
           // The same rule applies to pupils: an id with no matching pupil is reset to null.
-          Pupil currentPupil = DataAccess.DataAccess.CurrentContext.Pupils.FirstOrDefault(p => p.Pupid == currentCriteria.SelectedPupid.Value);
+          Pupil currentPupil = DataAccess.DataAccess.CurrentContext.Pupils.FirstOrDefault(p => p.Pupid == currentCriteria.PupilId.Value);
           if (currentPupil != null)
           {
             actualMessage = String.Format("Schüler: {0}", currentPupil);
@@ -160,7 +160,7 @@ namespace Zenmezo.Views.FilterControls
           }
           else
           {
-            currentCriteria.SelectedPupid = null;
+            currentCriteria.PupilId = null;
           }
         }
 

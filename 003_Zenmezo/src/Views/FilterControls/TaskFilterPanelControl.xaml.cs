@@ -72,11 +72,11 @@ namespace Zenmezo.Views.FilterControls
             string status = "";
             // Any status other than these two constants, including null or -1, adds no status
             // line.
-            if (filterCriteria.TaskStatus == Zenmezo.DataAccess.Constants.UntilTimeTaskStatus)
+            if (filterCriteria.Status == Zenmezo.DataAccess.Constants.UntilTimeTaskStatus)
             {
                 status = Zenmezo.DataAccess.Constants.UntilTimeTaskDescr;
             }
-            else if (filterCriteria.TaskStatus == Zenmezo.DataAccess.Constants.UntaskTaskStatus)
+            else if (filterCriteria.Status == Zenmezo.DataAccess.Constants.UntaskTaskStatus)
             {
                 status = Zenmezo.DataAccess.Constants.UntaskTaskDescr;
             }
@@ -90,9 +90,9 @@ namespace Zenmezo.Views.FilterControls
             string dates = "";
             // With only one end of the period set, the other side stays empty, leaving a text that
             // ends in " - " or starts with " - ".
-            if (filterCriteria.PeriodStartDate != null || filterCriteria.PeriodEndDate != null)
+            if (filterCriteria.FromDate != null || filterCriteria.ToDate != null)
             {
-                dates += $"Zeitraum: {GetDatesField(filterCriteria.PeriodStartDate)} - {GetDatesField(filterCriteria.PeriodEndDate)}";
+                dates += $"Zeitraum: {GetDatesField(filterCriteria.FromDate)} - {GetDatesField(filterCriteria.ToDate)}";
             }
 
             if (dates != "")

@@ -54,7 +54,7 @@ namespace Zenmezo.Views.FilterControls
 
             // A status value maps to status + 1, so 1 selects entry 2; with no status the Untask
             // entry at index 1 is chosen.
-            var index = (control.CurrentFilterCriteria?.TaskStatus != null) ? control.CurrentFilterCriteria.TaskStatus.Value + 1 : 1;
+            var index = (control.CurrentFilterCriteria?.Status != null) ? control.CurrentFilterCriteria.Status.Value + 1 : 1;
             if (control.CurrentFilterCriteria == null)
             {
                 // With no criteria object the list shows nothing selected.
@@ -71,12 +71,12 @@ namespace Zenmezo.Views.FilterControls
             if (StatusListBox.SelectedIndex == 0)
             {
                 // The empty entry stores -1, which the filter panel then shows as no status.
-                CurrentFilterCriteria.TaskStatus = -1;
+                CurrentFilterCriteria.Status = -1;
             }
             else
             {
                 // Reverses the offset used when selecting: entry 2 stores status 1.
-                CurrentFilterCriteria.TaskStatus = StatusListBox.SelectedIndex - 1;
+                CurrentFilterCriteria.Status = StatusListBox.SelectedIndex - 1;
             }
 
             Messenger.Default.Send(new TaskFilterContext(DataContext, CurrentFilterCriteria));

@@ -5,7 +5,6 @@ using Zenmezo.Utils.Marks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using Zenmezo.Controls.Marks;
 using Zenmezo.DataAccess;
 using Zenmezo.Messages;
 

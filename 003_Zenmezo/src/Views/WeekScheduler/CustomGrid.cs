@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using DevExpress.Mvvm;
-using Zenmezo.Core.Domain.WeekScheduler;
 using Zenmezo.ViewModels.WeekScheduler;
 
 namespace Zenmezo.Views.WeekScheduler

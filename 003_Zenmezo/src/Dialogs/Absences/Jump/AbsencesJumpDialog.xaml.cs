@@ -7,9 +7,8 @@ namespace Zenmezo.Dialogs.Absences.Jump
     {
         public AbsencesJumpDialog()
         {
-            // The title is the localized dialog title with the formatted version appended
-            // directly; no separator is added here.
-            Title = Properties.Resources.Window_Title_Absence_Jump + Utils.FormattedVersion;
+            // The title is the localized dialog title with the program version appended.
+            Title = Properties.Resources.Window_Title_Absence_Jump + " " + typeof(App).Assembly.GetName().Version.ToString(3);
             // Loads the XAML markup that declares the pupil selection control.
             this.InitializeComponentUsingBamlAndVisualStateManager();
         }

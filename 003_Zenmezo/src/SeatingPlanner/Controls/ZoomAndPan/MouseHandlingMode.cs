@@ -9,6 +9,7 @@ namespace Zenmezo.SeatingPlanner.Controls.ZoomAndPan
         DraggingRectangles,
         Panning,
         Zooming,
-        DragZooming
+        DragZooming,
+        Dragging
     }
 }

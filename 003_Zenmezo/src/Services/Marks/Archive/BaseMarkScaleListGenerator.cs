@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Zenmezo.Common;
 using Zenmezo.Extensions;
-using Zenmezo.Services.AggregationStyles;
 using Zenmezo.ViewModels.Marks;
 
 namespace Zenmezo.Services.Marks.Archive

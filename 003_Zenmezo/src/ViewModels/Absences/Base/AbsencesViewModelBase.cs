@@ -13,15 +13,12 @@ namespace Zenmezo.ViewModels.Absences.Base
     using Zenmezo.DataAccess.Enums;
     using Zenmezo.DataAccess.Services;
     using Zenmezo.DataAccess.Services.Absences;
-    using Zenmezo.DataAccess.Services.Global;
     using Zenmezo.Events.Absences;
-    using Zenmezo.Models.Absences;
     using Zenmezo.Services.Absences;
-    using Zenmezo.ViewModels.Common;
-    using Zenmezo.ViewModels.Pupils.Helpers;
     using Zenmezo.Views.Absences;
     using Cyterix.Wpf.Mvvm.Extensions;
     using Unity;
+    using ViewModelBase = Cyterix.Wpf.Mvvm.ViewModels.ViewModelBase;
 
     /// <summary>
     /// Shared base for the absence screens of one course day: it owns the filter state, the lookup
@@ -47,7 +44,7 @@ namespace Zenmezo.ViewModels.Absences.Base
             Course = course;
             // The course id is read once here, so later filters default to the course this view
             // was created for.
-            CourseId = Course.CourseListViewModel.Course.Id;
+            CourseId = Course.Course.Id;
             AbsenceDataService = App.Container.Resolve<AbsenceDataService>();
             AbsenceReasonDataService = App.Container.Resolve<AbsenceReasonDataService>();
             AbsencesPrintingService = App.Container.Resolve<AbsencesPrintingService>();
@@ -61,13 +58,13 @@ namespace Zenmezo.ViewModels.Absences.Base
 
         public abstract bool IsFilterVisible { get; }
 
-        public DateTime CourseStartDate => Course.Date.Date;
+        public DateTime CourseStartDate => Course.CourseStartDate.Date;
 
         /// <summary>
         /// This is the last second of the course day. For a date at 00:00:00, adding one day and
         /// taking away one second gives 23:59:59 on the same day.
         /// </summary>
-        public DateTime CourseEndDate => Course.Date.Date.AddDays(1).AddSeconds(-1);
+        public DateTime CourseEndDate => Course.CourseEndDate.Date.AddDays(1).AddSeconds(-1);
 
         public ObservableCollection<string> AbsenceReasons
         {
@@ -236,7 +233,7 @@ namespace Zenmezo.ViewModels.Absences.Base
             // modified flag and a later save sends them again.
             foreach (var absence in modifiedAbsences)
             {
-                absence.AcceptChanges();
+                absence.OnSaved();
             }
         }
 
@@ -339,9 +336,9 @@ namespace Zenmezo.ViewModels.Absences.Base
         {
             AbsenceUnits = new ObservableCollection<AbsenceUnitItem>
             {
-                AbsenceUnitExtension.AbsenceUnitItem(AbsenceUnit.Lesson),
-                AbsenceUnitExtension.AbsenceUnitItem(AbsenceUnit.Hour),
-                AbsenceUnitExtension.AbsenceUnitItem(AbsenceUnit.Truancy)
+                AbsenceUnitExtension.AbsenceUnitItem(AbsenceUnit.Day),
+                AbsenceUnitExtension.AbsenceUnitItem(AbsenceUnit.Session),
+                AbsenceUnitExtension.AbsenceUnitItem(AbsenceUnit.Time)
             };
 
             AbsenceFilterUnits = AbsenceUnits.Select(AbsenceUnitExtension.AbsenceUnitFilterItem)
@@ -381,7 +378,7 @@ namespace Zenmezo.ViewModels.Absences.Base
                 return;
             }
 
-            NewAbsenceRowViewModel.UpdateReasonsCommand();
+            NewAbsenceRowViewModel.LoadAbsenceReasons();
         }
 
         void LoadAbsenceReasons()
@@ -437,7 +434,7 @@ namespace Zenmezo.ViewModels.Absences.Base
             var updatedFilter =
                 AbsenceFilterExtension.NewAbsenceFilterCriteria();
             // The school-year range is taken from the course itself, not from the current date.
-            updatedFilter.SetCurrentSchoolYearFilter(Course.CourseListViewModel.Course);
+            updatedFilter.SetSchoolYearFilter(Course.Course);
             FilterCriteria = updatedFilter;
         }
 

@@ -2,8 +2,6 @@ using System.Collections.ObjectModel;
 using System.Windows.Input;
 using DevExpress.Xpf.Grid;
 using Zenmezo.Enums;
-using Zenmezo.Models.Absences;
-using Zenmezo.ViewModels.Filter;
 
 namespace Zenmezo.ViewModels.Absences.Base
 {

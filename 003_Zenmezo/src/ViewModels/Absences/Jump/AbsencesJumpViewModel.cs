@@ -15,6 +15,7 @@ using System.Windows;
 using System.Windows.Input;
 using Zenmezo.Views;
 using Cyterix.Wpf.Mvvm.ViewModels;
+using Cyterix.Wpf.Mvvm.Extensions;
 using Unity;
 
 namespace Zenmezo.ViewModels.Absences.Jump
@@ -82,12 +83,12 @@ namespace Zenmezo.ViewModels.Absences.Jump
             // The order of this list is the order shown to the user and decides the default.
             AbsenceUnits = new List<AbsenceUnitItem>
             {
-                new AbsenceUnitItem(AbsenceUnit.Hour),
-                new AbsenceUnitItem(AbsenceUnit.Period),
+                new AbsenceUnitItem(AbsenceUnit.Time),
+                new AbsenceUnitItem(AbsenceUnit.Session),
                 new AbsenceUnitItem(AbsenceUnit.Day)
             };
 
-            // Hour is first in the list, so it is the default unit.
+            // Time is first in the list, so it is the default unit.
             SelectedAbsenceUnit = AbsenceUnits.First();
         }
 
@@ -99,7 +100,7 @@ namespace Zenmezo.ViewModels.Absences.Jump
         /// </summary>
         public void LoadAbsenceReasons()
         {
-            AbsenceReasons = AbsencesIsReadService.AbsenceReasonList.ToObservableCollection();
+            AbsenceReasons = ZenmezoService.Instance.AllAbsenceReasons.ToObservableCollection();
         }
 
         #endregion
@@ -108,7 +109,7 @@ namespace Zenmezo.ViewModels.Absences.Jump
         /// <summary>
         /// Returns the Pupilviewmodel Collection of Pupils.
         /// </summary>
-        public List<PupilViewModel> Pupils => _pupilSelectionControl?.SelectedPupils;
+        public List<PupilViewModel> Pupils => _pupilSelectionControl?.CurrentSelectedPupils;
         /// <summary>
         /// Command for saving changes user made
         /// </summary>
@@ -222,7 +223,7 @@ namespace Zenmezo.ViewModels.Absences.Jump
             // data.
             _absenceDataService.AddAbsences(absences);
             // If there is no main window instance, the message carries a null workspace.
-            Messenger.Default.Send(new RefreshMessage(MainWindowViewModel.Instance?.SelectedWorkspace));
+            Messenger.Default.Send(new RefreshMessage(MainWindowViewModel.TryToGetGlobalMainWindowViewModel()?.CurrentWorkspaceViewModel));
             // Absences over several days repeat the same pupil id. Distinct makes listeners get
             // each affected pupil once.
             Messenger.Default.Send(new AbsencesJumpEvent(absences.Select(a => a.PupilId).Distinct().ToList()));
@@ -248,7 +249,7 @@ namespace Zenmezo.ViewModels.Absences.Jump
 
             // Pre-select the pupils passed to the constructor. This can only run once the control
             // exists, so it happens on its Loaded command rather than in the constructor.
-            _pupilSelectionControl.SetSelectedPupils(_courseId, _pupils);
+            _pupilSelectionControl.Init(_courseId, _pupils);
         }
 
 
@@ -324,7 +325,7 @@ namespace Zenmezo.ViewModels.Absences.Jump
                         // duration, reason and comment.
                         for (DateTime day = StartDate; day <= EndDate; day = day.AddDays(1)) //loop over all days the user wants add an absence
                         {
-                            absences.Add(CreateAbsence(day, pupil.PupilId));
+                            absences.Add(CreateAbsence(day, pupil.Pupil.Id));
                         }
                         // Skip the single-day add below so the start date is not stored twice for
                         // this pupil.
@@ -332,7 +333,7 @@ namespace Zenmezo.ViewModels.Absences.Jump
                     }
                 }
                 // This is the single-day case, and also a range whose start equals its end.
-                absences.Add(CreateAbsence(StartDate, pupil.PupilId));
+                absences.Add(CreateAbsence(StartDate, pupil.Pupil.Id));
             }
 
             return absences;
@@ -347,17 +348,14 @@ namespace Zenmezo.ViewModels.Absences.Jump
         {
             var absence = new Absence();
             absence.PupilId = pupilId;
-            absence.Day = day;
+            absence.Date = day;
             absence.IsExcused = IsExcused;
-            absence.AbsenceUnit = ((AbsenceUnitItem)SelectedAbsenceUnit).AbsenceUnit;
+            absence.Unit = ((AbsenceUnitItem)SelectedAbsenceUnit).Unit;
             absence.Duration = Duration;
             // Validation has already rejected a blank reason, so the reason is always stored here.
             // A blank comment is stored as null rather than as whitespace.
             absence.Reason = !string.IsNullOrWhiteSpace(Reason) ? Reason : null;
             absence.Comment = string.IsNullOrWhiteSpace(Comment) ? null : Comment;
-            // The insert time is in UTC, while Day keeps the date as picked in local time.
-            absence.InsertedAt = DateTime.UtcNow;
-
             return absence;
         }
 

@@ -1,0 +1,41 @@
+using System;
+using System.Windows.Input;
+using DevExpress.Mvvm;
+using Zenmezo.Views;
+
+namespace Zenmezo.ViewModels
+{
+    /// <summary>
+    /// Workspace view model of the cockpit (today's overview with its task list).
+    /// </summary>
+    public class CockpitViewModel : ViewModelBase, IWorkspaceViewModel
+    {
+        private bool closed;
+
+        public TaskFilterCriteria Filter { get; set; } = new TaskFilterCriteria();
+
+        public DateTime SelectedDate { get; set; } = DateTime.Today;
+
+        public string Title => Properties.Resources.ResourceManager.GetString("Cockpit") ?? nameof(CockpitView);
+
+        public Uri Icon => new Uri("pack://application:,,,/Images/Logo.png", UriKind.RelativeOrAbsolute);
+
+        public ICommand CloseCommand => null;
+
+        public ICommand SaveCommand => null;
+
+        public DelegateCommand<IWorkspaceView> PrintCommand => null;
+
+        public void Save()
+        {
+        }
+
+        public bool Closed
+        {
+            get => closed;
+            set { closed = value; RaisePropertyChanged(nameof(Closed)); }
+        }
+
+        public IWorkspaceView CurrentView { get; set; }
+    }
+}

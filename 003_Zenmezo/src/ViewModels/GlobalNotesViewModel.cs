@@ -1,0 +1,53 @@
+using System;
+using System.Collections.ObjectModel;
+using System.Windows.Input;
+using DevExpress.Mvvm;
+using Zenmezo.Views;
+
+namespace Zenmezo.ViewModels
+{
+    /// <summary>
+    /// Workspace view model of the notes of all courses, filtered by NoteFilterCriteria.
+    /// </summary>
+    public class GlobalNotesViewModel : ViewModelBase, IWorkspaceViewModel
+    {
+        private bool closed;
+        private NoteViewModel currentNoteViewModel;
+
+        public NoteFilterCriteria NoteFilterCriteria { get; set; } = new NoteFilterCriteria();
+
+        public NoteFilterCriteria Filter => NoteFilterCriteria;
+
+        public ObservableCollection<NoteViewModel> NotesObservableCollection { get; } = new ObservableCollection<NoteViewModel>();
+
+        public ICommand RefreshDataCommand => new DelegateCommand(() => Messenger.Default.Send(new Messages.RefreshMessage(this)));
+
+        public NoteViewModel CurrentNoteViewModel
+        {
+            get => currentNoteViewModel;
+            set { currentNoteViewModel = value; RaisePropertyChanged(nameof(CurrentNoteViewModel)); }
+        }
+
+        public string Title => Properties.Resources.ResourceManager.GetString("GlobalNotes") ?? nameof(GlobalNotesView);
+
+        public Uri Icon => new Uri("pack://application:,,,/Images/Logo.png", UriKind.RelativeOrAbsolute);
+
+        public ICommand CloseCommand => null;
+
+        public ICommand SaveCommand => null;
+
+        public DelegateCommand<IWorkspaceView> PrintCommand => null;
+
+        public void Save()
+        {
+        }
+
+        public bool Closed
+        {
+            get => closed;
+            set { closed = value; RaisePropertyChanged(nameof(Closed)); }
+        }
+
+        public IWorkspaceView CurrentView { get; set; }
+    }
+}
