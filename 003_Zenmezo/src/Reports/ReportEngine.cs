@@ -12,6 +12,7 @@ using DevExpress.Mvvm;
 using EO.Base;
 using EO.Pdf;
 using Zenmezo.DataAccess;
+using Zenmezo.Properties;
 using Singletons;
 using log4net;
 
@@ -26,6 +27,7 @@ namespace Zenmezo.Reports {
 
         public static int ThreadTimeout;
         private static int printCounter = 0;
+        private const string FilenameHtmlWithExtension = ".html";
 
         /**
          Folder which all reports should be copied to, additional to printing. It is chosen by the user on first use
@@ -81,7 +83,7 @@ namespace Zenmezo.Reports {
         }
 
         public void PrintSeatingPlanner(SeatingPlanner.SeatingPlannerReport report) {
-            OpenPdfViewer(report.PdfFilePath, report.PdfFilePath, PageOrientation.Portrait, "SeatingPlanner");
+            OpenPdfViewer(report.FilePath, report.FilePath, PageOrientation.Portrait, "SeatingPlanner");
         }
 
         /// <summary>
@@ -91,12 +93,8 @@ namespace Zenmezo.Reports {
         public void Print(ReportBase report, bool showPrintPreview, System.Drawing.Printing.PrinterSettings printerSettings) {
             Messenger.Default.Send(new WaitingMessageContext(Resources.WaitingMessagePrint));
             try {
-                // The counter starts at 0 and goes up by 9, so Initialize runs only on the first
-                // call per process; later calls reuse that state and only reload data.
-                if (printCounter <= 3) {
-                    report.Initialize();
-                    printCounter += 9;
-                }
+                RegisterReportEngine();
+                report.Initialize();
                 report.LoadData();
                 ReportXmlGenerator.GenerateXml(report);
 
@@ -130,7 +128,7 @@ namespace Zenmezo.Reports {
                             renderPortrait = false;
                             break;
                         }
-                    case PageOrientation.Dynamic: {
+                    case PageOrientation.Default: {
                             orientation = PageOrientation.Portrait;
                             pothread = PageOrientation.Landscape;
                             break;
@@ -229,7 +227,7 @@ namespace Zenmezo.Reports {
                 // Cuts the generated PDF name down to a save-as default; Remove throws if the name
                 // is shorter than the constant, and the catch below only logs it.
                 string filename =
-                    nameOfPdf.Remove(Constants.FilenameHtmlWithExtension.Length,
+                    nameOfPdf.Remove(FilenameHtmlWithExtension.Length,
                         nameOfPdf.IndexOf(".") + 2);
 
                 if (string.IsNullOrWhiteSpace(saveAsFilename)) {
@@ -245,7 +243,7 @@ namespace Zenmezo.Reports {
                 // Dynamic reports open on the portrait file, matching the orientation rendered
                 // first.
                 if (pageOrientation == PageOrientation.Portrait ||
-                    pageOrientation == PageOrientation.Dynamic) {
+                    pageOrientation == PageOrientation.Default) {
                     arguments = arguments + " \"" + portraitPdf + "\"";
                 } else {
                     arguments = arguments + " \"" + landscapePdf + "\"";

@@ -79,7 +79,7 @@ namespace Zenmezo.ViewModels {
                 // getter then creates the default filter on first read, so callers never get null
                 // here.
                 if (Settings.Default.CurrentTaskFilterCriteria == null) {
-                    Settings.Default.CurrentTaskFilterCriteria = TaskFilterCriteria.CreateDefaultFilter();
+                    Settings.Default.CurrentTaskFilterCriteria = new TaskFilterCriteria();
                 }
 
                 return Settings.Default.CurrentTaskFilterCriteria;
@@ -261,11 +261,11 @@ namespace Zenmezo.ViewModels {
         }
 
         private void ClearTaskFilterCriteria() {
-            this.TaskFilterCriteria = TaskFilterCriteria.CreateDefaultFilter();
+            this.TaskFilterCriteria = new TaskFilterCriteria();
             // The settings filter and the active filter each get their own default instance.
             // Because the active setter writes to settings last, the active instance is the one
             // kept in settings.
-            this.ActiveTaskFilterCriteria = TaskFilterCriteria.CreateDefaultFilter();
+            this.ActiveTaskFilterCriteria = new TaskFilterCriteria();
             this.RaiseAllCommandsCanExecuteChanged();
         }
 
@@ -288,7 +288,7 @@ namespace Zenmezo.ViewModels {
         private void FilterToday() {
             // Each period filter starts from a fresh default filter, so the course, pupil and
             // status chosen before are dropped, not combined with the period.
-            TaskFilterCriteria currentFilter = TaskFilterCriteria.CreateDefaultFilter();
+            TaskFilterCriteria currentFilter = new TaskFilterCriteria();
 
             currentFilter.SetTodayFilter();
             this.TaskFilterCriteria = currentFilter;
@@ -304,7 +304,7 @@ namespace Zenmezo.ViewModels {
         }
 
         private void FilterThisWeek() {
-            TaskFilterCriteria currentFilter = TaskFilterCriteria.CreateDefaultFilter();
+            TaskFilterCriteria currentFilter = new TaskFilterCriteria();
             currentFilter.SetWeekFilter();
             this.TaskFilterCriteria = currentFilter;
             this.RefreshTasks();
@@ -319,7 +319,7 @@ namespace Zenmezo.ViewModels {
         }
 
         private void FilterThisMonth() {
-            TaskFilterCriteria currentFilter = TaskFilterCriteria.CreateDefaultFilter();
+            TaskFilterCriteria currentFilter = new TaskFilterCriteria();
             currentFilter.SetMonthFilter();
             this.TaskFilterCriteria = currentFilter;
             this.RefreshTasks();
@@ -334,7 +334,7 @@ namespace Zenmezo.ViewModels {
         }
 
         private void FilterSchoolYear() {
-            TaskFilterCriteria currentFilter = TaskFilterCriteria.CreateDefaultFilter();
+            TaskFilterCriteria currentFilter = new TaskFilterCriteria();
             // This reads CurrentCourse from the old filter before TaskFilterCriteria is replaced.
             // The school year is computed for the course that was chosen, even though the new
             // filter does not keep that course.

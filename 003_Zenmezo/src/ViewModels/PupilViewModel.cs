@@ -17,6 +17,7 @@ using Zenmezo.DataAccess.Entities;
 using Zenmezo.SeatingPlanner.Interfaces;
 using Cyterix.Wpf.Mvvm.ViewModels;
 using Zenmezo.ViewModels.Marks;
+using Zenmezo.Configuration;
 using Zenmezo.ViewModels.Wrappers;
 using log4net;
 using Unity;
@@ -53,7 +54,7 @@ namespace Zenmezo.ViewModels
             Messenger.Default.Register<NoteFilterContext>(this, this.noteFilterContextMessageAction);
             Messenger.Default.Register<EmptyFilterContext>(this, this.emptyFilterContextMessageAction);
             Messenger.Default.Register<EmptySettingsContext>(this, this.emptySettingsContextMessageAction);
-            Globals.Instance.PropertyChanged += CurrentSchoolYear_PropertyChanged;
+            UserSettings.Default.PropertyChanged += CurrentSchoolYear_PropertyChanged;
         }
         #endregion
 
@@ -198,12 +199,12 @@ namespace Zenmezo.ViewModels
         }
         /// <summary>
         /// The property is true when any course-to-pupil link in the cache has this pupil's course
-        /// id. Because the result depends on the school year, it is refreshed whenever Globals
+        /// id. Because the result depends on the school year, it is refreshed whenever UserSettings
         /// reports a new CurrentSchoolYear.
         /// </summary>
         public bool IsArchived
         {
-            get { return DataCache.Instance.CoursesToPupils.Any(item => item.CourseId == this.Pupil.Course.Id); }
+            get { return ZenmezoService.Instance.AllCoursesToPupils.Any(item => item.CourseId == this.Pupil.Course.Id); }
         }
         public void RaiseIsArchivedChanged()
         {
@@ -240,10 +241,10 @@ namespace Zenmezo.ViewModels
         {
             Logger.Info(MethodBase.GetCurrentMethod().Name);
 
-            TaskFilterCriteria tmpTaskFilterCriteria = TaskFilterCriteria.CreateDefaultCriteria();
+            TaskFilterCriteria tmpTaskFilterCriteria = new TaskFilterCriteria();
             tmpTaskFilterCriteria.SetSchoolYearFilter(this.CurrentCourseViewModel.SchoolYear.Id);
 
-            ReportEngine reportEngine = RuntimeExtensions.TryResolve<ReportEngine>();
+            ReportEngine reportEngine = new ReportEngine();
             var tmpReport = new PupilProfileReport(this, tmpTaskFilterCriteria, true);
             reportEngine.ShowReport(tmpReport, true);
 
@@ -256,7 +257,7 @@ namespace Zenmezo.ViewModels
         public void PrintMarksGeneral()
         {
             Logger.Info(MethodBase.GetCurrentMethod().Name);
-            ReportEngine reportEngine = RuntimeExtensions.TryResolve<ReportEngine>();
+            ReportEngine reportEngine = new ReportEngine();
             var tmpReport = new MarksGeneralReport(this.CurrentCourseViewModel);
             reportEngine.ShowReport(tmpReport, true);
             Logger.Info(MethodBase.GetCurrentMethod().Name);
@@ -265,7 +266,7 @@ namespace Zenmezo.ViewModels
         public void PrintMarksCertificationOverview(int period)
         {
             Logger.Info(MethodBase.GetCurrentMethod().Name);
-            ReportEngine reportEngine = RuntimeExtensions.TryResolve<ReportEngine>();
+            ReportEngine reportEngine = new ReportEngine();
             var tmpReport = new MarksCertificationReport(this.CurrentCourseViewModel, period);
             reportEngine.ShowReport(tmpReport, true);
             Logger.Info(MethodBase.GetCurrentMethod().Name);
@@ -274,7 +275,7 @@ namespace Zenmezo.ViewModels
         public void PrintMarksPupil()
         {
             Logger.Info(MethodBase.GetCurrentMethod().Name);
-            ReportEngine reportEngine = RuntimeExtensions.TryResolve<ReportEngine>();
+            ReportEngine reportEngine = new ReportEngine();
             var tmpReport = new MarksPupilReport(this.CurrentCourseViewModel, this);
             reportEngine.ShowReport(tmpReport, true);
             Logger.Info(MethodBase.GetCurrentMethod().Name);
@@ -283,7 +284,7 @@ namespace Zenmezo.ViewModels
         public void PrintCertificationReportCard()
         {
             Logger.Info(MethodBase.GetCurrentMethod().Name);
-            var reportEngine = RuntimeExtensions.TryResolve<ReportEngine>();
+            var reportEngine = new ReportEngine();
             var tmpReport = new CertificationReportCardReport(CurrentCourseViewModel, this);
             reportEngine.ShowReport(tmpReport, true);
             Logger.Info(MethodBase.GetCurrentMethod().Name);
@@ -358,7 +359,7 @@ namespace Zenmezo.ViewModels
         /// </summary>
         public string FullName
         {
-            get { return string.Format(Globals.Instance.PupilDisplayFormat, this.Name, this.LastName).Trim(); }
+            get { return string.Format(UserSettings.Default.PupilFullNamePattern, this.Name, this.LastName).Trim(); }
         }
 
         public DateTime? DateOfBirth
@@ -414,7 +415,7 @@ namespace Zenmezo.ViewModels
         }
         public IEnumerable<GenderItem> GenderItemList
         {
-            get { return DataCache.Instance.GenderItemList; }
+            get { return ZenmezoService.Instance.GenderItemList; }
         }
 
         public ObservableCollection<string> LetterGreetingList
@@ -594,12 +595,12 @@ namespace Zenmezo.ViewModels
 
         public IEnumerable<string> Countries
         {
-            get { return DataCache.Instance.Countries; }
+            get { return ZenmezoService.Instance.Countries; }
         }
 
         public IEnumerable<string> ReligiousDenominations
         {
-            get { return DataCache.Instance.ReligiousDenominations; }
+            get { return ZenmezoService.Instance.ReligiousDenominations; }
         }
         #endregion
 
@@ -1068,7 +1069,7 @@ namespace Zenmezo.ViewModels
                             return;
 
                         // Check if there are subjects for the current school year, if not there is no current course set
-                        if (DataCache.Instance.Subjects.Any(subject => subject.SchoolYearId == this.CurrentCourseViewModel.SchoolYear.Id) == false)
+                        if (ZenmezoService.Instance.AllSubjects.Any(subject => subject.SchoolYearId == this.CurrentCourseViewModel.SchoolYear.Id) == false)
                         {
                             if (MessageBoxResult.Yes ==
                                 DXMessageBox.Show(Application.Current.MainWindow, "Keine Fächer verfügbar. Es wird kein aktueller Kurs gesetzt. Drücken Sie Ja um die Jahreseinstellungen zu öffnen und verfügbare Fächer anzulegen.",
@@ -1304,7 +1305,7 @@ namespace Zenmezo.ViewModels
         #region TaskFilterCriteria
 
         /// <summary>
-        /// The filter stored in Globals is shared by all pupils. The getter returns a fresh copy
+        /// The filter stored in UserSettings is shared by all pupils. The getter returns a fresh copy
         /// narrowed to this pupil and the current school year, so the shared filter itself never
         /// holds one pupil's id.
         /// </summary>
@@ -1312,9 +1313,9 @@ namespace Zenmezo.ViewModels
         {
             get
             {
-                if (Globals.Instance.TaskFilterCriteria == null)
+                if (UserSettings.Default.PupilTaskFilterCriteria == null)
                 {
-                    Globals.Instance.TaskFilterCriteria = TaskFilterCriteria.CreateDefaultCriteria();
+                    UserSettings.Default.PupilTaskFilterCriteria = new TaskFilterCriteria();
                 }
 
                 Guid? pupilId = null;
@@ -1334,7 +1335,7 @@ namespace Zenmezo.ViewModels
                 }
 
                 TaskFilterCriteria crit =
-                    new TaskFilterCriteria(Globals.Instance.TaskFilterCriteria);
+                    new TaskFilterCriteria(UserSettings.Default.PupilTaskFilterCriteria);
                 crit.SetPupilFilter(pupilId);
                 crit.SetSchoolYearFilter(schoolYear);
                 return crit;
@@ -1344,10 +1345,10 @@ namespace Zenmezo.ViewModels
             {
                 // The check compares references. Because the getter always returns a new copy, the
                 // ApplyTaskFilter round trip always passes this check and raises a change.
-                if (Globals.Instance.TaskFilterCriteria == value)
+                if (UserSettings.Default.PupilTaskFilterCriteria == value)
                     return;
 
-                Globals.Instance.TaskFilterCriteria = value;
+                UserSettings.Default.PupilTaskFilterCriteria = value;
                 this.RaisePropertyChanged("TaskFilterCriteria");
             }
         }
@@ -1363,9 +1364,9 @@ namespace Zenmezo.ViewModels
         {
             get
             {
-                if (Globals.Instance.NoteFilterCriteria == null)
+                if (UserSettings.Default.PupilNoteFilterCriteria == null)
                 {
-                    Globals.Instance.NoteFilterCriteria = NoteFilterCriteria.CreateDefaultCriteria();
+                    UserSettings.Default.PupilNoteFilterCriteria = new NoteFilterCriteria();
                 }
 
                 Guid? pupilId = null;
@@ -1385,7 +1386,7 @@ namespace Zenmezo.ViewModels
                 }
 
                 NoteFilterCriteria crit =
-                    new NoteFilterCriteria(Globals.Instance.NoteFilterCriteria);
+                    new NoteFilterCriteria(UserSettings.Default.PupilNoteFilterCriteria);
                 crit.SetPupilFilter(pupilId);
                 crit.SetSchoolYearFilter(schoolYear);
                 return crit;
@@ -1393,10 +1394,10 @@ namespace Zenmezo.ViewModels
 
             set
             {
-                if (Globals.Instance.NoteFilterCriteria == value)
+                if (UserSettings.Default.PupilNoteFilterCriteria == value)
                     return;
 
-                Globals.Instance.NoteFilterCriteria = value;
+                UserSettings.Default.PupilNoteFilterCriteria = value;
                 this.RaisePropertyChanged("NoteFilterCriteria");
             }
         }
@@ -1441,7 +1442,7 @@ namespace Zenmezo.ViewModels
 
         void executeClearNoteFilterCommand()
         {
-            NoteFilterCriteria crit = NoteFilterCriteria.CreateDefaultCriteria();
+            NoteFilterCriteria crit = new NoteFilterCriteria();
             this.NoteFilterCriteria = crit;
         }
 
@@ -1458,7 +1459,7 @@ namespace Zenmezo.ViewModels
 
         void executeClearTaskFilterCommand()
         {
-            TaskFilterCriteria crit = TaskFilterCriteria.CreateDefaultCriteria();
+            TaskFilterCriteria crit = new TaskFilterCriteria();
             this.TaskFilterCriteria = crit;
         }
 
@@ -1468,7 +1469,7 @@ namespace Zenmezo.ViewModels
         /// </summary>
         public void SetTodayFilterForTasks()
         {
-            var tmpCriteria = TaskFilterCriteria.CreateDefaultCriteria();
+            var tmpCriteria = new TaskFilterCriteria();
             tmpCriteria.SetTodayFilter();
             this.TaskFilterCriteria = tmpCriteria;
             this.ApplyTaskFilter();
@@ -1476,7 +1477,7 @@ namespace Zenmezo.ViewModels
 
         public void SetThisWeekFilterForTasks()
         {
-            TaskFilterCriteria tmpCriteria = TaskFilterCriteria.CreateDefaultCriteria();
+            TaskFilterCriteria tmpCriteria = new TaskFilterCriteria();
             tmpCriteria.SetWeekFilter();
             this.TaskFilterCriteria = tmpCriteria;
             this.ApplyTaskFilter();
@@ -1484,7 +1485,7 @@ namespace Zenmezo.ViewModels
 
         public void SetThisMonthFilterForTasks()
         {
-            TaskFilterCriteria tmpCriteria = TaskFilterCriteria.CreateDefaultCriteria();
+            TaskFilterCriteria tmpCriteria = new TaskFilterCriteria();
             tmpCriteria.SetMonthFilter();
             this.TaskFilterCriteria = tmpCriteria;
             this.ApplyTaskFilter();
@@ -1492,14 +1493,14 @@ namespace Zenmezo.ViewModels
 
         public void SetSchoolYearFilterForTasks()
         {
-            TaskFilterCriteria tmpCriteria = TaskFilterCriteria.CreateDefaultCriteria();
+            TaskFilterCriteria tmpCriteria = new TaskFilterCriteria();
             tmpCriteria.SetSchoolYearFilter(this.CurrentCourseViewModel.SchoolYear);
             this.TaskFilterCriteria = tmpCriteria;
             this.ApplyTaskFilter();
         }
 
         /// <summary>
-        /// Null is stored in Globals; the next read of TaskFilterCriteria replaces it with the
+        /// Null is stored in UserSettings; the next read of TaskFilterCriteria replaces it with the
         /// default criteria.
         /// </summary>
         public void ClearFilterForTasks()
@@ -1511,28 +1512,28 @@ namespace Zenmezo.ViewModels
 
         public void SetTodayFilterForNotes()
         {
-            NoteFilterCriteria crit = NoteFilterCriteria.CreateDefaultCriteria();
+            NoteFilterCriteria crit = new NoteFilterCriteria();
             crit.SetTodayFilter();
             this.NoteFilterCriteria = crit;
         }
 
         public void SetThisWeekFilterForNotes()
         {
-            NoteFilterCriteria crit = NoteFilterCriteria.CreateDefaultCriteria();
+            NoteFilterCriteria crit = new NoteFilterCriteria();
             crit.SetWeekFilter();
             this.NoteFilterCriteria = crit;
         }
 
         public void SetThisMonthFilterForNotes()
         {
-            NoteFilterCriteria crit = NoteFilterCriteria.CreateDefaultCriteria();
+            NoteFilterCriteria crit = new NoteFilterCriteria();
             crit.SetMonthFilter();
             this.NoteFilterCriteria = crit;
         }
 
         public void SetSchoolYearFilterForNotes()
         {
-            NoteFilterCriteria crit = NoteFilterCriteria.CreateDefaultCriteria();
+            NoteFilterCriteria crit = new NoteFilterCriteria();
             crit.SetSchoolYearFilter(this.CurrentCourseViewModel.SchoolYear);
             this.NoteFilterCriteria = crit;
         }

@@ -113,9 +113,9 @@ namespace Zenmezo.Views
                     var includeArchived = !control.ShowPupilAndCourse;
                     // The lookup lists come from the shared cache on every reload. The custom
                     // pupil sort depends on AllPupils being set here.
-                    control.AllCourses = DataCache.Instance.Courses;
-                    control.AllPupils = DataCache.Instance.Pupils;
-                    control.AllCoursesToPupils = DataCache.Instance.CoursesToPupils;
+                    control.AllCourses = ZenmezoService.Instance.AllCourses;
+                    control.AllPupils = ZenmezoService.Instance.AllPupils;
+                    control.AllCoursesToPupils = ZenmezoService.Instance.AllCoursesToPupils;
                     // LoadTasksAsync is static, so one setting applies to every TaskControl. The
                     // constructor resets it to false for all instances.
                     if (LoadTasksAsync)
