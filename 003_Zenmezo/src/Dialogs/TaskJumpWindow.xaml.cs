@@ -33,8 +33,8 @@ public partial class TaskJumpWindow : DXWindow
 	public TaskJumpWindow(string jumpName, MainWindowViewModel.CourseIdPupilSelection courseIdPupilSelection, Task task = null) : this()
 	{
 		this.jumpName = jumpName;
-		this.courseId = ServiceLocator.Sentinel76.Invoke(courseIdPupilSelection);
-		this.selectedPupils = ServiceLocator.InstanceHolder044.Invoke(courseIdPupilSelection);
+		this.courseId = courseIdPupilSelection.CourseId;
+		this.selectedPupils = courseIdPupilSelection.Pupils;
 		this.existingTask = task;
 		this.Title = "Aufgabe zu " + jumpName;
 		this.existingTask = task;
@@ -53,30 +53,30 @@ public partial class TaskJumpWindow : DXWindow
 	void UploaderAction()
 	{
 		// Restricted mode stops here before any task is built, leaving the dialog open.
-		if (ServiceLocator.StaticHolder103.Invoke(ServiceLocator.InstanceHolder0732.Call()))
+		if (ZenmezoService.Instance.IsRestricted)
 		{
-			Messenger.Default.Send(new RestrictedActionMessage(ServiceLocator.Holder024.Call()));
+			Messenger.Default.Send(new RestrictedActionMessage(Properties.Resources.RestrictionMessage_AddTask_You_are_not_allowed_to_insert_additional_tasks_));
 			return;
 		}
 
 		// A null or empty selection falls through to the warning box below and leaves the dialog
 		// open.
-		var pupils = ServiceLocator.InstanceHolder61.Invoke(this.pupilSelector);
+		var pupils = this.pupilSelector.CurrentSelectedPupils;
 		if (pupils != null)
 		{
 			if (pupils.Any())
 			{
 				// One shared unit is used for all pupils, so every task is written within the same
 				// scope before it is disposed.
-				using (var u = ServiceLocator.Holder100.Call())
+				using (var u = new UnitOfWork())
 				{
 					foreach (var pupil in pupils)
 					{
 						// A fresh task per pupil; the same input is applied to each, so selecting
 						// three pupils creates three tasks.
-						var task = ServiceLocator.Holder0102.Call();
+						var task = new Task();
 						task = this.ApplyInputToTask(pupil, task);
-						ServiceLocator.Holder1223.Invoke(ServiceLocator.Holder0852.Invoke(u), task);
+						u.TaskRepository.Save(task);
 					}
 				}
 
@@ -86,45 +86,45 @@ public partial class TaskJumpWindow : DXWindow
 		}
 
 		var mBoxResult = DXMessageBox.Show(this,
-										   ServiceLocator.Holder028.Call(),
-										   ServiceLocator.CaptionHolder.Call(),
+										   Properties.Resources.JumpMessage_No_pupils_selected,
+										   Properties.Resources.JumpMessage_Caption_No_pupils_selected,
 										   MessageBoxButton.OK,
 										   MessageBoxImage.Exclamation);
 	}
 
 	Task ApplyInputToTask(PupilViewModel pupil, Task task)
 	{
-		var course = ServiceLocator.SingletonHolder1393.Invoke(this.pupilSelector);
+		var course = this.pupilSelector.CurrentCourse;
 		// The AllCourse and NoCourse pseudo-entries are not real courses, so the task keeps no
 		// course for them.
-		if (ServiceLocator.InstanceHolder011.Call(course, null) && !(course is AllCourse) && !(course is NoCourse)
+		if (course != null && !(course is AllCourse) && !(course is NoCourse)
 		)
 		{
-			ServiceLocator.InstanceHolder128.Invoke(task, ServiceLocator.Singleton81.Invoke(course));
-            ServiceLocator.SingletonHolder0894.Invoke(task, ServiceLocator.Singleton81.Invoke(course));
+			task.CourseId = course.Id;
+            task.OriginalCourseId = course.Id;
 		}
 
 		if (pupil != null)
 		{
-			ServiceLocator.Sentinel138.Invoke(task, (Guid?)ServiceLocator.StaticHolder063.Invoke(ServiceLocator.Holder0622.Invoke(pupil)));
+			task.PupilId = pupil.Pupil.Id;
 		}
 
 		// DateEdit reports DateTime.MinValue when no date is picked; that is stored as no due date
 		// rather than year 1.
 		if (this.dueDateEdit.DateTime == DateTime.MinValue)
 		{
-			ServiceLocator.Sentinel096.Invoke(task, null);
+			task.StartTime = null;
 		}
 		else
 		{
-			ServiceLocator.Sentinel096.Invoke(task, this.dueDateEdit.DateTime);
+			task.StartTime = this.dueDateEdit.DateTime;
 		}
 
-		ServiceLocator.Holder0402.Invoke(task, ((DevExpress.Xpf.Editors.TextEditBase)this.notesEdit).Text);
+		task.Description = ((DevExpress.Xpf.Editors.TextEditBase)this.notesEdit).Text;
 
 		// An indeterminate checkbox counts as not finished, so the task is saved as Open.
 		var isChecked = this.finishedCheckEdit.IsChecked.GetValueOrDefault();
-		ServiceLocator.Sentinel1412.Invoke(task, isChecked
+		task.Status = (isChecked
 												? TaskStatus.Finished
 												: TaskStatus.Open);
 		return task;
@@ -136,23 +136,23 @@ public partial class TaskJumpWindow : DXWindow
 	/// </summary>
 	void TaskJumpWindow_OnLoaded(object sender, RoutedEventArgs e)
 	{
-		ServiceLocator.Holder070.Invoke(this.pupilSelector,
+		this.pupilSelector.Init(
 										this.courseId,
 										this.selectedPupils,
 										null,
 										null);
 
-		if (ServiceLocator.InstanceHolder0433.Call(this.existingTask, null))
+		if (this.existingTask != null)
 		{
 			// Without a stored due date the editor keeps its empty state, which later maps back to
 			// null.
-			if (ServiceLocator.Quartzite.Invoke(this.existingTask).HasValue)
+			if (this.existingTask.StartTime.HasValue)
 			{
-				this.dueDateEdit.DateTime = ServiceLocator.Quartzite.Invoke(this.existingTask).Value;
+				this.dueDateEdit.DateTime = this.existingTask.StartTime.Value;
 			}
 
-			((DevExpress.Xpf.Editors.BaseEdit)this.notesEdit).EditValue = ServiceLocator.SingletonHolder0083.Invoke(this.existingTask);
-			this.finishedCheckEdit.IsChecked = ServiceLocator.SingletonHolder1093.Invoke(this.existingTask) == TaskStatus.Finished;
+			((DevExpress.Xpf.Editors.BaseEdit)this.notesEdit).EditValue = this.existingTask.Description;
+			this.finishedCheckEdit.IsChecked = this.existingTask.Status == TaskStatus.Finished;
 		}
 
 		if (this.selectedPupils != null)
@@ -162,7 +162,7 @@ public partial class TaskJumpWindow : DXWindow
 			if (this.selectedPupils.Count == 1)
 			{
 				this.pupilSelector.pupilsListBox.ScrollIntoView(
-						ServiceLocator.InstanceHolder61.Invoke(this.pupilSelector).First());
+						this.pupilSelector.CurrentSelectedPupils.First());
             }
 		}
 	}

@@ -7,6 +7,7 @@ using System.Windows;
 using System.Windows.Data;
 using System.Windows.Threading;
 using DevExpress.Mvvm;
+using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.Messages;
 using Cyterix.Wpf.Mvvm.ViewModels;

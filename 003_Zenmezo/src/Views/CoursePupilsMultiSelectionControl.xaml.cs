@@ -72,7 +72,7 @@ namespace Zenmezo.Views
 			// that assignment raises CourseComboBox_OnSelectionChanged, which reads them.
 			_defaultPupils = defaultPupils;
 			_excludedPupils = excludedPupils;
-			var oCourses = DataAccess.Managers.CourseManager.GetCourses(ShowArchive)
+			var oCourses = (ShowArchive ? ZenmezoService.Instance.AllCourses : ZenmezoService.Instance.AllActiveCourses)
 					.Where(c => c.SubscriptionType != SubscriptionType.Free)
 					.OrderBy(c => c.Label).ToList();
 
@@ -104,7 +104,7 @@ namespace Zenmezo.Views
 		private void CourseComboBox_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
 			var course = courseComboBox.SelectedItem as Course;
-			var pupils = Zenmezo.DataAccess.Managers.PupilManager.GetPupils(ShowArchive, course).Select(p => new PupilViewModel(p)).ToList();
+			var pupils = (ShowArchive ? ZenmezoService.Instance.PupilsFromCourse(course) : ZenmezoService.Instance.GetActivePupils(course)).Select(p => new PupilViewModel(p)).ToList();
 
 			if (_defaultPupils != null)
 			{

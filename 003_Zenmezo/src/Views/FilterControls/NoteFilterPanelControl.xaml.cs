@@ -60,7 +60,7 @@ namespace Zenmezo.Views.FilterControls
     /// <value>
     ///   All courses.
     /// </value>
-    public List<Course> AllCourses => DataAccess.DataAccess.CurrentContext.Courses;
+    public List<Course> AllCourses => ZenmezoService.Instance.AllCourses;
 
     /// <summary>
     ///   Called when ShowPupilAndCourse changed.
@@ -151,7 +151,7 @@ namespace Zenmezo.Views.FilterControls
         if (currentCriteria.PupilId != null)
         {
           // The same rule applies to pupils: an id with no matching pupil is reset to null.
-          Pupil currentPupil = DataAccess.DataAccess.CurrentContext.Pupils.FirstOrDefault(p => p.Pupid == currentCriteria.PupilId.Value);
+          Pupil currentPupil = ZenmezoService.Instance.AllPupils.FirstOrDefault(p => p.Id == currentCriteria.PupilId.Value);
           if (currentPupil != null)
           {
             actualMessage = String.Format("Schüler: {0}", currentPupil);
