@@ -17,6 +17,9 @@ namespace Zenmezo.Common
         public const string AdornerMarginProperty = "AdornerMargin";
         public const string AdornerVisibleProperty = "AdornerVisible";
 
+        // Shown for a guardian whose role is empty.
+        public const string NotAssigned = "-";
+
         public static string AppName => Zenmezo.Properties.Settings.Default.Title;
 
         // Texts of the synchronisation window.
@@ -25,7 +28,34 @@ namespace Zenmezo.Common
         public static string SYNC_EXPLANATION => Resources.ResourceManager.GetString(nameof(SYNC_EXPLANATION), Resources.Culture);
         public static string SYNC_NOT_PROPERLY_SET => Resources.ResourceManager.GetString(nameof(SYNC_NOT_PROPERLY_SET), Resources.Culture);
 
+        // Texts of the update check.
+        public static string FormatUpdateWillBeInstalledMessage => Resources.ResourceManager.GetString(nameof(FormatUpdateWillBeInstalledMessage), Resources.Culture);
+        public static string InstallUpdatesTitle => Resources.ResourceManager.GetString(nameof(InstallUpdatesTitle), Resources.Culture);
+        public static string FormatAppUpToDateMessage => Resources.ResourceManager.GetString(nameof(FormatAppUpToDateMessage), Resources.Culture);
+        public static string NoUpdatesAvailableTitle => Resources.ResourceManager.GetString(nameof(NoUpdatesAvailableTitle), Resources.Culture);
+        public static string FormatUpdateDownloadDialogMessageFormat => Resources.ResourceManager.GetString(nameof(FormatUpdateDownloadDialogMessageFormat), Resources.Culture);
+
         public const string OSlash = "Ø";
+
+        // Log lines written when a method is entered and left.
+        public const string LogMessageEnter = "Enter";
+        public const string LogMessageExit = "Exit";
+
+        // Day-first date format of the week scheduler's date range, so the shared month and year
+        // of both ends are printed once.
+        public const string yyyyMMdd = "dd.MM.yyyy";
+
+        // Zoom of the seating plan: start value, bounds and the step of one zoom in / out.
+        public const double ZoomRateDefault = 1.0;
+        public const double ZoomRateMinimum = 0.2;
+        public const double ZoomRateMaximum = 3.0;
+        public const double ZoomRateIncrease = 0.1;
+
+        public static class SeatingPlanner
+        {
+            public const double SliderMinValue = ZoomRateMinimum;
+            public const double SliderMaxValue = ZoomRateMaximum;
+        }
 
         #region non breaking spaces
 

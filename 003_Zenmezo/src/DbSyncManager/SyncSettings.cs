@@ -110,6 +110,11 @@ namespace Zenmezo.DbSyncManager
 			}
 		}
 
+		/// <summary>
+		/// How many backups of the local database the synchronisation keeps in Paths.SyncBackupDirectory.
+		/// </summary>
+		public int CountStoredBackups { get; set; } = 5;
+
 		public static SyncSettings Default
 		{
 			get

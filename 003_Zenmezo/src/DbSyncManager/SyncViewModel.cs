@@ -108,14 +108,14 @@ namespace Zenmezo.DbSyncManager
         public SyncViewModel(MainWindowViewModel vm, SyncSettings settings = null)
         {
             _mainWindowViewModel = vm;
-            _mainWindowViewModel.Log = new ObservableCollection<SyncLog>();
+            _mainWindowViewModel.Logs = new ObservableCollection<SyncLog>();
             if (settings != null)
             {
                 SyncSettings = settings;
             }
             else
             {
-                SyncSettings = new SyncSettings().Load();
+                SyncSettings = SyncManager.LoadSyncSettings();
             }
         }
 
@@ -124,7 +124,7 @@ namespace Zenmezo.DbSyncManager
             using (var uow = new UnitOfWork())
             {
                 var backupLocation = Path.Combine(Paths.SyncBackupDirectory, GenerateBackupName());
-                uow.BackupDatabase(backupLocation);
+                uow.DoBackup(backupLocation);
 
                 // Static, so this holds the last backup made by any instance.
                 // RestoreLastBackupFile copies this file back over Paths.DatabasePath.
@@ -140,17 +140,17 @@ namespace Zenmezo.DbSyncManager
         {
             var log = new SyncLog();
             log.Message = message;
-            log.LogType = type;
-            log.DateTime = DateTime.Now;
+            log.Type = type;
+            log.Date = DateTime.Now;
             if (type == LogType.General)
             {
                 Messenger.Default.Send(new InfoMessage(message));
             }
 
-            _mainWindowViewModel.Log.Add(log);
+            _mainWindowViewModel.Logs.Add(log);
         }
 
-        public async Task StartSynchronizationAsync(IProgress<ProgressMessage> progressReporter)
+        public async Task SyncAsync(IProgress<ProgressMessage> progressReporter)
         {
             _progressReporter = progressReporter;
             await Task.Run(() => ProcessSynchronization());
@@ -160,15 +160,15 @@ namespace Zenmezo.DbSyncManager
         {
             // The command is executed on the UI thread because this method runs on a pool thread
             // started by Task.Run.
-            Application.Current.Dispatcher.Invoke(() => _mainWindowViewModel.ReportSyncConnectionState.Execute(null));
+            Application.Current.Dispatcher.Invoke(() => _mainWindowViewModel.IsSyncing = true);
             // The property setters raise change notifications from this worker thread, not from
             // the UI thread.
             IsProcessing = true;
-            if (_mainWindowViewModel.SelectedServerLocation != null)
+            if (_mainWindowViewModel.SelectedCourseItem != null)
             {
-                if (_mainWindowViewModel.SelectedServerLocation.SyncStatus != null)
+                if (_mainWindowViewModel.SelectedCourseItem.Course != null)
                 {
-                    SelectedCourseId = _mainWindowViewModel.SelectedServerLocation.SyncStatus.Id;
+                    SelectedCourseId = _mainWindowViewModel.SelectedCourseItem.Course.Id;
                 }
             }
             try
@@ -196,10 +196,10 @@ namespace Zenmezo.DbSyncManager
                     Description = MessagesResources.LocalDatabaseFile
                 });
 
-                _localDatabasePath = Path.Combine(new SyncSettings().SyncPath, Paths.DatabaseName);
+                _localDatabasePath = Path.Combine(SyncSettings.DirectoryPath, Paths.DatabaseName);
                 // The stored password for the sync copy is reset to the UI password before the
                 // file existence check and any open attempt.
-                EncryptRijndael.UpdatePassword(new SyncSettings().SyncPath, _localDatabasePath, UnitOfWork.UiDatabasePassword);
+                UnitOfWork.ConfigureRemoteDatabaseConnection(SyncSettings.DirectoryPath, _localDatabasePath, UnitOfWork.UiDatabasePassword);
                 // When the sync copy does not exist yet, the local database is copied there and
                 // the run counts as complete. Progress is reported as finished and the Synchronize
                 // step is skipped.
@@ -287,7 +287,7 @@ namespace Zenmezo.DbSyncManager
                 }
                 else
                 {
-                    if (SyncSettings.CloseAfterSync)
+                    if (SyncSettings.AutoCloseProgressWindow)
                     {
                         _progressReporter.Report(new ProgressMessage { CanClose = true });
                     }
@@ -354,7 +354,7 @@ namespace Zenmezo.DbSyncManager
                     var dialogResult = passwordDialog.ShowDialog();
                     if (dialogResult.HasValue && dialogResult.Value)
                     {
-                        EncryptRijndael.UpdatePassword(new SyncSettings().SyncPath, _localDatabasePath, passwordDialog.UserPassword);
+                        UnitOfWork.ConfigureRemoteDatabaseConnection(SyncSettings.DirectoryPath, _localDatabasePath, passwordDialog.Password);
                         if (!OpenDatabase())
                         {
                             var result = DXMessageBox.Show(Zenmezo.DbSyncManager.Localization.SynchronizationResources.DatabaseIsUpdating,
@@ -387,7 +387,7 @@ namespace Zenmezo.DbSyncManager
             var localDatabase = new SQLiteConnection(Paths.ConnectionStringForSyncFile);
             localDatabase.Open();
 
-            EncryptRijndael.UpdatePassword(new SyncSettings().SyncPath, _localDatabasePath, newPassword);
+            UnitOfWork.ConfigureRemoteDatabaseConnection(SyncSettings.DirectoryPath, _localDatabasePath, newPassword);
             localDatabase.ChangePassword(UnitOfWork.RemoteDatabasePassword);
 
             localDatabase.Close();
@@ -400,7 +400,7 @@ namespace Zenmezo.DbSyncManager
             var result = passwordDialog.ShowDialog();
             if (result.HasValue && result.Value)
             {
-                if (passwordDialog.UserPassword == UnitOfWork.UiDatabasePassword)
+                if (passwordDialog.Password == UnitOfWork.UiDatabasePassword)
                 {
                     SetNewPasswordForLocalDatabase(newPassword);
                     return true;

@@ -93,36 +93,36 @@ namespace Zenmezo.Dialogs
             // changed. The next Save therefore persists it.
             SelectedCertificationOutputItem = CertificationOutputItems.FirstOrDefault(x => (Math.Abs(x.Mark - certificationMarkValue) < 0.0001) && x.IsManual == isCertificationMarkManual);
 
-            if (!string.IsNullOrWhiteSpace(certificationItemViewModels[0].TotalAverage))
+            if (!string.IsNullOrWhiteSpace(certificationItemViewModels[0].CurrentAverage))
             {
                 AveragePeriod1 = Constants.OSlash +
                      Constants.NbSp +
-                     certificationItemViewModels[0].TotalAverage;
+                     certificationItemViewModels[0].CurrentAverage;
             }
-            if (!string.IsNullOrWhiteSpace(certificationItemViewModels[1].TotalAverage))
+            if (!string.IsNullOrWhiteSpace(certificationItemViewModels[1].CurrentAverage))
             {
                 AveragePeriod2 = Constants.OSlash +
                      Constants.NbSp +
-                     certificationItemViewModels[1].TotalAverage;
+                     certificationItemViewModels[1].CurrentAverage;
             }
 
-            CertificationMark = certificationItemViewModel.CertificationMark;
+            CertificationMark = certificationItemViewModel.DisplayValue;
             HasCertificationMarkProposal = !string.IsNullOrWhiteSpace(CertificationMarkProposal);
-            CertificationMarkInputMask = MarkSystem.CertificationInputMask;
+            CertificationMarkInputMask = MarkSystem.CertificationMarkInputMask;
             CalculationMethodInfo = GetRelatedSubjectarea(subject);
-            CertificationComment = certificationItemViewModel.CertificationComment;
+            CertificationComment = certificationItemViewModel.Comment;
             HasComment = !string.IsNullOrWhiteSpace(CertificationComment);
 
-            if (_CertificationItemViewModel.CalculationDate.HasValue)
+            if (_CertificationItemViewModel.Date.HasValue)
             {
-                ResultCertificationInfo = _CertificationItemViewModel.CalculationDate.Value.ToShortDateString();
+                ResultCertificationInfo = _CertificationItemViewModel.Date.Value.ToShortDateString();
             }
 
-            if (!string.IsNullOrEmpty(_CertificationItemViewModel.CalculatedMark))
+            if (!string.IsNullOrEmpty(_CertificationItemViewModel.CalculatedValue))
             {
                 // The calculated mark is appended after the date. Without a date the text starts
                 // with the separator.
-                ResultCertificationInfo = string.Concat(ResultCertificationInfo, Constants.NbSp, Constants.OSlash + Constants.NbSp + _CertificationItemViewModel.CalculatedMark);
+                ResultCertificationInfo = string.Concat(ResultCertificationInfo, Constants.NbSp, Constants.OSlash + Constants.NbSp + _CertificationItemViewModel.CalculatedValue);
             }
 
             // Both branches currently assign the same empty texts. Only the early return tells
@@ -244,7 +244,7 @@ namespace Zenmezo.Dialogs
             {
                 Save();
                 Subject = Subjects[Subjects.IndexOf(_Subject) - 1];
-                Pupil.MarksViewModel.ShowCertificationDetails(CourseVM, Subject, View);
+                Pupil.PupilMarksViewModel.EditCertificationItem(_IsFullYear, Subject, View);
             }, () => PreviousSubject != null);
 
         public ICommand NextSubjectCommand => new DevExpress.Mvvm.DelegateCommand(
@@ -252,7 +252,7 @@ namespace Zenmezo.Dialogs
             {
                 Save();
                 Subject = Subjects[Subjects.IndexOf(_Subject) + 1];
-                Pupil.MarksViewModel.ShowCertificationDetails(CourseVM, Subject, View);
+                Pupil.PupilMarksViewModel.EditCertificationItem(_IsFullYear, Subject, View);
             }, () => NextSubject != null);
 
         /// <summary>
@@ -264,7 +264,7 @@ namespace Zenmezo.Dialogs
             {
                 Save();
                 Pupil = Pupils[Pupils.IndexOf(_Pupil) - 1];
-                Pupil.MarksViewModel.ShowCertificationDetails(CourseVM, Subject, View);
+                Pupil.PupilMarksViewModel.EditCertificationItem(_IsFullYear, Subject, View);
             }, () => PreviousPupil != null);
 
         public ICommand NextPupilCommand => new DevExpress.Mvvm.DelegateCommand(
@@ -272,7 +272,7 @@ namespace Zenmezo.Dialogs
             {
                 Save();
                 Pupil = Pupils[Pupils.IndexOf(_Pupil) + 1];
-                Pupil.MarksViewModel.ShowCertificationDetails(CourseVM, Subject, View);
+                Pupil.PupilMarksViewModel.EditCertificationItem(_IsFullYear, Subject, View);
             }, () => NextPupil != null);
 
         /// <summary>
@@ -284,7 +284,7 @@ namespace Zenmezo.Dialogs
             {
                 Save();
                 Subject = subject;
-                Pupil.MarksViewModel.ShowCertificationDetails(CourseVM, Subject, View);
+                Pupil.PupilMarksViewModel.EditCertificationItem(_IsFullYear, Subject, View);
             });
 
         public ICommand PupilChangedCommand => new DevExpress.Mvvm.DelegateCommand<PupilViewModel>(
@@ -292,7 +292,7 @@ namespace Zenmezo.Dialogs
             {
                 Save();
                 Pupil = pupil;
-                Pupil.MarksViewModel.ShowCertificationDetails(CourseVM, Subject, View);
+                Pupil.PupilMarksViewModel.EditCertificationItem(_IsFullYear, Subject, View);
             });
 
         private string GetRelatedSubjectarea(Subject subject)
@@ -312,15 +312,15 @@ namespace Zenmezo.Dialogs
 
 
         public string FirstHalfYearCertificationMarkDisplayValue =>
-            !string.IsNullOrEmpty(CertificationItemViewModels[0].CertificationMark)
-                ? "Vorschlag: " + CertificationItemViewModels[0].CertificationMark
+            !string.IsNullOrEmpty(CertificationItemViewModels[0].DisplayValue)
+                ? "Vorschlag: " + CertificationItemViewModels[0].DisplayValue
                 : string.Empty;
 
         /// <summary>
         /// The first half-year mark hint is hidden for advanced courses even when a mark exists.
         /// </summary>
         public Visibility IsFirstHalfYearCertificationMarkDisplayValueVisible =>
-            !string.IsNullOrEmpty(CertificationItemViewModels[0].CertificationMark) &&
+            !string.IsNullOrEmpty(CertificationItemViewModels[0].DisplayValue) &&
             !Subject.IsAdvancedCourse ? Visibility.Visible : Visibility.Hidden;
 
         public string WeightingFirstHalfYearDisplayValue
@@ -352,10 +352,10 @@ namespace Zenmezo.Dialogs
         /// </summary>
         public Visibility IsWeightingVisible =>
             _InitialSubject.IsMainSubject &&
-            ((!string.IsNullOrEmpty(CertificationItemViewModels[0].TotalAverage) &&
-            !string.IsNullOrEmpty(CertificationItemViewModels[1].TotalAverage) ||
-            !string.IsNullOrEmpty(CertificationItemViewModels[2].CertificationMark)) &&
-            !string.IsNullOrEmpty(CertificationItemViewModels[1].TotalAverage))
+            ((!string.IsNullOrEmpty(CertificationItemViewModels[0].CurrentAverage) &&
+            !string.IsNullOrEmpty(CertificationItemViewModels[1].CurrentAverage) ||
+            !string.IsNullOrEmpty(CertificationItemViewModels[2].DisplayValue)) &&
+            !string.IsNullOrEmpty(CertificationItemViewModels[1].CurrentAverage))
             ||
             ((_InitialSubject.WeightingFirstHalfYear == 0 && _InitialSubject.WeightingSecondHalfYear == 0) || _InitialSubject.IsAdvancedCourse)
 
@@ -363,7 +363,7 @@ namespace Zenmezo.Dialogs
             : Visibility.Hidden;
 
         public Visibility IsToolTipVisible =>
-            !string.IsNullOrEmpty(CertificationItemViewModels[0].CertificationMark) &&
+            !string.IsNullOrEmpty(CertificationItemViewModels[0].DisplayValue) &&
             (_InitialSubject != null && _InitialSubject.IsMainSubject)
             ? Visibility.Visible
             : Visibility.Hidden;
@@ -391,23 +391,23 @@ namespace Zenmezo.Dialogs
 
             if (subject.IsAdvancedCourse)
             {
-                totalAverageFirstHalfYear = MarkSystem.ToDouble(certificationItemViewModels[0].TotalAverage);
-                totalAverageSecondHalfYear = MarkSystem.ToDouble(certificationItemViewModels[1].TotalAverage);
+                totalAverageFirstHalfYear = MarkSystem.GetMarkValue(certificationItemViewModels[0].CurrentAverage);
+                totalAverageSecondHalfYear = MarkSystem.GetMarkValue(certificationItemViewModels[1].CurrentAverage);
             }
             else if (subject.IsMainSubject)
             {
                 // For main subjects a usable mark at index 2 replaces the first half-year average.
-                if (!string.IsNullOrEmpty(certificationItemViewModels[2].CertificationMark) &&
-                    MarkSystem.GetCreateDoubleOrEmpty(certificationItemViewModels[2].CertificationMark))
+                if (!string.IsNullOrEmpty(certificationItemViewModels[2].DisplayValue) &&
+                    MarkSystem.GetCreateDoubleOrEmpty(certificationItemViewModels[2].DisplayValue))
                 {
-                    totalAverageFirstHalfYear = MarkSystem.ToDouble(certificationItemViewModels[2].CertificationMark);
+                    totalAverageFirstHalfYear = MarkSystem.GetMarkValue(certificationItemViewModels[2].DisplayValue);
                 }
                 else
                 {
-                    totalAverageFirstHalfYear = MarkSystem.ToDouble(certificationItemViewModels[0].TotalAverage);
+                    totalAverageFirstHalfYear = MarkSystem.GetMarkValue(certificationItemViewModels[0].CurrentAverage);
                 }
 
-                totalAverageSecondHalfYear = MarkSystem.ToDouble(certificationItemViewModels[1].TotalAverage);
+                totalAverageSecondHalfYear = MarkSystem.GetMarkValue(certificationItemViewModels[1].CurrentAverage);
             }
 
             // Weighted mean: with weights 1 and 2 and averages 2.0 and 3.0, the result is (2.0 +
@@ -488,27 +488,27 @@ namespace Zenmezo.Dialogs
             {
                 // For advanced courses an empty half-year average stays null instead of becoming
                 // zero.
-                if (!string.IsNullOrEmpty(certificationItemViewModels[0].TotalAverage))
+                if (!string.IsNullOrEmpty(certificationItemViewModels[0].CurrentAverage))
                 {
-                    average1 = MarkSystem.ToDouble(certificationItemViewModels[0].TotalAverage);
+                    average1 = MarkSystem.GetMarkValue(certificationItemViewModels[0].CurrentAverage);
                 }
-                if (!string.IsNullOrEmpty(certificationItemViewModels[1].TotalAverage))
+                if (!string.IsNullOrEmpty(certificationItemViewModels[1].CurrentAverage))
                 {
-                    average2 = MarkSystem.ToDouble(certificationItemViewModels[1].TotalAverage);
+                    average2 = MarkSystem.GetMarkValue(certificationItemViewModels[1].CurrentAverage);
                 }
             }
             else if (subject.IsMainSubject)
             {
-                if (!string.IsNullOrEmpty(certificationItemViewModels[2].CertificationMark) &&
-                    MarkSystem.GetCreateDoubleOrEmpty(certificationItemViewModels[2].CertificationMark))
+                if (!string.IsNullOrEmpty(certificationItemViewModels[2].DisplayValue) &&
+                    MarkSystem.GetCreateDoubleOrEmpty(certificationItemViewModels[2].DisplayValue))
                 {
-                    average1 = MarkSystem.ToDouble(certificationItemViewModels[2].CertificationMark);
+                    average1 = MarkSystem.GetMarkValue(certificationItemViewModels[2].DisplayValue);
                 }
                 else
                 {
-                    average1 = MarkSystem.ToDouble(certificationItemViewModels[0].TotalAverage);
+                    average1 = MarkSystem.GetMarkValue(certificationItemViewModels[0].CurrentAverage);
                 }
-                average2 = MarkSystem.ToDouble(certificationItemViewModels[1].TotalAverage);
+                average2 = MarkSystem.GetMarkValue(certificationItemViewModels[1].CurrentAverage);
             }
 
             // Nullable arithmetic keeps a null half-year null through the multiplication.
@@ -708,9 +708,9 @@ namespace Zenmezo.Dialogs
 
                 // Only one output option is flagged as selected at a time. The value must not be
                 // null because it is dereferenced below.
-                CertificationOutputItems.ForEach(coi => coi.IsSelected = false);
+                CertificationOutputItems.ForEach(coi => coi.IsChecked = false);
 
-                _SelectedCertificationOutputItem.IsSelected = true;
+                _SelectedCertificationOutputItem.IsChecked = true;
 
                 string certificationInfo = string.Empty;
 
@@ -752,7 +752,7 @@ namespace Zenmezo.Dialogs
             if (this._CertificationItemViewModel != null)
             {
                 // Half-year items use their own average; year items use the stored proposal.
-                certificationInfo = this._CertificationItemViewModel.CertificationType == CertificationType.HalfYear ? this._CertificationItemViewModel.TotalAverage : this._CertificationItemViewModel.CertificationMarkProposal;
+                certificationInfo = this._CertificationItemViewModel.CertificationType == CertificationType.HalfYear ? this._CertificationItemViewModel.CurrentAverage : this._CertificationItemViewModel.CertificationMarkProposal;
             }
 
             return certificationInfo;
@@ -835,7 +835,7 @@ namespace Zenmezo.Dialogs
                 {
                     // This copies the mark system's list, so the insertion below does not change
                     // the shared options.
-                    _CertificationOutputItems = new List<MarkScaleOutputItem>(MarkSystem.CertificationOutputItems);
+                    _CertificationOutputItems = new List<MarkScaleOutputItem>(MarkSystem.MarkScaleOutputItems);
 
                     if (MarkSystem.HasScaleExtension)
                     {
@@ -911,15 +911,15 @@ namespace Zenmezo.Dialogs
             }
 
             // The proposal and calculation date are renewed only when the mark changed.
-            if (_CertificationItemViewModel.CertificationMark != CertificationMark)
+            if (_CertificationItemViewModel.DisplayValue != CertificationMark)
             {
-                _CertificationItemViewModel.CertificationMark = CertificationMark;
+                _CertificationItemViewModel.DisplayValue = CertificationMark;
                 // The date is stored as the current day without time.
-                _CertificationItemViewModel.CalculationDate = DateTime.Today;
+                _CertificationItemViewModel.Date = DateTime.Today;
 
                 if (_CertificationItemViewModel.CertificationType == CertificationType.HalfYear)
                 {
-                    _CertificationItemViewModel.CertificationMarkProposal = _CertificationItemViewModel.TotalAverage;
+                    _CertificationItemViewModel.CertificationMarkProposal = _CertificationItemViewModel.CurrentAverage;
                 }
                 else if (Subject.IsNotCalculated)
                 {
@@ -937,10 +937,10 @@ namespace Zenmezo.Dialogs
                 }
             }
 
-            // The comment and the modified flag are written and the view refreshed on every save,
+            // The comment and the dirty flag (read by SaveCertificationItems) are written and the view refreshed on every save,
             // even without changes.
-            _CertificationItemViewModel.CertificationComment = CertificationComment;
-            _CertificationItemViewModel.IsModified = true;
+            _CertificationItemViewModel.Comment = CertificationComment;
+            _CertificationItemViewModel.IsDirty = true;
 
             Pupil.MarksViewModel.RefreshCertification();
         }

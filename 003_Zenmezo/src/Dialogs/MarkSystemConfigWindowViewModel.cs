@@ -23,10 +23,10 @@ namespace Zenmezo.Dialogs
             _markSystem = markSystem;
             _markSystemConfig = markSystemConfig;
             _digits = (decimal)markSystemConfig.Digits;
-            _trendvalue = markSystemConfig.Trend;
-            _canUseTrendValue = (markSystem.CanUseTrend);
-            if (markSystemConfig.IsRounding) {
-                _isRoundingUp = markSystemConfig.Up;
+            _trendvalue = markSystemConfig.TrendValue;
+            _canUseTrendValue = (markSystem.CanUseTrendValues);
+            if (markSystemConfig.UseRounding) {
+                _isRoundingUp = markSystemConfig.IsRoundingUp;
                 // The constant is compared against 1 or 0 derived from Up, so IsRoundingDown is
                 // true only when Up maps to that constant; IsRoundingUp and IsRoundingDown are set
                 // from the same flag.

@@ -127,7 +127,7 @@ namespace Zenmezo.Dialogs
             try
             {
                 Logger.Info("Creating Zenmezo portable");
-                StartWaiting(Resources.PortableManagerWindow_CreatePortableVersionButton_OnClick_preparing_USB_Stick____);
+                StartWaiting(Properties.Resources.PortableManagerWindow_CreatePortableVersionButton_OnClick_preparing_USB_Stick____);
 
                 if (PortableManager.GetRemovableDrives().Length == 0)
                 {
@@ -278,7 +278,7 @@ namespace Zenmezo.Dialogs
             {
                 Logger.Info("Removing Zenmezo portable");
 
-                StartWaiting(Resources.PortableManagerWindow_RemovePortableVersionButton_OnClick_deaktivating_USB_Stick____);
+                StartWaiting(Properties.Resources.PortableManagerWindow_RemovePortableVersionButton_OnClick_deaktivating_USB_Stick____);
                 string rootPath = null;
                 if (DXMessageBox.Show(this,
                     "Zenmezo Portable wird deaktiviert.\n\nMöchten Sie fortfahren?",

@@ -65,4 +65,14 @@ namespace Zenmezo.Dialogs
             SystemParameter.WeekReportEndHours = Convert.ToDouble(HoursTo);
         });
     }
+
+    /// <summary>
+    /// The hour range of the individual week report, kept for the running program.
+    /// </summary>
+    public static class SystemParameter
+    {
+        public static double WeekReportStartedHours { get; set; } = 1;
+
+        public static double WeekReportEndHours { get; set; } = 24;
+    }
 }

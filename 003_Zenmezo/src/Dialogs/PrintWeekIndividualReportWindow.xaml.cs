@@ -6,7 +6,7 @@ namespace Zenmezo.Dialogs
     /// <summary>
     /// 导出工时周报个人统计窗体
     /// </summary>
-    public partial class PrintWeekIndividualReportWindow
+    public partial class PrintWeekIndividualReportWindow : DevExpress.Xpf.Core.DXWindow
     {
         public PrintWeekIndividualReportWindow()
         {

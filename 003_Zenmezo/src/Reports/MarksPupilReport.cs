@@ -104,7 +104,7 @@ namespace Zenmezo.Reports
             // The Y range is pinned to the mark system's minimum and maximum, so every chart uses
             // the same scale whatever the data.
             axisY.WholeRange = new Charts.Range { AutoSideMargins = true };
-            axisY.WholeRange.SetMinMaxValues(_markSystem.MinValue, _markSystem.MaxValue);
+            axisY.WholeRange.SetMinMaxValues(_markSystem.MinValue, _markSystem.BestMark);
 
             axisY.CustomLabels.AddRange( _markSystem.GetCustomLabels());
             // With the axis reversed, MinValue is drawn at the top.

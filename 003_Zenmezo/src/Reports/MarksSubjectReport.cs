@@ -1005,7 +1005,7 @@ namespace Zenmezo.Reports
         {
             if (!string.IsNullOrEmpty(displayValue))
             {
-                markList.Add(new Mark() { DisplayValue = displayValue, MarkValue = _markSystem.ConvertMarkDisplayToValue(displayValue), Weight = 1 });
+                markList.Add(new Mark() { DisplayValue = displayValue, MarkValue = _markSystem.GetMarkValue(displayValue), Weight = 1 });
             }
         }
 

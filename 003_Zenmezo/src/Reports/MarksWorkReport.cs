@@ -87,11 +87,11 @@ namespace Zenmezo.Reports
             var axisX = diagram.AxisX;
             // Grid lines fall every MinMark units. For a scale running from 1 to 5, that gives
             // lines at 1, 2, 3, 4 and 5.
-            axisX.NumericScaleOptions = new ManualNumericScaleOptions { AutoGrid = false, GridSpacing = _markSystem.MinMark };
+            axisX.NumericScaleOptions = new ManualNumericScaleOptions { AutoGrid = false, GridSpacing = _markSystem.WorstMark };
             axisX.CustomLabels.AddRange(_markSystem.GetAxisLabels());
             // The X range is fixed to the mark bounds with no side margins, so the custom labels
             // line up with the range ends.
-            axisX.WholeRange = new Range {AutoSideMargins = false, MinValue = _markSystem.MinMark, MaxValue = _markSystem.MaxMark};
+            axisX.WholeRange = new Range {AutoSideMargins = false, MinValue = _markSystem.WorstMark, MaxValue = _markSystem.BestMark};
             var resolveOverlappingOptions = new AxisLabelResolveOverlappingOptions
             {
                 AllowHide = false,

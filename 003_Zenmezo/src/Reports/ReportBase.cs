@@ -497,13 +497,13 @@ namespace Zenmezo.Reports
 							var pupil = unitOfWork.PupilRepository.Get(filterCriteria.PupilId.Value);
 							if (pupil != null)
 							{
-								_filteredPupilFullName = CorrectPupilFullName(pupil.Lastname, pupil.Firstname);
+								_filteredPupilFullName = CorrectPupilFullName(pupil.LastName, pupil.Name);
 								XmlElement pupilNode = MainDocument.CreateElement("Pupil");
 								XmlElement pupilNodeName = MainDocument.CreateElement("Name");
-								XmlCDataSection pupilCDataName = MainDocument.CreateCDataSection(pupil.Lastname);
+								XmlCDataSection pupilCDataName = MainDocument.CreateCDataSection(pupil.LastName);
 								XmlNode pupilNodeNameCData = pupilNode.AppendChild(pupilNodeName).AppendChild(pupilCDataName);
 								XmlElement pupilNodeFirstname = MainDocument.CreateElement("FirstName");
-								XmlCDataSection pupilCDataFirstname = MainDocument.CreateCDataSection(pupil.Firstname);
+								XmlCDataSection pupilCDataFirstname = MainDocument.CreateCDataSection(pupil.Name);
 								XmlNode pupilNodeFirstnameCData = pupilNode.AppendChild(pupilNodeFirstname).AppendChild(pupilCDataFirstname);
 								XmlNode pageHeaderNodePupil = pageHeaderNode.AppendChild(pupilNode);
 							}

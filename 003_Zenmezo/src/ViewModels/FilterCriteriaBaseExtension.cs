@@ -19,7 +19,7 @@ namespace Zenmezo.ViewModels
         public static void SetWeekFilter(this FilterCriteriaBase filterCriteria)
         {
             // Seven days after the first day of the week, at midnight.
-            var fromDate = DateTime.Today.FirstDayOfWeek();
+            var fromDate = DateTime.Today.FirstDayOfWeek(false);
 
             var toDate = fromDate.AddMinutes(24 * 60).AddDays(6);
 

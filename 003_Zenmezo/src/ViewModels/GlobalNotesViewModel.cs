@@ -18,7 +18,7 @@ namespace Zenmezo.ViewModels
 
         public NoteFilterCriteria Filter => NoteFilterCriteria;
 
-        public ObservableCollection<NoteViewModel> NotesObservableCollection { get; } = new ObservableCollection<NoteViewModel>();
+        public ObservableCollection<NoteViewModel> NotesObservableCollection { get; set; } = new ObservableCollection<NoteViewModel>();
 
         public ICommand RefreshDataCommand => new DelegateCommand(() => Messenger.Default.Send(new Messages.RefreshMessage(this)));
 

@@ -65,23 +65,23 @@ namespace Zenmezo.ViewModels
         {
             get
             {
-                // E-mail and phone share one Email object. Either getter returns empty while it is
+                // E-mail and phone share one Contact object. Either getter returns empty while it is
                 // null.
-                if (Entity.EMail == null) return String.Empty;
-                return Entity.EMail.EMail;
+                if (Entity.Contact == null) return String.Empty;
+                return Entity.Contact.EMail;
             }
             set
             {
-                if (Entity.EMail == null)
+                if (Entity.Contact == null)
                 {
-                    // The Email object is created on first write, so setting only a phone also
+                    // The Contact object is created on first write, so setting only a phone also
                     // creates the holder for the e-mail.
-                    Entity.EMail = new Email();
+                    Entity.Contact = new Contact();
                 }
 
-                if (Entity.EMail.EMail == value) return;
+                if (Entity.Contact.EMail == value) return;
                 IsModified = true;
-                Entity.EMail.EMail = value;
+                Entity.Contact.EMail = value;
                 RaisePropertyChanged();
             }
         }
@@ -90,31 +90,31 @@ namespace Zenmezo.ViewModels
         {
             get
             {
-                if (Entity.EMail == null) return String.Empty;
-                return Entity.EMail.Number;
+                if (Entity.Contact == null) return String.Empty;
+                return Entity.Contact.PhoneNumber;
             }
             set
             {
-                if (Entity.EMail == null)
+                if (Entity.Contact == null)
                 {
-                    Entity.EMail = new Email();
+                    Entity.Contact = new Contact();
                 }
 
-                if (Entity.EMail.Number == value) return;
+                if (Entity.Contact.PhoneNumber == value) return;
                 IsModified = true;
-                Entity.EMail.Number = value;
+                Entity.Contact.PhoneNumber = value;
                 RaisePropertyChanged();
             }
         }
 
         public string LetterGreeting
         {
-            get => Entity.LetterGreeting;
+            get => Entity.LetterGretting;
             set
             {
-                if (Entity.LetterGreeting == value) return;
+                if (Entity.LetterGretting == value) return;
                 IsModified = true;
-                Entity.LetterGreeting = value;
+                Entity.LetterGretting = value;
                 RaisePropertyChanged();
             }
         }
@@ -225,9 +225,9 @@ namespace Zenmezo.ViewModels
         {
             get
             {
-                // An empty or whitespace role is shown as Constants.NotAssigned, so the getter
+                // An empty or whitespace role is shown as Zenmezo.Common.Constants.NotAssigned, so the getter
                 // never returns blank. The setter stores whatever it gets.
-                if (Entity == null || String.IsNullOrWhiteSpace(Entity.Role)) { return Constants.NotAssigned; }
+                if (Entity == null || String.IsNullOrWhiteSpace(Entity.Role)) { return Zenmezo.Common.Constants.NotAssigned; }
                 return Entity.Role;
             }
             set
@@ -248,14 +248,14 @@ namespace Zenmezo.ViewModels
             {
                 // The list is rebuilt on every read from the current name, last name and greeting,
                 // so the returned collection is not kept between reads.
-                return Person.GetPossibleLetterGreetings(Name, LastName, null, LetterGreeting);
+                return Zenmezo.Common.LetterGreetingGenerator.GetLetterGreetings(Name, LastName, null, Role);
             }
         }
         public IEnumerable<string> Countries => ZenmezoService.Instance.Countries;
         
         public String PupilFullname { get; set; }
 
-        public string ContextMenuPupilHeader { get => Zenmezo.Swim.Core.Constants.Pupil; }
+        public string ContextMenuPupilHeader { get => Zenmezo.Properties.Resources.Label_Pupil; }
         /// <summary>
         /// These headers come from the owning pupil view model, so they carry the same need for a
         /// PupilViewModel as Guardians.
@@ -322,14 +322,14 @@ namespace Zenmezo.ViewModels
 
         public void GetEmailFromPupil()
         {
-            // The pupil is found by PupilID in the current unit of work's loaded pupils. If none
+            // The pupil is found by PupilId among the loaded pupils. If none
             // matches, nothing is copied.
-            var pupil = ZenmezoService.Instance.AllPupils.Where(x => x.ID == Entity.PupilID).FirstOrDefault();
+            var pupil = ZenmezoService.Instance.AllPupils.Where(x => x.Id == Entity.PupilId).FirstOrDefault();
             if (pupil != null)
             {
                 // This goes through the EMail setter, so the change is marked as modified and
                 // raised only when the value differs.
-                EMail = pupil.EMail.EMail;
+                EMail = pupil.Contact.EMail;
             }
         }
 
@@ -337,10 +337,10 @@ namespace Zenmezo.ViewModels
 
         public void GetPhoneFromPupil()
         {
-            var pupil = ZenmezoService.Instance.AllPupils.Where(x => x.ID == Entity.PupilID).FirstOrDefault();
+            var pupil = ZenmezoService.Instance.AllPupils.Where(x => x.Id == Entity.PupilId).FirstOrDefault();
             if (pupil != null)
             {
-                Phone = pupil.EMail.Number;
+                Phone = pupil.Contact.PhoneNumber;
             }
         }
 
@@ -348,7 +348,7 @@ namespace Zenmezo.ViewModels
 
         public void GetAddressFromPupil()
         {
-            var pupil = ZenmezoService.Instance.AllPupils.Where(x => x.ID == Entity.PupilID).FirstOrDefault();
+            var pupil = ZenmezoService.Instance.AllPupils.Where(x => x.Id == Entity.PupilId).FirstOrDefault();
             if (pupil != null)
             {
                 // Each field is copied through its own setter, so only fields that differ raise
@@ -416,7 +416,7 @@ namespace Zenmezo.ViewModels
                 // This reads the pupil's guardian list, so it needs the constructor that takes a
                 // PupilViewModel. With the other constructors pupilViewModel stays null and this
                 // throws.
-                return pupilViewModel.mGuardianVMs;
+                return pupilViewModel.Guardians;
             }
         }
 
@@ -427,9 +427,9 @@ namespace Zenmezo.ViewModels
             {
                 using (var unitOfWork = new UnitOfWork())
                 {
-                    unitOfWork.Savetransaction.Attach(Entity);
+                    unitOfWork.GuardianRepository.Save(Entity);
                 }
-                // The flag is cleared only after the unit of work is disposed. If Attach throws,
+                // The flag is cleared only after the unit of work is disposed. If Save throws,
                 // the guardian stays marked as modified.
                 IsModified = false;
             }
@@ -439,9 +439,9 @@ namespace Zenmezo.ViewModels
         {
             using (var unitOfWork = new UnitOfWork())
             {
-                // This replaces the wrapped entity. If no guardian with this ID is found, _entity
+                // This replaces the wrapped entity. If no guardian with this Id is found, Entity
                 // becomes null, and only the Role getter guards against that.
-                Entity = unitOfWork.Savetransaction.Guardians.FirstOrDefault(gua => gua.ID == Guardian.ID);
+                Entity = unitOfWork.GuardianRepository.Get(Guardian.Id);
             }
         }
     }

@@ -44,15 +44,11 @@ namespace Zenmezo.ViewModels {
             }
         }
 
-        /// <summary>
-        /// Every command built with () =&gt; false as its CanExecute reports itself as not
-        /// executable to bound controls.
-        /// </summary>
         public ICommand OpenWeekSchedulerCommand {
             get {
                 return this.openWeekSchedulerCommand ??
                        (this.openWeekSchedulerCommand =
-                           new DelegateCommand(this.HandleArchiveUpdate, () => false));
+                           new DelegateCommand(this.HandleArchiveUpdate));
             }
         }
 
@@ -123,7 +119,7 @@ namespace Zenmezo.ViewModels {
                                // task list loads into a view that is already displayed.
                                Messenger.Default.Send(new RefreshMessage(this.GlobalTasksViewModel));
                                Messenger.Default.Send(new InfoMessage(InfoMessageResources.OpeningGlobalTasksDone, InfoMessageType.Done));
-                           }, () => false));
+                           }));
             }
         }
 
@@ -148,13 +144,13 @@ namespace Zenmezo.ViewModels {
                                 };
                                settings.WindowBackground = new SolidColorBrush(Colors.White);
 
-                               LicenseManager.ShowDialog(settings);
+                               CyvaTec.LicenseManager.ShowDialog(settings);
 
-                               LicenseManager.UpdateLicenseStatus(); // Update the license status
+                               CyvaTec.LicenseManager.UpdateLicenseStatus(); // Update the license status
 
                                // The license state is read after UpdateLicenseStatus, so the title
                                // reflects whatever was just entered in the dialog.
-                               if (Cyterix.Wpf.Mvvm.LicenseState.Default.IsLicensed) {
+                               if (LicenseCheck.IsActivated) {
                                    ((Window) this.MainWindow).Title = $"{Properties.Settings.Default.FullProductName} {Properties.Settings.Default.ProductVersion}";
                                }
                                else {
@@ -164,11 +160,11 @@ namespace Zenmezo.ViewModels {
                                // IsActivated has no backing field and raises no change by itself.
                                // This notification is what lets bindings pick up a new activation.
                                this.RaisePropertyChanged(() => this.IsActivated);
-                           }, () => false));
+                           }));
             }
         }
 
-        public bool IsActivated=> Cyterix.Wpf.Mvvm.LicenseState.Default.IsLicensed;
+        public bool IsActivated=> LicenseCheck.IsActivated;
 
         public ICommand StartSupportCommand {
             get {
@@ -183,7 +179,7 @@ namespace Zenmezo.ViewModels {
                                        if (window.ShowDialog() ?? false) {
                                            Process.Start(PrivacyNoticeFile.LatestReleaseUrl);
                                        }
-                                   }, () => false));
+                                   }));
             }
         }
 
@@ -197,7 +193,7 @@ namespace Zenmezo.ViewModels {
                                using (UnitOfWork unitOfWork = UnitOfWorkFactory.Create()) {
                                    unitOfWork.CreateBackup(null);
                                }
-                           }, () => false));
+                           }));
             }
         }
 
@@ -208,7 +204,7 @@ namespace Zenmezo.ViewModels {
             get {
                 return new DelegateCommand(
                     () => {
-
+                        ZenmezoService.Instance.RestoreBackup();
                         });
             }
         }
@@ -217,7 +213,7 @@ namespace Zenmezo.ViewModels {
             get {
                 return this.importCommand ??
                                                (this.importCommand =
-                           new DelegateCommand(this.NotifyAndRefresh, () => false));
+                           new DelegateCommand(this.NotifyAndRefresh));
             }
         }
 
@@ -231,12 +227,12 @@ namespace Zenmezo.ViewModels {
                                // course is selected. The pupil list is read again from the
                                // property here, not from the local selection, so it comes from a
                                // second snapshot.
-                               AbsencesJumpViewModel viewModel = AbsencesJumpViewModel.Create(selection?.CourseId, this.CurrentCourseIdPupilSelection?.Pupils);
+                               AbsencesJumpViewModel viewModel = new AbsencesJumpViewModel(selection?.CourseId, this.CurrentCourseIdPupilSelection?.Pupils);
                                AbsencesJumpDialog dialog = new AbsencesJumpDialog();
                                dialog.DataContext = viewModel;
                                dialog.Owner = Application.Current.MainWindow;
                                bool? result = dialog.ShowDialog();
-                           },() => false));
+                           }));
             }
         }
 
@@ -244,7 +240,7 @@ namespace Zenmezo.ViewModels {
             get {
                 return this.archiveCommand ??
                        (this.archiveCommand =
-                           new DelegateCommand(this.ShowAbsencesJumpDialogWithFilter, () => false));
+                           new DelegateCommand(this.ShowAbsencesJumpDialogWithFilter));
             }
         }
 
@@ -252,7 +248,7 @@ namespace Zenmezo.ViewModels {
             get {
                 return this.executeIllnessJumpCommand ??
                        (this.executeIllnessJumpCommand =
-                           new DelegateCommand(this.ShowAbsencesJumpDialog, () => false));
+                           new DelegateCommand(this.ShowAbsencesJumpDialog));
             }
         }
 
@@ -261,10 +257,10 @@ namespace Zenmezo.ViewModels {
                 return this.deleteCommand ??
                                (this.deleteCommand =
                                    new DelegateCommand(() => {
-                                       Window window = new PrivacyNoticeWindow();
+                                       Window window = new PrivacyInfoWindow();
                                        window.Owner = Application.Current.MainWindow;
                                        bool? result = window.ShowDialog();
-                                   }, () => false));
+                                   }));
             }
         }
 
@@ -272,7 +268,7 @@ namespace Zenmezo.ViewModels {
             get {
                 return this.editCommand ??
                        (this.editCommand =
-                           new DelegateCommand(this.JumpToNote, () => false));
+                           new DelegateCommand(this.JumpToNote));
             }
         }
 
@@ -280,7 +276,7 @@ namespace Zenmezo.ViewModels {
             get {
                 return this.addCommand ??
                        (this.addCommand =
-                           new DelegateCommand(this.JumpToNewNote, () => false));
+                           new DelegateCommand(this.JumpToNewNote));
             }
         }
 
@@ -292,12 +288,12 @@ namespace Zenmezo.ViewModels {
                               // The new note starts on today's date with empty synopsis and text,
                               // which gives the jump window a prefilled template.
                               Note note = new Note();
-                               note.TemplateTimeOfDay = DateTime.Today;
-                               note.Reason = Evaluation.AssiIsNonAchievingObjective ;
-                               note.Synopsis = string.Empty;
-                               note.NoteText = string.Empty;
+                               note.Date = DateTime.Today;
+                               note.Evaluation = null;
+                               note.Tag = string.Empty;
+                               note.Comment = string.Empty;
                                Note newNote = note;
-                               NoteJumpWindow window = new NoteJumpWindow(UnitOfWorkFactory, this.CurrentCourseIdPupilSelection, newNote);
+                               NoteJumpWindow window = new NoteJumpWindow(Properties.Resources.Jump_Name_General, this.CurrentCourseIdPupilSelection, newNote);
                                window.Owner = Application.Current.MainWindow;
                                bool? result = window.ShowDialog();
                                // The current tab is refreshed only when the window reports
@@ -306,7 +302,7 @@ namespace Zenmezo.ViewModels {
                                    Messenger.Default.Send(new RefreshMessage(this.CurrentWorkspaceViewModel));
                                }
 
-                           }, () => false));
+                           }));
             }
         }
 
@@ -330,13 +326,13 @@ namespace Zenmezo.ViewModels {
                 CourseIdPupilSelection result = new CourseIdPupilSelection();
                 CourseViewModel courseViewModel = CurrentWorkspaceViewModel as CourseViewModel;
                 if (courseViewModel == null) {
-                    if (CourseViewSource.Default.SelectedCourseId.IsNotEmpty()) {
-                        result.CourseId = CourseViewSource.Default.SelectedCourseId;
+                    if (SelectedCourseItem != null) {
+                        result.CourseId = SelectedCourseItem.Course.Id;
                     }
                 }
                 else {
                     result.CourseId = courseViewModel.Course.Id;
-                    result.Pupils = courseViewModel.GetSelectedPupils();
+                    result.Pupils = courseViewModel.SelectedPupils;
                 }
                 return result;
             }

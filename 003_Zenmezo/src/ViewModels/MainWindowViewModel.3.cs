@@ -24,24 +24,24 @@ namespace Zenmezo.ViewModels
 
         void NotifyAndRefresh()
         {
-            // switch to Cockpit view
+            // switch to the global notes view
             Messenger.Default.Send( new InfoMessage( "Switching to Cockpit view", InfoMessageType.Info ) );
 
             // Stops before refreshing or announcing the import when the workspace switch is
             // refused, so no refresh is sent to a view that is not shown.
-            if( !ShowWorkspace( CockpitView, CockpitViewModel ) ) return;
+            if( !ShowWorkspace( GlobalNotesView, GlobalNotesViewModel ) ) return;
 
-            Messenger.Default.Send( new RefreshMessage( CockpitViewModel ) );
+            Messenger.Default.Send( new RefreshMessage( GlobalNotesViewModel ) );
 
             Messenger.Default.Send( new InfoMessage( "Importing Courses", InfoMessageType.Info ) );
         }
 
         public ICommand ExecuteTaskJumpCommand =>
-            executeTaskJumpCommand ?? ( executeTaskJumpCommand = new DelegateCommand( JumpToTask, () => CanExec ) );
+            executeTaskJumpCommand ?? ( executeTaskJumpCommand = new DelegateCommand( JumpToTask ) );
 
         void JumpToTask()
         {
-            var taskJumpWindow = new TaskJumpWindow( GlobalCockpitView, this, null );
+            var taskJumpWindow = new TaskJumpWindow( Properties.Resources.Jump_Name_Task, CurrentCourseIdPupilSelection, null );
             // Owning the dialog by the main window keeps it modal over the main window and centred
             // on it.
             taskJumpWindow.Owner = Application.Current.MainWindow;
@@ -60,11 +60,11 @@ namespace Zenmezo.ViewModels
             var note = new Note
             {
                 Date = DateTime.Now,
-                Evaluation = Evaluation.None,
-                Title = "",
-                Text = ""
+                Evaluation = null,
+                Tag = "",
+                Comment = ""
             };
-            var noteJumpWindow = new NoteJumpWindow( "", this, note );
+            var noteJumpWindow = new NoteJumpWindow( Properties.Resources.Jump_Name_Test_Completed, CurrentCourseIdPupilSelection, note );
             noteJumpWindow.Owner = Application.Current.MainWindow;
             var result = noteJumpWindow.ShowDialog();
             if( result == true )
@@ -78,11 +78,11 @@ namespace Zenmezo.ViewModels
             var note = new Note
             {
                 Date = DateTime.Now,
-                Evaluation = Evaluation.None,
-                Title = "",
-                Text = ""
+                Evaluation = null,
+                Tag = "",
+                Comment = ""
             };
-            var noteJumpWindow = new NoteJumpWindow( "", this, note );
+            var noteJumpWindow = new NoteJumpWindow( Properties.Resources.Jump_Name_Homework_Forgotten, CurrentCourseIdPupilSelection, note );
             noteJumpWindow.Owner = Application.Current.MainWindow;
             var result = noteJumpWindow.ShowDialog();
             if( result == true )
@@ -107,17 +107,17 @@ namespace Zenmezo.ViewModels
         {
             Messenger.Default.Send( new InfoMessage( "", InfoMessageType.Info ) );
 
-            // With no week scheduler model, the date reset, switch and refresh are skipped, but
+            // With no cockpit model, the date reset, switch and refresh are skipped, but
             // both info messages are still sent.
-            if( WeekSchedulerViewModel != null )
+            if( CockpitViewModel != null )
             {
-                // The date is set before the switch so the scheduler opens already on today.
-                WeekSchedulerViewModel.SelectedDate = DateTime.Today;
+                // The date is set before the switch so the cockpit opens already on today.
+                CockpitViewModel.SelectedDate = DateTime.Today;
 
                 // Returning here skips the closing info message as well as the refresh.
-                if( !ShowWorkspace( WeekSchedulerView, WeekSchedulerViewModel ) ) return;
+                if( !ShowWorkspace( CockpitView, CockpitViewModel ) ) return;
 
-                Messenger.Default.Send( new RefreshMessage( WeekSchedulerViewModel ) );
+                Messenger.Default.Send( new RefreshMessage( CockpitViewModel ) );
             }
 
             Messenger.Default.Send( new InfoMessage( "", InfoMessageType.Info ) );
@@ -128,7 +128,7 @@ namespace Zenmezo.ViewModels
             Messenger.Default.Send( new InfoMessage( "", InfoMessageType.Info ) );
 
             // A refused switch also skips the closing info message.
-            if( !ShowWorkspace( GlobalCourseView, GlobalCourseViewModel ) ) return;
+            if( !ShowWorkspace( WeekSchedulerView, WeekSchedulerViewModel ) ) return;
 
             Messenger.Default.Send( new InfoMessage( "", InfoMessageType.Info ) );
         }
@@ -162,7 +162,7 @@ namespace Zenmezo.ViewModels
                 // Create New course button
                 var createNewCourseItem = new RibbonCourseItemCreateNew
                 {
-                    CourseItemViewModel = CreateNewCourseItem
+                    CourseItemViewModel = null
                 };
                 createNewCourseItem.Command = new DelegateCommand<RibbonCourseItemCreateNew>( def =>
                     {

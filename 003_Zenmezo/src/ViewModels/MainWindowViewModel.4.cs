@@ -49,7 +49,7 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
         if (DXMessageBox.Show(Application.Current.MainWindow,
                 string.Format(
                     QueryResources.StrIdDatabase,
-                    context.Course.ClassName), "Kurs", MessageBoxButton.YesNo, MessageBoxImage.Question)
+                    context.Course.Name), "Kurs", MessageBoxButton.YesNo, MessageBoxImage.Question)
             == MessageBoxResult.Yes)
         {
             context.Course.Course.ArchiveDate = DateTime.UtcNow;
@@ -80,7 +80,7 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
         if (DXMessageBox.Show(Application.Current.MainWindow,
                 string.Format(
                     QueryResources.StrRestoreDatabase,
-                    context.Course.ClassName), "Kurs",
+                    context.Course.Name), "Kurs",
                 MessageBoxButton.YesNo, MessageBoxImage.Question)
             == MessageBoxResult.Yes)
         {
@@ -108,11 +108,11 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
         {
             var beginOfSchoolYear = Zenmezo.Options.ZenmezoOptions.Instance.BeginOfSchoolYear;
             var endOfSchoolYear = Zenmezo.Options.ZenmezoOptions.Instance.EndOfSchoolYear;
-            var markSystemConfig = CourseData.Instance.GetMarkSystem(MarkSystemTypeIds.Mark_1_6).DefaultConfig;
+            var markSystemConfig = ZenmezoService.Instance.GetMarkSystem(MarkSystemTypeIds.Mark_1_6).DefaultMarkSystemConfig;
 
             // The course is stored before the dialog opens because CourseInfoViewModel loads it by
             // id; an empty name is used until the user fills it in.
-            newCourse = unitOfWork.CourseItem.Create(string.Empty, beginOfSchoolYear, endOfSchoolYear,
+            newCourse = unitOfWork.CourseRepository.CreateCourse(string.Empty, beginOfSchoolYear, endOfSchoolYear,
                 markSystemConfig);
         }
 
@@ -130,7 +130,7 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
         {
             var courseViewModel = new CourseViewModel(courseInfoViewModel.Course);
 
-            CourseData.Instance.Courses.Add(courseInfoViewModel.Course);
+            ZenmezoService.Instance.AllCourses.Add(courseInfoViewModel.Course);
 
             Messenger.Default.Send(new OpenCourseMessage(courseViewModel));
         }
@@ -138,7 +138,7 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
         {
             using (var unitOfWork = new UnitOfWork())
             {
-                unitOfWork.CourseItem.Remove(newCourse);
+                unitOfWork.CourseRepository.DeleteCourse(newCourse);
             }
         }
 
@@ -158,21 +158,17 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
         if (context.Course == null)
             return;
 
-        if (!context.Course.CanBeDeleted)
+        if (context.Course.IsArchived)
         {
             DXMessageBox.Show(Application.Current.MainWindow, StringResources.ErrDeleteCourseLocked,
                 StringResources.StrDeleteCourse, MessageBoxButton.OK, MessageBoxImage.Exclamation);
             return;
         }
 
-        // ResetData asks its own question and may reset data even if the user then declines the
-        // deletion below.
-        ResetData();
-
         if (DXMessageBox.Show(Application.Current.MainWindow,
                 string.Format(
                     StringResources.MsgDeleteCourseItem,
-                    context.Course.ClassName), StringResources.TitleDeleteCourseItem,
+                    context.Course.Name), StringResources.TitleDeleteCourseItem,
                 MessageBoxButton.YesNo, MessageBoxImage.Question)
             != MessageBoxResult.Yes)
             return;
@@ -196,23 +192,6 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
 
     #endregion
 
-    #region ResetData
-
-    private void ResetData()
-    {
-        if (DXMessageBox.Show(Application.Current.MainWindow, StringResources.MsgResetData,
-                StringResources.TitleResetData, MessageBoxButton.YesNo, MessageBoxImage.Question)
-            == MessageBoxResult.Yes)
-            using (var unitOfWork = new UnitOfWork())
-            {
-                // Reset receives null and runs inside its own unit of work, disposed straight
-                // after.
-                unitOfWork.Reset(null);
-            }
-    }
-
-    #endregion
-
     #region OpenCourseCommand
 
     /// <summary>
@@ -231,24 +210,24 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
 
             var viewModel = new CourseViewModel(courseItemViewModel.Course);
 
-            if (!ShowWorkspace(WorkspaceView, viewModel))
+            if (!ShowWorkspace(GlobalCourseView, viewModel))
                 return;
 
             // Only reached when the new workspace was actually shown.
-            viewModel.RosterUpdated(null);
+            viewModel.SelectPupil();
             Messenger.Default.Send(
                 new InfoMessage(string.Format(StringResources.InfoIdLoadedCourse, courseItemViewModel.Course.Name)));
 
             // Without a graph descriptor the mark system settings are broadcast instead, but only
             // for a known mark system type; a null or NotDefined system sends nothing.
-            if (!viewModel.CourseItem.HasGraphDescriptor)
+            if (viewModel.MarkSystemConfig != null)
             {
                 var markSystem =
-                    CourseData.Instance.GetMarkSystem(viewModel.CourseItem.MarkSystemTypeId);
+                    ZenmezoService.Instance.GetMarkSystem(viewModel.MarkSystemConfig.MarkSystemTypeId);
 
                 if (markSystem != null)
                     if (markSystem.MarkSystemTypeId != MarkSystemTypeIds.NotDefined)
-                        Messenger.Default.Send(new MarkSystemChangedMessage(markSystem.Settings));
+                        Messenger.Default.Send(new MarkSystemChangedMessage(markSystem.MarkSystemTypeId));
             }
 
             // A non-archived course with no pupils is opened read-only after warning the user;
@@ -265,7 +244,7 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
         {
             // A null item unloads the course: the content is cleared and an empty info message
             // resets the status text.
-            View.GlobalCourseContent.Content = null;
+            View.ContentPanel.Content = null;
             Messenger.Default.Send(new InfoMessage());
         }
     }
@@ -279,7 +258,7 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
 
         if (courseViewModel != null)
         {
-            SelectedRibbonCourseItem = new RibbonCourseItem(courseViewModel.Course);
+            SelectedCourseItem = new CourseItemViewModel(courseViewModel.Course);
             Messenger.Default.Send(new ZenmezoServíceActiveItemsChanged());
             return;
         }
@@ -308,7 +287,7 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
 
     private void ShowCurrentViewDialog()
     {
-        var window = new MarkSystemConfigConverterWindow(this);
+        var window = new ImportLegacyCoursesWindow(this);
         window.Owner = Application.Current.MainWindow;
         window.ShowDialog();
     }
@@ -321,7 +300,7 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
     /// </summary>
     private void ShowSecondaryDialog()
     {
-        var aboutWindow = new AboutWindow();
+        var aboutWindow = new AboutBox();
         aboutWindow.Owner = Application.Current.MainWindow;
         var result = aboutWindow.ShowDialog();
     }

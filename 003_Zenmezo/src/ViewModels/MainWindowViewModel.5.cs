@@ -26,13 +26,12 @@ namespace Zenmezo.ViewModels
         private void OnCourseDeletedMessage(CourseDeletedMessage message)
 		{
 			// Kurs wurde gelöscht .. 
-			string subject = SubjectHelper.GetLongText( message.Course );
+			string subject = message.Course.Name;
 			
-            // Deleting a course shows the same archive text and caption as archiving; the result
-            // of the dialog is not used, since it only offers OK.
+            // The result of the dialog is not used, since it only offers OK.
             MessageBoxResult result = DXMessageBox.Show( owner: Application.Current.MainWindow, 
-                messageBoxText: string.Format(Properties.Resources.ARCHIVE_PUPIL_MESSAGE, subject), 
-                caption: Properties.Resources.ARCHIVE_PUPIL_CAPTION,
+                messageBoxText: string.Format(Properties.Resources.Message_The_course__0__is_deleted_, subject), 
+                caption: Properties.Resources.Caption_Course_deleted,
                 button: MessageBoxButton.OK,
                 icon: MessageBoxImage.Information );
 
@@ -52,7 +51,7 @@ namespace Zenmezo.ViewModels
 		private void OnCourseUndoArchivedMessage(CourseUndoArchivedMessage message)
 		{
 			// Archivierung des Kurses wurde rückgängig gemacht ... 
-			string subject = SubjectHelper.GetLongText( message.Course );
+			string subject = message.Course.Name;
 
             MessageBoxResult result = DXMessageBox.Show( owner: Application.Current.MainWindow,
                 messageBoxText: string.Format( Properties.Resources.UNDO_ARCHIVE_PUPIL_MESSAGE, subject), 
@@ -73,7 +72,7 @@ namespace Zenmezo.ViewModels
         private void OnCourseArchivedMessage(CourseArchivedMessage message)
         {
             // Kurs wurde archiviert ... 
-            string subject = SubjectHelper.GetLongText( message.Course );
+            string subject = message.Course.Name;
 
             MessageBoxResult result = DXMessageBox.Show(owner: Application.Current.MainWindow,
                 messageBoxText: string.Format(Properties.Resources.ARCHIVE_PUPIL_MESSAGE, subject),
@@ -168,6 +167,8 @@ namespace Zenmezo.ViewModels
             }
         }
 
+        public bool CanSave => this.CurrentWorkspaceViewModel != null;
+
         /// <summary>
         /// Speichert das im Aufruf ViewModel
         /// </summary>
@@ -184,13 +185,19 @@ namespace Zenmezo.ViewModels
 
 		#region Trace CurrentWorkspaceViewModel
 
+        public bool CanViewCourseCalendar { get; set; }
+        public bool CanViewCourseTopics { get; set; }
+        public bool CanPrintMarkGeneralOverview { get; set; }
+        public bool CanPrintMarkMarksCertification { get; set; }
+        public CourseViewModel ActiveCourseViewModel { get; set; }
+
 		private bool ShowWorkspace( IWorkspaceView workspaceView, IWorkspaceViewModel workspaceViewModel )
 		{
 			// Only a view model that is both present and dirty asks the user; with no current
 			// workspace the prompt is skipped and the new one is installed directly.
 			if ( Object.Equals(CurrentWorkspaceViewModel, null) == false)
 			{
-				if ( CurrentWorkspaceViewModel.IsDirty )
+				if ( CurrentWorkspaceViewModel is CourseViewModel { IsModified: true } )
 				{
                     var result = DXMessageBox.Show(owner: Application.Current.MainWindow, 
                         messageBoxText:Properties.Resources.MAINWINDOW_ASK_SAVE, 
@@ -211,7 +218,6 @@ namespace Zenmezo.ViewModels
 			SaveCurrentWorkspace();
 
 			// Die neue ViewModel wird installiert. 
-			workspaceViewModel.ViewInitialize();
 			// The DataContext is set before the view is placed in the content panel, so
 			// CurrentWorkspaceView and CurrentWorkspaceViewModel already resolve to the new pair
 			// once the content changes.
@@ -440,7 +446,7 @@ namespace Zenmezo.ViewModels
             // The week print commands do nothing while no week scheduler view model exists.
             if ( this.WeekSchedulerViewModel != null )
             {
-                this.WeekSchedulerViewModel.PrintCurrentWeekIndividual( parameter );
+                this.WeekSchedulerViewModel.PrintWeekIndividualColored( parameter );
             }
         }
 
@@ -448,7 +454,7 @@ namespace Zenmezo.ViewModels
         {
             if ( this.WeekSchedulerViewModel != null )
             {
-                this.WeekSchedulerViewModel.PrintCurrentWeek( parameter );
+                this.WeekSchedulerViewModel.PrintWeekColored( parameter );
             }
         }
 
@@ -521,8 +527,8 @@ namespace Zenmezo.ViewModels
         {
             if((this.CurrentWorkspaceViewModel as CourseViewModel) != null)
             {
-                if ( ( this.CurrentWorkspaceViewModel as CourseViewModel).MarksEvaluationService != null )
-                    ( this.CurrentWorkspaceViewModel as CourseViewModel).MarksEvaluationService.MarkCertificationDOCXPrinter( index);
+                if ( ( this.CurrentWorkspaceViewModel as CourseViewModel).CurrentPupilViewModel != null )
+                    ( this.CurrentWorkspaceViewModel as CourseViewModel).CurrentPupilViewModel.PrintMarksCertificationOverview( index);
             }
         }
 

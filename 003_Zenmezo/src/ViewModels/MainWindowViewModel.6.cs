@@ -63,16 +63,16 @@ namespace Zenmezo.ViewModels
         void PrintTeacherOverview()
         {
             logger.Info(StringPool.ReadInternedString(4500));
-            ReportEngine engine = SpriteBatch.Invoke();
-            IEnumerable<CourseItemViewModel> courseItems = Holder0152.Invoke(this);
+            ReportEngine engine = new ReportEngine();
+            IEnumerable<CourseItemViewModel> courseItems = CourseItemsViewModels;
             // Only course items for which IsCourseItemFlagMatch returns true reach the report.
             IEnumerable<CourseItemViewModel> items = courseItems.Where(CommandActions.Instance.IsCourseItemFlagMatch);
             // Items are sorted by description in descending order, and items with the same
             // description are then sorted by notes in ascending order. For example, descriptions
             // B, A, B give B, B, A, and the two B items are ordered by their notes.
-            TeacherOverviewReport report = TeacherOverviewReportFactory.Invoke(items.OrderByDescending(CommandActions.Instance.GetCourseItemDescription).ThenBy(CommandActions.Instance.GetCourseItemNotes));
+            TeacherOverviewReport report = new TeacherOverviewReport(items.OrderByDescending(CommandActions.Instance.GetCourseItemDescription).ThenBy(CommandActions.Instance.GetCourseItemNotes));
             // The flag is true only when the stored constant is non-zero.
-            Singleton50.Call(engine, report, ConstantPool.ReadInt32(4780) != 0);
+            engine.Print(report, ConstantPool.ReadInt32(4780) != 0);
             logger.Info(StringPool.ReadInternedString(4541));
         }
 
@@ -200,7 +200,7 @@ namespace Zenmezo.ViewModels
 
 
         /// <summary>
-        /// Enabled by PrintPupils rather than Pupils, so a course can allow template printing while
+        /// Enabled by SelectedPupils rather than Pupils, so a course can allow template printing while
         /// the pupil-based commands stay disabled, or the other way round.
         /// </summary>
         DelegateCommand<IWorkspaceView> printWorkspaceCommand;
@@ -294,7 +294,7 @@ namespace Zenmezo.ViewModels
         }
 
         /// <summary>
-        /// Same rule as HasCoursePupils, but applied to PrintPupils: a non-course view, a null
+        /// Same rule as HasCoursePupils, but applied to SelectedPupils: a non-course view, a null
         /// list, or an empty list gives false.
         /// </summary>
         bool CanPrintTemplateWithPupils(IWorkspaceView baseView)
@@ -302,9 +302,9 @@ namespace Zenmezo.ViewModels
             CourseViewModel currentCourse = CurrentWorkspaceViewModel as CourseViewModel;
             if (currentCourse != null)
             {
-                if (currentCourse.PrintPupils != null)
+                if (currentCourse.SelectedPupils != null)
                 {
-                    return currentCourse.PrintPupils.Any();
+                    return currentCourse.SelectedPupils.Any();
                 }
             }
 
@@ -323,11 +323,11 @@ namespace Zenmezo.ViewModels
             CourseViewModel currentCourse = CurrentWorkspaceViewModel as CourseViewModel;
             if(currentCourse != null)
             {
-                if(currentCourse.Subject != null)
+                if(currentCourse.Course != null)
                 {
                     // The course's subject must match, by ColumnId, some subject in the local
                     // repository before the pupils are looked at.
-                    if(Controller.Instance.LocalRepository.GetSubjects().Any(x=>x.ColumnId == currentCourse.Subject.ColumnId))
+                    if(ZenmezoService.Instance.AllSubjects.Any(x => x.CourseId == currentCourse.Course.Id))
                     {
                         return currentCourse.Pupils.Any();
                     }
@@ -346,9 +346,9 @@ namespace Zenmezo.ViewModels
             CourseViewModel currentCourse = CurrentWorkspaceViewModel as CourseViewModel;
             if (currentCourse != null)
             {
-                if (currentCourse.Subject != null)
+                if (currentCourse.Course != null)
                 {
-                    if (Controller.Instance.LocalRepository.GetSubjects().Any(x => x.Id == subjectId)) return true;
+                    if (ZenmezoService.Instance.AllSubjects.Any(x => x.CourseId == currentCourse.Course.Id)) return true;
                 }
             }
 
@@ -367,9 +367,9 @@ namespace Zenmezo.ViewModels
             CourseViewModel currentCourse = CurrentWorkspaceViewModel as CourseViewModel;
             if (currentCourse != null)
             {
-                if (currentCourse.Subject != null)
+                if (currentCourse.Course != null)
                 {
-                    if (Controller.Instance.LocalRepository.GetSubjects().Any(s => s.Id == 18))
+                    if (ZenmezoService.Instance.AllSubjects.Any(s => s.CourseId == currentCourse.Course.Id))
                     {
                         return currentCourse.Pupils.Any();
                     }
@@ -388,7 +388,7 @@ namespace Zenmezo.ViewModels
             CourseViewModel currentCourse = CurrentWorkspaceViewModel as CourseViewModel;
             if (currentCourse != null)
             {
-                ExportTemplateHelper.Instance.ExportTemplateMultiFunctionColumn20(currentCourse, PageOrientation.Portrait);
+                currentCourse.PrintTemplateMultiFunctionColumn(20, Zenmezo.Reports.PageOrientation.Portrait);
             }
         }
         void PrintColumnTemplate31(IWorkspaceView baseView)
@@ -396,7 +396,7 @@ namespace Zenmezo.ViewModels
             CourseViewModel currentCourse = CurrentWorkspaceViewModel as CourseViewModel;
             if (currentCourse != null)
             {
-                ExportTemplateHelper.Instance.ExportTemplateMultiFunctionColumn31(currentCourse, PageOrientation.Portrait);
+                currentCourse.PrintTemplateMultiFunctionColumn(31, Zenmezo.Reports.PageOrientation.Portrait);
             }
         }
 
@@ -408,12 +408,12 @@ namespace Zenmezo.ViewModels
             CourseViewModel currentCourse = CurrentWorkspaceViewModel as CourseViewModel;
             if (currentCourse != null)
             {
-                SingletonHolder0994.Call(currentCourse, flag);
+                currentCourse.PrintTemplateGeneralCheckList(flag);
             }
         }
 
         /// <summary>
-        /// Does nothing unless there is a course view, InstanceHolder0403 returns a non-null value
+        /// Does nothing unless there is a course view, CurrentPupilViewModel is non-null
         /// for it, and the pupil list is non-null.
         /// </summary>
         void PrintNote(IWorkspaceView baseView)
@@ -421,7 +421,7 @@ namespace Zenmezo.ViewModels
             CourseViewModel currentCourse = CurrentWorkspaceViewModel as CourseViewModel;
             if (currentCourse != null)
             {
-                if (InstanceHolder0403.Call(currentCourse) != null)
+                if (currentCourse.CurrentPupilViewModel != null)
                 {
                     if (currentCourse.Pupils != null)
                     {
@@ -429,7 +429,7 @@ namespace Zenmezo.ViewModels
                         // replaces the print dialog and the method returns early.
                         if (currentCourse.Pupils.Count == ConstantPool.ReadInt32(4820))
                         {
-                            PupilExportService.Call(InstanceHolder0403.Call(currentCourse));
+                            currentCourse.CurrentPupilViewModel.PrintNotes();
                             return;
                         }
                         NotesPrintContext context = new NotesPrintContext();
@@ -438,12 +438,12 @@ namespace Zenmezo.ViewModels
                         // application window.
                         dialog.Owner = Application.Current.MainWindow;
                         context.Printer = dialog;
-                        context.Pupil = InstanceHolder0403.Call(currentCourse);
-                        context.Reporter = SpriteBatch.Invoke();
-                        context.NotesGrid = Lagoon.Invoke();
+                        context.Pupil = currentCourse.CurrentPupilViewModel;
+                        context.Reporter = new ReportEngine();
+                        context.NotesGrid = new NoteControl();
                         // Materialised with ToList, so the dialog works on a snapshot of the items
                         // taken before it opens.
-                        context.Printer.ItemsToPrint = InstanceHolder044.Call(Sentinel034.Invoke(this)).Cast<object>().ToList();
+                        context.Printer.ItemsToPrint = CurrentCourseIdPupilSelection.Pupils.Cast<object>().ToList();
                         // The print action is bound to this context, so pressing Print in the
                         // dialog runs PrintNotesReport with the pupil, reporter and grid set
                         // above.
@@ -462,30 +462,30 @@ namespace Zenmezo.ViewModels
             CourseViewModel currentCourse = CurrentWorkspaceViewModel as CourseViewModel;
             if (currentCourse != null)
             {
-                if (InstanceHolder0403.Call(currentCourse) != null)
+                if (currentCourse.CurrentPupilViewModel != null)
                 {
                     if (currentCourse.Pupils != null)
                     {
                         if (currentCourse.Pupils.Count == ConstantPool.ReadInt32(4824))
                         {
-                            AmberToken.Call(InstanceHolder0403.Call(currentCourse));
+                            currentCourse.CurrentPupilViewModel.PrintTasks();
                             return;
                         }
                         PrintSessionWithDialog context = new PrintSessionWithDialog();
                         PrintWindow dialog = new PrintWindow();
                         dialog.Owner = Application.Current.MainWindow;
                         context.Printer = dialog;
-                        context.Pupil = InstanceHolder0403.Call(currentCourse);
-                        context.Reporter = SpriteBatch.Invoke();
-                        context.TasksGrid = TimerQueue.Invoke();
+                        context.Pupil = currentCourse.CurrentPupilViewModel;
+                        context.Reporter = new ReportEngine();
+                        context.TasksGrid = new TaskControl();
                         // Set before the dialog opens and set again after ShowDialog returns.
                         // Because ShowDialog blocks, the second value applies only once the dialog
                         // is closed.
-                        SingletonHolder1245.Invoke(ConstantPool.ReadInt32(4828) != 0);
-                        context.Printer.ItemsToPrint = InstanceHolder044.Call(Sentinel034.Invoke(this)).Cast<object>().ToList();
+                        TaskControl.LoadTasksAsync = ConstantPool.ReadInt32(4828) != 0;
+                        context.Printer.ItemsToPrint = CurrentCourseIdPupilSelection.Pupils.Cast<object>().ToList();
                         context.Printer.Print = context.PrintTasksReport;
                         context.Printer.ShowDialog();
-                        SingletonHolder1245.Invoke(ConstantPool.ReadInt32(4832) != 0);
+                        TaskControl.LoadTasksAsync = ConstantPool.ReadInt32(4832) != 0;
                     }
                 }
             }
@@ -496,23 +496,23 @@ namespace Zenmezo.ViewModels
         }
         /// <summary>
         /// Uses the same guards as PrintNote. When the pupil count matches the stored constant it
-        /// takes the alternative path; otherwise it hands the course to SingletonHolder124.
+        /// takes the alternative path; otherwise it prints the absence details of the course's pupils.
         /// </summary>
         void PrintAbsenceDetails(IWorkspaceView baseView)
         {
             CourseViewModel currentCourse = CurrentWorkspaceViewModel as CourseViewModel;
             if (currentCourse != null)
             {
-                if (InstanceHolder0403.Call(currentCourse) != null)
+                if (currentCourse.CurrentPupilViewModel != null)
                 {
                     if (currentCourse.Pupils != null)
                     {
                         if (currentCourse.Pupils.Count == ConstantPool.ReadInt32(4836))
                         {
-                            Holder0703.Call(InstanceHolder0403.Call(currentCourse));
+                            currentCourse.CurrentPupilViewModel.PrintAbsencesDetails();
                             return;
                         }
-                        SingletonHolder124.Call(currentCourse);
+                        currentCourse.PrintBatchAbsencesDetails();
                     }
                 }
             }

@@ -26,13 +26,13 @@ namespace Zenmezo.ViewModels
             {
                 // A focused pupil and a selection list must both exist before exporting, even
                 // though the table covers every pupil in the course.
-                if (courseViewModel.SelectedPupil is not null && courseViewModel.SelectedPupils is not null)
+                if (courseViewModel.CurrentPupilViewModel is not null && courseViewModel.SelectedPupils is not null)
                 {
                     try
                     {
                         // Only PupilViewModel items are taken, so other entries in the view are
                         // skipped.
-                        SaveReport(ReportIntensityTableAsExcel(courseViewModel.Pupils.OfType<PupilViewModel>().ToList()));
+                        new ListOfPupilsExcelReport(courseViewModel.Pupils.OfType<PupilViewModel>().ToList()).CreateExcelReport();
                     }
                     catch (Exception ex)
                     {
@@ -50,12 +50,12 @@ namespace Zenmezo.ViewModels
             if (GetSelectedTab() is CourseViewModel courseViewModel)
             {
 
-                if (courseViewModel.SelectedPupil is not null && courseViewModel.SelectedPupils is not null)
+                if (courseViewModel.CurrentPupilViewModel is not null && courseViewModel.SelectedPupils is not null)
                 {
                     try
                     {
-                        // Same export as SavePupils but as a graph instead of a table.
-                        SaveReport(ReportIntensityGraphAsExcel(courseViewModel.Pupils.OfType<PupilViewModel>().ToList()));
+                        // Same pupils as SavePupils, exported as the list of their guardians.
+                        new ListOfGuardiansExcelReport(courseViewModel.Pupils.OfType<PupilViewModel>().ToList()).CreateExcelReport();
                     }
                     catch (Exception ex)
                     {
@@ -69,7 +69,7 @@ namespace Zenmezo.ViewModels
         {
             if (GetSelectedTab() is CourseViewModel courseViewModel)
             {
-                if (courseViewModel.SelectedPupil is null)
+                if (courseViewModel.CurrentPupilViewModel is null)
                     return;
 
                 if (courseViewModel.SelectedPupils is null)
@@ -79,7 +79,7 @@ namespace Zenmezo.ViewModels
                 // dialog is shown.
                 if (courseViewModel.SelectedPupils.Count == 0)
                 {
-                    courseViewModel.SelectedPupil.PrintProfile();
+                    courseViewModel.CurrentPupilViewModel.PrintPupilProfile();
                     return;
                 }
 
@@ -91,12 +91,10 @@ namespace Zenmezo.ViewModels
                 };
 
                 printContext.Window = dlg;
-                printContext.Pupil = courseViewModel.SelectedPupil;
+                printContext.Pupil = courseViewModel.CurrentPupilViewModel;
                 printContext.Engine = new ReportEngine();
 
-                // The dialog lists the items selected in SelectedCourse, not in courseViewModel,
-                // so both must refer to the same course for the list to match.
-                printContext.Window.ItemsToPrint = SelectedCourse.SelectedItems.Cast<object>().ToList();
+                                printContext.Window.ItemsToPrint = courseViewModel.SelectedPupils.Cast<object>().ToList();
                 printContext.Window.Print = printContext.PrintPupilProfile;
                 // The dialog is modal and owned by the main window, so it stays on top and blocks
                 // the main window until closed.
@@ -113,15 +111,15 @@ namespace Zenmezo.ViewModels
             {
                 // When nothing is focused, the first pupil in the view becomes the focus. On an
                 // empty list CurrentItem is null, so SelectedPupil stays null.
-                if (courseViewModel.SelectedPupil is null)
+                if (courseViewModel.CurrentPupilViewModel is null)
                 {
-                    var pupils = courseViewModel.Pupils;
+                    var pupils = courseViewModel.SortedPupils;
                     _ = pupils.MoveCurrentToFirst();
-                    courseViewModel.SelectedPupil = pupils.CurrentItem as PupilViewModel;
+                    courseViewModel.CurrentPupilViewModel = pupils.CurrentItem as PupilViewModel;
                 }
                 // Runs whether or not a pupil was just selected, and may receive null on an empty
                 // list.
-                ReportWords(courseViewModel.SelectedPupil);
+                courseViewModel.CurrentPupilViewModel?.PrintMarksGeneral();
             }
         }
 
@@ -129,18 +127,18 @@ namespace Zenmezo.ViewModels
         {
             if (GetSelectedTab() is CourseViewModel courseViewModel)
             {
-                if (courseViewModel.SelectedPupil is not null && courseViewModel.SelectedPupils is not null)
+                if (courseViewModel.CurrentPupilViewModel is not null && courseViewModel.SelectedPupils is not null)
                 {
                     // The report needs the focused pupil's mark subject, so it is shown only when
                     // marks and a subject exist.
-                    if (courseViewModel.SelectedPupil.CourseMarks is not null)
+                    if (courseViewModel.CurrentPupilViewModel.PupilMarksViewModel is not null)
                     {
-                        if (courseViewModel.SelectedPupil.CourseMarks.MarkSubject != null)
+                        if (courseViewModel.CurrentPupilViewModel.PupilMarksViewModel.SelectedSubject != null)
                         {
                             var reportEngine = new ReportEngine();
                             // The Overview type gives the course overview for that subject.
-                            var report = new MarksSubjectReport(courseViewModel, courseViewModel.SelectedPupil.CourseMarks.MarkSubject, false, ReportTypes.Overview);
-                            reportEngine.ShowReport(report, true);
+                            var report = new MarksSubjectReport(courseViewModel, courseViewModel.CurrentPupilViewModel.PupilMarksViewModel.SelectedSubject, false, ReportTypes.MarksSubjectReport);
+                            reportEngine.Print(report, true);
                         }
                     }
                 }
@@ -151,19 +149,19 @@ namespace Zenmezo.ViewModels
         {
             if (GetSelectedTab() is CourseViewModel courseViewModel)
             {
-                if (courseViewModel.SelectedPupil is not null)
+                if (courseViewModel.CurrentPupilViewModel is not null)
                 {
                     if (courseViewModel.SelectedPupils is not null)
                     {
-                        if (courseViewModel.SelectedPupil.CourseMarks is not null)
+                        if (courseViewModel.CurrentPupilViewModel.PupilMarksViewModel is not null)
                         {
-                            if (courseViewModel.SelectedPupil.CourseMarks.MarkSubject != null)
+                            if (courseViewModel.CurrentPupilViewModel.PupilMarksViewModel.SelectedSubject != null)
                             {
                                 var reportEngine = new ReportEngine();
                                 // The Certificate type renders the same subject report in
                                 // certificate layout.
-                                var report = new MarksSubjectReport(courseViewModel, courseViewModel.SelectedPupil.CourseMarks.MarkSubject, false, ReportTypes.Certificate);
-                                reportEngine.ShowReport(report, true);
+                                var report = new MarksSubjectReport(courseViewModel, courseViewModel.CurrentPupilViewModel.PupilMarksViewModel.SelectedSubject, false, ReportTypes.MarksSubjectCertReport);
+                                reportEngine.Print(report, true);
                             }
                         }
                     }
@@ -177,7 +175,7 @@ namespace Zenmezo.ViewModels
             // A tab that is not a course gives a null Course, and then nothing is printed.
             marksPrinter.Course = GetSelectedTab() as CourseViewModel;
 
-            if (marksPrinter.Course is not null && marksPrinter.Course.SelectedPupil is not null)
+            if (marksPrinter.Course is not null && marksPrinter.Course.CurrentPupilViewModel is not null)
             {
                 if (marksPrinter.Course.SelectedPupils is null)
                     return;
@@ -185,7 +183,7 @@ namespace Zenmezo.ViewModels
                 // With no multi-selection, only the focused pupil's marks are printed directly.
                 if (marksPrinter.Course.SelectedPupils.Count == 0)
                 {
-                    marksPrinter.Course.SelectedPupil.PrintMarks();
+                    marksPrinter.Course.CurrentPupilViewModel.PrintMarksPupil();
                     return;
                 }
 
@@ -197,7 +195,7 @@ namespace Zenmezo.ViewModels
                 marksPrinter.Window = dlg;
                 marksPrinter.Engine = new ReportEngine();
 
-                marksPrinter.Window.ItemsToPrint = SelectedCourse.SelectedItems.Cast<object>().ToList();
+                marksPrinter.Window.ItemsToPrint = marksPrinter.Course.SelectedPupils.Cast<object>().ToList();
                 marksPrinter.Window.Print = marksPrinter.PrintMarks;
                 _ = marksPrinter.Window.ShowDialog();
 
@@ -211,13 +209,13 @@ namespace Zenmezo.ViewModels
 
             if (certificationCardPrinter.Course is not null)
             {
-                if (certificationCardPrinter.Course.SelectedPupil is not null && certificationCardPrinter.Course.SelectedPupils is not null)
+                if (certificationCardPrinter.Course.CurrentPupilViewModel is not null && certificationCardPrinter.Course.SelectedPupils is not null)
                 {
                     // With no multi-selection, only the focused pupil's certification card is
                     // printed and no dialog is opened.
                     if (certificationCardPrinter.Course.SelectedPupils.Count == 0)
                     {
-                        certificationCardPrinter.Course.SelectedPupil.PrintCertificationCard();
+                        certificationCardPrinter.Course.CurrentPupilViewModel.PrintCertificationReportCard();
                         return;
                     }
 
@@ -229,7 +227,7 @@ namespace Zenmezo.ViewModels
                     certificationCardPrinter.Window = dlg;
                     certificationCardPrinter.Engine = new ReportEngine();
 
-                    certificationCardPrinter.Window.ItemsToPrint = SelectedCourse.SelectedItems.Cast<object>().ToList();
+                    certificationCardPrinter.Window.ItemsToPrint = certificationCardPrinter.Course.SelectedPupils.Cast<object>().ToList();
                     certificationCardPrinter.Window.Print = certificationCardPrinter.PrintCertificationCard;
                     _ = certificationCardPrinter.Window.ShowDialog();
 
@@ -237,12 +235,14 @@ namespace Zenmezo.ViewModels
             }
         }
 
+        private IWorkspaceViewModel? GetSelectedTab() => CurrentWorkspaceViewModel;
+
         private bool CanExecuteCourseCommand(IWorkspaceView viewModel)
         {
-            // The selected tab's view wrapper decides whether course commands are enabled. With no
+            // The selected tab's print command decides whether course commands are enabled. With no
             // tab selected they are always disabled.
             return GetSelectedTab() is not null
-                ? GetSelectedTab()!.DataViewWrapper.CanExecute(null)
+                ? GetSelectedTab()!.PrintCommand?.CanExecute(CurrentWorkspaceView) == true
                 : false;
         }
 
@@ -252,7 +252,7 @@ namespace Zenmezo.ViewModels
         private bool CanExecuteCourseToggle(bool parameter)
         {
             return GetSelectedTab() is not null
-                ? GetSelectedTab()!.DataViewWrapper.CanExecute(null)
+                ? GetSelectedTab()!.PrintCommand?.CanExecute(CurrentWorkspaceView) == true
                 : false;
         }
 
@@ -260,7 +260,7 @@ namespace Zenmezo.ViewModels
         {
             if (GetSelectedTab() is not null)
             {
-                GetSelectedTab()!.DataViewWrapper.Execute(null);
+                GetSelectedTab()!.PrintCommand?.Execute(CurrentWorkspaceView);
             }
         }
 
@@ -297,7 +297,7 @@ namespace Zenmezo.ViewModels
         {
             // Info messages can arrive from any thread, so the text is set on the UI dispatcher.
             // BeginInvoke does not wait, and if no dispatcher exists the message is dropped.
-            System.Windows.Application.Current.Dispatcher?.BeginInvoke(new Action(() => InfoMessage = message.MessageText));
+            System.Windows.Application.Current.Dispatcher?.BeginInvoke(new Action(() => InfoMessage = message.Message));
         }
 
         #endregion

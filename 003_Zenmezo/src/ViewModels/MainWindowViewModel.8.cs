@@ -78,6 +78,8 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
         }
     }
 
+    public bool ShowGoToSyncSettingsPageButton { get; set; }
+
     /// <summary>
     /// A new command is built on each read, so bindings that read the property twice get different
     /// instances.

@@ -116,10 +116,6 @@ namespace Zenmezo.ViewModels
 			// UpdateViewModel comes from the Unity container rather than being built here.
 			UpdateViewModel = App.Container.Resolve<UpdateViewModel>();
 
-			// Privileges are set up from the stored profile only after both workers have started,
-			// so those workers can run before privileges are known.
-			Privileges.TryInit(DbRepo.GetProfile());
-
 			ApplySyncSettings();
        
 		}
@@ -157,7 +153,8 @@ namespace Zenmezo.ViewModels
 		{
 			get {
 				courseItems.Clear();
-				foreach (var course in DbRepo.GetCourses())
+				using (var unitOfWork = new UnitOfWork())
+				foreach (var course in unitOfWork.CourseRepository.GetAll())
 					if (!(course is NoCourse) &&
 					!(course is AllCourse))
 					{
@@ -172,10 +169,10 @@ namespace Zenmezo.ViewModels
 		private static void StartDataPreloadWorker()
 		{
 			// This runs on a thread-pool thread with no completion handler, so nothing here waits
-			// for the image download or looks at its result.
+			// for the course list to load or looks at its result.
 			var worker = new BackgroundWorker();
 			worker.DoWork += delegate {
-				Javagger.DownloadAllImages();
+				_ = ZenmezoService.Instance.AllCourses;
 			};
 			worker.RunWorkerAsync();
 		}
@@ -209,7 +206,7 @@ namespace Zenmezo.ViewModels
 			var worker = new BackgroundWorker();
 			// RunLicenseRefresh runs off the UI thread, so the license messages it causes can
 			// arrive on a background thread.
-			worker.DoWork += RunLicenseRefresh;
+			worker.DoWork += CommandActions.Instance.RunLicenseRefresh;
 			worker.RunWorkerAsync();
 		}
 
@@ -264,13 +261,13 @@ namespace Zenmezo.ViewModels
 			// WaitingMessageContext and EndWaitingContext form a pair. The end message clears the
 			// busy flag but still replaces the text.
 			IsBusy = true;
-			BusyMessage = message.Message;
+			BusyMessage = message.StartWaitingMessage;
 		}
 
 		private void OnSecondMessageReceived(EndWaitingContext message)
 		{
 			IsBusy = false;
-			BusyMessage = message.Message;
+			BusyMessage = message.EndWaitingMessage;
 		}
 
 		private void OnPrintReportMessage(PrintReportMessage msg)
@@ -326,7 +323,7 @@ namespace Zenmezo.ViewModels
 				// date the user selected.
 				return weekSchedulerViewModel ?? (weekSchedulerViewModel = new WeekSchedulerViewModel
 				{
-					SelectedDate = DateTime.Today
+					CurrentDay = DateTime.Today
 				});
 			}
 		}

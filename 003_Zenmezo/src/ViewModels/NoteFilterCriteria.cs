@@ -60,7 +60,7 @@ namespace Zenmezo.ViewModels
                 if (_evaluations != value)
                 {
                     _evaluations = value;
-                    OnPropertyChanged(() => Evaluations);
+                    OnPropertyChanged(nameof(Evaluations));
                 }
             }
         }
@@ -73,7 +73,7 @@ namespace Zenmezo.ViewModels
                 if (_tags != value)
                 {
                     _tags = value;
-                    OnPropertyChanged(() => Tags);
+                    OnPropertyChanged(nameof(Tags));
                 }
             }
         }
@@ -90,7 +90,7 @@ namespace Zenmezo.ViewModels
                 }
 
                 _tag = value;
-                OnPropertyChanged(() => Tag);
+                OnPropertyChanged(nameof(Tag));
             }
         }
     }

@@ -7,6 +7,7 @@ using Zenmezo.DataAccess.Entities;
 using Zenmezo.ViewModels.Wrappers;
 using Cyterix.Wpf.Mvvm.ViewModels;
 using Zenmezo.Views;
+using Zenmezo.Extensions;
 
 namespace Zenmezo.ViewModels
 {
@@ -22,7 +23,7 @@ namespace Zenmezo.ViewModels
         #region Věci, co se tahají z modelu pro binding, např ID
 
         /// <summary>
-        /// Exposes the wrapped entity itself, so changes made through it skip VarToCancel and
+        /// Exposes the wrapped entity itself, so changes made through it skip IsModified and
         /// change notification.
         /// </summary>
         public Note Note
@@ -42,9 +43,9 @@ namespace Zenmezo.ViewModels
             {
                 if (Entity.Comment == value)
                     return;
-                // VarToCancel marks pending edits; it is set before the change and cleared only by
+                // IsModified marks pending edits; it is set before the change and cleared only by
                 // a valid Save.
-                VarToCancel = true;
+                IsModified = true;
                 Entity.Comment = value;
                 IsModified = true; RaisePropertyChanged(nameof(Comment));
             }
@@ -57,7 +58,7 @@ namespace Zenmezo.ViewModels
             {
                 if (Entity.Tag == value)
                     return;
-                VarToCancel = true;
+                IsModified = true;
                 Entity.Tag = value;
                 IsModified = true; RaisePropertyChanged(nameof(Tag));
             }
@@ -70,7 +71,7 @@ namespace Zenmezo.ViewModels
             {
                 if (Entity.Evaluation == value)
                     return;
-                VarToCancel = true;
+                IsModified = true;
                 Entity.Evaluation = value;
                 // The integer id is refreshed because the combo binds to CurrentEvaluationItemId;
                 // CurrentEvaluation itself is not raised here.
@@ -99,10 +100,10 @@ namespace Zenmezo.ViewModels
                 
                 if (CurrentEvaluationItemId == value)
                     return;
-                VarToCancel = true;
+                IsModified = true;
                 // Unknown ids leave the stored evaluation unchanged, but the edit is still marked
                 // as pending.
-                var item = Startup.Evaluations.SingleOrDefault(x => x.Id == value);
+                var item = ZenmezoService.Instance.AllEvaluationItems.SingleOrDefault(x => x.Id == value);
                 if (item != null)
                 {
                     Entity.Evaluation = item.Evaluation;
@@ -118,7 +119,7 @@ namespace Zenmezo.ViewModels
         {
             get
             {
-                return Startup.AllPupils;
+                return ZenmezoService.Instance.AllPupils;
             }
         }
 
@@ -126,7 +127,7 @@ namespace Zenmezo.ViewModels
         {
             get
             {
-                return Startup.AllCurses;
+                return ZenmezoService.Instance.AllCourses;
             }
         }
 
@@ -134,7 +135,7 @@ namespace Zenmezo.ViewModels
         {
             get
             {
-                return Startup.AllCoursesToPupils;
+                return ZenmezoService.Instance.AllCoursesToPupils;
             }
         }
 
@@ -144,9 +145,9 @@ namespace Zenmezo.ViewModels
             {
                 // With a set course the list is limited to that course's pupils; otherwise every
                 // pupil is offered.
-                if (CourseId != null && ViewModelHelpers.IsCourseSet(CourseId.Value))
+                if (CourseId != null && CourseId.Value.IsNotEmpty())
                 {
-                    return Startup.GetStudentsOfCourse(CourseId.Value);
+                    return ZenmezoService.Instance.ActivePupilsFromCourse(CourseId.Value);
                 }
                 return AllPupils;
             }
@@ -158,6 +159,7 @@ namespace Zenmezo.ViewModels
             {
                 return Entity.PupilId;
             }
+            set { Entity.PupilId = value; }
         }
         public Guid? CourseId
         {
@@ -165,13 +167,15 @@ namespace Zenmezo.ViewModels
             {
                 return Entity.CourseId;
             }
+            set { Entity.CourseId = value; }
         }
         public Guid? OriginalCourseId
         {
             get
             {
-                return Entity.OriginalCourseIdFromAtt;
+                return Entity.OriginalCourseId;
             }
+            set { Entity.OriginalCourseId = value; }
         }
 
         #endregion
@@ -209,16 +213,16 @@ namespace Zenmezo.ViewModels
         #region Metody
         public override void Save()
         {
-            // An invalid note is not written, and VarToCancel stays true so the edit remains
+            // An invalid note is not written, and IsModified stays true so the edit remains
             // pending.
             if (IsValid)
             {
                 // Each save uses its own unit of work, disposed right after the write.
                 using (var unitOfWork = new UnitOfWork())
                 {
-                    unitOfWork.NoteRepository.SaveNote(Entity);
+                    unitOfWork.NoteRepository.Save(Entity);
                 }
-                VarToCancel = false;
+                IsModified = false;
             }
         }
 

@@ -198,13 +198,13 @@ namespace Zenmezo.ViewModels
             }
         }
         /// <summary>
-        /// The property is true when any course-to-pupil link in the cache has this pupil's course
-        /// id. Because the result depends on the school year, it is refreshed whenever UserSettings
+        /// The property is true when the cached course-to-pupil link of this pupil and the current
+        /// course is archived. Because the result depends on the school year, it is refreshed whenever UserSettings
         /// reports a new CurrentSchoolYear.
         /// </summary>
         public bool IsArchived
         {
-            get { return ZenmezoService.Instance.AllCoursesToPupils.Any(item => item.CourseId == this.Pupil.Course.Id); }
+            get { return ZenmezoService.Instance.AllCoursesToPupils.Any(item => item.PupilId == this.Pupil.Id && item.CourseId == this.CurrentCourseViewModel?.Course.Id && item.IsArchived); }
         }
         public void RaiseIsArchivedChanged()
         {
@@ -242,11 +242,11 @@ namespace Zenmezo.ViewModels
             Logger.Info(MethodBase.GetCurrentMethod().Name);
 
             TaskFilterCriteria tmpTaskFilterCriteria = new TaskFilterCriteria();
-            tmpTaskFilterCriteria.SetSchoolYearFilter(this.CurrentCourseViewModel.SchoolYear.Id);
+            tmpTaskFilterCriteria.SetSchoolYearFilter(this.CurrentCourseViewModel.Course);
 
             ReportEngine reportEngine = new ReportEngine();
             var tmpReport = new PupilProfileReport(this, tmpTaskFilterCriteria, true);
-            reportEngine.ShowReport(tmpReport, true);
+            reportEngine.Print(tmpReport, true);
 
             Logger.Info(MethodBase.GetCurrentMethod().Name);
         }
@@ -259,7 +259,7 @@ namespace Zenmezo.ViewModels
             Logger.Info(MethodBase.GetCurrentMethod().Name);
             ReportEngine reportEngine = new ReportEngine();
             var tmpReport = new MarksGeneralReport(this.CurrentCourseViewModel);
-            reportEngine.ShowReport(tmpReport, true);
+            reportEngine.Print(tmpReport, true);
             Logger.Info(MethodBase.GetCurrentMethod().Name);
         
         }
@@ -268,7 +268,7 @@ namespace Zenmezo.ViewModels
             Logger.Info(MethodBase.GetCurrentMethod().Name);
             ReportEngine reportEngine = new ReportEngine();
             var tmpReport = new MarksCertificationReport(this.CurrentCourseViewModel, period);
-            reportEngine.ShowReport(tmpReport, true);
+            reportEngine.Print(tmpReport, true);
             Logger.Info(MethodBase.GetCurrentMethod().Name);
         }
 
@@ -277,7 +277,7 @@ namespace Zenmezo.ViewModels
             Logger.Info(MethodBase.GetCurrentMethod().Name);
             ReportEngine reportEngine = new ReportEngine();
             var tmpReport = new MarksPupilReport(this.CurrentCourseViewModel, this);
-            reportEngine.ShowReport(tmpReport, true);
+            reportEngine.Print(tmpReport, true);
             Logger.Info(MethodBase.GetCurrentMethod().Name);
         }
 
@@ -286,7 +286,7 @@ namespace Zenmezo.ViewModels
             Logger.Info(MethodBase.GetCurrentMethod().Name);
             var reportEngine = new ReportEngine();
             var tmpReport = new CertificationReportCardReport(CurrentCourseViewModel, this);
-            reportEngine.ShowReport(tmpReport, true);
+            reportEngine.Print(tmpReport, true);
             Logger.Info(MethodBase.GetCurrentMethod().Name);
         }
         #endregion
@@ -309,16 +309,16 @@ namespace Zenmezo.ViewModels
             if (viewModel == null)
                 return;
 
-            viewModel.GetAbsencesOverview?.Execute(null);
+            viewModel.PrintCommand?.Execute(null);
         }
 
         public void PrintAbsencesDetails()
         {
             if (this.AbsencesViewModel != null)
             {
-                if (this.AbsencesViewModel.GetAbsencePrint.CanExecute(null))
+                if (this.AbsencesViewModel.PrintPupilAbsenceDetailsCommand.CanExecute(null))
                 {
-                    this.AbsencesViewModel.GetAbsencePrint?.Execute(null);
+                    this.AbsencesViewModel.PrintPupilAbsenceDetailsCommand?.Execute(null);
                 }
             }
         }
@@ -390,12 +390,12 @@ namespace Zenmezo.ViewModels
         {
             // Single throws unless exactly one item in the cached gender list matches the pupil's
             // gender, including the null case.
-            get { return this.GenderItemList.Single(ce => ce.Name == this.Pupil.Gender); }
+            get { return this.GenderItemList.Single(ce => ce.Gender == this.Pupil.Gender); }
             set
             {
-                if (this.Pupil.Gender == value.Name) return;
+                if (this.Pupil.Gender == value.Gender) return;
                 this.IsModified = true;
-                this.Pupil.Gender = value.Name;
+                this.Pupil.Gender = value.Gender;
                 this.RaisePropertyChanged("Gender");
                 this.RaisePropertyChanged("Picture");
                 Messenger.Default.Send(new PupilContext { Pupil = this });
@@ -407,9 +407,9 @@ namespace Zenmezo.ViewModels
             get
             {
                 if (this.Pupil.Gender == global::Zenmezo.DataAccess.Entities.Gender.Male)
-                    return Localization.OutcomeAttachment.Male;
+                    return Localization.Texts.Male;
                 if (this.Pupil.Gender == global::Zenmezo.DataAccess.Entities.Gender.Female)
-                    return Localization.OutcomeAttachment.Female;
+                    return Localization.Texts.Female;
                 return string.Empty;
             }
         }
@@ -420,7 +420,7 @@ namespace Zenmezo.ViewModels
 
         public ObservableCollection<string> LetterGreetingList
         {
-            get { return PupilViewModel.GenerateLetterGreetingList(this.LastName, this.Name, this.Gender); }
+            get { return Zenmezo.Common.LetterGreetingGenerator.GetLetterGreetings(this.Name, this.LastName, this.Gender); }
         }
 
         /// <summary>
@@ -433,7 +433,7 @@ namespace Zenmezo.ViewModels
             set
             {
                 if (this.Pupil.Contact == null)
-                    this.Pupil.Contact = UnitOfWork.ContactFactory.Create();
+                    this.Pupil.Contact = new Contact();
                 if (object.Equals(this.Pupil.Contact.EMail, value)) return;
                 this.IsModified = true;
                 this.Pupil.Contact.EMail = value;
@@ -447,7 +447,7 @@ namespace Zenmezo.ViewModels
             set
             {
                 if (this.Pupil.Contact == null)
-                    this.Pupil.Contact = UnitOfWork.ContactFactory.Create();
+                    this.Pupil.Contact = new Contact();
                 if (object.Equals(this.Pupil.Contact.ReachableAt, value)) return;
                 this.IsModified = true;
                 this.Pupil.Contact.ReachableAt = value;
@@ -461,7 +461,7 @@ namespace Zenmezo.ViewModels
             set
             {
                 if (this.Pupil.Contact == null)
-                    this.Pupil.Contact = UnitOfWork.ContactFactory.Create();
+                    this.Pupil.Contact = new Contact();
                 if (object.Equals(this.Pupil.Contact.PhoneNumber, value)) return;
                 this.IsModified = true;
                 this.Pupil.Contact.PhoneNumber = value;
@@ -479,7 +479,7 @@ namespace Zenmezo.ViewModels
             set
             {
                 if (this.Pupil.Address == null)
-                    this.Pupil.Address = UnitOfWork.AddressFactory.Create();
+                    this.Pupil.Address = new Address();
                 if (object.Equals(this.Pupil.Address.Street, value)) return;
                 this.IsModified = true;
                 this.Pupil.Address.Street = value;
@@ -493,7 +493,7 @@ namespace Zenmezo.ViewModels
             set
             {
                 if (this.Pupil.Address == null)
-                    this.Pupil.Address = UnitOfWork.AddressFactory.Create();
+                    this.Pupil.Address = new Address();
                 if (object.Equals(this.Pupil.Address.Zip, value)) return;
                 this.IsModified = true;
                 this.Pupil.Address.Zip = value;
@@ -507,7 +507,7 @@ namespace Zenmezo.ViewModels
             set
             {
                 if (this.Pupil.Address == null)
-                    this.Pupil.Address = UnitOfWork.AddressFactory.Create();
+                    this.Pupil.Address = new Address();
                 if (object.Equals(this.Pupil.Address.City, value)) return;
                 this.IsModified = true;
                 this.Pupil.Address.City = value;
@@ -521,7 +521,7 @@ namespace Zenmezo.ViewModels
             set
             {
                 if (this.Pupil.Address == null)
-                    this.Pupil.Address = UnitOfWork.AddressFactory.Create();
+                    this.Pupil.Address = new Address();
                 if (object.Equals(this.Pupil.Address.Country, value)) return;
                 this.IsModified = true;
                 this.Pupil.Address.Country = value;
@@ -630,7 +630,7 @@ namespace Zenmezo.ViewModels
             get
             {
                 if (this.Pupil.Picture != null)
-                    return ImageHelper.ConvertByteArrayToBitmapImage(this.Pupil.Picture);
+                    return (BitmapImage)this.getImageSourceFromByteArray(this.Pupil.Picture);
                 if (this.Gender.HasValue)
                 {
                     if (this.Gender.Value == global::Zenmezo.DataAccess.Entities.Gender.Male)
@@ -646,8 +646,8 @@ namespace Zenmezo.ViewModels
                 return defaultNeutralPicture;
             }
             // Comparing against the getter means that setting the default gender picture counts as
-            // no change. A chosen picture is stored as a byte array produced by ImageHelper with
-            // the arguments 96 and 96.
+            // no change. A chosen picture is stored as the PNG byte array that
+            // convertImageToByteArray produces.
             set
             {
                 if (this.Picture == value)
@@ -656,7 +656,7 @@ namespace Zenmezo.ViewModels
 
                 if (value != null)
                 {
-                    this.Pupil.Picture = ImageHelper.ConvertBitmapSourceToByteArray(value, 96, 96);
+                    this.Pupil.Picture = this.convertImageToByteArray(value);
                 }
                 else
                 {
@@ -730,16 +730,16 @@ namespace Zenmezo.ViewModels
                     List<Guardian> tmpGuardians = null;
                     using (var tmpUnitOfWork = new UnitOfWork())
                     {
-                        tmpGuardians = tmpUnitOfWork.GuardianRepository.AsQueryable().Where(g => g.PupilId == this.Pupil.Id).ToList();
+                        tmpGuardians = tmpUnitOfWork.GuardianRepository.GetAll().Where(g => g.PupilId == this.Pupil.Id).ToList();
                     }
                     if (tmpGuardians.Any() == false)
                     {
                         using (var tmpUnitOfWork = new UnitOfWork())
                         {
-                            Guardian guardian = UnitOfWork.GuardianFactory.Create();
+                            Guardian guardian = new Guardian();
                             guardian.PupilId = this.Pupil.Id;
                             guardian.Comment = string.Empty;
-                            tmpUnitOfWork.GuardianRepository.Create(guardian);
+                            tmpUnitOfWork.GuardianRepository.Save(guardian);
 
                             tmpGuardians.Add(guardian);
                         }
@@ -747,7 +747,7 @@ namespace Zenmezo.ViewModels
                     foreach (var item in tmpGuardians)
                     {
                         GuardianViewModel observableItem = new GuardianViewModel(item, this);
-                        observableItem.PupilFullName = this.FullName;
+                        observableItem.PupilFullname = this.FullName;
                         guardians.Add(observableItem);
                     }
                     // The handler is attached only after the initial items are added, so that
@@ -823,18 +823,24 @@ namespace Zenmezo.ViewModels
         /// </summary>
         private void executeAddNewGuardianCommand()
         {
-            Guardian newGuardian = UnitOfWork.GuardianFactory.Create();
+            Guardian newGuardian = new Guardian();
             newGuardian.PupilId = this.Pupil.Id;
             newGuardian.Comment = string.Empty;
             using (var tmpUnitOfWork = new UnitOfWork())
             {
-                tmpUnitOfWork.GuardianRepository.Create(newGuardian);
+                tmpUnitOfWork.GuardianRepository.Save(newGuardian);
             }
             var tmpGuardian = new GuardianViewModel(newGuardian, this);
-            tmpGuardian.PupilFullName = this.FullName;
+            tmpGuardian.PupilFullname = this.FullName;
             this.Guardians.Add(tmpGuardian);
             this.RaisePropertyChanged("Guardians");
         }
+
+        // Parts of the guardian slots' context-menu headers: prefix, last name, slot suffix.
+        private static readonly string GuardianDisplayFormat = Properties.Resources.Entity_Guardian + " ";
+        private static readonly string GuardianDisplayFormat1 = " (1)";
+        private static readonly string GuardianDisplayFormat2 = " (2)";
+        private static readonly string GuardianDisplayFormat3 = " (3)";
 
         public string ContextMenuGuardian0Header
         {
@@ -842,7 +848,7 @@ namespace Zenmezo.ViewModels
             {
                 if (Guardian0 != null)
                 {
-                    return Globals.UserSettings.GuardianDisplayFormat + Guardian0.LastName + Globals.UserSettings.GuardianDisplayFormat1;
+                    return GuardianDisplayFormat + Guardian0.LastName + GuardianDisplayFormat1;
                 }
                 return string.Empty;
             }
@@ -853,7 +859,7 @@ namespace Zenmezo.ViewModels
             {
                 if (Guardian1 != null)
                 {
-                    return Globals.UserSettings.GuardianDisplayFormat + Guardian1.LastName + Globals.UserSettings.GuardianDisplayFormat2;
+                    return GuardianDisplayFormat + Guardian1.LastName + GuardianDisplayFormat2;
                 }
                 return string.Empty;
             }
@@ -864,7 +870,7 @@ namespace Zenmezo.ViewModels
             {
                 if (Guardian2 != null)
                 {
-                    return Globals.UserSettings.GuardianDisplayFormat + Guardian2.LastName + Globals.UserSettings.GuardianDisplayFormat3;
+                    return GuardianDisplayFormat + Guardian2.LastName + GuardianDisplayFormat3;
                 }
                 return string.Empty;
             }
@@ -1007,7 +1013,7 @@ namespace Zenmezo.ViewModels
             if (absenceViewModel == null)
                 return;
 
-            absenceViewModel.Refresh();
+            absenceViewModel.RefreshAbsences();
         }
 
 
@@ -1069,7 +1075,7 @@ namespace Zenmezo.ViewModels
                             return;
 
                         // Check if there are subjects for the current school year, if not there is no current course set
-                        if (ZenmezoService.Instance.AllSubjects.Any(subject => subject.SchoolYearId == this.CurrentCourseViewModel.SchoolYear.Id) == false)
+                        if (ZenmezoService.Instance.AllSubjects.Any(subject => subject.CourseId == this.CurrentCourseViewModel.Course.Id) == false)
                         {
                             if (MessageBoxResult.Yes ==
                                 DXMessageBox.Show(Application.Current.MainWindow, "Keine Fächer verfügbar. Es wird kein aktueller Kurs gesetzt. Drücken Sie Ja um die Jahreseinstellungen zu öffnen und verfügbare Fächer anzulegen.",
@@ -1109,8 +1115,8 @@ namespace Zenmezo.ViewModels
         
         #region -> GetFullName
         /// <summary>
-        /// Without a count, this returns the plain full name. With a count, the greeting setting
-        /// chooses the prefix; for example, a count of 3 under Hallo gives "3. " followed by the
+        /// Without a count, this returns the plain full name. With a count, the numeration setting
+        /// chooses the prefix; for example, a count of 3 under Point gives "3. " followed by the
         /// full name.
         /// </summary>
         public string GetFullName(int? count = null)
@@ -1118,17 +1124,17 @@ namespace Zenmezo.ViewModels
             if (count == null)
                 return (this.FullName);
 
-            switch (Globals.Instance.Willkommen)
+            switch ((ZenmezoService.NumerationOption)UserSettings.Default.PupilNumeration)
             {
-                case WillkommenAnrede.Standard:
+                case ZenmezoService.NumerationOption.NoNumeration:
                     return (this.FullName);
-                case WillkommenAnrede.Hallo:
+                case ZenmezoService.NumerationOption.Point:
                     return (count.ToString() + ". " + this.FullName);
-                case WillkommenAnrede.Guten_Tag:
+                case ZenmezoService.NumerationOption.Minus:
                     return (count.ToString() + ". " + this.FullName);
-                case WillkommenAnrede.Sehr_geehrten:
+                case ZenmezoService.NumerationOption.Colon:
                     return (count.ToString() + " " + this.FullName);
-                case WillkommenAnrede.Liebe:
+                case ZenmezoService.NumerationOption.Brackets:
                     return ("Herrn/Frau" + count.ToString() + " " + this.FullName);
                 default:
                     return (this.FullName);
@@ -1191,7 +1197,7 @@ namespace Zenmezo.ViewModels
             }
             // The marks view model is saved only if it was ever created. The backing field is read
             // directly so that Save does not build a marks view model just to save nothing.
-            if (this.pupilMarksViewModel != null) this.pupilMarksViewModel.Save();
+            if (this.pupilMarksViewModel != null) this.pupilMarksViewModel.SaveCertificationItems();
         }
 
         public override void RefreshItem()
@@ -1200,7 +1206,7 @@ namespace Zenmezo.ViewModels
             {
                 // If the pupil no longer exists in the database, Entity becomes null, and later
                 // reads through Pupil will fail.
-                this.Entity = tmpUnitOfWork.PupilRepository.AsQueryable().FirstOrDefault(item => item.Id == this.Entity.Id);
+                this.Entity = tmpUnitOfWork.PupilRepository.Get(this.Entity.Id);
             }
         }
 
@@ -1325,18 +1331,18 @@ namespace Zenmezo.ViewModels
                 }
 
                 // check against current schoolyear
-                Guid? schoolYear = null;
+                Course schoolYear = null;
                 if (this.CurrentCourseViewModel != null)
                 {
-                    if (this.CurrentCourseViewModel.SchoolYear != null)
+                    if (this.CurrentCourseViewModel.Course != null)
                     {
-                        schoolYear = this.CurrentCourseViewModel.SchoolYear.Id;
+                        schoolYear = this.CurrentCourseViewModel.Course;
                     }
                 }
 
                 TaskFilterCriteria crit =
                     new TaskFilterCriteria(UserSettings.Default.PupilTaskFilterCriteria);
-                crit.SetPupilFilter(pupilId);
+                crit.PupilId = pupilId;
                 crit.SetSchoolYearFilter(schoolYear);
                 return crit;
             }
@@ -1376,18 +1382,18 @@ namespace Zenmezo.ViewModels
                 }
 
                 // check against current schoolyear
-                Guid? schoolYear = null;
+                Course schoolYear = null;
                 if (this.CurrentCourseViewModel != null)
                 {
-                    if (this.CurrentCourseViewModel.SchoolYear != null)
+                    if (this.CurrentCourseViewModel.Course != null)
                     {
-                        schoolYear = this.CurrentCourseViewModel.SchoolYear.Id;
+                        schoolYear = this.CurrentCourseViewModel.Course;
                     }
                 }
 
                 NoteFilterCriteria crit =
                     new NoteFilterCriteria(UserSettings.Default.PupilNoteFilterCriteria);
-                crit.SetPupilFilter(pupilId);
+                crit.PupilId = pupilId;
                 crit.SetSchoolYearFilter(schoolYear);
                 return crit;
             }
@@ -1494,7 +1500,7 @@ namespace Zenmezo.ViewModels
         public void SetSchoolYearFilterForTasks()
         {
             TaskFilterCriteria tmpCriteria = new TaskFilterCriteria();
-            tmpCriteria.SetSchoolYearFilter(this.CurrentCourseViewModel.SchoolYear);
+            tmpCriteria.SetSchoolYearFilter(this.CurrentCourseViewModel.Course);
             this.TaskFilterCriteria = tmpCriteria;
             this.ApplyTaskFilter();
         }
@@ -1534,7 +1540,7 @@ namespace Zenmezo.ViewModels
         public void SetSchoolYearFilterForNotes()
         {
             NoteFilterCriteria crit = new NoteFilterCriteria();
-            crit.SetSchoolYearFilter(this.CurrentCourseViewModel.SchoolYear);
+            crit.SetSchoolYearFilter(this.CurrentCourseViewModel.Course);
             this.NoteFilterCriteria = crit;
         }
 
@@ -1718,7 +1724,7 @@ namespace Zenmezo.ViewModels
         {
             var absenceViewModel = this.AbsencesViewModel;
             if (absenceViewModel != null)
-                absenceViewModel.UnregisterAbsenceMessages();
+                absenceViewModel.UnregisterEvents();
             this.AbsencesViewModel = null;
         }
         #endregion

@@ -1,4 +1,5 @@
 using DevExpress.Mvvm.Native;
+using Zenmezo.Extensions;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.Services;
@@ -63,10 +64,10 @@ namespace Zenmezo.ViewModels
             }
         }
 
-        public List<CourseToPupil> AllCoursesToPupils => ApplicationService.Instance.DbService.CourseToPupilList;
+        public List<CourseToPupil> AllCoursesToPupils => ZenmezoService.Instance.AllCoursesToPupils;
 
         public ObservableCollection<Pupil> AllPupils =>
-            _allPupils ?? (_allPupils = new ObservableCollection<Pupil>(ApplicationService.Instance.DbService.PupilList));
+            _allPupils ?? (_allPupils = new ObservableCollection<Pupil>(ZenmezoService.Instance.AllPupils));
 
         public ObservableCollection<Pupil> Pupils
         {
@@ -80,7 +81,7 @@ namespace Zenmezo.ViewModels
                 // A new collection is built on every read, so bindings get a fresh list and
                 // changes to it are not kept.
                 return new ObservableCollection<Pupil>(
-                    ApplicationService.Instance.DbService.GetPupilsOfCourse(Course.Id)
+                    ZenmezoService.Instance.PupilsFromCourse(Course)
                 );
             }
         }
@@ -110,7 +111,7 @@ namespace Zenmezo.ViewModels
             {
                 return _allCourses ??
                        (_allCourses =
-                           new ObservableCollection<Course>(ApplicationService.Instance.DbService.CourseList));
+                           new ObservableCollection<Course>(ZenmezoService.Instance.AllCourses));
             }
         }
 
@@ -199,7 +200,7 @@ namespace Zenmezo.ViewModels
             {
                 using (UnitOfWork unitOfWork = new UnitOfWork())
                 {
-                    IGenericDbService<Task> repository = unitOfWork.CreateTaskRepository();
+                    var repository = unitOfWork.TaskRepository;
                     repository.Save(Entity);
                 }
 
@@ -213,7 +214,7 @@ namespace Zenmezo.ViewModels
         {
             using (UnitOfWork unitOfWork = new UnitOfWork())
             {
-                IGenericDbService<Task> repository = unitOfWork.CreateTaskRepository();
+                var repository = unitOfWork.TaskRepository;
                 // Entity becomes null if the task is no longer stored, so the Entity-backed
                 // properties will fail afterwards.
                 Entity = repository.GetAll().FirstOrDefault(x => x.Id == Task.Id);

@@ -192,86 +192,86 @@ namespace Zenmezo.ViewModels
 
         public string EMail
         {
-            get { return Entity.CommunicationOther != null ? Entity.CommunicationOther.Email.Trim() : String.Empty; }
+            get { return Entity.Contact.EMail != null ? Entity.Contact.EMail.Trim() : String.Empty; }
             set
             {
-                // Creating the CommunicationOther before the comparison means even a no-op
-                // assignment leaves a new empty communication record attached to the entity.
-                if (Entity.CommunicationOther == null)
+                // Creating the Contact before the comparison means even a no-op
+                // assignment leaves a new empty contact attached to the entity.
+                if (Entity.Contact == null)
                 {
-                    Entity.CommunicationOther = new CommunicationOther();
+                    Entity.Contact = new Contact();
                 }
 
                 // The getter returns the trimmed value but this compares against the untrimmed
                 // stored value, so writing back a displayed value that was trimmed counts as a
                 // change.
-                if (Entity.CommunicationOther.Email == value)
+                if (Entity.Contact.EMail == value)
                     return;
 
                 IsModified = true;
-                Entity.CommunicationOther.Email = value;
+                Entity.Contact.EMail = value;
                 RaisePropertyChanged(() => EMail);
             }
         }
 
         public DateTime? DateOfBirth
         {
-            get { return Entity.Birthdate; }
+            get { return Entity.DateOfBirth; }
         }
 
         public string ReachableAt
         {
-            get { return Entity.CommunicationOther != null ? Entity.CommunicationOther.Reachable.Trim() : String.Empty; }
+            get { return Entity.Contact.ReachableAt != null ? Entity.Contact.ReachableAt.Trim() : String.Empty; }
             set
             {
-                if (Entity.CommunicationOther == null)
+                if (Entity.Contact == null)
                 {
-                    Entity.CommunicationOther = new CommunicationOther();
+                    Entity.Contact = new Contact();
                 }
 
-                if (Entity.CommunicationOther.Reachable == value)
+                if (Entity.Contact.ReachableAt == value)
                     return;
 
                 IsModified = true;
-                Entity.CommunicationOther.Reachable = value;
+                Entity.Contact.ReachableAt = value;
                 RaisePropertyChanged(() => ReachableAt);
             }
         }
 
         public string Phone
         {
-            get { return Entity.CommunicationOther != null ? Entity.CommunicationOther.Phone.Trim() : String.Empty; }
+            get { return Entity.Contact.PhoneNumber != null ? Entity.Contact.PhoneNumber.Trim() : String.Empty; }
             set
             {
-                if (Entity.CommunicationOther == null)
+                if (Entity.Contact == null)
                 {
-                    Entity.CommunicationOther = new CommunicationOther();
+                    Entity.Contact = new Contact();
                 }
 
-                if (Entity.CommunicationOther.Phone == value)
+                if (Entity.Contact.PhoneNumber == value)
                     return;
 
                 IsModified = true;
-                Entity.CommunicationOther.Phone = value;
+                Entity.Contact.PhoneNumber = value;
                 RaisePropertyChanged(() => Phone);
             }
         }
 
         public string PhoneTwo
         {
-            get { return Entity.CommunicationOther != null ? Entity.CommunicationOther.PhoneTwo.Trim() : String.Empty; }
+            get { return Entity.Contact.PhoneNumberTwo != null ? Entity.Contact.PhoneNumberTwo.Trim() : String.Empty; }
             set
             {
-                if (Entity.CommunicationOther == null)
+                if (Entity.Contact == null)
                 {
-                    Entity.CommunicationOther = new CommunicationOther();
+                    Entity.Contact = new Contact();
                 }
 
-                if (Entity.CommunicationOther.PhoneTwo == value)
+                if (Entity.Contact.PhoneNumberTwo == value)
                     return;
 
                 IsModified = true;
-                Entity.CommunicationOther.PhoneTwo = value;
+                Entity.Contact.PhoneNumberTwo = value;
                 RaisePropertyChanged(() => PhoneTwo);
             }
         }
@@ -312,7 +312,7 @@ namespace Zenmezo.ViewModels
             {
                 // Built anew on every read from the current names; gender is passed as null, so
                 // the greetings do not depend on it.
-                return Service.GetLetterGreetings(Entity.Name, Entity.Name, default(Gender?));
+                return Zenmezo.Common.LetterGreetingGenerator.GetLetterGreetings(Entity.Name, Entity.Name, default(Gender?));
             }
         }
 
@@ -326,11 +326,11 @@ namespace Zenmezo.ViewModels
             // Writes only when the base reports pending edits; the unit of work is disposed right
             // after Update, and the dirty flag is cleared only if Update returned without
             // throwing.
-            if (IsEditing)
+            if (IsModified)
             {
                 using (UnitOfWork uow = new UnitOfWork())
                 {
-                    uow.Teachers.Update(Entity);
+                    uow.TeacherRepository.Update(Entity);
                 }
                 IsModified = false;
             }
@@ -344,7 +344,7 @@ namespace Zenmezo.ViewModels
                 // this Id exists, entity becomes null and every entity-backed property will then
                 // throw. No PropertyChanged is raised here, so bound views keep showing old values
                 // until refreshed some other way.
-                Entity = uow.Teachers.GetAll().Where(f => f.Id == Entity.Id).FirstOrDefault();
+                Entity = uow.TeacherRepository.GetAll().Where(f => f.Id == Entity.Id).FirstOrDefault();
             }
         }
     }

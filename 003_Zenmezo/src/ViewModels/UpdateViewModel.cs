@@ -38,8 +38,8 @@ namespace Zenmezo.ViewModels
         private static readonly object SyncLock = new Object();
         public ICommand InstallUpdateCommand => _installUpdateCommand ?? (_installUpdateCommand = new DelegateCommand(() =>
         {
-            var result = DXMessageBox.Show(string.Format(MainWindow.FormatUpdateWillBeInstalledMessage(),
-                Constants.AppName, UpdateInfo.Version.ToString(3), Environment.NewLine), MainWindow.GetInstallUpdatesTitle(),
+            var result = DXMessageBox.Show(string.Format(Constants.FormatUpdateWillBeInstalledMessage,
+                Constants.AppName, UpdateInfo.Version.ToString(3), Environment.NewLine), Constants.InstallUpdatesTitle,
                 MessageBoxButton.OKCancel, MessageBoxImage.Question);
 
             if (result != MessageBoxResult.OK)
@@ -49,13 +49,13 @@ namespace Zenmezo.ViewModels
 
             // The package path is tested on local disk; if it is absent the installer is taken as
             // still downloading.
-            if (System.IO.File.Exists(UpdateInfo.FullPackageUrl))
+            if (System.IO.File.Exists(UpdateInfo.LocalFilePath))
             {
-                _updateLauncher.LaunchInstaller(UpdateInfo.FullPackageUrl);
+                _updateLauncher.StartUpdateProcess(UpdateInfo.LocalFilePath);
             }
             else
             {
-                var messageBoxResult = DXMessageBox.Show(string.Format(Localization.FormatUpdateDownloadDialogMessageFormat, Environment.NewLine, Constants.AppName));
+                var messageBoxResult = DXMessageBox.Show(string.Format(Constants.FormatUpdateDownloadDialogMessageFormat, Environment.NewLine, Constants.AppName));
                 // Checking again lets the download continue or finish; the busy flag keeps this
                 // from overlapping a running check.
                 CheckForUpdates();
@@ -67,8 +67,8 @@ namespace Zenmezo.ViewModels
         public ICommand CheckForUpdateCommand => _checkForUpdateCommand ?? (_checkForUpdateCommand = new DelegateCommand(() =>
         {
             // The up-to-date message is shown before the check runs, not after its result.
-            var result = DXMessageBox.Show(string.Format(MainWindow.FormatAppUpToDateMessage(), Constants.AppName, Environment.NewLine),
-                MainWindow.GetNoUpdatesAvailableTitle(), MessageBoxButton.OK, MessageBoxImage.Information);
+            var result = DXMessageBox.Show(string.Format(Constants.FormatAppUpToDateMessage, Constants.AppName, Environment.NewLine),
+                Constants.NoUpdatesAvailableTitle, MessageBoxButton.OK, MessageBoxImage.Information);
 
             if (!_isCheckingForUpdates)
             {
@@ -106,7 +106,7 @@ namespace Zenmezo.ViewModels
             try
             {
                 Log.Info("Checking for updates");
-                await _updateManager.CheckForUpdateAsync();
+                await _updateManager.CheckForUpdates();
             }
             finally
             {

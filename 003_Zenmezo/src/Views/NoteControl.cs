@@ -49,10 +49,10 @@ namespace Zenmezo.Views
             DependencyProperty.Register(nameof(AllCoursesToPupils), typeof(List<CourseToPupil>), typeof(NoteControl), new PropertyMetadata(null));
 
         public static readonly DependencyProperty AllNoteTagsProperty =
-            DependencyProperty.Register(nameof(AllNoteTags), typeof(List<string>), typeof(NoteControl), new PropertyMetadata(CacheManager.GetCachedNoteTags()));
+            DependencyProperty.Register(nameof(AllNoteTags), typeof(List<string>), typeof(NoteControl), new PropertyMetadata(ZenmezoService.Instance.AllNoteTags));
 
         public static readonly DependencyProperty AllEvaluationItemsProperty =
-            DependencyProperty.Register(nameof(AllEvaluationItems), typeof(List<EvaluationItem>), typeof(NoteControl), new PropertyMetadata(CacheManager.GetCachedEvaluationItems()));
+            DependencyProperty.Register(nameof(AllEvaluationItems), typeof(List<EvaluationItem>), typeof(NoteControl), new PropertyMetadata(ZenmezoService.Instance.AllEvaluationItems));
 
         public static readonly DependencyProperty ShowNewItemRowProperty =
             DependencyProperty.Register(nameof(ShowNewItemRow), typeof(bool), typeof(NoteControl), new UIPropertyMetadata(default(bool), OnShowNewItemRowChanged));
@@ -77,14 +77,14 @@ namespace Zenmezo.Views
             Messenger.Default.Register<PanelState>(this, n =>
                                                          {
                                                              // Several NoteControls can be alive at once. Only a
-                                                             // message whose GlobalFilter matches this control's
+                                                             // message whose InGeneral matches this control's
                                                              // ShowPupilAndCourse may move this grid.
-                                                             if (n.GlobalFilter != ShowPupilAndCourse)
+                                                             if (n.InGeneral != ShowPupilAndCourse)
                                                              {
                                                                  return;
                                                              }
 
-                                                             if (n.FilterPanelVisibility)
+                                                             if (n.ShowPanel)
                                                              {
                                                                  NotesGrid.SetValue(Grid.RowSpanProperty, 1);
                                                              }
@@ -96,7 +96,7 @@ namespace Zenmezo.Views
 
             // The cache holds the tag list, so after a tag change the bound list is read again
             // from it rather than edited in place.
-            Messenger.Default.Register<ZenmezoServíceNoteTagsChanged>(this, n => AllNoteTags = CacheManager.GetCachedNoteTags());
+            Messenger.Default.Register<ZenmezoServíceNoteTagsChanged>(this, n => AllNoteTags = ZenmezoService.Instance.AllNoteTags);
         }
 
         #region Filter
@@ -116,40 +116,35 @@ namespace Zenmezo.Views
             var result = new List<NoteViewModel>();
             if (noteFilterCriteria != null)
             {
-                // PositiveVoted is matched against two resource values. If it matches neither,
-                // both flags stay false and the vote does not narrow the result.
-                var onlyPositiveVoted = (noteFilterCriteria.PositiveVoted == noteControl.Resources["BoolNullable_BoolPositive_KeyName"]);
-                var onlyNegativeVoted = (noteFilterCriteria.PositiveVoted == noteControl.Resources["BoolNullable_BoolNegative_KeyName"]);
-                noteControl.AllCourses = CacheManager.GetCachedCourses();
-                noteControl.AllPupils = CacheManager.GetCachedPupils();
-                noteControl.AllCoursesToPupils = CacheManager.GetCachedCoursesToPupils();
+                noteControl.AllCourses = ZenmezoService.Instance.AllCourses;
+                noteControl.AllPupils = ZenmezoService.Instance.AllPupils;
+                noteControl.AllCoursesToPupils = ZenmezoService.Instance.AllCoursesToPupils;
 
                 using (var unitOfWork = new UnitOfWork())
                 {
-                    var notesList = unitOfWork.NotesRepository
-                                              .GetFilteredNotes(noteFilterCriteria.CourseId,
-                                                                noteFilterCriteria.PupilId,
-                                                                noteFilterCriteria.EvaluationId,
-                                                                noteFilterCriteria.TagsCondition,
-                                                                noteFilterCriteria.Tags,
-                                                                noteFilterCriteria.FromDate,
-                                                                noteFilterCriteria.ToDate,
-                                                                noteFilterCriteria.PriorityId,
-                                                                onlyPositiveVoted,
-                                                                onlyNegativeVoted);
+                    // For a pupil, notes without a course are found along with the course's notes.
+                    var notesList = unitOfWork.NoteRepository
+                                              .LoadNotes(noteFilterCriteria.PupilId,
+                                                         noteFilterCriteria.CourseId,
+                                                         noteFilterCriteria.PupilId.HasValue,
+                                                         noteFilterCriteria.FromDate,
+                                                         noteFilterCriteria.ToDate,
+                                                         noteFilterCriteria.Evaluations,
+                                                         noteFilterCriteria.Tags,
+                                                         false);
 
                     //Initialice empty grade field with MINUS
                     foreach (var note in notesList)
                     {
                         // A missing grade is shown as Minus. This also changes the loaded entity
                         // before it is mapped to a view model.
-                        if (note.GradeId == null)
+                        if (note.Evaluation == null)
                         {
-                            note.GradeId = Evaluation.Minus;
+                            note.Evaluation = Evaluation.LightRed;
                         }
                     }
 
-                    result = notesList.Select(n => n.ToNoteViewModel()).ToList();
+                    result = notesList.Select(n => new NoteViewModel(n)).ToList();
                 }
             }
 
@@ -172,11 +167,9 @@ namespace Zenmezo.Views
 
         private bool HideFilterPanel(NoteFilterCriteria noteFilterCriteria)
         {
-            // && binds tighter than ||. The panel is hidden for a NoteViewModel context or any
-            // TagsCondition, or when course, pupil or tags are set and no priority is set.
-            return (DataContext is NoteViewModel || noteFilterCriteria.TagsCondition.HasValue ||
-                    (noteFilterCriteria.CourseId.HasValue || noteFilterCriteria.PupilId.HasValue || noteFilterCriteria.Tags.Count != 0) &&
-                    noteFilterCriteria.PriorityId == null);
+            // The panel is hidden for a NoteViewModel context, or when course, pupil or tags are set.
+            return (DataContext is NoteViewModel ||
+                    (noteFilterCriteria.CourseId.HasValue || noteFilterCriteria.PupilId.HasValue || noteFilterCriteria.Tags.Count != 0));
         }
 
         public bool ShowPupilAndCourse
@@ -301,7 +294,7 @@ namespace Zenmezo.Views
                     {
                         foreach (var item in removedNoteViewModels)
                         {
-                            unitOfWork.NotesRepository.DeleteNote(item.Note);
+                            unitOfWork.NoteRepository.Delete(item.Note);
                         }
                     }
                 }
@@ -409,7 +402,7 @@ namespace Zenmezo.Views
                 var textBox = e.OriginalSource as TextBox;
                 if (textBox != null)
                 {
-                    var nbcontrol = textBox.FindVisualParent<NoteBox>();
+                    var nbcontrol = DevExpress.Xpf.Core.Native.LayoutHelper.FindParentObject<NoteBox>(textBox);
                     if (nbcontrol == null) return;
                     nbcontrol.VerifyEnterKey(sender, e);
                     return;
@@ -448,11 +441,11 @@ namespace Zenmezo.Views
                 {
                     if (e.IsGetData)
                     {
-                        if (noteViewModel.Tags != null)
+                        if (noteViewModel.Tag != null)
                         {
                             // Tags are held as one ", "-separated string, for example "a, b"
                             // becomes ["a", "b"], and empty entries are dropped.
-                            e.Value = noteViewModel.Tags.Split(new[] { ", " }, StringSplitOptions.RemoveEmptyEntries);
+                            e.Value = noteViewModel.Tag.Split(new[] { ", " }, StringSplitOptions.RemoveEmptyEntries);
                         }
                     }
                     if (e.IsSetData)
@@ -470,7 +463,7 @@ namespace Zenmezo.Views
                             strTags = string.Join(", ", objectList);
                         }
 
-                        noteViewModel.Tags = strTags;
+                        noteViewModel.Tag = strTags;
                     }
                 }
             }
@@ -508,8 +501,8 @@ namespace Zenmezo.Views
                 var value1Guid = (e.Value1 == null ? Guids.OneMinus : (Guid) e.Value1);
                 var value2Guid = (e.Value2 == null ? Guids.OneMinus : (Guid) e.Value2);
 
-                var pupil1 = CacheManager.GetCachedPupils().FirstOrDefault(p => p.PupilId == value1Guid);
-                var pupil2 = CacheManager.GetCachedPupils().FirstOrDefault(p => p.PupilId == value2Guid);
+                var pupil1 = ZenmezoService.Instance.AllPupils.FirstOrDefault(p => p.Id == value1Guid);
+                var pupil2 = ZenmezoService.Instance.AllPupils.FirstOrDefault(p => p.Id == value2Guid);
 
                 // Rows without a known pupil sort after rows with one. Two unknown pupils count as
                 // equal.
@@ -576,14 +569,11 @@ namespace Zenmezo.Views
 
         private void NotesTableView_OnInitNewRow(object sender, InitNewRowEventArgs e)
         {
-            // A new row starts with today's date. For a pupil it also gets that pupil and the
-            // evaluation items of the pupil's course.
-            NotesGrid.SetCellValue(e.RowHandle, "Day", DateTime.Now);
+            // A new row starts with today's date. For a pupil it also gets that pupil.
+            NotesGrid.SetCellValue(e.RowHandle, "Date", DateTime.Now);
             var vm = DataContext as PupilViewModel;
             if (vm == null) return;
-            NotesGrid.SetCellValue(e.RowHandle, "Evaluation", vm.ToCourseToPupil()
-                                                                .MapToCourse().ToCourseViewModel().ConvertToEvaluationItems());
-            NotesGrid.SetCellValue(e.RowHandle, "CoursePupil", vm.Pupil.PupilId);
+            NotesGrid.SetCellValue(e.RowHandle, "PupilId", vm.Pupil.Id);
         }
 
         private void NotesGridControl_OnCurrentItemChanged(object sender, CurrentItemChangedEventArgs e)
@@ -626,8 +616,8 @@ namespace Zenmezo.Views
                 var pupilViewModel = this.DataContext as PupilViewModel;
                 if (pupilViewModel != null)
                 {
-                    pupilViewModel.NotesObservableCollection = dataSource;
-                    pupilViewModel.CurrentNoteViewModel = currentNoteViewModel;
+                    pupilViewModel.CurrentNotes = dataSource;
+                    pupilViewModel.SelectedNote = currentNoteViewModel;
                 }
             }
         }

@@ -720,7 +720,7 @@ namespace Zenmezo.Dialogs.Options
         {
             using (UnitOfWork unitOfWork = new UnitOfWork())
             {
-                var courseSubjects = unitOfWork.Subjects.WhereCourse(this.CurrentCourse);
+                var courseSubjects = unitOfWork.SubjectRepository.WhereCourse(this.CurrentCourse);
 
                 var subjectsSorted = courseSubjects
                     .OrderBy(s => s.Position)
@@ -739,7 +739,7 @@ namespace Zenmezo.Dialogs.Options
 
                 // The null subject argument loads area groups for the whole course, not for one
                 // subject.
-                var areaGroups = unitOfWork.AreaGroups.WhereSubject(null, CurrentCourse);
+                var areaGroups = unitOfWork.AreaGroupRepository.WhereSubject(null, CurrentCourse);
 
                 var areaGroupViewModels = areaGroups.Select(AreaGroupItemViewModel.CreateInstance).ToList();
 
@@ -747,7 +747,7 @@ namespace Zenmezo.Dialogs.Options
                     areaGroupViewModel.AssignedSubject = courseSubjects.FirstOrDefault(s => s.Id == areaGroupViewModel.AssignedSubjectId);
 
                 this.allAreaGroupItemViewModels = new ObservableCollection<AreaGroupItemViewModel>(areaGroupViewModels);
-                var subjectAreas = unitOfWork.SubjectAreas.WhereActiveSubjects(null, CurrentCourse);
+                var subjectAreas = unitOfWork.SubjectAreaRepository.WhereActiveSubjects(null, CurrentCourse);
 
                 var subjectAreaViewModels =
                     subjectAreas.Select(SubjectAreaItemViewModel.CreateInstance).ToList();
@@ -772,12 +772,12 @@ namespace Zenmezo.Dialogs.Options
                 this.markSystemConfig = null;
                 if (this.CurrentCourse != null)
                 {
-                    if (unitOfWork.MarkSystemConfigs.Any())
+                    if (unitOfWork.MarkSystemConfigRepository.Any())
                     {
                         if (CurrentCourse.MarkSystemConfigId != null && CurrentCourse.MarkSystemConfigId.HasValue)
                         {
                             if (CurrentCourse.MarkSystemConfigId != null && CurrentCourse.MarkSystemConfigId.HasValue)
-                                this.markSystemConfig = unitOfWork.MarkSystemConfigs.FirstOrDefault(t => t.Id == CurrentCourse.MarkSystemConfigId.Value);
+                                this.markSystemConfig = unitOfWork.MarkSystemConfigRepository.FirstOrDefault(t => t.Id == CurrentCourse.MarkSystemConfigId.Value);
                         }
 
                         // If the course has no mark system config, or it is not found, the 1 to 6
@@ -785,7 +785,7 @@ namespace Zenmezo.Dialogs.Options
                         // saved.
                         if (this.markSystemConfig == null)
                         {
-                            this.markSystemConfig = unitOfWork.MarkSystemConfigs.FirstOrDefault(t => t.MarkSystemTypeId == MarkSystemTypeIds.Mark_1_6);
+                            this.markSystemConfig = unitOfWork.MarkSystemConfigRepository.FirstOrDefault(t => t.MarkSystemTypeId == MarkSystemTypeIds.Mark_1_6);
                             this.IsDirty = true;
                         }
 
@@ -793,7 +793,7 @@ namespace Zenmezo.Dialogs.Options
                         // config. If no config exists at all, currentMarkSystem keeps its previous
                         // value.
                         this.currentMarkSystem =
-                            this.MarkSystems.FirstOrDefault(t => t.TypeId == this.markSystemConfig.MarkSystemTypeId);
+                            this.MarkSystems.FirstOrDefault(t => t.MarkSystemTypeId == this.markSystemConfig.MarkSystemTypeId);
                     }
                 }
             }
@@ -816,22 +816,22 @@ namespace Zenmezo.Dialogs.Options
         /// </summary>
         private bool CanAddItems() => this.CurrentCourse != null
                                       && this.currentMarkSystem != null
-                                      && this.currentMarkSystem.TypeId !=
+                                      && this.currentMarkSystem.MarkSystemTypeId !=
                                       MarkSystemTypeIds.NotDefined;
 
         private bool CanDeleteItems() => this.CurrentCourse != null
                                          && this.currentMarkSystem != null
-                                         && this.currentMarkSystem.TypeId !=
+                                         && this.currentMarkSystem.MarkSystemTypeId !=
                                          MarkSystemTypeIds.NotDefined;
 
         private bool CanEditMarkSystemConfig() => this.CurrentCourse != null
                                                   && this.currentMarkSystem != null
-                                                  && this.currentMarkSystem.TypeId !=
+                                                  && this.currentMarkSystem.MarkSystemTypeId !=
                                                   MarkSystemTypeIds.NotDefined;
 
         private bool CanDeleteSubjectArea(TableView tableView) => this.CurrentCourse != null
                                                           && this.currentMarkSystem != null
-                                                          && this.currentMarkSystem.TypeId !=
+                                                          && this.currentMarkSystem.MarkSystemTypeId !=
                                                           MarkSystemTypeIds.NotDefined;
 
         public void AddNewAreaGroup(string newAreaGroupName)

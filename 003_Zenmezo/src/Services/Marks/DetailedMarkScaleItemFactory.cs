@@ -49,7 +49,7 @@ namespace Zenmezo.Services.Marks
                 var isFirstItem = i == 1;
 
                 var baseItem = baseItems[i];
-                double baseValue = baseItem.Mark.MarkValue;
+                double baseValue = baseItem.Mark.Value;
                 var markScoreToDisplay = 1;
                 // Offsets step by 2 from -number to +number. With number 4 that gives -4, -2, 0,
                 // 2, 4; with an odd number, 0 is never reached.
@@ -103,7 +103,7 @@ namespace Zenmezo.Services.Marks
                     var percentage = MarkScoreService.ApplyScoreChangeOnNonBaseItemAndRecomputePercentages(baseItems, i,
                         markScoreToDisplay);
 
-                    var isTheBaseItem = newValueToGenerate == baseItem.Mark.MarkValue;
+                    var isTheBaseItem = newValueToGenerate == baseItem.Mark.Value;
 
                     var detailedMarkScaleItem = _markScaleItemFactory.CreateNewMarkScaleItem(newValueToGenerate, displayValue,
                         percentage, isTheBaseItem);

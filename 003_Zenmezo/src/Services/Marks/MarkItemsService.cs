@@ -49,7 +49,7 @@ namespace Zenmezo.Services.Marks
             }
 
             List<MarkScaleItemViewModel> detailedItems;
-            if (MarkScaleOutputItem.IsTrendOutput)
+            if (MarkScaleOutputItem.IsTrend)
             {
                 detailedItems = _trendMarkScaleItemFactory.GetTrendItemsFromBaseItems(baseItems);
                 return new MarkItems(baseItems, detailedItems, TrendMarkScaleResultsEnabled);
@@ -63,12 +63,12 @@ namespace Zenmezo.Services.Marks
         {
             // The first parameter receives the scale template flag from its caller. Base rows are
             // regenerated when that flag or the type changes, or when none exist yet.
-            if (outputTemplateChanged || typeChanged || MarkItems?.BaseItems is null)
+            if (outputTemplateChanged || typeChanged || MarkItems?.Base is null)
             {
                 return _baseMarkScaleListGenerator.GetBaseItemsList();
             }
 
-            return MarkItems.BaseItems;
+            return MarkItems.Base;
         }
 
         /// <summary>
@@ -79,18 +79,18 @@ namespace Zenmezo.Services.Marks
         {
             if (MarkScaleOutputItem.Height == 1)
             {
-                return new MarkItems(MarkItems.BaseItems);
+                return new MarkItems(MarkItems.Base);
             }
 
             List<MarkScaleItemViewModel> detailedItems;
-            if (MarkScaleOutputItem.IsTrendOutput)
+            if (MarkScaleOutputItem.IsTrend)
             {
-                detailedItems = _trendMarkScaleItemFactory.GetTrendItemsFromBaseItems(MarkItems.BaseItems);
-                return new MarkItems(MarkItems.BaseItems, detailedItems, TrendMarkScaleResultsEnabled);
+                detailedItems = _trendMarkScaleItemFactory.GetTrendItemsFromBaseItems(MarkItems.Base);
+                return new MarkItems(MarkItems.Base, detailedItems, TrendMarkScaleResultsEnabled);
             }
 
-            detailedItems = _detailedMarkScaleItemFactory.GetDetailedItemsFromBaseItems(MarkItems.BaseItems);
-            return new MarkItems(MarkItems.BaseItems, detailedItems, TrendMarkScaleResultsEnabled);
+            detailedItems = _detailedMarkScaleItemFactory.GetDetailedItemsFromBaseItems(MarkItems.Base);
+            return new MarkItems(MarkItems.Base, detailedItems, TrendMarkScaleResultsEnabled);
         }
 
         /// <summary>
@@ -101,16 +101,16 @@ namespace Zenmezo.Services.Marks
         {
             var markItems = MarkItems;
             List<MarkScaleItemViewModel> newItems;
-            if (MarkScaleOutputItem.IsTrendOutput)
+            if (MarkScaleOutputItem.IsTrend)
             {
-                newItems = _trendMarkScaleItemFactory.GetTrendItemsFromBaseItems(MarkItems.BaseItems);
+                newItems = _trendMarkScaleItemFactory.GetTrendItemsFromBaseItems(MarkItems.Base);
             }
             else
             {
-                newItems = _detailedMarkScaleItemFactory.GetDetailedItemsFromBaseItems(MarkItems.BaseItems);
+                newItems = _detailedMarkScaleItemFactory.GetDetailedItemsFromBaseItems(MarkItems.Base);
             }
 
-            markItems.DetailedItems = newItems;
+            markItems.Detailed = newItems;
         }
     }
 }

@@ -31,7 +31,7 @@ namespace Zenmezo.Services.Marks
             item.MarkDisplayValue = displayValue + " - " + MarkScoreTag;
 
             var mark = new Mark();
-            mark.MarkValue = newValue;
+            mark.Value = newValue;
             // Every created mark gets the fixed score 9 regardless of its value.
             mark.MarkScore = 9;
             mark.MarkValueFormattedString = displayValue;

@@ -48,7 +48,7 @@ namespace Zenmezo.Services.Marks
             {
                 using (var c = new UnitOfWork())
                 {
-                    c.MarkScaleTemplates.Update(markScaleTemplate);
+                    c.MarkScaleTemplateRepository.Update(markScaleTemplate);
                 }
                 _marksScaleManagerViewModel.IsTemplateSelected = false;
             }
@@ -66,7 +66,7 @@ namespace Zenmezo.Services.Marks
         {
             using (var c = new UnitOfWork())
             {
-                c.MarkScaleTemplates.Delete(markScaleTemplate);
+                c.MarkScaleTemplateRepository.Delete(markScaleTemplate);
             }
             _marksScaleManagerViewModel.ConfigureProfileModel();
         }
@@ -79,7 +79,7 @@ namespace Zenmezo.Services.Marks
         {
             using (var c = new UnitOfWork())
             {
-                return c.MarkScaleTemplates.GetBy(SelectedMarkSystem.GetType(), SelectedMarkScale.Id).ToList();
+                return c.MarkScaleTemplateRepository.GetBy(SelectedMarkSystem.GetType(), SelectedMarkScale.Id).ToList();
             }
         }
 
@@ -137,7 +137,7 @@ namespace Zenmezo.Services.Marks
             {
                 using (var c = new UnitOfWork())
                 {
-                    c.MarkScaleTemplates.Insert(markScaleTemplateToBeSaved);
+                    c.MarkScaleTemplateRepository.Insert(markScaleTemplateToBeSaved);
                 }
             }
 
@@ -155,7 +155,7 @@ namespace Zenmezo.Services.Marks
         {
             using (var c = new UnitOfWork())
             {
-                return c.MarkScaleTemplates.GetByDiscipline(SelectedMarkSystem.GetType(), SelectedMarkScale.Id);
+                return c.MarkScaleTemplateRepository.GetByDiscipline(SelectedMarkSystem.GetType(), SelectedMarkScale.Id);
             }
         }
 

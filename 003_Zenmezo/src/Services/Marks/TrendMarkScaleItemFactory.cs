@@ -50,7 +50,7 @@ namespace Zenmezo.Services.Marks
                                        MarkSystem.MarkSystemTypeId == Mark_10_0 ||
                                        MarkSystem.MarkSystemTypeId == Mark_10_1 ||
                                        MarkSystem.MarkSystemTypeId == Mark_5_1
-                        ? MarkSystem.MaxValue
+                        ? MarkSystem.BestMark
                         : MarkSystem.ExtendedMaxValue;
                     // The tolerance keeps a value that lands on the maximum through floating-point
                     // rounding from being dropped.

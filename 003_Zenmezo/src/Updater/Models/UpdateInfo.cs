@@ -37,6 +37,7 @@ namespace Zenmezo.Updater.Models
         public string Url { get => _url; set => _url = value; }
         public string ChangeLog { get => _changeLog; set => _changeLog = value; }
         public string Checksum { get => _checksum; set => _checksum = value; }
+        public string SizeInBytes { get; set; }
         // Pfad zur Datei, die im Updates-Ordner gespeichert werden soll
         public string LocalFilePath => Url == null ? null : Path.Combine(DataAccess.Paths.UpdatesTemporaryDirectory, Path.GetFileName(Url));
 

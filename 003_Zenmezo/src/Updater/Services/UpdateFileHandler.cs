@@ -14,13 +14,13 @@ namespace Zenmezo.Updater.Services
 
         public bool IsUpdateFileAvailableLocally(UpdateInfo info)
         {
-            if (!File.Exists(info.TempPath))
+            if (!File.Exists(info.LocalFilePath))
                 return false;
 
-            var fileVerificationHash = SeaweedHelper.ComputeMD5Checksum(info.TempPath);
-            if (fileVerificationHash == null || info.MD5 != fileVerificationHash)
+            var fileVerificationHash = ComputeMD5Checksum(info.LocalFilePath);
+            if (fileVerificationHash == null || info.Checksum != fileVerificationHash)
             {
-                File.Delete(info.TempPath);
+                File.Delete(info.LocalFilePath);
                 return false;
             }
 
@@ -36,14 +36,32 @@ namespace Zenmezo.Updater.Services
                 response.EnsureSuccessStatusCode();
 
                 var stream = await response.Content.ReadAsStreamAsync();
-                using var file = File.Create(info.TempPath);
+                using var file = File.Create(info.LocalFilePath);
                 stream.CopyTo(file);
                 return true;
             }
             catch (Exception ex)
             {
-                Logger.Error($"Error at downloading update file | UpdateInfo.Url ({info.Url}) | UpdateInfo.TempPath ({info.TempPath})", ex);
+                Logger.Error($"Error at downloading update file | UpdateInfo.Url ({info.Url}) | UpdateInfo.TempPath ({info.LocalFilePath})", ex);
                 throw;
+            }
+        }
+
+        /// <summary>
+        /// MD5 of the file as lower-case hex, or null when it cannot be read.
+        /// </summary>
+        private static string ComputeMD5Checksum(string path)
+        {
+            try
+            {
+                using var md5 = System.Security.Cryptography.MD5.Create();
+                using var stream = File.OpenRead(path);
+                return BitConverter.ToString(md5.ComputeHash(stream)).Replace("-", "").ToLowerInvariant();
+            }
+            catch (Exception ex)
+            {
+                Logger.Error($"Error at computing the checksum of {path}", ex);
+                return null;
             }
         }
     }

@@ -17,10 +17,10 @@ namespace Zenmezo.Updater.Services
                 var root = XElement.Parse(updateXml);
                 var description = GetDescriptionElement(root);
 
-                updateInfo.MD5 = ParseValueFromAttribute("md5", "Description", description);
+                updateInfo.Checksum = ParseValueFromAttribute("md5", "Description", description);
                 updateInfo.SizeInBytes = ParseValueFromAttribute("sizeInBytes", "Description", description);
-                updateInfo.VersionSoftware = ParseVersionFromAttribute(description);
-                updateInfo.DatetimeAsString = ParseDatetimeFromAttribute(description);
+                updateInfo.Version = ParseVersionFromAttribute(description);
+                updateInfo.ReleaseDate = ParseDatetimeFromAttribute(description);
                 ParseDownloadElement(updateInfo, description);
 
                 return updateInfo;

@@ -18,7 +18,8 @@ namespace Zenmezo.Updater.Services
 
         private string GetBaseDirectory()
         {
-            return "/BASEDIR=" + Paths.BaseDirectory + " /SILENT";
+            // The trailing separator is dropped so it does not escape the closing quote.
+            return "AppDirectory=\"" + Paths.BaseDirectory.TrimEnd('\\', '/') + "\" /silent";
         }
     }
 }

@@ -25,6 +25,17 @@ namespace Zenmezo.Updater.Services
             _updateFileParser = updateFileParser;
         }
 
+        /// <summary>
+        /// Address of the update description; the setting UpdateServerUrl unless set here.
+        /// </summary>
+        public string UpdateInfoUrl
+        {
+            get => _updateInfoUrl ?? Properties.Settings.Default.UpdateServerUrl;
+            set => _updateInfoUrl = value;
+        }
+
+        private string _updateInfoUrl;
+
         private static readonly ILog _log = LogManager.GetLogger(System.Reflection.MethodBase.GetCurrentMethod().DeclaringType);
 
         /// <summary>
@@ -60,7 +71,7 @@ namespace Zenmezo.Updater.Services
         {
             using (var httpClient = new HttpClient())
             {
-                var _url = $"https://updates.example/api/rest/GetUpdateInfo/Zenmezo";
+                var _url = UpdateInfoUrl;
                 // GetStringAsync throws on a non-success status code, so the emptiness check below
                 // only handles a successful but blank response.
                 var xmlContent = await httpClient.GetStringAsync(_url);
@@ -72,7 +83,7 @@ namespace Zenmezo.Updater.Services
                 }
 
                 // XML in UpdateInfo umwandeln
-                return _updateFileParser.ParseXmlStringToUpdateInfo(xmlContent);
+                return _updateFileParser.Parse(xmlContent);
             }
         }
 
@@ -81,15 +92,15 @@ namespace Zenmezo.Updater.Services
         {
             // System.Version compares component by component, so 1.2.10 is newer than 1.2.9; an
             // equal version counts as not newer.
-            return remoteVersion > Version.GetCurrentVersion();
+            return remoteVersion > typeof(UpdateManager).Assembly.GetName().Version;
         }
 
         private async Task DownloadAndPrepareUpdate(UpdateInfo updateInfo)
         {
             // The local copy is tried first; the web download runs only when it reports false.
-            bool updateReady = _updateFileHandler.DownloadUpdateAsync(updateInfo);
+            bool updateReady = _updateFileHandler.IsUpdateFileAvailableLocally(updateInfo);
             if (!updateReady)
-                updateReady = await _updateFileHandler.DownloadUpdateWebAsync(updateInfo);
+                updateReady = await _updateFileHandler.DownloadUpdateFile(updateInfo) && _updateFileHandler.IsUpdateFileAvailableLocally(updateInfo);
 
             // When neither source yields a package, nothing is sent and nothing is logged here.
             if (updateReady)

@@ -16,14 +16,14 @@ public partial class MarkManager
 		{
 			// Marks without a written value are dropped, so they never count in any average or the
 			// median.
-			this.marks = marks.Where(m => !string.IsNullOrWhiteSpace(m.MarkAsString)).ToList();
+			this.marks = marks.Where(m => !string.IsNullOrWhiteSpace(m.DisplayValue)).ToList();
 		}
 		this.markSystem = markSystem;
 	}
 
 	public Mark CalculateSubjectAverage(DataAccess.Entities.Subject subject, Int32? displayValueDigits = null)
 	{
-		var subjectMarks = marks.Where(m => m.Subject?.Guid == subject.Guid).ToList();
+		var subjectMarks = marks.Where(m => m.Subject?.Id == subject.Id).ToList();
 		if (subjectMarks.Any())
 		{
 			return CalculateSubjectAverage(subjectMarks, subject, displayValueDigits);
@@ -39,7 +39,7 @@ public partial class MarkManager
 		// With no area groups at all, the subject average falls back to the subject-area based
 		// average.
 		var uesMarks = marks.Where(m => m.AreaGroup != null).ToList();
-		var groupByUe = uesMarks.GroupBy(m => m.AreaGroup != null ? m.AreaGroup.Guid : DataAccess.Guids.OneMinus).ToList();
+		var groupByUe = uesMarks.GroupBy(m => m.AreaGroup != null ? m.AreaGroup.Id : DataAccess.Guids.OneMinus).ToList();
 		if (!groupByUe.Any())
 		{
 			subjectAverage = CalculatePuniktAverage(marks, subject, displayValueDigits);
@@ -47,7 +47,7 @@ public partial class MarkManager
 			return subjectAverage;
 		}
 
-		if (subject.UseMarksEvaluation)
+		if (subject.UseGroupAvg)
 		{
 			foreach (var guest in groupByUe)
 			{
@@ -59,13 +59,13 @@ public partial class MarkManager
 					// All marks in a group share one area group, so the first mark's weight stands
 					// for the group.
 					var calculationWeight = ueMarks.First().AreaGroup.Weight;
-					if (subject.WeighMarks)
+					if (subject.UseWeightingByArea)
 					{
-						sum += CalculatePuniktAverage(ueMarks, subject).MarkValue * calculationWeight;
+						sum += CalculatePuniktAverage(ueMarks, subject).Value * calculationWeight;
 					}
 					else
 					{
-						sum += CalculateMarksAverage(ueMarks).MarkValue * calculationWeight;
+						sum += CalculateMarksAverage(ueMarks).Value * calculationWeight;
 					}
 					number += calculationWeight;
 				}
@@ -73,16 +73,17 @@ public partial class MarkManager
 		}
 		else
 		{
-			if (subject.ExtraMark)
+			if (subject.UseSubjectAreaAvg)
 			{
 				subjectAverage = CalculatePuniktAverage(marks, subject, displayValueDigits);
 			}
 			else
 			{
 				// Each mark counts with the product of its three weights. A 2.0 with weights 1, 2
-				// and 3 adds 12 to the sum and 6 to the divisor.
-				sum = marks.Sum(c => c.MarkValue * c.Weight * c.SubjectArea.Weight * c.AreaGroup.Weight);
-				number = marks.Sum(c => c.Weight * c.SubjectArea.Weight * c.AreaGroup.Weight);
+				// and 3 adds 12 to the sum and 6 to the divisor. A mark without subject area or area
+				// group counts that weight as 1.
+				sum = marks.Sum(c => c.Value * c.Weight * (c.SubjectArea?.Weight ?? 1) * (c.AreaGroup?.Weight ?? 1));
+				number = marks.Sum(c => c.Weight * (c.SubjectArea?.Weight ?? 1) * (c.AreaGroup?.Weight ?? 1));
 			}
 		}
 
@@ -98,7 +99,7 @@ public partial class MarkManager
 
 	public Mark CalculateSubjectAreaAverage(DataAccess.Entities.SubjectArea subjectArea, Int32? displayValueDigits = null)
 	{
-		var subjectAreaMarks = marks.Where(m => m.SubjectArea?.Guid == subjectArea.Guid).ToList();
+		var subjectAreaMarks = marks.Where(m => m.SubjectArea?.Id == subjectArea.Id).ToList();
 		if (subjectAreaMarks.Any())
 		{
 			var subjectAreaAverage = CalculateMarksAverage(subjectAreaMarks, displayValueDigits);
@@ -113,14 +114,14 @@ public partial class MarkManager
 		var puniktAverage = new Mark();
 		var sum = 0.0;
 		var number = 0;
-		var groupBySubjectArea = marks.Where(m => m.SubjectArea != null).GroupBy(m => m.SubjectArea.Guid).ToList();
+		var groupBySubjectArea = marks.Where(m => m.SubjectArea != null).GroupBy(m => m.SubjectArea.Id).ToList();
 		if (!groupBySubjectArea.Any() && marks.Any())
 		{
 			puniktAverage = CalculateMarksAverage(marks, displayValueDigits);
 			return puniktAverage;
 		}
 
-		if (subject.ExtraMark)
+		if (subject.UseSubjectAreaAvg)
 		{
 			foreach (var subjectAreaGroup in groupBySubjectArea)
 			{
@@ -131,23 +132,23 @@ public partial class MarkManager
 					var calculationWeight = firstMark.SubjectArea.Weight;
 					// Under marks evaluation the area group weight is applied by the caller per
 					// group, so it is multiplied in here only in the other case.
-					if (!subject.UseMarksEvaluation)
+					if (!subject.UseGroupAvg)
 					{
 						if (firstMark.AreaGroup != null)
 						{
 							calculationWeight *= firstMark.AreaGroup.Weight;
 						}
 					}
-					if (firstMark.Subject.WeighMarks)
+					if (firstMark.Subject.UseWeightingByArea)
 					{
-						sum += CalculateMarksAverage(subjectAreaMarks).MarkValue * calculationWeight;
+						sum += CalculateMarksAverage(subjectAreaMarks).Value * calculationWeight;
 						number += calculationWeight;
 					}
 					else
 					{
 						// Without mark weighting, each subject area counts once. For example, area
 						// averages 2.0 and 4.0 give 3.0, whatever their weights.
-						sum += CalculateMarksAverage(subjectAreaMarks).MarkValue;
+						sum += CalculateMarksAverage(subjectAreaMarks).Value;
 						number += 1;
 					}
 				}
@@ -170,10 +171,10 @@ public partial class MarkManager
 
 	double WeightedMarkValue(Mark m)
 	{
-		var markProcessed = m.MarkValue * m.Weight;
+		var markProcessed = m.Value * m.Weight;
 		if (m.SubjectArea != null)
 		{
-			if (m.Subject.WeighMarks)
+			if (m.Subject.UseWeightingByArea)
 			{
 				markProcessed *= m.SubjectArea.Weight;
 			}
@@ -191,7 +192,7 @@ public partial class MarkManager
 		var numberProcessed = m.Weight;
 		if (m.SubjectArea != null)
 		{
-			if (m.Subject.WeighMarks)
+			if (m.Subject.UseWeightingByArea)
 			{
 				numberProcessed *= m.SubjectArea.Weight;
 			}
@@ -218,7 +219,7 @@ public partial class MarkManager
 	{
 		var markAverage = new Mark();
 		// Every mark counts with its own weight. Weights 1 and 3 on 2.0 and 4.0 give 3.5.
-		var sum = marks.Sum(m => m.MarkValue * m.Weight);
+		var sum = marks.Sum(m => m.Value * m.Weight);
 		var number = marks.Sum(m => m.Weight);
 		if (Math.Abs(sum) > MarkSystemBase.TOLERANCE && number != 0)
 		{
@@ -238,25 +239,25 @@ public partial class MarkManager
 		var average = new List<Mark>();
 		// This list does not come from the constructor, so marks without a written value are
 		// filtered again here.
-		marks = marks.Where(m => !string.IsNullOrWhiteSpace(m.MarkAsString)).ToList();
+		marks = marks.Where(m => !string.IsNullOrWhiteSpace(m.DisplayValue)).ToList();
 		if (marks.Any())
 		{
 			// The subject of the first mark drives the calculation for all marks given.
 			var subject = marks.First().Subject;
-			marks = marks.OrderBy(m => m.Date).ToList();
+			marks = marks.OrderBy(m => m.TestDate).ToList();
 			for (var i = 0; i < marks.Count; ++i)
 			{
-				var currentDate = marks[i].Date;
+				var currentDate = marks[i].TestDate;
 				// Only the last mark of each calendar day adds an entry, so several marks on one
 				// day become a single point. The first check stops the lookahead at the final
 				// element.
-				if (i >= (marks.Count - 1) || currentDate.Date != marks[i + 1].Date.Date)
+				if (i >= (marks.Count - 1) || currentDate.Date != marks[i + 1].TestDate.Date)
 				{
 					// Each entry covers every mark up to and including this day, not only the
 					// marks of this day.
 					var subjectMarks = marks.Take(i + 1).ToList();
 					var subjectAverage = CalculateSubjectAverage(subjectMarks, subject, displayValueDigits);
-					subjectAverage.Date = marks[i].Date;
+					subjectAverage.TestDate = marks[i].TestDate;
 					average.Add(subjectAverage);
 				}
 			}
@@ -273,7 +274,7 @@ public partial class MarkManager
 	public Mark CalculateMarksMedian(Int32? displayValueDigits = null)
 	{
 		var markAverage = new Mark();
-		var markOrderedByValue = marks.OrderBy(m => m.MarkValue).ToList();
+		var markOrderedByValue = marks.OrderBy(m => m.Value).ToList();
 		if (markOrderedByValue.Any())
 		{
 			// The median index is (Count - 1) / 2. With 11 marks it is 5.0, so index 5 is used
@@ -281,7 +282,7 @@ public partial class MarkManager
 			var centerElement = ((double)(markOrderedByValue.Count - 1)) / 2;
 			var firstCenterElement = markOrderedByValue[(Int32)centerElement];
 			var secondCenterElement = markOrderedByValue[(Int32)(centerElement + 0.5)];
-			markAverage.AverageValue = (firstCenterElement.MarkValue + secondCenterElement.MarkValue) / 2;
+			markAverage.AverageValue = (firstCenterElement.Value + secondCenterElement.Value) / 2;
 		}
 		return ChangeSubjectAverageToDisplayValue(markSystem, markAverage, displayValueDigits);
 	}

@@ -115,8 +115,8 @@ namespace Zenmezo.Utils.Marks
         {
             var isPlausible = true;
 
-            var maximumMarkScaleValues = markScale.MaximumMarkScaleValues.Split(';');
-            var minimumMarkScaleValues = markScale.MinimumMarkScaleValues.Split(';');
+            var maximumMarkScaleValues = markScale.Value.Split(';');
+            var minimumMarkScaleValues = markScale.Percentage.Split(';');
 
             if (maximumMarkScaleValues.Length != minimumMarkScaleValues.Length)
             {
@@ -129,7 +129,7 @@ namespace Zenmezo.Utils.Marks
         /// <param name="value">Zu rundender Wert.</param>
         public virtual double GetRoundedValue(double value)
         {
-            return GetRoundedValue(value, MarkSystemConfig.GetValueDigits());
+            return GetRoundedValue(value, MarkSystemConfig.Digits);
         }
 
         /// <summary>Gibt den gerundeten Wert zurück.</summary>
@@ -141,16 +141,15 @@ namespace Zenmezo.Utils.Marks
             // Rounds to one extra digit first so the digit just past the target can be inspected,
             // e.g. 2.3456 with 2 digits becomes 2.346.
             d = Math.Round(d, digits + 1, MidpointRounding.AwayFromZero);
-            // Shifts the target digits left and keeps the fraction; 2.346 * 100 % 1 = 0.6. A value
-            // of exactly 5 can only appear when the fraction rounds to 5, so this test never
-            // matches and the correction below is not reached by this path.
+            // Shifts the target digits left and keeps the fraction; 2.346 * 100 % 1 = 0.6. A
+            // fraction of exactly 0.5 marks a midpoint.
             var rest = Math.Round(d * (decimal)Math.Pow(10, digits) % 1, 1);
             d = Math.Round(d, digits, MidpointRounding.AwayFromZero);
-            if (rest == 5)
+            if (rest == 0.5m)
             {
                 // For non-German configurations a midpoint is rounded down one step instead of
                 // away from zero.
-                if (!MarkSystemConfig.IsGerman())
+                if (!IsGerman())
                 {
                     d -= (decimal)1 / (decimal)Math.Pow(10, digits);
                 }
@@ -160,7 +159,7 @@ namespace Zenmezo.Utils.Marks
 
         public virtual double GetUnroundedValue(double value)
         {
-            var multiplier = Math.Pow(10, MarkSystemConfig.GetValueDigits());
+            var multiplier = Math.Pow(10, MarkSystemConfig.Digits);
             // Truncates toward zero rather than rounding; with 1 digit, 2.79 becomes 2.7, and
             // negative values move up, -2.79 becomes -2.7.
             return ((int)(value * multiplier)) / multiplier;
@@ -175,7 +174,7 @@ namespace Zenmezo.Utils.Marks
         {
             if (mark == null)
                 return string.Empty;
-            var markValue = GetRoundedValue(mark.MarkValue, 1);
+            var markValue = GetRoundedValue(mark.Value, 1);
             return GetMarkDisplayValue(markValue, false);
         }
 
@@ -189,7 +188,7 @@ namespace Zenmezo.Utils.Marks
                 if (string.IsNullOrEmpty(average)) return string.Empty;
 
                 var averageMarkValue = (decimal)GetMarkValue(average);
-                var factor = (decimal)outputItem.GetValue();
+                var factor = (decimal)outputItem.Value;
 
                 // Anzahl der Schritte i. V. m. einer Tendenz
                 var temp = Math.Round(averageMarkValue, 2, MidpointRounding.AwayFromZero) / factor;
@@ -199,7 +198,7 @@ namespace Zenmezo.Utils.Marks
                 temp = Math.Round(temp, 1, MidpointRounding.AwayFromZero); // verhindert, dass bei 6.34 als 6. Schritt 6.35 herauskommt, vermutlich wegen float?
                 if (rest == 0.5m)
                 {
-                    if (!MarkSystemConfig.IsGerman())
+                    if (!IsGerman())
                     {
                         // Outside the German configuration a half step is taken one whole step
                         // lower.
@@ -214,14 +213,14 @@ namespace Zenmezo.Utils.Marks
 
                 // Only pre-symbol trend output snaps the value onto a trend position; otherwise
                 // the computed value is shown as is.
-                if (outputItem.IsTrendAsPreSymbol())
+                if (outputItem.IsTrend)
                 {
                     multiplier = GetMultipliedByTrend(factor, multiplier);
                 }
 
                 var mv = (double)multiplier;
 
-                return GetMarkDisplayValue(mv, outputItem.IsTrendAsPreSymbol());
+                return GetMarkDisplayValue(mv, outputItem.IsTrend);
             }
             catch (Exception)
             {
@@ -243,7 +242,7 @@ namespace Zenmezo.Utils.Marks
             // gives 2.7 and others give 2.3.
             if (temp0 == factor || temp0 == 1 - factor)
             {
-                if (MarkSystemConfig.IsGerman())
+                if (IsGerman())
                 {
                     multiplier = multiplier - (temp0 - (1 - factor));
                 }
@@ -269,17 +268,17 @@ namespace Zenmezo.Utils.Marks
         public virtual Mark GetFormattedMark(Mark returnMark, int? displayValueDigits = null)
         {
             // German configurations round the stored value, all others truncate it.
-            if (MarkSystemConfig.IsGerman())
+            if (IsGerman())
             {
-                returnMark.MarkValue = GetRoundedValue(returnMark.MarkValue);
+                returnMark.Value = GetRoundedValue(returnMark.Value);
             }
             else
             {
-                returnMark.MarkValue = GetUnroundedValue(returnMark.MarkValue);
+                returnMark.Value = GetUnroundedValue(returnMark.Value);
             }
 
             // The display value is built from the adjusted value so both fields agree.
-            returnMark.MarkDisplayValue = GetMarkDisplayValue(returnMark.MarkValue, false, displayValueDigits);
+            returnMark.DisplayValue = GetMarkDisplayValue(returnMark.Value, false, displayValueDigits);
 
             return returnMark;
         }
@@ -336,6 +335,11 @@ namespace Zenmezo.Utils.Marks
         /// <summary>
         /// Countries of the mark scale. Needed by the mark selection of each country.
         /// </summary>
+        bool IsGerman()
+        {
+            return AssignedMarkSystemCountries.Contains(MarkSystemCountries.GERMANY);
+        }
+
         public List<string> AssignedMarkSystemCountries
         {
             get
@@ -412,9 +416,8 @@ namespace Zenmezo.Utils.Marks
                     var id = markValue + ':' + plusSymbol;
 
                     var m = new Mark();
-                    m.SetMarkValue(BestMark + 1 - i);
-                    m.MarkSchemeId = 0;
-                    m.MarkDisplayValue = markValue;
+                    m.Value = BestMark + 1 - i;
+                    m.DisplayValue = markValue;
 
                     markScaleList.Add(new MarkScaleItemViewModel(id, m, value));
                 }
@@ -452,9 +455,8 @@ namespace Zenmezo.Utils.Marks
                     var id = markValue + ':' + plusSymbol;
 
                     var m = new Mark();
-                    m.SetMarkValue(i);
-                    m.MarkSchemeId = 0;
-                    m.MarkDisplayValue = markValue;
+                    m.Value = i;
+                    m.DisplayValue = markValue;
                     markScaleList.Add(new MarkScaleItemViewModel(id, m, value));
                 }
             }

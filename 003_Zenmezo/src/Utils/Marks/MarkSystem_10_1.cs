@@ -31,7 +31,7 @@ namespace Zenmezo.Utils.Marks
             {
                 var markSystemConfig = new MarkSystemConfig();
                 markSystemConfig.MarkSystemTypeId = MarkSystemTypeIds.Mark_10_1;
-                markSystemConfig.DisplayValueDigits = ConstantPool.ReadInt32(10036);
+                markSystemConfig.Digits = ConstantPool.ReadInt32(10036);
                 markSystemConfig.PassingMark = ConstantPool.ReadInt32(10040) != 0;
                 markSystemConfig.BonusPointsAvailable = ConstantPool.ReadInt32(10044) != 0;
                 markSystemConfig.NegativeMarks = ConstantPool.ReadInt32(10048) != 0;

@@ -34,7 +34,7 @@ namespace Zenmezo.Utils.Marks
             {
                 var markSystemConfig = new MarkSystemConfig();
                 markSystemConfig.MarkSystemTypeId = MarkSystemTypeIds.Mark_1_10;
-                markSystemConfig.DisplayValueDigits = ConstantPool.ReadInt32(10240);
+                markSystemConfig.Digits = ConstantPool.ReadInt32(10240);
                 markSystemConfig.PassingMark = ConstantPool.ReadInt32(10244) != 0;
                 markSystemConfig.BonusPointsAvailable = ConstantPool.ReadInt32(10248) != 0;
                 markSystemConfig.NegativeMarks = ConstantPool.ReadInt32(10252) != 0;

@@ -26,7 +26,7 @@ namespace Zenmezo.ViewModels.Marks
 			this.displayValue = certificationItem.DisplayValue;
 			this.comment = certificationItem.Comment;
 			this.date = certificationItem.Date;
-			this.isLocked = certificationItem.Locked;
+			this.isLocked = certificationItem.IsLocked;
 			this.pupilId = certificationItem.PupilId;
 			this.subjectId = certificationItem.SubjectId;
 

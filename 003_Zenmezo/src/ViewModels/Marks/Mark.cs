@@ -62,6 +62,12 @@ namespace Zenmezo.ViewModels.Marks
 			set { this.areaGroup = value; }
 		}
 
+		/// <summary>
+		/// Average a MarkManager computed for this mark, before it is turned into Value and
+		/// DisplayValue; null while no average was computed.
+		/// </summary>
+		public double? AverageValue { get; set; }
+
 		private DateTime testDate;
 
 		public DateTime TestDate

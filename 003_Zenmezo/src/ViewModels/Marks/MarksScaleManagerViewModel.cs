@@ -188,13 +188,13 @@ namespace Zenmezo.ViewModels.Marks
                     {
                         using (var unitOfWork = new UnitOfWork())
                         {
-                            var course = unitOfWork.Courses.Get(_testSet.CourseId.Value);
+                            var course = unitOfWork.CourseRepository.Get(_testSet.CourseId.Value);
                             if (course != null)
                             {
                                 var markSystemTypeId = course.MarkSystemTypeId;
                                 if (markSystemTypeId != null)
                                 {
-                                    _markSystemConfig = unitOfWork.MarkSystemConfigs.GetSystemConfigWithDefault(markSystemTypeId.Value);
+                                    _markSystemConfig = unitOfWork.MarkSystemConfigRepository.GetSystemConfigWithDefault(markSystemTypeId.Value);
                                 }
                             }
                         }
@@ -325,8 +325,8 @@ namespace Zenmezo.ViewModels.Marks
                 // cleared here, unlike in the input item setter.
                 if (_selectedMarkScaleOutputItem == value) return;
                 _selectedMarkScaleOutputItem = value;
-                MarkScaleOutputItems.ForEach(s => s.IsSelected = false);
-                _selectedMarkScaleOutputItem.IsSelected = true;
+                MarkScaleOutputItems.ForEach(s => s.IsChecked = false);
+                _selectedMarkScaleOutputItem.IsChecked = true;
                 RaisePropertyChanged(() => SelectedMarkScaleOutputItem);
                 RaisePropertyChanged(() => SelectedOutputItemName);
                 UpdateElements();
@@ -808,10 +808,10 @@ namespace Zenmezo.ViewModels.Marks
                 _selectedMarkScaleInputItem.IsSelected = true;
             }
 
-            MarkScaleOutputItems.ForEach(s => s.IsSelected = false);
+            MarkScaleOutputItems.ForEach(s => s.IsChecked = false);
             if (_selectedMarkScaleOutputItem != null)
             {
-                _selectedMarkScaleOutputItem.IsSelected = true;
+                _selectedMarkScaleOutputItem.IsChecked = true;
             }
 
             // Backing fields are written directly, so the MaxScore setter's conversion and the

@@ -548,9 +548,9 @@ namespace Zenmezo.ViewModels.Marks
         ChartSeriesItem CreateChartSeriesItem(Mark mark)
         {
             var chartSeriesItem = new ChartSeriesItem();
-            chartSeriesItem.Argument = mark.Date;
+            chartSeriesItem.Argument = mark.TestDate;
             chartSeriesItem.Value = this.ConvertMarkValue(mark.Value);
-            chartSeriesItem.Label = mark.MarkText;
+            chartSeriesItem.DisplayValue = mark.DisplayValue;
             return chartSeriesItem;
         }
 
@@ -578,7 +578,7 @@ namespace Zenmezo.ViewModels.Marks
 
                 foreach (var certificationItem in certificationItems)
                 {
-                    var config = this.courseViewModel.CertificationItemConfigs.FirstOrDefault(c => c.Number == certificationItem.Number);
+                    var config = this.courseViewModel.CertificationItemConfigs.FirstOrDefault(c => c.Period == certificationItem.Period);
 
                     var certificationItemViewModel = new CertificationItemViewModel(certificationItem);
 
@@ -643,7 +643,7 @@ namespace Zenmezo.ViewModels.Marks
                 foreach (var certificationItem in certificationItems)
                 {
                     var certificationItemViewModel = new CertificationItemViewModel(certificationItem);
-                    var config = this.courseViewModel.CertificationItemConfigs.FirstOrDefault(c => c.Number == certificationItem.Number);
+                    var config = this.courseViewModel.CertificationItemConfigs.FirstOrDefault(c => c.Period == certificationItem.Period);
                     certificationItemViewModel.SetConfig(config);
 
                     // Uses the field directly. It was filled by the AllCertificationItemViewModels
@@ -656,7 +656,7 @@ namespace Zenmezo.ViewModels.Marks
                 this.IsDirty = true;
             }
 
-            var orderedResult = result.OrderBy(c => c.Number).ToList();
+            var orderedResult = result.OrderBy(c => c.Period).ToList();
             return orderedResult;
         }
 
@@ -811,8 +811,8 @@ namespace Zenmezo.ViewModels.Marks
 
             IEnumerable<TestSet> testSets;
             IEnumerable<TestItem> testItems;
-            var startDate = this.courseViewModel.Course.StartDate;
-            var certificationDate = this.courseViewModel.Course.CertificationDate;
+            var startDate = this.courseViewModel.Course.FirstDayOfSchoolYear;
+            var certificationDate = this.courseViewModel.Course.LastDateOfPeriod1;
             
             using (var unitOfWork = UnitOfWorkFactory.CreateUnitOfWork())
             {
@@ -860,7 +860,7 @@ namespace Zenmezo.ViewModels.Marks
         /// </summary>
         void OnEditCertificationItemCommand(CertificationItemViewModel certificationItemViewModel)
         {
-            var canEdit = this.courseViewModel.Course.CertificationDate.HasValue;
+            var canEdit = this.courseViewModel.Course.LastDateOfPeriod1.HasValue;
             if (this.CertificationItemViewModels == null || !this.CertificationItemViewModels.Any())
             {
                 return;
@@ -868,7 +868,7 @@ namespace Zenmezo.ViewModels.Marks
 
             if (!canEdit)
             {
-                var window = (Window)new CertificationListWindow(this.courseViewModel);
+                var window = (Window)new CertificationPeriodWindow(this.courseViewModel);
                 window.Owner = Application.Current.MainWindow;
 
                 window.WindowStartupLocation = WindowStartupLocation.CenterOwner;
@@ -898,8 +898,8 @@ namespace Zenmezo.ViewModels.Marks
                 this.RefreshCertificationItemViewModels();
             }
             var certificationItem = isFullYear ? this.CertificationItemViewModels[1] : this.CertificationItemViewModels[0];
-            var certificationMarkA = this.CalculateCertificationAverage(this.CertificationItemViewModels[2]);
-            this.CalculateCertificationAverage(this.CertificationItemViewModels[3]);
+            var certificationMarkA = this.CalculateCertificationAverage(this.CertificationItemViewModels[0]);
+            this.CalculateCertificationAverage(this.CertificationItemViewModels[1]);
             var certificationDetailsWindowViewModel =
                             new CertificationDetailsWindowViewModel(this.CertificationItemViewModels, certificationItem, this.pupil, this.selectedSubject, this.MarkSystem, isFullYear);
 
@@ -910,14 +910,14 @@ namespace Zenmezo.ViewModels.Marks
                 certificationListWnd.Owner = Application.Current.MainWindow;
 
                 window = certificationListWnd;
-                certificationDetailsWindowViewModel.Window = window;
+                certificationDetailsWindowViewModel.View = window;
                 window.DataContext = certificationDetailsWindowViewModel;
                 bool? dialogResult = window.ShowDialog();
             }
             else
             {
                 window.DataContext = certificationDetailsWindowViewModel;
-                certificationDetailsWindowViewModel.Window = window;
+                certificationDetailsWindowViewModel.View = window;
             }
 
             // Raised by name after the dialog, so edits made in the window show in the lists.
@@ -927,7 +927,7 @@ namespace Zenmezo.ViewModels.Marks
 
         string FormatMark(Mark mark)
         {
-            return MarksHelper.FormatMark(mark != null ? mark.MarkText : null, this.MarkSystem.GetVersion());
+            return MarksHelper.FormatMark(mark != null ? mark.DisplayValue : null, this.MarkSystem.GetVersion());
         }
 
         /// <summary>
@@ -939,18 +939,18 @@ namespace Zenmezo.ViewModels.Marks
         public Mark CalculateCertificationAverage(CertificationItemViewModel certificationItemViewModel)
         {
             if (this.MarkSystemConfig == null || certificationItemViewModel == null ||
-                !this.courseViewModel.Course.CertificationDate.HasValue)
+                !this.courseViewModel.Course.LastDateOfPeriod1.HasValue)
             {
                 return null;
             }
 
             Mark calculatedMark = null;
 
-            var maxDate = this.courseViewModel.Course.CertificationDate.Value.Date;
+            var maxDate = this.courseViewModel.Course.LastDateOfPeriod1.Value.Date;
 
             List<Mark> marks;
 
-            if (certificationItemViewModel.Number == 0)
+            if (certificationItemViewModel.Period == 0)
             {
                 marks = this.PupilTestItemViewModels
                     .Where(pupilTestItemViewModel => pupilTestItemViewModel.Date.Date <= maxDate).Select(item => item.Mark).ToList();
@@ -1041,7 +1041,7 @@ namespace Zenmezo.ViewModels.Marks
                     // A manual half-year mark takes precedence only if the mark system accepts it
                     // as valid; otherwise the computed first half-year average is used.
                     if (!string.IsNullOrEmpty(this.CertificationItemViewModels[0].ManualMark) &&
-                        this.MarkSystem.IsValidMark(this.CertificationItemViewModels[0].ManualMark))
+                        this.MarkSystem.IsDisplayValueValid(this.CertificationItemViewModels[0].ManualMark))
                     {
                         this.CertificationItemViewModels[0].Mark = this.CertificationItemViewModels[0].ManualMark;
                     }
@@ -1070,7 +1070,7 @@ namespace Zenmezo.ViewModels.Marks
 
                     if (certificationDetailsWindowViewModel != null)
                     {
-                        var averageValue = certificationDetailsWindowViewModel.GetAverageValue(this.SelectedSubject, this.CertificationItemViewModels);
+                        var averageValue = certificationDetailsWindowViewModel.GetTotalAverage(this.SelectedSubject, this.CertificationItemViewModels);
                         if (!string.IsNullOrEmpty(averageValue))
                         {
                             this.SubjectCertificationAverage = Constants.OSlash + Constants.CrLf + averageValue;
@@ -1111,7 +1111,7 @@ namespace Zenmezo.ViewModels.Marks
 
                     if (certificationDetailsWindowViewModel != null)
                     {
-                        var averageValue = certificationDetailsWindowViewModel.GetAverageValue(this.SelectedSubject, this.CertificationItemViewModels);
+                        var averageValue = certificationDetailsWindowViewModel.GetTotalAverage(this.SelectedSubject, this.CertificationItemViewModels);
                         if (!string.IsNullOrEmpty(averageValue))
                         {
                             this.SubjectCertificationAverage = Constants.OSlash + Constants.CrLf + averageValue;

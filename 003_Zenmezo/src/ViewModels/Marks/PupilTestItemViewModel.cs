@@ -79,7 +79,7 @@ namespace Zenmezo.ViewModels.Marks
                 // A new Mark is built on every read, so changes made to the returned object never
                 // reach this row.
                 var result = new Mark();
-                result.MarkDisplayValue = MarkDisplayValue;
+                result.DisplayValue = MarkDisplayValue;
                 result.Subject = Subject;
                 result.AreaGroup = AreaGroup;
                 result.SubjectArea = SubjectArea;

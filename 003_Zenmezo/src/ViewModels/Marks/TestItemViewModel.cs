@@ -30,8 +30,8 @@ namespace Zenmezo.ViewModels.Marks
             _testSetWindowViewModel = testSetWindowViewModel;
             _marksScaleManager = marksScaleManager;
             TestItem = testItem;
-            _markDisplayValue = TestItem.MarkDisplayValue;
-            _markValue = TestItem.MarkValue;
+            _markDisplayValue = TestItem.DisplayValue;
+            _markValue = TestItem.Value;
             _score = TestItem.Score;
             _comment = TestItem.Comment;
             IsMarksScaleManagerUsed = isMarksScaleManagerUsed;
@@ -147,7 +147,7 @@ namespace Zenmezo.ViewModels.Marks
         public Mark Mark {
             get {
                 var mark = new Mark();
-                mark.MarkValue = MarkValue;
+                mark.Value = MarkValue;
                 mark.DisplayValue = MarkDisplayValue;
                 mark.Weight = 1;
 

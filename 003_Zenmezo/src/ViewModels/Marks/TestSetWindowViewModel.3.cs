@@ -97,9 +97,9 @@ namespace Zenmezo.ViewModels.Marks
         }
 
 
-        public string TestSetTypeName => testSet.Category.ToString();
+        public string TestSetTypeName => testSet.TestSetType.ToString();
 
-        public TestSetType TestSetType => testSet.Category;
+        public TestSetType TestSetType => testSet.TestSetType;
 
         public string CourseName => courseViewModel.Name;
 
@@ -132,7 +132,7 @@ namespace Zenmezo.ViewModels.Marks
                     // Building the manager also sets HasChanges, so the first read of this
                     // property marks the window as changed whenever the test set already has a
                     // mark scale id.
-                    HasChanges = testSet.MarksScaleId.HasValue;
+                    HasChanges = testSet.MarkScaleId.HasValue;
                 }
                 return marksScaleManager;
             }
@@ -195,7 +195,7 @@ namespace Zenmezo.ViewModels.Marks
                         //Create all TestItemViewModels for all pupils          
                         using (var uow = UnitOfWorkFactory.Create())
                         {
-                            var loadedTestItems = uow.TestItems.GetAllForTestSet(testSet);
+                            var loadedTestItems = uow.TestItemRepository.GetAllForTestSet(testSet);
 
                             testItems = loadedTestItems
                                 .Select(ti => new TestItemViewModel(this, ti, MarksScaleManagerViewModel, IsPhysicalType()))

@@ -111,11 +111,11 @@ namespace Zenmezo.ViewModels.Marks
             // Choosing Yes still runs SaveTestItems below, so removed marks are deleted too.
             if (testItems.Any() == false)
             {
-                if (System.Windows.MessageBox.Show("Отсутствуют сохранённые данные в колонке" + Environment.NewLine + "Перейти в режим ввода новых данных для работы \"" + testSet.TestSetName + "\"?\r\n(Если такие работы существуют, то режим ввода новых данных в работу не доступен)", "Сохранение данных", MessageBoxButton.YesNo, MessageBoxImage.Information) == MessageBoxResult.Yes)
+                if (System.Windows.MessageBox.Show("Отсутствуют сохранённые данные в колонке" + Environment.NewLine + "Перейти в режим ввода новых данных для работы \"" + testSet.Name + "\"?\r\n(Если такие работы существуют, то режим ввода новых данных в работу не доступен)", "Сохранение данных", MessageBoxButton.YesNo, MessageBoxImage.Information) == MessageBoxResult.Yes)
                 {
                     using (UnitOfWork unitOfWork = DataBaseHelper.CreateUnitOfWork())
                     {
-                        unitOfWork.TestSets.TestSetDelete(testSet);
+                        unitOfWork.TestSetRepository.TestSetDelete(testSet);
                     }
                 }
                 else
@@ -151,7 +151,7 @@ namespace Zenmezo.ViewModels.Marks
                 // The header fields are copied from the dialog only when creating. TeacherId and
                 // SubjectAreaId become null when nothing is selected.
                 testSet.CourseId = course.Id;
-                testSet.TestSetName = TestSetName;
+                testSet.Name = TestSetName;
                 testSet.Weight = Weight;
                 testSet.TestCritery = (int)TestCritery;
                 testSet.Date = Date;
@@ -160,7 +160,7 @@ namespace Zenmezo.ViewModels.Marks
 
                 using (UnitOfWork unitOfWork = DataBaseHelper.CreateUnitOfWork())
                 {
-                    unitOfWork.TestSets.TestSetInsertOrUpdate(testSet);
+                    unitOfWork.TestSetRepository.TestSetInsertOrUpdate(testSet);
                 }
             }
         }
@@ -188,7 +188,7 @@ namespace Zenmezo.ViewModels.Marks
 
                         testItemSet.Mark = item.Mark;
 
-                        uow.TestItems.TestItemInsertOrUpdate(testItemSet);
+                        uow.TestItemRepository.TestItemInsertOrUpdate(testItemSet);
                     }
                 }
             }
@@ -200,7 +200,7 @@ namespace Zenmezo.ViewModels.Marks
                 {
                     foreach (TestItemViewModel item in removedItems)
                     {
-                        uow.TestItems.TestItemDelete(item.GetTestItem());
+                        uow.TestItemRepository.TestItemDelete(item.GetTestItem());
                     }
                 }
             }

@@ -61,7 +61,7 @@ namespace Zenmezo.ViewModels.Marks
             this.testSet = testSet;
             allPupils = pupils;
             removedItems = new List<TestItemViewModel>();
-            StartOfSchoolYear = course.SchoolYearStart;
+            StartOfSchoolYear = course.FirstDayOfSchoolYear;
             // The school year runs one year from the course start, ending the day before its
             // anniversary; a start of 1 Sep 2023 gives an end of 31 Aug 2024.
             DateTime tmpEndOfSchoolYear = StartOfSchoolYear;
@@ -74,12 +74,12 @@ namespace Zenmezo.ViewModels.Marks
             if (testSet != null)
             {
                 // initializes a test set by db stored data
-                testSetComment = testSet.PercentionDescription;
-                testSetCode = testSet.TestName;
+                testSetComment = testSet.Comment;
+                testSetCode = testSet.Name;
                 // The stored percentage is used as the test's maximum score.
                 maxScore = (decimal)testSet.Percentage;
                 // A test set stored without a start date is shown with today's date.
-                testDate = testSet.StartDate ?? DateTime.Today;
+                testDate = testSet.Date ?? DateTime.Today;
 
                 selectedSubject = QuarterTestViewModel.Instance.FilteredSubjects.FirstOrDefault(c => c.SubjectId == course.SubjectArea.SubjectId);
                 selectedSubjectArea = QuarterTestViewModel.Instance.FilteredSubjectAreas.FirstOrDefault(c => c.SubjectAreaId == course.SubjectAreaId);

@@ -84,7 +84,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
 		{
 			if (WeekSchedulerFilter.CourseFilterItems.Count() == 0
 				&& WeekSchedulerFilter.SubjectFilterItems.Count() == 0
-				&& string.IsNullOrEmpty(WeekSchedulerFilter.SubjectFilterItem))
+				&& string.IsNullOrEmpty(WeekSchedulerFilter.SearchText))
 			{
 				return true;
 			}
@@ -110,7 +110,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
 					if (IsInFilterItems(scheduleItemViewModel.ScheduleItem, WeekSchedulerFilter.CourseFilterItems, MatchesCourseId)
 						|| IsInFilterItems(scheduleItemViewModel.ScheduleItem, WeekSchedulerFilter.SubjectFilterItems, MatchesSubjectId)
 						|| IsInFilterItems(scheduleItemViewModel.ScheduleItem, WeekSchedulerFilter.SubjectFilterItems, MatchesSubjectName)
-						|| MatchesSubjectName(scheduleItemViewModel.ScheduleItem, WeekSchedulerFilter.SubjectFilterItem))
+						|| MatchesSubjectName(scheduleItemViewModel.ScheduleItem, WeekSchedulerFilter.SearchText))
 					{
 						return true;
 					}
@@ -198,10 +198,10 @@ namespace Zenmezo.ViewModels.WeekScheduler
 				// comparison is exact and case-sensitive.
 				if (scheduleItem.SubjectId != null)
 				{
-					Subject subject = unitOfWork.GetSubject(scheduleItem.SubjectId.Value);
+					Subject subject = unitOfWork.SubjectRepository.Get(scheduleItem.SubjectId.Value);
 					if (subject != null)
 					{
-						result = (subject.SubjectName == subjectName);
+						result = (subject.Name == subjectName);
 					}
 				}
 			}

@@ -11,6 +11,8 @@ using System.Windows.Controls.Primitives;
 using System.Windows;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
+using Zenmezo.Properties;
+using Zenmezo.Utils;
 
 namespace Zenmezo.ViewModels.WeekScheduler
 {
@@ -244,7 +246,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
         {
             get
             {
-                return new ObservableCollection<Course>(Zenmezo.DataAccess.Courses.GetAll());
+                return new ObservableCollection<Course>(ZenmezoService.Instance.AllCourses);
             }
         }
 
@@ -252,7 +254,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
         {
             get
             {
-                return new ObservableCollection<Course>(Zenmezo.DataAccess.Courses.GetActive());
+                return new ObservableCollection<Course>(ZenmezoService.Instance.AllActiveCourses);
             }
         }
 
@@ -265,10 +267,10 @@ namespace Zenmezo.ViewModels.WeekScheduler
                     return null;
                 }
 
-                ObservableCollection<Subject> subjects = new ObservableCollection<Subject>(Zenmezo.DataAccess.Subjects.GetAll().Where(delegate(Subject x) { return x.CourseId == CourseId; }));
+                ObservableCollection<Subject> subjects = new ObservableCollection<Subject>(new UnitOfWork().SubjectRepository.GetAll().Where(delegate(Subject x) { return x.CourseId == CourseId; }));
                 // A placeholder subject with the id Guids.OneMinus is put first in the list, ahead
                 // of the subjects filtered by the stored CourseId.
-                subjects.Insert(0, new Subject() { SubjectId = Guids.OneMinus});
+                subjects.Insert(0, new Subject() { Id = Guids.OneMinus});
 
                 return subjects;
             }
@@ -285,13 +287,14 @@ namespace Zenmezo.ViewModels.WeekScheduler
 
         public Course SelectedCourse
         {
+            get { return Courses.FirstOrDefault(x => x.Id == CourseId); }
             set { 
                 if (value == null )
                 {
                     return;
                 }
 
-                ScheduleItem.CourseId = value.CourseId;
+                ScheduleItem.CourseId = value.Id;
             }
         }
 
@@ -302,13 +305,14 @@ namespace Zenmezo.ViewModels.WeekScheduler
 
         public Subject SelectedSubject
         {
+            get { return SubjectId == null ? null : new UnitOfWork().SubjectRepository.Get(SubjectId.Value); }
             set { 
                 if (value == null)
                 {
                     return;
                 }
 
-                ScheduleItem.SubjectId = value.SubjectId; 
+                ScheduleItem.SubjectId = value.Id; 
             }
         }
 
@@ -319,7 +323,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
                 if (this.SelectedCourse == null)
                     return false;
 
-               return this.Subjects.Where((Subject x) => { return x.SubjectId != null; }).Count() > 0 ? true : false;
+               return this.Subjects.Where((Subject x) => { return x.Id != Guids.OneMinus; }).Count() > 0 ? true : false;
             }
         }
 
@@ -338,9 +342,9 @@ namespace Zenmezo.ViewModels.WeekScheduler
                     string text = course.Name;
                     if (fullName != null)
                     {
-                        if (fullName.ShortName != null)
+                        if (fullName.Abbreviation != null)
                         {
-                            text += " - " + fullName.ShortName;
+                            text += " - " + fullName.Abbreviation;
                         }
                         else
                         {
@@ -464,14 +468,14 @@ namespace Zenmezo.ViewModels.WeekScheduler
                     // An entry that is still the week's current item when editing is cancelled is
                     // deleted from the database and removed from the week. Cancelling an existing
                     // entry that is not current only ends note editing and closes the popup.
-                    if (this == WeekSchedulerViewModel.CurrentScheduleItemViewModel)
+                    if (this == WeekSchedulerViewModel.NewScheduleItemCreated)
                     { 
                         using (var unitOfWork = new UnitOfWork())
                         {
-                            unitOfWork.ScheduleItems.Delete(ScheduleItem);
+                            unitOfWork.ScheduleItemRepository.Delete(ScheduleItem);
                         }
 
-                        WeekSchedulerViewModel.ScheduleItems.Remove(this);
+                        WeekSchedulerViewModel.ScheduleItemViewModels.Remove(this);
                     }
                 }));
             }
@@ -492,18 +496,18 @@ namespace Zenmezo.ViewModels.WeekScheduler
                             // week's collection, so accepting never stores a blank slot.
                             if (IsEmpty)
                             {
-                                unitOfWork.ScheduleItems.Delete(this.ScheduleItem);
-                                WeekSchedulerViewModel.ScheduleItems.Remove(this);
+                                unitOfWork.ScheduleItemRepository.Delete(this.ScheduleItem);
+                                WeekSchedulerViewModel.ScheduleItemViewModels.Remove(this);
                             }
                             else
                             {
-                                unitOfWork.ScheduleItems.Save(this.ScheduleItem);
+                                unitOfWork.ScheduleItemRepository.Save(this.ScheduleItem);
                             }
                         }
 
                         // The current item is cleared only after a successful save or delete. When
                         // CanSave fails, the entry stays current and the popup stays open.
-                        WeekSchedulerViewModel.CurrentScheduleItemViewModel = null;
+                        WeekSchedulerViewModel.NewScheduleItemCreated = null;
                         IsEditPopupOpen = false;
                     }
                 }));
@@ -568,22 +572,22 @@ namespace Zenmezo.ViewModels.WeekScheduler
 
             using (var unitOfWork = new UnitOfWork())
             {
-                unitOfWork.ScheduleItems.Save(this.ScheduleItem);
+                unitOfWork.ScheduleItemRepository.Save(this.ScheduleItem);
                 // HasChanges is reset only after the save call returns. If Save throws, the flag
                 // stays true.
                 HasChanges = false;
             }
 
-            var mainWindowViewModel = MainWindowViewModel.Instance;
+            var mainWindowViewModel = MainWindowViewModel.TryToGetGlobalMainWindowViewModel();
 
-            if (mainWindowViewModel.ProgressViewModel != null)
+            if (mainWindowViewModel?.WeekSchedulerViewModel != null)
             {
-                if (mainWindowViewModel.ProgressViewModel.ScheduleItems != null)
+                if (mainWindowViewModel.WeekSchedulerViewModel.ScheduleItemViewModels != null)
                 {
-                    // The same entry shown in the progress view is matched by ScheduleItemId, not
+                    // The same entry shown in the main week view is matched by Id, not
                     // by reference, because it is wrapped in a separate view model. Its note
                     // setter raises its own change notifications and marks it as changed.
-                    var scheduleItem = mainWindowViewModel.ProgressViewModel.ScheduleItems.FirstOrDefault((ScheduleItemViewModel x) => x.ScheduleItem.ScheduleItemId == this.ScheduleItem.ScheduleItemId);
+                    var scheduleItem = mainWindowViewModel.WeekSchedulerViewModel.ScheduleItemViewModels.FirstOrDefault((ScheduleItemViewModel x) => x.ScheduleItem.Id == this.ScheduleItem.Id);
                     if (scheduleItem != null)
                     {
                         scheduleItem.Note = this.Note;
@@ -667,19 +671,19 @@ namespace Zenmezo.ViewModels.WeekScheduler
                     Background = x;
                     using (var uow = new UnitOfWork())
                     {
-                        uow.ScheduleItems.Save(this.ScheduleItem);
+                        uow.ScheduleItemRepository.Save(this.ScheduleItem);
                     }
 
-                    var mainWindowViewModel = MainWindowViewModel.Instance;
+                    var mainWindowViewModel = MainWindowViewModel.TryToGetGlobalMainWindowViewModel();
 
-                    if (mainWindowViewModel.ProgressViewModel != null)
+                    if (mainWindowViewModel?.WeekSchedulerViewModel != null)
                     {
-                        if (mainWindowViewModel.ProgressViewModel.ScheduleItems != null)
+                        if (mainWindowViewModel.WeekSchedulerViewModel.ScheduleItemViewModels != null)
                         {
-                            // The colour is mirrored to the matching entry in the progress view,
+                            // The colour is mirrored to the matching entry in the main week view,
                             // if that view and its list exist. Both null checks are needed because
                             // either may be absent.
-                            var scheduleItem = mainWindowViewModel.ProgressViewModel.ScheduleItems.FirstOrDefault((ScheduleItemViewModel y) => y.ScheduleItem.ScheduleItemId == this.ScheduleItem.ScheduleItemId);
+                            var scheduleItem = mainWindowViewModel.WeekSchedulerViewModel.ScheduleItemViewModels.FirstOrDefault((ScheduleItemViewModel y) => y.ScheduleItem.Id == this.ScheduleItem.Id);
                             if (scheduleItem != null)
                             {
                                 scheduleItem.Background = this.Background;
@@ -713,7 +717,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
             {
                 // DayRow is the offset in whole days from the start of the week under the current
                 // culture's first weekday. For example, with Monday first, a Wednesday gives 2.
-                DateTime startOfWeek = Day.StartOfWeek(DateTimeFormatInfo.CurrentInfo.FirstDayOfWeek);
+                DateTime startOfWeek = Day.FirstDayOfWeek(false);
 
                 TimeSpan spanForToday = new TimeSpan(Day.Ticks);
                 TimeSpan toDateSpan = new TimeSpan(startOfWeek.Ticks);
@@ -723,11 +727,48 @@ namespace Zenmezo.ViewModels.WeekScheduler
             {
                 // Setting the row moves the day within its current week and keeps the week
                 // unchanged.
-                Day = Day.StartOfWeek(DateTimeFormatInfo.CurrentInfo.FirstDayOfWeek).AddDays(value);
+                Day = Day.FirstDayOfWeek(false).AddDays(value);
             }
         }
 
         public bool HasChanges { get; set; }
+
+        public bool IsDeleted { get; set; }
+
+        public bool CanBeDragged => !Settings.Default.LockScheduler;
+
+        /// <summary>
+        /// Clipboard formats of one copied item and of a copied week.
+        /// </summary>
+        public const string DataFormat = "Zenmezo.ScheduleItem";
+        public const string DataFormats = "Zenmezo.ScheduleItems";
+
+        /// <summary>
+        /// An item without a course shows its free-text caption.
+        /// </summary>
+        public bool UseFreeText => CourseId == null;
+
+        public bool IsEmpty => String.IsNullOrWhiteSpace(Caption) && CourseId == null && String.IsNullOrWhiteSpace(Note);
+
+        public bool NoteEditMode { get; set; }
+
+        public bool IsEditPopupOpen
+        {
+            get { return _isEditPopupOpen; }
+            set
+            {
+                _isEditPopupOpen = value;
+                RaisePropertyChanged("IsEditPopupOpen");
+            }
+        }
+
+        private bool _isEditPopupOpen;
+
+        private bool CanEdit() => !Settings.Default.LockScheduler;
+
+        private bool CanSave() => !Settings.Default.LockScheduler;
+
+        private void CancelEdit() => Cancel();
 
         public bool IsFiltered 
         {

@@ -7,6 +7,7 @@ using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
 using log4net;
 using Cyterix.Wpf.Mvvm;
+using Zenmezo.Properties;
 
 namespace Zenmezo.ViewModels.WeekScheduler
 {
@@ -30,7 +31,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
             // Only the hour-times setting is forwarded; other settings changes raise nothing here.
             if (e.PropertyName == nameof(Settings.ShowSchedulerHourTimes))
             {
-                OnPropertyChanged(nameof(ShowSchedulerHourTimes));
+                RaisePropertyChanged(nameof(ShowSchedulerHourTimes));
             }
         }
 
@@ -57,7 +58,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
             set
             {
                 scheduleTimeItem = value;
-                OnPropertyChanged(nameof(ScheduleTimeItem));
+                RaisePropertyChanged(nameof(ScheduleTimeItem));
             }
         }
 
@@ -71,8 +72,8 @@ namespace Zenmezo.ViewModels.WeekScheduler
                 // Writes go straight to the wrapped item, and the derived display value is raised
                 // too so bindings to it refresh.
                 scheduleTimeItem.Hour = value;
-                OnPropertyChanged(nameof(Hour));
-                OnPropertyChanged(nameof(DisplayHour));
+                RaisePropertyChanged(nameof(Hour));
+                RaisePropertyChanged(nameof(DisplayHour));
             }
         }
 
@@ -82,8 +83,8 @@ namespace Zenmezo.ViewModels.WeekScheduler
             set
             {
                 scheduleTimeItem.StartTime = value;
-                OnPropertyChanged(nameof(StartTime));
-                OnPropertyChanged(nameof(StartTimeAsString));
+                RaisePropertyChanged(nameof(StartTime));
+                RaisePropertyChanged(nameof(StartTimeAsString));
             }
         }
 
@@ -93,8 +94,8 @@ namespace Zenmezo.ViewModels.WeekScheduler
             set
             {
                 scheduleTimeItem.EndTime = value;
-                OnPropertyChanged(nameof(EndTime));
-                OnPropertyChanged(nameof(EndTimeAsString));
+                RaisePropertyChanged(nameof(EndTime));
+                RaisePropertyChanged(nameof(EndTimeAsString));
             }
         }
 
@@ -110,16 +111,16 @@ namespace Zenmezo.ViewModels.WeekScheduler
         void Accept()
         {
             // Nothing is marked changed when editing is not allowed.
-            if (ScheduleHelper.CanEditSchedule(this))
+            if (!Settings.Default.LockScheduler)
             {
                 HasChanges = true;
-                using (var uow = UnitOfWork.FromContext())
+                using (var uow = new UnitOfWork())
                 {
-                    // The unit of work is disposed right after reverting pending deletes for this
-                    // slot, before the week is flagged as changed.
-                    ScheduleHelper.RevertPendingDeletes(uow, ScheduleTimeItem);
+                    // The unit of work is disposed right after the slot is saved, before the
+                    // week is flagged as changed.
+                    uow.WeekSchedulerTimeRepository.Save(ScheduleTimeItem);
                 }
-                WeekSchedulerViewModel.HasChanges = true;
+                WeekSchedulerViewModel.IsDirty = true;
             }
         }
     }

@@ -25,6 +25,8 @@ using System.Reflection;
 using System.Windows.Input;
 using System.Windows.Controls;
 using System.Windows;
+using Zenmezo.Common;
+using Zenmezo.DataAccess.Extensions;
 
 namespace Zenmezo.ViewModels.WeekScheduler
 {
@@ -36,7 +38,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
         public WeekSchedulerViewModel()
         {
             Settings.Default.PropertyChanged += OnSettingsPropertyChanged;
-            ClipBoardData<object>.CurrentDataChanged += OnClipBoardDataChanged;
+            CustomClipBoard.DataChanged += OnClipBoardDataChanged;
             PropertyChanged += OnWeekSchedulerPropertyChanged;
             _weekSchedulerFilter = new WeekSchedulerFilter();
             LoadFilterItems();
@@ -459,7 +461,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
             {
                 if (hourListItem.IsChecked)
                 {
-                    HoursPerDay = hourListItem.Hours;
+                    HoursPerDay = hourListItem.Hour;
                     Settings.Default.MonFriHoursPerDay = HoursPerDay;
                     if (Settings.Default.SatAndSunHoursPerDay > HoursPerDay)
                     {
@@ -483,7 +485,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
         {
             foreach (var value in HourPerDayPosibleValues)
             {
-                value.IsChecked = value.Hours == HoursPerDay;
+                value.IsChecked = value.Hour == HoursPerDay;
             }
         }
 
@@ -519,7 +521,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
             scheduleItemCollection.CollectionChanged += OnScheduleItemsCollectionChanged;
             using (UnitOfWork unitOfWork = UnitOfWorkFactory.NewUnitOfWork())
             {
-                foreach (ScheduleItem scheduleItem in unitOfWork.ScheduleItemRepository.Get(fromDate: fromDate, toDate: toDate))
+                foreach (ScheduleItem scheduleItem in unitOfWork.ScheduleItemRepository.LoadScheduleItems(null, null, fromDate, toDate))
                 {
                     scheduleItemCollection.Add(new ScheduleItemViewModel(scheduleItem, this));
                 }
@@ -546,7 +548,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
             ObservableCollection<ScheduleTimeItemViewModel> scheduleTimeItemViewModelsCollection = new ObservableCollection<ScheduleTimeItemViewModel>();
             using (UnitOfWork unitOfWork = UnitOfWorkFactory.NewUnitOfWork())
             {
-                foreach (ScheduleTimeItem scheduleTimeItem in unitOfWork.ScheduleTimeItemRepository.GetAll())
+                foreach (ScheduleTimeItem scheduleTimeItem in unitOfWork.WeekSchedulerTimeRepository.LoadScheduleTimeItems())
                 {
                     scheduleTimeItemViewModelsCollection.Add(new ScheduleTimeItemViewModel(scheduleTimeItem, this));
                 }
@@ -582,9 +584,29 @@ namespace Zenmezo.ViewModels.WeekScheduler
         // Called when a property on one of the ScheduleItem objects has changed.
         void OnScheduleItemPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == "IsDirty")
+            if (e.PropertyName == "IsEditing")
             {
                 RefreshIsEditing();
+            }
+        }
+
+        private bool _isDirty;
+
+        public bool IsDirty
+        {
+            get { return _isDirty; }
+            set
+            {
+                _isDirty = value;
+                RaisePropertyChanged("IsDirty");
+            }
+        }
+
+        public void OnClosed()
+        {
+            if (IsDirty)
+            {
+                SaveScheduleItems();
             }
         }
 
@@ -620,7 +642,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
         {
             get
             {
-                return CurrentDay.GotoFirstDayOfWeek(OnlyWorkingDays);
+                return CurrentDay.FirstDayOfWeek(OnlyWorkingDays);
             }
 
         }
@@ -762,12 +784,12 @@ namespace Zenmezo.ViewModels.WeekScheduler
                     Hour = hour,
                     Day = day,
                     Duration = 1,
-                    Content = string.Empty
+                    Caption = string.Empty
                 };
 
                 using (UnitOfWork unitOfWork = UnitOfWorkFactory.NewUnitOfWork())
                 {
-                    unitOfWork.ScheduleItemRepository.InsertOrUpdate(newItem);
+                    unitOfWork.ScheduleItemRepository.Save(newItem);
                 }
                 NewScheduleItemCreated = new ScheduleItemViewModel(newItem, this);
 
@@ -813,7 +835,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
             {
                 using (UnitOfWork unitOfWork = UnitOfWorkFactory.NewUnitOfWork())
                 {
-                    unitOfWork.ScheduleItemRepository.InsertOrUpdate(scheduleItemViewModel.GetModelItem());
+                    unitOfWork.ScheduleItemRepository.Save(scheduleItemViewModel.ScheduleItem);
                 }
             }
         }
@@ -838,7 +860,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
             {
                 using (UnitOfWork unitOfWork = UnitOfWorkFactory.NewUnitOfWork())
                 {
-                    unitOfWork.ScheduleItemRepository.InsertOrUpdate(scheduleItemViewModel.GetModelItem());
+                    unitOfWork.ScheduleItemRepository.Save(scheduleItemViewModel.ScheduleItem);
                 }
             }
         }
@@ -852,7 +874,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
                 {
                     printCommand = new DelegateCommand<IWorkspaceView>(
                         Print,
-                        view => view.IsActive
+                        view => IsActive
                 );
 
                 }
@@ -869,7 +891,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
                 {
                     printWeekIndividualCommand = new DelegateCommand<IWorkspaceView>(
                         PrintWeekIndividual,
-                        view => view.IsActive);
+                        view => IsActive);
 
                 }
                 return printWeekIndividualCommand;
@@ -885,7 +907,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
                 {
                     printIndividualCommand = new DelegateCommand<IWorkspaceView>(
                         PrintIndividual,
-                        view => view.IsActive);
+                        view => IsActive);
 
                 }
                 return printIndividualCommand;
@@ -897,13 +919,13 @@ namespace Zenmezo.ViewModels.WeekScheduler
             Logger.Info(Constants.LogMessageEnter);
 
             // The start filter is the current day and the end filter is the first day of the week.
-            FilterCriteriaBase filter = ActivityFilterCriteriaHelper.NewBinaryOperator();
-            ActivityFilterCriteriaHelper.SetStartTimeFilterValue(filter, CurrentDay.Date);
-            ActivityFilterCriteriaHelper.SetEndTimeFilterValue(filter, CurrentDay.GotoFirstDayOfWeek(OnlyWorkingDays).Date);
+            FilterCriteriaBase filter = new FilterCriteriaBase();
+            filter.FromDate = CurrentDay.Date;
+            filter.ToDate = CurrentDay.FirstDayOfWeek(OnlyWorkingDays).Date;
 
-            ReportEngine engine = ReportEngine.GetInstance();
+            ReportEngine engine = new ReportEngine();
             WeekScheduleReport report = new WeekScheduleReport(filter, this, isColored, OnlyWorkingDays);
-            engine.ShowReport(report);
+            engine.Print(report, Settings.Default.ShowPrintPreview);
 
             Logger.Info(Constants.LogMessageExit);
         }
@@ -925,13 +947,13 @@ namespace Zenmezo.ViewModels.WeekScheduler
             {
                 Logger.Info(Constants.LogMessageEnter);
 
-                FilterCriteriaBase filter = ActivityFilterCriteriaHelper.NewBinaryOperator();
-                ActivityFilterCriteriaHelper.SetStartTimeFilterValue(filter, CurrentDay.Date);
-                ActivityFilterCriteriaHelper.SetEndTimeFilterValue(filter, CurrentDay.GotoFirstDayOfWeek(OnlyWorkingDays).Date);
+                FilterCriteriaBase filter = new FilterCriteriaBase();
+                filter.FromDate = CurrentDay.Date;
+                filter.ToDate = CurrentDay.FirstDayOfWeek(OnlyWorkingDays).Date;
 
-                ReportEngine engine = ReportEngine.GetInstance();
-                WeekScheduleReport report = new WeekScheduleReport(filter, this, decimal.ToInt32(printWeekIndividualReportViewModel.PersonId), decimal.ToInt32(printWeekIndividualReportViewModel.Type), isColored, OnlyWorkingDays);
-                engine.ShowReport(report);
+                ReportEngine engine = new ReportEngine();
+                WeekScheduleReport report = new WeekScheduleReport(filter, this, decimal.ToInt32(printWeekIndividualReportViewModel.HoursFrom), decimal.ToInt32(printWeekIndividualReportViewModel.HoursTo), isColored, OnlyWorkingDays);
+                engine.Print(report, Settings.Default.ShowPrintPreview);
 
                 Logger.Info(Constants.LogMessageExit);
             }
@@ -952,13 +974,13 @@ namespace Zenmezo.ViewModels.WeekScheduler
             {
                 Logger.Info(Constants.LogMessageEnter);
 
-                FilterCriteriaBase filter = ActivityFilterCriteriaHelper.NewBinaryOperator();
-                ActivityFilterCriteriaHelper.SetStartTimeFilterValue(filter, CurrentDay.Date);
-                ActivityFilterCriteriaHelper.SetEndTimeFilterValue(filter, CurrentDay.GotoFirstDayOfWeek(OnlyWorkingDays).Date);
+                FilterCriteriaBase filter = new FilterCriteriaBase();
+                filter.FromDate = CurrentDay.Date;
+                filter.ToDate = CurrentDay.FirstDayOfWeek(OnlyWorkingDays).Date;
 
-                ReportEngine engine = ReportEngine.GetInstance();
-                WeekSchedulerReportIndividual report = new WeekSchedulerReportIndividual(filter, this, printWeekIndividualReportViewModel.PersonId, printWeekIndividualReportViewModel.Type, _weekSchedulerFilter, true, OnlyWorkingDays);
-                engine.ShowReport(report);
+                ReportEngine engine = new ReportEngine();
+                WeekSchedulerReportIndividual report = new WeekSchedulerReportIndividual(this, filter, true, _weekSchedulerFilter, true, OnlyWorkingDays);
+                engine.Print(report, Settings.Default.ShowPrintPreview);
 
                 Logger.Info(Constants.LogMessageExit);
             }
@@ -967,7 +989,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
         private void PrintIndividual(IWorkspaceView view)
         {
             WeekSchedulerReportWindow weekSchedulerReportWindow = new WeekSchedulerReportWindow();
-            WeekSchedulerReportViewModel weekSchedulerReportViewModel = new WeekSchedulerReportViewModel();
+            PrintWeekIndividualReportViewModel weekSchedulerReportViewModel = new PrintWeekIndividualReportViewModel();
             weekSchedulerReportWindow.DataContext = weekSchedulerReportViewModel;
             if (weekSchedulerReportWindow.ShowDialog() == true)
             {
@@ -979,13 +1001,13 @@ namespace Zenmezo.ViewModels.WeekScheduler
             {
                 Logger.Info(Constants.LogMessageEnter);
 
-                FilterCriteriaBase filter = ActivityFilterCriteriaHelper.NewBinaryOperator();
-                ActivityFilterCriteriaHelper.SetStartTimeFilterValue(filter, CurrentDay.Date);
-                ActivityFilterCriteriaHelper.SetEndTimeFilterValue(filter, CurrentDay.GotoFirstDayOfWeek(OnlyWorkingDays).Date);
+                FilterCriteriaBase filter = new FilterCriteriaBase();
+                filter.FromDate = CurrentDay.Date;
+                filter.ToDate = CurrentDay.FirstDayOfWeek(OnlyWorkingDays).Date;
 
-                ReportEngine engine = ReportEngine.GetInstance();
-                WeekSchedulerReport report = new WeekSchedulerReport(filter, this, true, OnlyWorkingDays);
-                engine.ShowReport(report);
+                ReportEngine engine = new ReportEngine();
+                WeekScheduleReport report = new WeekScheduleReport(filter, this, true, OnlyWorkingDays);
+                engine.Print(report, Settings.Default.ShowPrintPreview);
 
                 Logger.Info(Constants.LogMessageExit);
             }
@@ -995,13 +1017,13 @@ namespace Zenmezo.ViewModels.WeekScheduler
         {
             Logger.Info(Constants.LogMessageEnter);
 
-            FilterCriteriaBase filter = ActivityFilterCriteriaHelper.NewBinaryOperator();
-            ActivityFilterCriteriaHelper.SetStartTimeFilterValue(filter, CurrentDay.Date);
-            ActivityFilterCriteriaHelper.SetEndTimeFilterValue(filter, CurrentDay.GotoFirstDayOfWeek(OnlyWorkingDays).Date);
+            FilterCriteriaBase filter = new FilterCriteriaBase();
+            filter.FromDate = CurrentDay.Date;
+            filter.ToDate = CurrentDay.FirstDayOfWeek(OnlyWorkingDays).Date;
 
-            ReportEngine engine = ReportEngine.GetInstance();
+            ReportEngine engine = new ReportEngine();
             WeekScheduleReport report = new WeekScheduleReport(filter, this, false, OnlyWorkingDays);
-            engine.ShowReport(report);
+            engine.Print(report, Settings.Default.ShowPrintPreview);
 
             Logger.Info(Constants.LogMessageExit);
         }
@@ -1052,7 +1074,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
             {
                 using (UnitOfWork unitOfWork = UnitOfWorkFactory.NewUnitOfWork())
                 {
-                    unitOfWork.ScheduleItemRepository.Delete(itemvm.GetModelItem());
+                    unitOfWork.ScheduleItemRepository.Delete(itemvm.ScheduleItem);
                 }
                 ScheduleItemViewModels.Remove(itemvm);
             }
@@ -1082,8 +1104,8 @@ namespace Zenmezo.ViewModels.WeekScheduler
             ClipBoardData<ScheduleItemViewModel> data = new ClipBoardData<ScheduleItemViewModel>();
             data.Data = item;
             data.Mode = ClipBoardData<ScheduleItemViewModel>.CopyMode.Copy;
-            Clipboard.Clear();
-            Clipboard.SetData(ScheduleItemViewModel.DataFormat, data);
+            CustomClipBoard.Clear();
+            CustomClipBoard.SetData(ScheduleItemViewModel.DataFormat, data);
         }
 
         private bool CanExecuteCopyCommand(ScheduleItemViewModel item)
@@ -1113,8 +1135,8 @@ namespace Zenmezo.ViewModels.WeekScheduler
             // The parent collection is kept so a paste into another week can take the item out of
             // its original list.
             data.Parent = ScheduleItemViewModels;
-            Clipboard.Clear();
-            Clipboard.SetData(ScheduleItemViewModel.DataFormat, data);
+            CustomClipBoard.Clear();
+            CustomClipBoard.SetData(ScheduleItemViewModel.DataFormat, data);
         }
 
         private bool CanExecuteCutCommand(ScheduleItemViewModel item)
@@ -1137,8 +1159,9 @@ namespace Zenmezo.ViewModels.WeekScheduler
             {
                 bool isSuccess = SaveScheduleItems();
             }
-            // item[0] is the column offset from StartDay and item[1] is the hour.
-            PasteEventAt(StartDay.AddDays(item[0]), item[1]);
+            // The grid passes the cell as row and column: item[0] is the hour and item[1] is the
+            // column offset from StartDay.
+            PasteEventAt(StartDay.AddDays(item[1]), item[0]);
         }
 
         private void PasteEventAt(DateTime day, int hour)
@@ -1151,15 +1174,15 @@ namespace Zenmezo.ViewModels.WeekScheduler
             // The clipboard content is cast to ClipBoardData<ScheduleItemViewModel>. If the format
             // is absent or holds another type, data is null and the following lines throw, so
             // callers rely on CanExecutePasteEventCommand.
-            ClipBoardData<ScheduleItemViewModel> data = Clipboard.GetData(ScheduleItemViewModel.DataFormat) as ClipBoardData<ScheduleItemViewModel>;
+            ClipBoardData<ScheduleItemViewModel> data = CustomClipBoard.GetData(ScheduleItemViewModel.DataFormat) as ClipBoardData<ScheduleItemViewModel>;
             ScheduleItem item = new ScheduleItem();
-            item.ToI = Convert.ToInt32(data.Data.ToI);
-            item.CourseName = Convert.ToString(data.Data.CourseName);
-            item.ClassRoom = Convert.ToString(data.Data.ClassRoom);
+            item.CourseId = data.Data.CourseId;
+            item.SubjectId = data.Data.SubjectId;
+            item.Background = data.Data.ScheduleItem.Background;
             item.Caption = Convert.ToString(data.Data.Caption);
             item.Duration = Convert.ToInt32(data.Data.Duration);
-            item.Teacher = Convert.ToString(data.Data.Teacher);
-            item.Content = Convert.ToString(data.Data.Content);
+            item.Note = Convert.ToString(data.Data.Note);
+            item.Description = Convert.ToString(data.Data.Description);
             item.Hour = hour;
             item.Day = day;
             // The pasted item is shortened so it ends where the next later item on the same day
@@ -1182,7 +1205,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
             {
                 using (UnitOfWork unitOfWork = UnitOfWorkFactory.NewUnitOfWork())
                 {
-                    unitOfWork.ScheduleItemRepository.InsertOrUpdate(item);
+                    unitOfWork.ScheduleItemRepository.Save(item);
                 }
                 this.ScheduleItemViewModels.Add(new ScheduleItemViewModel(item, this));
                 return;
@@ -1196,7 +1219,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
                 data.Data.Duration = item.Duration;
                 using (UnitOfWork unitOfWork = UnitOfWorkFactory.NewUnitOfWork())
                 {
-                    unitOfWork.ScheduleItemRepository.InsertOrUpdate(data.Data.GetModelItem());
+                    unitOfWork.ScheduleItemRepository.Save(data.Data.ScheduleItem);
                 }
                 // When the cut came from this same collection the view model is already in it and
                 // only its position changes. When it came from another collection it is moved over
@@ -1206,13 +1229,13 @@ namespace Zenmezo.ViewModels.WeekScheduler
                     data.Parent.Remove(data.Data);
                     this.ScheduleItemViewModels.Add(data.Data);
                 }
-                Clipboard.Clear();
+                CustomClipBoard.Clear();
             }
         }
 
         private bool CanExecutePasteEventCommand(int[] item)
         {
-            return ClipBoardData<ScheduleItemViewModel>.IsDataInClipBoard(ScheduleItemViewModel.DataFormat);
+            return CustomClipBoard.ContainsData(ScheduleItemViewModel.DataFormat);
         }
 
         private DelegateCommand _DeleteWeekSchedulerCommand;
@@ -1237,7 +1260,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
                     // All items are deleted in one unit of work before the list is cleared.
                     foreach (ScheduleItemViewModel scheduleItem in ScheduleItemViewModels)
                     {
-                        unitOfWork.ScheduleItemRepository.Delete(scheduleItem.GetModelItem());
+                        unitOfWork.ScheduleItemRepository.Delete(scheduleItem.ScheduleItem);
                     }
                 }
                 ScheduleItemViewModels.Clear();
@@ -1262,7 +1285,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
         {
             // The first dirty item is taken as the one being edited, and it is deleted through the
             // usual confirm-and-remove path.
-            ScheduleItemViewModel scheduleItem = ScheduleItemViewModels.FirstOrDefault(t => t.IsDirty);
+            ScheduleItemViewModel scheduleItem = ScheduleItemViewModels.FirstOrDefault(t => t.HasChanges);
             if (scheduleItem == null)
             {
                 return;
@@ -1296,8 +1319,8 @@ namespace Zenmezo.ViewModels.WeekScheduler
             ClipBoardData<IEnumerable<ScheduleItemViewModel>> data = new ClipBoardData<IEnumerable<ScheduleItemViewModel>>();
             data.Data = this.ScheduleItemViewModels.ToArray();
             data.Mode = ClipBoardData<IEnumerable<ScheduleItemViewModel>>.CopyMode.Copy;
-            Clipboard.Clear();
-            Clipboard.SetData(ScheduleItemViewModel.DataFormats, data);
+            CustomClipBoard.Clear();
+            CustomClipBoard.SetData(ScheduleItemViewModel.DataFormats, data);
         }
 
         private bool CanExecuteCopyWeekSchedulerCommand()
@@ -1330,7 +1353,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
             }
             else
             {
-                ClipBoardData<IEnumerable<ScheduleItemViewModel>> data = Clipboard.GetData(ScheduleItemViewModel.DataFormats) as ClipBoardData<IEnumerable<ScheduleItemViewModel>>;
+                ClipBoardData<IEnumerable<ScheduleItemViewModel>> data = CustomClipBoard.GetData(ScheduleItemViewModel.DataFormats) as ClipBoardData<IEnumerable<ScheduleItemViewModel>>;
                 PasteWeekScheduler(data, false);
             }
 
@@ -1355,22 +1378,22 @@ namespace Zenmezo.ViewModels.WeekScheduler
                         if (nullable.HasValue)
                         {
                             ScheduleItem scheduleItem = new ScheduleItem();
-                            scheduleItem.ToI = Convert.ToInt32(i.ToI);
+                            scheduleItem.Background = i.ScheduleItem.Background;
                             scheduleItem.Caption = Convert.ToString(i.Caption);
-                            scheduleItem.CourseName = Convert.ToString(i.CourseName);
-                            scheduleItem.ClassRoom = Convert.ToString(i.ClassRoom);
+                            scheduleItem.CourseId = i.CourseId;
+                            scheduleItem.SubjectId = i.SubjectId;
                             scheduleItem.Day = nullable.Value;
                             scheduleItem.Hour = i.Hour;
                             scheduleItem.Duration = i.Duration;
                             var item1 = scheduleItem;
-                            // With onlyWithCaptions the teacher and content are left out, so only
+                            // With onlyWithCaptions the note and description are left out, so only
                             // the structure of the week is carried over.
                             if (!onlyWithCaptions)
                             {
-                                item1.Teacher = Convert.ToString(i.Teacher);
-                                item1.Content = Convert.ToString(i.Content);
+                                item1.Note = Convert.ToString(i.Note);
+                                item1.Description = Convert.ToString(i.Description);
                             }
-                            unitOfWork.ScheduleItemRepository.InsertOrUpdate(scheduleItem);
+                            unitOfWork.ScheduleItemRepository.Save(scheduleItem);
                             ScheduleItemViewModels.Add(new ScheduleItemViewModel(scheduleItem, this));
                         }
                     }
@@ -1403,7 +1426,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
 
         private bool CanExecutePasteWeekSchedulerCommand()
         {
-            return ClipBoardData<IEnumerable<ScheduleItemViewModel>>.IsDataInClipBoard(ScheduleItemViewModel.DataFormats);
+            return CustomClipBoard.ContainsData(ScheduleItemViewModel.DataFormats);
         }
 
         private DelegateCommand _PasteWeekSchedulerOnlyWithCaptionsCommand;
@@ -1429,7 +1452,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
             }
             else
             {
-                ClipBoardData<IEnumerable<ScheduleItemViewModel>> data = Clipboard.GetData(ScheduleItemViewModel.DataFormats) as ClipBoardData<IEnumerable<ScheduleItemViewModel>>;
+                ClipBoardData<IEnumerable<ScheduleItemViewModel>> data = CustomClipBoard.GetData(ScheduleItemViewModel.DataFormats) as ClipBoardData<IEnumerable<ScheduleItemViewModel>>;
                 PasteWeekScheduler(data, true);
             }
 
@@ -1437,7 +1460,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
 
         private bool CanExecutePasteWeekSchedulerOnlyWithCaptionsCommand()
         {
-            return ClipBoardData<IEnumerable<ScheduleItemViewModel>>.IsDataInClipBoard(ScheduleItemViewModel.DataFormats);
+            return CustomClipBoard.ContainsData(ScheduleItemViewModel.DataFormats);
         }
 
 
@@ -1476,7 +1499,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
                 }
                 return true;
             }
-            DateTime firstDay = CurrentDay.GotoFirstDayOfWeek(false);
+            DateTime firstDay = CurrentDay.FirstDayOfWeek(false);
             DateTime lastDay = firstDay.AddDays(6);
             if (!(day > lastDay))
             {
@@ -1512,7 +1535,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
             bool result = false;
             // The list is built with ToList first because deleted items are removed from
             // ScheduleItemViewModels inside the loop.
-            var itemsToSave = ScheduleItemViewModels.Where(i => i.IsDirty)
+            var itemsToSave = ScheduleItemViewModels.Where(i => i.HasChanges)
                                                     .ToList();
             if (itemsToSave.Any())
             {
@@ -1524,13 +1547,13 @@ namespace Zenmezo.ViewModels.WeekScheduler
                         if (item.IsDeleted)
                         {
                             unitOfWork.ScheduleItemRepository.Delete(item.ScheduleItem);
-                            item.IsDirty = false;
+                            item.HasChanges = false;
                             ScheduleItemViewModels.Remove(item);
                         }
                         else
                         {
-                            unitOfWork.ScheduleItemRepository.InsertOrUpdate(item.ScheduleItem);
-                            item.IsDirty = false;
+                            unitOfWork.ScheduleItemRepository.Save(item.ScheduleItem);
+                            item.HasChanges = false;
                         }
                     }
                 }
@@ -1564,9 +1587,9 @@ namespace Zenmezo.ViewModels.WeekScheduler
                 string dayCaption = Thread.CurrentThread.CurrentCulture.DateTimeFormat.DayNames[(int)currDay.DayOfWeek];
                 var item1 = dayHeaders;
                 DayHeader item = new DayHeader();
-                item.DisplayName = dayCaption;
-                item.Day = currDay.Date.ToShortDateString();
-                item.ColumnNo = currColumn;
+                item.Caption = dayCaption;
+                item.SubCaption = currDay.Date.ToShortDateString();
+                item.Column = currColumn;
                 item1.Add(item);
                 currDay = currDay.AddDays(1);
                 currColumn++;
@@ -1616,6 +1639,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
         private void ApplyFilterSettings()
         {
             _weekSchedulerFilter = new WeekSchedulerFilter(SelectedCourseFilterItems, SelectedSubjectFilterItems, SearchText, this.ScheduleItemViewModels);
+            new FilterComponent(_weekSchedulerFilter).SetFilterState();
             ClearFilterCommand.RaiseCanExecuteChanged(); ;
         }
 
@@ -1624,11 +1648,11 @@ namespace Zenmezo.ViewModels.WeekScheduler
             Course course = null;
             using (UnitOfWork unitOfWork = UnitOfWorkFactory.NewUnitOfWork())
             {
-                var subject = unitOfWork.SubjectRepository.GetById(subjectId);
+                var subject = unitOfWork.SubjectRepository.Get(subjectId);
                 if (subject != null)
                 {
                     // This assumes the subject has a CourseId. If it is null, .Value throws.
-                    Course newCourse = unitOfWork.CourseRepository.GetById(subject.CourseId.Value);
+                    Course newCourse = unitOfWork.CourseRepository.Get(subject.CourseId.Value);
                     if (newCourse != null)
                     {
                         course = newCourse;
@@ -1662,12 +1686,12 @@ namespace Zenmezo.ViewModels.WeekScheduler
 
             using (UnitOfWork unitOfWork = UnitOfWorkFactory.NewUnitOfWork())
             {
-                foreach (Course course in unitOfWork.CourseRepository.Get())
+                foreach (Course course in unitOfWork.CourseRepository.GetAll())
                 {
                     allCourses.Add( new CourseFilterItem(course.Id, course.Name));
                 }
             }
-            return allCourses.OrderBy(i => i.Text)
+            return allCourses.OrderBy(i => i.DisplayName)
                              .ToList();
         }
 
@@ -1684,7 +1708,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
         private IEnumerable<string> GetAllSubjectNames(IEnumerable<SubjectFilterItem> filterItems)
         {
             List<String> result = new List<string>();
-            var subjects = filterItems.Select(i => i.Text);
+            var subjects = filterItems.Select(i => i.DisplayName);
             if (subjects != null)
             {
                 result.AddRange(subjects.Distinct());
@@ -1709,7 +1733,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
                     )
                    )
                 {
-                    result.Add(item.Text);
+                    result.Add(item.DisplayName);
                 }
             }
             return result;
@@ -1739,13 +1763,13 @@ namespace Zenmezo.ViewModels.WeekScheduler
             {
                 // Such a name is added only when no filtered item already has the same text, so
                 // names stay unique in the result.
-                if (!result.Any(item => item.Text == orphanedSubject))
+                if (!result.Any(item => item.DisplayName == orphanedSubject))
                 {
                     result.Add(new SubjectFilterItem(Guid.NewGuid(),
                                                              orphanedSubject, new Course()));
                 }
             }
-            return result.OrderBy(i => i.Text)
+            return result.OrderBy(i => i.DisplayName)
                          .ToList();
         }
 
@@ -1781,7 +1805,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
                 var ids = unitOfWork.SubjectRepository.GetAll().Select(item => item.Id);
                 foreach (var id in ids)
                 {
-                    var subject = unitOfWork.SubjectRepository.GetById(id);
+                    var subject = unitOfWork.SubjectRepository.Get(id);
                     var course = GetCourseOfSubject(id);
 
 
@@ -1863,7 +1887,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
             {
                 if (this.SelectedCourseFilterItems.Count != 0)
                 {
-                    return this.SelectedCourseFilterItems.Any(c => c.CourseId == course.Id);
+                    return this.SelectedCourseFilterItems.Any(c => c.Id == course.Id);
                 }
                 return false;
             }
@@ -1901,7 +1925,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
                 bool isSuccess = SaveScheduleItems();
                 return;
             }
-            this.CreateEventAt(StartDay.AddDays((double)positions[0]), positions[1]);
+            this.CreateEventAt(StartDay.AddDays((double)positions[1]), positions[0]);
         }
 
         /// <summary>
@@ -1914,7 +1938,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
                 bool isSuccess = SaveScheduleItems();
                 return;
             }
-            ListBoxItem result = parameters[1] as ListBoxItem;
+            ListBoxItem result = parameters[0] as ListBoxItem;
             if (result != null)
             {
                 ScheduleItemViewModel dataContext = result.DataContext as ScheduleItemViewModel;
@@ -1924,7 +1948,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
 
         private void ExecuteMoveItemEventCommand(object[] parameters)
         {
-            ListBoxItem result = parameters[1] as ListBoxItem;
+            ListBoxItem result = parameters[0] as ListBoxItem;
             if (result != null)
             {
                 ScheduleItemViewModel dataContext = result.DataContext as ScheduleItemViewModel;
@@ -1934,12 +1958,11 @@ namespace Zenmezo.ViewModels.WeekScheduler
 
         private void ExecuteResizeItemEventCommand(object[] parameters)
         {
-            // The resize parameters come from the view as an array. Index 0 is the ListBoxItem,
-            // and indexes 2 and 3 are boxed ints, so a different layout throws on the cast. Move
-            // and edit read the item from index 1 instead.
+            // The grid passes the ListBoxItem at index 0 (as for move and edit), and the original
+            // row and span as boxed ints at indexes 1 and 2, so a different layout throws on the cast.
             ListBoxItem result = parameters[0] as ListBoxItem;
-            int rowIndex = (int)parameters[2];
-            int rowSpan = (int)parameters[3];
+            int rowIndex = (int)parameters[1];
+            int rowSpan = (int)parameters[2];
             if (result != null)
             {
                 ScheduleItemViewModel scheduleItemViewModel = result.DataContext as ScheduleItemViewModel;

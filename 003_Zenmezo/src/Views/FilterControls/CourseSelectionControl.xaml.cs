@@ -25,15 +25,15 @@ namespace Zenmezo.Views.FilterControls
         {
             if (DataContext is GlobalNotesViewModel globalNotesViewModel)
             {
-                Messenger.Default.Send(new NoteFilterContext(globalNotesViewModel, globalNotesViewModel.SelectedCourses));
+                Messenger.Default.Send(new NoteFilterContext(globalNotesViewModel, globalNotesViewModel.NoteFilterCriteria));
             }
             else if (DataContext is GlobalTasksViewModel globalTasksViewModel)
             {
-                Messenger.Default.Send(new TaskFilterContext(globalTasksViewModel, globalTasksViewModel.SelectedCourses));
+                Messenger.Default.Send(new TaskFilterContext(globalTasksViewModel, globalTasksViewModel.TaskFilterCriteria));
             }
             else if (DataContext is CockpitViewModel cockpitViewModel)
             {
-                Messenger.Default.Send(new TaskFilterContext(cockpitViewModel, cockpitViewModel.SelectedCourses));
+                Messenger.Default.Send(new TaskFilterContext(cockpitViewModel, cockpitViewModel.Filter));
             }
         }
     }

@@ -10,6 +10,9 @@ namespace Zenmezo.Views.FilterControls
         ThisWeek,
         LastTwoWeeks,
         ThisMonth,
-        LastThreeMonths
+        LastThreeMonths,
+        FollowingWeek,
+        FollowingMonth,
+        UserInput
     }
 }

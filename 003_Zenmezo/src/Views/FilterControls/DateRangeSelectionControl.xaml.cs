@@ -9,6 +9,7 @@ using System.Windows.Input;
 using DevExpress.Mvvm;
 using DevExpress.Xpf.Editors;
 using Zenmezo.Events.Absences;
+using Zenmezo.Utils;
 using Zenmezo.ViewModels;
 using Singletons;
 
@@ -23,9 +24,9 @@ namespace Zenmezo.Views.FilterControls
         private bool _isDateChanging;
         public readonly List<DateRangeIntervalItem> AllDateRangeIntervalItems = new List<DateRangeIntervalItem>
         {
-            new DateRangeIntervalItem(DateRangeInterval.NoFilter, string.Empty),
-            new DateRangeIntervalItem(DateRangeInterval.Week, Properties.Resources.Filter_CurrentWeek),
-            new DateRangeIntervalItem(DateRangeInterval.Month, Properties.Resources.Filter_CurrentMonth),
+            new DateRangeIntervalItem(DateRangeInterval.None, string.Empty),
+            new DateRangeIntervalItem(DateRangeInterval.ThisWeek, Properties.Resources.Filter_CurrentWeek),
+            new DateRangeIntervalItem(DateRangeInterval.ThisMonth, Properties.Resources.Filter_CurrentMonth),
             new DateRangeIntervalItem(DateRangeInterval.FollowingWeek, Properties.Resources.Filter_FollwingWeek),
             new DateRangeIntervalItem(DateRangeInterval.FollowingMonth, Properties.Resources.Filter_FollwingMonth),
             new DateRangeIntervalItem(DateRangeInterval.UserInput, Properties.Resources.Filter_UserInput),
@@ -53,7 +54,7 @@ namespace Zenmezo.Views.FilterControls
             var intervalItem = e.NewValue as DateRangeIntervalItem;
             // A user-input choice keeps the dates already typed; only preset intervals overwrite
             // them.
-            if (intervalItem != null && intervalItem.Interval != DateRangeInterval.UserInput)
+            if (intervalItem != null && intervalItem.DateRangeInterval != DateRangeInterval.UserInput)
             {
                 this.ChangeDateRangeInterval(intervalItem);
             }
@@ -111,12 +112,12 @@ namespace Zenmezo.Views.FilterControls
             {
                 // With no stored range the current week is the default; a stored interval missing
                 // from the list gives null, handled like user input.
-                var selectedTimeframe = filterCriteria.DateRange != null
-                    ? dateRangeSelectionControl.AllDateRangeIntervalItems.FirstOrDefault(it => it.Interval == filterCriteria.DateRange.Interval)
-                    : dateRangeSelectionControl.AllDateRangeIntervalItems.FirstOrDefault(item => item.Interval == DateRangeInterval.Week);
+                var selectedTimeframe = filterCriteria.DateRangeIntervalItem != null
+                    ? dateRangeSelectionControl.AllDateRangeIntervalItems.FirstOrDefault(it => it.DateRangeInterval == filterCriteria.DateRangeIntervalItem.DateRangeInterval)
+                    : dateRangeSelectionControl.AllDateRangeIntervalItems.FirstOrDefault(item => item.DateRangeInterval == DateRangeInterval.ThisWeek);
                 // For user input the saved dates are restored with the flag set, so loading them
                 // does not count as a user edit.
-                if (selectedTimeframe == null || selectedTimeframe.Interval == DateRangeInterval.UserInput)
+                if (selectedTimeframe == null || selectedTimeframe.DateRangeInterval == DateRangeInterval.UserInput)
                 {
                     try {
                         dateRangeSelectionControl._isDateChanging = true;
@@ -168,26 +169,26 @@ namespace Zenmezo.Views.FilterControls
             this._isDateChanging = true;
             try
             {
-                var interval = intervalItem.Interval;
+                var interval = intervalItem.DateRangeInterval;
                 switch (interval)
                 {
-                    case DateRangeInterval.Day://TODAY
+                    case DateRangeInterval.Today://TODAY
                         this.Today();
                         break;
-                    case DateRangeInterval.Week:
+                    case DateRangeInterval.ThisWeek:
                         this.CurrentWeek();
                         break;
                     case DateRangeInterval.FollowingWeek:
                         this.UpcomingWeek();
                         break;
-                    case DateRangeInterval.Month:
+                    case DateRangeInterval.ThisMonth:
                         this.CurrentMonth();
                         break;
                     case DateRangeInterval.FollowingMonth:
                         this.UpcomingMonth();
                         break;
                     // NoFilter leaves the editors holding whatever dates they had.
-                    case DateRangeInterval.NoFilter:
+                    case DateRangeInterval.None:
                         break;
                 }
             }
@@ -210,7 +211,7 @@ namespace Zenmezo.Views.FilterControls
             {
                 return;
             }
-            this.timeframeEdit.EditValue = this.AllDateRangeIntervalItems.FirstOrDefault(item => item.Interval == DateRangeInterval.UserInput);
+            this.timeframeEdit.EditValue = this.AllDateRangeIntervalItems.FirstOrDefault(item => item.DateRangeInterval == DateRangeInterval.UserInput);
         }
 
         public event RoutedEventHandler DateRangeChanged;
@@ -230,10 +231,10 @@ namespace Zenmezo.Views.FilterControls
 
         private void CurrentWeek()
         {
-            // GetFirstDateOfWeek is called with true, so startDate is taken here as the start of
+            // FirstDayOfWeek is called with true, so startDate is taken here as the start of
             // the week; the range covers that day plus four more, ending one minute before
             // midnight of the fifth day.
-            var startDate = CalendarHelper.GetFirstDateOfWeek(DateTime.Today, true);
+            var startDate = DateTime.Today.FirstDayOfWeek(true);
             // 1439 minutes is 23:59, so the end is the last minute of the range's final day rather
             // than midnight, which would drop that day's entries.
             var end = startDate.AddMinutes(1439).AddDays(4);
@@ -243,7 +244,7 @@ namespace Zenmezo.Views.FilterControls
 
         private void UpcomingWeek()
         {
-            var startDate = CalendarHelper.GetFirstDateOfWeek(DateTime.Today.Date, true);
+            var startDate = DateTime.Today.Date.FirstDayOfWeek(true);
             // The end is computed from the current week's start plus seven days, so it lands on
             // the first day of next week at 23:59, while the from date is shifted by seven full
             // days.
@@ -296,7 +297,7 @@ namespace Zenmezo.Views.FilterControls
             if (!this._isDateChanging)
             {
                 // Requires CurrentFilterCriteria to be set; a null criteria object throws here.
-                this.CurrentFilterCriteria.DateRange = this.timeframeEdit.EditValue as DateRangeIntervalItem;
+                this.CurrentFilterCriteria.DateRangeIntervalItem = this.timeframeEdit.EditValue as DateRangeIntervalItem;
 
                 // DateTime.MinValue is treated as an empty editor and stored as null, so an
                 // open-ended side is kept open.

@@ -7,6 +7,7 @@ using Zenmezo.ViewModels.Wrappers;
 
 using Singletons;
 
+using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using DevExpress.Xpf.Editors;
@@ -44,6 +45,18 @@ namespace Zenmezo.Views.FilterControls
     }
 
     /// <summary>
+    ///   Lists the evaluations and preselects those the new criteria already contain.
+    /// </summary>
+    private static void OnFilterCriteriaChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+    {
+      var control = (EvaluationSelectionControl)d;
+      control.EvaluationListBox.ItemsSource = ZenmezoService.Instance.AllEvaluationItems;
+      control.EvaluationListBox.SelectedItems.Clear();
+      foreach (var item in ZenmezoService.Instance.AllEvaluationItems.Where(item => control.CurrentFilterCriteria?.Evaluations.Contains(item.Evaluation.Value) == true))
+        control.EvaluationListBox.SelectedItems.Add(item);
+    }
+
+    /// <summary>
     ///   Handles the Click event of the DoFilter control.
     /// </summary>
     /// <param name="sender">The source of the event.</param>
@@ -58,7 +71,7 @@ namespace Zenmezo.Views.FilterControls
       // With nothing selected, the criteria list ends up empty.
       foreach (EvaluationItem item in EvaluationListBox.SelectedItems)
       {
-        CurrentFilterCriteria.Evaluations.Add(item.ConcreteItem.Value);
+        CurrentFilterCriteria.Evaluations.Add(item.Evaluation.Value);
       }
       // The message carries DataContext as the sender's context, so views can tell whether the
       // filter change belongs to them. The message is sent only after the list is complete.

@@ -7,6 +7,7 @@ using System.Windows.Media;
 
 using DevExpress.Mvvm;
 
+using Zenmezo.Common;
 using Zenmezo.Converters;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
@@ -93,10 +94,10 @@ namespace Zenmezo.Views.FilterControls
       }
       // A single note type is not listed; only two or more appear. When both dates and types are
       // present, the two parts are joined with no separator.
-      if (currentCriteria.SelectedNoteTypeStrings.Count > 1)
+      if (currentCriteria.Tags.Count > 1)
       {
         string notesString = "";
-        foreach (string typeString in currentCriteria.SelectedNoteTypeStrings)
+        foreach (string typeString in currentCriteria.Tags)
         {
           // This builds ", A, B" from the types A and B. The Trim below then removes the leading
           // comma and space.
@@ -122,7 +123,7 @@ namespace Zenmezo.Views.FilterControls
         {
           tb = new TextBlock {Text = "   "};
           filterPanel.Children.Add(tb);
-          ImageSource gradingImage = (ImageSource)EvaluationToImageConverter.Instance.Convert(grading, typeof(ImageSource), null, null);
+          ImageSource gradingImage = (ImageSource)new Zenmezo.Utils.EvaluationToImageConverter().Convert(grading, typeof(ImageSource), null, null);
           var img = new Image {Source = gradingImage, Width = 16, Height = 16, Stretch = Stretch.None};
           filterPanel.Children.Add(img);
         }
@@ -136,7 +137,7 @@ namespace Zenmezo.Views.FilterControls
         {
           // If the stored course no longer exists, the id is cleared, so a stale id stops
           // filtering silently.
-          Course currentCourse = AllCourses.FirstOrDefault(c => c.Entid == currentCriteria.CourseId.Value);
+          Course currentCourse = AllCourses.FirstOrDefault(c => c.Id == currentCriteria.CourseId.Value);
           if (currentCourse != null)
           {
             actualMessage = string.Format("Klasse/Kurs: {0}", currentCourse.Name);
@@ -165,10 +166,10 @@ namespace Zenmezo.Views.FilterControls
         }
 
       }
-      // HasCriteria counts the controls that were added. The trailing ", " block therefore counts
+      // ShowPanel counts the controls that were added. The trailing ", " block therefore counts
       // as well, but it is only added together with the grades.
       bool newCriteria = filterPanel.Children.Count > 0;
-      Messenger.Default.Send(new PanelState { HasCriteria = newCriteria, ShowPupilAndCourse = ShowPupilAndCourse });
+      Messenger.Default.Send(new PanelState { ShowPanel = newCriteria, InGeneral = ShowPupilAndCourse });
     }
 
     /// <summary>

@@ -41,7 +41,7 @@ namespace Zenmezo.Views.FilterControls
       if (DataContext is IAbsencesViewModel)
       {
         var context = DataContext as IAbsencesViewModel;
-        Messenger.Default.Send(new AbsencesFilterUpdatedEvent(context.Filter, context));
+        Messenger.Default.Send(new AbsencesFilterUpdatedEvent(context.FilterCriteria, context));
         return;
       }
 
@@ -55,7 +55,7 @@ namespace Zenmezo.Views.FilterControls
       var data = DataContext as GlobalTasksViewModel;
       if (data != null)
       {
-        Messenger.Default.Send(new TaskFilterContext(data, data.Filter));
+        Messenger.Default.Send(new TaskFilterContext(data, data.TaskFilterCriteria));
         return;
       }
 

@@ -56,7 +56,7 @@ namespace Zenmezo.Views.FilterControls
             control.TagListBox.Items.Clear();
             // Only tags returned by the data store are listed, and each one is preselected when
             // the current criteria already contain it.
-            foreach (var tagText in Model.Data.Instance.GetAllTags())
+            foreach (var tagText in ZenmezoService.Instance.AllNoteTags)
             {
                 var tag = tagText;
                 bool isSelected = control.CurrentFilterCriteria.Tags.Contains(tag);

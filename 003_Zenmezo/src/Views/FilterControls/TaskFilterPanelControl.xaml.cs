@@ -35,7 +35,7 @@ namespace Zenmezo.Views.FilterControls
         {
             get
             {
-                return Model.Data.Instance.CurrentCourseList;
+                return ZenmezoService.Instance.AllCourses;
             }
         }
 
@@ -70,15 +70,15 @@ namespace Zenmezo.Views.FilterControls
 
             // status
             string status = "";
-            // Any status other than these two constants, including null or -1, adds no status
+            // Any status other than these two, including null or Undefined, adds no status
             // line.
-            if (filterCriteria.Status == Zenmezo.DataAccess.Constants.UntilTimeTaskStatus)
+            if (filterCriteria.Status == Zenmezo.DataAccess.Entities.TaskStatus.Open)
             {
-                status = Zenmezo.DataAccess.Constants.UntilTimeTaskDescr;
+                status = Strings.TaskStatusOpened;
             }
-            else if (filterCriteria.Status == Zenmezo.DataAccess.Constants.UntaskTaskStatus)
+            else if (filterCriteria.Status == Zenmezo.DataAccess.Entities.TaskStatus.Finished)
             {
-                status = Zenmezo.DataAccess.Constants.UntaskTaskDescr;
+                status = Strings.TaskStatusClosed;
             }
             
             if (status != "")
@@ -128,7 +128,7 @@ namespace Zenmezo.Views.FilterControls
                 if (filterCriteria.PupilId != null)
                 {
                     var identifier = (Guid)filterCriteria.PupilId;
-                    var selectedPupil = Model.Data.Instance.CurrentPupilList.FirstOrDefault(cw => cw.Id == identifier);
+                    var selectedPupil = ZenmezoService.Instance.AllPupils.FirstOrDefault(cw => cw.Id == identifier);
                     if (selectedPupil != null)
                     {
                         dates = string.Format("Schüler: {0}", selectedPupil);
@@ -147,14 +147,14 @@ namespace Zenmezo.Views.FilterControls
             var haveFilter = FilterPanel.Children.Count > 0;
             // Tells other views whether any filter is shown; nothing is sent when DataContext
             // holds no TaskFilterCriteria.
-            Messenger.Default.Send(new GeneralPanelState() {HaveFilter = haveFilter, ShowPupilAndCourse = this.ShowPupilAndCourse});
+            Messenger.Default.Send(new GeneralPanelState() {ShowPanel = haveFilter, InGeneral = this.ShowPupilAndCourse});
         }
 
         private object GetDatesField(DateTime? dateTime)
         {
             if (dateTime != null)
             {
-                return ((DateTime)dateTime).ToString(Constants.DateTimeUiFormat);
+                return ((DateTime)dateTime).ToString(Common.Constants.DateTimeUiFormat);
             }
             return String.Empty;
         }

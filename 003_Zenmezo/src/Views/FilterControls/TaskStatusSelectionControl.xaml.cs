@@ -42,19 +42,19 @@ namespace Zenmezo.Views.FilterControls
         public TaskStatusSelectionControl()
         {
             InitializeComponent();
-            // Entry order matters: entry 0 means no status, and every other entry sits one above
-            // its status value.
-            StatusListBox.ItemsSource = new List<string> { string.Empty, DataAccess.Constants.UntaskTaskDescr, DataAccess.Constants.UntilTimeTaskDescr };
+            // Entry order matters: entry i stands for Statuses[i]; entry 0 (Undefined) means no status.
+            StatusListBox.ItemsSource = new List<string> { string.Empty, Strings.TaskStatusOpened, Strings.TaskStatusClosed };
         }
+
+        private static readonly int[] Statuses = { DataAccess.Entities.TaskStatus.Undefined, DataAccess.Entities.TaskStatus.Open, DataAccess.Entities.TaskStatus.Finished };
 
         private static void OnFilterCriteriaChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var control = d as TaskStatusSelectionControl;
             if (control == null) return;
 
-            // A status value maps to status + 1, so 1 selects entry 2; with no status the Untask
-            // entry at index 1 is chosen.
-            var index = (control.CurrentFilterCriteria?.Status != null) ? control.CurrentFilterCriteria.Status.Value + 1 : 1;
+            // A status value selects its entry; with no status the empty entry is chosen.
+            var index = (control.CurrentFilterCriteria?.Status != null) ? System.Array.IndexOf(Statuses, control.CurrentFilterCriteria.Status.Value) : 0;
             if (control.CurrentFilterCriteria == null)
             {
                 // With no criteria object the list shows nothing selected.
@@ -68,16 +68,8 @@ namespace Zenmezo.Views.FilterControls
 
         private void DoFilter_Click(object sender, RoutedEventArgs e)
         {
-            if (StatusListBox.SelectedIndex == 0)
-            {
-                // The empty entry stores -1, which the filter panel then shows as no status.
-                CurrentFilterCriteria.Status = -1;
-            }
-            else
-            {
-                // Reverses the offset used when selecting: entry 2 stores status 1.
-                CurrentFilterCriteria.Status = StatusListBox.SelectedIndex - 1;
-            }
+            // The empty entry stores Undefined, which the repository and the filter panel treat as no status.
+            CurrentFilterCriteria.Status = Statuses[System.Math.Max(StatusListBox.SelectedIndex, 0)];
 
             Messenger.Default.Send(new TaskFilterContext(DataContext, CurrentFilterCriteria));
         }

@@ -71,7 +71,7 @@ namespace Zenmezo.Views.Marks
                     // Every series point is expected to carry a ChartSeriesItem tag; any other tag
                     // makes this cast throw.
                     Models.ChartSeriesItem tag = (Models.ChartSeriesItem)seriesPoint.Tag;
-                    PopupTextBlock.Text = $"{seriesPoint.DateTimeArgument.Date.ToString(System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.LongDatePattern)}: {Constants.BOpen} {Constants.OSlash} {Constants.BClose} {tag.Label}";
+                    PopupTextBlock.Text = $"{seriesPoint.DateTimeArgument.Date.ToString(System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.LongDatePattern)}: {Constants.BOpen} {Constants.OSlash} {Constants.BClose} {tag.DisplayValue}";
                     HoverPopup.Placement = System.Windows.Controls.Primitives.PlacementMode.MousePoint;
                     HoverPopup.IsOpen = true;
                     this.Cursor = Cursors.Hand;

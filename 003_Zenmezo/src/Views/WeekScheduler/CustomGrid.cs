@@ -30,11 +30,11 @@ namespace Zenmezo.Views.WeekScheduler
 		public static readonly DependencyProperty PasteWeekschedulerOnlyWithCaptionCommandProperty = DependencyProperty.Register(nameof(PasteWeekschedulerOnlyWithCaptionCommand), typeof(ICommand), typeof(CustomGrid));
 		public static readonly DependencyProperty IsEditingProperty = DependencyProperty.Register(nameof(IsEditing), typeof(bool), typeof(CustomGrid), new PropertyMetadata(false));
 		// Attached dependency properties
-		public static readonly DependencyProperty ColumnProperty = DependencyProperty.RegisterAttached(nameof(Column), typeof(int), typeof(CustomGrid), new UIPropertyMetadata(0, OnAttachedPropertyChanged));
-		public static readonly DependencyProperty RowProperty = DependencyProperty.RegisterAttached(nameof(Row), typeof(int), typeof(CustomGrid), new UIPropertyMetadata(0, OnAttachedPropertyChanged));
-		public static readonly DependencyProperty RowSpanProperty = DependencyProperty.RegisterAttached(nameof(RowSpan), typeof(int), typeof(CustomGrid), new UIPropertyMetadata(1));
-		public static readonly DependencyProperty CanBeDraggedProperty = DependencyProperty.RegisterAttached(nameof(CanBeDragged), typeof(bool), typeof(CustomGrid), new UIPropertyMetadata(true));
-		public static readonly DependencyProperty CanBeResizedProperty = DependencyProperty.RegisterAttached(nameof(CanBeResized), typeof(bool), typeof(CustomGrid), new UIPropertyMetadata(true));
+		public static readonly DependencyProperty ColumnProperty = DependencyProperty.RegisterAttached("Column", typeof(int), typeof(CustomGrid), new UIPropertyMetadata(0, OnAttachedPropertyChanged));
+		public static readonly DependencyProperty RowProperty = DependencyProperty.RegisterAttached("Row", typeof(int), typeof(CustomGrid), new UIPropertyMetadata(0, OnAttachedPropertyChanged));
+		public static readonly DependencyProperty RowSpanProperty = DependencyProperty.RegisterAttached("RowSpan", typeof(int), typeof(CustomGrid), new UIPropertyMetadata(1));
+		public static readonly DependencyProperty CanBeDraggedProperty = DependencyProperty.RegisterAttached("CanBeDragged", typeof(bool), typeof(CustomGrid), new UIPropertyMetadata(true));
+		public static readonly DependencyProperty CanBeResizedProperty = DependencyProperty.RegisterAttached("CanBeResized", typeof(bool), typeof(CustomGrid), new UIPropertyMetadata(true));
 
 		private UIElement[,] itemsPositions;
 		private bool isMouseInside;
@@ -206,7 +206,7 @@ namespace Zenmezo.Views.WeekScheduler
 		/// </summary>
 		private static void OnAttachedPropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
 		{
-			if (d.FindVisualAncestor(parent => parent is CustomGrid) is CustomGrid grid)
+			if (VisualTreeHelperUtil.GetParent(d, parent => parent is CustomGrid) is CustomGrid grid)
 			{
 				RefreshPanel(grid);
 			}
@@ -352,6 +352,19 @@ namespace Zenmezo.Views.WeekScheduler
 			base.OnRenderSizeChanged(sizeInfo);
 			// A size change re-measures the panel, since the cell sizes depend on ActualWidth.
 			InvalidateMeasure();
+		}
+
+		/// <summary>
+		/// Day and hour of the cell under the mouse: the column counts days from the week's start,
+		/// the row counts hours from the first one shown.
+		/// </summary>
+		private string GetDayMonthHourTime()
+		{
+			var point = Mouse.GetPosition(this);
+			var column = (int)(point.X / Math.Max(ColumnMinWidth, ActualWidth / Columns));
+			var row = (int)(point.Y / Math.Max(RowMinHeight, ActualHeight / Rows));
+			var day = (DataContext as WeekSchedulerViewModel)?.StartDay.AddDays(column) ?? DateTime.Today.AddDays(column);
+			return string.Format("{0:ddd dd.MM.} {1}:00", day, row + 8);
 		}
 
 		public UIElement DraggedElement { get; set; }
@@ -784,7 +797,7 @@ namespace Zenmezo.Views.WeekScheduler
 		/// returns null.
 		/// </summary>
 		private UIElement GetChildThatHasMouseOver() =>
-			(Mouse.DirectlyOver as DependencyObject)?.FindVisualAncestor(ve => Children.Contains(ve as UIElement)) as UIElement;
+			VisualTreeHelperUtil.GetParent(Mouse.DirectlyOver as DependencyObject, ve => Children.Contains(ve as UIElement)) as UIElement;
 
 
 

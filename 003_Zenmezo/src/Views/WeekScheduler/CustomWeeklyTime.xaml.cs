@@ -56,13 +56,13 @@ namespace Zenmezo.Views.WeekScheduler
         {
             if (ScheduleTimeItemViewModel != null)
             {
-                if (ScheduleTimeItemViewModel.SaveSchedulerElementCommand.CanExecute(null))
+                if (ScheduleTimeItemViewModel.AcceptCommand.CanExecute(null))
                 {
-                    if (ScheduleTimeItemViewModel.IsInEditMode)
+                    if (ScheduleTimeItemViewModel.IsEditing)
                     {
                         ScheduleTimeItemViewModel.StartTime = start;
                         ScheduleTimeItemViewModel.EndTime = end;
-                        ScheduleTimeItemViewModel.SaveSchedulerElementCommand.Execute(null);
+                        ScheduleTimeItemViewModel.AcceptCommand.Execute(null);
                     }
                 }
             }
@@ -78,18 +78,17 @@ namespace Zenmezo.Views.WeekScheduler
             if (source != null)
             {
                 var window = new TimeInputWindow();
-                window.SelectedHour = currentTime.Hour;
-                window.SelectedMinute = currentTime.Minute;
+                window.Hour = currentTime.Hour;
+                window.Minute = currentTime.Minute;
                 window.Owner = Window.GetWindow(this);
                 bool? result = window.ShowDialog();
                 if (result == true)
                 {
-                    // Both flags are set once the dialog is confirmed, even if Save later rejects
+                    // The flag is set once the dialog is confirmed, even if Save later rejects
                     // the time or does not run.
-                    ScheduleTimeItemViewModel.IsTimeChanged = true;
-                    ScheduleTimeItemViewModel.HasDopplegaenger = window.HasDopplegaenger;
+                    ScheduleTimeItemViewModel.HasChanges = true;
 
-                    resultTime = resultTime.Date.Add(new TimeSpan(window.SelectedHour, window.SelectedMinute, 0));
+                    resultTime = resultTime.Date.Add(new TimeSpan(window.Hour, window.Minute, 0));
                     // The result has Kind Unspecified, so ToUniversalTime treats it as local time.
                     resultTime = resultTime.ToUniversalTime();
 

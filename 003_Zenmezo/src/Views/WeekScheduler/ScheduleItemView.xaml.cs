@@ -157,9 +157,9 @@ namespace Zenmezo.Views.WeekScheduler
 
 			var textToDisplay = (Subject)e.EditValue;
 
-			if (!string.IsNullOrWhiteSpace(textToDisplay.Text))
+			if (!string.IsNullOrWhiteSpace(textToDisplay.Name))
 			{
-				e.DisplayText = textToDisplay.Text;
+				e.DisplayText = textToDisplay.Name;
 				e.Handled = true;
 			}
 		}
@@ -172,6 +172,14 @@ namespace Zenmezo.Views.WeekScheduler
 			// The wrapper exposes the Parent's commands to bindings that resolve through this
 			// control's DataContext.
 			this.DataContext = new ScheduleItemViewDataContext(this);
+		}
+
+		/// <summary>
+		/// "Go to course" is offered only for an item that belongs to a course.
+		/// </summary>
+		private void ContextMenu_Opening(object sender, ContextMenuEventArgs e)
+		{
+			GoToCourseItem.Visibility = GoToCourseSeparator.Visibility = OriginalDataContext?.CourseId != null ? Visibility.Visible : Visibility.Collapsed;
 		}
 
 		private void SetCutCopyCommandsBindings()
@@ -230,7 +238,7 @@ namespace Zenmezo.Views.WeekScheduler
 		{
 			if (e.Key == Key.Enter)
 				if (!(e.OriginalSource is TextBox))
-					MenuItem_Click(sender, new RoutedEventArgs());
+					ExecuteSaveEditCommand();
 
 			// Escape cancels through the bound CancelEditCommand, when one is set and can run.
 			if (e.Key == Key.Escape)
@@ -246,21 +254,21 @@ namespace Zenmezo.Views.WeekScheduler
 
 		private void GoToCourseMenuItem_Click(object sender, RoutedEventArgs e)
 		{
-			var main = MainWindowViewModel.Instance;
-			// When no course matches the parent's CourseId, SelectedCourse is set to null.
-			var course = main.Courses.FirstOrDefault(x => x.Course.Id == OriginalDataContext.Parent.CourseId);
-			main.SelectedCourse = (course);
+			var main = MainWindowViewModel.TryToGetGlobalMainWindowViewModel();
+			// When no course matches the item's CourseId, SelectedCourseItem is set to null.
+			var course = ZenmezoService.Instance.AllCourses.Select(x => new CourseItemViewModel(x)).FirstOrDefault(x => x.Course.Id == OriginalDataContext.CourseId);
+			main.SelectedCourseItem = (course);
 		}
 
 		private void EditPopup_Closed(object sender, EventArgs e)
 		{
-			OriginalDataContext.EditingCommand.Execute(null);
+			OriginalDataContext.AcceptCommand.Execute(null);
 		}
 	}
 
 	/// <summary>
 	/// Placed as this control's DataContext after load so bindings reach the parent's
-	/// week-scheduler commands. It reads them on every access through OriginalDataContext.Parent,
+	/// week-scheduler commands. It reads them on every access through OriginalDataContext.WeekSchedulerViewModel,
 	/// which must not be null.
 	/// </summary>
 	public class ScheduleItemViewDataContext
@@ -279,9 +287,9 @@ namespace Zenmezo.Views.WeekScheduler
 			private set { _ScheduleItemView = value; }
 		}
 
-		public ICommand DeleteWeekschedulerCommand => ScheduleItemView.OriginalDataContext.Parent.DeleteCommand;
-		public ICommand CopyWeekschedulerCommand => ScheduleItemView.OriginalDataContext.Parent.CopyCommand;
-		public ICommand PasteWeekschedulerCommand => ScheduleItemView.OriginalDataContext.Parent.PasteCommand;
-		public ICommand PasteWeekschedulerOnlyWithCaptionCommand => ScheduleItemView.OriginalDataContext.Parent.PasteOnlyWithCaptionCommand;
+		public ICommand DeleteWeekschedulerCommand => ScheduleItemView.OriginalDataContext.WeekSchedulerViewModel.DeleteWeekSchedulerCommand;
+		public ICommand CopyWeekschedulerCommand => ScheduleItemView.OriginalDataContext.WeekSchedulerViewModel.CopyWeekSchedulerCommand;
+		public ICommand PasteWeekschedulerCommand => ScheduleItemView.OriginalDataContext.WeekSchedulerViewModel.PasteWeekSchedulerCommand;
+		public ICommand PasteWeekschedulerOnlyWithCaptionCommand => ScheduleItemView.OriginalDataContext.WeekSchedulerViewModel.PasteWeekSchedulerOnlyWithCaptionsCommand;
 	}
 }

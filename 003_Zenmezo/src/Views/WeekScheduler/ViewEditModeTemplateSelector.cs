@@ -20,7 +20,7 @@ namespace Zenmezo.Views.WeekScheduler
             // Any content other than a ScheduleItemViewModel gets no template.
             if (scheduleItem == null) return null;
 
-            return scheduleItem.IsInEditMode
+            return scheduleItem.IsEditing
                 ? this.EditTemplate
                 : this.ViewTemplate;
         }

@@ -15,7 +15,7 @@ namespace Zenmezo.Views.WeekScheduler.ClipBoard
 
         private T _itemCopied;
 
-        public T ItemCopied
+        public T Data
         {
             get { return _itemCopied; }
             set { _itemCopied = value; }
@@ -35,7 +35,7 @@ namespace Zenmezo.Views.WeekScheduler.ClipBoard
         /// </summary>
         private IList<T> _sourceCollection;
 
-        public IList<T> SourceCollection
+        public IList<T> Parent
         {
             get { return _sourceCollection; }
             set { _sourceCollection = value; }
