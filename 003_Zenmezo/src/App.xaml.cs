@@ -351,6 +351,8 @@ namespace Zenmezo
             Logger.Info("LoadSettings()");
             SettingsService.Initialize(Zenmezo.DataAccess.Properties.Settings.Default);
             SettingsService.Load();
+            // The language stored in the database; the main view model's language list reads it.
+            Localization.Services.LocalizationService.SetInitialApplicationLanguage();
         }
 
         private void ConfigureLicenseService()
@@ -392,11 +394,15 @@ namespace Zenmezo
             }
         }
 
+        public static LicenseManager LicenseManager { get; private set; }
+
         private void ShowMainWindowUnsafe()
         {
             DXSplashScreen.Progress(20, 100);
             Logger.Info("Going to open MainWindow");
             MainWindow mainWindow = new MainWindow();
+            // The licence log bridge: licence events reach log4net from here on.
+            LicenseManager = new LicenseManager(mainWindow);
             Logger.Info("MainWindow created.  Now assigning VM.");
 
             DXSplashScreen.Progress(40, 100);

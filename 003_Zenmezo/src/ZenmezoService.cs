@@ -261,13 +261,13 @@ using Zenmezo.DataAccess;
         /// <summary>
         /// Built from AllCourses, so the AllCourse placeholder is included when it is not locked.
         /// </summary>
-        public List<Course> AllActiveCourses => AllCourses.Where(course => !course.IsLocked).ToList();
+        public List<Course> AllActiveCourses => AllCourses.Where(course => !course.IsArchived).ToList();
 
         /// <summary>
         /// Builds a new list on every read, from the cached memberships.
         /// </summary>
         public List<CourseToPupil> AllActiveCoursesToPupils =>
-                                                        AllCoursesToPupils.Where(courseToPupil => !courseToPupil.IsLocked).ToList();
+                                                        AllCoursesToPupils.Where(courseToPupil => !courseToPupil.IsArchived).ToList();
             
         private List<Pupil> allActivePupils;
 
@@ -347,7 +347,7 @@ using Zenmezo.DataAccess;
             {
                 if (allActiveCourseIds == null)
                 {
-                    allActiveCourseIds = AllCourses.Where(x => !x.IsLocked)
+                    allActiveCourseIds = AllCourses.Where(x => !x.IsArchived)
                                                    .Select(x => x.Id)
                                                    .ToList();
                 }
@@ -415,7 +415,10 @@ using Zenmezo.DataAccess;
                 courseId = course.Id;
             }
 
-            return PupilsFromCourse(courseId);
+            using (var u = new UnitOfWork())
+            {
+                return u.PupilRepository.GetPupilsOfCourse(courseId).ToList();
+            }
         }
 
 
@@ -452,7 +455,7 @@ using Zenmezo.DataAccess;
             {
                 if (IsPupilInCourse(pupil, course))
                 {
-                    if (!pupil.IsLocked)
+                    if (AllActiveCoursesToPupils.Any(x => x.PupilId == pupil.Id))
                         pupils.Add(pupil);
                 }
             }
@@ -466,9 +469,7 @@ using Zenmezo.DataAccess;
                 return AllCoursesToPupils.Any(courseToPupil => courseToPupil.PupilId == pupil.Id);
             }
 
-            // Matches the course by reference, not by id. The Course object on a membership row
-            // has to be the same instance the caller passes in, otherwise no pupil matches.
-            return AllCoursesToPupils.Any(courseToPupil => courseToPupil.Course == course && courseToPupil.PupilId == pupil.Id);
+            return AllCoursesToPupils.Any(courseToPupil => courseToPupil.CourseId == course.Id && courseToPupil.PupilId == pupil.Id);
         }
 
         /// <summary>
@@ -1155,7 +1156,7 @@ using Zenmezo.DataAccess;
         /// </summary>
         public MarkSystemBase GetMarkSystem(Guid markSystemTypeIdId)
         {
-            return MarkSystems.FirstOrDefault(markSystem => markSystem.MarkSystemTypeIdId == markSystemTypeIdId);
+            return MarkSystems.FirstOrDefault(markSystem => markSystem.MarkSystemTypeId == markSystemTypeIdId);
         }
 
         /// <summary>
@@ -1230,7 +1231,7 @@ using Zenmezo.DataAccess;
                     else
                     {
                         resultTags.Add(trimmed);
-                        newTags.Add(new NoteTag { Name = trimmed, IsDefault = true});
+                        newTags.Add(new NoteTag { Name = trimmed, IsUserdefined = true});
                     }
                 }
             }
@@ -1259,6 +1260,18 @@ using Zenmezo.DataAccess;
             }
 
             return string.Join(separator, resultTags) + separator;
+        }
+
+        /// <summary>
+        /// Stores the tags of a note's comma-separated tag text that are not known yet as
+        /// user-defined tags; the text itself is returned unchanged.
+        /// </summary>
+        internal string ProcessNewCategories(string tags)
+        {
+            var newTags = (tags ?? string.Empty).Split(',').Select(tag => tag.Trim()).Where(tag => tag.Length > 0 && !AllNoteTags.Contains(tag))
+                                                .Distinct().Select(tag => new NoteTag { Name = tag, IsUserdefined = true }).ToList();
+            if (newTags.Count != 0) ReplaceNoteTags(newTags);
+            return tags;
         }
 
         internal void ReplaceNoteTags(List<NoteTag> noteTags)

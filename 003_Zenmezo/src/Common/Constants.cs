@@ -35,6 +35,19 @@ namespace Zenmezo.Common
         public static string NoUpdatesAvailableTitle => Resources.ResourceManager.GetString(nameof(NoUpdatesAvailableTitle), Resources.Culture);
         public static string FormatUpdateDownloadDialogMessageFormat => Resources.ResourceManager.GetString(nameof(FormatUpdateDownloadDialogMessageFormat), Resources.Culture);
 
+        // Path parts of the evaluation images (EvaluationToImageConverter). Their texts are hidden like the
+        // pooled strings; the stand-in value is each field's own name.
+        public static readonly string di45e1a938a4329e8 = nameof(di45e1a938a4329e8);
+        public static readonly string d6501293a2bed5c45a6435ec0e16b3b9f = nameof(d6501293a2bed5c45a6435ec0e16b3b9f);
+        public static readonly string ce6f2d8a7f2206ef5 = nameof(ce6f2d8a7f2206ef5);
+        public static readonly string d961246a36ca61a9f564737c17923b77d = nameof(d961246a36ca61a9f564737c17923b77d);
+        public static readonly string c0c52a78e88accdf3 = nameof(c0c52a78e88accdf3);
+        public static readonly string d8d2e7378bac660f9cd16e1c588c3b930 = nameof(d8d2e7378bac660f9cd16e1c588c3b930);
+        public static readonly string c0190aac549e0c804 = nameof(c0190aac549e0c804);
+        public static readonly string c3e5bf86f01a5383e241e23b3c53fa400 = nameof(c3e5bf86f01a5383e241e23b3c53fa400);
+        public static readonly string ce4e1d0f1210623bb = nameof(ce4e1d0f1210623bb);
+        public static readonly string d6783a99b38749d32ba2717802ff3be46 = nameof(d6783a99b38749d32ba2717802ff3be46);
+
         public const string OSlash = "Ø";
 
         // Log lines written when a method is entered and left.
@@ -45,8 +58,9 @@ namespace Zenmezo.Common
         // of both ends are printed once.
         public const string yyyyMMdd = "dd.MM.yyyy";
 
-        // Zoom of the seating plan: start value, bounds and the step of one zoom in / out.
-        public const double ZoomRateDefault = 1.0;
+        // Zoom of the seating plan: the stored rate of a course that never zoomed (shown at natural
+        // size), bounds and the step of one zoom in / out.
+        public const double ZoomRateDefault = 0.0;
         public const double ZoomRateMinimum = 0.2;
         public const double ZoomRateMaximum = 3.0;
         public const double ZoomRateIncrease = 0.1;
@@ -56,6 +70,9 @@ namespace Zenmezo.Common
             public const double SliderMinValue = ZoomRateMinimum;
             public const double SliderMaxValue = ZoomRateMaximum;
         }
+
+        // Wheel delta below which the seating plan's pupil list scrolls right.
+        public const int ScrollerStepValue = 0;
 
         #region non breaking spaces
 

@@ -33,15 +33,15 @@ namespace Zenmezo.Common
             // checked only when no role matched.
             if (!gender.HasValue)
             {
-                if (role == RoleClass.Sprecher)
+                if (role == Properties.Resources.LetterGreetingGenerator_Father)
                     gender = Gender.Male;
 
-                if (role == RoleClass.Moderator)
+                if (role == Properties.Resources.LetterGreetingGenerator_Mother)
                     gender = Gender.Female;
 
                 if (!gender.HasValue)
                 {
-                    gender = new NameCheckerService().GetGender(name);
+                    gender = ZenmezoService.Instance.GetGenderFromName(name);
                 }
             }
 
@@ -88,7 +88,7 @@ namespace Zenmezo.Common
 
             if (!string.IsNullOrEmpty(role))
             {
-                if (role == RoleClass.Moderator)
+                if (role == Properties.Resources.LetterGreetingGenerator_Mother)
                 {
                     if (!string.IsNullOrEmpty(lastName))
                     {

@@ -137,7 +137,7 @@ namespace Zenmezo.Controls
       if (!(e.NewValue is NoteViewModel)) return;
       var notebox = (NoteBox)d;
       var viewmodel = (NoteViewModel)e.NewValue;
-      notebox.Text = viewmodel.Tags;
+      notebox.Text = viewmodel.Tag;
     }
 
     #endregion
@@ -147,8 +147,8 @@ namespace Zenmezo.Controls
       try
       {
         CancelChanges = false;
-        // Sanitize and tidy before Applyvalue, so it compares the final text with ViewModel.Tags.
-        Text = ApplicationsRegistry.UserParameterRepository().SanitizeNoteTags(Text);
+        // Sanitize and tidy before Applyvalue, so it compares the final text with ViewModel.Tag.
+        Text = SanitizeNoteTags(Text);
         
         UpdateAutocomplete();
         Applyvalue();
@@ -169,14 +169,11 @@ namespace Zenmezo.Controls
       }
 
       // An unchanged line opens no transaction and adds no undo step.
-      if (Text != ViewModel.Tags)
+      if (Text != ViewModel.Tag)
       {
-        using (ViewModel.UndoService().Transaction())
-        {
-          ViewModel.UpdateTags();
-          // Shows whatever UpdateTags left in Tags, so the control matches the view model.
-          Text = ViewModel.Tags;
-        }
+        ViewModel.Tag = Text;
+        // Shows what the view model holds, so the control matches it.
+        Text = ViewModel.Tag;
       }
     }
 
@@ -363,7 +360,7 @@ namespace Zenmezo.Controls
         if (string.IsNullOrWhiteSpace(tag))
           continue;
         tag = tag.Trim().ToLowerInvariant();
-        var match = ApplicationsRegistry.UserParameterRepository().GetAutocompleteTags().FirstOrDefault(a => a.ToLowerInvariant() == tag);
+        var match = ZenmezoService.Instance.AllNoteTags.FirstOrDefault(a => a.ToLowerInvariant() == tag);
         if (match != null)
         {
           values.Add(match);
@@ -419,9 +416,18 @@ namespace Zenmezo.Controls
       ListBoxItem_MouseUp(item);
     }
 
+    /// <summary>
+    /// Tags trimmed, empty ones dropped, joined by SeparatorString.
+    /// </summary>
+    private string SanitizeNoteTags(string text)
+    {
+      return string.Join(SeparatorString, (text ?? string.Empty).Split(new[] { SeparatorString }, StringSplitOptions.RemoveEmptyEntries)
+        .Select(x => x.Trim()).Where(x => x.Length > 0));
+    }
+
     private void TogglePressed()
     {
-      Text = ApplicationsRegistry.UserParameterRepository().SanitizeNoteTags(Text);
+      Text = SanitizeNoteTags(Text);
       UpdateAutocomplete();
     }
 

@@ -115,7 +115,7 @@ namespace Zenmezo.DbSyncManager
             }
             else
             {
-                SyncSettings = SyncManager.LoadSyncSettings();
+                SyncSettings = ZenmezoService.Instance.GetSyncSettings();
             }
         }
 

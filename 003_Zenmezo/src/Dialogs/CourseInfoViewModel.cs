@@ -49,23 +49,23 @@ namespace Zenmezo.Dialogs
             // read here, including the last period date and the mark system name.
             using (var unitOfWork = new UnitOfWork())
             {
-                mCourse = unitOfWork.CourseRepository.GetCourseByGuid(courseId);
+                mCourse = unitOfWork.CourseRepository.GetBy(courseId);
 
                 RaisePropertyChanged(() => SchoolYear);
 
                 // Read once on load; later date edits raise LastPeriodDate but do not recompute
                 // this value.
-                mLastPeriodDate = mCourse.GetLastPeriodDate();
+                mLastPeriodDate = mCourse.LastDateOfPeriod1;
 
                 // A course whose config is missing, or whose config names an unavailable mark
                 // system, leaves the name null and ShowMarkSystem false.
-                MarkSystemConfig markSystemConfig = unitOfWork.MarkSystemConfigRepository.FetchAll().FirstOrDefault(config => config.ID == mCourse.MarkSystemConfigID);
+                MarkSystemConfig markSystemConfig = unitOfWork.MarkSystemConfigRepository.GetAll().FirstOrDefault(config => config.Id == mCourse.MarkSystemConfigId);
                 if (markSystemConfig != null)
                 {
-                    MarkSystemBase markSystem = MarkUtils.Instance.GetAvailableMarkSystems().FirstOrDefault(ms => markSystemConfig.MarkSystem == ms.MarkSystem);
+                    MarkSystemBase markSystem = ZenmezoService.Instance.MarkSystems.FirstOrDefault(ms => markSystemConfig.MarkSystemTypeId == ms.MarkSystemTypeId);
                     if (markSystem != null)
                     {
-                        mMarkSystemName = markSystem.MarkSystemName;
+                        mMarkSystemName = markSystem.Name;
                         ShowMarkSystem = true;
                     }
                 }
@@ -104,6 +104,8 @@ namespace Zenmezo.Dialogs
             get { return mCourse; }
         }
 
+        public bool IsNewCourse { get; set; }
+
         #region date
 
         public string CheckIfCourseNameIsValid()
@@ -134,16 +136,13 @@ namespace Zenmezo.Dialogs
 
         public DateTime FirstDayOfSchoolYear
         {
-            get { return mCourse.StartDate; }
+            get { return mCourse.FirstDayOfSchoolYear; }
             set
             {
-                mCourse.StartDate = value;
+                mCourse.FirstDayOfSchoolYear = value;
                 RaisePropertyChanged(() => FirstDayOfSchoolYear);
                 RaisePropertyChanged(() => SchoolYear);
                 RaisePropertyChanged(() => LastPeriodDate);
-                // The shared period settings must see both dates before periods are recomputed, so
-                // this runs after the course date is stored.
-                RecalculateEvaluationPeriods();
                 // Set without an equality check, so rebinding the same date still marks the course
                 // for saving.
                 mSomethingChanged = true;
@@ -151,29 +150,22 @@ namespace Zenmezo.Dialogs
         }
         public DateTime LastDayOfSchoolYear
         {
-            get { return mCourse.EndDate; }
+            get { return mCourse.LastDayOfSchoolYear; }
             set
             {
-                mCourse.EndDate = value;
+                mCourse.LastDayOfSchoolYear = value;
                 RaisePropertyChanged(() => LastDayOfSchoolYear);
                 RaisePropertyChanged(() => SchoolYear);
                 RaisePropertyChanged(() => LastPeriodDate);
-                RecalculateEvaluationPeriods();
                 mSomethingChanged = true;
             }
-        }
-        private void RecalculateEvaluationPeriods()
-        {
-            EvaluationPeriodSettings.Instance.FirstDayOfSchoolYear = FirstDayOfSchoolYear;
-            EvaluationPeriodSettings.Instance.LastDayOfSchoolYear = LastDayOfSchoolYear;
-            EvaluationPeriodSettings.RecalculateActiveEvaluationPeriods();
         }
 
         #endregion // date
 
         public string SchoolYear
         {
-            get { return mCourse.SchoolYear(); }
+            get { return mCourse.SchoolYearDisplayName; }
         }
 
         public DateTime? LastPeriodDate
@@ -221,14 +213,14 @@ namespace Zenmezo.Dialogs
 
         public int TotalMale
         {
-            // Pupils with a gender other than M or F count only toward TotalPupils, so the male
+            // Pupils with a gender other than male or female count only toward TotalPupils, so the male
             // and female totals may sum to less.
-            get { return mPupils != null ? mPupils.Count(p => p.Gender == Gender.M) : 0; }
+            get { return mPupils != null ? mPupils.Count(p => p.Gender == Gender.Male) : 0; }
         }
 
         public int TotalFemale
         {
-            get { return mPupils != null ? mPupils.Count(p => p.Gender == Gender.F) : 0; }
+            get { return mPupils != null ? mPupils.Count(p => p.Gender == Gender.Female) : 0; }
         }
 
         public ObservableCollection<TeacherViewModel> Teachers
@@ -241,8 +233,8 @@ namespace Zenmezo.Dialogs
                 {
                     using (var unitOfWork = new UnitOfWork())
                     {
-                        var list = from t in unitOfWork.TeacherRepository.FetchAll()
-                                   where t.CourseID == mCourse.ID
+                        var list = from t in unitOfWork.TeacherRepository.GetAll()
+                                   where t.CourseId == mCourse.Id
                                    select new TeacherViewModel(t);
 
                         mTeachers = new ObservableCollection<TeacherViewModel>(list);
@@ -291,35 +283,13 @@ namespace Zenmezo.Dialogs
                 return;
             }
 
-            var mainWindowViewModel = MainWindowViewModel.Instance;
-
-            // Pupil data is updated before AcceptChanges, because the old school year from the
-            // selected course is needed to find the pupils.
-            if (CourseData.IsChanged)
-            {
-                if (mainWindowViewModel != null)
-                {
-                    if (mainWindowViewModel.SelectedTabItem  != null)
-                    {
-                        if (mainWindowViewModel.SelectedTabItem.SelectedCourse != null)
-                        {
-                            MainWindowViewModel.UpdatePupilsCourseData(mainWindowViewModel.SelectedTabItem.SelectedCourse.SchoolYear, CourseData.SchoolYear);
-                            MainWindowViewModel.UpdatePupilsCourseActiveData(mainWindowViewModel.SelectedTabItem.SelectedCourse.SchoolYear, CourseData.CourseName);
-                        }
-                    }
-                }
-                CourseData.AcceptChanges();
-                somethingChanged = true;
-            }
-
             if (mSomethingChanged)
             {
-                mCourse.MarkSystemConfig = MarkSystemConfig;
                 using (var unitOfWork = new UnitOfWork())
                 {
-                    // The unit of work is disposed straight after the call; any persistence must
-                    // happen inside SetMarkSystem.
-                    unitOfWork.CourseRepository.SetMarkSystem(mCourse);
+                    // The unit of work is disposed straight after the call; the course row is
+                    // written inside Update.
+                    unitOfWork.CourseRepository.Update(mCourse);
                 }
                 somethingChanged = true;
             }
@@ -327,9 +297,9 @@ namespace Zenmezo.Dialogs
             // Reset internal state
             mSomethingChanged = false;
             
-            // DialogResult is true only when course data or the course itself changed, which tells
-            // the caller whether to refresh.
-            View.DialogResult = somethingChanged;
+            // DialogResult is true when the course changed or is new, which tells the caller
+            // whether to refresh or to keep the new course.
+            View.DialogResult = somethingChanged || IsNewCourse;
             View.Close();
         }
 

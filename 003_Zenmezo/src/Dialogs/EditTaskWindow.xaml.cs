@@ -40,8 +40,8 @@ namespace Zenmezo.Dialogs
         {
             // The stored ids are pushed into the selection control once the window has loaded, so
             // its state overrides anything set earlier.
-            coursePupilSelection.SelectCourse(courseId);
-            coursePupilSelection.SelectPupil(pupilId);
+            coursePupilSelection.CurrentCourseId = courseId;
+            coursePupilSelection.CurrentPupilId = pupilId;
 
             if (task != null)
             {
@@ -75,7 +75,7 @@ namespace Zenmezo.Dialogs
             using (var unitOfWork = new UnitOfWork())
             {
                 var task = CreateTask(this.task);
-                unitOfWork.Tasks.SaveTask(task);
+                unitOfWork.TaskRepository.Save(task);
             }
             DialogResult = true;
         }
@@ -85,21 +85,21 @@ namespace Zenmezo.Dialogs
         /// </summary>
         private Task CreateTask(Task oldTask)
         {
-            var course = coursePupilSelection.SelectedCourse;
-            var pupil = coursePupilSelection.SelectedPupil;
+            var course = coursePupilSelection.CurrentCourse;
+            var pupil = coursePupilSelection.CurrentPupil;
 
             // The AllCourse and NoCourse entries mean no specific course, so both clear the stored
             // ids.
             if (course == null || course is AllCourse || course is NoCourse)
             {
                 oldTask.CourseId = null;
-                oldTask.GroupId = null;
+                oldTask.OriginalCourseId = null;
             }
             else
             {
                 oldTask.CourseId = course.Id;
-                // GroupId is kept equal to CourseId in every branch.
-                oldTask.GroupId = course.Id;
+                // OriginalCourseId is kept equal to CourseId in every branch.
+                oldTask.OriginalCourseId = course.Id;
             }
 
             if (pupil != null)

@@ -286,7 +286,7 @@ namespace Zenmezo.Dialogs
                 // Only a true result reinitialises the main view model; false leaves it unchanged.
                 if (await task)
                 {
-                    _mainWindowViewModel.Initialize(true);
+                    _mainWindowViewModel.RefreshEverything(true);
                 }
             }
             catch (Exception exc)
@@ -305,7 +305,7 @@ namespace Zenmezo.Dialogs
 
         private void HelpButton_OnClick(object sender, RoutedEventArgs e)
         {
-            Process.LaunchBrowserProcess(FileMappings.HelpFileUrl);
+            System.Diagnostics.Process.Start(PrivacyNoticeFile.HelpOnlineUrl);
         }
 
         private void OpenDirectoryBrowserButton_OnClick(object sender, RoutedEventArgs e)

@@ -169,8 +169,7 @@ namespace Zenmezo.Dialogs
                         }
                         else if (lastNameIndex >= 0)
                         {
-                            gender = CustomNameHelper.GetGenderOfFirstName(IoC.GetConfigFile(),
-                                parts[lastNameIndex]);
+                            gender = ZenmezoService.Instance.GetGenderFromName(parts[lastNameIndex]);
                         }
 
                         // A row becomes a pupil only when both first and last name are non-empty
@@ -186,7 +185,7 @@ namespace Zenmezo.Dialogs
                                 pupil.Gender = gender;
                                 pupil.DateOfBirth = dateOfBirth;
                                 pupil.Contact = pupilContact;
-                                pupil.LetterGreetings = letterGreetings;
+                                pupil.LetterGretting = letterGreetings;
                                 pupil.Address = pupilAddress;
                                 pupil.ReligiousDenomination = religiousDenomination;
                                 pupil.Comment = comment;
@@ -312,9 +311,9 @@ namespace Zenmezo.Dialogs
 
         private void InsertButton_OnClick(object sender, RoutedEventArgs e)
         {
-            if (IoC.DatabaseIsOpenInReadOnlyMode())
+            if (ZenmezoService.Instance.CheckRestriction())
             {
-                // Read-only databases reject the insert before any pupil is collected or any
+                // A restricted licence rejects the insert before any pupil is collected or any
                 // worker is created.
                 Messenger.Default.Send(new RestrictedActionMessage(MessageTexts.ActionNotAllowedInMiniDb));
                 return;
@@ -355,22 +354,22 @@ namespace Zenmezo.Dialogs
                                     return;
                                 }
                                 var pupilViewModel = newRecords[i];
-                                var pupil = pupilViewModel.GetPupil();
+                                var pupil = pupilViewModel.Pupil;
                                 // The course is fetched again for every pupil; a pupil is linked
                                 // only when both the pupil and the course are non-null.
-                                var course = CourseViewModel.GetCourse();
+                                var course = CourseViewModel.Course;
                                 if (pupil != null && course != null)
                                 {
-                                    unitOfWork.Pupils.Add(pupil);
-                                    var courseToPupil = course.GetCourseToPupilListOfPupil(pupil);
-                                    unitOfWork.CourseToPupils.Add(courseToPupil);
+                                    unitOfWork.PupilRepository.Save(pupil);
+                                    var courseToPupil = new CourseToPupil(course, pupil);
+                                    unitOfWork.CourseToPupilRepository.Save(courseToPupil);
                                 }
-                                if (CourseViewModel.MemberOfCoursesListViewModel != null)
+                                if (CourseViewModel.Pupils != null)
                                 {
-                                    // This runs on the worker thread and adds to a view model list
-                                    // bound to the UI, even when the pupil or the course was null
-                                    // and nothing was stored.
-                                    CourseViewModel.MemberOfCoursesListViewModel.PupilViewModels.Add(pupilViewModel);
+                                    // The list is bound to the UI, so it is changed on the UI
+                                    // thread, even when the pupil or the course was null and
+                                    // nothing was stored.
+                                    Dispatcher.Invoke(() => CourseViewModel.Pupils.Add(pupilViewModel));
                                 }
                                 // Set once the first pupil has been processed, whether or not it
                                 // was stored, so a cancelled or failed run can still report that
@@ -514,7 +513,7 @@ namespace Zenmezo.Dialogs
 
         private void HelpButton_OnClick(object sender, RoutedEventArgs e)
         {
-            IoC.GetHelpService().ShowHelp(LC.HelpPupilImport);
+            MainWindowViewModel.TryToGetGlobalMainWindowViewModel()?.GotoHelpCommand.Execute(null);
         }
     }
 }

@@ -54,7 +54,7 @@ namespace Zenmezo.Dialogs
       // DialogResult true.
       if (newPupils?.Any() == true)
       {
-        using (var uow = UnitOfWork.CreateNew())
+        using (var uow = new UnitOfWork())
         {
           foreach (var newPupil in newPupils)
           {

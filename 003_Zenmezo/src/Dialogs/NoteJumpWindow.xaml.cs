@@ -39,7 +39,7 @@ namespace Zenmezo.Dialogs
     {
       this.jumpName = jumpName;
       this.courseId = courseIdPupilSelection.CourseId;
-      pupils = courseIdPupilSelection.PupilViewModels;
+      pupils = courseIdPupilSelection.Pupils;
       this.note = note;
       Title = "Notiz " + jumpName;
     }
@@ -47,9 +47,9 @@ namespace Zenmezo.Dialogs
     private void NoteJumpWindow_OnLoaded(object sender, RoutedEventArgs e)
     {
 
-      pupilsSelector.SetParameters(courseId, pupils, null, null);
-      evaluationComboBox.ItemsSource = Zenmezo.ViewModels.Wrappers.EvaluationItem.GetEvaluationsWithKeyboard();
-      itemComboBox.ItemsSource = CategoryItem.GetCategories();
+      pupilsSelector.Init(courseId, pupils, null, null);
+      evaluationComboBox.ItemsSource = ZenmezoService.Instance.AllEvaluationItems;
+      itemComboBox.ItemsSource = ZenmezoService.Instance.AllNoteTags;
 
       if (note != null)
       {
@@ -60,18 +60,18 @@ namespace Zenmezo.Dialogs
         // The entry is chosen by its Evaluation value. If no entry matches, the combo box stays
         // without a selection.
         var evaluationItem =
-          Zenmezo.ViewModels.Wrappers.EvaluationItem.GetEvaluationsWithKeyboard()
+          ZenmezoService.Instance.AllEvaluationItems
             .FirstOrDefault(item => item.Evaluation == note.Evaluation);
         evaluationComboBox.SelectedItem = evaluationItem;
-        itemComboBox.EditValue = note.Category;
-        contentTextEdit.EditValue = note.Description;
+        itemComboBox.EditValue = note.Tag;
+        contentTextEdit.EditValue = note.Comment;
 
         // Scrolling happens only for a single pupil. First() expects the selector to report that
         // pupil as selected.
         if (pupils != null && pupils.Count == 1)
         {
           pupilsSelector.pupilsListBox.ScrollIntoView(
-            pupilsSelector.GetSelectedPupils().First());
+            pupilsSelector.CurrentSelectedPupils.First());
         }
       }
     }
@@ -83,32 +83,32 @@ namespace Zenmezo.Dialogs
 
     private void AddButton_OnClick(object sender, RoutedEventArgs e)
     {
-      // In student mode, saving is refused before any database work, and the dialog stays open.
-      if (ApplicationInfo.IsStudent)
+      // In restricted mode, saving is refused before any database work, and the dialog stays open.
+      if (ZenmezoService.Instance.IsRestricted)
       {
-        Messenger.Default.Send(new RestrictedActionMessage(ApplicationInfo.StudentRestrictedActionMessageText));
+        Messenger.Default.Send(new RestrictedActionMessage(Properties.Resources.RestrictionMessage_AddNote_You_are_not_allowed_to_insert_additional_notes_));
         return;
       }
-      var course = pupilsSelector.GetSelectedCourse();
+      var course = pupilsSelector.CurrentCourse;
 
-      var selectedPupils = pupilsSelector.GetSelectedPupils();
+      var selectedPupils = pupilsSelector.CurrentSelectedPupils;
 
       if (selectedPupils?.Any() == true)
       {
-        using (var uow = UnitOfWork.CreateNew())
+        using (var uow = new UnitOfWork())
         {
           foreach (var pupil in selectedPupils)
           {
             var note = new Note();
 
-            // For AllCourse or NoCourse, the note gets no course id or course type.
+            // For AllCourse or NoCourse, the note gets no course id or original course id.
             if (!(course is AllCourse) && !(course is NoCourse))
             {
               note.CourseId = course.Id;
-              note.CourseType = course.Type;
+              note.OriginalCourseId = course.Id;
             }
 
-            note.PupilId = pupil.PupilId;
+            note.PupilId = pupil.Pupil.Id;
 
             // An empty DateEdit reports DateTime.MinValue, and that is stored as a null date.
             if (dateEdit.DateTime != DateTime.MinValue)
@@ -120,11 +120,11 @@ namespace Zenmezo.Dialogs
               note.Date = null;
             }
 
-            note.Description = contentTextEdit.Text;
+            note.Comment = contentTextEdit.Text;
 
             // DisplayText is stored, so text typed into the category box is kept even if it is not
             // in the list.
-            note.Category = itemComboBox.DisplayText;
+            note.Tag = itemComboBox.DisplayText;
 
             var evaluationItem = evaluationComboBox.SelectedItem as EvaluationItem;
 
@@ -133,7 +133,7 @@ namespace Zenmezo.Dialogs
               note.Evaluation = (Evaluation)evaluationItem?.Evaluation;
             }
 
-            uow.Notes.Add(note);
+            uow.NoteRepository.Save(note);
           }
         }
 

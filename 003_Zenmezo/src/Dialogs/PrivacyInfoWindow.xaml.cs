@@ -1,5 +1,5 @@
 namespace Zenmezo.Dialogs;
-using Singletons;
+using Zenmezo.Configuration;
 
 using System.Diagnostics;
 using System.Windows;
@@ -28,7 +28,7 @@ public partial class PrivacyInfoWindow : DXWindow
 			dontShowFurther = this.agreeCheckEdit.IsChecked.Value;
 		}
 
-		ServiceLocator.UndoStack.Invoke(ServiceLocator.StateHolder23.Call(), dontShowFurther);
+		UserSettings.Default.DoNotShowPrivacyNotice = dontShowFurther;
 		DialogResult = true;
 	}
 
@@ -44,7 +44,7 @@ public partial class PrivacyInfoWindow : DXWindow
 	{
 		// Runs on Loaded so the notice text and stored checkbox state are filled in before the
 		// user sees the window.
-		this.privacyText.Text = ServiceLocator.SingletonHolder0833.Invoke(ServiceLocator.InstanceHolder0732.Call());
-		this.agreeCheckEdit.IsChecked = ServiceLocator.StaticHolder98.Invoke(ServiceLocator.StateHolder23.Call());
+		this.privacyText.Text = ZenmezoService.Instance.GetPrivacyNotice();
+		this.agreeCheckEdit.IsChecked = UserSettings.Default.DoNotShowPrivacyNotice;
 	}
 }

@@ -24,6 +24,15 @@ namespace Zenmezo.Extensions
             return Enum.IsDefined(typeof(LanguageType), type) ? new Language(type) : null;
         }
 
+        /// <summary>
+        /// Inserts the item and hands back the same list, so the call can end a query chain.
+        /// </summary>
+        public static System.Collections.Generic.List<T> FluentlyInsert<T>(this System.Collections.Generic.List<T> list, int index, T item)
+        {
+            list.Insert(index, item);
+            return list;
+        }
+
         public static bool IsEmpty(this string value)
         {
             return string.IsNullOrEmpty(value);

@@ -17,12 +17,12 @@ namespace Zenmezo.Helpers
         {
             switch (unit)
             {
-                case AbsenceUnit.Days:
+                case AbsenceUnit.Day:
                     // Only exactly 1 is singular, so 0 and negative values take the plural form.
                     return (duration == 1) ? Strings.AbsenceUnit_Day : Strings.AbsenceUnit_Days;
-                case AbsenceUnit.Hours:
+                case AbsenceUnit.Session:
                     return (duration == 1) ? Strings.AbsenceUnit_Hour : Strings.AbsenceUnit_Hours;
-                case AbsenceUnit.Minutes:
+                case AbsenceUnit.Time:
                     return (duration == 1) ? Strings.AbsenceUnit_Minute : Strings.AbsenceUnit_Minutes;
                 default:
                     // Adding an AbsenceUnit member requires a case here, otherwise formatting

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Zenmezo.Properties;
 using System.Windows;
 using System.ComponentModel;
 using Zenmezo.DataAccess.Entities;
@@ -36,12 +37,13 @@ namespace Zenmezo.Reports
         {
              // The school-year start is taken relative to the current date, so the same course can
              // yield a different period depending on when the report is made.
-             _startOfSchoolYear = CourseExtensions.GetStartOfSchoolYear(DateTime.Now, courseViewModel.Entity);
+             _startOfSchoolYear = courseViewModel.Entity.FirstDayOfSchoolYear;
             _pupils = courseViewModel.Pupils.OfType<PupilViewModel>().ToList();
-            _filterCriteria.SetCourseFilter(courseViewModel.Entity.Id);
+            _filterCriteria.CourseId = courseViewModel.Entity.Id;
             _course = courseViewModel.Entity;
-            // Must stay last in the constructor: the XML is created from the fields set above.
-            CreateXml(Resources.ReportXmlAbsencePupils);
+            // The scratch files are named after the report; LoadData writes the XML from the
+            // fields set above.
+            SetFilePaths(Resources.ReportXmlAbsencePupils);
         }
 
         #region Methods
@@ -61,7 +63,7 @@ namespace Zenmezo.Reports
         public override void LoadResources()
         {
             base.LoadResources();
-            LoadImages(new List<string> {"Pupil", "PupilReport", "Teachers", "Class"});
+            ExtractImagesToReportTmpPath(new List<string> {"Pupil", "PupilReport", "Teachers", "Class"});
         }
 
         #endregion

@@ -1,6 +1,8 @@
 #region using directives
 
 using System.Collections.Generic;
+using System.Linq;
+using Zenmezo.Properties;
 using System.Windows;
 using System.ComponentModel;
 using Zenmezo.DataAccess.Entities;
@@ -16,15 +18,11 @@ namespace Zenmezo.Reports
     /// <summary>
     /// Absence report for one pupil, fed from the rows currently shown in the pupil's absence view.
     /// </summary>
-    public sealed class AbsenceReport : ReportBase
+    public sealed class AbsenceReport : AbsenseBaseReport
     {
         #region Constants - Fields - Properties
 
-        private readonly PupilAbsencesViewModel pupilAbsencesViewModel;
-        private static string AbsenceChartFilename;
 
-        private readonly List<AbsenceItemViewModel> absences;
-        private readonly FilterCriteriaBase filterCriteria;
         /// <summary>
         /// Portrait unless a caller changes it; the other reports start with the enum's default
         /// value instead.
@@ -37,10 +35,11 @@ namespace Zenmezo.Reports
 
             // Takes the items the view holds at construction time; later changes to the view do
             // not reach this report.
-            absences = pupilAbsencesViewModel.AbsencesView.GetDataItems<AbsenceItemViewModel>();
+            absences = pupilAbsencesViewModel.GridControl.GetDataItems<AbsenceItemViewModel>().ToList();
             filterCriteria = pupilAbsencesViewModel.FilterCriteria;
-            // Runs after the fields above are assigned, since building the XML reads them.
-            CreateXml(Resources.ReportXmlAbsences);
+            // The scratch files are named after the report; LoadData writes the XML from the
+            // fields set above.
+            SetFilePaths(Resources.ReportXmlAbsences);
         }
 
 
@@ -49,7 +48,7 @@ namespace Zenmezo.Reports
         #region methods
         public override void CreateXml()
         {
-            
+            CreateAbsenceXml(this, filterCriteria, Resources.Period + SpaceAndCircle + GetFilterDateText(), Resources.XmlFiltersStartTitle);
         }
 
         [Localizable(false)]
@@ -57,7 +56,7 @@ namespace Zenmezo.Reports
         {
             base.LoadResources();
 
-            LoadImages(new List<string> { "Pupil", "PupilReport", "Teachers", "Class" });
+            ExtractImagesToReportTmpPath(new List<string> { "Pupil", "PupilReport", "Teachers", "Class" });
         }
 
         #endregion

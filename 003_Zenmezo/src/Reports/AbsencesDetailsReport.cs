@@ -7,6 +7,7 @@ using Zenmezo.DataAccess.Entities;
 
 using Zenmezo.ViewModels.Absences;
 using Zenmezo.ViewModels;
+using Zenmezo.Properties;
 #endregion
 
 namespace Zenmezo.Reports
@@ -25,7 +26,6 @@ namespace Zenmezo.Reports
             set { defaultPageOrientation = value; }
         }
 
-        private readonly FilterCriteriaBase filterCriteria;
         private PageOrientation defaultPageOrientation;
 
         #endregion
@@ -34,17 +34,17 @@ namespace Zenmezo.Reports
 
         public AbsencesDetailsReport(PupilAbsencesViewModel pupilAbsencesViewModel, List<AbsenceItemViewModel> absences)
         {
-            Absences = absences;
-            PupilAbsencesViewModel = pupilAbsencesViewModel;
+            this.absences = absences;
+            this.pupilAbsencesViewModel = pupilAbsencesViewModel;
             // A fresh filter limited to this pupil and course, not the filter held by the view
             // model.
             var filterCriteriaBase = new FilterCriteriaBase();
-            filterCriteriaBase.SetPupilFilter(pupilAbsencesViewModel.Pupil.Id);
-            filterCriteriaBase.SetCourseFilter(pupilAbsencesViewModel.Course.Entity.Id);
+            filterCriteriaBase.PupilId = pupilAbsencesViewModel.Pupil.Id;
+            filterCriteriaBase.CourseId = pupilAbsencesViewModel.Course.Entity.Id;
             filterCriteria = filterCriteriaBase;
-            // Must follow the assignments above, since the XML reads Absences, the view model and
-            // the filter.
-            CreateXml(Resources.ReportXmlAbsences);
+            // The scratch files are named after the report; LoadData writes the XML from the
+            // fields set above.
+            SetFilePaths(Resources.ReportXmlAbsences);
         }
         #endregion
 
@@ -54,7 +54,7 @@ namespace Zenmezo.Reports
         {
             // The filter text puts the date range first, then the selected absence type, joined by
             // the separator constant.
-            CreateXmlForAbsences(this, filterCriteria,
+            CreateAbsenceXml(this, filterCriteria,
                 GetFilterDateText() + SpaceAndCircle + GetSelectedAbsenceTypeText(), Resources.XmlFiltersStartTitle);
         }
 

@@ -7,6 +7,7 @@ using DevExpress.Xpf.Charts;
 using Zenmezo.ViewModels.Absences;
 using Zenmezo.Utils;
 using System.ComponentModel;
+using Zenmezo.DataAccess.Enums;
 
 namespace Zenmezo.Reports
 {
@@ -24,6 +25,25 @@ namespace Zenmezo.Reports
         protected PupilAbsencesViewModel pupilAbsencesViewModel { get; set; }
         protected CourseAbsencesViewModel courseAbsencesViewModel { get; set; }
         protected List<AbsenceItemViewModel> absences { get; set; }
+        protected FilterCriteriaBase filterCriteria { get; set; }
+
+        protected const string SpaceAndCircle = " \u2022 ";
+
+        /// <summary>
+        /// The filter's date range as text, e.g. "01.09.2024 - 31.01.2025"; an open bound stays empty.
+        /// </summary>
+        protected string GetFilterDateText()
+        {
+            return filterCriteria?.FromDate?.ToShortDateString() + " - " + filterCriteria?.ToDate?.ToShortDateString();
+        }
+
+        /// <summary>
+        /// The absence units of the listed absences, e.g. "Day, Time".
+        /// </summary>
+        protected string GetSelectedAbsenceTypeText()
+        {
+            return string.Join(", ", (absences ?? new List<AbsenceItemViewModel>()).Select(a => a.AbsenceUnitName).Distinct());
+        }
 
 
         protected void ProcessStats(XmlElement reportNode)
@@ -33,24 +53,24 @@ namespace Zenmezo.Reports
             // A pupil view model takes precedence; the course branch runs only when it is null and
             // then assumes the course view model is set.
             if (pupilAbsencesViewModel != null)
-                stats = pupilAbsencesViewModel.AbsenceStats;
-            else if (courseAbsencesViewModel.AbsenceStats != null)
-                stats = courseAbsencesViewModel.AbsenceStats;
+                stats = pupilAbsencesViewModel.Stats;
+            else if (courseAbsencesViewModel.Stats != null)
+                stats = courseAbsencesViewModel.Stats;
 
             if (stats != null)
             {
-                XmlElement statsNode = CreateElement(reportNode, "Stats");
-                XmlElement statsPercentage = CreateElement(statsNode, "Percentage", stats.Percentage.ToString());
-                CreateElement(statsNode, "Num", stats.Num.ToString());
-                CreateElement(statsNode, "Outof", stats.Outof.ToString());
-                XmlElement totalNode = CreateElement(statsNode, "Total", stats.Total.ToString());
-                XmlElement unit1Node = CreateElement(statsNode, "Unit1", stats.Unit1.ToString());
-                XmlElement unit2Node = CreateElement(statsNode, "Unit2", stats.Unit2.ToString());
-                // Units 3 to 5 are cast to int and formatted as time, while units 1 and 2 are
-                // written as plain numbers.
-                XmlElement unit3Node = CreateElement(statsNode, "Unit3", toUnitTime((int)stats.Unit3));
-                XmlElement unit4Node = CreateElement(statsNode, "Unit4", toUnitTime((int)stats.Unit4));
-                XmlElement unit5Node = CreateElement(statsNode, "Unit5", toUnitTime((int)stats.Unit5));
+                XmlElement statsNode = AppendNode(reportNode, "Stats");
+                AppendNodeText(statsNode, "DayExcused", stats.DayExcused.ToString());
+                AppendNodeText(statsNode, "DayNotExcused", stats.DayNotExcused.ToString());
+                AppendNodeText(statsNode, "TotalDay", stats.TotalDay.ToString());
+                AppendNodeText(statsNode, "SessionExcused", stats.SessionExcused.ToString());
+                AppendNodeText(statsNode, "SessionNotExcused", stats.SessionNotExcused.ToString());
+                AppendNodeText(statsNode, "TotalSession", stats.TotalSession.ToString());
+                // The time counts are minutes and are formatted as time, while days and sessions
+                // are written as plain numbers.
+                AppendNodeText(statsNode, "TimeExcused", toUnitTime(stats.TimeExcused));
+                AppendNodeText(statsNode, "TimeNotExcused", toUnitTime(stats.TimeNotExcused));
+                AppendNodeText(statsNode, "TotalTime", toUnitTime(stats.TotalTime));
             }
         }
 
@@ -59,46 +79,47 @@ namespace Zenmezo.Reports
             // A zero time becomes an empty string, so the element is present but blank rather than
             // showing a zero duration.
             if (unitTime == 0) return "";
-            else return UnitTimeConverter.Convert(unitTime, null, null, null).ToString();
+            else return unitTime + unitTime.GetUnitName(AbsenceUnit.Time);
         }
 
         protected void ProcessAbsence(AbsenceItemViewModel absence, XmlElement daysNode, ref bool hasRecords)
         {
-            XmlElement absenceNode = CreateElement(daysNode, "Absence");
+            XmlElement absenceNode = AppendNode(daysNode, "Absence");
             absenceNode.SetAttribute("id", absence.Id.ToString());
-            CreateElement(absenceNode, "CurrentDate", absence.CurrentDate);
-            CreateElement(absenceNode, "ClassName", getFullName(absence.Pupil.SurName, absence.Pupil.Name));
-            CreateElement(absenceNode, "Description", absence.Description);
-            CreateElement(absenceNode, "SessionType", absence.Type);
-            CreateElement(absenceNode, "Comment", absence.Comment);
+            AppendNodeDate(absenceNode, "CurrentDate", absence.Date);
+            AppendNodeText(absenceNode, "ClassName", CorrectPupilFullName(absence.Pupil?.LastName, absence.Pupil?.Name));
+            AppendNodeText(absenceNode, "Description", absence.Reason);
+            AppendNodeText(absenceNode, "SessionType", absence.DurationWithUnit);
+            AppendNodeText(absenceNode, "Comment", absence.Comment);
         }
 
         protected void CreateAbsenceXml(AbsenseBaseReport baseReport, FilterCriteriaBase filterCriteria, String title, String xmlRootPath)
         {
-            XmlElement root = xmlDocument.CreateElement("root");
+            XmlElement root = MainDocument.CreateElement("root");
 
             // Report Type
             root.SetAttribute("reportType", baseReport.GetType().ToString());
 
             // Report Title
-            root.AppendChild(CreateTitleXmlElement(filterCriteria, title));
+            root.AppendChild(CreatePageheaderNode(filterCriteria, title));
             
             // The header names the course when no pupil view model is set, otherwise the pupil's
-            // full name; this must run before CreateHeaderXmlElement so the cell text is included.
+            // full name.
+            string headerText;
             if (pupilAbsencesViewModel == null)
-                AddHeaderCellText(courseAbsencesViewModel.Course.Course);
+                headerText = courseAbsencesViewModel.Course.Course.Name;
             else
-                AddHeaderCellText(getFullName(pupilAbsencesViewModel.Pupil.SurName, pupilAbsencesViewModel.Pupil.Name));
+                headerText = CorrectPupilFullName(pupilAbsencesViewModel.Pupil.LastName, pupilAbsencesViewModel.Pupil.Name);
 
             // Header
-            XmlNode header = root.AppendChild(CreateHeaderXmlElement());
+            AppendNodeCData(root, "Header", headerText);
 
             // Report Parameters
             XmlElement parameters = root;
 
             // Each key is paired with the localized resource of the same name, so keys and
             // resources must stay in step.
-            XmlElement paramsNode = CreateParametersXmlElement(new Dictionary<String, String>() {
+            XmlElement paramsNode = CreateVariablesNode(new Dictionary<String, String>() {
                 { "ReportLabel1", Properties.Resources.ReportLabel1 },
                 { "ReportLabel2", Properties.Resources.ReportLabel2 },
                 { "ReportLabel3", Properties.Resources.ReportLabel3 },
@@ -116,8 +137,8 @@ namespace Zenmezo.Reports
             XmlNode param = parameters.AppendChild(paramsNode);
             
             // Report Data
-            XmlElement rootData = CreateElement(root, xmlRootPath);
-            XmlElement absencesNode = CreateElement(rootData, "Days");
+            XmlElement rootData = AppendNode(root, xmlRootPath);
+            XmlElement absencesNode = AppendNode(rootData, "Days");
 
             // With a null or empty absence list, the Days element is still written but has no
             // children, and neither Stats nor HasRecords appears.
@@ -133,25 +154,19 @@ namespace Zenmezo.Reports
                     // Stats go under the root element, not under the data node, and are written
                     // only when the list holds at least one absence.
                     ProcessStats(root);
-                    CreateElement(rootData, "HasRecords", hasRecords.ToString());
+                    AppendNodeText(rootData, "HasRecords", hasRecords.ToString());
                 }
             }
 
             // Add Report Data to this xml
-            XmlNode data = xmlDocument.AppendChild(root);
-
-            // Save the document to disk.
-            xmlDocument.Save(XmlFilename);
+            XmlNode data = MainDocument.AppendChild(root);
         }
 
         [Localizable(false)]
         public override void LoadResources()
         {
-            this.LoadDefaultResources();
-            // Loads the report's style and template resources after the defaults.
-            this.LoadResources(new List<String>() {
-            "ZENMEZO_REPORT_STYLES_RESOURCE",
-            "ZENMEZO_REPORT_TEMPLATE_RESOURCE"});
+            // The style sheet; the XSLT itself is loaded by the engine.
+            base.LoadResources();
         }
 
     }

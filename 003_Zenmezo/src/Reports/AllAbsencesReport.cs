@@ -7,6 +7,7 @@ using Zenmezo.DataAccess.Entities;
 
 using Zenmezo.ViewModels.Absences;
 using Zenmezo.ViewModels;
+using Zenmezo.Properties;
 #endregion
 
 namespace Zenmezo.Reports
@@ -25,15 +26,14 @@ namespace Zenmezo.Reports
 
         public AllAbsencesReport(List<AbsenceItemViewModel> absences, FilterCriteriaBase filterCriteria, CourseAbsencesViewModel courseAbsencesViewModel)
         {
-            Absences = absences;
+            this.absences = absences;
             this.filterCriteria = filterCriteria;
-            CourseAbsencesViewModel = courseAbsencesViewModel;
-            // Kept last so that Absences, the filter and the view model are set before the XML is
-            // written.
-            CreateXml(Resources.ReportXmlAbsences);
+            this.courseAbsencesViewModel = courseAbsencesViewModel;
+            // The scratch files are named after the report; LoadData writes the XML from the
+            // fields set above.
+            SetFilePaths(Resources.ReportXmlAbsences);
         }
 
-        private FilterCriteriaBase filterCriteria { get; set; }
 
         public override PageOrientation DefaultPageOrientation
         {
@@ -50,7 +50,7 @@ namespace Zenmezo.Reports
         public override void CreateXml()
         {
             //Zeitraum aller angezeigten Absenzen
-            CreateXmlForAbsences(this, filterCriteria, Resources.Period + SpaceAndCircle + GetFilterDateText(),
+            CreateAbsenceXml(this, filterCriteria, Resources.Period + SpaceAndCircle + GetFilterDateText(),
                 Resources.XmlFiltersStartTitle);
         }
 

@@ -102,23 +102,23 @@ namespace Zenmezo.Reports
                 {XmlLastPage,Resources.LastPage}
             };
             xRoot.AppendChild(CreateXmlLabelCollection(dictLabels));
-            CreateXmlElement(this, xRoot, XmlMarkSystem, _markSystem.Identifier.ToString());
+            AppendNodeText(xRoot, XmlMarkSystem, _markSystem.Identifier.ToString());
             // _showPupilAndCourse is never set here, so this writes the bool default, "False".
-            CreateXmlElement(this, xRoot, XmlPupilShowMarks, _showPupilAndCourse.ToString());
-            var xSubjectsNode = CreateXmlElement(this, xRoot, XmlTagSubjects);
+            AppendNodeText(xRoot, XmlPupilShowMarks, _showPupilAndCourse.ToString());
+            var xSubjectsNode = AppendNode(xRoot, XmlTagSubjects);
             // With no subjects the Subjects element stays empty and no max-marks element is
             // written.
             if (_subjects.Any())
             {
-                var xSubjectNodes = CreateXmlElement(this, xSubjectsNode, XmlTagSubject);
+                var xSubjectNodes = AppendNode(xSubjectsNode, XmlTagSubject);
 
                 // The column count starts at the landscape threshold and only grows, so it is
                 // never below that value even when every subject has fewer marks.
                 var maxCount = SchoolGradeForLanscapeCount;
                 foreach (var subject in _subjects)
                 {
-                    var xSubjectNode = CreateXmlElement(this, xSubjectNodes, XmlTagCitation);
-                    CreateXmlElement(this, xSubjectNode, XmlAttributeCitationLabel, subject.Name);
+                    var xSubjectNode = AppendNode(xSubjectNodes, XmlTagCitation);
+                    AppendNodeText(xSubjectNode, XmlAttributeCitationLabel, subject.Name);
 
 
                     var subCertifications = _certifications.Where(s => s.SubjectId.HasValue && s.SubjectId == subject.Id);
@@ -131,21 +131,21 @@ namespace Zenmezo.Reports
                         {
                             maxCount = viewModels.Count();
                         }
-                        var xMarkNodes = CreateXmlElement(this, xSubjectNode, XmlTagsMark);
+                        var xMarkNodes = AppendNode(xSubjectNode, XmlTagsMark);
                         foreach (var mark in viewModels)
                         {
-                            var xMarkNode = CreateXmlElement(this, xMarkNodes, XmlTagMark);
-                            var xMarkCaption = CreateXmlElement(this, xMarkNode, XmlMarkCaption,
+                            var xMarkNode = AppendNode(xMarkNodes, XmlTagMark);
+                            var xMarkCaption = AppendNodeText(xMarkNode, XmlMarkCaption,
                                 (mark.Month + FirstMonth).ToString(CultureInfo.InvariantCulture));
-                            var xMarkNote = CreateXmlElement(this, xMarkNode, XmlMarkNote, mark.Note);
-                            var xMarkFeedback = CreateXmlElement(this, xMarkNode, XmlMarkFeedback, mark.Feedback);
+                            var xMarkNote = AppendNodeText(xMarkNode, XmlMarkNote, mark.Note);
+                            var xMarkFeedback = AppendNodeText(xMarkNode, XmlMarkFeedback, mark.Feedback);
                             // A missing symbol is written as an empty string.
-                            var xNicknameShortKey = CreateXmlElement(this, xMarkNode, XmlMarkSymbol, mark.Symbol == null ? string.Empty : mark.Symbol);
+                            var xNicknameShortKey = AppendNodeText(xMarkNode, XmlMarkSymbol, mark.Symbol == null ? string.Empty : mark.Symbol);
                         }
                     }
                 }
                 // Largest mark count of any subject, used to size the mark columns.
-                var xMaxMarkCount = CreateXmlElement(this, xSubjectNodes, XmlTagMaxMarks, maxCount.ToString(CultureInfo.InvariantCulture));
+                var xMaxMarkCount = AppendNodeText(xSubjectNodes, XmlTagMaxMarks, maxCount.ToString(CultureInfo.InvariantCulture));
             }
 
             // The root is attached to the document only after all children are built, and the file

@@ -103,32 +103,32 @@ namespace Zenmezo.Reports
             XmlNode main = report.AppendChild(this.CreateMainElement(attributes));
 
 
-            this.CreateSubElement(report, "MarkSystem", _markSystem.MarkSystemType.ToString());
-            XmlElement mw = this.CreateSubElement(report, "MarkWithDigits",
+            AppendNodeText(report, "MarkSystem", _markSystem.MarkSystemType.ToString());
+            XmlElement mw = AppendNodeText(report, "MarkWithDigits",
                 ShowPupilAndCourse.ToString(CultureInfo.InvariantCulture));
-            XmlElement items = this.CreateSubElement(report, "Items");
+            XmlElement items = AppendNode(report, "Items");
             // With no pupils, the Items element stays empty and no averages are written.
             if (_pupils.Any())
             {
-                XmlElement pupil1 = this.CreateSubElement(items, "Pupil1");
+                XmlElement pupil1 = AppendNode(items, "Pupil1");
                 int order = 1;
                 foreach (var pupil in _pupils)
                 {
-                    XmlElement pupilElement = this.CreateSubElement(pupil1, "Pupil");
+                    XmlElement pupilElement = AppendNode(pupil1, "Pupil");
                     var marks = new List<Mark>();
                     // A fresh mark manager is created per pupil, so one pupil's combined mark is
                     // built only from that pupil's marks.
                     var markManager = MarkManager.CreateMarkManager(null, _markSystem);
                     if (_subjects.Any())
                     {
-                        XmlElement subjects = this.CreateSubElement(pupilElement, "Subjects");
+                        XmlElement subjects = AppendNode(pupilElement, "Subjects");
                         // The width count starts at the length of the "[FullName]" placeholder,
                         // which is 10 characters. Subject titles can only be measured against that
                         // starting value.
                         int subjectCount = attributes["FullName"].Length;
                         foreach (var subject in _subjects)
                         {
-                            XmlElement subjectRoot = this.CreateSubElement(subjects, "Subject");
+                            XmlElement subjectRoot = AppendNode(subjects, "Subject");
                             subjectRoot.SetAttribute("Id", subject.Id.ToString());
                             subjectCount = GetLongestTitle(subject.Name, subjectCount);
                             // Only the first certification item for a subject is used, and any
@@ -154,7 +154,7 @@ namespace Zenmezo.Reports
                             }
                         }
 
-                        XmlElement subject1 = this.CreateSubElement(subjects, "Subject");
+                        XmlElement subject1 = AppendNode(subjects, "Subject");
                         subject1.SetAttribute("Id", "All");
                         Mark allMark = markManager.CreateCombinedMark(marks, _maxDigitsDisplay);
                         if (allMark != null)
@@ -172,35 +172,35 @@ namespace Zenmezo.Reports
                         // This element is written once for every pupil who has subjects. Its value
                         // is the count times 8, so a count of 12 gives 96.
                         XmlElement mn =
-                            this.CreateSubElement(items, "maxSubjectText",
+                            AppendNodeText(items, "maxSubjectText",
                                 (subjectCount * 8).ToString(CultureInfo.InvariantCulture));
                     }
 
-                    this.CreateSubElement(pupilElement, "FullName", pupil.GetFullName(order));
+                    AppendNodeText(pupilElement, "FullName", pupil.GetFullName(order));
                     // Order values step by 10, giving 1, 11, 21 and so on for successive pupils.
                     order = order + 10;
                 }
 
                 if (_subjects.Any())
                 {
-                    XmlElement averages = this.CreateSubElement(items, "Subjects");
+                    XmlElement averages = AppendNode(items, "Subjects");
                     foreach (var subject in _subjects)
                     {
                         var id = subject.Id.ToString();
-                        XmlElement subjectRoot = this.CreateSubElement(averages, "Subject");
-                        XmlElement subjectElement = this.CreateSubElement(subjectRoot, "Title", subject.Name);
+                        XmlElement subjectRoot = AppendNode(averages, "Subject");
+                        XmlElement subjectElement = AppendNodeText(subjectRoot, "Title", subject.Name);
                         subjectRoot.SetAttribute("Id", id);
                         // A subject that no pupil has a mark for gets no "All" element at all.
                         if (_subjectAverages.ContainsKey(id))
                         {
                             var mark = MarkManager.CreateMarkManager(_subjectAverages[id], _markSystem)
                                 .CreateCombinedMark(_subjectAverages[id], _maxDigitsDisplay);
-                            this.CreateSubElement(subjectRoot, "All",
+                            AppendNodeText(subjectRoot, "All",
                                 mark != null ? mark.GetMarkValue() : string.Empty);
                         }
                     }
 
-                    XmlElement lvAvg = this.CreateSubElement(averages, "Subject");
+                    XmlElement lvAvg = AppendNode(averages, "Subject");
                     var value = string.Empty;
                     // The "All" key exists only if at least one pupil had a non-empty combined
                     // mark. Otherwise the overall class value stays empty.
@@ -211,7 +211,7 @@ namespace Zenmezo.Reports
                             .GetMarkValue();
                     }
 
-                    var allValue = this.CreateSubElement(lvAvg, "All", value);
+                    var allValue = AppendNodeText(lvAvg, "All", value);
                     lvAvg.SetAttribute("Id", "All");
                 }
             }

@@ -131,16 +131,16 @@ namespace Zenmezo.Reports
         }
       };
             XmlNode columnWidthsNode = xmlElement1.AppendChild((XmlNode)this.CreateColumnWidthsElement(columnWidths));
-            XmlElement markSystemElement = this.CreateElement(xmlElement1, Strings.Query_EntityType, this._markSystem.GetType().ToString());
-            this.CreateElement(xmlElement1, Strings.MarksGeneralReport_ShowPupilAndCourse, ShowPupilAndCourse.ToString());
-            XmlElement xmlElement2 = this.CreateElement(xmlElement1, Strings.ReportElement_BODY);
+            XmlElement markSystemElement = AppendNodeText(xmlElement1, Strings.Query_EntityType, this._markSystem.GetType().ToString());
+            AppendNodeText(xmlElement1, Strings.MarksGeneralReport_ShowPupilAndCourse, ShowPupilAndCourse.ToString());
+            XmlElement xmlElement2 = AppendNode(xmlElement1, Strings.ReportElement_BODY);
             if (this._pupils.Any<PupilViewModel>())
             {
-                XmlElement pupilListElement = this.CreateElement(xmlElement2, Strings.MarksGeneralReport_PupilList);
+                XmlElement pupilListElement = AppendNode(xmlElement2, Strings.MarksGeneralReport_PupilList);
                 int num3 = 1;
                 foreach (PupilViewModel pupil in this._pupils)
                 {
-                    XmlElement xmlElement3 = this.CreateElement(pupilListElement, Strings.MarksGeneralReport_PupilNode);
+                    XmlElement xmlElement3 = AppendNode(pupilListElement, Strings.MarksGeneralReport_PupilNode);
                     // A test item with no PupilId passes this filter for every pupil, so it counts
                     // toward each pupil's marks, not just one.
                     List<Zenmezo.ViewModels.Marks.Mark> pupilMarks = this._testItems.Where(p =>
@@ -161,13 +161,13 @@ namespace Zenmezo.Reports
                     Zenmezo.Utils.Marks.MarkManager currentMarkManager = pupilMarks.GetCurrentMarkManager(this._markSystem);
                     if (this._subjects.Any<Subject>())
                     {
-                        XmlElement markListElement = this.CreateElement(xmlElement3, Strings.MgrMarkList);
+                        XmlElement markListElement = AppendNode(xmlElement3, Strings.MgrMarkList);
                         // The width count starts from the length of the header-widths resource
                         // string; AddToMaxDigits then grows it with each subject name.
                         int num = columnWidths[Strings.MarksGeneralReport_HeaderWidths].Length;
                         foreach (Subject subject in this._subjects)
                         {
-                            XmlElement xmlElement4 = this.CreateElement(markListElement, Strings.MgrMark);
+                            XmlElement xmlElement4 = AppendNode(markListElement, Strings.MgrMark);
                             xmlElement4.SetAttribute(Strings.MgrType, subject.Id.ToString());
                             num = this.AddToMaxDigits((object)subject.Name, num);
                             Zenmezo.ViewModels.Marks.Mark currentWholeMark = currentMarkManager.GetCurrentWholeMark(subject, this._maxDigitsDisplay);
@@ -188,7 +188,7 @@ namespace Zenmezo.Reports
                                 }
                             }
                         }
-                        XmlElement xmlElement6 = this.CreateElement(markListElement, Strings.MgrMark);
+                        XmlElement xmlElement6 = AppendNode(markListElement, Strings.MgrMark);
                         xmlElement6.SetAttribute(Strings.MgrType, Strings.MarksGeneralReport_WholeMark);
                         // The pupil's overall average is taken over the per-subject whole marks
                         // collected above, not over the raw test marks.
@@ -210,35 +210,35 @@ namespace Zenmezo.Reports
                         // The width element is written once per pupil into the body, each time
                         // with 14 units per counted character.
                         string innerText = (num * 14).ToString((IFormatProvider)CultureInfo.InvariantCulture);
-                        this.CreateElement(element, localName, innerText);
+                        AppendNodeText(element, localName, innerText);
                     }
-                    XmlElement xmlElement7 = this.CreateElement(xmlElement3, Strings.MgrGeneralInfo, pupil.GetDisplayName(num3));
+                    XmlElement xmlElement7 = AppendNodeText(xmlElement3, Strings.MgrGeneralInfo, pupil.GetDisplayName(num3));
                     num3++;
                 }
                 // The class-average row is written only when there are pupils and subjects,
                 // matching the per-pupil mark lists.
                 if (this._subjects.Any<Subject>())
                 {
-                    XmlElement markListElement = this.CreateElement(xmlElement2, Strings.MgrMarkList);
+                    XmlElement markListElement = AppendNode(xmlElement2, Strings.MgrMarkList);
                     using (List<Subject>.Enumerator enumerator = this._subjects.GetEnumerator())
                     {
                         while (enumerator.MoveNext())
                         {
                             Subject current = enumerator.Current;
                             string subjectId = current.Id.ToString();
-                            XmlElement xmlElement3 = this.CreateElement(markListElement, Strings.MgrMark);
-                            XmlElement xmlElement4 = this.CreateElement(xmlElement3, Strings.MgrGeneralInfo, current.Name);
+                            XmlElement xmlElement3 = AppendNode(markListElement, Strings.MgrMark);
+                            XmlElement xmlElement4 = AppendNodeText(xmlElement3, Strings.MgrGeneralInfo, current.Name);
                             xmlElement3.SetAttribute(Strings.MgrType, subjectId);
                             // A subject with no recorded marks gets its name but no WholeMark
                             // child.
                             if (this._subjectAverages.ContainsKey(subjectId))
                             {
                                 Zenmezo.ViewModels.Marks.Mark avgMark = this._subjectAverages[subjectId].GetCurrentMarkManager(this._markSystem).GetAverageMark(this._subjectAverages[subjectId], this._maxDigitsDisplay);
-                                XmlElement xmlElement6 = this.CreateElement(xmlElement3, Strings.MarksGeneralReport_WholeMark, avgMark != null ? avgMark.ToString() : string.Empty);
+                                XmlElement xmlElement6 = AppendNodeText(xmlElement3, Strings.MarksGeneralReport_WholeMark, avgMark != null ? avgMark.ToString() : string.Empty);
                             }
                         }
                     }
-                    XmlElement xmlElement5 = this.CreateElement(markListElement, Strings.MgrMark);
+                    XmlElement xmlElement5 = AppendNode(markListElement, Strings.MgrMark);
                     string wholeAverage = string.Empty;
                     // The overall class average stays empty when no pupil produced an overall
                     // average.
@@ -246,7 +246,7 @@ namespace Zenmezo.Reports
                     {
                         wholeAverage = this._subjectAverages[Strings.MarksGeneralReport_WholeMark].GetCurrentMarkManager(this._markSystem).GetAverageMark(this._subjectAverages[Strings.MarksGeneralReport_WholeMark], this._maxDigitsDisplay).ToString();
                     }
-                    XmlElement xmlElement7 = this.CreateElement(xmlElement5, Strings.MarksGeneralReport_WholeMark, wholeAverage);
+                    XmlElement xmlElement7 = AppendNodeText(xmlElement5, Strings.MarksGeneralReport_WholeMark, wholeAverage);
                     xmlElement5.SetAttribute(Strings.MgrType, Strings.MarksGeneralReport_WholeMark);
                 }
             }

@@ -166,7 +166,7 @@ namespace Zenmezo.Reports
             // points at a file that already exists.
             c.RenderImage();
             c.Dispose();
-            XmlElement node = CreateXmlElement(parent, name, "images/" + fileName);
+            XmlElement node = AppendNodeText(parent, name, "images/" + fileName);
         }
 
 
@@ -213,9 +213,9 @@ namespace Zenmezo.Reports
 
             xmlData.AppendChild(mainElement);
 
-            CreateXmlElement(xmlData, "ShowPupilAndCourse", showPupilAndCourse.ToString());
+            AppendNodeText(xmlData, "ShowPupilAndCourse", showPupilAndCourse.ToString());
 
-            XmlElement subjectsNode = CreateXmlElement(xmlData, "Subjects");
+            XmlElement subjectsNode = AppendNode(xmlData, "Subjects");
 
 
             // The Where keeps tests of the current period, or all tests when the period is null.
@@ -238,14 +238,14 @@ namespace Zenmezo.Reports
 
                 if (subjectMarks.Any())
                 {
-                    XmlElement subjectNode = CreateXmlElement(subjectsNode, "Subject");
-                    CreateXmlElementCData(subjectNode, "Name", subject.Name);
+                    XmlElement subjectNode = AppendNode(subjectsNode, "Subject");
+                    AppendNodeCData(subjectNode, "Name", subject.Name);
                     var subj = new MarkManager(subjectMarks, _markSystem);
                     var markAndSubjectTotal  = subj.TotalByCategory(subject, null);
 
                     if (markAndSubjectTotal != null)
                     {
-                        CreateXmlElement(subjectNode, "TotalMark", markAndSubjectTotal.GetFormattedText());
+                        AppendNodeText(subjectNode, "TotalMark", markAndSubjectTotal.GetFormattedText());
                     }
 
                     // This runs before the Certification element is written, so the written value
@@ -266,7 +266,7 @@ namespace Zenmezo.Reports
 
                     if (sas.Any())
                     {
-                        XmlElement areasNode = CreateXmlElement(subjectNode, "SubjectAreas");
+                        XmlElement areasNode = AppendNode(subjectNode, "SubjectAreas");
 
                         foreach (var subjectArea in sas)
                         {
@@ -279,7 +279,7 @@ namespace Zenmezo.Reports
                     // Otherwise no Empty element is written for the subject.
                     if (sas.Any() )
                     {
-                        CreateXmlElement(subjectNode, "Empty", false.ToString());
+                        AppendNodeText(subjectNode, "Empty", false.ToString());
                     }
                 }
             }
@@ -302,7 +302,7 @@ namespace Zenmezo.Reports
 
             if (items.Any())
             {
-                XmlElement certificationsNode = CreateXmlElement(subjectNode, "Certifications");
+                XmlElement certificationsNode = AppendNode(subjectNode, "Certifications");
 
                 var count = 1;
 
@@ -325,7 +325,7 @@ namespace Zenmezo.Reports
                 if (items.Count(d => d.PeriodAssigned == null) == items.Count())
                     empty = true;
 
-                CreateXmlElement(certificationsNode, "Empty", empty.ToString());
+                AppendNodeText(certificationsNode, "Empty", empty.ToString());
 
                 return true;
             }
@@ -334,13 +334,13 @@ namespace Zenmezo.Reports
 
         private void AppendCertification(XmlElement certificationsNode, string value, string comment, string period)
         {
-            XmlElement certificationNode = CreateXmlElement(certificationsNode, "Certification");
+            XmlElement certificationNode = AppendNode(certificationsNode, "Certification");
 
-            CreateXmlElement(certificationNode, "Value", value);
+            AppendNodeText(certificationNode, "Value", value);
 
-            CreateXmlElementCData(certificationNode, "Comment", comment);
+            AppendNodeCData(certificationNode, "Comment", comment);
 
-            CreateXmlElement(certificationNode, "Period", period);
+            AppendNodeText(certificationNode, "Period", period);
         }
 
         /// <summary>
@@ -354,11 +354,11 @@ namespace Zenmezo.Reports
 
             if (areaGroups.Any())
             {
-                XmlElement ags = CreateXmlElement(subjectNode, "AreaGroups");
+                XmlElement ags = AppendNode(subjectNode, "AreaGroups");
 
                 foreach (var areaGroup in areaGroups)
                 {
-                    var _xmlElement = CreateXmlElement(ags, "AreaGroup");
+                    var _xmlElement = AppendNode(ags, "AreaGroup");
 
                     var agms = subjectMarks.Where(x => x.AreaGroupAssigned != null && x.AreaGroupAssigned.ID == areaGroup.ID).ToList();
 
@@ -371,20 +371,20 @@ namespace Zenmezo.Reports
                         text = text +" <"+ areaGroup.Sequence.ToString() + ">";
                     }
 
-                    CreateXmlElementCData(_xmlElement, "Name", text);
+                    AppendNodeCData(_xmlElement, "Name", text);
 
                     // The total covers only this group's marks. It is omitted when TotalByCategory
                     // returns null.
                     var ma = new MarkManager(agms, _markSystem).TotalByCategory(areaGroup, null);
 
                     if (ma != null)
-                        CreateXmlElement(_xmlElement, "TotalMark", ma.GetFormattedText());
+                        AppendNodeText(_xmlElement, "TotalMark", ma.GetFormattedText());
 
                     var areas = agms.Select(s => s.SubjectAreaAssigned).Distinct().Where(y => y != null).OrderBy(x => x.Name).ToList();
 
                     if (areas.Any())
                     {
-                        XmlElement areasNode = CreateXmlElement(_xmlElement, "SubjectAreas");
+                        XmlElement areasNode = AppendNode(_xmlElement, "SubjectAreas");
 
                         foreach (var area in areas)
                         {
@@ -408,7 +408,7 @@ namespace Zenmezo.Reports
             if (!tests.Any())
                 return;
 
-            XmlElement subjectAreaNode = CreateXmlElement(parent, "SubjectArea");
+            XmlElement subjectAreaNode = AppendNode(parent, "SubjectArea");
 
             var subjectAreaMarks = tests.Select(x => x.Mark).ToList();
 
@@ -421,13 +421,13 @@ namespace Zenmezo.Reports
                 text = text + " <" + subjectArea.Sequence.ToString() + ">";
             }
 
-            CreateXmlElementCData(subjectAreaNode, "Name", text);
+            AppendNodeCData(subjectAreaNode, "Name", text);
 
             var ts = new MarkManager(subjectAreaMarks, _markSystem);
             var ma = ts.TotalByCategory(subjectArea, null);
 
             if (ma != null)
-                CreateXmlElement(subjectAreaNode, "TotalMark", ma.GetFormattedText());
+                AppendNodeText(subjectAreaNode, "TotalMark", ma.GetFormattedText());
 
             var empty = AppendMarks(subjectAreaNode, tests);
         }
@@ -438,18 +438,18 @@ namespace Zenmezo.Reports
             // nothing was written.
             var empty = true;
 
-            XmlElement marksNode = CreateXmlElement(parent, "Marks");
+            XmlElement marksNode = AppendNode(parent, "Marks");
 
             // Marks are listed with the newest assignment first.
             foreach (var testItem in tests.OrderByDescending(x => x.Assigned))
             {
-                XmlElement markNode = CreateXmlElement(marksNode, "Mark");
+                XmlElement markNode = AppendNode(marksNode, "Mark");
 
-                CreateXmlElementCData(markNode, "TestName", testItem.Test.Name);
-                CreateXmlElementCData(markNode, "Comment", testItem.Comment);
-                CreateXmlElement(markNode, "Date", testItem.Assigned);
-                CreateXmlElement(markNode, "Weight", testItem.Mark.Weight.ToString(CultureInfo.InvariantCulture));
-                CreateXmlElement(markNode, "Value", testItem.Mark.GetFormattedText());
+                AppendNodeCData(markNode, "TestName", testItem.Test.Name);
+                AppendNodeCData(markNode, "Comment", testItem.Comment);
+                AppendNodeText(markNode, "Date", testItem.Assigned);
+                AppendNodeText(markNode, "Weight", testItem.Mark.Weight.ToString(CultureInfo.InvariantCulture));
+                AppendNodeText(markNode, "Value", testItem.Mark.GetFormattedText());
 
                 empty = false;
             }

@@ -182,38 +182,38 @@ namespace Zenmezo.Reports
                             };
             XmlNode markGeneralPupilsNode = reportNode.AppendChild(GenerateCertificationCriteria(certs));
 
-            AppendChildElementWithValue(reportNode, "MarkSystem", _markSystem.MarkSystemTypeId.ToString());
+            AppendNodeText(reportNode, "MarkSystem", _markSystem.MarkSystemTypeId.ToString());
 
-            XmlElement markGeneralPupilsNodeIsFromPreviousSchoolYear = AppendChildElementWithValue(reportNode, "MarkGeneralPupilsNodeIsFromPreviousSchoolYear", (ShowPupilAndCourse ? true : false).ToString());
+            XmlElement markGeneralPupilsNodeIsFromPreviousSchoolYear = AppendNodeText(reportNode, "MarkGeneralPupilsNodeIsFromPreviousSchoolYear", (ShowPupilAndCourse ? true : false).ToString());
             XmlElement mainsubjectareapupilsgroupsNode = null;
 
             // The element name depends on the report type (see AppendPupilsNode).
             mainsubjectareapupilsgroupsNode = AppendPupilsNode(reportNode);
 
             XmlElement mainsubjectareapupilgroupNode =
-                AppendChildElement(mainsubjectareapupilsgroupsNode, "mainsubjectareapupilgroup");
+                AppendNode(mainsubjectareapupilsgroupsNode, "mainsubjectareapupilgroup");
 
             XmlElement mainsubjectareapupilNode =
-                AppendChildElement(mainsubjectareapupilgroupNode, "mainsubjectareapupilnode");
+                AppendNode(mainsubjectareapupilgroupNode, "mainsubjectareapupilnode");
 
             XmlElement subjectareapupilsgroupsNode =
-                AppendChildElement(mainsubjectareapupilNode, "subjectareapupilsgroup");
+                AppendNode(mainsubjectareapupilNode, "subjectareapupilsgroup");
 
             // These header holders are created for every report type. Their page numbers are only
             // set by CalculateCertificationAndAveragesPage, which runs only for MarksSubject.
             XmlElement subjectareapupilgroupNode =
-                AppendChildElement(mainsubjectareapupilNode, "subjectareapupilgroup");
+                AppendNode(mainsubjectareapupilNode, "subjectareapupilgroup");
 
             XmlElement subjectareapupilNode =
-                AppendChildElement(mainsubjectareapupilNode, "subjectareapupilnode");
+                AppendNode(mainsubjectareapupilNode, "subjectareapupilnode");
 
             XmlElement certSecondHalfYearHeaderNode =
-                AppendChildElement(mainsubjectareapupilNode, "certsecondhalfyear");
+                AppendNode(mainsubjectareapupilNode, "certsecondhalfyear");
 
             XmlElement certTotalAverageNode =
-                AppendChildElement(mainsubjectareapupilNode, "certtotalaverage");
+                AppendNode(mainsubjectareapupilNode, "certtotalaverage");
 
-            AppendChildElementWithValue(reportNode, "TestsPerPage", _testsPerPage.ToString());
+            AppendNodeText(reportNode, "TestsPerPage", _testsPerPage.ToString());
             #region AddingData
             // With no pupils the report holds only the header skeleton: no marks, no page count
             // and no ReportConfiguration.
@@ -223,7 +223,7 @@ namespace Zenmezo.Reports
                 // text, is passed through GetMaxLength for every test name written, and sets the
                 // ReportConfiguration value at line 591.
                 int count = certs[Constants.TcA].Length;
-                XmlElement testitemsNode = AppendChildElement(mainsubjectareapupilsgroupsNode, "testitems");
+                XmlElement testitemsNode = AppendNode(mainsubjectareapupilsgroupsNode, "testitems");
                 // maxItems records each area that at least one pupil has items in. Its keys drive
                 // the header loop at line 376.
                 Dictionary<string, int> maxItems = new Dictionary<string, int>();
@@ -246,7 +246,7 @@ namespace Zenmezo.Reports
 
                 foreach (PupilViewModel pupil in _pupils)
                 {
-                    XmlElement mainpupilmarkNode = AppendChildElement(testitemsNode, "mainpupilmark");
+                    XmlElement mainpupilmarkNode = AppendNode(testitemsNode, "mainpupilmark");
                     // Keeps this pupil's items of the chosen period, or all periods when none is
                     // chosen. The subject filter is applied later, per area and group.
                     List<PupilTestItemViewModel> testitemsfromsubject = _testItems
@@ -257,7 +257,7 @@ namespace Zenmezo.Reports
                     // One mark manager is built over all of the pupil's items. The area, group and
                     // subject averages below are all derived from it.
                     MarkManager pupilGeneralMarkManager = testitemsfromsubject.ToList().Select(m => m.ToMark()).ToList().GenerateMarkManagerWithMarks(_markSystem);
-                    XmlElement subjectareapupilmarkNode = AppendChildElement(mainpupilmarkNode, "subjectareapupilmark");
+                    XmlElement subjectareapupilmarkNode = AppendNode(mainpupilmarkNode, "subjectareapupilmark");
 
                     foreach (SubjectArea subjectarea in _subjectareas)
                     {
@@ -272,7 +272,7 @@ namespace Zenmezo.Reports
                         // class average.
                         if (items.Any())
                         {
-                            XmlElement pupilmarkNode = AppendChildElement(subjectareapupilmarkNode, "pupilmark");
+                            XmlElement pupilmarkNode = AppendNode(subjectareapupilmarkNode, "pupilmark");
                             pupilmarkNode.SetAttribute(Constants.SubjectArea, subjectarea.PK.ToString());
                             List<PupilTestItemViewModel> tests = items.Where(x => x.WeightTest == WeightTestType.Test).ToList();
                             List<PupilTestItemViewModel> avgs;
@@ -281,7 +281,7 @@ namespace Zenmezo.Reports
 
                             if (tests.Any())
                             {
-                                var testsNode = AppendChildElement(pupilmarkNode, "tests");
+                                var testsNode = AppendNode(pupilmarkNode, "tests");
                                 foreach (PupilTestItemViewModel testItem in tests)
                                 {
                                     count = AddSubjectTestItems(count, testsNode, testItem);
@@ -318,7 +318,7 @@ namespace Zenmezo.Reports
 
                             if (avgs.Any())
                             {
-                                XmlElement avgresultNode = AppendChildElement(pupilmarkNode, "avgresult");
+                                XmlElement avgresultNode = AppendNode(pupilmarkNode, "avgresult");
                                 // Average columns are numbered from 1 per pupil and per area. The
                                 // label (TcE certificate text + separator + number) lines up by
                                 // position, not by the average item's identity. For example, a
@@ -344,7 +344,7 @@ namespace Zenmezo.Reports
                                 }
                             }
 
-                            AppendChildElement(pupilmarkNode, "avgtestresult", subjectarea.Name);
+                            AppendNodeText(pupilmarkNode, "avgtestresult", subjectarea.Name);
 
                             // This holds the item count of the first pupil seen with this area.
                             // Only the key is used later.
@@ -359,7 +359,7 @@ namespace Zenmezo.Reports
                             // add nothing to the class average.
                             if (subjectareaMark != null)
                             {
-                                XmlElement subjectareaAvgMarkNode = AppendChildElementWithValue(pupilmarkNode, "markSubjectarea", subjectareaMark.ToString());
+                                XmlElement subjectareaAvgMarkNode = AppendNodeText(pupilmarkNode, "markSubjectarea", subjectareaMark.ToString());
                                 if (!subjectareasAvgMarks.ContainsKey(subjectarea.Name))
                                 {
                                     subjectareasAvgMarks.Add(subjectarea.Name, new List<Mark>());
@@ -372,7 +372,7 @@ namespace Zenmezo.Reports
 
                     if (_showGroupAvgs)
                     {
-                        XmlElement pupilmarkgroupNode = AppendChildElement(mainpupilmarkNode, "subjectarea");
+                        XmlElement pupilmarkgroupNode = AppendNode(mainpupilmarkNode, "subjectarea");
 
                         foreach (AreaGroup areagroup in _subjectgroups)
                         {
@@ -382,10 +382,10 @@ namespace Zenmezo.Reports
 
                             if (groupedItems.Any())
                             {
-                                XmlElement pupilmarkareaNode = AppendChildElement(pupilmarkgroupNode, Constants.MarkNode);
+                                XmlElement pupilmarkareaNode = AppendNode(pupilmarkgroupNode, Constants.MarkNode);
                                 pupilmarkareaNode.SetAttribute(Constants.SubjectArea, areagroup.PK.ToString());
 
-                                XmlElement avgtestresultNode = AppendChildElement(pupilmarkareaNode, "avgtestresult", areagroup.Name);
+                                XmlElement avgtestresultNode = AppendNodeText(pupilmarkareaNode, "avgtestresult", areagroup.Name);
 
                                 // A group header is added once, the first time any pupil has items
                                 // in that group.
@@ -398,7 +398,7 @@ namespace Zenmezo.Reports
 
                                 if (subjectGroupMark != null)
                                 {
-                                    XmlElement subjectGroupMarkNode = AppendChildElementWithValue(pupilmarkareaNode, "avgMarkSubjectarea", subjectGroupMark.ToString());
+                                    XmlElement subjectGroupMarkNode = AppendNodeText(pupilmarkareaNode, "avgMarkSubjectarea", subjectGroupMark.ToString());
 
                                     if (!averageMarks.ContainsKey(areagroup.PK))
                                     {
@@ -417,8 +417,7 @@ namespace Zenmezo.Reports
 
                     if (subjectGeneralMark != null)
                     {
-                        AppendChildElementWithValue(
-                                    mainpupilmarkNode, "markgeneralresult",
+                        AppendNodeText(mainpupilmarkNode, "markgeneralresult",
                                     subjectGeneralMark.ToString());
 
                         markGeneralOfAllPupils.Add(subjectGeneralMark);
@@ -432,8 +431,7 @@ namespace Zenmezo.Reports
 
                     // columnIndex counts pupils from 1 in course order and is used only for the
                     // display name.
-                    XmlElement pupilDisplayNameNode = AppendChildElement(
-                        mainpupilmarkNode, "pupilDisplayName",
+                    XmlElement pupilDisplayNameNode = AppendNodeText(mainpupilmarkNode, "pupilDisplayName",
                         pupil.ToDisplayName(columnIndex));
                     columnIndex = columnIndex + 1;
                 }
@@ -447,7 +445,7 @@ namespace Zenmezo.Reports
 
                 foreach (string subjectAreaKey in maxItems.Keys)
                 {
-                    XmlElement subjectAreaHeaderNode = AppendChildElement(mainsubjectareapupilgroupNode, "pupilmark");
+                    XmlElement subjectAreaHeaderNode = AppendNode(mainsubjectareapupilgroupNode, "pupilmark");
                     // Each key came from an entry in _subjectareas, so a match exists.
                     SubjectArea subjectArea = _subjectareas.FirstOrDefault(x => x.Name == subjectAreaKey);
                     subjectAreaHeaderNode.SetAttribute(Constants.SubjectArea, subjectArea.PK.ToString());
@@ -487,7 +485,7 @@ namespace Zenmezo.Reports
                                 CalculatePageNumber(ref pageColumnIndex, testsWritten, testHeaderCount);
                             }
 
-                            XmlElement testHeaderNode = AppendChildElement(subjectAreaHeaderNode, "testitem", GetShortenedName(subjecttest.Header, 20));
+                            XmlElement testHeaderNode = AppendNodeText(subjectAreaHeaderNode, "testitem", GetShortenedName(subjecttest.Header, 20));
                             testHeaderNode.SetAttribute(Constants.SubjectArea, subjecttest.FK.ToString());
                             testHeaderNode.SetAttribute("ReportType", "tests");
 
@@ -539,7 +537,7 @@ namespace Zenmezo.Reports
                             // Average columns continue the same block's position count after the
                             // tests (avgIndex + testsWritten).
                             CalculatePageNumber(ref pageColumnIndex, avgIndex + testsWritten, avgHeaderCount);
-                            XmlElement avgHeaderNode = AppendChildElement(subjectAreaHeaderNode, "testitem", avgTest);
+                            XmlElement avgHeaderNode = AppendNodeText(subjectAreaHeaderNode, "testitem", avgTest);
                             avgHeaderNode.SetAttribute("ReportType", "avgresult");
 
                             if (columnIndexPerPage == 0
@@ -569,7 +567,7 @@ namespace Zenmezo.Reports
                         shortenedName = GetShortenedName(subjectAreaKey, subjectArea.Weight, 12);
                     }
 
-                    subjectAreaNameNode = AppendChildElement(subjectAreaHeaderNode, "avgtestresult", shortenedName);
+                    subjectAreaNameNode = AppendNodeText(subjectAreaHeaderNode, "avgtestresult", shortenedName);
 
                     if (subjectArea.Weight != 1)
                     {
@@ -577,8 +575,8 @@ namespace Zenmezo.Reports
                     }
 
                     subjectAreaNameNode.SetAttribute("numberOfPages", pageNr.ToString());
-                    XmlElement headerCountNode = AppendChildElementWithValue(subjectAreaHeaderNode, "count", headerCount.ToString());
-                    subjectAreaAverageNode = AppendChildElementWithValue(subjectAreaHeaderNode, "testitem", GetShortenedName(subjectAreaKey, 20));
+                    XmlElement headerCountNode = AppendNodeText(subjectAreaHeaderNode, "count", headerCount.ToString());
+                    subjectAreaAverageNode = AppendNodeText(subjectAreaHeaderNode, "testitem", GetShortenedName(subjectAreaKey, 20));
                     subjectAreaAverageNode.SetAttribute("outPutType", "header_item");
                     subjectAreaAverageNode.SetAttribute("numberOfPages", pageNr.ToString());
                     // The area's average column takes a layout slot right after its test and
@@ -650,7 +648,7 @@ namespace Zenmezo.Reports
                         // blocks.
                         CalculatePageNumber(ref pageColumnIndex, averagesWritten, averagesHeaderCount);
                         pageColumnIndex += 1;
-                        XmlElement averageHeaderNode = AppendChildElement(mainsubjectareapupilgroupNode, Constants.MarkNode);
+                        XmlElement averageHeaderNode = AppendNode(mainsubjectareapupilgroupNode, Constants.MarkNode);
                         averageHeaderNode.SetAttribute(Constants.SubjectArea, averageHeader.FK.ToString());
 
                         if (columnIndexPerPage == 0
@@ -663,7 +661,7 @@ namespace Zenmezo.Reports
 
                         averageHeaderNode.SetAttribute("column", columnIndexPerPage.ToString());
                         averageHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
-                        XmlElement averageNameNode = AppendChildElement(averageHeaderNode, "avgtestresult", GetShortenedName(averageHeader.Header, averageHeader.Weight, 20));
+                        XmlElement averageNameNode = AppendNodeText(averageHeaderNode, "avgtestresult", GetShortenedName(averageHeader.Header, averageHeader.Weight, 20));
 
                         if (averageMarks.ContainsKey(averageHeader.FK))
                         {
@@ -688,14 +686,14 @@ namespace Zenmezo.Reports
                 // This is the class average of the pupils' subject averages, not of all single
                 // marks.
                 globalPartialAverage = markGeneralOfAllPupils.GenerateMarkManagerWithMarks(_markSystem).GenerateAverageMark(_maxDigitsDisplay);
-                AppendChildElementWithValue(mainsubjectareapupilsgroupsNode, Constants.MarkGeneral, globalPartialAverage.ToString());
+                AppendNodeText(mainsubjectareapupilsgroupsNode, Constants.MarkGeneral, globalPartialAverage.ToString());
 
                 // Count of required pages
-                XmlElement numberOfPagesElem = AppendChildElementWithValue(mainsubjectareapupilsgroupsNode, "numberOfPages", pageNr.ToString());
+                XmlElement numberOfPagesElem = AppendNodeText(mainsubjectareapupilsgroupsNode, "numberOfPages", pageNr.ToString());
 
                 // ReportName and TotalPages both receive the page count.
-                XmlElement reportNameElement = AppendChildElementWithValue(reportNode, "ReportName", pageNr.ToString());
-                XmlElement totalPagesElement = AppendChildElementWithValue(reportNode, "TotalPages", pageNr.ToString());
+                XmlElement reportNameElement = AppendNodeText(reportNode, "ReportName", pageNr.ToString());
+                XmlElement totalPagesElement = AppendNodeText(reportNode, "TotalPages", pageNr.ToString());
 
                 // Six units per character of the widest text, capped at 150. For example, a count
                 // of 20 gives 120, and a count of 30 or more gives 150.
@@ -703,7 +701,7 @@ namespace Zenmezo.Reports
                               ? 150
                               : count * 6;
 
-                XmlElement configreportNode = AppendChildElementWithValue(mainsubjectareapupilsgroupsNode, "ReportConfiguration", value.ToString(CultureInfo.InvariantCulture));
+                XmlElement configreportNode = AppendNodeText(mainsubjectareapupilsgroupsNode, "ReportConfiguration", value.ToString(CultureInfo.InvariantCulture));
             }
             #endregion AddingData
             // The document is saved before the placeholder area is removed. The placeholder must
@@ -721,11 +719,11 @@ namespace Zenmezo.Reports
         {
             if (_reportType == ReportTypes.MarksCertificationSubject)
             {
-                return AppendChildElement(reportNode, "mainpupilsgroups");
+                return AppendNode(reportNode, "mainpupilsgroups");
             }
             else
             {
-                return AppendChildElement(reportNode, "pupilsgroups");
+                return AppendNode(reportNode, "pupilsgroups");
             }
         }
 
@@ -825,11 +823,11 @@ namespace Zenmezo.Reports
         /// </summary>
         private int AddSubjectTestItems(int len, XmlElement node, PupilTestItemViewModel testItem, int index = 0)
         {
-            var testitemNode = AppendChildElement(node, "testitem");
+            var testitemNode = AppendNode(node, "testitem");
             testitemNode.SetAttribute(Constants.SubjectArea, testItem.Test.PK.ToString());
-            AppendChildElement(testitemNode, "courseDate", testItem.Name);
-            AppendChildElementWithValue(testitemNode, "createdOn", testItem.CreatedOn);
-            AppendChildElementWithValue(testitemNode, "weighted", testItem.Test.Weight.ToString());
+            AppendNodeText(testitemNode, "courseDate", testItem.Name);
+            AppendNodeText(testitemNode, "createdOn", testItem.CreatedOn);
+            AppendNodeText(testitemNode, "weighted", testItem.Test.Weight.ToString());
 
             if (index != 0)
             {
@@ -858,7 +856,7 @@ namespace Zenmezo.Reports
             // Each class average is built from the display values the pupils received in
             // CalculateAndSetAveragesAndCertifications.
             MarkManager averageAveragesFirstHalfYearMarkManager = averageAveragesFirstHalfYearPupilMarks.GenerateMarkManagerWithMarks(_markSystem);
-            AppendChildElementWithValue(markGeneralPupilsNode, "averageaveragesfirsthalfyear", averageAveragesFirstHalfYearMarkManager.GenerateAverageMark(_maxDigitsDisplay).ToString());
+            AppendNodeText(markGeneralPupilsNode, "averageaveragesfirsthalfyear", averageAveragesFirstHalfYearMarkManager.GenerateAverageMark(_maxDigitsDisplay).ToString());
             CalculatePageNumber(ref columnIndex, 0, 3);
 
             averageFirstHalfYearHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
@@ -876,7 +874,7 @@ namespace Zenmezo.Reports
             }
 
             MarkManager averageAveragesSecondHalfYearMarkManager = averageAveragesSecondHalfYearPupilMarks.GenerateMarkManagerWithMarks(_markSystem);
-            AppendChildElementWithValue(markGeneralPupilsNode, "averageaveragessecondhalfyear", averageAveragesSecondHalfYearMarkManager.GenerateAverageMark(_maxDigitsDisplay).ToString());
+            AppendNodeText(markGeneralPupilsNode, "averageaveragessecondhalfyear", averageAveragesSecondHalfYearMarkManager.GenerateAverageMark(_maxDigitsDisplay).ToString());
             CalculatePageNumber(ref columnIndex, 0, 3);
             averageSecondHalfYearHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
             columnIndex += 3;
@@ -891,7 +889,7 @@ namespace Zenmezo.Reports
             }
 
             var averageTotalCertMarkManager = averageTotalCertsPupilMarks.GenerateMarkManagerWithMarks(_markSystem);
-            XmlElement element2 = AppendChildElementWithValue(markGeneralPupilsNode, "averagetotalcert", averageTotalCertMarkManager.GenerateAverageMark(_maxDigitsDisplay).ToString());
+            XmlElement element2 = AppendNodeText(markGeneralPupilsNode, "averagetotalcert", averageTotalCertMarkManager.GenerateAverageMark(_maxDigitsDisplay).ToString());
             CalculatePageNumber(ref columnIndex, 0, 3);
             certTotalAverageNode.SetAttribute("numberOfPages", pageNr.ToString());
             columnIndex += 3;
@@ -907,7 +905,7 @@ namespace Zenmezo.Reports
 
             certFirstHalfYearHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
             MarkManager averageCertsFirstHalfYearMarkManager = averageCertsFirstHalfYearPupilMarks.GenerateMarkManagerWithMarks(_markSystem);
-            XmlElement element3 = AppendChildElementWithValue(markGeneralPupilsNode, "averagecertfirsthalfyear", averageCertsFirstHalfYearMarkManager.GenerateAverageMark(_maxDigitsDisplay).ToString());
+            XmlElement element3 = AppendNodeText(markGeneralPupilsNode, "averagecertfirsthalfyear", averageCertsFirstHalfYearMarkManager.GenerateAverageMark(_maxDigitsDisplay).ToString());
             CalculatePageNumber(ref columnIndex, 0, 4);
             certFirstHalfYearHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
             columnIndex += 4;
@@ -923,7 +921,7 @@ namespace Zenmezo.Reports
 
             certSecondHalfYearHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
             MarkManager averageCertsSecondHalfYearMarkManager = averageCertsSecondHalfYearPupilMarks.GenerateMarkManagerWithMarks(_markSystem);
-            XmlElement element4 = AppendChildElementWithValue(markGeneralPupilsNode, "averagecertsecondhalfyear", averageCertsSecondHalfYearMarkManager.GenerateAverageMark(_maxDigitsDisplay).ToString());
+            XmlElement element4 = AppendNodeText(markGeneralPupilsNode, "averagecertsecondhalfyear", averageCertsSecondHalfYearMarkManager.GenerateAverageMark(_maxDigitsDisplay).ToString());
             CalculatePageNumber(ref columnIndex, 0, 4);
             certSecondHalfYearHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
             columnIndex += 4;
@@ -956,7 +954,7 @@ namespace Zenmezo.Reports
                         averageAveragesFirstHalfYearMarkValueToString = averageMarkForPrint;
                     }
 
-                    XmlElement markAveragesFirstHalfYear = AppendChildElementWithValue(pupilNode, "markaveragesfirsthalfyear", averageAveragesFirstHalfYearMarkValueToString);
+                    XmlElement markAveragesFirstHalfYear = AppendNodeText(pupilNode, "markaveragesfirsthalfyear", averageAveragesFirstHalfYearMarkValueToString);
                     AddMarkToList(averageAveragesFirstHalfYearPupilMarks, averageAveragesFirstHalfYearMarkValueToString);
                     string averageAveragesSecondHalfYearMarkValueToString = string.Empty;
 
@@ -967,7 +965,7 @@ namespace Zenmezo.Reports
                         averageAveragesSecondHalfYearMarkValueToString = averageMarkForPrint;
                     }
 
-                    XmlElement markAveragesSecondHalfYear = AppendChildElementWithValue(pupilNode, "markaveragessecondhalfyear", averageAveragesSecondHalfYearMarkValueToString);
+                    XmlElement markAveragesSecondHalfYear = AppendNodeText(pupilNode, "markaveragessecondhalfyear", averageAveragesSecondHalfYearMarkValueToString);
                     AddMarkToList(averageAveragesSecondHalfYearPupilMarks, averageAveragesSecondHalfYearMarkValueToString);
 
                     string markTotalCertsValueToString = string.Empty;
@@ -983,15 +981,15 @@ namespace Zenmezo.Reports
                         markTotalCertsValueToString = pupil.Tests.AverageMarkTotalCert.Replace(Constants.OSlash, "");
                     }
 
-                    XmlElement markTotalCertification = AppendChildElementWithValue(pupilNode, "marktotalcert", markTotalCertsValueToString);
+                    XmlElement markTotalCertification = AppendNodeText(pupilNode, "marktotalcert", markTotalCertsValueToString);
                     AddMarkToList(averageTotalCertsPupilMarks, markTotalCertsValueToString);
 
                     string certFirstHalfYearMarkValueToString = pupil.Tests.GroupTemps[3].ToDisplayValue();
-                    AppendChildElementWithValue(pupilNode, "markcertfirsthalf", certFirstHalfYearMarkValueToString);
+                    AppendNodeText(pupilNode, "markcertfirsthalf", certFirstHalfYearMarkValueToString);
                     AddMarkToList(averageCertsFirstHalfYearPupilMarks, certFirstHalfYearMarkValueToString);
 
                     string certSecondHalfYearMarkValueToString = pupil.Tests.GroupTemps[4].ToDisplayValue();
-                    XmlElement markCertSecondHalfYear = AppendChildElementWithValue(pupilNode, "marksecondcerticificationhalf", certSecondHalfYearMarkValueToString);
+                    XmlElement markCertSecondHalfYear = AppendNodeText(pupilNode, "marksecondcerticificationhalf", certSecondHalfYearMarkValueToString);
                     AddMarkToList(averageCertsSecondHalfYearPupilMarks, certSecondHalfYearMarkValueToString);
                 }
             }

@@ -154,7 +154,7 @@ namespace Zenmezo.Reports
                 chart.Dispose();
                 // The stored path uses the same "images/" prefix as RelativeImagePath, so the
                 // report links to the rendered file.
-                AddStringNode(parent, name, "images/" + imageFile);
+                AppendNodeText(parent, name, "images/" + imageFile);
             }
         }
         public override void CreateXml()
@@ -215,32 +215,32 @@ namespace Zenmezo.Reports
             // "Header: 5.3.2024".
             XmlNode xmlFilter = report_marks.AppendChild(CreateXmlFilterNode(_filterCriteria, Properties.Resources.MarksWorkReportHeader + ": " + _test.Date));
             report_marks.AppendChild(CreateMappingXmlNode(mapping));
-            AddStringNode(report_marks, "ShowPupilAndCourse", showPupilAndCourse.ToString());
-            report = AddNode(report_marks, "Subject");
-            AddStringNode(report, "Name", _test.CourseName);
-            AddStringNode(report, "NameNxtis", _test.CourseName);
-            AddStringNode(report, "CourseNameOverriden", _test.CourseName);
-            AddStringNode(report, "Year", _test.Year);
-            AddStringNode(report, "Sequence", Convert.ToString(_test.Sequence));
+            AppendNodeText(report_marks, "ShowPupilAndCourse", showPupilAndCourse.ToString());
+            report = AppendNode(report_marks, "Subject");
+            AppendNodeText(report, "Name", _test.CourseName);
+            AppendNodeText(report, "NameNxtis", _test.CourseName);
+            AppendNodeText(report, "CourseNameOverriden", _test.CourseName);
+            AppendNodeText(report, "Year", _test.Year);
+            AppendNodeText(report, "Sequence", Convert.ToString(_test.Sequence));
             // These flags are written as lowercase "true" or "false". The Synchronized attribute
             // below uses bool.ToString instead, which gives "True" or "False".
-            AddStringNode(report, "Aggregate", _test.Aggregate ? "true" : "false");
-            AddStringNode(report, "WithAssessment", _test.WithAssessment ? "true" : "false");
+            AppendNodeText(report, "Aggregate", _test.Aggregate ? "true" : "false");
+            AppendNodeText(report, "WithAssessment", _test.WithAssessment ? "true" : "false");
             // Null optional values are written as empty strings, so these nodes always exist.
-            AddStringNode(report, "PrihlaskaLimit", _test.PrihlaskaLimit != null? _test.PrihlaskaLimit.ToString(): string.Empty);           
-            AddStringNode(report, "PayMonth",_test.PayMonth != null? _test.PayMonth.ToString(): string.Empty);
-            AddStringNode(report, "ETeacherReference",_test.ETeacherReference != null? _test.ETeacherReference: string.Empty);
-            AddStringNode(report, "ScheduleGroup",_test.ScheduleGroup != null? _test.ScheduleGroup: string.Empty);
-            report = AddNode(report_marks, "Tests");
+            AppendNodeText(report, "PrihlaskaLimit", _test.PrihlaskaLimit != null? _test.PrihlaskaLimit.ToString(): string.Empty);           
+            AppendNodeText(report, "PayMonth",_test.PayMonth != null? _test.PayMonth.ToString(): string.Empty);
+            AppendNodeText(report, "ETeacherReference",_test.ETeacherReference != null? _test.ETeacherReference: string.Empty);
+            AppendNodeText(report, "ScheduleGroup",_test.ScheduleGroup != null? _test.ScheduleGroup: string.Empty);
+            report = AppendNode(report_marks, "Tests");
             foreach (var test in _test.TestItems)
             {
-                var testNode = AddNode(report, "Item");
-                AddStringNode(testNode, "TestName", test.TestName);
+                var testNode = AppendNode(report, "Item");
+                AppendNodeText(testNode, "TestName", test.TestName);
                 // The "d" format is the short date pattern of the current culture, so the output
                 // depends on that culture.
-                AddStringNode(testNode, "TestDate", test.TestDate.ToString("d"));
-                AddStringNode(testNode, "Comments", test.Comments != null ? test.Comments : string.Empty);
-                AddStringNode(testNode, "Completed", test.Completed.ToString("d"));
+                AppendNodeText(testNode, "TestDate", test.TestDate.ToString("d"));
+                AppendNodeText(testNode, "Comments", test.Comments != null ? test.Comments : string.Empty);
+                AppendNodeText(testNode, "Completed", test.Completed.ToString("d"));
                 // An item counts as synchronized only when Sysn is both non-null and non-empty.
                 if (test.Sysn != null && test.Sysn != string.Empty)
                     testNode.SetAttribute("Synchronized", true.ToString());
@@ -254,20 +254,20 @@ namespace Zenmezo.Reports
             // has at least one item.
             if (_test.WithAssessment && markScaleItemViewModels.Any())
             {
-                var grades = AddNode(report_marks, "Grades");
+                var grades = AppendNode(report_marks, "Grades");
                 // The invariant culture keeps the mark system value independent of the user's
                 // locale.
-                AddStringNode(grades, "MarkSystem", markScaleManagerViewModel.MarkSystem.ToString(CultureInfo.InvariantCulture));
-                AddStringNode(grades, "Description", markScaleManagerViewModel.Name);
-                AddStringNode(grades, "XtrsCode", markScaleManagerViewModel.XtrsCode);
+                AppendNodeText(grades, "MarkSystem", markScaleManagerViewModel.MarkSystem.ToString(CultureInfo.InvariantCulture));
+                AppendNodeText(grades, "Description", markScaleManagerViewModel.Name);
+                AppendNodeText(grades, "XtrsCode", markScaleManagerViewModel.XtrsCode);
                 
                 foreach (var markScaleItemViewModel in  markScaleItemViewModels)
                 {
-                    var item = AddNode(grades, "Item");
-                    AddStringNode(item, "Name", markScaleItemViewModel.Name);
-                    AddStringNode(item, "Description", markScaleItemViewModel.Description);
-                    AddStringNode(item, "XtrsCode", markScaleItemViewModel.XtrsCode);
-                    AddStringNode(item, "XtrsDescription", markScaleItemViewModel.XtrsDescription);
+                    var item = AppendNode(grades, "Item");
+                    AppendNodeText(item, "Name", markScaleItemViewModel.Name);
+                    AppendNodeText(item, "Description", markScaleItemViewModel.Description);
+                    AppendNodeText(item, "XtrsCode", markScaleItemViewModel.XtrsCode);
+                    AppendNodeText(item, "XtrsDescription", markScaleItemViewModel.XtrsDescription);
                 }
                 
             }

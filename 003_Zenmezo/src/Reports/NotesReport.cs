@@ -26,7 +26,7 @@ namespace Zenmezo.Reports
             this.filteredNotes = filteredNotes;
             this.noteFilterCriteria = noteFilterCriteria;
             this.showPupilAndCourse = showPupilAndCourse;
-            PageTitle = "Notes";
+            SetFilePaths("Notes");
         }
 
         public override PageOrientation DefaultPageOrientation
@@ -37,73 +37,66 @@ namespace Zenmezo.Reports
 
         public override void CreateXml()
         {
-            var reportElement = XmlDocument.CreateElement("Report");
+            var reportElement = MainDocument.CreateElement("Report");
             // The report's full type name, so the output can be tied to the class that produced
             // it.
             reportElement.SetAttribute("Type", GetType().ToString());
 
-            var reportFilterElement = CreateReportFilterXmlElement(noteFilterCriteria);
+            var reportFilterElement = CreatePageheaderNode(noteFilterCriteria, Properties.Resources.NotesReport_Title_Notes);
             reportElement.AppendChild(reportFilterElement);
 
-            var rulerElement = CreateRulerXmlElement();
-            reportElement.AppendChild(rulerElement);
-
-            var footerElement = CreateFooterXmlElement(new Dictionary<string, string>
-            {
-                {"NoteSubject", AAExplorerCode.apt_GlobalConfigFooterFieldSubject()}
-            });
+            var footerElement = CreatePagefooterNode();
             reportElement.AppendChild(footerElement);
 
-            var showPupilAndCourseElement = XmlDocument.CreateElement("ShowPupilAndCourse");
+            var showPupilAndCourseElement = MainDocument.CreateElement("ShowPupilAndCourse");
             // Invariant culture gives "True" or "False" in every locale.
             showPupilAndCourseElement.InnerText = showPupilAndCourse.ToString(System.Globalization.CultureInfo.InvariantCulture);
             reportElement.AppendChild(showPupilAndCourseElement);
 
-            var notesElement = XmlDocument.CreateElement("Notes");
+            var notesElement = MainDocument.CreateElement("Notes");
 
-            StartProgress(@"Adding notes info");
             // A null list still produces an empty Notes element, so the report keeps its shape.
             if (filteredNotes != null)
             {
                 foreach (var noteViewModel in filteredNotes)
                 {
-                    var noteElement = XmlDocument.CreateElement("Note");
+                    var noteElement = MainDocument.CreateElement("Note");
 
-                    if (noteViewModel.EventDateTime != null)
+                    if (noteViewModel.Date != null)
                     {
-                        var eventDateTimeElement = XmlDocument.CreateElement("EventDateTime");
+                        var eventDateTimeElement = MainDocument.CreateElement("EventDateTime");
                         // A fixed 24-hour pattern with seconds, so the text does not depend on the
                         // UI culture. A note without a date gets no EventDateTime element at all.
-                        eventDateTimeElement.InnerText = noteViewModel.EventDateTime.Value.ToString(@"yyyy-MM-dd HH:mm:ss");
+                        eventDateTimeElement.InnerText = noteViewModel.Date.Value.ToString(@"yyyy-MM-dd HH:mm:ss");
                         noteElement.AppendChild(eventDateTimeElement);
                     }
 
-                    var noteMemoElement = XmlDocument.CreateElement("NoteMemo");
+                    var noteMemoElement = MainDocument.CreateElement("NoteMemo");
                     // The memo and type name go in CDATA, so markup characters in user text are
                     // kept as they are rather than escaped.
-                    var noteMemoCDataSection = XmlDocument.CreateCDataSection(noteViewModel.NoteMemo);
+                    var noteMemoCDataSection = MainDocument.CreateCDataSection(noteViewModel.Comment);
                     noteMemoElement.AppendChild(noteMemoCDataSection);
                     noteElement.AppendChild(noteMemoElement);
 
-                    var typeNameElement = XmlDocument.CreateElement("TypeName");
-                    var typeNameCDataSection = XmlDocument.CreateCDataSection(noteViewModel.NoteTypeName);
+                    var typeNameElement = MainDocument.CreateElement("TypeName");
+                    var typeNameCDataSection = MainDocument.CreateCDataSection(noteViewModel.Tag);
                     typeNameElement.AppendChild(typeNameCDataSection);
                     noteElement.AppendChild(typeNameElement);
 
-                    var sharingElement = XmlDocument.CreateElement("Sharing");
+                    var sharingElement = MainDocument.CreateElement("Sharing");
                     // Sharing is written as the enum's underlying integer, not its name, so
                     // reading code must map the number back.
-                    sharingElement.InnerText = ((int)noteViewModel.Sharing).ToString(System.Globalization.CultureInfo.InvariantCulture);
+                    sharingElement.InnerText = noteViewModel.CurrentEvaluationItemId.ToString(System.Globalization.CultureInfo.InvariantCulture);
                     noteElement.AppendChild(sharingElement);
 
                     // SingleOrDefault returns null when no course matches, and CourseName is then
                     // left out; it throws if two courses share the note's CourseId.
-                    var course = noteViewModel.Courses.SingleOrDefault(c => c.Id == noteViewModel.CourseId);
+                    var course = noteViewModel.AllCourses.SingleOrDefault(c => c.Id == noteViewModel.CourseId);
 
                     if (course != null)
                     {
-                        var courseNameElement = XmlDocument.CreateElement("CourseName");
-                        var courseNameCDataSection = XmlDocument.CreateCDataSection(course.Name);
+                        var courseNameElement = MainDocument.CreateElement("CourseName");
+                        var courseNameCDataSection = MainDocument.CreateCDataSection(course.Name);
                         noteElement.AppendChild(courseNameElement).AppendChild(courseNameCDataSection);
                     }
 
@@ -114,8 +107,8 @@ namespace Zenmezo.Reports
                     // ReSharper disable once PossibleUnintendedReferenceComparison
                     if (pupil != null)
                     {
-                        var pupilNameElement = XmlDocument.CreateElement("PupilName");
-                        var pupilNameCDataSection = XmlDocument.CreateCDataSection(pupil.ToString());
+                        var pupilNameElement = MainDocument.CreateElement("PupilName");
+                        var pupilNameCDataSection = MainDocument.CreateCDataSection(pupil.ToString());
                         noteElement.AppendChild(pupilNameElement).AppendChild(pupilNameCDataSection);
                     }
 
@@ -126,23 +119,15 @@ namespace Zenmezo.Reports
             reportElement.AppendChild(notesElement);
             // The root is attached only after every child is built. An XmlDocument holds a single
             // root element, so this runs once per document.
-            XmlDocument.AppendChild(reportElement);
+            MainDocument.AppendChild(reportElement);
 
-            XmlDocument.Save(FullXmlDocumentFilePath);
+            MainDocument.Save(InputXmlFilePath);
+
         }
 
         public override void LoadResources()
         {
-            SetEncryptionDecryptionKeys();
-
-            LogoResources = new List<string>
-            {
-                '\u00e2' + new string(new[] { '\u0080', '\u008b' } ),
-                '\u00e2' + new string(new[] { '\u0080', '\u00a8' } ),
-                '\u00c5' + new string(new[] { '\u00b8' } ),
-                '\u00e2' + new string(new[] { '\u0080', '\u00ab' } ),
-                '\u00c3' + new string(new[] { '\u0081' } )
-            };
+            base.LoadResources();
         }
     }
 }

@@ -29,9 +29,7 @@ namespace Zenmezo.Reports
 			_showPupilAndCourse = showPupilAndCourse;
 			_taskFilterCriteria = taskFilterCriteria;
 
-			SetResources("PupilProfileReportResources");
-
-			_pupilImageFilename = TempDirectory() + @"/" + _pupilImageFilename;
+			_pupilImageFilename = ReportTmpImagesPath + @"/" + _pupilImageFilename;
 		}
 
 		public override PageOrientation DefaultPageOrientation
@@ -45,8 +43,8 @@ namespace Zenmezo.Reports
 			// The photo file is written here, and _hasImage is set only by this call.
 			// LoadResources must therefore run before CreateXml, or the report leaves out the
 			// image element.
-			var fileName = System.IO.Path.Combine(ResourcesDirectory, _pupilImageFilename);
-			_hasImage = ByteArrayToFile(fileName, _pupilViewModel.Pupil.PupilImage);		
+			var fileName = System.IO.Path.Combine(ReportTmpImagesPath, _pupilImageFilename);
+			_hasImage = ByteArrayToFile(fileName, _pupilViewModel.Pupil.Picture);		
 		}
 
 		/// <summary>
@@ -79,8 +77,8 @@ namespace Zenmezo.Reports
 			// absent.
 			if (value != String.Empty)
 			{
-				XmlElement childXmlElement = nCDoc().CreateElement(name);
-				XmlCDataSection cdataChildXmlElement = nCDoc().CreateCDataSection(value);
+				XmlElement childXmlElement = MainDocument.CreateElement(name);
+				XmlCDataSection cdataChildXmlElement = MainDocument.CreateCDataSection(value);
 				parentXmlElement.AppendChild(childXmlElement).AppendChild(cdataChildXmlElement);
 			}
 		}
@@ -91,7 +89,7 @@ namespace Zenmezo.Reports
 			if (value != null)
 			{
 				// The element is always named "date", whatever name the caller passes.
-				XmlElement childXmlElement = nCDoc().CreateElement("date");
+				XmlElement childXmlElement = MainDocument.CreateElement("date");
 				// The "yyy" format pads the year to at least three digits, so 5 March 2024 becomes
 				// "05.03.2024".
 				childXmlElement.InnerText = value.Value.ToString("dd.MM.yyy");
@@ -117,35 +115,34 @@ namespace Zenmezo.Reports
 
 		public override void CreateXml()
 		{
-			XmlElement systemElement = nCDoc().CreateElement("system");
+			XmlElement systemElement = MainDocument.CreateElement("system");
 			systemElement.SetAttribute("type", GetType().ToString());
-			XmlNode filterNode = systemElement.AppendChild(filterXml(_taskFilterCriteria, "filter"));
-			systemElement.AppendChild(ownerResourceXml());
-			XmlNode colorNode = systemElement.AppendChild(colorsXml(new Dictionary<string, string> { { "primaryDark", "#404b5c" }, { "secondaryLight", "#e8f7fe" }, { "borderGreyLight", "#ececec" }, { StringPool.ReadInternedString(46919), StringPool.ReadInternedString(46960) }, { StringPool.ReadInternedString(10691), StringPool.ReadInternedString(47011) }, { StringPool.ReadInternedString(47022), StringPool.ReadInternedString(47041) }, { StringPool.ReadInternedString(47056), StringPool.ReadInternedString(47073) }, { StringPool.ReadInternedString(12700), StringPool.ReadInternedString(47090) }, { StringPool.ReadInternedString(12693), StringPool.ReadInternedString(47103) }, { StringPool.ReadInternedString(12713), StringPool.ReadInternedString(47128) }, { StringPool.ReadInternedString(12722), StringPool.ReadInternedString(47139) }, { StringPool.ReadInternedString(12653), StringPool.ReadInternedString(47148) }, { StringPool.ReadInternedString(12737), StringPool.ReadInternedString(47163) }, { StringPool.ReadInternedString(10812), StringPool.ReadInternedString(47174) }, { StringPool.ReadInternedString(47195), StringPool.ReadInternedString(47204) }, { StringPool.ReadInternedString(47221), StringPool.ReadInternedString(47234) }, { StringPool.ReadInternedString(47251), "" }, { StringPool.ReadInternedString(47266), StringPool.ReadInternedString(47283) }, { StringPool.ReadInternedString(45729), StringPool.ReadInternedString(47304) }, { StringPool.ReadInternedString(12402), StringPool.ReadInternedString(47317) } }));			
-			XmlElement pupilAndCourseElement = nCDoc().CreateElement("showPupilAndCourse");
+			XmlNode filterNode = systemElement.AppendChild(CreatePageheaderNode(_taskFilterCriteria, "filter"));
+			systemElement.AppendChild(CreatePagefooterNode());
+			XmlNode colorNode = systemElement.AppendChild(CreateVariablesNode(new Dictionary<string, string> { { "primaryDark", "#404b5c" }, { "secondaryLight", "#e8f7fe" }, { "borderGreyLight", "#ececec" }, { StringPool.ReadInternedString(46919), StringPool.ReadInternedString(46960) }, { StringPool.ReadInternedString(10691), StringPool.ReadInternedString(47011) }, { StringPool.ReadInternedString(47022), StringPool.ReadInternedString(47041) }, { StringPool.ReadInternedString(47056), StringPool.ReadInternedString(47073) }, { StringPool.ReadInternedString(12700), StringPool.ReadInternedString(47090) }, { StringPool.ReadInternedString(12693), StringPool.ReadInternedString(47103) }, { StringPool.ReadInternedString(12713), StringPool.ReadInternedString(47128) }, { StringPool.ReadInternedString(12722), StringPool.ReadInternedString(47139) }, { StringPool.ReadInternedString(12653), StringPool.ReadInternedString(47148) }, { StringPool.ReadInternedString(12737), StringPool.ReadInternedString(47163) }, { StringPool.ReadInternedString(10812), StringPool.ReadInternedString(47174) }, { StringPool.ReadInternedString(47195), StringPool.ReadInternedString(47204) }, { StringPool.ReadInternedString(47221), StringPool.ReadInternedString(47234) }, { StringPool.ReadInternedString(47251), "" }, { StringPool.ReadInternedString(47266), StringPool.ReadInternedString(47283) }, { StringPool.ReadInternedString(45729), StringPool.ReadInternedString(47304) }, { StringPool.ReadInternedString(12402), StringPool.ReadInternedString(47317) } }));			
+			XmlElement pupilAndCourseElement = MainDocument.CreateElement("showPupilAndCourse");
 			// This is written as "True" or "False".
 			pupilAndCourseElement.InnerText = _showPupilAndCourse.ToString();
 			XmlNode pacNode = systemElement.AppendChild(pupilAndCourseElement);
-			WriteSubjectName(_pupilViewModel.Fullname);
+			AppendSaveAsFileNameSuggestion(_pupilViewModel.FullName);
 
-			XmlElement pupilsOfCourseElement = nCDoc().CreateElement("pupilsOfCourse");			
+			XmlElement pupilsOfCourseElement = MainDocument.CreateElement("pupilsOfCourse");			
 			if (_pupilViewModel != null)
 			{				
 				// Schüler Daten
-				XmlElement courseOfCourseElement = nCDoc().CreateElement("courseOfCourse");				
-				XmlElement pupilElement = nCDoc().CreateElement("pupil");
-				appendNodeCData(pupilElement, "material", _pupilViewModel.MaterialCollective);
-				appendContact(pupilElement, _pupilViewModel.Firstname, _pupilViewModel.Lastname, _pupilViewModel.Street, _pupilViewModel.Zip, _pupilViewModel.City, _pupilViewModel.Country, _pupilViewModel.Phone, _pupilViewModel.Email, _pupilViewModel.Note);
+				XmlElement courseOfCourseElement = MainDocument.CreateElement("courseOfCourse");				
+				XmlElement pupilElement = MainDocument.CreateElement("pupil");
+				appendContact(pupilElement, _pupilViewModel.Name, _pupilViewModel.LastName, _pupilViewModel.Street, _pupilViewModel.Zip, _pupilViewModel.City, _pupilViewModel.Country, _pupilViewModel.Phone, _pupilViewModel.EMail, _pupilViewModel.Comment);
 				// bool.ToString writes "True" or "False", so it is never empty and this element is
 				// always present.
-				appendNodeCData(pupilElement, "active", _pupilViewModel.IsActive.ToString());
-				appendNodeDate(pupilElement, "date", _pupilViewModel.CreatedDate);
+				appendNodeCData(pupilElement, "active", (!_pupilViewModel.IsArchived).ToString());
+				appendNodeDate(pupilElement, "date", _pupilViewModel.DateOfBirth);
 
 				// If the pupil has no photo, or the file could not be written, the pupil element
 				// gets no image child at all.
 				if (_hasImage)
 				{
-					XmlElement imageElement = nCDoc().CreateElement("image");
+					XmlElement imageElement = MainDocument.CreateElement("image");
 					// The report reads the photo from disk through a file URI, so the image
 					// element holds a path rather than the image bytes.
 					imageElement.InnerText = "file:///" + _pupilImageFilename;
@@ -158,9 +155,9 @@ namespace Zenmezo.Reports
 					// Guardians use the same "pupil" element name as the pupil. The pupil is
 					// always the first child of courseOfCourse, and only guardians carry a
 					// "relationship" child.
-					XmlElement guardianElement = nCDoc().CreateElement("pupil");
-					appendContact(guardianElement, guardian.Firstname, guardian.Lastname, guardian.Street, guardian.Zip, guardian.City, guardian.Country, guardian.Phone, guardian.Email, guardian.Note);
-					appendNodeCData(guardianElement, "relationship", guardian.GuardianRelation);
+					XmlElement guardianElement = MainDocument.CreateElement("pupil");
+					appendContact(guardianElement, guardian.Name, guardian.LastName, guardian.Street, guardian.Zip, guardian.City, guardian.Country, guardian.Phone, guardian.EMail, guardian.Comment);
+					appendNodeCData(guardianElement, "relationship", guardian.Role);
 					XmlNode guardianNode = courseOfCourseElement.AppendChild(guardianElement);
 				}
 
@@ -170,18 +167,18 @@ namespace Zenmezo.Reports
 
 			// The system element becomes the document root, so every child has to be attached
 			// before the document is saved.
-			XmlNode systemNode = nCDoc().AppendChild(systemElement);
+			XmlNode systemNode = MainDocument.AppendChild(systemElement);
 
-			nCDoc().Save(dataSourcePath);
+			MainDocument.Save(InputXmlFilePath);
 		}
 
 		public override void LoadResources()
 		{
 			LoadImage();
-			loadResources();
-			// These images are loaded after loadResources, in the same order as the report's
+			base.LoadResources();
+			// These images are loaded after base.LoadResources, in the same order as the report's
 			// resource setup.
-			loadImages(new List<string> { "logo.png", "richtext.png", "separator.png" });
+			ExtractImagesToReportTmpPath(new List<string> { "logo.png", "richtext.png", "separator.png" });
 		}
 	}
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
 using System.Xml;
 using System.Text.RegularExpressions;
 using Zenmezo.ViewModels;
@@ -483,10 +484,12 @@ namespace Zenmezo.Reports
 								XmlElement courseNode = MainDocument.CreateElement("Course");
 								XmlCDataSection courseCData = MainDocument.CreateCDataSection(entity.Name);
 								XmlNode courseNodeCData = pageHeaderNode.AppendChild(courseNode).AppendChild(courseCData);
-								if (entity.PupilCourse != string.Empty)
+								// The course's teacher is the teacher row that carries the course id.
+								var teacher = unitOfWork.TeacherRepository.GetAll().FirstOrDefault(t => t.CourseId == entity.Id);
+								if (teacher != null && !string.IsNullOrEmpty(teacher.LastName))
 								{
 									XmlElement courseTeacherNode = MainDocument.CreateElement("Teacher");
-									XmlCDataSection courseTeacherCData = MainDocument.CreateCDataSection(entity.PupilCourse);
+									XmlCDataSection courseTeacherCData = MainDocument.CreateCDataSection(teacher.LastName);
 									XmlNode courseNodeTeacherCData = pageHeaderNode.AppendChild(courseTeacherNode).AppendChild(courseTeacherCData);
 								}
 							}

@@ -16,7 +16,7 @@ namespace Zenmezo.Reports
             this.filteredTasks = filteredTasks;
             this.taskFilterCriteria = taskFilterCriteria;
             this.showPupilAndCourse = showPupilAndCourse;
-            Name = "Crea Lavori";
+            SetFilePaths("Tasks");
         }
 
         private PageOrientation defaultPageOrientation;
@@ -27,48 +27,47 @@ namespace Zenmezo.Reports
         /// </summary>
         public override void CreateXml()
         {
-            XmlElement root = XmlDocument.CreateElement("EsportaLavori");
+            XmlElement root = MainDocument.CreateElement("EsportaLavori");
             root.SetAttribute("type", this.GetType().ToString());
-            XmlNode filterNode = root.AppendChild(RootFilter(taskFilterCriteria));
-            XmlNode visualizationsNode = root.AppendChild(RootVisualization());
-            XmlNode columnsNode = root.AppendChild(RootColumns(new Dictionary<string, string> { { "Color", ColourHelper.DefaultColor.ToString() }, { "Status", "Aperto" } }));
+            XmlNode filterNode = root.AppendChild(CreatePageheaderNode(taskFilterCriteria, Properties.Resources.TasksReport_Title_Tasks));
+            XmlNode visualizationsNode = root.AppendChild(CreatePagefooterNode());
+            XmlNode columnsNode = root.AppendChild(CreateVariablesNode(new Dictionary<string, string> { { "Status", "Aperto" } }));
           
-            XmlElement showPupilCourseNode = XmlDocument.CreateElement("ShowPupilCourse");
+            XmlElement showPupilCourseNode = MainDocument.CreateElement("ShowPupilCourse");
             // Invariant culture keeps the flag as "True" or "False" whatever the machine's
             // language.
             showPupilCourseNode.InnerText = showPupilAndCourse.ToString(CultureInfo.InvariantCulture);
             XmlNode showPupilCourseEntryNode = root.AppendChild(showPupilCourseNode);
 
-            XmlElement entriesNode = XmlDocument.CreateElement("LavoriEntries");
-            SubjectName = Name;
+            XmlElement entriesNode = MainDocument.CreateElement("LavoriEntries");
             // A null task list still yields an empty LavoriEntries element, so the file keeps the
             // same shape.
             if (filteredTasks != null)
             {
                 foreach (TaskViewModel task in filteredTasks)
                 {
-                    XmlElement entryNode = XmlDocument.CreateElement("LavoroEntry");
+                    XmlElement entryNode = MainDocument.CreateElement("LavoroEntry");
 
-                    XmlElement idNode = XmlDocument.CreateElement("Id");
-                    idNode.InnerText = task.Id.ToString(CultureInfo.InvariantCulture);
+                    XmlElement idNode = MainDocument.CreateElement("Id");
+                    idNode.InnerText = task.Id.ToString();
                     entryNode.AppendChild(idNode);
 
                     // An entry with no scheduled date gets no DataProgrammazione element at all,
                     // not an empty one, so layouts must treat it as optional.
-                    if (task.ScheduleDate.HasValue)
+                    if (task.StartTime.HasValue)
                     {
-                        XmlElement scheduleDateNode = XmlDocument.CreateElement("DataProgrammazione");
+                        XmlElement scheduleDateNode = MainDocument.CreateElement("DataProgrammazione");
                         // Fixed "dd/MM/yy" pattern with the current culture, so the date separator
                         // follows the machine's culture; 5 March 2024 gives "05/03/24" where the
                         // separator is "/".
-                        scheduleDateNode.InnerText = task.ScheduleDate.Value.ToString("dd/MM/yy");
+                        scheduleDateNode.InnerText = task.StartTime.Value.ToString("dd/MM/yy");
                         entryNode.AppendChild(scheduleDateNode);
                     }
 
-                    XmlElement noteTaskNode = XmlDocument.CreateElement("NoteLavoro");
+                    XmlElement noteTaskNode = MainDocument.CreateElement("NoteLavoro");
                     // Note, course and pupil go into CDATA so their text needs no escaping; a note
                     // containing "]]>" would still end the section early.
-                    XmlCDataSection noteTaskSection = XmlDocument.CreateCDataSection(task.Note);
+                    XmlCDataSection noteTaskSection = MainDocument.CreateCDataSection(task.Description);
                     entryNode.AppendChild(noteTaskNode).AppendChild(noteTaskSection);
 
                     Course course = null;
@@ -80,8 +79,8 @@ namespace Zenmezo.Reports
                     // just Id and NoteLavoro.
                     if (course != null)
                     {
-                        XmlElement courseNode = XmlDocument.CreateElement("Corso");
-                        XmlCDataSection courseSection = XmlDocument.CreateCDataSection(course.ShortDescription);
+                        XmlElement courseNode = MainDocument.CreateElement("Corso");
+                        XmlCDataSection courseSection = MainDocument.CreateCDataSection(course.Name);
                         entryNode.AppendChild(courseNode).AppendChild(courseSection);
                     }
 
@@ -92,8 +91,8 @@ namespace Zenmezo.Reports
                     }
                     if (pupil != null)
                     {
-                        XmlElement pupilNode = XmlDocument.CreateElement("Alunno");
-                        XmlCDataSection pupilSection = XmlDocument.CreateCDataSection(pupil.ToString());
+                        XmlElement pupilNode = MainDocument.CreateElement("Alunno");
+                        XmlCDataSection pupilSection = MainDocument.CreateCDataSection(pupil.ToString());
                         entryNode.AppendChild(pupilNode).AppendChild(pupilSection);
                     }
 
@@ -103,17 +102,14 @@ namespace Zenmezo.Reports
             XmlNode entriesEntriesNode = root.AppendChild(entriesNode);
 
             // The root is attached to the document only after all children are built, and the file
-            // is written to OutputDataPath in one save.
-            XmlDocument.AppendChild(root);
-            XmlDocument.Save(OutputDataPath);
+            // is written to InputXmlFilePath in one save.
+            MainDocument.AppendChild(root);
+            MainDocument.Save(InputXmlFilePath);
         }
 
         public override void LoadResources()
         {
             base.LoadResources();
-            // Sheet names must match the spreadsheet layouts exactly; they are set after the base
-            // load so they replace any list it sets.
-            Sheets = new List<string> { "Lavori-Tabella", "Lavori-No Note" };
         }
     }
 }

@@ -20,7 +20,6 @@ namespace Zenmezo.Reports
 
         public TeacherOverviewReport(IEnumerable<CourseItemViewModel> courseItemViewModels)
         {
-            InitializeReport(IDT.ProductTypeEnum.JumpTestProfessional);
             _courseItemViewModels = courseItemViewModels;
         }
 

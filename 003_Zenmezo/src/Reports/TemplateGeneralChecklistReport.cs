@@ -28,7 +28,6 @@ namespace Zenmezo.Reports
             this.courseViewModel = courseViewModel;
             this.showPupilAndCourse = showPupilAndCourse;
             this.taskFilterCriteria = taskFilterCriteria;
-            InitializeReport(IDT.ProductTypeEnum.JumpTestProfessional);
         }
 
         public override PageOrientation DefaultPageOrientation
@@ -41,8 +40,8 @@ namespace Zenmezo.Reports
         {
             if (value != string.Empty)
             {
-                var xmlNode = xmlDoc.CreateElement(name);
-                var node = xmlDoc.CreateCDataSection(value);
+                var xmlNode = MainDocument.CreateElement(name);
+                var node = MainDocument.CreateCDataSection(value);
 
                 parentXmlElement.AppendChild(xmlNode)
                     .AppendChild(node);
@@ -51,19 +50,15 @@ namespace Zenmezo.Reports
 
         public override void CreateXml()
         {
-            var root = xmlDoc.CreateElement("report");
+            var root = MainDocument.CreateElement("report");
             root.SetAttribute("generated-by", GetType().ToString());
 
             // Written first so the end date is present regardless of what follows.
-            var reportEnd = root.AppendChild(base.CreateXmlNode(taskFilterCriteria, "end-date"));
+            var reportEnd = root.AppendChild(CreatePageheaderNode(taskFilterCriteria, "end-date"));
 
-            // Dereferences courseViewModel before the null check below, so a null course throws
-            // here.
-            ResourceXML(courseViewModel.Course);
+            var component = root.AppendChild(CreatePagefooterNode());
 
-            var component = root.AppendChild(CreateXmlComponent());
-
-            var param = base.CreateXmlNode(new Dictionary<string, string>
+            var param = CreateVariablesNode(new Dictionary<string, string>
             {
                 {"showPupilAndCourse", "False"},
                 {"percentile", "false"},
@@ -71,28 +66,28 @@ namespace Zenmezo.Reports
             });
             var paramNode = root.AppendChild(param);
 
-            var node = xmlDoc.CreateElement("value");
+            var node = MainDocument.CreateElement("value");
             node.InnerText = showPupilAndCourse.ToString();
             var value = root.AppendChild(node);
 
-            var datasource = xmlDoc.CreateElement("datasource");
+            var datasource = MainDocument.CreateElement("datasource");
             if (courseViewModel != null)
             {
-                var listGroup = xmlDoc.CreateElement("listgroup");
+                var listGroup = MainDocument.CreateElement("listgroup");
 
 
-                var lc = courseViewModel.GetPupilListCollectionView();
+                var lc = (System.Windows.Data.ListCollectionView)System.Windows.Data.CollectionViewSource.GetDefaultView(courseViewModel.Pupils);
 
                 for (var i = 0; i < lc.Count; i++)
                 {
                     if ((lc.GetItemAt(i) as PupilViewModel) is PupilViewModel pupil)
                     {
-                        var pupilElement = xmlDoc.CreateElement("pupil");
+                        var pupilElement = MainDocument.CreateElement("pupil");
                         // Runs for every pupil even when PrintImages is false, so photos are
                         // always exported.
                         AppendPupilImage(pupil, pupilElement);
                         // Index i + 1 gives one-based numbering, e.g. the first row is passed 1.
-                        appendNodeCData(pupilElement, "full-name", pupil.GetPupilFullName(i + 1));
+                        appendNodeCData(pupilElement, "full-name", pupil.GetFullName(i + 1));
 
                         var pupilNode = listGroup.AppendChild(pupilElement);
                         // Re-appending moves the same listgroup, so the datasource keeps a single
@@ -106,14 +101,14 @@ namespace Zenmezo.Reports
             // Renderer reads this empty marker element to decide whether to show photos.
             if (PrintImages)
             {
-                var img = xmlDoc.CreateElement("printimages");
+                var img = MainDocument.CreateElement("printimages");
                 root.AppendChild(img);
             }
 
             var datasourceNod = root.AppendChild(datasource);
 
-            xmlDoc.AppendChild(root);
-            xmlDoc.Save(Path());
+            MainDocument.AppendChild(root);
+            MainDocument.Save(InputXmlFilePath);
         }
 
         /// <summary>
@@ -121,29 +116,26 @@ namespace Zenmezo.Reports
         /// </summary>
         private void AppendPupilImage(PupilViewModel pupil, XmlElement parent)
         {
-            // File name uses StudentReferenceID, so pupils sharing an ID overwrite each other's
-            // photo.
-            var imageName = BrowseReports.ReportFolder(GetType().ToString()) + "\\" + pupil.StudentReferenceID +
+            // File name uses the pupil's id, in the report's images folder.
+            var imageName = pupil.Pupil.Id +
                             "image.png";
-            var filename = System.IO.Path.Combine(GetReportPath, imageName);
+            var filename = System.IO.Path.Combine(ReportTmpImagesPath, imageName);
             var encoder = new PngBitmapEncoder();
             // The cast throws if Image is null or not a BitmapSource.
-            encoder.Frames.Add(BitmapFrame.Create((BitmapSource)pupil.Image));
+            encoder.Frames.Add(BitmapFrame.Create((BitmapSource)pupil.Picture));
             // FileMode.Create replaces an existing file from an earlier run.
             using (var stream = new FileStream(filename, FileMode.Create))
             {
                 encoder.Save(stream);
             }
 
-            // The URI is built from the relative name, not the combined full path.
-            AddNodeIfDataAvailable(parent, "image", "file:///" + imageName);
+            // The path is relative to the report's HTML file.
+            AppendNodeText(parent, "image", "images/" + imageName);
         }
 
         public override void LoadResources()
         {
-            // Base resources load first, then the checklist resource is added.
             base.LoadResources();
-            AddResources(new List<string> { "checklist-resource" });
         }
     }
 }

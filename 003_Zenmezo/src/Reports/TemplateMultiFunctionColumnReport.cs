@@ -27,7 +27,6 @@ namespace Zenmezo.Reports
             this.showPupilAndCourse = showPupilAndCourse;
             this.taskFilterCriteria = taskFilterCriteria;
             this.columns = columns;
-            InitializeReport(IDT.ProductTypeEnum.JumpTestProfessional);
         }
 
         public override PageOrientation DefaultPageOrientation
@@ -44,8 +43,8 @@ namespace Zenmezo.Reports
         {
             if (value != string.Empty)
             {
-                var xmlNode = xmlDoc.CreateElement(name);
-                var node = xmlDoc.CreateCDataSection(value);
+                var xmlNode = MainDocument.CreateElement(name);
+                var node = MainDocument.CreateCDataSection(value);
                 parentXmlElement.AppendChild(xmlNode)
                     .AppendChild(node);
             }
@@ -53,38 +52,34 @@ namespace Zenmezo.Reports
 
         public override void CreateXml()
         {
-            var root = xmlDoc.CreateElement("report");
+            var root = MainDocument.CreateElement("report");
             root.SetAttribute("generated-by", GetType().ToString());
 
             // Appended before the course is read, so the end date is written even if later steps
             // fail.
-            var reportEnd = root.AppendChild(base.CreateXmlNode(taskFilterCriteria, "end-date"));
+            var reportEnd = root.AppendChild(CreatePageheaderNode(taskFilterCriteria, "end-date"));
 
-            // Dereferences courseViewModel before the null check below, so a null course throws
-            // here.
-            ResourceXML(courseViewModel.Course);
+            var component = root.AppendChild(CreatePagefooterNode());
 
-            var component = root.AppendChild(CreateXmlComponent());
-
-            var param = base.CreateXmlNode(new Dictionary<string, string>
+            var param = CreateVariablesNode(new Dictionary<string, string>
             {
                 {"showPupilAndCourse", "False"}
             });
             var paramNode = root.AppendChild(param);
 
-            var node = xmlDoc.CreateElement("value");
+            var node = MainDocument.CreateElement("value");
             node.InnerText = showPupilAndCourse.ToString();
             var value = root.AppendChild(node);
 
-            var datasource = xmlDoc.CreateElement("datasource");
+            var datasource = MainDocument.CreateElement("datasource");
             if (courseViewModel != null)
             {
-                var listGroup = xmlDoc.CreateElement("listgroup");
+                var listGroup = MainDocument.CreateElement("listgroup");
 
 
                 // Iterates the collection view, so pupils appear in its current sort and filter
                 // order.
-                var lc = courseViewModel.GetPupilListCollectionView();
+                var lc = (System.Windows.Data.ListCollectionView)System.Windows.Data.CollectionViewSource.GetDefaultView(courseViewModel.Pupils);
 
                 for (var i = 0; i < lc.Count; i++)
                 {
@@ -92,8 +87,8 @@ namespace Zenmezo.Reports
                     // numbering follows view position, not pupil count.
                     if ((lc.GetItemAt(i) as PupilViewModel) is PupilViewModel pupil)
                     {
-                        var pupilElement = xmlDoc.CreateElement("pupil");
-                        appendNodeCData(pupilElement, "full-name", pupil.GetPupilFullName(i + 1));
+                        var pupilElement = MainDocument.CreateElement("pupil");
+                        appendNodeCData(pupilElement, "full-name", pupil.GetFullName(i + 1));
 
                         var pupilNode = listGroup.AppendChild(pupilElement);
                         // AppendChild on a node already in the tree moves it, so repeating this
@@ -102,10 +97,10 @@ namespace Zenmezo.Reports
                     }
                 }
 
-                var line = xmlDoc.CreateElement("line");
+                var line = MainDocument.CreateElement("line");
                 for (var i = 0; i < columns; i += 3)
                 {
-                    var cell = xmlDoc.CreateElement("cell");
+                    var cell = MainDocument.CreateElement("cell");
                     // Passes an empty string, which appendNodeCData skips, so every cell element
                     // stays empty.
                     appendNodeCData(cell, "value", String.Empty);
@@ -117,8 +112,8 @@ namespace Zenmezo.Reports
 
             var datasourceNod = root.AppendChild(datasource);
 
-            xmlDoc.AppendChild(root);
-            xmlDoc.Save(Path());
+            MainDocument.AppendChild(root);
+            MainDocument.Save(InputXmlFilePath);
         }
     }
 }

@@ -117,17 +117,17 @@ namespace Zenmezo.Reports
 				{"userExternalId", UserExternalId },
 			}));
 
-            BuildXmlElementWithInnerText(root, "ShowNotes", showNotes.ToString());
+            AppendNodeText(root, "ShowNotes", showNotes.ToString());
             var intervalStartHasValue = reportFilter.IntervalStart.HasValue;
             // The flags record only whether each interval bound was given, not the bound values
             // themselves.
-            var filterDisplayStartTimeXmlElement = BuildXmlElementWithInnerText(root, "IntervalStartHasValue", intervalStartHasValue.ToString());
+            var filterDisplayStartTimeXmlElement = AppendNodeText(root, "IntervalStartHasValue", intervalStartHasValue.ToString());
 
 
             var intervalEndHasValue = reportFilter.IntervalEnd.HasValue;
-            var filterDisplayEndTimeXmlElement = BuildXmlElementWithInnerText(root, "IntervalEndHasValue", intervalEndHasValue.ToString());
+            var filterDisplayEndTimeXmlElement = AppendNodeText(root, "IntervalEndHasValue", intervalEndHasValue.ToString());
 
-            var showTimesElement = BuildXmlElementWithInnerText(root, "ShowTimesHasValue", _showTimes.ToString());
+            var showTimesElement = AppendNodeText(root, "ShowTimesHasValue", _showTimes.ToString());
 
             var All = this.doc.CreateElement("All");
 

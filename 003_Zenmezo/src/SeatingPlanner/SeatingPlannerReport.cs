@@ -11,7 +11,7 @@ namespace Zenmezo.SeatingPlanner
         {
             // A GUID file name gives each report instance its own template path, so concurrent
             // reports do not collide.
-            InputFile = Path.Combine(this.PackAndGoReportTemplateDir(),  Guid.NewGuid().ToString() + ".mrt");
+            FilePath = Path.Combine(Path.GetTempPath(),  Guid.NewGuid().ToString() + ".mrt");
         }
 
         public string FilePath

@@ -19,7 +19,7 @@ namespace Singletons
             return Brushes.Red;
           case Gender.Male:
             return Brushes.Blue;
-          case Gender.Diverse:
+          case Gender.Neutral:
             return Brushes.Black;
         }
       }

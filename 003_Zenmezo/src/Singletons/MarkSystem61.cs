@@ -39,7 +39,7 @@ namespace Singletons
                 output.MarkSystemTypeId = MarkSystemTypeIds.Mark_6_1;
                 output.TrendMarkColorSum = 6;
                 output.TeamWorkCourseMarkSum = 10;
-                output.IsTrendMarksEnabled = true;
+                output.UseTrend = true;
                 output.IsMarkTrendValuesEnabled = true;
                 output.IsCertificationMarkUpgradingEnabled = true;
                 return output;

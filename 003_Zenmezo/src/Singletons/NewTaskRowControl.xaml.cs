@@ -14,6 +14,7 @@ using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.Messages;
 using Zenmezo.ViewModels;
+using Zenmezo;
 using Zenmezo.Views;
 using Task = Zenmezo.DataAccess.Entities.Task;
 
@@ -81,8 +82,8 @@ namespace Singletons
                 // new course.
                 if (!Equals(_pupil, null) && !Equals(_course, null))
                 {
-                    var messEditableCoursesPupil = _course.CourseToPupils
-                        .Any(pp => pp.PupilId == _pupil.Id);
+                    var messEditableCoursesPupil = ZenmezoService.Instance.AllCoursesToPupils
+                        .Any(pp => pp.CourseId == _course.Id && pp.PupilId == _pupil.Id);
                     if (!messEditableCoursesPupil)
                     {
                         Pupil = null;
@@ -131,7 +132,7 @@ namespace Singletons
         /// <summary>
         /// Each read loads all courses afresh from the database.
         /// </summary>
-        public List<Course> CourseList => DbManager.Db.Courses.ToList();
+        public List<Course> CourseList => ZenmezoService.Instance.AllCourses;
 
         public List<Pupil> PupilList
         {
@@ -139,12 +140,12 @@ namespace Singletons
             {
                 // With no course or the NoCourse item, every pupil is offered; otherwise only
                 // those enrolled.
-                if (_course == null || Equals(_course, DefaultItems.NoCourse))
-                    return DbManager.Db.Pupils.ToList();
+                if (_course == null || _course is NoCourse)
+                    return ZenmezoService.Instance.AllPupils;
 
                 // A link whose pupil is not found in the database gives a null entry in the list.
-                return _course.CourseToPupils
-                    .Select(ctp => DbManager.Db.Pupils.FirstOrDefault(p => p.Id == ctp.PupilId))
+                return ZenmezoService.Instance.AllCoursesToPupils.Where(ctp => ctp.CourseId == _course.Id)
+                    .Select(ctp => ZenmezoService.Instance.AllPupils.FirstOrDefault(p => p.Id == ctp.PupilId))
                     .ToList();
             }
         }
@@ -167,32 +168,31 @@ namespace Singletons
         /// </summary>
         public void AddTask(bool refocusGridMain = true)
         {
-            // Task editors may not create tasks; they get a message and nothing is saved.
-            if (DevExpressHelper.IsTaskEditor())
+            // Restricted sessions may not create tasks; they get a message and nothing is saved.
+            if (ZenmezoService.Instance.IsRestricted)
             {
-                Messenger.Default.Send(new RestrictedActionMessage(ZenmezoRH.NotAllowedToCreateTask));
+                Messenger.Default.Send(new RestrictedActionMessage(Zenmezo.Properties.Resources.RestrictionMessage_AddTask_You_are_not_allowed_to_insert_additional_tasks_));
                 return;
             }
             var task = new Task
             {
-                Status = Status ? TaskStatus.Done : TaskStatus.ToDo,
+                Status = Status ? TaskStatus.Finished : TaskStatus.Open,
                 StartTime = Date,
                 Description = Comment
             };
 
-            var taskListed = task.GetDefaultTaskListItem();
+            var taskListed = new TaskViewModel(task) { IsModified = true };
 
             // AllCourse and NoCourse are placeholder items, so they never become the task's
             // course.
             if (_course is Course && !(_course is AllCourse) && !(_course is NoCourse))
             {
                 taskListed.CourseId = _course.Id;
-                taskListed.SetCourse(_course);
             }
 
             if (_pupil is Pupil)
             {
-                taskListed.SetPupil(_pupil);
+                taskListed.Pupil = _pupil;
             }
 
             // With neither pupil nor course chosen, the task is handed to the selected course and
@@ -200,16 +200,16 @@ namespace Singletons
             if (_pupil == null && _course == null &&
                 !System.ComponentModel.DesignerProperties.GetIsInDesignMode(_control))
             {
-                var currentCourse = MainTaskGridModel._coursesModel.SelectedItem as CourseViewModel;
+                var currentCourse = MainWindowViewModel.TryToGetGlobalMainWindowViewModel().CurrentWorkspaceViewModel as CourseViewModel;
                 PupilViewModel currentPupil = null;
                 if (currentCourse != null)
                 {
                     currentPupil = currentCourse.CurrentPupilViewModel;
                     // Without a selected pupil, or under the all-courses item, the task date
                     // becomes today.
-                    if (currentPupil == null || currentCourse.IsAllCourse)
+                    if (currentPupil == null || currentCourse.Course is AllCourse)
                     {
-                        taskListed.Model.Date = DateTime.Today;
+                        taskListed.Task.StartTime = DateTime.Today;
                     }
                 }
 
@@ -222,8 +222,8 @@ namespace Singletons
             }
             else
             {
-                // Saved while triggers are disabled for the length of the using block.
-                using (DbManager.CreateDisabledTriggerContext())
+                // Saved inside its own unit of work.
+                using (new UnitOfWork())
                 {
                     taskListed.Save();
                 }

@@ -199,7 +199,7 @@ namespace Zenmezo.Utils {
             // The first entry sets the primary order; the loop below adds each later entry as a
             // tie-breaker, in the order given. Example: fields (Name, Date) sort by Name, then by
             // Date within equal names.
-            if (sortInfos[0].Direction == SortInfo<T>.SortInfoDirection.Ascending) {
+            if (sortInfos[0].Direction == System.ComponentModel.ListSortDirection.Ascending) {
                 result = thisCollection.OrderBy(sortInfos[0].Field);
             }
             else {
@@ -208,7 +208,7 @@ namespace Zenmezo.Utils {
             // Each ThenBy only breaks ties left by the keys before it. The sort is deferred until
             // the result is enumerated, and the LINQ sort is stable.
             for (var i = 1; i < sortInfos.Length; i += 1) {
-                if (sortInfos[i].Direction == SortInfo<T>.SortInfoDirection.Ascending) {
+                if (sortInfos[i].Direction == System.ComponentModel.ListSortDirection.Ascending) {
                     result = result.ThenBy(sortInfos[i].Field);
                 }
                 else {

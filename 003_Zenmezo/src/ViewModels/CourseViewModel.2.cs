@@ -22,7 +22,7 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
     private void OnRefreshMessage(RefreshMessage refreshMessage)
     {
         // Only refresh messages aimed at this course are handled.
-        if (refreshMessage.GetRelatedEntity() != this) return;
+        if (refreshMessage.Sender != this) return;
 
         // The caches are cleared before pupils are reset so that later reads reload them from
         // data.
@@ -32,12 +32,12 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
 
         RaisePropertyChanged(nameof(IsArchived));
 
-        var markSystemBase = MarkSystemNew.GetMarkSystem(App.UnitOfWork.Courses.GetById(Id));
+        var markSystemBase = ZenmezoService.Instance.GetMarkSystem(MarkSystemConfig.MarkSystemTypeId);
         if (markSystemBase == null) return;
         // A change message is sent only for a defined mark system. A null result returns without
         // sending anything.
-        if (markSystemBase.GetMarkSystemId() != MarkSystemTypeIds.NotDefined)
-            Messenger.Default.Send(new MarkSystemChangedMessage(markSystemBase.GetMarkSystemId()));
+        if (markSystemBase.MarkSystemTypeId != MarkSystemTypeIds.NotDefined)
+            Messenger.Default.Send(new MarkSystemChangedMessage(markSystemBase.MarkSystemTypeId));
     }
 
     public string Name
@@ -47,8 +47,9 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
         {
             if (Equals(Entity.Name, value)) return;
 
-            RefreshEntity();
+            IsModified = true;
             Entity.Name = value;
+            RaisePropertyChanged();
 
             RaisePropertyChanged(nameof(SchoolYearDisplayName));
             RaisePropertyChanged(nameof(CourseStartDate));
@@ -60,7 +61,7 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
     {
         get
         {
-            if (Entity != null) return Entity.SchoolYearName;
+            if (Entity != null) return Entity.SchoolYearDisplayName;
             return string.Empty;
         }
     }
@@ -72,21 +73,20 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
             // An explicit override wins. Otherwise the start year of the school year is used, and
             // the current year when none is set.
             if (currentSchoolYearOverride.HasValue) return currentSchoolYearOverride.Value;
-            if (Entity.SchoolYear != null) return Entity.SchoolYear.StartDate.Year;
+            if (Entity.FirstDayOfSchoolYear != DateTime.MinValue) return Entity.FirstDayOfSchoolYear.Year;
             return DateTime.Today.Year;
         }
         set
         {
             if (currentSchoolYearOverride == value) return;
-            RefreshEntity();
             currentSchoolYearOverride = value;
             RaisePropertyChanged(nameof(CurrentSchoolYear));
         }
     }
 
-    public DateTime CourseStartDate => Entity.StartDate;
+    public DateTime CourseStartDate => Entity.FirstDayOfSchoolYear;
 
-    public DateTime CourseEndDate => Entity.EndDate;
+    public DateTime CourseEndDate => Entity.LastDayOfSchoolYear;
 
     public List<CertificationItemConfig> CertificationItemConfigs
     {
@@ -95,7 +95,7 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
             if (certificationItemConfigCache != null) return certificationItemConfigCache;
 
             using var unitOfWork = new UnitOfWork();
-            certificationItemConfigCache = unitOfWork.CertificationItems.Find(Entity, Entity.EntityOperationStatus).ToList();
+            certificationItemConfigCache = unitOfWork.CourseRepository.GetCertificationItemConfigs(Entity, MarkSystemConfig.MarkSystemTypeId).ToList();
 
             return certificationItemConfigCache;
         }
@@ -109,13 +109,17 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
             {
                 var list = new UnitOfWork().PupilRepository.GetPupilsOfCourse(Entity.Id);
                 pupils = new ObservableCollection<PupilViewModel>(
-                    list.Where(pupil => pupil.EntityState != EntityState.Deleted)
-                        .Select(CreatePupilViewModel));
+                    list.Select(CreatePupilViewModel));
             }
 
             return pupils;
         }
     }
+
+    /// <summary>
+    /// True until the pupil list has been loaded.
+    /// </summary>
+    public bool IsLoading => pupils == null;
 
     public List<PupilViewModel> SelectedPupils => Pupils.Where(p => p.IsChecked).ToList();
 
@@ -134,7 +138,7 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
         }
     }
 
-    public bool HasArchivedPupils => Pupils.Any(p => p.Entity.IsArchived);
+    public bool HasArchivedPupils => Pupils.Any(p => p.IsArchived);
 
     private void ResetPupils()
     {
@@ -189,25 +193,6 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
             if (ShowArchivedPupils == false)
                 sortedPupilList.Filter = IsPupilVisible;
 
-            if (Properties.Settings.Default.ShowCompetitionNumber != 0)
-            {
-                var i = 1;
-                // Competition numbers follow the visible sorted order and step by 10, so the first
-                // three pupils get 1, 11 and 21. Archived pupils are skipped when the filter is
-                // on, so numbers shift when archived pupils are shown or hidden.
-                foreach (PupilViewModel? pupil in sortedPupilList.Cast<PupilViewModel>())
-                {
-                    // A competitor item is created on demand, so reading SortedPupils with
-                    // competition numbers enabled writes to pupil entities and is not a pure read.
-                    pupil.Entity.Competitor = pupil.Entity.Competitor ??
-                                              new CompetitionItem() { Id = Guid.NewGuid(), Pupil = pupil.Entity, };
-
-                    pupil.Entity.Competitor.CompetitionNumber = i;
-
-                    i += 10;
-                }
-            }
-
             return sortedPupilList;
         }
     }
@@ -215,7 +200,7 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
     private bool IsPupilVisible(object item)
     {
         if (item is PupilViewModel pupilVm)
-            if (pupilVm.Entity.IsArchived)
+            if (pupilVm.IsArchived)
                 return false;
 
         return true;
@@ -224,7 +209,7 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
     /// <summary>
     /// The first course teacher in repository order is treated as the main teacher.
     /// </summary>
-    public TeacherViewModel? MainTeacher => IsNoCourse ? null : Teachers.FirstOrDefault();
+    public TeacherViewModel? MainTeacher => Entity.IsNoCourse ? null : Teachers.FirstOrDefault();
 
     public PupilViewModel? CurrentPupilViewModel
     {
@@ -232,37 +217,12 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
         set
         {
             if (activePupil == value) return;
-            // While PostEvents is false, selection changes are ignored completely, so the current
-            // pupil stays as it was.
-            if (!PostEvents) return;
 
             if (activePupil != null)
                 activePupil.OnDeactivated();
 
-            if (activePupil != null && activePupil.Entity.Competitor != null)
+            if (activePupil != null)
             {
-                if (activePupil.Entity.Competitor.IsActive)
-                {
-                    if (activePupil.Entity.Competitor.MarkSystemTypeId ==
-                        MarkSystemTypeIds.Mistrzowska)
-                    {
-                        // For this mark system the new pupil becomes current at once, and the
-                        // previous pupil's deselection runs later at background dispatcher
-                        // priority. The early return skips unsubscribing, OnActivated and the
-                        // other steps below for the new pupil.
-                        var previousPupil = activePupil;
-                        activePupil = value;
-                        Application.Current.Dispatcher.BeginInvoke(
-                            new Action(() => PreviouseItemDeselectedMistrzowska(previousPupil)),
-                            DispatcherPriority.Background);
-                        return;
-                    }
-
-                    // Pending events for an active competitor are processed before the previous
-                    // pupil loses its message subscriptions and change handler.
-                    ProcessEvents(activePupil.Entity.Competitor);
-                }
-
                 activePupil.UnsubscribeMessages();
                 activePupil.PropertyChanged -= OnCurrentPupilPropertyChanged;
             }
@@ -274,7 +234,7 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
                 activePupil.SubscribeMessages();
                 activePupil.PropertyChanged += OnCurrentPupilPropertyChanged;
             }
-            RefreshEntity();
+            RaisePropertyChanged(nameof(CurrentPupilViewModel));
             RaisePropertyChanged(nameof(SelectedPupils));
             RefreshCommandStates();
         }
@@ -282,8 +242,7 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
 
     internal void OnCurrentPupilPropertyChanged(object? sender, PropertyChangedEventArgs e)
     {
-        if (e.PropertyName == nameof(PupilViewModel.IsChecked) ||
-            e.PropertyName == nameof(PupilViewModel.IsGoalJumperCompetition))
+        if (e.PropertyName == nameof(PupilViewModel.IsChecked))
             RefreshCommandStates();
     }
 
@@ -294,7 +253,7 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
         {
             using (var uow = new UnitOfWork())
             {
-                var repo = uow.Teachers.GetAll()
+                var repo = uow.TeacherRepository.GetAll()
                     .Where(IsCourseTeacher).Select(t => new TeacherViewModel(t));
 
                 teachers = new ObservableCollection<TeacherViewModel>(repo);
@@ -308,12 +267,10 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
     {
         get
         {
-            // Archived, deleted and non-Normal pupils are excluded. Pupils never returns null, so
-            // the 0 branch is not reached.
+            // Archived pupils are excluded. Pupils never returns null, so the 0 branch is not
+            // reached.
             if (Pupils != null)
-                return Pupils.Count(p =>
-                    p.Entity.IsArchived == false && p.Entity.EntityState != EntityState.Deleted &&
-                    p.Entity.EntityOperationStatus == DataAccess.EntityOperationStatus.Normal);
+                return Pupils.Count(p => p.IsArchived == false);
             return 0;
         }
     }
@@ -323,9 +280,7 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
         get
         {
             if (Pupils != null)
-                return Pupils.Count(p => p.Entity.IsMale && p.Entity.IsArchived == false &&
-                                         p.Entity.EntityState != EntityState.Deleted &&
-                                         p.Entity.EntityOperationStatus == DataAccess.EntityOperationStatus.Normal);
+                return Pupils.Count(p => p.Entity.Gender == Gender.Male && p.IsArchived == false);
             return 0;
         }
     }
@@ -335,15 +290,13 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
         get
         {
             if (Pupils != null)
-                return Pupils.Count(p => p.Entity.IsMale == false && p.Entity.IsArchived == false &&
-                                         p.Entity.EntityState != EntityState.Deleted &&
-                                         p.Entity.EntityOperationStatus == DataAccess.EntityOperationStatus.Normal);
+                return Pupils.Count(p => p.Entity.Gender == Gender.Female && p.IsArchived == false);
             return 0;
         }
     }
 
     public bool IsArchived => Entity.IsArchived == true;
 
-    public Visibility NoCourseVisibility => IsNoCourse ? Visibility.Visible : Visibility.Collapsed;
-    public Visibility NormalCourseVisibility => !IsNoCourse ? Visibility.Visible : Visibility.Collapsed;
+    public Visibility NoCourseVisibility => Entity.IsNoCourse ? Visibility.Visible : Visibility.Collapsed;
+    public Visibility NormalCourseVisibility => !Entity.IsNoCourse ? Visibility.Visible : Visibility.Collapsed;
 }

@@ -24,7 +24,7 @@ namespace Zenmezo.ViewModels
 
 	public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceViewModel
 	{
-		public string Title => Course.Title;
+		public string Title => Course.Name;
 
 		public Uri Icon => new Uri("pack://application:,,,/Icons/student-gray-stroke.ico", UriKind.Absolute);
 
@@ -46,22 +46,22 @@ namespace Zenmezo.ViewModels
 		{
 			// In the person view only the selected pupil's absences are saved; otherwise the
 			// course-wide absences are saved. Either step is skipped when its view model is null.
-			if (IsPersonView)
+			if (!IsAbsenceViewVisible)
 			{
 				PupilViewModel pupilViewModel = CurrentPupilViewModel;
-				pupilViewModel?.AbsencesVm?.SaveSuspend();
+				pupilViewModel?.AbsencesViewModel?.SaveModifiedAbsences();
 			}
 			else
 			{
 				CourseAbsencesViewModel absencesViewModel = AbsencesVM;
-				absencesViewModel?.SaveSuspend();
+				absencesViewModel?.SaveModifiedAbsences();
 			}
 
-			// The course is written only when it is dirty and has a non-empty LogoURL.
+			// The course is written only when it is dirty and has a non-empty name.
 			// IsModified = false runs only on that path, so otherwise the view model stays dirty.
 			if (IsModified)
 			{
-				if (!string.IsNullOrEmpty(Course.LogoURL))
+				if (!string.IsNullOrEmpty(Course.Name))
 				{
 					if (IsModified)
 					{
@@ -78,15 +78,15 @@ namespace Zenmezo.ViewModels
 			// while a main view model exists.
 			using (UnitOfWork unitOfWork = new UnitOfWork())
 			{
-				if (ViewModelLocator.Main != null)
-					ViewModelLocator.Main.UpdateStatistics(unitOfWork);
+				if (MainWindowViewModel.TryToGetGlobalMainWindowViewModel() != null)
+					UpdateStatistics();
 			}
 
 			foreach (TeacherViewModel teacher in Teachers)
-				MessengerService.SendSettingChangingMessage(teacher);
+				teacher.Save();
 
 			if (CurrentPupilViewModel != null)
-				MessengerService.SendSettingChangingMessage(CurrentPupilViewModel);
+				CurrentPupilViewModel.Save();
 		}
 
 		public override void RefreshItem()
@@ -112,12 +112,12 @@ namespace Zenmezo.ViewModels
 
 		private void AddPupil()
 		{
-			// Adding a pupil is refused while any dialog is active. The user gets a
+			// Adding a pupil is refused while the licence restricts new items. The user gets a
 			// RestrictedActionMessage instead, and nothing is stored.
-			if (ZenmezoService.Instance.IsDialogActive)
+			if (ZenmezoService.Instance.CheckRestriction())
 			{
 				Messenger.Default.Send(
-					new RestrictedActionMessage(ViewModelLocator.Main.GetInfoTxt()));
+					new RestrictedActionMessage(Properties.Resources.RestrictionMessage_AddPupil_You_are_not_allowed_to_insert_additional_pupils_));
 				return;
 			}
 
@@ -141,13 +141,13 @@ namespace Zenmezo.ViewModels
 				pupil = new Pupil();
 				pupil.Name = NewPupilName;
 				pupil.LastName = NewPupilLastName;
-				// The gender comes from the selected GenderItem's Id, cast directly to Gender, so
+				// The gender comes from the selected GenderItem's Gender, cast directly to Gender, so
 				// item Ids must match the enum values.
 				pupil.Gender = (Gender)NewPupilGenderItem.Gender;
-				unitOfWork.PupilRepository.Add(pupil);
+				unitOfWork.PupilRepository.Save(pupil);
 
 				courseToPupil = new CourseToPupil(Course, pupil);
-				unitOfWork.CourseToPupilRepository.Add(courseToPupil);
+				unitOfWork.CourseToPupilRepository.Save(courseToPupil);
 			}
 			ZenmezoService.Instance.AllActivePupils.Add(pupil);
 			ZenmezoService.Instance.AllCoursesToPupils.Add(courseToPupil);
@@ -162,9 +162,7 @@ namespace Zenmezo.ViewModels
 			NewPupilLastName = string.Empty;
 
 			Messenger.Default.Send(new EmptyReportContext());
-			MessengerService.SendSettingChangingMessage(pupilViewModel);
-			if (ViewModelLocator.Main != null)
-				ViewModelLocator.Main.AddPupil(pupilViewModel);
+			pupilViewModel.Save();
 
 			Messenger.Default.Send(new ZenmezoServíceActiveItemsChanged());
 		}
@@ -205,7 +203,7 @@ namespace Zenmezo.ViewModels
 		{
 			// Single throws unless exactly one GenderItem has the Id of defaultGender. An empty or
 			// duplicated gender list breaks this getter.
-			get => GenderItemList.Single(o => o.Gender == (int)defaultGender);
+			get => GenderItemList.Single(o => o.Gender == defaultGender);
 			set
 			{
 				// Assigning null throws here, because value.Id is read before any check.
@@ -231,7 +229,7 @@ namespace Zenmezo.ViewModels
 		private void ImportPupilsFromClipboard()
 		{
 			if (CurrentPupilViewModel != null)
-				MessengerService.SendSettingChangingMessage(CurrentPupilViewModel);
+				CurrentPupilViewModel.Save();
 
 			ImportPupilsWindow window = new ImportPupilsWindow(this);
 			window.Owner = Application.Current.MainWindow;
@@ -268,7 +266,7 @@ namespace Zenmezo.ViewModels
 
 		private void InsertPupils()
 		{
-			InsertPupilsWindow window = new InsertPupilsWindow(ViewModelLocator.Main, Course, Pupils);
+			InsertPupilsWindow window = new InsertPupilsWindow(SeatingPlannerVM, Course, Pupils);
 			window.Owner = Application.Current.MainWindow;
 			bool? saved = window.ShowDialog();
 			// ShowDialog can return null or false. Only an explicit true reloads the pupils.
@@ -291,11 +289,11 @@ namespace Zenmezo.ViewModels
 
 		private void EditMarkOptions()
 		{
-			OptionsWindow window = DialogService.CreateOptionsWindow();
+			OptionsWindow window = new OptionsWindow();
 			window.Owner = Application.Current.MainWindow;
 			// The dialog result is not used. A RefreshMessage is sent however the options window
 			// was closed.
-			var dialogResult = window.ShowOptionsDialog(OptionsWindow.OptionCategory.Marks);
+			var dialogResult = window.ShowDialog(OptionsWindow.OptionCategory.Marks);
 			Messenger.Default.Send(new RefreshMessage(this));
 		}
 
@@ -308,6 +306,16 @@ namespace Zenmezo.ViewModels
 				return openCourseInfoCommand;
 			}
 		}
+
+		private void ShowCourseInfo()
+		{
+			var courseInfoWindow = new CourseInfoWindow { Owner = Application.Current.MainWindow };
+			courseInfoWindow.DataContext = new CourseInfoViewModel(Course.Id, Pupils.ToList()) { View = courseInfoWindow };
+			if (courseInfoWindow.ShowDialog() == true)
+				NotifyCourseChanged();
+		}
+
+		private bool IsDetailView() => IsNormalView;
 
 		public ICommand ShowPupilInputPanelCommand
 		{
@@ -359,11 +367,7 @@ namespace Zenmezo.ViewModels
 			BackgroundWorker backgroundWorker = new BackgroundWorker();
 			backgroundWorker.DoWork += ProcessPupilsInBackground;
 			backgroundWorker.RunWorkerCompleted += OnBackgroundWorkCompleted;
-			if (ViewModelLocator.Main != null)
-			{
-				ViewModelLocator.Main.ShowProgressPanel();
-			}
-			MessengerService.SendSettingChangingMessage(this);
+			Save();
 			// The work runs on a BackgroundWorker thread. Its completion handler is raised back on
 			// the UI thread when the call starts from the dispatcher.
 			backgroundWorker.RunWorkerAsync();
@@ -378,16 +382,15 @@ namespace Zenmezo.ViewModels
 			if (Pupils == null || Pupils.Count == 0)
 				return false;
 
-			return Pupils.Any(o => o.Selected);
+			return Pupils.Any(o => o.IsChecked);
 		}
 
 		/// <summary>
-		/// The archive and undo/delete flags are opposites, all derived from
-		/// BelongsToAllPupilsCourse.
+		/// The archive and undo/delete flags are opposites, all derived from IsAllCourse.
 		/// </summary>
-		public bool CanDoArchiveCourse => Course.BelongsToAllPupilsCourse == false;
-		public bool CanUndoArchiveCourse => Course.BelongsToAllPupilsCourse;
-		public bool CanDeleteArchivedCourse => Course.BelongsToAllPupilsCourse;
+		public bool CanDoArchiveCourse => Course.IsAllCourse == false;
+		public bool CanUndoArchiveCourse => Course.IsAllCourse;
+		public bool CanDeleteArchivedCourse => Course.IsAllCourse;
 
 		public DelegateCommand ArchivePupilsCommand
 		{

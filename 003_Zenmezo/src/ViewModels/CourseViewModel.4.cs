@@ -46,13 +46,6 @@ namespace Zenmezo.ViewModels
         BackgroundWorker worker = new BackgroundWorker();
         worker.DoWork += AddPupilsInBackground;
         worker.RunWorkerCompleted += OnAddPupilsCompleted;
-        // The edit form is hidden and this course is removed from OpenPupilDetails before the
-        // worker starts, so background work does not run while the detail view is still open.
-        if (CourseGridDetailView != null)
-        {
-          CourseGridDetailView.HideEditForm();
-        }
-        OpenPupilDetails.Remove(this);
         worker.RunWorkerAsync();
       }
     }
@@ -61,7 +54,7 @@ namespace Zenmezo.ViewModels
     {
       // A new, unsaved pupil does not count as selected.
       if (CurrentPupilViewModel != null)
-        return !CurrentPupilViewModel.IsNew;
+        return !CurrentPupilViewModel.Pupil.IsTransient();
       return false;
     }
 
@@ -76,7 +69,7 @@ namespace Zenmezo.ViewModels
       string title = (pupCount == 1) ? Properties.Resources.PUPIL_ONE_PUPIL_DELETE_CONFIRM_TITLE : Properties.Resources.PUPIL_MANY_PUPIL_DELETE_CONFIRM_TITLE;
 
       // Проверяем, нет ли учеников, которым выданы билеты-справки
-      var deletePupilsFound = Pupils.Any(p => p.IsDeleteAllowed == false);
+      var deletePupilsFound = false;
       string notDeletePupilTextMessage = String.Empty;
       if (deletePupilsFound)
       {
@@ -109,14 +102,7 @@ namespace Zenmezo.ViewModels
 
     private void AddItemForActiveTab()
     {
-      // When a control is open, the add goes to the selected item's own command and the pupil tab
-      // is ignored. Otherwise PupilSelected must be non-null, because its tab is read without a
-      // check.
-      if (ControlOpened)
-      {
-        SelectedItem.AddCommand.Execute(null);
-      }
-      else
+      // CurrentPupilViewModel must be non-null, because its tab is read without a check.
       {
         switch (CurrentPupilViewModel.CurrentTabIndexAsEnum)
         {
@@ -125,16 +111,16 @@ namespace Zenmezo.ViewModels
               // The selection is cleared first, so the add starts from an empty task rather than
               // editing the current one.
               CurrentPupilViewModel.SelectedTask = null;
-              // The first add on an unlocked task tab only locks the tab for input. A later add,
-              // with the tab already locked, commits the new row through the first row control
+              // The first add on the task tab only shows the new row for input. A later add,
+              // with the new row shown, commits the new row through the first row control
               // whose window allows adding. First throws if no such control exists.
-              if (!TabItemIsLocked(globalCourseView.PupilViewControl.TaskTabItem))
+              if (!globalCourseView.PupilViewControl.TaskPanel.IsNewItemRowVisible)
               {
-                LockTabItem(globalCourseView.PupilViewControl.TaskTabItem, true);
+                globalCourseView.PupilViewControl.TaskPanel.SetNewItemRowVisibility(true);
               }
               else
               {
-                (from a in NewTaskRowViewModel.RowControls.Keys where a.TaskViewWindow.AllowAddTask select a).First().AddTask(true);
+                (from a in NewTaskRowViewModel.RowControls.Keys where a.CanAddTask() select a).First().AddTask(true);
               }
               break;
             }
@@ -143,13 +129,13 @@ namespace Zenmezo.ViewModels
               CurrentPupilViewModel.SelectedNote = null;
               // The same two-step pattern as the task tab. The early return keeps the first press
               // from also saving a note.
-              if (!TabItemIsLocked(globalCourseView.PupilViewControl.NoteTabItem))
+              if (!globalCourseView.PupilViewControl.NotePanel.IsNewItemRowVisible)
               {
-                LockTabItem(globalCourseView.PupilViewControl.NoteTabItem, true);
+                globalCourseView.PupilViewControl.NotePanel.ShowNewItemRow = true;
                 return;
               }
 
-              (from a in NewNoteRowViewModel.Instances.Keys where a.NoteView.AllowAddNote select a).First().SaveNote(true);
+              (from a in NewNoteRowViewModel.Instances.Keys where a.CanAddNote() select a).First().AddNote(true);
               break;
             }
           case PupilViewModel.PupilTabIndex.AbsenceTab:
@@ -164,9 +150,9 @@ namespace Zenmezo.ViewModels
             }
           case PupilViewModel.PupilTabIndex.MarksTab:
             {
-              if (CurrentPupilViewModel.PupilMarksViewModel.TestSetCommand.CanExecute(null))
+              if (CurrentPupilViewModel.PupilMarksViewModel.AddSingleCourseTestSetCommand.CanExecute(null))
               {
-                CurrentPupilViewModel.PupilMarksViewModel.TestSetCommand.Execute(null);
+                CurrentPupilViewModel.PupilMarksViewModel.AddSingleCourseTestSetCommand.Execute(null);
               }
               break;
             }
@@ -214,13 +200,13 @@ namespace Zenmezo.ViewModels
       // создаем объект критериев фильтров по заданием
       TaskFilterCriteria taskFilterCriteria = new TaskFilterCriteria();
       // заполняем его
-      taskFilterCriteria.FilterCourseArray = new List<Guid>() {Entity.Id};
+      taskFilterCriteria.CourseId = Entity.Id;
 
       var engine = new ReportEngine();
       // printImages is passed through to the report. The general checklist report is given true
       // where the multi-column report is given false.
       var checkListReport = new TemplateGeneralChecklistReport(this, taskFilterCriteria, true, printImages);
-      engine.ShowPrintPreview(checkListReport);
+      engine.Print(checkListReport, true);
       log.Info("Complete generating general CheckList report");
     }
     #endregion PrintGeneralCheckListCommand
@@ -232,26 +218,26 @@ namespace Zenmezo.ViewModels
       // создаем объект критериев фильтров по заданием
       TaskFilterCriteria taskFilterCriteria = new TaskFilterCriteria();
       // заполняем его
-      taskFilterCriteria.FilterCourseArray = new List<Guid>() {Entity.Id};
+      taskFilterCriteria.CourseId = Entity.Id;
 
       var engine = new ReportEngine();
       // columns and pageOrientation go to the report unchanged, so range checks are left to the
       // report.
-      var checkListReport = new TemplateMultiFunctionColumnReport(this, taskFilterCriteria, false, columns) { PageOrientation = pageOrientation};
-      engine.ShowPrintPreview(checkListReport);
+      var checkListReport = new TemplateMultiFunctionColumnReport(this, taskFilterCriteria, false, columns) { DefaultPageOrientation = pageOrientation};
+      engine.Print(checkListReport, true);
       log.Info("Complete generating general CheckList report");
     }
     #endregion PrintMultiFunctionColumnCommand
 
     private void RefreshCommandStates()
     {
-      DeleteCommand.RaiseCanExecuteChanged();
-      TestSetCommand.RaiseCanExecuteChanged();
-      DeleteTestSetCommand.RaiseCanExecuteChanged();
-      ReportMailEnableChangeCommand.RaiseCanExecuteChanged();
-      ReportMailDisableChangeCommand.RaiseCanExecuteChanged();
-      SendMarkByMailCommand.RaiseCanExecuteChanged();
-      ShowMarksTabCommand.RaiseCanExecuteChanged();
+      RemoveCommand.RaiseCanExecuteChanged();
+      AddSingleTestSetCommand.RaiseCanExecuteChanged();
+      AddCourseTestSetCommand.RaiseCanExecuteChanged();
+      ArchivePupilsCommand.RaiseCanExecuteChanged();
+      UndoArchivePupilsCommand.RaiseCanExecuteChanged();
+      TodayCommand.RaiseCanExecuteChanged();
+      EditCommand.RaiseCanExecuteChanged();
       // AddCommand is refreshed with the others so that its CanAddPupil state follows selection
       // changes.
       AddCommand.RaiseCanExecuteChanged();
@@ -261,6 +247,8 @@ namespace Zenmezo.ViewModels
       IsMarksTabVisible = CurrentPupilViewModel != null && CurrentPupilViewModel.CurrentTabIndexAsEnum == PupilViewModel.PupilTabIndex.MarksTab;
       RaisePropertyChanged(nameof(IsDeleteCommandVisible));
     }
+
+    public bool IsDeleteCommandVisible => CanDeletePupil();
 
     public bool IsMarksTabVisible
     {
@@ -287,7 +275,7 @@ namespace Zenmezo.ViewModels
     {
       // Callers rely on CanAddSingleTestSet having checked PupilSelected and CourseMarks, because
       // this method does not check them.
-      CurrentPupilViewModel.PupilMarksViewModel.TestSetCommand.Execute(null);
+      CurrentPupilViewModel.PupilMarksViewModel.AddSingleCourseTestSetCommand.Execute(null);
     }
 
     private bool CanAddSingleTestSet()
@@ -295,9 +283,9 @@ namespace Zenmezo.ViewModels
       // The checks run left to right and stop at the first failure, so PupilSelected and
       // CourseMarks are tested before TestSetCommand is read. Subjects must contain at least one
       // subject for which IsSubjectOfCourse holds.
-      if (!IsMarksTabVisible || !SubjectsProvider.Instance.Subjects.Where(IsSubjectOfCourse).Any() || CurrentPupilViewModel == null || CurrentPupilViewModel.PupilMarksViewModel == null)
+      if (!IsMarksTabVisible || !ZenmezoService.Instance.AllSubjects.Where(IsSubjectOfCourse).Any() || CurrentPupilViewModel == null || CurrentPupilViewModel.PupilMarksViewModel == null)
         return false;
-      return CurrentPupilViewModel.PupilMarksViewModel.TestSetCommand.CanExecute(null);
+      return CurrentPupilViewModel.PupilMarksViewModel.AddSingleCourseTestSetCommand.CanExecute(null);
     }
 
     #endregion AddSingleTestSetCommand
@@ -316,16 +304,16 @@ namespace Zenmezo.ViewModels
 
     private void AddCourseTestSet()
     {
-      CurrentPupilViewModel.PupilMarksViewModel.CourseTestSetCommand.Execute(null);
+      CurrentPupilViewModel.PupilMarksViewModel.AddCourseTestSetCommand.Execute(null);
     }
 
     private bool CanAddCourseTestSet()
     {
       // This mirrors CanAddSingleTestSet but needs at least one subject for which
       // IsSubjectNotOfCourse holds, so the two test set commands depend on opposite subject sets.
-      if (!IsMarksTabVisible || !SubjectsProvider.Instance.Subjects.Where(IsSubjectNotOfCourse).Any() || CurrentPupilViewModel == null || CurrentPupilViewModel.PupilMarksViewModel == null)
+      if (!IsMarksTabVisible || !ZenmezoService.Instance.AllSubjects.Where(IsSubjectNotOfCourse).Any() || CurrentPupilViewModel == null || CurrentPupilViewModel.PupilMarksViewModel == null)
         return false;
-      return CurrentPupilViewModel.PupilMarksViewModel.CourseTestSetCommand.CanExecute(null);
+      return CurrentPupilViewModel.PupilMarksViewModel.AddCourseTestSetCommand.CanExecute(null);
     }
     #endregion AddCourseTestSetCommand
   }

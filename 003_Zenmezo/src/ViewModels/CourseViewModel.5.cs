@@ -13,14 +13,10 @@ namespace Zenmezo.ViewModels
     public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceViewModel
     {
         /// <summary>
-        /// A new item defers to its own edit command. Without a pupil or view, the answer comes
-        /// from a pooled flag.
+        /// Without a pupil or view, the answer comes from a pooled flag.
         /// </summary>
         private bool CanEdit()
         {
-            if (IsNewItem)
-                return NewEntity.EditCommand.CanExecute(null);
-
             if (CurrentPupilViewModel == null || globalCourseView == null)
                 return ConstantPool.ReadInt32(3720) != 0;
 
@@ -32,22 +28,22 @@ namespace Zenmezo.ViewModels
                     // While the task grid is visible, editing is allowed only if at least one task
                     // row candidate passes IsCandidateAvailable. A hidden grid falls back to a
                     // pooled flag.
-                    if (globalCourseView.PupilViewControl.taskGrid.IsVisible)
-                        return NewTaskRowViewModel.RowControls.Keys.Any(IsCandidateAvailable);
+                    if (globalCourseView.PupilViewControl.TaskPanel.IsVisible)
+                        return NewTaskRowViewModel.RowControls.Keys.Any(model => model.CanAddTask());
                     return ConstantPool.ReadInt32(3724) != 0;
                 case PupilViewModel.PupilTabIndex.NoteTab:
                     // Same rule for notes: while the note grid is visible, editing needs at least
                     // one eligible note row.
-                    if (globalCourseView.PupilViewControl.noteGrid.IsVisible)
-                        return NewNoteRowViewModel.Instances.Keys.Any(IsCandidateEligible);
+                    if (globalCourseView.PupilViewControl.NotePanel.IsVisible)
+                        return NewNoteRowViewModel.Instances.Keys.Any(model => model.CanAddNote());
                     return ConstantPool.ReadInt32(3728) != 0;
                 case PupilViewModel.PupilTabIndex.AbsenceTab:
                     // The absence grid parent may not exist yet. In that case a pooled flag
                     // decides instead of the grid's edit command.
-                    if (CurrentPupilViewModel.AbsencesViewModel != null) return CurrentPupilViewModel.AbsencesViewModel.EditCommand.CanExecute(null);
+                    if (CurrentPupilViewModel.AbsencesViewModel != null) return CurrentPupilViewModel.AbsencesViewModel.RemoveCommand.CanExecute(null);
                     else return ConstantPool.ReadInt32(3732) != 0;
                 case PupilViewModel.PupilTabIndex.MarksTab:
-                    return CurrentPupilViewModel.PupilMarksViewModel.EditMarkCommand.CanExecute(null);
+                    return CurrentPupilViewModel.PupilMarksViewModel.EditCourseTestSetCommand.CanExecute(null);
                 default:
                     throw new Exception();
             }
@@ -70,8 +66,6 @@ namespace Zenmezo.ViewModels
 
         private void Edit()
         {
-            if (IsNewItem) return;
-
             switch (CurrentPupilViewModel.CurrentTabIndexAsEnum)
             {
                 case PupilViewModel.PupilTabIndex.TaskTab:
@@ -83,8 +77,8 @@ namespace Zenmezo.ViewModels
                 case PupilViewModel.PupilTabIndex.MarksTab:
                     // Only the marks tab forwards the edit. CanExecute is checked again here
                     // because the inner command's state can change after this command was enabled.
-                    if (CurrentPupilViewModel.PupilMarksViewModel.EditCommand.CanExecute(null))
-                        CurrentPupilViewModel.PupilMarksViewModel.EditCommand.Execute(null);
+                    if (CurrentPupilViewModel.PupilMarksViewModel.EditCourseTestSetCommand.CanExecute(null))
+                        CurrentPupilViewModel.PupilMarksViewModel.EditCourseTestSetCommand.Execute(null);
                     break;
                 default:
                     throw new Exception();
@@ -97,9 +91,6 @@ namespace Zenmezo.ViewModels
         /// </summary>
         private bool CanEditCurrentTab()
         {
-            if (IsNewItem)
-                return ConstantPool.ReadInt32(3736) != 0;
-
             if (CurrentPupilViewModel == null || globalCourseView == null)
                 return ConstantPool.ReadInt32(3740) != 0;
 
@@ -112,7 +103,7 @@ namespace Zenmezo.ViewModels
                 case PupilViewModel.PupilTabIndex.AbsenceTab:
                     return ConstantPool.ReadInt32(3752) != 0;
                 case PupilViewModel.PupilTabIndex.MarksTab:
-                    return CurrentPupilViewModel.PupilMarksViewModel.EditCommand.CanExecute(null);
+                    return CurrentPupilViewModel.PupilMarksViewModel.EditCourseTestSetCommand.CanExecute(null);
                 default:
                     throw new Exception();
             }
@@ -132,19 +123,10 @@ namespace Zenmezo.ViewModels
         }
 
         /// <summary>
-        /// A new item removes its own entity. Otherwise removal is forwarded to the command behind
-        /// the active tab, and each step is guarded by that command's CanExecute.
+        /// Removal is forwarded to the command behind the active tab, and each step is guarded by that command's CanExecute.
         /// </summary>
         private void Remove2()
         {
-            if (IsNewItem)
-            {
-                // The entity is passed as the parameter here, while CanRemoveSelected asks
-                // CanExecute with null.
-                NewEntity.RemoveCommand.Execute(NewEntity.Entity);
-                return;
-            }
-
             // This switch has no default, so an unknown tab does nothing here, whereas the Can
             // methods throw for one.
             switch (CurrentPupilViewModel.CurrentTabIndexAsEnum)
@@ -164,21 +146,17 @@ namespace Zenmezo.ViewModels
                             CurrentPupilViewModel.AbsencesViewModel.RemoveCommand.Execute(null);
                     break;
                 case PupilViewModel.PupilTabIndex.MarksTab:
-                    if (CurrentPupilViewModel.PupilMarksViewModel.RemoveCommand.CanExecute(null))
-                        CurrentPupilViewModel.PupilMarksViewModel.RemoveCommand.Execute(null);
+                    if (CurrentPupilViewModel.PupilMarksViewModel.DeleteCourseTestSetCommand.CanExecute(null))
+                        CurrentPupilViewModel.PupilMarksViewModel.DeleteCourseTestSetCommand.Execute(null);
                     break;
             }
         }
 
         /// <summary>
-        /// Reports whether the command for the current context can remove something: the new item's
-        /// own remove command, or the one behind the active tab.
+        /// Reports whether the command behind the active tab can remove something.
         /// </summary>
         private bool CanRemoveSelected()
         {
-            if (IsNewItem)
-                return NewEntity.RemoveCommand.CanExecute(null);
-
             // Without a current pupil or course view there is no tab to ask, so a pooled flag
             // decides.
             if (CurrentPupilViewModel == null || globalCourseView == null)
@@ -196,7 +174,7 @@ namespace Zenmezo.ViewModels
                         return CurrentPupilViewModel.AbsencesViewModel.RemoveCommand.CanExecute(null);
                     else return ConstantPool.ReadInt32(3760) != 0;
                 case PupilViewModel.PupilTabIndex.MarksTab:
-                    return CurrentPupilViewModel.PupilMarksViewModel.RemoveCommand.CanExecute(null);
+                    return CurrentPupilViewModel.PupilMarksViewModel.DeleteCourseTestSetCommand.CanExecute(null);
                 default:
                     throw new Exception();
             }
@@ -220,17 +198,6 @@ namespace Zenmezo.ViewModels
         {
             try
             {
-                if (IsNewItem)
-                {
-                    // If a new item is open but NewEntity is null, control falls through to the
-                    // tab switch below instead of returning.
-                    if (NewEntity != null)
-                    {
-                        NewEntity.TodayFilter();
-                        return;
-                    }
-                }
-
                 // This switch has no default, so the marks tab and any unlisted tab leave the
                 // filter unchanged without raising an error.
                 switch (CurrentPupilViewModel.CurrentTabIndexAsEnum)
@@ -244,7 +211,7 @@ namespace Zenmezo.ViewModels
                     case PupilViewModel.PupilTabIndex.AbsenceTab:
                         PupilViewModel pivm = CurrentPupilViewModel;
                         if (pivm == null) break;
-                        pivm.AbsencesViewModel.TodayFilter();
+                        pivm.AbsencesViewModel.SetTodayFilter();
                         break;
                 }
             }
@@ -261,9 +228,6 @@ namespace Zenmezo.ViewModels
         /// </summary>
         private bool CanToday()
         {
-            if (IsNewItem)
-                return ConstantPool.ReadInt32(3780) != 0;
-
             if (CurrentPupilViewModel == null)
                 return ConstantPool.ReadInt32(3776) != 0;
 
@@ -294,14 +258,6 @@ namespace Zenmezo.ViewModels
         {
             try
             {
-                if (IsNewItem)
-                {
-                    if (NewEntity != null)
-                    {
-                        NewEntity.ThisWeekFilter();
-                        return;
-                    }
-                }
                 switch (CurrentPupilViewModel.CurrentTabIndexAsEnum)
                 {
                     case PupilViewModel.PupilTabIndex.TaskTab:
@@ -311,7 +267,7 @@ namespace Zenmezo.ViewModels
                     case PupilViewModel.PupilTabIndex.AbsenceTab:
                         PupilViewModel pivm = CurrentPupilViewModel;
                         if (pivm == null) break;
-                        pivm.AbsencesViewModel.ThisWeekFilter(); break;
+                        pivm.AbsencesViewModel.SetWeekFilter(); break;
                 }
             }
             finally
@@ -322,9 +278,6 @@ namespace Zenmezo.ViewModels
 
         private bool CanThisWeek()
         {
-            if (IsNewItem)
-                return ConstantPool.ReadInt32(3800) != 0;
-
             if (CurrentPupilViewModel == null)
                 return ConstantPool.ReadInt32(3796) != 0;
 
@@ -352,14 +305,6 @@ namespace Zenmezo.ViewModels
         {
             try
             {
-                if (IsNewItem)
-                {
-                    if (NewEntity != null)
-                    {
-                        NewEntity.ThisMonthFilter();
-                        return;
-                    }
-                }
                 switch (CurrentPupilViewModel.CurrentTabIndexAsEnum)
                 {
                     case PupilViewModel.PupilTabIndex.TaskTab:
@@ -369,7 +314,7 @@ namespace Zenmezo.ViewModels
                     case PupilViewModel.PupilTabIndex.AbsenceTab:
                         PupilViewModel pivm = CurrentPupilViewModel;
                         if (pivm == null) break;
-                        pivm.AbsencesViewModel.ThisMonthFilter(); break;
+                        pivm.AbsencesViewModel.SetMonthFilter(); break;
                 }
             }
             finally
@@ -380,9 +325,6 @@ namespace Zenmezo.ViewModels
 
         private bool CanThisMonth()
         {
-            if (IsNewItem)
-                return ConstantPool.ReadInt32(3820) != 0;
-
             if (CurrentPupilViewModel == null)
                 return ConstantPool.ReadInt32(3816) != 0;
 

@@ -33,15 +33,15 @@ namespace Zenmezo.ViewModels
             {
                 // Course-absence mode takes precedence over the pupil tabs. In that mode the
                 // selected pupil's tab is ignored.
-                if (CourseAbsenceMode && AbsencesVM != null)
+                if (IsAbsenceViewVisible && AbsencesVM != null)
                 {
-                    AbsencesVM.EditExistingSchoolYear();
+                    AbsencesVM.SetSchoolYearFilter();
                     return;
                 }
 
                 // The active tab of the selected pupil decides which school-year entries are
                 // edited. Any tab other than the three below does nothing.
-                switch (CurrentPupilViewModel.CurrentTabIndex)
+                switch (CurrentPupilViewModel.CurrentTabIndexAsEnum)
                 {
                     default:
                         break;
@@ -57,7 +57,7 @@ namespace Zenmezo.ViewModels
                         if (currentPupil == null)
                             return;
 
-                        currentPupil.AbsencesViewModel.EditExistingSchoolYear();
+                        currentPupil.AbsencesViewModel.SetSchoolYearFilter();
                         break;
                 }
             }
@@ -71,7 +71,7 @@ namespace Zenmezo.ViewModels
 
         bool CanShowPupilTab()
         {
-            if (CourseAbsenceMode)
+            if (IsAbsenceViewVisible)
                 return ConstantPool.ReadInt32(3840) != 0;
 
             if (CurrentPupilViewModel == null)
@@ -102,13 +102,13 @@ namespace Zenmezo.ViewModels
             {
                 // Same precedence as the school-year command. In course-absence mode the course's
                 // entries are deleted, not the pupil's.
-                if (CourseAbsenceMode && AbsencesVM != null)
+                if (IsAbsenceViewVisible && AbsencesVM != null)
                 {
-                    AbsencesVM.DeleteExistingSchoolYear();
+                    AbsencesVM.ClearFiltersCommand.Execute(null);
                     return;
                 }
 
-                switch (CurrentPupilViewModel.CurrentTabIndex)
+                switch (CurrentPupilViewModel.CurrentTabIndexAsEnum)
                 {
                     // Tabs without school-year entries leave the method here. The finally block
                     // still refreshes command states.
@@ -126,7 +126,7 @@ namespace Zenmezo.ViewModels
                         if (currentPupil == null)
                             return;
 
-                        currentPupil.AbsencesViewModel.DeleteExistingSchoolYear();
+                        currentPupil.AbsencesViewModel.ClearFiltersCommand.Execute(null);
                         break;
                 }
             }
@@ -140,7 +140,7 @@ namespace Zenmezo.ViewModels
 
         bool CanClearPupilTab()
         {
-            if (CourseAbsenceMode)
+            if (IsAbsenceViewVisible)
                 return ConstantPool.ReadInt32(3860) != 0;
 
             if (CurrentPupilViewModel == null)
@@ -167,10 +167,10 @@ namespace Zenmezo.ViewModels
 
         public void RefreshCourseAbsences()
         {
-            #region call SetCourseAbsenceMode
+            #region refresh the course absences
             // The mode is recomputed before the pupil refresh, so the refresh runs under the
             // current mode.
-            SetCourseAbsenceMode(IsCourseAbsence());
+            AbsencesVM?.RefreshAbsences();
             #endregion
 
             var vm = CurrentPupilViewModel;
@@ -191,7 +191,7 @@ namespace Zenmezo.ViewModels
         public void PrintBatchAbsencesDetails()
         {
             var printBatchAbsenceDetails = new PrintWindow { Owner = Application.Current.MainWindow };
-            var printData = new BatchAbsencesDetailsPresenter();
+            var printData = new AbsencesPrintContext { Course3 = this, Engine = new Reports.ReportEngine(), Window = printBatchAbsenceDetails };
 
             // Takes a snapshot of the pupils shown when the dialog opens. Later changes to
             // DisplayPupils do not affect this print run.
@@ -199,7 +199,7 @@ namespace Zenmezo.ViewModels
 
             // The callback captures this window and presenter, so each print run uses its own
             // presenter instance.
-            printBatchAbsenceDetails.Print = data => PrintAbsences(printBatchAbsenceDetails, printData, data);
+            printBatchAbsenceDetails.Print = printData.PrintAbsences;
 
             printBatchAbsenceDetails.ShowDialog();
         }
@@ -210,6 +210,10 @@ namespace Zenmezo.ViewModels
 
         #region private API
 
+        public bool IsReadOnly { get; set; }
+
+        public bool IsSaveEnabled { get; set; }
+
         void UpdatePupilAbsences()
         {
             IsReadOnly = ConstantPool.ReadInt32(3864) != 0;
@@ -217,7 +221,7 @@ namespace Zenmezo.ViewModels
 
             // Absences are loaded only when the pupil has no absence view model yet. An existing
             // one is kept as it is.
-            var pupilAbsence = CurrentPupilViewModel?.PupilAbsencesVm;
+            var pupilAbsence = CurrentPupilViewModel?.AbsencesViewModel;
 
             if (pupilAbsence != null)
                 return;
@@ -246,7 +250,7 @@ namespace Zenmezo.ViewModels
             // is always stored against this selection.
             notesVm.PupilId = CurrentPupilViewModel.Pupil.Id;
             notesVm.CourseId = Course.Id;
-            notesVm.SelectedCourseId = Course.Id;
+            notesVm.OriginalCourseId = Course.Id;
 
             // The save runs inside its own unit of work, which is disposed right after.
             using (new UnitOfWork())
@@ -284,7 +288,7 @@ namespace Zenmezo.ViewModels
 
         bool IsMarkSystemMatch(MarkSystemBase markSystem)
         {
-            return markSystem.Type == CourseType.JoinedMarkSystemType;
+            return markSystem.MarkSystemTypeId == MarkSystemConfig.MarkSystemTypeId;
         }
 
         PupilViewModel CreatePupilViewModel(Pupil pupil)
@@ -296,7 +300,7 @@ namespace Zenmezo.ViewModels
 
         bool IsCourseTeacher(Teacher teacher)
         {
-            var userId = teacher.UserId;
+            var userId = teacher.CourseId;
             var courseUserId = Course.Id;
 
             // A teacher with no user id does not take part in the id comparison and gets a fixed
@@ -319,33 +323,33 @@ namespace Zenmezo.ViewModels
 
         bool IsDisplayModeOne()
         {
-            return (ShowPupilsFromAllGroups ? 1 : 0) == ConstantPool.ReadInt32(3880);
+            return (Entity.IsAllCourse ? 1 : 0) == ConstantPool.ReadInt32(3880);
         }
 
         bool IsDisplayModeTwo()
         {
-            return (ShowPupilsFromAllGroups ? 1 : 0) == ConstantPool.ReadInt32(3884);
+            return (Entity.IsAllCourse ? 1 : 0) == ConstantPool.ReadInt32(3884);
         }
 
         bool IsDisplayModeThree()
         {
-            return (ShowPupilsFromAllGroups ? 1 : 0) == ConstantPool.ReadInt32(3888);
+            return (Entity.IsAllCourse ? 1 : 0) == ConstantPool.ReadInt32(3888);
         }
 
         bool IsDisplayModeFour()
         {
-            return (ShowPupilsFromAllGroups ? 1 : 0) == ConstantPool.ReadInt32(3892);
+            return (Entity.IsAllCourse ? 1 : 0) == ConstantPool.ReadInt32(3892);
         }
 
         void SetIsEditing()
         {
-            IsEditing = ConstantPool.ReadInt32(3896) != 0;
+            IsPupilInputPanelVisible = ConstantPool.ReadInt32(3896) != 0;
         }
 
         bool IsEditingAllowed()
         {
-            if (IsEditing)
-                return (ShowPupilsFromAllGroups ? 1 : 0) == ConstantPool.ReadInt32(3900);
+            if (IsPupilInputPanelVisible)
+                return (Entity.IsAllCourse ? 1 : 0) == ConstantPool.ReadInt32(3900);
 
             return ConstantPool.ReadInt32(3904) != 0;
         }
@@ -357,7 +361,7 @@ namespace Zenmezo.ViewModels
 
         bool HasWorkerResult()
         {
-            return WorkerResult != null;
+            return Pupils != null;
         }
 
         /// <summary>
@@ -368,18 +372,17 @@ namespace Zenmezo.ViewModels
         {
             using (var uow = new UnitOfWork())
             {
-                foreach (var pupil in Pupils)
+                foreach (var pupil in SelectedPupils)
                 {
-                    uow.PupilAbsenceRepository.EnsureAbsencesHeaderUpdatedToDisplayTerms(
-                        pupil.Pupil, Course);
+                    uow.PupilRepository.UndoArchivePupilFromCourse(pupil.Pupil, Course);
                     // ToList materialises the matching enrolments before ForEach changes them, so
                     // the cache sequence is not enumerated while it is being modified.
                     var enrolments =
-                        CourseEnrolmentCache.Instance.CourseToPupils.Where(x => x.PupilId == pupil.Pupil.Id).ToList();
-                    enrolments.ForEach(ClearEnrolmentDate);
-                    // Each pupil is refreshed after its header and enrolment dates are updated, so
-                    // it reloads the changed data.
-                    pupil.Refresh();
+                        ZenmezoService.Instance.AllCoursesToPupils.Where(x => x.PupilId == pupil.Pupil.Id && x.CourseId == Course.Id).ToList();
+                    enrolments.ForEach(x => x.ArchiveDate = null);
+                    // Each pupil is refreshed after its enrolment dates are updated, so its archive
+                    // state is read again.
+                    pupil.RaiseIsArchivedChanged();
                 }
             }
         }
@@ -391,12 +394,6 @@ namespace Zenmezo.ViewModels
         void OnBackgroundWorkCompleted(object data, RunWorkerCompletedEventArgs e)
         {
             ResetPupils();
-            ClearSearch();
-
-            if (SelectedTab != null)
-            {
-                SelectedTab.RefreshDataSource();
-            }
 
             // Ends the waiting state started for the background work, then tells listeners that
             // active items changed.

@@ -17,12 +17,20 @@ namespace Zenmezo.ViewModels
 
         private bool IsPupilAssignmentAllowed()
         {
-            if (IsValid)
+            if (Pupils.Count > 0)
             {
                 return HasSelectedPupil();
             }
 
             return true;
+        }
+
+        /// <summary>
+        /// Nothing is allowed while the course is read-only.
+        /// </summary>
+        private bool IsAllowed(bool canExecute)
+        {
+            return !IsReadOnly && canExecute;
         }
 
         private bool CanAddPupil()
@@ -104,11 +112,11 @@ namespace Zenmezo.ViewModels
                 {
                     foreach (var vPupil in SelectedPupils)
                     {
-                        uof.Courses.AddPupil(vPupil.Pupil, Entity);
-                        // Every cached link row for this pupil and course gets today's date, so
-                        // duplicate rows all carry the same enrolment date.
-                        DataStore.Instance.CoursesToPupils.Where(x => x.PupilId == vPupil.Pupil.Id && x.CourseId == Id).ToList().ForEach(x => x.EnrolmentDate = DateTime.Today);
-                        vPupil.Refresh();
+                        uof.PupilRepository.ArchivePupilFromCourse(vPupil.Pupil, Entity);
+                        // Every cached link row for this pupil and course gets the archive date, so
+                        // duplicate rows all carry the same date.
+                        ZenmezoService.Instance.AllCoursesToPupils.Where(x => x.PupilId == vPupil.Pupil.Id && x.CourseId == Entity.Id).ToList().ForEach(x => x.ArchiveDate = DateTime.UtcNow);
+                        vPupil.RaiseIsArchivedChanged();
                     }
                 }
             }
@@ -122,7 +130,7 @@ namespace Zenmezo.ViewModels
             base.RaisePropertyChanged();
             if (Pupils != null)
             {
-                Pupils.Refresh();
+                RaisePropertyChanged(nameof(Pupils));
             }
             // Ends the waiting state shown while the background work ran, then tells other screens
             // that active items changed.
@@ -140,19 +148,20 @@ namespace Zenmezo.ViewModels
                 {
                     foreach (var vPupil in SelectedPupils)
                     {
-                        uof.Courses.DeletePupil(vPupil.Pupil, Entity);
+                        uof.PupilRepository.DeletePupil(vPupil.Pupil, Entity);
                         // Drops this course's cached link rows for the pupil so the local store
                         // matches the database deletion.
-                        int rowsDeleted = DataStore.Instance.CoursesToPupils.RemoveAll(x => x.PupilId == vPupil.Pupil.Id && x.CourseId == Id);
+                        int rowsDeleted = ZenmezoService.Instance.AllCoursesToPupils.RemoveAll(x => x.PupilId == vPupil.Pupil.Id && x.CourseId == Entity.Id);
                         // The pupil leaves the cached pupil list only when no link to any course
                         // remains.
-                        if (DataStore.Instance.CoursesToPupils.All(x => x.PupilId != vPupil.Pupil.Id))
+                        if (ZenmezoService.Instance.AllCoursesToPupils.All(x => x.PupilId != vPupil.Pupil.Id))
                         {
-                            bool removed = DataStore.Instance.Pupils.Remove(vPupil.Pupil);
+                            bool removed = ZenmezoService.Instance.AllPupils.Remove(vPupil.Pupil);
                         }
                         if (this.Pupils != null)
                         {
-                            this.Pupils.Remove(vPupil, uof);
+                            // The list is bound on the UI thread, so it is changed there.
+                            System.Windows.Application.Current.Dispatcher.Invoke(() => this.Pupils.Remove(vPupil));
                         }
                     }
                 }

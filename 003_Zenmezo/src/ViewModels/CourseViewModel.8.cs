@@ -17,6 +17,10 @@ namespace Zenmezo.ViewModels
     {
         private sealed partial class AbsencesPrintContext
         {
+            public CourseViewModel Course3;
+            public ReportEngine Engine;
+            public PrintWindow Window;
+
             /// <summary>
             /// Print handler for one list item; anything that is not a Pupil is ignored without
             /// printing.
@@ -27,11 +31,10 @@ namespace Zenmezo.ViewModels
                 if (pupil == null)
                     return;
 
-                // The model is disposed as soon as the report has been printed or previewed.
-                using (var model = Course3._showAbsencesWindows(pupil))
+                var model = new PupilAbsencesViewModel(Course3, pupil);
                 {
-                    var detailReport = new AbsencesDetailsReport(model, model.AbsenceItems.ToList());
-                    Engine.Print(detailReport, Settings.Default.ShowPrintPreview, Window);
+                    var detailReport = new AbsencesDetailsReport(model, model.Absences.ToList());
+                    Engine.Print(detailReport, Properties.Settings.Default.ShowPrintPreview, Window.PrinterSettings);
                 }
             }
         }

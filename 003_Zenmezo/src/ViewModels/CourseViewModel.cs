@@ -79,7 +79,7 @@ namespace Zenmezo.ViewModels
 
         private bool isSchoolYearLocked;
 
-        private Gender defaultGender = Gender.male;
+        private Gender defaultGender = Gender.Male;
 
         #endregion
 
@@ -98,9 +98,8 @@ namespace Zenmezo.ViewModels
             Messenger.Default.Register<RefreshMarksMessage>(this, OnRefreshMarksMessage);
             // The shared main window state is fetched once and holds the settings and filter
             // watched below.
-            courseState = MainWindowViewModel.GetInstance(null);
-            courseState.Settings.PropertyChanged += OnCoursePropertyChanged;
-            courseState.Filter.PropertyChanged += OnSecondaryPropertyChanged;
+            courseState = MainWindowViewModel.TryToGetGlobalMainWindowViewModel();
+            Properties.Settings.Default.PropertyChanged += OnCoursePropertyChanged;
         }
 
         #endregion
@@ -132,13 +131,12 @@ namespace Zenmezo.ViewModels
             set
             {
                 // Assigning the same instance is a no-op. A new instance is passed to
-                // SetProperty(false), unlike Scale, which passes true.
+                // nothing else, unlike Scale, which marks the course modified.
                 if (seatingPlannerViewModel == value)
                 {
                     return;
                 }
 
-                SetProperty(false);
                 seatingPlannerViewModel = value;
                 RaisePropertyChanged(() => SeatingPlannerVM);
             }
@@ -158,7 +156,6 @@ namespace Zenmezo.ViewModels
                     return;
                 }
 
-                SetProperty(false);
                 absencesViewModel = value;
                 RaisePropertyChanged(() => AbsencesVM);
             }
@@ -181,7 +178,7 @@ namespace Zenmezo.ViewModels
                     return;
                 }
 
-                SetProperty(true);
+                IsModified = true;
                 Entity.Scale = value;
                 RaisePropertyChanged(nameof(Scale));
             }
@@ -193,9 +190,8 @@ namespace Zenmezo.ViewModels
 
         public bool CanExecuteActionSP(bool canExecute)
         {
-            // The seating-plan action is allowed only while statistics are off and the caller
-            // reports it can run.
-            return IsStatisticsEnabled == false && canExecute == true;
+            // The seating-plan action is allowed only while the caller reports it can run.
+            return canExecute == true;
         }
 
         /// <summary>
@@ -224,16 +220,14 @@ namespace Zenmezo.ViewModels
                     {
                         SeatingPlannerVM = new SeatingPlannerViewModel(this);
                     }
-                    SeatingPlannerVM.IsVisible = true;
                 }
                 else
                 {
-                    SeatingPlannerVM.IsVisible = false;
                     // This only runs when closing the planner leaves no pupil selected.
                     if (Pupils.Where(x => x.IsChecked).Count() == 0)
                     {
-                        PupilViewModel selection = Pupils.OrderByDescending(x => x.Gender1)
-                                                         .FirstOrDefault(x => x.IsSelected == true);
+                        PupilViewModel selection = Pupils.OrderByDescending(x => x.Gender)
+                                                         .FirstOrDefault(x => x == CurrentPupilViewModel);
 
                         if (selection != null)
                         {
@@ -275,7 +269,7 @@ namespace Zenmezo.ViewModels
                 else
                 {
                     // Any open editor in the absence grid is closed when leaving the view.
-                    AbsencesVM?.View.CloseEditor();
+                    AbsencesVM?.GridControl?.View.CloseEditor();
                 }
 
                 // The seating flag is raised too because it may have been cleared above.
@@ -286,16 +280,15 @@ namespace Zenmezo.ViewModels
         }
 
         /// <summary>
-        /// The normal view is shown only when no statistics, seating, absence or distribution view
+        /// The normal view is shown only when no seating or absence view
         /// is active.
         /// </summary>
         public bool IsNormalView
         {
             get
             {
-                if (IsStatisticsEnabled == true || IsSeatingPlannerVisible == true ||
-                    IsAbsenceViewVisible == true ||
-                    IsDistViewVisible == true)
+                if (IsSeatingPlannerVisible == true ||
+                    IsAbsenceViewVisible == true)
                 {
                     return false;
                 }
@@ -335,7 +328,7 @@ namespace Zenmezo.ViewModels
                     {
                         using (UnitOfWork uow = new UnitOfWork())
                         {
-                            markSystemCache = uow.Repository<MarkSystemConfig>().GetByKey(Course.MarkSystemConfigId.Value);
+                            markSystemCache = uow.GetRepository<MarkSystemConfig>().Get(Course.MarkSystemConfigId.Value);
                         }
                     }
                 }
@@ -346,12 +339,12 @@ namespace Zenmezo.ViewModels
                 {
                     using (UnitOfWork uow = new UnitOfWork())
                     {
-                        markSystemCache = MarkSystemProvider.Instance.GetMarkSystem(MarkSystemTypeIds.Mark_1_6).CreateConfig();
-                        uow.Repository<MarkSystemConfig>().Add(markSystemCache);
+                        markSystemCache = ZenmezoService.Instance.GetMarkSystem(MarkSystemTypeIds.Mark_1_6).DefaultMarkSystemConfig;
+                        uow.GetRepository<MarkSystemConfig>().Save(markSystemCache);
                         // The course is pointed at the new config's id and updated in the same
                         // unit of work as the add.
                         Course.MarkSystemConfigId = markSystemCache.Id;
-                        uow.Repository<Course>().Update(Course);
+                        uow.GetRepository<Course>().Update(Course);
                     }
                 }
 
@@ -364,7 +357,7 @@ namespace Zenmezo.ViewModels
             get
             {
                 // An unknown scheme id yields an empty name rather than null.
-                MarkSystemBase markSystem = MarkSystemProvider.Instance.MarkSystemTypes.FirstOrDefault(x => x.Id == MarkSystemId);
+                MarkSystemBase markSystem = ZenmezoService.Instance.MarkSystems.FirstOrDefault(x => x.MarkSystemTypeId == MarkSystemConfig.MarkSystemTypeId);
                 if (markSystem == null)
                 {
                     return string.Empty;
@@ -380,7 +373,7 @@ namespace Zenmezo.ViewModels
         /// </summary>
         private void OnSecondaryPropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == nameof(MarkFilter.MarkFilterGroupEnabled))
+            if (e.PropertyName == "MarkFilterGroupEnabled")
                 RefreshCommandStates();
         }
 
@@ -389,7 +382,7 @@ namespace Zenmezo.ViewModels
         /// </summary>
         private void OnCoursePropertyChanged(object sender, PropertyChangedEventArgs e)
         {
-            if (e.PropertyName == nameof(Settings.IndicateIncorrectEntries))
+            if (e.PropertyName == nameof(Properties.Settings.IndicateIncorrectEntries))
                 RefreshCommandStates();
         }
 
@@ -399,13 +392,13 @@ namespace Zenmezo.ViewModels
         /// </summary>
         private void NotifyCourseChanged()
         {
-            ReloadCourse();
+            RefreshItem();
             RaisePropertyChanged(() => Course);
             RaisePropertyChanged(() => Name);
             RaisePropertyChanged(() => SchoolYearDisplayName);
             RaisePropertyChanged(() => MainTeacher);
-            UpdateTeachers();
-            RaisePropertyChanged(nameof(DisplayName));
+            RaisePropertyChanged(() => Teachers);
+            RaisePropertyChanged(nameof(Title));
             Messenger.Default.Send(new CoursesChangedMessage());
         }
     }

@@ -6,6 +6,10 @@ namespace Zenmezo.ViewModels
 {
     public static class FilterCriteriaBaseExtension
     {
+        public static void SetPupilFilter(this FilterCriteriaBase filterCriteria, Guid? pupilId) => filterCriteria.PupilId = pupilId;
+
+        public static void SetCourseFilter(this FilterCriteriaBase filterCriteria, Guid? courseId) => filterCriteria.CourseId = courseId;
+
         public static void SetTodayFilter(this FilterCriteriaBase filterCriteria)
         {
             // Midnight today; the end falls one minute before the next midnight, so 23:59.

@@ -144,7 +144,7 @@ namespace Zenmezo.ViewModels {
         }
 
         public List<Course> AllCourses {
-            get { return SchoolDayHelper.GetAllCourses(); }
+            get { return ZenmezoService.Instance.AllCourses; }
         }
 
         /// <summary>
@@ -154,10 +154,10 @@ namespace Zenmezo.ViewModels {
         public List<Pupil> AllPupils {
             get {
                 if (this.CurrentCourse == null) {
-                    return SchoolDayHelper.GetAllPupils();
+                    return ZenmezoService.Instance.AllPupils;
                 }
                 else {
-                    return SchoolDayHelper.GetAllPupils(this.CurrentCourse.Id);
+                    return ZenmezoService.Instance.PupilsFromCourse(this.CurrentCourse);
                 }
             }
         }
@@ -248,7 +248,7 @@ namespace Zenmezo.ViewModels {
             // notification fires even when no criterion changed. The setter then stores that clone
             // back into Settings.Default, so the settings object and the editable filter become
             // this clone.
-            this.ActiveTaskFilterCriteria = this.TaskFilterCriteria.Clone();
+            this.ActiveTaskFilterCriteria = new TaskFilterCriteria(this.TaskFilterCriteria);
         }
 
         public ICommand ClearTaskFilterCommand {
@@ -338,7 +338,7 @@ namespace Zenmezo.ViewModels {
             // This reads CurrentCourse from the old filter before TaskFilterCriteria is replaced.
             // The school year is computed for the course that was chosen, even though the new
             // filter does not keep that course.
-            currentFilter.ChooseSchoolYear(this.CurrentCourse);
+            currentFilter.SetSchoolYearFilter(this.CurrentCourse);
             this.TaskFilterCriteria = currentFilter;
             this.RefreshTasks();
             this.RaiseAllCommandsCanExecuteChanged();

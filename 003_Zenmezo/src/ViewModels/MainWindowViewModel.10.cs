@@ -11,6 +11,8 @@ namespace Zenmezo.ViewModels
 {
     public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
     {
+        private static string AppTitle => $"{Properties.Settings.Default.FullProductName} {Properties.Settings.Default.ProductVersion}" + (CyvaTec.LicenseCheck.IsActivated ? "" : " (Nicht registriert)");
+
         /// <summary>
         /// Holds the selected pupil, engine and window so a per-item print callback can reach them;
         /// the item printed may be a different pupil from Pupil.
@@ -31,10 +33,10 @@ namespace Zenmezo.ViewModels
                     // pupil's own filter untouched.
                     TaskFilterCriteria taskFilterCriteria =
                         new TaskFilterCriteria(Pupil.TaskFilterCriteria);
-                    taskFilterCriteria.PupilId = pvm.Pupil.PupilId;
+                    taskFilterCriteria.PupilId = pvm.Pupil.Id;
                     PupilProfileReport pupilProfileDocument =
                         new PupilProfileReport(pvm, taskFilterCriteria, ConstantPool.ReadInt32(22284) != 0);
-                    Engine.TransformAndPrint(pupilProfileDocument, ConstantPool.ReadInt32(22288) != 0, Window);
+                    Engine.Print(pupilProfileDocument, ConstantPool.ReadInt32(22288) != 0, Window.PrinterSettings);
                 }
             }
         }
@@ -54,7 +56,7 @@ namespace Zenmezo.ViewModels
                 if (item is PupilViewModel pvm)
                 {
                     MarksPupilReport document = new MarksPupilReport(Course, pvm);
-                    Engine.TransformAndPrint(document, ConstantPool.ReadInt32(22292) != 0, Window);
+                    Engine.Print(document, ConstantPool.ReadInt32(22292) != 0, Window.PrinterSettings);
                 }
             }
         }
@@ -74,7 +76,7 @@ namespace Zenmezo.ViewModels
                 if (item is PupilViewModel pvm)
                 {
                     CertificationReportCardReport document = new CertificationReportCardReport(Course, pvm);
-                    Engine.TransformAndPrint(document, ConstantPool.ReadInt32(22296) != 0, Window);
+                    Engine.Print(document, ConstantPool.ReadInt32(22296) != 0, Window.PrinterSettings);
                 }
             }
         }
@@ -86,9 +88,8 @@ namespace Zenmezo.ViewModels
 
             internal void ShowInfoMessage()
             {
-                // A null message clears the status bar task instead of showing an empty one.
-                ViewModel.StatusBarProgressTaskViewModel =
-                    Message != null ? new StatusBarProgressTaskViewModel(Message) : null;
+                // A null message clears the status text instead of showing an empty one.
+                ViewModel.InfoMessage = Message?.Message;
             }
         }
 
@@ -103,7 +104,7 @@ namespace Zenmezo.ViewModels
                 DXMessageBox.Show(Message.Text,
                     string.Format(Strings.LicenseKeyInsertCaption, ConstantPool.ReadInt32(22300)),
                     MessageBoxButton.OK, MessageBoxImage.Error);
-                ((Window)ViewModel.CurrentView).Title = AppTitle;
+                ViewModel.View.Title = AppTitle;
             }
         }
 
@@ -118,16 +119,16 @@ namespace Zenmezo.ViewModels
                 // text with Count filled in.
                 if (Count <= ConstantPool.ReadInt32(22312))
                 {
-                    new LicenseKeyInsertWindow(Strings.LicenseKeyInsertHeader,
-                        string.Format(Strings.LicenseKeyInsertCaption, ConstantPool.ReadInt32(22316))).ShowDialog();
+                    DXMessageBox.Show(Strings.LicenseKeyInsertHeader,
+                        string.Format(Strings.LicenseKeyInsertCaption, ConstantPool.ReadInt32(22316)));
                 }
                 else
                 {
-                    new LicenseKeyInsertWindow(string.Format(Strings.ExpireMessageText, Count),
-                        string.Format(Strings.LicenseKeyInsertCaption, ConstantPool.ReadInt32(22320))).ShowDialog();
+                    DXMessageBox.Show(string.Format(Strings.ExpireMessageText, Count),
+                        string.Format(Strings.LicenseKeyInsertCaption, ConstantPool.ReadInt32(22320)));
                 }
 
-                ((Window)ViewModel.CurrentView).Title = AppTitle;
+                ViewModel.View.Title = AppTitle;
                 // Raised after the dialog closes so bindings re-read IsActivated, which the dialog
                 // may have changed.
                 ViewModel.RaisePropertyChanged(() => ViewModel.IsActivated);

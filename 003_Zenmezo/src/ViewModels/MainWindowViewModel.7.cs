@@ -6,6 +6,7 @@ using Zenmezo.Dialogs;
 using Zenmezo.Messages;
 using Zenmezo.Models;
 using Zenmezo.Reports;
+using Zenmezo.Reports.ExcelReports;
 using Zenmezo.Theme;
 using Zenmezo.ViewModels.WeekScheduler;
 using Zenmezo.Views;
@@ -267,26 +268,26 @@ namespace Zenmezo.ViewModels
 
         private bool CanExecuteWeekCommand(IWorkspaceView viewModel)
         {
-            // Availability follows the previous-week command only, and the next-week command
-            // shares it.
+            // Availability follows the individual print command only, and the week-individual
+            // print command shares it.
             return WeekSchedulerViewModel is not null
-                ? WeekSchedulerViewModel.PreviousWeekCommand.CanExecute(null)
+                ? WeekSchedulerViewModel.PrintIndividualCommand.CanExecute(viewModel)
                 : false;
         }
 
         private void ExecuteWeekCommand(IWorkspaceView viewModel)
         {
             if (WeekSchedulerViewModel is not null)
-                WeekSchedulerViewModel.PreviousWeekCommand.Execute(null);
+                WeekSchedulerViewModel.PrintIndividualCommand.Execute(viewModel);
         }
 
         /// <summary>
-        /// Moves the week schedule forward, while ExecuteWeekCommand moves it back.
+        /// Prints the individual week planning, while ExecuteWeekCommand prints the individual planner.
         /// </summary>
         private void ExecuteWeekSecondaryCommand(IWorkspaceView viewModel)
         {
             if (WeekSchedulerViewModel is not null)
-                WeekSchedulerViewModel.NextWeekCommand.Execute(null);
+                WeekSchedulerViewModel.PrintWeekIndividualCommand.Execute(viewModel);
         }
 
         #endregion

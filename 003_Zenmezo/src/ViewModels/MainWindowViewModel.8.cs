@@ -23,12 +23,12 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
 {
     private void ReloadCurrentCourse()
     {
-        var course = GetSelectedCourse();
+        var course = CurrentWorkspaceViewModel as CourseViewModel;
         // No selected course means nothing to reload.
         if (course == null)
             return;
 
-        course.Reload();
+        course.RefreshItem();
     }
 
     public void RefreshCourseItems()
@@ -41,13 +41,13 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
 
     public void RefreshAbsences()
     {
-        var course = GetSelectedCourse();
+        var course = CurrentWorkspaceViewModel as CourseViewModel;
         if (course == null)
             return;
 
-        var vm = course.Absences;
+        var vm = course.AbsencesVM;
         // Refresh is skipped when the course has no absences view model.
-        if (vm != null) vm.Refresh();
+        if (vm != null) vm.RefreshAbsences();
     }
 
     public bool IsSyncing
@@ -90,10 +90,10 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
 
     private void PerformSync()
     {
-        var settings = SyncManager.LoadSyncSettings();
+        var settings = ZenmezoService.Instance.GetSyncSettings();
         // Missing or invalid settings stop here with a warning; no view model or progress window
         // is created.
-        if (!IsSyncCorrectlyConfigured(settings))
+        if (settings?.IsSyncEnabled != true)
         {
             _ = MessageBox.Show(Constants.SYNC_NOT_PROPERLY_SET, Constants.SYNCHRO, MessageBoxButton.OK,
                 MessageBoxImage.Exclamation);
@@ -162,7 +162,7 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
     /// Null settings count as enabled; only settings that are present but fail the configuration
     /// check disable sync.
     /// </summary>
-    public bool IsSyncEnabled => SyncSettings == null || IsSyncCorrectlyConfigured(SyncSettings);
+    public bool IsSyncEnabled => SyncSettings == null || SyncSettings.IsSyncEnabled;
 
     private ProgressWindow CreateProgressWindow()
     {
@@ -180,13 +180,13 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
 
     private void ApplySyncSettings()
     {
-        SyncSettings = SyncManager.LoadSyncSettings();
+        SyncSettings = ZenmezoService.Instance.GetSyncSettings();
     }
 
     private void ShowAbsencesJumpDialog()
     {
         // A null selection passes null course and pupils to the dialog view model.
-        var tuple = GetCourseIdPupilsSelection();
+        var tuple = CurrentCourseIdPupilSelection;
         var vm = new AbsencesJumpViewModel(tuple?.CourseId, tuple?.Pupils);
         var dlg = new AbsencesJumpDialog();
         dlg.DataContext = vm;
@@ -194,23 +194,23 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
         // If no unit matches the predicate, FirstOrDefault leaves the selection null.
         vm.SelectedAbsenceUnit = vm.AbsenceUnits.FirstOrDefault(CommandActions.Instance.IsAbsenceUnitPrimary);
         // The plain dialog records absences; the filtered variant below preselects the secondary
-        // unit and code with status Justified.
-        vm.Status = AbsenceStatus.Absent;
+        // unit and code, excused.
+        vm.IsExcused = false;
         // Text is null when no recent text matches the primary code.
-        vm.Text = vm.RecentTexts.FirstOrDefault(CommandActions.Instance.IsPrimaryAbsenceCode);
+        vm.Reason = vm.AbsenceReasons.FirstOrDefault(CommandActions.Instance.IsPrimaryAbsenceCode);
         _ = dlg.ShowDialog();
     }
 
     private void ShowAbsencesJumpDialogWithFilter()
     {
-        var tuple = GetCourseIdPupilsSelection();
+        var tuple = CurrentCourseIdPupilSelection;
         var vm = new AbsencesJumpViewModel(tuple?.CourseId, tuple?.Pupils);
         var dlg = new AbsencesJumpDialog();
         dlg.DataContext = vm;
         dlg.Owner = Application.Current.MainWindow;
         vm.SelectedAbsenceUnit = vm.AbsenceUnits.FirstOrDefault(CommandActions.Instance.IsAbsenceUnitSecondary);
-        vm.Status = AbsenceStatus.Justified;
-        vm.Text = vm.RecentTexts.FirstOrDefault(CommandActions.Instance.IsSecondaryAbsenceCode);
+        vm.IsExcused = true;
+        vm.Reason = vm.AbsenceReasons.FirstOrDefault(CommandActions.Instance.IsSecondaryAbsenceCode);
         _ = dlg.ShowDialog();
     }
 
@@ -243,6 +243,7 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
     private void OnSelectCourseItem(RibbonCourseItemSelectCourse item)
     {
         SelectedCourseItem = CourseItemViewModel.WrapFrom(item);
+        OpenCourse(SelectedCourseItem);
     }
 
     private void CloseWorkspaceView(IWorkspaceView view)

@@ -13,6 +13,7 @@ using Singletons;
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 
 namespace Zenmezo.ViewModels
@@ -78,7 +79,7 @@ namespace Zenmezo.ViewModels
 
             internal void ApplySessionState()
             {
-                StateHolder113.Invoke(InstanceHolder0732.Create());
+                ZenmezoService.Instance.ClearSyncData();
             }
 
             internal bool IsLicenseFeature7()
@@ -210,22 +211,22 @@ namespace Zenmezo.ViewModels
 
             internal bool IsAbsenceUnitPrimary(AbsenceUnitItem item)
             {
-                return Holder0392.Invoke(item) == SingletonHolder1332.Create((AbsenceUnit)ConstantPool.ReadInt32(22244));
+                return item.Unit == (AbsenceUnit)ConstantPool.ReadInt32(22244);
             }
 
             internal bool IsPrimaryAbsenceCode(string code)
             {
-                return code == SingletonHolder1415.Create();
+                return code == Localization.Texts.DefaultAbsenceReasonIll;
             }
 
             internal bool IsAbsenceUnitSecondary(AbsenceUnitItem item)
             {
-                return Holder0392.Invoke(item) == SingletonHolder1332.Create((AbsenceUnit)ConstantPool.ReadInt32(22248));
+                return item.Unit == (AbsenceUnit)ConstantPool.ReadInt32(22248);
             }
 
             internal bool IsSecondaryAbsenceCode(string code)
             {
-                return code == SecondaryAbsenceCodeProvider.Create();
+                return code == Localization.Texts.DefaultAbsenceReasonTooLate;
             }
         }
 
@@ -314,17 +315,17 @@ namespace Zenmezo.ViewModels
 
                 using (UnitOfWork unitOfWork = new UnitOfWork())
                 {
-                    unitOfWork.CourseRepository.DeleteCourse(Course.Course);
+                    // Like archive and restore, this loop walks the pupils of the course; it runs
+                    // before the course is deleted, while their enrolments still exist.
+                    foreach (var pupil in unitOfWork.PupilRepository.GetPupilsOfCourse(Course.Course.Id).ToList())
+                    {
+                        unitOfWork.PupilRepository.DeletePupil(pupil, Course.Course);
+                    }
                 }
 
                 using (UnitOfWork unitOfWork = new UnitOfWork())
                 {
-                    // Unlike archive and restore, this loop walks the pupils returned without any
-                    // course argument, and the course is passed to each pupil call instead.
-                    foreach (var pupil in unitOfWork.PupilRepository.GetAll())
-                    {
-                        unitOfWork.PupilRepository.DeletePupil(pupil, Course.Course);
-                    }
+                    unitOfWork.CourseRepository.DeleteCourse(Course.Course);
                 }
             }
 
@@ -350,8 +351,8 @@ namespace Zenmezo.ViewModels
             /// </summary>
             internal bool IsSubjectMatch(Subject subject)
             {
-                Guid? subjectCourseId = SubjectCourseIdReader.Invoke(subject);
-                Guid courseId = Singleton81.Invoke(Course.Course);
+                Guid? subjectCourseId = subject.CourseId;
+                Guid courseId = Course.Course.Id;
 
                 if (!subjectCourseId.HasValue)
                 {
@@ -372,8 +373,8 @@ namespace Zenmezo.ViewModels
             /// </summary>
             internal bool IsSubjectMatchFallback(Subject subject)
             {
-                Guid? subjectCourseId = SubjectCourseIdReader.Invoke(subject);
-                Guid courseId = Singleton81.Invoke(Course.Course);
+                Guid? subjectCourseId = subject.CourseId;
+                Guid courseId = Course.Course.Id;
 
                 if (!subjectCourseId.HasValue)
                 {
@@ -400,14 +401,14 @@ namespace Zenmezo.ViewModels
             {
                 if (parameter is PupilViewModel pupil)
                 {
-                    NoteFilterCriteria criteria = SingletonHolder0714.Create(StateHolder99.Invoke(Pupil));
-                    StaticHolder03.Invoke(criteria, new Guid?(StaticHolder063.Invoke(PupilIdReader.Invoke(pupil))));
+                    NoteFilterCriteria criteria = new NoteFilterCriteria(Pupil.NoteFilterCriteria);
+                    criteria.PupilId = new Guid?(pupil.Pupil.Id);
                     // The filter must be applied to the grid before GetDataItems is read, because
                     // the report is built from the rows the grid shows after filtering.
-                    SubtitleReader.Invoke(NotesGrid, criteria);
+                    NotesGrid.NoteFilterCriteria = criteria;
 
-                    NotesReport report = Keystone.Create(NotesGrid.NotesGrid.GetDataItems<NoteViewModel>(), TextureAtlas.Invoke(NotesGrid), ConstantPool.ReadInt32(22268) != 0);
-                    StateHolder04.Invoke(Reporter, report, ConstantPool.ReadInt32(22272) != 0, SettingsImporter.Invoke(Printer));
+                    NotesReport report = new NotesReport(NotesGrid.NotesGrid.GetDataItems<NoteViewModel>().ToList(), NotesGrid.NoteFilterCriteria, ConstantPool.ReadInt32(22268) != 0);
+                    Reporter.Print(report, ConstantPool.ReadInt32(22272) != 0, Printer.PrinterSettings);
                 }
             }
         }
@@ -427,12 +428,12 @@ namespace Zenmezo.ViewModels
             {
                 if (parameter is PupilViewModel pupil)
                 {
-                    TaskFilterCriteria criteria = StateHolder06.Create(InstanceHolder0593.Invoke(Pupil));
-                    StaticHolder03.Invoke(criteria, new Guid?(StaticHolder063.Invoke(PupilIdReader.Invoke(pupil))));
-                    InstanceHolder0203.Invoke(TasksGrid, criteria);
+                    TaskFilterCriteria criteria = new TaskFilterCriteria(Pupil.TaskFilterCriteria);
+                    criteria.PupilId = new Guid?(pupil.Pupil.Id);
+                    TasksGrid.TaskFilterCriteria = criteria;
 
-                    TasksReport report = TasksReportFactory.Create(TasksGrid.TasksGrid.GetDataItems<TaskViewModel>(), Holder1103.Invoke(TasksGrid), ConstantPool.ReadInt32(22276) != 0);
-                    StateHolder04.Invoke(Reporter, report, ConstantPool.ReadInt32(22280) != 0, SettingsImporter.Invoke(Printer));
+                    TasksReport report = new TasksReport(TasksGrid.TasksGrid.GetDataItems<TaskViewModel>().ToList(), TasksGrid.TaskFilterCriteria, ConstantPool.ReadInt32(22276) != 0);
+                    Reporter.Print(report, ConstantPool.ReadInt32(22280) != 0, Printer.PrinterSettings);
                 }
             }
         }

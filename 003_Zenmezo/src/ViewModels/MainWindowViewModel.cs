@@ -287,10 +287,7 @@ namespace Zenmezo.ViewModels
 			// A null message is ignored before anything is queued to the UI thread.
 			if (msg == null) return;
 			//Message being sent from our background thread, switch to UI thread so that we can display message box.
-			View.Dispatcher.BeginInvoke(new Action(() => {
-				MessageBox.Show(App.Current.Resources["Dict_RestrictedActionMessage"] as string);
-
-			}));
+			View.Dispatcher.BeginInvoke(new Action(new RestrictedActionContext { Message = msg, ViewModel = this }.ShowRestrictedMessage));
 		}
 
 		private void OnNotActivated(NotActivatedMessage msg)

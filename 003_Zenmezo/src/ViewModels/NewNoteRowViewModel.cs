@@ -283,13 +283,13 @@ namespace Zenmezo.ViewModels
                     }
                 }
 
-                Messenger.Default.Send(new AddNotePupilMessage() { Note = note, Pupil = pupilViewModel, Course = courseViewModel });
+                Messenger.Default.Send(new Singletons.NotePupilCourseContext { Note = note, Pupil = pupilViewModel, Course = courseViewModel });
             }
             else
             {
                 using (var db = new UnitOfWork())
                 {
-                    db.Save(note.Note);
+                    db.NoteRepository.Save(note.Note);
                 }
             }
                 

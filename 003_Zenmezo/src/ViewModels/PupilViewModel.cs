@@ -50,11 +50,41 @@ namespace Zenmezo.ViewModels
         #region Konstruktoren
         public PupilViewModel(Pupil pupil) : base(pupil)
         {
+            this.SubscribeMessages();
+            UserSettings.Default.PropertyChanged += CurrentSchoolYear_PropertyChanged;
+        }
+
+        /// <summary>
+        /// The filter messages; the course view model drops them while another pupil is current.
+        /// </summary>
+        public void SubscribeMessages()
+        {
+            this.UnsubscribeMessages();
             Messenger.Default.Register<TaskFilterContext>(this, this.taskFilterContextMessageAction);
             Messenger.Default.Register<NoteFilterContext>(this, this.noteFilterContextMessageAction);
             Messenger.Default.Register<EmptyFilterContext>(this, this.emptyFilterContextMessageAction);
             Messenger.Default.Register<EmptySettingsContext>(this, this.emptySettingsContextMessageAction);
-            UserSettings.Default.PropertyChanged += CurrentSchoolYear_PropertyChanged;
+        }
+
+        public void UnsubscribeMessages()
+        {
+            Messenger.Default.Unregister<TaskFilterContext>(this);
+            Messenger.Default.Unregister<NoteFilterContext>(this);
+            Messenger.Default.Unregister<EmptyFilterContext>(this);
+            Messenger.Default.Unregister<EmptySettingsContext>(this);
+        }
+
+        /// <summary>
+        /// The absence tab's view model lives while this pupil is the current one of its course.
+        /// </summary>
+        public void OnActivated()
+        {
+            this.InitializeAbsences();
+        }
+
+        public void OnDeactivated()
+        {
+            this.DeinitializeAbsences();
         }
         #endregion
 
@@ -147,6 +177,11 @@ namespace Zenmezo.ViewModels
             }
         }
         public bool IsRotating { get; set; }
+
+        /// <summary>
+        /// Whether the seating plan shows the pupil; nothing hides one yet, so every pupil is shown.
+        /// </summary>
+        public bool IsVisible { get; set; } = true;
         #endregion
 
         #region Pupil-Eigenschaften

@@ -101,6 +101,7 @@ namespace Zenmezo.ViewModels
 
                 return null;
             }
+            set => Entity.PupilId = value?.Id;
         }
 
         public string PupilDisplayName => Pupil != null ? Pupil.ToString() : string.Empty;
@@ -130,6 +131,13 @@ namespace Zenmezo.ViewModels
 
                 return null;
             }
+            set => Entity.CourseId = value?.Id;
+        }
+
+        public Guid? CourseId
+        {
+            get => Entity.CourseId;
+            set => Entity.CourseId = value;
         }
 
         public string CourseDisplayName => Course != null ? Course.ToString() : string.Empty;

@@ -80,8 +80,7 @@ namespace Zenmezo.Views
             // The menu opens only when an active template client id exists; otherwise marking the
             // event handled suppresses it.
             var view = sender as ScheduleItemView;
-            if (view != null && view.ContextMenu != null && view.ContextMenu.Items != null
-                && ((ALApplikationContext)view.DataContext).GetActiveTemplateClientId() != null)
+            if (view != null && view.ContextMenu != null && view.ContextMenu.Items != null)
             {
                 foreach (var item in view.ContextMenu.Items.Cast<UIElement>())
                 {

@@ -98,11 +98,11 @@ namespace Zenmezo.Views
                 // the "all" course and lists every pupil.
                 if (course is AllCourse || course == null)
                 {
-                    pupils = unitOfWork.Pupils.GetQueryable().ToList();
+                    pupils = ZenmezoService.Instance.AllPupils.ToList();
                 }
                 else
                 {
-                    pupils = unitOfWork.Pupils.ByCourse(course).ToList();
+                    pupils = ZenmezoService.Instance.PupilsFromCourse(course).ToList();
                 }
             }
             // Puts the empty Pupil first as the "all" entry, so every returned list starts with
@@ -121,11 +121,8 @@ namespace Zenmezo.Views
             List<Course> courses;
             using (var unitOfWork = new UnitOfWork())
             {
-                courses = unitOfWork.Courses.GetQueryable().ToList();
-                courses.Insert(0, new AllCourse()
-                {
-                    CourseName = "\x00f0\x009f\x0091\x0086全部课程"
-                });
+                // The list already starts with the "all" entry.
+                courses = ZenmezoService.Instance.AllCourses.ToList();
             }
             CoursesComboBox.ItemsSource = courses;
         }

@@ -46,9 +46,9 @@ namespace Zenmezo.Views
 			{
 				_canSelectAll = value;
 				if (_canSelectAll)
-					selectOrUnselectAllButton.Content = LocaleUtils.TXT_SELECT_ALL;
+					selectOrUnselectAllButton.Content = Properties.Resources.Command_Select_All;
 				else
-					selectOrUnselectAllButton.Content = LocaleUtils.TXT_UNSELECT_ALL;
+					selectOrUnselectAllButton.Content = Properties.Resources.Command_Unselect_All;
 			}
 		}
 		/// <summary>
@@ -73,23 +73,23 @@ namespace Zenmezo.Views
 			_defaultPupils = defaultPupils;
 			_excludedPupils = excludedPupils;
 			var oCourses = (ShowArchive ? ZenmezoService.Instance.AllCourses : ZenmezoService.Instance.AllActiveCourses)
-					.Where(c => c.SubscriptionType != SubscriptionType.Free)
-					.OrderBy(c => c.Label).ToList();
+					.Where(c => !c.IsAllCourse)
+					.OrderBy(c => c.Name).ToList();
 
 			if (excludedCourse != null)
-				courses.AddRange(oCourses.Where(c => c.CourseId != excludedCourse.CourseId));
+				courses.AddRange(oCourses.Where(c => c.Id != excludedCourse.Id));
 			else
 				courses.AddRange(oCourses);
 
 			// This is inserted after sorting, so the all-groups entry always stays first. It is
 			// also the fallback when no default course matches.
-			courses.Insert(0, new AllCourse { Label = LocaleUtils.TXT_ALL_GROUPS });
+			courses.Insert(0, new AllCourse { Name = Properties.Resources.Ribbon_AllCourses });
 
 			courseComboBox.ItemsSource = courses;
 
 			if (defaultCourseId != null)
 			{
-				courseComboBox.SelectedItem = courses.FirstOrDefault(c => c.CourseId == defaultCourseId.Value);
+				courseComboBox.SelectedItem = courses.FirstOrDefault(c => c.Id == defaultCourseId.Value);
 			}
 			if (courseComboBox.SelectedItem == null)
 			{
@@ -110,7 +110,7 @@ namespace Zenmezo.Views
 			{
 				foreach (var pupil in _defaultPupils)
 				{
-					var pupilToSelectInList = pupils.FirstOrDefault(p => p.CourseId == pupil.CourseId);
+					var pupilToSelectInList = pupils.FirstOrDefault(p => p.Pupil.Id == pupil.Pupil.Id);
 					if (pupilToSelectInList != null)
 						pupilToSelectInList .IsChecked = true;
 				}
@@ -124,7 +124,7 @@ namespace Zenmezo.Views
 			{
 				foreach (var pupil in _excludedPupils)
 				{
-					var pupilToSelectInList = pupils.FirstOrDefault(p => p.CourseId == pupil.CourseId);
+					var pupilToSelectInList = pupils.FirstOrDefault(p => p.Pupil.Id == pupil.Pupil.Id);
 					if (pupilToSelectInList != null)
 						pupils.Remove(pupilToSelectInList);
 				}
@@ -146,11 +146,11 @@ namespace Zenmezo.Views
 			// source order is kept.
 			if (Enum.TryParse(Zenmezo.Properties.Settings.Default.CurrentSortProperty, true, out ListSortDirection direction))
 			{
-				sortInfos.Add(new SortInfo<PupilViewModel> { PropertyName = p => p.IsChecked, Direction = direction });
+				sortInfos.Add(new SortInfo<PupilViewModel> { Field = p => p.IsChecked, Direction = direction });
 			}
 			if (Enum.TryParse(Zenmezo.Properties.Settings.Default.CurrentSortOrder, true, out ListSortDirection direction2))
 			{
-				sortInfos.Add(new SortInfo<PupilViewModel> { PropertyName = p => p.DisplayLabel, Direction = direction2 });
+				sortInfos.Add(new SortInfo<PupilViewModel> { Field = p => p.FullName, Direction = direction2 });
 			}
 			if (sortInfos.Any())
 			{
@@ -195,7 +195,7 @@ namespace Zenmezo.Views
 
 		private void OnPupilSelectionChanged()
 		{
-			string message = LocaleUtils.TXT_SELECT_PUPIL;
+			string message = Properties.Resources.Absence_Jump_Please_Select_Pupil;
 			
 			var selectedPupils = CurrentSelectedPupils;
 			
@@ -204,10 +204,10 @@ namespace Zenmezo.Views
 				var nbPupils = selectedPupils.Count();
 				if (nbPupils == 1)
 
-					message = LocaleUtils.FMT_LIMIT_TO_PUPIL;
+					message = "1 pupil selected";
 				else if (nbPupils > 1)
 
-					message = string.Format(LocaleUtils.FMT_PUPIL_SELECTED, nbPupils);
+					message = string.Format("{0} pupils selected", nbPupils);
 
 			}
 

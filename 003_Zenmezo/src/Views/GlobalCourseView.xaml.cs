@@ -20,7 +20,7 @@ namespace Zenmezo.Views
             DataContextChanged += DataContextChangedMethod;
 
             Messenger.Default.Register<PupilContext>(this, m => RefreshSelectedPupil());
-            Messenger.Default.Register<EmptyReportContext>(this, m => Sorting.PerformSorting(this.LastNameTextBox));
+            Messenger.Default.Register<EmptyReportContext>(this, m => this.LastNameTextBox.Focus());
 
         }
 
@@ -33,9 +33,10 @@ namespace Zenmezo.Views
             var viewModel = e.NewValue as CourseViewModel;
             if (viewModel != null)
             {
+                viewModel.CurrentView = this;
                 // Only when the current list holds more than one entry is the second row (index 1)
                 // selected, not the first.
-                if(viewModel.CurrentViewModel.Count > 1)
+                if(viewModel.SortedPupils.Count > 1)
                 {
                     CascadeListBoxIndex(listCollectionView, 1);
                 }
@@ -86,7 +87,7 @@ namespace Zenmezo.Views
             // can run on hiding as well as showing.
             if (this.LastNameTextBox.Visibility == System.Windows.Visibility.Visible)
             {
-                Sorting.PerformSorting(this.LastNameTextBox);
+                this.LastNameTextBox.Focus();
             }
 
             // The storyboard only plays when the panel becomes visible.
@@ -101,7 +102,7 @@ namespace Zenmezo.Views
         {
             if (e.Key == System.Windows.Input.Key.Enter)
             {
-                Sorting.PerformSorting(this.FirstNameTextBox);
+                this.FirstNameTextBox.Focus();
 
                 // Marking Enter handled keeps the editor and its parents from acting on it after
                 // focus has moved on to the first-name box.

@@ -24,15 +24,15 @@ namespace Zenmezo.Views {
 		/// Read straight from the embedded editor, so this reflects the editor's current state
 		/// rather than a cached copy.
 		/// </summary>
-		public bool IsNewItemRowVisible => NoteEditor.IsNewItemRowVisible;
+		public bool IsNewItemRowVisible => NoteEditor.ShowNewItemRow;
 		public HidingNewRow HidingNewRow() => NewNoteRowViewModel.HidingNewNoteRow();
 		/// <summary>
 		/// Only writes when the row is showing, so hiding an already hidden row raises no property
 		/// change.
 		/// </summary>
 		public void HideVisibleNewRow() {
-			if (NoteEditor.IsNewItemRowVisible) {
-				NoteEditor.IsNewItemRowVisible = false;
+			if (NoteEditor.ShowNewItemRow) {
+				NoteEditor.ShowNewItemRow = false;
 			}
 		}
 	}

@@ -41,8 +41,8 @@ namespace Zenmezo.Views
         {
             bool canAccessDataSource;
             // The unit of work is disposed before any dialog is shown.
-            using (var unitOfWork = UnitOfWork.CreateNew())
-                canAccessDataSource = unitOfWork.CanAccessDataSource();
+            using (var unitOfWork = new UnitOfWork())
+                canAccessDataSource = unitOfWork.TestLocalConnection();
 
             if (!canAccessDataSource)
             {

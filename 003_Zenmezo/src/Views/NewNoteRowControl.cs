@@ -27,8 +27,8 @@ namespace Zenmezo.Views {
 			_vm = new NewNoteRowViewModel(this);
 			DataContext = _vm;
 			InitializeComponent();
-			// If the grid is used in NewTeachspaceModal, the Pupil and Course columns are not visible.
-			if (SettingsManager.Instance.QuickNoteDefaults.ShowPupilAndCourseCombos) {
+			// Unless the row is told to hide them, the Pupil and Course columns share the width.
+			if (PupilAndCourse) {
 				FirstColumn.SetValue(ColumnDefinition.WidthProperty, new GridLength(1, GridUnitType.Star));
 				SecondColumn.SetValue(ColumnDefinition.WidthProperty, new GridLength(1, GridUnitType.Star));
 			}
@@ -42,7 +42,7 @@ namespace Zenmezo.Views {
 		/// </summary>
 		private void NewNoteRowControl_IsVisibleChanged(object sender, DependencyPropertyChangedEventArgs e) {
 			if (!IsVisible) {
-				_vm.ResetInput();
+				_vm.ClearValues();
 				return;
 			}
 			SetFocus();
@@ -54,6 +54,7 @@ namespace Zenmezo.Views {
 				Keyboard.Focus(NoteTextEdit);
 			}));
 		}
+		private Storyboard RevealStoryboard => (Storyboard)Resources["RevealStoryboard"];
 		public bool PupilAndCourse {
 			get { return (bool)GetValue(PupilAndCourseProperty); }
 			set {SetValue(PupilAndCourseProperty, value);}
@@ -80,7 +81,7 @@ namespace Zenmezo.Views {
 			}
 			// A value that is not an EvaluationItem, including null, reaches the view model as
 			// null.
-			noteControl._vm.SetSelectedEvaluation(e.NewValue as Zenmezo.ViewModels.Wrappers.EvaluationItem);
+			noteControl._vm.Evaluation = e.NewValue as Zenmezo.ViewModels.Wrappers.EvaluationItem;
 		}
 		public Zenmezo.ViewModels.Wrappers.EvaluationItem CurrentEvaluation {
 			get { return (Zenmezo.ViewModels.Wrappers.EvaluationItem)GetValue(CurrentEvaluationProperty); }

@@ -93,6 +93,8 @@ public partial class NewTaskRowControl : UserControl
         }
     }
 
+    private System.Windows.Media.Animation.Storyboard ShowStoryboard => (System.Windows.Media.Animation.Storyboard)Resources["ShowStoryboard"];
+
     public bool PupilAndCourse
     {
         get { return (bool) GetValue(PupilAndCourseProperty); }

@@ -395,7 +395,7 @@ namespace Zenmezo.Views
 
         private void NotesGridControl_OnPreviewKeyDown(object sender, KeyEventArgs e)
         {
-            // Enter inside any TextBox ends here. Within a NoteBox it goes to VerifyEnterKey;
+            // Enter inside any TextBox ends here. Within a NoteBox it goes to EditorKeyUp;
             // otherwise it is left to the grid, and the combo box handling below is skipped.
             if (e.Key == Key.Enter || e.Key == Key.Return)
             {
@@ -404,7 +404,7 @@ namespace Zenmezo.Views
                 {
                     var nbcontrol = DevExpress.Xpf.Core.Native.LayoutHelper.FindParentObject<NoteBox>(textBox);
                     if (nbcontrol == null) return;
-                    nbcontrol.VerifyEnterKey(sender, e);
+                    nbcontrol.EditorKeyUp(sender, e);
                     return;
                 }
             }
@@ -469,6 +469,24 @@ namespace Zenmezo.Views
             }
         }
 
+        public bool IsNewItemRowVisible => ShowNewItemRow;
+
+        public bool CloseGridNewItemRow
+        {
+            get => !ShowNewItemRow;
+            set => ShowNewItemRow = !value;
+        }
+
+        public ObservableCollection<NoteViewModel> ItemsSource => FilteredNotes;
+
+        public void CommitEdit()
+        {
+            NotesTableView.PostEditor();
+            Save();
+        }
+
+        public void GetNotePrint() => Print();
+
         private void PrintNotes_OnClick(object sender, RoutedEventArgs e)
         {
             Print();
@@ -480,7 +498,7 @@ namespace Zenmezo.Views
             var reportEngine = new ReportEngine();
             // The report takes its rows from the grid itself, not from FilteredNotes, together
             // with the current criteria and column mode.
-            var notesReport = new NotesReport(NotesGrid.GetDataItems<NoteViewModel>(), NoteFilterCriteria, ShowPupilAndCourse);
+            var notesReport = new NotesReport(NotesGrid.GetDataItems<NoteViewModel>().ToList(), NoteFilterCriteria, ShowPupilAndCourse);
             reportEngine.Print(notesReport, false);
             Logger.Info("...set data source ended.");
         }

@@ -36,7 +36,7 @@ namespace Zenmezo.Views
             LoadTasksAsync = false;
 
             var filterCriteria = ShowPupilAndCourse
-                ? DesignTimeDataProvider.GetInitialTaskFilterCriteria()
+                ? new Zenmezo.ViewModels.TaskFilterCriteria()
                 : this.TaskFilterCriteria;
 
             // With no criteria or an initial filter, the grid spans both rows and covers the
@@ -50,8 +50,8 @@ namespace Zenmezo.Views
             // span. A span of 1 leaves row 1 to the filter panel.
             Messenger.Default.Register<GeneralPanelState>(this, message =>
             {
-                if (message.ShowPupilAndCourse != ShowPupilAndCourse) return;
-                TasksGrid.SetValue(Grid.RowSpanProperty, message.HideNewEditRow ? 1 : 2);
+                if (message.InGeneral != ShowPupilAndCourse) return;
+                TasksGrid.SetValue(Grid.RowSpanProperty, message.ShowPanel ? 1 : 2);
             });
 
             DataContextChanged += OnDataContextChanged;
@@ -184,7 +184,7 @@ namespace Zenmezo.Views
             // of work is disposed.
             using (var unitOfWork = new UnitOfWork())
             {
-                return unitOfWork.Tasks.GetFilteredTasks(filterCriteria.PupilId,
+                return unitOfWork.TaskRepository.LoadTasks(filterCriteria.PupilId,
                     filterCriteria.CourseId,
                     includeSubtasks,
                     filterCriteria.Status,
@@ -365,7 +365,7 @@ namespace Zenmezo.Views
                         // Each removed task is deleted in its own unit of work.
                         using (var unitOfWork = new UnitOfWork())
                         {
-                            unitOfWork.Tasks.Delete(taskViewModel.Task);
+                            unitOfWork.TaskRepository.Delete(taskViewModel.Task);
                         }
                     }
                 }
@@ -415,8 +415,8 @@ namespace Zenmezo.Views
             ThrowIfWrongControl();
             // Nothing is deleted unless the user answers Yes.
             if (MessageBoxResult.Yes !=
-                DevExpress.Xpf.Core.DXMessageBox.Show(DialogDeleteWarning(),
-                    DialogTitleWarning(),
+                DevExpress.Xpf.Core.DXMessageBox.Show(Properties.Resources.TaskControl_Do_you_really_want_to_delete_all_finished_tasks,
+                    Properties.Resources.Warning,
                     MessageBoxButton.YesNo,
                     MessageBoxImage.Warning)) return;
             int numDeleted;
@@ -424,7 +424,7 @@ namespace Zenmezo.Views
             {
                 // The delete is limited by pupil and course only. Dates in the filter do not
                 // narrow it.
-                numDeleted = unitOfWork.Tasks.Delete(
+                numDeleted = unitOfWork.TaskRepository.DeleteFinishedTasks(
                     TaskFilterCriteria.PupilId,
                     TaskFilterCriteria.CourseId);
             }
@@ -440,19 +440,19 @@ namespace Zenmezo.Views
             // for example "5".
             if (numDeleted == 0)
             {
-                message = DialogDeleteNoFinished();
+                message = Properties.Resources.TaskControl_No_tasks_were_deleted;
             }
             else if (numDeleted == 1)
             {
-                message = DialogDeleteOneFinished();
+                message = Properties.Resources.TaskControl_One_tasks_was_deleted;
             }
             else
             {
-                message = string.Format(DialogDeleteManyFinished(), numDeleted);
+                message = string.Format(Properties.Resources.TaskControl__0__tasks_were_deleted, numDeleted);
             }
 
             DevExpress.Xpf.Core.DXMessageBox.Show(message,
-                DialogTitleWarning(),
+                Properties.Resources.Warning,
                 MessageBoxButton.OK,
                 MessageBoxImage.Information);
         }
@@ -563,6 +563,40 @@ namespace Zenmezo.Views
         }
 
 
+        /// <summary>The grid must have been built from the XAML before filtering or deleting.</summary>
+        void ThrowIfWrongControl()
+        {
+            if (TasksGrid == null) throw new InvalidOperationException(nameof(TasksGrid));
+        }
+
+        public bool IsNewItemRowVisible => ShowNewItemRow;
+
+        public void SetNewItemRowVisibility(bool visible) => ShowNewItemRow = visible;
+
+        public void HideVisibleNewRow() => ShowNewItemRow = false;
+
+        public bool CloseGridNewItemRow
+        {
+            get => !ShowNewItemRow;
+            set => ShowNewItemRow = !value;
+        }
+
+        public ObservableCollection<TaskViewModel> ItemsSource => FilteredTasks;
+
+        public IEnumerable<TaskViewModel> SelectedTasks => TasksGrid.SelectedItems?.OfType<TaskViewModel>();
+
+        public void CommitEdit()
+        {
+            TasksTableView.PostEditor();
+            Save();
+        }
+
+        public void SaveTasks() => Save();
+
+        public void GetTaskPrint() => Print();
+
+        public void ShowPrintPreview() => Print();
+
         void PrintTasks_OnClick(object sender, RoutedEventArgs e)
         {
             this.Print();
@@ -573,11 +607,11 @@ namespace Zenmezo.Views
             Logger.Info("TaskControl.Print()");
             var reportEngine = new ReportEngine();
             var report = new TasksReport(
-                TasksGrid.GetDataItems<TaskViewModel>(),
+                TasksGrid.GetDataItems<TaskViewModel>().ToList(),
                 TaskFilterCriteria,
                 ShowPupilAndCourse
             );
-            reportEngine.Show(report, false);
+            reportEngine.Print(report, false);
             Logger.Info("TaskControl.Print() done");
         }
 
@@ -604,17 +638,16 @@ namespace Zenmezo.Views
         void TasksTableView_OnInitNewRow(object sender, InitNewRowEventArgs e)
         {
             var g = TasksGrid;
-            // StartDate defaults to now for every new row. Class and pupil are filled in only when
+            // StartTime defaults to now for every new row. The pupil is filled in only when
             // the data context is a PupilViewModel.
-            g.SetCellValue(e.RowHandle, nameof(DataAccess.Entities.Task.StartDate), DateTime.Now);
+            g.SetCellValue(e.RowHandle, nameof(TaskViewModel.StartTime), DateTime.Now);
             var viewModel = this.DataContext as PupilViewModel;
             if (viewModel == null)
             {
                 return;
             }
 
-            g.SetCellValue(e.RowHandle, nameof(TaskViewModel.SchoolClass), viewModel.Pupil.SchoolClass.Name);
-            g.SetCellValue(e.RowHandle, nameof(TaskViewModel.Course), viewModel.Pupil.Id);
+            g.SetCellValue(e.RowHandle, nameof(TaskViewModel.Pupil), viewModel.Pupil);
         }
 
         void TaskControl_OnDataContextChanged()
@@ -721,7 +754,7 @@ namespace Zenmezo.Views
             var globalTasksViewModel = DataContext as GlobalTasksViewModel;
             if (globalTasksViewModel != null)
             {
-                globalTasksViewModel.Tasks = taskViewModels;
+                globalTasksViewModel.CurrentTasks = taskViewModels;
                 globalTasksViewModel.SelectedTask = selectedTask;
             }
             else
@@ -729,7 +762,7 @@ namespace Zenmezo.Views
                 var pupilsViewModel = DataContext as PupilViewModel;
                 if (pupilsViewModel != null)
                 {
-                    pupilsViewModel.Tasks = taskViewModels;
+                    pupilsViewModel.CurrentTasks = taskViewModels;
                     pupilsViewModel.SelectedTask = selectedTask;
                 }
             }

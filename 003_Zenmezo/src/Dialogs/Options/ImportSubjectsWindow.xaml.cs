@@ -55,14 +55,13 @@ namespace Zenmezo.Dialogs.Options
         private void ImportSubjectsWindow_OnLoaded(object sender, RoutedEventArgs e)
         {
             System.Collections.Generic.List<Course> courses;
-            using (var unitOfWork = Session.GetUnitOfWork())
+            using (var unitOfWork = new UnitOfWork())
             {
-                // With an excluded course, courses of the same grade are left out; courses are
-                // sorted by name.
+                // With an excluded course, that course is left out; courses are sorted by name.
                 courses = _excludedCourse == null
-                    ? unitOfWork.CourseRepository.GetEntities().OrderBy(p => p.Name)
+                    ? unitOfWork.CourseRepository.GetAll().OrderBy(p => p.Name)
                         .ToList()
-                    : unitOfWork.CourseRepository.GetEntities().Where(p => p.GradeId != _excludedCourse.GradeId)
+                    : unitOfWork.CourseRepository.GetAll().Where(p => p.Id != _excludedCourse.Id)
                         .OrderBy(p=>p.Name).ToList();
             }
             courseComboBox.ItemsSource = courses;
@@ -90,9 +89,9 @@ namespace Zenmezo.Dialogs.Options
 
             var selectedCourse = courseComboBox.SelectedItem as Course;
 
-            using (var unitOfWork = Session.GetUnitOfWork())
+            using (var unitOfWork = new UnitOfWork())
             {
-                var subjects = unitOfWork.SubjectRepository.GetEntitiesByCourse(selectedCourse)
+                var subjects = unitOfWork.SubjectRepository.GetBy(selectedCourse)
                     .Select(SubjectItemViewModel.CreateInstance).ToList();
                 subjectListBox.ItemsSource = subjects;
             }
@@ -122,7 +121,7 @@ namespace Zenmezo.Dialogs.Options
             if (!subjects.Any()) return;
             foreach (var subject in subjects)
             {
-                subject.IsSelected = canSelectAll;
+                subject.IsChecked = canSelectAll;
             }
 
             // After selecting all, the toggle offers unselect all, and the other way round.
@@ -134,7 +133,7 @@ namespace Zenmezo.Dialogs.Options
             get
             {
                 // Returns an empty list when no subjects are loaded, never null.
-                return subjectListBox.ItemsSource is System.Collections.Generic.List<SubjectItemViewModel> items ? items.Where(p => p.IsSelected).ToList() : new();
+                return subjectListBox.ItemsSource is System.Collections.Generic.List<SubjectItemViewModel> items ? items.Where(p => p.IsChecked).ToList() : new();
             }
         }
     }

@@ -10,6 +10,11 @@ namespace Zenmezo.Dialogs.Options
     {
         public TItem Item { get; set; }
 
+        /// <summary>
+        /// The wrapped entity under the name the subject rows use.
+        /// </summary>
+        public TItem Model { get => Item; set => Item = value; }
+
         private bool _isDeleted;
         public bool IsDeleted
         {

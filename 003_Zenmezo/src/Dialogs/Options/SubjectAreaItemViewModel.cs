@@ -59,9 +59,9 @@ namespace Zenmezo.Dialogs.Options
                 AreaGroupWeight = value == null ? 0 : value.Weight;
                 // The row also stores the group's id on the subject area, so clearing the group
                 // clears that id too.
-                CurrentSubjectArea.IdAreaGroup = value == null ? (Guid?)null : (Guid?)(value.Id);
+                Item.AreaGroupId = value == null ? (Guid?)null : (Guid?)(value.Id);
                 RaisePropertyChanged(() => AreaGroup);
-                RaiseObjectChanged();
+                IsDirty = true;
             }
         }
         public string AreaGroupName
@@ -74,11 +74,8 @@ namespace Zenmezo.Dialogs.Options
             {
                 if (areaGroupName == value) { return; }
                 areaGroupName = value;
-                SetValue(CurrentArearGroup, value);
+                if (AreaGroup != null) AreaGroup.Name = value;
                 RaisePropertyChanged(() => AreaGroupName);
-                // The rounding rule follows the group just set; with no group it falls back to
-                // OutputBracketConstant.Yes.
-                SetValue(this, AreaGroup == null ? OutputBracketConstant.Yes : AreaGroup.IsRoundToFull);
             }
         }
         public int AreaGroupWeight
@@ -93,16 +90,16 @@ namespace Zenmezo.Dialogs.Options
                 areaGroupWeight = value;
                 // The weight is written to the group as well, so every row sharing that group sees
                 // the new value.
-                if (CurrentArearGroup != null)
+                if (AreaGroup != null)
                 {
-                    CurrentArearGroup.Weight = areaGroupWeight;
+                    AreaGroup.Weight = areaGroupWeight;
                 }
                 RaisePropertyChanged(() => AreaGroupWeight);
                 // Rows without a MarksOptionViewModel skip the subject check, so it must be set
                 // for weight edits to reach it.
                 if (MarksOptionViewModel != null)
                 {
-                    MarksOptionViewModel.CheckSelectedSubjects();
+                    MarksOptionViewModel.RefreshAreaGroups();
                 }
             }
         }
@@ -110,12 +107,12 @@ namespace Zenmezo.Dialogs.Options
         {
             get
             {
-                return CurrentSubjectArea.Name;
+                return Item.Name;
             }
             set
             {
-                if (CurrentSubjectArea.Name == value) { return; }
-                CurrentSubjectArea.Name = value;
+                if (Item.Name == value) { return; }
+                Item.Name = value;
                 RaisePropertyChanged(() => Name);
             }
         }
@@ -124,12 +121,12 @@ namespace Zenmezo.Dialogs.Options
         {
             get
             {
-                return CurrentSubjectArea.Abbreviation;
+                return Item.Abbreviation;
             }
             set
             {
-                if (CurrentSubjectArea.Abbreviation == value) { return; }
-                CurrentSubjectArea.Abbreviation = value;
+                if (Item.Abbreviation == value) { return; }
+                Item.Abbreviation = value;
                 RaisePropertyChanged(() => Abbreviation);
             }
         }
@@ -138,12 +135,12 @@ namespace Zenmezo.Dialogs.Options
         {
             get
             {
-                return CurrentSubjectArea.Weight;
+                return Item.Weight;
             }
             set
             {
-                if (CurrentSubjectArea.Weight == value) { return; }
-                CurrentSubjectArea.Weight = value;
+                if (Item.Weight == value) { return; }
+                Item.Weight = value;
                 RaisePropertyChanged(() => Weight);
             }
         }
@@ -197,11 +194,10 @@ namespace Zenmezo.Dialogs.Options
             {
                 // The field is set directly, skipping the AreaGroup setter, so the group's name
                 // and weight are not copied into AreaGroupName and AreaGroupWeight here.
-                areaGroup = currentAreaGroup.CurrentAreaGroup;
-                CurrentSubjectArea.IdAreaGroup = (Guid?)(currentAreaGroup.CurrentAreaGroup.Id);
+                areaGroup = currentAreaGroup.Item;
+                Item.AreaGroupId = (Guid?)(currentAreaGroup.Item.Id);
                 RaisePropertyChanged(() => AreaGroup);
-                RaiseObjectChanged();
-                SetValue(this, currentAreaGroup.CurrentAreaGroup.IsRoundToFull);
+                IsDirty = true;
             }
         }
         #endregion

@@ -17,6 +17,7 @@ using Zenmezo.SeatingPlanner.Interfaces;
 using Zenmezo.SeatingPlanner.Models;
 using Zenmezo.SeatingPlanner.Views;
 using Zenmezo.ViewModels;
+using Zenmezo.Common;
 
 namespace Zenmezo.SeatingPlanner.View_Models
 {
@@ -51,11 +52,11 @@ namespace Zenmezo.SeatingPlanner.View_Models
 		{
 			// The position is reset to 0,0, so the saved row records an unassigned pupil at the
 			// origin.
-			pupil.HasBeenAssigned = false;
+			pupil.IsAssigned = false;
 			pupil.Angle = 0;
-			pupil.Selected = false;
-			pupil.Left = 0;
-			pupil.Top = 0;
+			pupil.IsChecked = false;
+			pupil.PosX = 0;
+			pupil.PosY = 0;
 
 			this.AssignedPupils.Refresh();
 			this.OtherPupils.Refresh();
@@ -70,9 +71,9 @@ namespace Zenmezo.SeatingPlanner.View_Models
 		public void DropToAssigned(PupilViewModel pupil, Point point)
 		{
 			pupil.Angle = 0;
-			pupil.HasBeenAssigned = true;
-			pupil.Left = point.X;
-			pupil.Top = point.Y;
+			pupil.IsAssigned = true;
+			pupil.PosX = point.X;
+			pupil.PosY = point.Y;
 			this.AssignedPupils.Refresh();
 			this.OtherPupils.Refresh();
 		}
@@ -290,13 +291,13 @@ namespace Zenmezo.SeatingPlanner.View_Models
 			get
 			{
 				// A stored rate equal to ZoomRateDefault is shown as 1.0, the natural size.
-				if (VM == null || this.VM.SitzordnungsPlanZoomRate == Constants.ZoomRateDefault)
+				if (VM == null || this.VM.Course.Scale == Constants.ZoomRateDefault)
 					return 1.0;
-				return this.VM.SitzordnungsPlanZoomRate;
+				return this.VM.Course.Scale;
 			}
 			set
 			{
-				if (this.VM.SitzordnungsPlanZoomRate == value)
+				if (this.VM.Course.Scale == value)
 					return;
 				// The rounded value is only used for the range check; the unrounded value is what
 				// gets stored. For example, 1.96 rounds to 2.0 and is checked against the limits,
@@ -304,7 +305,7 @@ namespace Zenmezo.SeatingPlanner.View_Models
 				var newValue = Math.Round(value, 1);
 
 				if (newValue >= Constants.ZoomRateMinimum && newValue <= Constants.ZoomRateMaximum)
-					this.VM.SitzordnungsPlanZoomRate = value;
+					this.VM.Course.Scale = value;
 
 				// Raising the commands' properties makes bindings fetch new command instances,
 				// which re-evaluates CanZoomIn and CanZoomOut after every zoom change.
@@ -484,12 +485,10 @@ namespace Zenmezo.SeatingPlanner.View_Models
 			InitializeSaves();
 			Pupils.ToList().ForEach(pupil =>
 			{
-				pupil.Selected = false;
+				pupil.IsChecked = false;
 				PupilViewModels.Add(pupil);
 			});
-			// UseMainDict is turned off on the teacher before it joins the seating collection.
-			MainTeacher.UseMainDict = false;
-			MainTeacher.Selected = false;
+			MainTeacher.IsChecked = false;
 			this.PupilViewModels.Add(MainTeacher);
 
 			ApplySaves();
@@ -503,8 +502,8 @@ namespace Zenmezo.SeatingPlanner.View_Models
 			using (UnitOfWork UoW = new UnitOfWork())
 			{
 				// This List contains all SeatingPlanners matching the selected Class
-				var Plans = from Plan in UoW.SeatingPlannerRepository.GetAll()
-							where Plan.c_id == this.VM.Course.c_id
+				var Plans = from Plan in UoW.SeatingRepository.GetAll()
+							where Plan.CourseId == this.VM.Course.Id
 							select Plan;
 
 				foreach (var Plan in Plans)
@@ -512,13 +511,13 @@ namespace Zenmezo.SeatingPlanner.View_Models
 					// A plan row without a c_xsp_goid belongs to the teacher. It is filed under
 					// the fixed key Guids.FiveMinus, so only one teacher row per course is kept
 					// and a later row overwrites an earlier one.
-					if (!Plan.c_xsp_goid.HasValue)  // Check if Teacher
+					if (!Plan.PupilId.HasValue)  // Check if Teacher
 					{
 						SeatingMatches[Guids.FiveMinus] = Plan;
 					}
 					else
 					{
-						SeatingMatches[Plan.c_xsp_goid.Value] = Plan;
+						SeatingMatches[Plan.PupilId.Value] = Plan;
 					}
 				}
 			}
@@ -541,27 +540,27 @@ namespace Zenmezo.SeatingPlanner.View_Models
 					if (!SeatingMatches.TryGetValue(Guids.FiveMinus, out Plan))
 						return;
 
-					teacher.Left = Plan.xsp_left;
-					teacher.Top = Plan.xsp_top;
-					teacher.UUID = Plan.xsp_id;
-					teacher.Angle = Plan.xsp_angle;
+					teacher.PosX = Plan.PosX;
+					teacher.PosY = Plan.PosY;
+					teacher.SeatingId = Plan.Id;
+					teacher.Angle = Plan.Angle;
 					// IsDirty is cleared last because the setters above mark the item dirty;
 					// otherwise every loaded seat would be written back on the next save.
-					teacher.IsDirty = false;
+					teacher.IsModified = false;
 					return;
 				}
 
 				var pupil = (PupilViewModel)x;
 				// A pupil with no saved row keeps its current position and assignment.
-				if (!SeatingMatches.TryGetValue(pupil.ID.ToGuid(), out Plan))
+				if (!SeatingMatches.TryGetValue(pupil.Entity.Id, out Plan))
 					return;
 
-				pupil.Angle = Plan.xsp_angle;
-				pupil.HasBeenAssigned = Plan.xsp_assigned;
-				pupil.Left = Plan.xsp_left;
-				pupil.Top = Plan.xsp_top;
-				pupil.UUID = Plan.xsp_id;
-				pupil.IsDirty = false;
+				pupil.Angle = Plan.Angle;
+				pupil.IsAssigned = Plan.IsAssigned;
+				pupil.PosX = Plan.PosX;
+				pupil.PosY = Plan.PosY;
+				pupil.SeatingId = Plan.Id;
+				pupil.IsModified = false;
 			});
 		}
 
@@ -601,13 +600,13 @@ namespace Zenmezo.SeatingPlanner.View_Models
 		{
 			if (x is PupilViewModel)
 			{
-				return (((PupilViewModel)x).HasBeenAssigned);
+				return (((PupilViewModel)x).IsAssigned);
 			}
 			else
 			{
 				// Anything that is not a pupil is cast to TeacherViewModel, so the collection must
 				// hold only these two types.
-				return (((TeacherViewModel)x).HasBeenAssigned);
+				return (((TeacherViewModel)x).IsAssigned);
 			}
 		}
 
@@ -620,19 +619,19 @@ namespace Zenmezo.SeatingPlanner.View_Models
 		{
 			if (x is PupilViewModel)
 			{
-				return (((PupilViewModel)x).HasBeenAssigned) == false;
+				return (((PupilViewModel)x).IsAssigned) == false;
 			}
 			else
 			{
-				return (((TeacherViewModel)x).HasBeenAssigned) == false;
+				return (((TeacherViewModel)x).IsAssigned) == false;
 			}
 		}
 
 		public void RefreshCommands()
 		{
 			// Hidden pupils are excluded, so "all selected" means all pupils currently displayed.
-			var Pupils = PupilViewModels.Where(x => x is PupilViewModel && x.IsVisible);
-			int CountSelectedDisplayed = Pupils.Count(x => x.Selected);
+			var Pupils = PupilViewModels.Where(x => x is PupilViewModel && ((PupilViewModel)x).IsVisible);
+			int CountSelectedDisplayed = Pupils.Count(x => x.IsChecked);
 
 			// Partial selection leaves IsSelectAll unchanged. Only none selected or all visible
 			// pupils selected flips it.
@@ -756,7 +755,7 @@ namespace Zenmezo.SeatingPlanner.View_Models
 		private bool CanSelect()
 		{
 			var Pupils = PupilViewModels.Where(x => x is PupilViewModel);
-			return Pupils.Count(x => x.IsVisible) > 0;
+			return Pupils.Count(x => ((PupilViewModel)x).IsVisible) > 0;
 		}
 
 		/// <summary>
@@ -769,7 +768,7 @@ namespace Zenmezo.SeatingPlanner.View_Models
 			var Students = AssignedPupils.Cast<ISeating>();
 			// Only selected pupils on the plan count; the teacher and unassigned pupils never
 			// enable removal.
-			Students.ToList().ForEach(T => { if (T is PupilViewModel && ((PupilViewModel)T).Selected) HasChanges = true; });
+			Students.ToList().ForEach(T => { if (T is PupilViewModel && ((PupilViewModel)T).IsChecked) HasChanges = true; });
 			return HasChanges;
 		}
 
@@ -826,7 +825,7 @@ namespace Zenmezo.SeatingPlanner.View_Models
 		private void GoToPupil(PupilViewModel x)
 		{
 			this.VM.IsSeatingPlannerVisible = false;
-			this.VM.SelectedPupil = x;
+			this.VM.CurrentPupilViewModel = x;
 		}
 
 		/// <summary>
@@ -842,11 +841,11 @@ namespace Zenmezo.SeatingPlanner.View_Models
 			if (!Keyboard.IsKeyDown(Key.LeftCtrl) && !Keyboard.IsKeyDown(Key.RightCtrl))
 			{
 				Pupils.ToList().ForEach(ClearAllOption);
-				x.Selected = true;
+				x.IsChecked = true;
 				return;
 			}
 
-			x.Selected = !x.Selected;
+			x.IsChecked = !x.IsChecked;
 		}
 
 		private void CancelChangesOptionAction()
@@ -881,8 +880,8 @@ namespace Zenmezo.SeatingPlanner.View_Models
 		/// <param name="x"></param>
 		private void RemovePupil(PupilViewModel x)
 		{
-			x.HasBeenAssigned = false;
-			x.Selected = false;
+			x.IsAssigned = false;
+			x.IsChecked = false;
 			this.AssignedPupils.Refresh();
 			this.OtherPupils.Refresh();
 		}
@@ -946,7 +945,7 @@ namespace Zenmezo.SeatingPlanner.View_Models
 				var report = new SeatingPlannerReport();
 				// The XPS package must be closed before the report is shown, so the viewer reads a
 				// complete file.
-				Package package = Package.Open(report.FileName, FileMode.Create);
+				Package package = Package.Open(report.FilePath, FileMode.Create);
 				XpsDocument document = new XpsDocument(package);
 				XpsDocument.CreateXpsDocumentWriter(document).Write(this.Control.contentGrid);
 				document.Close();
@@ -955,7 +954,7 @@ namespace Zenmezo.SeatingPlanner.View_Models
 				this.IsPrinting = false;
 				this.IsPrintingEnabled = true;
 
-				ReportViewer.Instance.Show(report);
+				new Reports.ReportEngine().PrintSeatingPlanner(report);
 			}
 			catch (Exception ex)
 			{
@@ -999,32 +998,32 @@ namespace Zenmezo.SeatingPlanner.View_Models
 					// A pupil added after load may have no UUID yet. Borrowing the id of an
 					// existing row makes AddOrUpdate update that row instead of inserting a second
 					// one for the same pupil.
-					if (thisPupil.UUID == Guid.Empty)
+					if (thisPupil.SeatingId == Guid.Empty)
 					{
 						DataAccess.Entities.SeatingPlanner existingPlanner = null;
-						if (this.SeatingMatches.TryGetValue(thisPupil.ID.ToGuid(), out existingPlanner))
-							thisPupil.UUID = existingPlanner.xsp_id;
+						if (this.SeatingMatches.TryGetValue(thisPupil.Entity.Id, out existingPlanner))
+							thisPupil.SeatingId = existingPlanner.Id;
 					}
 
-					if (thisPupil.IsDirty)
+					if (thisPupil.IsModified)
 					{
 						var newPlanner = new DataAccess.Entities.SeatingPlanner();
-						newPlanner.xsp_id = thisPupil.UUID;
-						newPlanner.c_id = this.VM.Course.c_id;
-						newPlanner.c_xsp_goid = thisPupil.ID.ToGuid();
-						newPlanner.xsp_left = thisPupil.Left;
-						newPlanner.xsp_top = thisPupil.Top;
-						newPlanner.xsp_assigned = thisPupil.HasBeenAssigned;
-						newPlanner.xsp_angle = thisPupil.Angle;
+						newPlanner.Id = thisPupil.SeatingId;
+						newPlanner.CourseId = this.VM.Course.Id;
+						newPlanner.PupilId = thisPupil.Entity.Id;
+						newPlanner.PosX = thisPupil.PosX;
+						newPlanner.PosY = thisPupil.PosY;
+						newPlanner.IsAssigned = thisPupil.IsAssigned;
+						newPlanner.Angle = thisPupil.Angle;
 						Planner = newPlanner;
 
-						UoW.SeatingPlannerRepository.AddOrUpdate(Planner);
+						UoW.SeatingRepository.Save(Planner);
 						// The id is read back from the entity after AddOrUpdate, so a row created
 						// by this call is updated, not inserted again, on the next save.
-						thisPupil.UUID = Planner.xsp_id;
+						thisPupil.SeatingId = Planner.Id;
 
-						if (!this.SeatingMatches.ContainsKey(thisPupil.ID.ToGuid()))
-							this.SeatingMatches.Add(thisPupil.ID.ToGuid(), Planner);
+						if (!this.SeatingMatches.ContainsKey(thisPupil.Entity.Id))
+							this.SeatingMatches.Add(thisPupil.Entity.Id, Planner);
 					}
 				}
 
@@ -1032,23 +1031,23 @@ namespace Zenmezo.SeatingPlanner.View_Models
 				{
 					var thisTeacher = (TeacherViewModel)x;
 
-					if (thisTeacher.IsDirty)
+					if (thisTeacher.IsModified)
 					{
 						var newPlanner = new DataAccess.Entities.SeatingPlanner();
-						newPlanner.xsp_id = thisTeacher.UUID;
-						newPlanner.c_id = this.VM.Course.c_id;
-						newPlanner.xsp_left = thisTeacher.Left;
-						newPlanner.xsp_top = thisTeacher.Top;
-						newPlanner.xsp_angle = thisTeacher.Angle;
+						newPlanner.Id = thisTeacher.SeatingId;
+						newPlanner.CourseId = this.VM.Course.Id;
+						newPlanner.PosX = thisTeacher.PosX;
+						newPlanner.PosY = thisTeacher.PosY;
+						newPlanner.Angle = thisTeacher.Angle;
 						Planner = newPlanner;
 
-						UoW.SeatingPlannerRepository.AddOrUpdate(Planner);
-						thisTeacher.UUID = Planner.xsp_id;
+						UoW.SeatingRepository.Save(Planner);
+						thisTeacher.SeatingId = Planner.Id;
 
 						// The teacher's row is keyed here by the teacher's own ID, while
 						// InitializeSaves and ApplySaves key it by Guids.FiveMinus.
-						if (!this.SeatingMatches.ContainsKey(thisTeacher.ID.ToGuid()))
-							this.SeatingMatches.Add(thisTeacher.ID.ToGuid(), Planner);
+						if (!this.SeatingMatches.ContainsKey(thisTeacher.Entity.Id))
+							this.SeatingMatches.Add(thisTeacher.Entity.Id, Planner);
 					}
 				}
 			}
@@ -1103,13 +1102,13 @@ namespace Zenmezo.SeatingPlanner.View_Models
 				this.PupilViewModels.Add(pupil);
 
 				var clone = new SeatingClone();
-				clone.ID = pupil.ID.ToGuid();
-				clone.Filtered = pupil.Selected;
-				clone.Left = pupil.Left;
-				clone.Top = pupil.Top;
+				clone.ID = pupil.Entity.Id;
+				clone.Filtered = pupil.IsChecked;
+				clone.Left = pupil.PosX;
+				clone.Top = pupil.PosY;
 				// The clone's IsDirty field holds HasBeenAssigned; QueryPositionSaves reads it
 				// back into HasBeenAssigned.
-				clone.IsDirty = pupil.HasBeenAssigned;
+				clone.IsDirty = pupil.IsAssigned;
 				clone.Angle = pupil.Angle;
 				this.ClonedCollection.Add(clone);
 
@@ -1128,14 +1127,14 @@ namespace Zenmezo.SeatingPlanner.View_Models
 
 			// Without a UUID, the row is found through SeatingMatches; with one, a stub entity
 			// carrying only the id is passed to Delete.
-			if (x.UUID == Guid.Empty)
+			if (x.SeatingId == Guid.Empty)
 			{
-				var keyResult = this.SeatingMatches.TryGetValue(x.ID.ToGuid(), out Planner);
+				var keyResult = this.SeatingMatches.TryGetValue(x.Entity.Id, out Planner);
 			}
 			else
 			{
 				var toBeUpdatedPlanner = new DataAccess.Entities.SeatingPlanner();
-				toBeUpdatedPlanner.xsp_id = x.UUID;
+				toBeUpdatedPlanner.Id = x.SeatingId;
 				Planner = toBeUpdatedPlanner;
 			}
 
@@ -1145,7 +1144,7 @@ namespace Zenmezo.SeatingPlanner.View_Models
 				{
 					// A failing delete is ignored, so the pupil is still removed from the plan
 					// even when its row could not be deleted.
-					UoW.SeatingPlannerRepository.Delete(Planner);
+					UoW.SeatingRepository.Delete(Planner);
 				}
 				catch
 				{
@@ -1157,13 +1156,13 @@ namespace Zenmezo.SeatingPlanner.View_Models
 			// views must not be changed from the calling thread.
 			Application.Current.Dispatcher.Invoke(() =>
 			{
-				var seating = this.PupilViewModels.FirstOrDefault(T => T is PupilViewModel && ((PupilViewModel)T).ID.ToGuid() == x.ID.ToGuid());
+				var seating = this.PupilViewModels.FirstOrDefault(T => T is PupilViewModel && ((PupilViewModel)T).Entity.Id == x.Entity.Id);
 				if (seating == null)
 					return;
 
 				this.PupilViewModels.Remove(seating);
 
-				var clone = this.ClonedCollection.FirstOrDefault(obj => obj.ID == x.ID.ToGuid());
+				var clone = this.ClonedCollection.FirstOrDefault(obj => obj.ID == x.Entity.Id);
 				if (clone != null)
 					this.ClonedCollection.Remove(clone);
 			});
@@ -1180,13 +1179,13 @@ namespace Zenmezo.SeatingPlanner.View_Models
 				{
 					var thisPupil = x as PupilViewModel;
 
-					var clone = this.ClonedCollection.FirstOrDefault(obj => obj.ID == thisPupil.ID.ToGuid());
+					var clone = this.ClonedCollection.FirstOrDefault(obj => obj.ID == thisPupil.Entity.Id);
 					if (clone != null)
 					{
-						thisPupil.Selected = clone.Filtered;
-						thisPupil.HasBeenAssigned = clone.IsDirty;
-						thisPupil.Left = clone.Left;
-						thisPupil.Top = clone.Top;
+						thisPupil.IsChecked = clone.Filtered;
+						thisPupil.IsAssigned = clone.IsDirty;
+						thisPupil.PosX = clone.Left;
+						thisPupil.PosY = clone.Top;
 						thisPupil.Angle = clone.Angle;
 					}
 				}
@@ -1199,8 +1198,8 @@ namespace Zenmezo.SeatingPlanner.View_Models
 					var clone = this.ClonedCollection.FirstOrDefault(obj => obj.TeacherBool);
 					if (clone != null)
 					{
-						thisTeacher.Left = clone.Left;
-						thisTeacher.Top = clone.Top;
+						thisTeacher.PosX = clone.Left;
+						thisTeacher.PosY = clone.Top;
 						thisTeacher.Angle = clone.Angle;
 					}
 				}
@@ -1221,7 +1220,7 @@ namespace Zenmezo.SeatingPlanner.View_Models
 
 			using (UnitOfWork UoW = new UnitOfWork())
 			{
-				this.Scale = UoW.CourseRepository.GetById(this.VM.Course.c_id).c_seatingplanner_zoomrate;
+				this.Scale = UoW.CourseRepository.Get(this.VM.Course.Id).Scale;
 			}
 		}
 
@@ -1241,11 +1240,11 @@ namespace Zenmezo.SeatingPlanner.View_Models
 					var thisPerson = person as PupilViewModel;
 
 					var pupil = new SeatingClone();
-					pupil.ID = thisPerson.ID.ToGuid();
-					pupil.Filtered = thisPerson.Selected;
-					pupil.Left = thisPerson.Left;
-					pupil.Top = thisPerson.Top;
-					pupil.IsDirty = thisPerson.HasBeenAssigned;
+					pupil.ID = thisPerson.Entity.Id;
+					pupil.Filtered = thisPerson.IsChecked;
+					pupil.Left = thisPerson.PosX;
+					pupil.Top = thisPerson.PosY;
+					pupil.IsDirty = thisPerson.IsAssigned;
 					pupil.Angle = thisPerson.Angle;
 					ClonedCollection.Add(pupil);
 				}
@@ -1254,9 +1253,9 @@ namespace Zenmezo.SeatingPlanner.View_Models
 					var thisPerson = person as TeacherViewModel;
 
 					var pupil = new SeatingClone();
-					pupil.ID = thisPerson.ID.ToGuid();
-					pupil.Left = thisPerson.Left;
-					pupil.Top = thisPerson.Top;
+					pupil.ID = thisPerson.Entity.Id;
+					pupil.Left = thisPerson.PosX;
+					pupil.Top = thisPerson.PosY;
 					pupil.TeacherBool = true;
 					pupil.Angle = thisPerson.Angle;
 					ClonedCollection.Add(pupil);
@@ -1266,12 +1265,12 @@ namespace Zenmezo.SeatingPlanner.View_Models
 
 		private void SelectAllOption(ISeating x)
 		{
-			x.Selected = true;
+			x.IsChecked = true;
 		}
 
 		private void ClearAllOption(ISeating x)
 		{
-			x.Selected = false;
+			x.IsChecked = false;
 		}
 
 		private void AssignedOption(ISeating x)
@@ -1280,10 +1279,10 @@ namespace Zenmezo.SeatingPlanner.View_Models
 			{
 				var pupil = x as PupilViewModel;
 
-				if (pupil.Selected)
+				if (pupil.IsChecked)
 				{
-					pupil.Selected = false;
-					pupil.HasBeenAssigned = false;
+					pupil.IsChecked = false;
+					pupil.IsAssigned = false;
 				}
 			}
 		}
@@ -1298,9 +1297,9 @@ namespace Zenmezo.SeatingPlanner.View_Models
 				// seats.
 				if (pupil.IsVisible)
 				{
-					pupil.HasBeenAssigned = false;
-					pupil.Left = 0;
-					pupil.Top = 0;
+					pupil.IsAssigned = false;
+					pupil.PosX = 0;
+					pupil.PosY = 0;
 					pupil.Angle = 0;
 				}
 			}

@@ -63,15 +63,7 @@ namespace Zenmezo.SeatingPlanner.Views
 
             if (this.VM == null)
                 return;
-            this.VM.InteractableControls.Add(this);
-            // A layout whose Id is still empty gets the room centred in the 2000x2000 content
-            // grid, below the 40-high viewport strip. For example, with MapWidth 800 and MapHeight
-            // 600: MapLeft = (2000-800)/2 = 600 and MapTop = (2000-40-600)/2 = 680.
-            if (this.VM.Layout.Id == Guid.Empty)
-            {
-                this.VM.Layout.MapLeft = (this.contentGrid.Width - this.VM.MapWidth) / 2;
-                this.VM.Layout.MapTop = (this.contentGrid.Height - this.viewportBorder.Height - this.VM.MapHeight) / 2;
-            }
+            this.VM.Control = this;
         }
 
         public Point origContentMouseDownPoint;
@@ -264,7 +256,7 @@ namespace Zenmezo.SeatingPlanner.Views
             FocusPupilsBox();
             // The guard checks the current scale before stepping, so a single step may go just
             // past MinZoom.
-            if (this.zoomAndPanHost.ContentScale <= this.VM.MinZoom)
+            if (this.zoomAndPanHost.ContentScale <= this.VM.MinSliderScale)
                 return;
 
             this.zoomAndPanHost.ZoomAboutPoint(this.zoomAndPanHost.ContentScale - ConstantPool.ReadDouble(13616), zoomCenter);
@@ -273,7 +265,7 @@ namespace Zenmezo.SeatingPlanner.Views
         private void AnimatedZoomOutOfPoint(Point zoomCenter)
         {
             FocusPupilsBox();
-            if (this.zoomAndPanHost.ContentScale <= this.VM.MinZoom)
+            if (this.zoomAndPanHost.ContentScale <= this.VM.MinSliderScale)
                 return;
 
             this.zoomAndPanHost.AnimatedZoomAboutPoint(this.zoomAndPanHost.ContentScale - ConstantPool.ReadDouble(13624), zoomCenter);
@@ -285,7 +277,7 @@ namespace Zenmezo.SeatingPlanner.Views
 
             // The guard checks the current scale before stepping, so a single step may go just
             // past MaxZoom.
-            if (this.zoomAndPanHost.ContentScale >= this.VM.MaxZoom) 
+            if (this.zoomAndPanHost.ContentScale >= this.VM.MaxSliderScale) 
                 return;
 
             this.zoomAndPanHost.ZoomAboutPoint(this.zoomAndPanHost.ContentScale + ConstantPool.ReadDouble(13632), zoomCenter);
@@ -295,7 +287,7 @@ namespace Zenmezo.SeatingPlanner.Views
         {
             FocusPupilsBox();
 
-            if (this.zoomAndPanHost.ContentScale >= this.VM.MaxZoom)
+            if (this.zoomAndPanHost.ContentScale >= this.VM.MaxSliderScale)
                 return;
 
             this.zoomAndPanHost.AnimatedZoomAboutPoint(this.zoomAndPanHost.ContentScale + ConstantPool.ReadDouble(13640), zoomCenter);
@@ -466,13 +458,13 @@ namespace Zenmezo.SeatingPlanner.Views
             {
                 if(e.ClickCount == 2)
                 {
-                    this.VM.RequestEditPupil.Execute(dataSource);
+                    this.VM.BorderDoubleClickCommand.Execute(dataSource);
                     e.Handled = true;
                     return;
                 }
                 else
                 {
-                    this.VM.RequestSchedulePupil.Execute(dataSource);
+                    this.VM.PupilClickCommand.Execute(dataSource);
                 }
             }
 
@@ -482,7 +474,7 @@ namespace Zenmezo.SeatingPlanner.Views
             // An item that is already selected is left to the ListBox so that multi-selection
             // stays intact. With Ctrl or Shift held the click only changes selection, and no drag
             // starts while another mouse mode is active.
-            if(dataSource.IsSelected) return;
+            if(dataSource.IsChecked) return;
 
             //If they are trying to select multiple items, dont move the layout
             if ((Keyboard.Modifiers & (ModifierKeys.Control | ModifierKeys.Shift)) != 0)
@@ -522,7 +514,7 @@ namespace Zenmezo.SeatingPlanner.Views
                     if (mousePosition.Y > unassingedBounds.Y && mousePosition.Y < unassingedBounds.Y + unassingedBounds.Height)
                     {
                         var pupil = (PupilViewModel)dataSource;
-                        this.VM.DeallocatePupilAsync(pupil);
+                        this.VM.DropToUnassigned(pupil);
                     }
                 }
             }
@@ -552,14 +544,14 @@ namespace Zenmezo.SeatingPlanner.Views
             ISeating dataSource = (ISeating)Rectangle.DataContext;
 
             double X, Y;
-            dataSource.X = X = dataSource.X + dragOffset.X;
-            dataSource.Y = Y = dataSource.Y + dragOffset.Y;
+            dataSource.PosX = X = dataSource.PosX + dragOffset.X;
+            dataSource.PosY = Y = dataSource.PosY + dragOffset.Y;
             
             // The raw move is applied first and then corrected, so the element's bounds, read
             // after the move, decide the clamp.
             Point boundsCorrectedCoordinates = this.SnapToBounds(X, Y, dataSource.Angle, Rectangle, this.pupilsBox);
-            dataSource.X = boundsCorrectedCoordinates.X;
-            dataSource.Y = boundsCorrectedCoordinates.Y;
+            dataSource.PosX = boundsCorrectedCoordinates.X;
+            dataSource.PosY = boundsCorrectedCoordinates.Y;
 
             if (dataSource is PupilViewModel)
             {
@@ -581,7 +573,7 @@ namespace Zenmezo.SeatingPlanner.Views
         {
             var containerBounds = this.GetBounds(bounds, container);
             double x, y;
-            if (this.VM.Snap)
+            if (this.VM.IsRasterVisible)
             {
                 x = SnapXToBounds(X, containerBounds, bounds, container);
                 y = SnapYToBounds(Y, containerBounds, bounds, container);
@@ -863,13 +855,13 @@ namespace Zenmezo.SeatingPlanner.Views
                     var pupil = (PupilViewModel)unassigned.DataContext;
                     var VM = this.DataContext as SeatingPlannerViewModel;
                     var mousePositionInPupilsBox = e.GetPosition(this.pupilsBox);
-                    // The item size is estimated as CenterX and CenterY times Zoom, rounded, and
-                    // used to clamp the drop point inside the plan.
-                    var width = Math.Round(VM.CenterX * VM.Zoom, 0);
-                    var height = Math.Round(VM.CenterY * VM.Zoom, 0);
+                    // The item size is estimated as the pupil's width and height times the scale,
+                    // rounded, and used to clamp the drop point inside the plan.
+                    var width = Math.Round(VM.PupilWidth * VM.Scale, 0);
+                    var height = Math.Round(VM.PupilHeight * VM.Scale, 0);
                     var cordinates = this.SnapToBounds(mousePositionInPupilsBox.X, mousePositionInPupilsBox.Y
                         , width, height, this.pupilsBox);
-                    VM.AllocatePupilAsync(pupil,cordinates );
+                    VM.DropToAssigned(pupil,cordinates );
                 }
             }
             finally
@@ -927,7 +919,7 @@ namespace Zenmezo.SeatingPlanner.Views
             FocusPupilsBox();
             // The slider value is scaled down to the view model's zoom. The check skips this until
             // a view model is set.
-            this.VM.Zoom = e.NewValue / ConstantPool.ReadDouble(14160);
+            this.VM.Scale = e.NewValue / ConstantPool.ReadDouble(14160);
         }
 
         private void FocusPupilsBox()

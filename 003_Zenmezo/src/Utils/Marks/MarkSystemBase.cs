@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows;
 using DevExpress.Xpf.Charts;
@@ -308,6 +309,49 @@ namespace Zenmezo.Utils.Marks
         }
 
         public abstract MarkSystemChartConfig MarkSystemChartConfig { get; }
+
+        // Helpers the mark systems share: bounds, steps and snapping of stored values.
+        protected double MaxMarkValue => Math.Max(BestMark, WorstMark);
+        protected double MinMarkValue => Math.Min(BestMark, WorstMark);
+        protected double GetMaxMarkValue() => MaxMarkValue;
+        protected double GetMinMarkValue() => MinMarkValue;
+        protected double GetDisplayedMax() => MaxMarkValue;
+        protected double GetDisplayedMin() => MinMarkValue;
+        protected MarkSystemConfig CurrentConfig => MarkSystemConfig ?? DefaultMarkSystemConfig;
+
+        /// <summary>Trend step of the configuration (e.g. 0.3 for "2+" / "2-").</summary>
+        protected double MarkStep => CurrentConfig.TrendValue;
+
+        /// <summary>Fractional part of a mark, to one place (1.5 gives 0.5).</summary>
+        public static double GetMarkGenerateValue(double mark) => Math.Round(mark % 1, 1);
+
+        protected static double RoundToPointFive(double value) => Math.Round(value * 2, MidpointRounding.AwayFromZero) / 2;
+
+        protected static double FloorToPointFive(double value) => Math.Floor(value * 2) / 2;
+
+        /// <summary>Keeps a value inside the scale's bounds.</summary>
+        protected double NormalizeMarkValue(double value) => Math.Min(MaxMarkValue, Math.Max(MinMarkValue, value));
+
+        protected double CorrectOverMarkValue(double value) => NormalizeMarkValue(value);
+
+        protected double ClipMarkValue(double value, int digits) => Math.Round(NormalizeMarkValue(value), digits);
+
+        /// <summary>Rounds to the configured digits when the configuration rounds.</summary>
+        protected double RoundMarkIfNeeded(double value, int digits = 2) => CurrentConfig.UseRounding ? GetRoundedValue(value, digits) : value;
+
+        protected double RoundingMark(double value) => GetRoundedValue(value, CurrentConfig.Digits);
+
+        protected double RoundMarkValue(double value) => GetRoundedValue(value, 2);
+
+        protected string GetDisplayMarkValueStep(double markValue, bool isTrend = false) => MarkValueToString(markValue, isTrend);
+
+        /// <summary>Snaps a value to the nearest whole mark or trend position (whole +/- MarkStep).</summary>
+        protected double ConvertToNearestMarkSystemStep(double value)
+        {
+            var whole = Math.Floor(value);
+            var steps = new[] { whole, whole + MarkStep, whole + 1 - MarkStep, whole + 1 };
+            return steps.OrderBy(step => Math.Abs(step - value)).First();
+        }
 
         protected virtual CustomAxisLabelCollection GetXLabelCollection()
         {

@@ -36,5 +36,17 @@ namespace Zenmezo.Utils.Marks
         /// Y軸ラベルコレクション
         /// </summary>
         public CustomAxisLabelCollection CustomAxisYLabelCollection { get; set; }
+
+        // Settings single mark systems give their charts.
+        public CustomAxisLabelCollection Stripes { get; set; }
+        public int ChartInterlacedStripLines { get; set; }
+        public string YAxisSubtitle { get; set; }
+        public int DisplayValueDigits { get; set; }
+        public bool UseAlphaRounding { get; set; }
+        public bool IsChartArrowRoundedMax { get; set; }
+        public bool IsChartMinScaleIncludeZero { get; set; }
+        public double MinChartArrowsIncrement { get; set; }
+        public double ChartXYMinInterval { get; set; }
+        public double Chart_MinX_MinValueMarginUnit { get; set; }
     }
 }

@@ -103,15 +103,15 @@ namespace Zenmezo.Utils.Marks
             {
                 MarkSystemChartConfig config = new MarkSystemChartConfig();
 
-                config.MinYAxisValuree = GetNecessaryAxisLabels(0);
+                config.CustomAxisXLabelCollection = GetNecessaryAxisLabels(0);
 
-                config.MaxYAxisValuree = GetNecessaryAxisLabels(70);
+                config.CustomAxisYLabelCollection = GetNecessaryAxisLabels(70);
 
-                config.MarkAxisStep = 70;
+                config.ChartAxisGridSpacing = 70;
 
-                config.MinYAxisValue = GetMinMarkValue();
+                config.ChartAxisMinValue = GetMinMarkValue();
 
-                config.MaxYAxisValue = GetMaxMarkValue();
+                config.ChartAxisMaxValue = GetMaxMarkValue();
 
                 return config;
             }

@@ -171,15 +171,15 @@ namespace Zenmezo.Utils.Marks
             {
                 MarkSystemChartConfig config = new MarkSystemChartConfig();
 
-                config.MinYAxisValuree = GetNecessaryAxisLabels(2);
+                config.CustomAxisXLabelCollection = GetNecessaryAxisLabels(2);
 
-                config.MaxYAxisValuree = GetNecessaryAxisLabels(3);
+                config.CustomAxisYLabelCollection = GetNecessaryAxisLabels(3);
 
-                config.MarkAxisStep = 2;
+                config.ChartAxisGridSpacing = 2;
 
-                config.MinYAxisValue = GetMinMarkValue();
+                config.ChartAxisMinValue = GetMinMarkValue();
 
-                config.MaxYAxisValue = GetMaxMarkValue();
+                config.ChartAxisMaxValue = GetMaxMarkValue();
 
 
                 return config;

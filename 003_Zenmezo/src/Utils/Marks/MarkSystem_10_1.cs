@@ -20,7 +20,7 @@ namespace Zenmezo.Utils.Marks
 
         public override Guid MarkSystemTypeId => MarkSystemTypeIds.Mark_10_1;
 
-        public override string Name => x10_1;
+        public override string Name => "x10_1".GetTranslation();
 
         public override double BestMark => ConstantPool.ReadDouble(10020);
         public override double WorstMark => ConstantPool.ReadDouble(10028);
@@ -46,11 +46,11 @@ namespace Zenmezo.Utils.Marks
             {
                 return new List<MarkScaleOutputItem>
                     {
-                        new MarkScaleOutputItem(barredUpperInterval, ConstantPool.ReadDouble(10060), ConstantPool.ReadInt32(10068) != 0),
-                        new MarkScaleOutputItem(mark_A, ConstantPool.ReadDouble(10072), ConstantPool.ReadInt32(10080) != 0),
-                        new MarkScaleOutputItem(distinctionArea, ConstantPool.ReadDouble(10084), ConstantPool.ReadInt32(10092) != 0),
-                        new MarkScaleOutputItem(meritArea, ConstantPool.ReadDouble(10096), ConstantPool.ReadInt32(10104) != 0),
-                        new MarkScaleOutputItem(mark_P, ConstantPool.ReadDouble(10108), ConstantPool.ReadInt32(10116) != 0),
+                        new MarkScaleOutputItem("barredUpperInterval".GetTranslation(), ConstantPool.ReadDouble(10060), ConstantPool.ReadInt32(10068) != 0),
+                        new MarkScaleOutputItem("mark_A".GetTranslation(), ConstantPool.ReadDouble(10072), ConstantPool.ReadInt32(10080) != 0),
+                        new MarkScaleOutputItem("distinctionArea".GetTranslation(), ConstantPool.ReadDouble(10084), ConstantPool.ReadInt32(10092) != 0),
+                        new MarkScaleOutputItem("meritArea".GetTranslation(), ConstantPool.ReadDouble(10096), ConstantPool.ReadInt32(10104) != 0),
+                        new MarkScaleOutputItem("mark_P".GetTranslation(), ConstantPool.ReadDouble(10108), ConstantPool.ReadInt32(10116) != 0),
                     };
             }
         }
@@ -163,10 +163,10 @@ namespace Zenmezo.Utils.Marks
                 var markSystemChartConfig = new MarkSystemChartConfig();
                 // Minimum and maximum are swapped on purpose so the axis runs in the inverted
                 // direction, with the best grade at the opposite end.
-                markSystemChartConfig.DisplayedMinimum = GetDisplayedMax();
-                markSystemChartConfig.DisplayedMaximum = GetDisplayedMin();
+                markSystemChartConfig.ChartAxisMinValue = GetDisplayedMax();
+                markSystemChartConfig.ChartAxisMaxValue = GetDisplayedMin();
                 markSystemChartConfig.ChartInterlacedStripLines = ConstantPool.ReadInt32(10208);
-                markSystemChartConfig.CustomLabels = GetCustomChartLabels();
+                markSystemChartConfig.CustomAxisYLabelCollection = GetCustomChartLabels();
                 // Stripes reuse the label positions, so one stripe is drawn per labelled grade.
                 markSystemChartConfig.Stripes = GetCustomChartLabels();
                 return markSystemChartConfig;

@@ -22,7 +22,7 @@ namespace Zenmezo.Utils.Marks
 
         public override Guid MarkSystemTypeId => MarkSystemTypeIds.Mark_1_10;
 
-        public override string Name => x1_10;
+        public override string Name => "x1_10".GetTranslation();
 
 
         public override double BestMark => ConstantPool.ReadDouble(10224);
@@ -50,11 +50,11 @@ namespace Zenmezo.Utils.Marks
             {
                 return new List<MarkScaleOutputItem>
                 {
-                    new MarkScaleOutputItem(barredUpperInterval, ConstantPool.ReadDouble(10264), ConstantPool.ReadInt32(10272)!=0),
-                    new MarkScaleOutputItem(mark_A, ConstantPool.ReadDouble(10276), ConstantPool.ReadInt32(10284)!=0),
-                    new MarkScaleOutputItem(distinctionArea, ConstantPool.ReadDouble(10288), ConstantPool.ReadInt32(10296)!=0),
-                    new MarkScaleOutputItem(meritArea, ConstantPool.ReadDouble(10300), ConstantPool.ReadInt32(10308)!=0),
-                    new MarkScaleOutputItem(mark_P, ConstantPool.ReadDouble(10312), ConstantPool.ReadInt32(10320)!=0),
+                    new MarkScaleOutputItem("barredUpperInterval".GetTranslation(), ConstantPool.ReadDouble(10264), ConstantPool.ReadInt32(10272)!=0),
+                    new MarkScaleOutputItem("mark_A".GetTranslation(), ConstantPool.ReadDouble(10276), ConstantPool.ReadInt32(10284)!=0),
+                    new MarkScaleOutputItem("distinctionArea".GetTranslation(), ConstantPool.ReadDouble(10288), ConstantPool.ReadInt32(10296)!=0),
+                    new MarkScaleOutputItem("meritArea".GetTranslation(), ConstantPool.ReadDouble(10300), ConstantPool.ReadInt32(10308)!=0),
+                    new MarkScaleOutputItem("mark_P".GetTranslation(), ConstantPool.ReadDouble(10312), ConstantPool.ReadInt32(10320)!=0),
                 };
             }
         }
@@ -153,13 +153,13 @@ namespace Zenmezo.Utils.Marks
             get
             {
                 var markSystemChartConfig = new MarkSystemChartConfig();
-                markSystemChartConfig.DisplayedMinimum = GetDisplayedMin();
-                markSystemChartConfig.DisplayedMaximum = GetDisplayedMax();
+                markSystemChartConfig.ChartAxisMinValue = GetDisplayedMin();
+                markSystemChartConfig.ChartAxisMaxValue = GetDisplayedMax();
                 markSystemChartConfig.ChartInterlacedStripLines = ConstantPool.ReadInt32(10356);
-                markSystemChartConfig.CustomLabels = GetCustomChartLabels();
+                markSystemChartConfig.CustomAxisYLabelCollection = GetYLabelCollection();
                 // Unlike the inverted scale, stripes come from a separate strip collection, not
                 // from the label positions.
-                markSystemChartConfig.Stripes = GetCustomAxisStripCollection();
+                markSystemChartConfig.Stripes = GetXLabelCollection();
 
                 return markSystemChartConfig;
             }

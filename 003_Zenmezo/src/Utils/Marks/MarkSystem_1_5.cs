@@ -13,7 +13,7 @@ namespace Zenmezo.Utils.Marks
     {
         public override Guid MarkSystemTypeId => MarkSystemTypeIds.Mark_1_5;
 
-        public override string Name => ApplicationContextProvider.Current.LanguageConfig.Mark_1_5_Name;
+        public override string Name => "Mark_1_5_Name".GetTranslation();
 
         public override double BestMark => 1.5;
 
@@ -24,12 +24,12 @@ namespace Zenmezo.Utils.Marks
             get
             {
                 var config = new MarkSystemConfig();
-                config.SetMarkSystemTypeId(MarkSystemTypeIds.Mark_1_5);
-                config.SetTheNumberOfCertificationMarks(4);
-                config.SetAdjustIfNoneCertificatedOfMax(false);
-                config.SetIfNextMarkLowerThanPreNotCount(false);
-                config.SetLatterMarkFillingMethodIsCurrentMark(false);
-                config.SetBestMark(1.5);
+                config.MarkSystemTypeId = MarkSystemTypeIds.Mark_1_5;
+                config.NumberOfCertificationMarks = 4;
+                config.AdjustIfNoneCertificatedOfMax = false;
+                config.IfNextMarkLowerThanPreNotCount = false;
+                config.LatterMarkFillingMethodIsCurrentMark = false;
+                config.BestMark = 1.5;
 
                 return config;
             }
@@ -37,11 +37,11 @@ namespace Zenmezo.Utils.Marks
 
         public override List<MarkScaleOutputItem> MarkScaleOutputItems => new List<MarkScaleOutputItem>
             {
-                new MarkScaleOutputItem(ApplicationContextProvider.Current.LanguageConfig.Mark_ExcellentPractice, 1.5, false),
-                new MarkScaleOutputItem(ApplicationContextProvider.Current.LanguageConfig.Mark_GoodJob, 2.5, false),
-                new MarkScaleOutputItem(ApplicationContextProvider.Current.LanguageConfig.Mark_WellDone, 3.5, false),
-                new MarkScaleOutputItem(ApplicationContextProvider.Current.LanguageConfig.Mark_NicelyDone, 4.5, false),
-                new MarkScaleOutputItem(ApplicationContextProvider.Current.LanguageConfig.Mark_BreadAndButter, 5.5, false)
+                new MarkScaleOutputItem("Mark_ExcellentPractice".GetTranslation(), 1.5, false),
+                new MarkScaleOutputItem("Mark_GoodJob".GetTranslation(), 2.5, false),
+                new MarkScaleOutputItem("Mark_WellDone".GetTranslation(), 3.5, false),
+                new MarkScaleOutputItem("Mark_NicelyDone".GetTranslation(), 4.5, false),
+                new MarkScaleOutputItem("Mark_BreadAndButter".GetTranslation(), 5.5, false)
             };
 
         /// <summary>
@@ -156,8 +156,8 @@ namespace Zenmezo.Utils.Marks
                 config.ChartAxisMinValue = this.BestMark;
                 config.ChartAxisMaxValue = this.WorstMark;
                 config.ChartAxisGridSpacing = 1;
-                config.CustomAxisXLabelCollection = this.CustomAxisXLabelCollection;
-                config.CustomAxisYLabelCollection = this.CustomAxisYLabelCollection;
+                config.CustomAxisXLabelCollection = GetXLabelCollection();
+                config.CustomAxisYLabelCollection = GetYLabelCollection();
 
                 return config;
             }

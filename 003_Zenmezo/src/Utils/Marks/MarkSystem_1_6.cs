@@ -13,7 +13,7 @@ namespace Zenmezo.Utils.Marks
     {
         public override Guid MarkSystemTypeId => MarkSystemTypeIds.Mark_1_6;
 
-        public override string Name => ApplicationContextProvider.Current.LanguageConfig.Mark_1_6_Name;
+        public override string Name => "Mark_1_6_Name".GetTranslation();
 
         public override double BestMark => 1.6;
 
@@ -24,12 +24,12 @@ namespace Zenmezo.Utils.Marks
             get
             {
                 var config = new MarkSystemConfig();
-                config.SetMarkSystemTypeId(MarkSystemTypeIds.Mark_1_6);
-                config.SetTheNumberOfCertificationMarks(4);
-                config.SetAdjustIfNoneCertificatedOfMax(false);
-                config.SetIfNextMarkLowerThanPreNotCount(false);
-                config.SetLatterMarkFillingMethodIsCurrentMark(false);
-                config.SetBestMark(1.6);
+                config.MarkSystemTypeId = MarkSystemTypeIds.Mark_1_6;
+                config.NumberOfCertificationMarks = 4;
+                config.AdjustIfNoneCertificatedOfMax = false;
+                config.IfNextMarkLowerThanPreNotCount = false;
+                config.LatterMarkFillingMethodIsCurrentMark = false;
+                config.BestMark = 1.6;
 
                 return config;
             }
@@ -40,11 +40,11 @@ namespace Zenmezo.Utils.Marks
         /// </summary>
         public override List<MarkScaleOutputItem> MarkScaleOutputItems => new List<MarkScaleOutputItem>
             {
-                new MarkScaleOutputItem(ApplicationContextProvider.Current.LanguageConfig.Mark_ExcellentPractice, 1.6, false),
-                new MarkScaleOutputItem(ApplicationContextProvider.Current.LanguageConfig.Mark_GoodJob, 2.6, false),
-                new MarkScaleOutputItem(ApplicationContextProvider.Current.LanguageConfig.Mark_WellDone, 3.6, false),
-                new MarkScaleOutputItem(ApplicationContextProvider.Current.LanguageConfig.Mark_NicelyDone, 4.6, false),
-                new MarkScaleOutputItem(ApplicationContextProvider.Current.LanguageConfig.Mark_BreadAndButter, 5.6, false)
+                new MarkScaleOutputItem("Mark_ExcellentPractice".GetTranslation(), 1.6, false),
+                new MarkScaleOutputItem("Mark_GoodJob".GetTranslation(), 2.6, false),
+                new MarkScaleOutputItem("Mark_WellDone".GetTranslation(), 3.6, false),
+                new MarkScaleOutputItem("Mark_NicelyDone".GetTranslation(), 4.6, false),
+                new MarkScaleOutputItem("Mark_BreadAndButter".GetTranslation(), 5.6, false)
             };
 
         public override string CertificationMarkInputMask => "[^0-9\\.]";
@@ -152,8 +152,8 @@ namespace Zenmezo.Utils.Marks
                 config.ChartAxisMinValue = this.BestMark;
                 config.ChartAxisMaxValue = this.WorstMark;
                 config.ChartAxisGridSpacing = 1;
-                config.CustomAxisXLabelCollection = this.CustomAxisXLabelCollection;
-                config.CustomAxisYLabelCollection = this.CustomAxisYLabelCollection;
+                config.CustomAxisXLabelCollection = GetXLabelCollection();
+                config.CustomAxisYLabelCollection = GetYLabelCollection();
 
                 return config;
             }

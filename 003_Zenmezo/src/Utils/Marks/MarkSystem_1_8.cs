@@ -57,7 +57,7 @@ namespace Zenmezo.Utils.Marks
                 MarkSystemConfig markSystemConfig = new MarkSystemConfig();
                 markSystemConfig.MarkSystemTypeId = MarkSystemTypeIds.Mark_1_8;
                 markSystemConfig.MarkScale = Properties.Resources.Mark_1_8;
-                markSystemConfig.UseMarkRounding = false;
+                markSystemConfig.UseRounding = false;
                 markSystemConfig.UseAlphaRounding = true;
                 markSystemConfig.DisplayZeroBasedMarkValue = true;
 
@@ -151,9 +151,9 @@ namespace Zenmezo.Utils.Marks
             get
             {
                 MarkSystemChartConfig markSystemChartConfig = new MarkSystemChartConfig();
-                markSystemChartConfig.BestMark = this.BestMark;
-                markSystemChartConfig.WorstMark = this.WorstMark;
-                markSystemChartConfig.AxisIntervalStep = 1;
+                markSystemChartConfig.ChartAxisMinValue = this.BestMark;
+                markSystemChartConfig.ChartAxisMaxValue = this.WorstMark;
+                markSystemChartConfig.ChartAxisGridSpacing = 1;
                 markSystemChartConfig.UseAlphaRounding = true;
 
                 return markSystemChartConfig;

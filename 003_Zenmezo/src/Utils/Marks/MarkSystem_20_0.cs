@@ -13,6 +13,7 @@ namespace Zenmezo.Utils.Marks
     /// </summary>
     public class MarkSystem_20_0 : MarkSystemBase
     {
+        double ExpectMark => DefaultMarkSystemConfig.ExpectMark;
         public MarkSystem_20_0()
         {                        
         }
@@ -87,7 +88,7 @@ namespace Zenmezo.Utils.Marks
                 // stores ExpectMark + BestMark rather than BestMark.
                 double.TryParse(markDisplayValue, out markValue);
                 markValue = (ExpectMark + BestMark) - markValue;
-                return fixMarkValue(markValue);
+                return NormalizeMarkValue(markValue);
             }
             catch
             {
@@ -100,24 +101,24 @@ namespace Zenmezo.Utils.Marks
             get
             {
                 var chartConfig = new MarkSystemChartConfig();
-                chartConfig.XAxisCustomLabels = createLabels(20);
-                chartConfig.YAxisCustomLabels = createLabels(20);
-                chartConfig.YAxisInterlacedWidth = 20;
-                chartConfig.YAxisVisualRange_MinValue = MinMark;
-                chartConfig.YAxisVisualRange_MaxValue = MaxMark;
+                chartConfig.CustomAxisXLabelCollection = createLabels(20);
+                chartConfig.CustomAxisYLabelCollection = createLabels(20);
+                chartConfig.ChartAxisGridSpacing = 20;
+                chartConfig.ChartAxisMinValue = MinMarkValue;
+                chartConfig.ChartAxisMaxValue = MaxMarkValue;
                 return chartConfig;
             }
         }
 
         /// <summary>
-        /// Adds one label per whole unit from MinMark to MaxMark; the step argument is not read.
+        /// Adds one label per whole unit from MinMarkValue to MaxMarkValue; the step argument is not read.
         /// Each label is computed from v + 0.1, so with ExpectMark 10 a tick at 5 reads 24.9.
         /// </summary>
         private CustomAxisLabelCollection createLabels(int step)
         {
             CustomAxisLabelCollection labs = new CustomAxisLabelCollection();
-            double v = MinMark;
-            while (v <= MaxMark)
+            double v = MinMarkValue;
+            while (v <= MaxMarkValue)
             {
                 string lab = MarkValueToString(v + 0.1,false);
                 CustomAxisLabel item = new CustomAxisLabel(v, lab);

@@ -56,7 +56,7 @@ namespace Zenmezo.Utils.Marks
             {
                 return new MarkSystemConfig()
                 {
-                    MarkSystemType = MarkSystemType.Mark_6_1,
+                    MarkSystemTypeId = MarkSystemTypeIds.Mark_6_1,
                     Digits = 2,
                     UseRounding = true,
                     IsRoundingUp = false,

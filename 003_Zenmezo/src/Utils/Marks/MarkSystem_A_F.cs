@@ -9,6 +9,16 @@ namespace Zenmezo.Utils.Marks
     /// </summary>
     public class MarkSystem_A_F : MarkSystemBase
     {
+        // Plain settings of this scale: unified scale from the configuration, trend offset = trend step.
+        bool IsUnifiedScale => CurrentConfig.ChartUnifiedScale == 1;
+        bool HasCumulativeExam => CurrentConfig.UseTrend;
+        double CumulativeExamFactor => MarkStep;
+        bool HasFractionMax => false;
+        double UNIFIED_COMPARE_MAXMARK => BestMark;
+        bool IsChartArrowRoundedMax => false;
+        bool IsChartMinScaleIncludeZero => MinMarkValue == 0;
+        double IncrementCalculator => 1;
+        double ChartValueMarginUnit => 0;
         public MarkSystem_A_F() : base() { }
 
         /// <summary>
@@ -50,7 +60,7 @@ namespace Zenmezo.Utils.Marks
         /// </summary>
         public override List<MarkScaleOutputItem> MarkScaleOutputItems => new List<Common.MarkScaleOutputItem>()
         {
-            new MarkScaleOutputItem(ScaleGroupTypes.Percentage, 100,false),
+            new MarkScaleOutputItem("Percentage".GetTranslation(), 100,false),
         };
         /// <summary>
         /// 学生最终成绩输入项

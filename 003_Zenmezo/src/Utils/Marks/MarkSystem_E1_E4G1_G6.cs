@@ -13,6 +13,8 @@ namespace Zenmezo.Utils.Marks
     /// </summary>
     public class MarkSystem_E1_E4G1_G6 : MarkSystemBase
     {
+        bool ShowTrendValueIfPossible(bool isTrend) => isTrend && CanUseTrendValues;
+        double CalculateEORLOffsetToZero() => MarkStep;
 
         #region Constructors
 
@@ -54,7 +56,7 @@ namespace Zenmezo.Utils.Marks
                 MarkSystemConfig markSystemConfig = new MarkSystemConfig();
                 markSystemConfig.MarkSystemTypeId = MarkSystemTypeIds.Mark_E1_E4G1_G6;
                 markSystemConfig.MarkScale = Properties.Resources.Mark_E1_E4G1_G6;
-                markSystemConfig.UseMarkRounding = false;
+                markSystemConfig.UseRounding = false;
                 markSystemConfig.UseAlphaRounding = true;
                 markSystemConfig.DisplayZeroBasedMarkValue = true;
                 markSystemConfig.MinMarkForTrends = 20;
@@ -201,9 +203,9 @@ namespace Zenmezo.Utils.Marks
             get
             {
                 MarkSystemChartConfig markSystemChartConfig = new MarkSystemChartConfig();
-                markSystemChartConfig.BestMark = this.BestMark;
-                markSystemChartConfig.WorstMark = this.WorstMark;
-                markSystemChartConfig.AxisIntervalStep = 1;
+                markSystemChartConfig.ChartAxisMinValue = this.BestMark;
+                markSystemChartConfig.ChartAxisMaxValue = this.WorstMark;
+                markSystemChartConfig.ChartAxisGridSpacing = 1;
                 markSystemChartConfig.UseAlphaRounding = true;
 
                 return markSystemChartConfig;

@@ -10,6 +10,11 @@ namespace Zenmezo.Utils.Marks
 {
     public class MarkSystem_L1_G6 : MarkSystemBase
     {
+        // Half of this value marks an omitted compulsory exercise ("*" / "□").
+        double CompulsoryExerciseAssignment => CurrentConfig.MarkClip;
+        static bool IsCompulsoryExercise(double assignment) => assignment > 0;
+        const bool IsSum = false;
+
         public MarkSystem_L1_G6()
             : base()
         {
@@ -54,7 +59,7 @@ namespace Zenmezo.Utils.Marks
             {
                 return new List<MarkScaleOutputItem>()
                     {
-                        new MarkScaleOutputItem(0,"0", 0.1 == 0)
+                        new MarkScaleOutputItem("0", 0, 0.1 == 0)
                     };
             }
         }
@@ -187,11 +192,11 @@ namespace Zenmezo.Utils.Marks
             {
                 MarkSystemChartConfig config = new MarkSystemChartConfig();
 
-                config.YAxisSubtitle = YAxisSubtitle;
-                config.YAxisReverse = YAxisReverse;
+                config.YAxisSubtitle = Name;
+                config.ChartXAxisIsReverse = IsReversed;
                 config.DisplayValueDigits = 2;
-                config.YMaxValue = YMaxValue;
-                config.YMinValue = YMinValue;
+                config.ChartAxisMaxValue = MaxMarkValue;
+                config.ChartAxisMinValue = MinMarkValue;
 
                 return config;
             }
@@ -200,9 +205,9 @@ namespace Zenmezo.Utils.Marks
         protected override CustomAxisLabelCollection GetXLabelCollection()
         {
             CustomAxisLabelCollection labelCollection = new CustomAxisLabelCollection();
-            double min = YMinValue;
-            // One label every 5 mark units from YMinValue up to and including YMaxValue.
-            while (min <= YMaxValue)
+            double min = MinMarkValue;
+            // One label every 5 mark units from MinMarkValue up to and including MaxMarkValue.
+            while (min <= MaxMarkValue)
             {
                 string displayText = MarkValueToString(min, IsSum);
                 CustomAxisLabel label = new CustomAxisLabel(min, displayText);

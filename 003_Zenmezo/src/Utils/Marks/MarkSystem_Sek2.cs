@@ -38,7 +38,7 @@ namespace Zenmezo.Utils.Marks
 				output.MarkSystemTypeId = MarkSystemTypeIds.Sek_2;
 				output.TrendMarkColorSum = 6;
 				output.TeamWorkCourseMarkSum = 10;
-				output.IsTrendMarksEnabled = true;
+				output.UseTrend = true;
 				output.IsMarkTrendValuesEnabled = true;
 				output.IsCertificationMarkUpgradingEnabled = true;
 				return output;
@@ -127,11 +127,11 @@ namespace Zenmezo.Utils.Marks
 			get
 			{
 				var output = new MarkSystemChartConfig();
-				output.CondDistributionDisplayAxisYItems = GetMarkSystemChartAxisYItems(15);
-				output.ClassTrendDisplayAxisYItems = GetMarkSystemChartAxisYItems(15);
-				output.AxisXDisplayStep = 0;
-				output.AxisYMinValue = MinMarkValue;
-				output.AxisYMaxValue = MaxMarkValue;
+				output.CustomAxisXLabelCollection = GetMarkSystemChartAxisYItems(15);
+				output.CustomAxisYLabelCollection = GetMarkSystemChartAxisYItems(15);
+				output.ChartAxisGridSpacing = 0;
+				output.ChartAxisMinValue = MinMarkValue;
+				output.ChartAxisMaxValue = MaxMarkValue;
 
 				return output;
 			}

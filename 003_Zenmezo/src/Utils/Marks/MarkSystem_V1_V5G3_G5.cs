@@ -10,6 +10,10 @@ namespace Zenmezo.Utils.Marks
 {
     public class MarkSystem_V1_V5G3_G5 : MarkSystemBase
     {
+        // Half of this value marks an omitted compulsory exercise ("*" / "□").
+        double CompulsoryExerciseAssignment => CurrentConfig.MarkClip;
+        static bool IsCompulsoryExercise(double assignment) => assignment > 0;
+
         public MarkSystem_V1_V5G3_G5()
             : base()
         {
@@ -54,7 +58,7 @@ namespace Zenmezo.Utils.Marks
             {
                 return new List<MarkScaleOutputItem>()
                     {
-                        new MarkScaleOutputItem(0,"0", 0.1 == 0)
+                        new MarkScaleOutputItem("0", 0, 0.1 == 0)
                     };
             }
         }
@@ -180,11 +184,11 @@ namespace Zenmezo.Utils.Marks
             {
                 MarkSystemChartConfig config = new MarkSystemChartConfig();
 
-                config.YAxisSubtitle = YAxisSubtitle;
-                config.YAxisReverse = YAxisReverse;
+                config.YAxisSubtitle = Name;
+                config.ChartXAxisIsReverse = IsReversed;
                 config.DisplayValueDigits = 2;
-                config.YMaxValue = YMaxValue;
-                config.YMinValue = YMinValue;
+                config.ChartAxisMaxValue = MaxMarkValue;
+                config.ChartAxisMinValue = MinMarkValue;
 
                 return config;
             }

@@ -14,6 +14,13 @@ namespace Zenmezo.ViewModels.Marks
 		{
 		}
 
+		public Mark(double value, int weight, string displayValue)
+		{
+			this.value = value;
+			this.weight = weight;
+			this.displayValue = displayValue;
+		}
+
 		private double value;
 
 		public double Value

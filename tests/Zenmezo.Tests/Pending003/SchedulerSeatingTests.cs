@@ -1,0 +1,92 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+using Zenmezo.DataAccess;
+using Zenmezo.DataAccess.Entities;
+using Zenmezo.Views.WeekScheduler.ClipBoard;
+
+namespace Zenmezo.Tests
+{
+    /// <summary>
+    /// The week scheduler and the seating plan read and write through the repositories the view
+    /// models call; the view models themselves hold WPF types and are followed through the code.
+    /// </summary>
+    [Collection("Data")]
+    public class SchedulerSeatingTests
+    {
+        [Fact]
+        public void ScheduleItemIsCreatedMovedCopiedToAnotherDayAndDeleted()
+        {
+            DataAccessTests.NewDatabase();
+            var monday = new DateTime(2025, 3, 3);
+            var item = new ScheduleItem { Day = monday, Hour = 1, Duration = 2, Caption = "Maths" };
+            using (var uow = new UnitOfWork())
+            {
+                uow.ScheduleItemRepository.Save(item);
+                item.Hour = 3;
+                uow.ScheduleItemRepository.Save(item);
+                uow.ScheduleItemRepository.Save(new ScheduleItem { Day = monday.AddDays(2), Hour = item.Hour, Duration = item.Duration, Caption = item.Caption });
+            }
+
+            using (var uow = new UnitOfWork())
+            {
+                var week = uow.ScheduleItemRepository.LoadScheduleItems(null, null, monday, monday.AddDays(4)).OrderBy(i => i.Day).ToList();
+                Assert.Equal(new[] { monday, monday.AddDays(2) }, week.Select(i => i.Day));
+                Assert.All(week, i => Assert.Equal(3, i.Hour));
+                uow.ScheduleItemRepository.Delete(week[0]);
+            }
+
+            using (var uow = new UnitOfWork())
+            {
+                Assert.Equal(monday.AddDays(2), uow.ScheduleItemRepository.LoadScheduleItems(null, null, monday, monday.AddDays(4)).Single().Day);
+            }
+        }
+
+        [Fact]
+        public void CopiedWeekStaysOnTheClipBoardUntilCleared()
+        {
+            var changes = 0;
+            EventHandler handler = (s, e) => changes++;
+            CustomClipBoard.DataChanged += handler;
+            try
+            {
+                var data = new ClipBoardData<IEnumerable<ScheduleItem>> { Data = new[] { new ScheduleItem { Caption = "Maths" } }, Mode = ClipBoardData<IEnumerable<ScheduleItem>>.CopyMode.Copy };
+                CustomClipBoard.SetData("week", data);
+
+                Assert.True(CustomClipBoard.ContainsData("week"));
+                Assert.Same(data, CustomClipBoard.GetData("week"));
+                CustomClipBoard.Clear();
+                Assert.False(CustomClipBoard.ContainsData("week"));
+                Assert.Null(CustomClipBoard.GetData("week"));
+                Assert.Equal(2, changes);
+            }
+            finally
+            {
+                CustomClipBoard.DataChanged -= handler;
+            }
+        }
+
+        [Fact]
+        public void SeatsAssignedToPupilsAreSavedAndReadBackForTheirCourse()
+        {
+            DataAccessTests.NewDatabase();
+            var course = new Course { Name = "5a" };
+            var pupil = new Pupil { Name = "Anna", LastName = "Berg" };
+            using (var uow = new UnitOfWork())
+            {
+                uow.CourseRepository.Save(course);
+                uow.PupilRepository.Save(pupil);
+                uow.SeatingRepository.Save(new SeatingPlanner { CourseId = course.Id, PupilId = pupil.Id, PosX = 120, PosY = 80, Angle = 90, IsAssigned = true });
+                uow.SeatingRepository.Save(new SeatingPlanner { CourseId = Guid.NewGuid(), PupilId = pupil.Id, PosX = 1, PosY = 1 });
+            }
+
+            using (var uow = new UnitOfWork())
+            {
+                var seat = uow.SeatingRepository.GetAll().Single(s => s.CourseId == course.Id);
+                Assert.Equal(pupil.Id, seat.PupilId);
+                Assert.Equal((120.0, 80.0, 90.0, true), (seat.PosX, seat.PosY, seat.Angle, seat.IsAssigned));
+            }
+        }
+    }
+}
