@@ -18,6 +18,11 @@ public partial class SplashScreenWindow : Window, ISplashScreen
         CloseStoryboard.Completed += OnAnimationCompleted;
     }
 
+    /// <summary>
+    /// The fade-out storyboard lives in the window's resources, where x:Name makes no field.
+    /// </summary>
+    private Storyboard CloseStoryboard => (Storyboard)Resources["CloseStoryboard"];
+
     private void OnAnimationCompleted(object sender, EventArgs e)
     {
         // Unhooks before closing so a second Begin cannot call Close on a closed window.

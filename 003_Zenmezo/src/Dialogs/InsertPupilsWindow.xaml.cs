@@ -43,12 +43,12 @@ namespace Zenmezo.Dialogs
     {
       // Parameters are set on Loaded, after the selector control exists. The pupils of the course
       // are passed as a copied list.
-      pupilsSelector.SetParameters(null, null, targetCourse, pupilsInCourse.ToList());
+      pupilsSelector.Init(null, null, targetCourse, pupilsInCourse.ToList());
     }
 
     private void InsertButton_OnClick(object sender, RoutedEventArgs e)
     {
-      var newPupils = pupilsSelector.GetSelectedPupils();
+      var newPupils = pupilsSelector.CurrentSelectedPupils;
 
       // A null or empty selection skips all database work, but the dialog still closes with
       // DialogResult true.
@@ -60,12 +60,12 @@ namespace Zenmezo.Dialogs
           {
             // The relation is looked up per pupil so that a pupil already in the course is not
             // added a second time.
-            var pupilCourseRelation = uow.CourseToPupils.Get(newPupil.Id, targetCourse.Id);
+            var pupilCourseRelation = uow.CourseToPupilRepository.GetBy(targetCourse, newPupil.Pupil);
 
             if (pupilCourseRelation == null)
             {
               // new pupil is added to the course
-              uow.CourseToPupils.Add(pupilCourseRelation);
+              uow.PupilRepository.AddPupilToCourse(newPupil.Pupil, targetCourse);
             }
 
             // The seating plan gets every selected pupil, whether or not the pupil was already in

@@ -35,7 +35,7 @@ namespace Zenmezo.Reports
             _isColored = isColored;
             _showTimes = showTimes;
             _weekSchedulerFilter = weekSchedulerFilter;
-            Name = "ProgramarcaoSemanal - Individual";
+            SetFilePaths("ProgramarcaoSemanal - Individual");
         }
 
         #endregion
@@ -54,17 +54,18 @@ namespace Zenmezo.Reports
                     // must not depend on a live context when it is enumerated later.
                     using (var unitOfWork = new UnitOfWork())
                     {
-                        _scheduleItems = unitOfWork.ScheduleItemRepository.GetScheduleItems(intervalStart: reportFilter.IntervalStart,
-                            intervalEnd: reportFilter.IntervalEnd, employeeId: reportFilter.EmployeeId, placeUid: reportFilter.PlaceUid);
+                        // The week the scheduler shows.
+                        _scheduleItems = unitOfWork.ScheduleItemRepository.LoadScheduleItems(null, null,
+                            weekSchedulerViewModel.StartDay.Date, weekSchedulerViewModel.EndDay).ToList();
                     }
                 }
 
                 // The cache holds the unsorted result; each read re-sorts and copies into a new
                 // list, so CreateXml's null check and foreach each pay for a sort. Sort order is
-                // StartTime, then RowIndex for items sharing a start.
+                // StartDate, then Hour for items sharing a start.
                 return _scheduleItems
-                    .OrderBy(s => s.StartTime)
-                    .ThenBy(s => s.RowIndex)
+                    .OrderBy(s => s.StartDate)
+                    .ThenBy(s => s.Hour)
                     .ToList();
             }
         }
@@ -76,7 +77,7 @@ namespace Zenmezo.Reports
         /// Every read builds a new UnitOfWork and reloads all subjects; inside the item loop this
         /// means one full load per subject lookup per item.
         /// </summary>
-        private List<Subject> Subjects => new UnitOfWork().GetAllSubjects();
+        private List<Subject> Subjects => new UnitOfWork().SubjectRepository.GetAll().ToList();
 
         #endregion
 
@@ -86,7 +87,7 @@ namespace Zenmezo.Reports
         /// Like Subjects, each read reloads all courses, and the unit of work created here is never
         /// disposed.
         /// </summary>
-        private List<Course> Courses => new UnitOfWork().GetAllCourses();
+        private List<Course> Courses => new UnitOfWork().CourseRepository.GetAll().ToList();
 
         #endregion
 
@@ -106,78 +107,67 @@ namespace Zenmezo.Reports
 			
 			// Root is appended to the document only at the end, after all children are built, and
 			// then saved to the report's XML path.
-			var root = this.doc.CreateElement("Root");
+			var root = this.MainDocument.CreateElement("Root");
             root.SetAttribute("ReportType", this.GetType().ToString());
-            var header = root.AppendChild(CreateWeekSchedulerHeaderXml(this.reportFilter, DateTime.Now));
+            var header = root.AppendChild(CreatePageheaderNode(this.reportFilter, Properties.Resources.NavBarItem_WeekScheduler));
                 
-			var pages = root.AppendChild(BuildXmlElementWithMultipleAttributes(new Dictionary<string, string>
+			var pages = root.AppendChild(CreateVariablesNode(new Dictionary<string, string>
 			{
-				{"name", EvaluatorName },
-				{"lastName", EvaluatorLastName },
-				{"userExternalId", UserExternalId },
+				{"name", Properties.Settings.Default.FirstName },
+				{"lastName", Properties.Settings.Default.FullName },
 			}));
 
             AppendNodeText(root, "ShowNotes", showNotes.ToString());
-            var intervalStartHasValue = reportFilter.IntervalStart.HasValue;
+            var intervalStartHasValue = reportFilter.FromDate.HasValue;
             // The flags record only whether each interval bound was given, not the bound values
             // themselves.
             var filterDisplayStartTimeXmlElement = AppendNodeText(root, "IntervalStartHasValue", intervalStartHasValue.ToString());
 
 
-            var intervalEndHasValue = reportFilter.IntervalEnd.HasValue;
+            var intervalEndHasValue = reportFilter.ToDate.HasValue;
             var filterDisplayEndTimeXmlElement = AppendNodeText(root, "IntervalEndHasValue", intervalEndHasValue.ToString());
 
             var showTimesElement = AppendNodeText(root, "ShowTimesHasValue", _showTimes.ToString());
 
-            var All = this.doc.CreateElement("All");
-
-            // The header subject falls back to the default name when the filter's subject id
-            // matches no stored subject.
-            SubjectName = GetDefaultSubjectName();
-
-            var subject = Subjects.FirstOrDefault(es => es.UID == reportFilter.SubjectId);
-
-
-            if (subject != null)
-                SubjectName = subject.Description;
+            var All = this.MainDocument.CreateElement("All");
 
             if (this.ScheduleItems != null) 
             {
                 foreach (var scheduleItem in ScheduleItems)
                 {
-                    var iScheduleItem = this.doc.CreateElement("ScheduleItem");
+                    var iScheduleItem = this.MainDocument.CreateElement("ScheduleItem");
 
                     var xmlStartTimeElement = iScheduleItem.AppendChild(
-                        this.doc.CreateElement("StartTime"));
-                    xmlStartTimeElement.InnerText = scheduleItem.StartTime.ToString(XmlDateTimeFormat.Format);
+                        this.MainDocument.CreateElement("StartTime"));
+                    xmlStartTimeElement.InnerText = scheduleItem.StartDate.ToString("yyyy-MM-ddTHH:mm:ss");
 
 
-                    // A RowNumber of 0 is treated as unset and omitted from the output.
-                    if (scheduleItem.RowNumber != 0)
+                    // The row count (Duration); 0 is treated as unset and omitted from the output.
+                    if (scheduleItem.Duration != 0)
                     {
-                        var xmlRowNumberElement = iScheduleItem.AppendChild(this.doc.CreateElement("RowNumber"))
-                            .AppendChild(this.doc.CreateCDataSection(scheduleItem.RowNumber.ToString()));
+                        var xmlRowNumberElement = iScheduleItem.AppendChild(this.MainDocument.CreateElement("RowNumber"))
+                            .AppendChild(this.MainDocument.CreateCDataSection(scheduleItem.Duration.ToString()));
                     }
 
-                    var rowIndex = scheduleItem.RowIndex;
+                    var rowIndex = scheduleItem.Hour;
 
                     if (rowIndex >= 0)
                     {
 
-                        var xmlRowIndexElement = this.doc.CreateElement("RowIndex");
+                        var xmlRowIndexElement = this.MainDocument.CreateElement("RowIndex");
                         // Rows are written one-based, so RowIndex 0 appears as "1" and 4 as "5";
                         // negative indexes produce no RowIndex element at all.
                         var rowIndexStr = $"{rowIndex + 1}";
 
                         if (_showTimes)
                         {
-                            // RowIndex is used directly as a position in ScheduleTimeItems, so it
+                            // The hour is used directly as a position in ScheduleTimeItemViewModels, so it
                             // must be below that list's count; a larger index throws and aborts
                             // the whole report.
-                            var timeItem = this.weekSchedulerViewModel.ScheduleTimeItems[rowIndex];
+                            var timeItem = this.weekSchedulerViewModel.ScheduleTimeItemViewModels[rowIndex];
                             if (timeItem != null)
                             {
-                                xmlRowIndexElement.SetAttribute("RowIndex",timeItem.RowIndex.ToString());
+                                xmlRowIndexElement.SetAttribute("RowIndex",timeItem.Hour.ToString());
                                 // Row times are converted to local time before formatting, while
                                 // the item StartTime above is written unconverted in the fixed XML
                                 // format.
@@ -187,7 +177,7 @@ namespace Zenmezo.Reports
                         }
 
     
-                        var xmlRowIndexCdataSection = this.doc.CreateCDataSection(rowIndexStr);
+                        var xmlRowIndexCdataSection = this.MainDocument.CreateCDataSection(rowIndexStr);
 
                         var appendChild11 = iScheduleItem.AppendChild(xmlRowIndexElement).AppendChild(xmlRowIndexCdataSection);
                     }
@@ -198,16 +188,16 @@ namespace Zenmezo.Reports
                         // The invariant string of the colour is taken from position 3 on, so a
                         // value such as "#FF1A2B3C" becomes "#1A2B3C"; a string shorter than three
                         // characters throws.
-                        var itemcolor = string.Format("#{0}", scheduleItem.ColorCode.ToString(CultureInfo.InvariantCulture).Substring(3));
+                        var itemcolor = string.Format("#{0}", scheduleItem.Background.ToString(CultureInfo.InvariantCulture).Substring(3));
                         iScheduleItem.SetAttribute("ColorCode", itemcolor);
                     }
 
-                    var customerId = scheduleItem.CustomerId;
+                    var customerId = scheduleItem.Caption;
 
                     if (customerId != null)
                     {
-                        var xmlCustomerIdElement = this.doc.CreateElement("CustomerId");
-                        var cdataSectionCustomerId = this.doc.CreateCDataSection(customerId);
+                        var xmlCustomerIdElement = this.MainDocument.CreateElement("CustomerId");
+                        var cdataSectionCustomerId = this.MainDocument.CreateCDataSection(customerId);
 
 
                         var appendChild = iScheduleItem.AppendChild(xmlCustomerIdElement).AppendChild(cdataSectionCustomerId);
@@ -219,16 +209,16 @@ namespace Zenmezo.Reports
                     {
                         // An unknown course id still writes a CourseId element, holding an empty
                         // description.
-                        var courses = Courses.Where(c => c.UID == courseId);
+                        var courses = Courses.Where(c => c.Id == courseId);
                         var courseDescription = string.Empty;
                         if (courses.FirstOrDefault() != null)
                         {
-                            courseDescription = courses.FirstOrDefault().Description;
+                            courseDescription = courses.FirstOrDefault().Name;
 
                         }
 
-                        var xmlCourseIdElement = this.doc.CreateElement("CourseId");
-                        var cdataSectionCourseId = this.doc.CreateCDataSection(courseDescription);
+                        var xmlCourseIdElement = this.MainDocument.CreateElement("CourseId");
+                        var cdataSectionCourseId = this.MainDocument.CreateCDataSection(courseDescription);
 
 
                         iScheduleItem.AppendChild(xmlCourseIdElement).AppendChild(cdataSectionCourseId);
@@ -239,54 +229,54 @@ namespace Zenmezo.Reports
                     {
                         // As with courses, a subject id with no match writes an empty SubjectId
                         // element rather than skipping it.
-                        var subjects = Subjects.Where(s => s.UID == subjectId);
+                        var subjects = Subjects.Where(s => s.Id == subjectId);
                         var subjectDescription = string.Empty;
                         if (subjects.FirstOrDefault() != null)
                         {
-                            subjectDescription = subjects.FirstOrDefault().Description;
+                            subjectDescription = subjects.FirstOrDefault().Name;
                         }
 
-                        var xmlSubjectIdElement = this.doc.CreateElement("SubjectId");
-                        var cdataSectionSubjectId = this.doc.CreateCDataSection(subjectDescription);
+                        var xmlSubjectIdElement = this.MainDocument.CreateElement("SubjectId");
+                        var cdataSectionSubjectId = this.MainDocument.CreateCDataSection(subjectDescription);
 
                         iScheduleItem.AppendChild(xmlSubjectIdElement).AppendChild(cdataSectionSubjectId);
                     }
 
-                    var notes = scheduleItem.Notes;
+                    var notes = scheduleItem.Note;
                     // Notes are written only when the report was created with showNotes set and
                     // the item has a note.
                     if (notes != null && showNotes)
                     {
-                        var xmlNotesElement = this.doc.CreateElement("Notes");
-                        var cdataSectionNotes = this.doc.CreateCDataSection(notes);
+                        var xmlNotesElement = this.MainDocument.CreateElement("Notes");
+                        var cdataSectionNotes = this.MainDocument.CreateCDataSection(notes);
 
                         iScheduleItem.AppendChild(xmlNotesElement).AppendChild(cdataSectionNotes);
                     }
 
-                    var externalId = scheduleItem.ExternalId;
+                    var externalId = scheduleItem.Description;
                     if (externalId != null)
                     {
-                        var xmlExternalIdElement = this.doc.CreateElement("ExternalId");
-                        var cdataSectionExternalId = this.doc.CreateCDataSection(externalId);
+                        var xmlExternalIdElement = this.MainDocument.CreateElement("ExternalId");
+                        var cdataSectionExternalId = this.MainDocument.CreateCDataSection(externalId);
 
                         var appendChild7 = iScheduleItem.AppendChild(xmlExternalIdElement).AppendChild(cdataSectionExternalId);
                     }
 
-                    // This second subject pass writes the subject's ItemDescription rather than
-                    // Description, under its own ItemSubjectId element.
+                    // This second subject pass writes the subject's Abbreviation rather than
+                    // Name, under its own ItemSubjectId element.
                     var itemsubjectId = scheduleItem.SubjectId;
 
                     if (itemsubjectId != null)
                     {
-                        var itemsubjects = Subjects.Where(s => s.UID == subjectId);
+                        var itemsubjects = Subjects.Where(s => s.Id == subjectId);
                         var itemsubjectDescription = string.Empty;
                         if (itemsubjects.FirstOrDefault() != null)
                         {
-                            itemsubjectDescription = itemsubjects.FirstOrDefault().ItemDescription;
+                            itemsubjectDescription = itemsubjects.FirstOrDefault().Abbreviation;
                         }
 
-                        var xmlItemSubjectIdElement = this.doc.CreateElement("ItemSubjectId");
-                        var cdataSectionItemSubjectId = this.doc.CreateCDataSection(itemsubjectDescription);
+                        var xmlItemSubjectIdElement = this.MainDocument.CreateElement("ItemSubjectId");
+                        var cdataSectionItemSubjectId = this.MainDocument.CreateCDataSection(itemsubjectDescription);
 
                         var appendChild17 = iScheduleItem.AppendChild(xmlItemSubjectIdElement).AppendChild(cdataSectionItemSubjectId);
                     }
@@ -297,8 +287,8 @@ namespace Zenmezo.Reports
 
             var appendChild171 = root.AppendChild(All);
 
-            this.doc.AppendChild(root);
-            this.doc.Save(GetXmlFilePath());
+            this.MainDocument.AppendChild(root);
+            this.MainDocument.Save(InputXmlFilePath);
         }
 
 
@@ -307,7 +297,7 @@ namespace Zenmezo.Reports
         #region LoadResources
         public override void LoadResources()
         {
-            LoadDefaultResources();
+            base.LoadResources();
         }
         #endregion
     }

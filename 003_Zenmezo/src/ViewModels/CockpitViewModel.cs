@@ -16,6 +16,9 @@ namespace Zenmezo.ViewModels
 
         public DateTime SelectedDate { get; set; } = DateTime.Today;
 
+        public System.Collections.Generic.IEnumerable<DataAccess.Entities.Pupil> UpcomingBirthdays =>
+            ZenmezoService.Instance.GetPupilsWithUpcomingBirthday(Configuration.UserSettings.Default.BirthdayReminderPreviousDays, Configuration.UserSettings.Default.BirthdayReminderNextDays);
+
         public string Title => Properties.Resources.ResourceManager.GetString("Cockpit") ?? nameof(CockpitView);
 
         public Uri Icon => new Uri("pack://application:,,,/Images/Logo.png", UriKind.RelativeOrAbsolute);

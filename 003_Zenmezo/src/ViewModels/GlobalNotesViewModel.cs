@@ -14,6 +14,20 @@ namespace Zenmezo.ViewModels
         private bool closed;
         private NoteViewModel currentNoteViewModel;
 
+        public GlobalNotesViewModel()
+        {
+            // Like GlobalTasksViewModel: the filter controls' criteria and added notes re-apply the filter; a new
+            // criteria object makes the bound NoteControl load again.
+            Messenger.Default.Register<Singletons.NoteFilterContext>(this, message => { if (message.Source == this) ApplyNoteFilter(message.Criteria); });
+            Messenger.Default.Register<Singletons.EmptyFilterContext>(this, message => ApplyNoteFilter(NoteFilterCriteria));
+        }
+
+        private void ApplyNoteFilter(NoteFilterCriteria criteria)
+        {
+            NoteFilterCriteria = new NoteFilterCriteria(criteria);
+            RaisePropertyChanged(nameof(NoteFilterCriteria));
+        }
+
         public NoteFilterCriteria NoteFilterCriteria { get; set; } = new NoteFilterCriteria();
 
         public NoteFilterCriteria Filter => NoteFilterCriteria;

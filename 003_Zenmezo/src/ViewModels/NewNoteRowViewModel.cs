@@ -304,7 +304,7 @@ namespace Zenmezo.ViewModels
 
             // Sent after every add, whether the note went to the database or to the open
             // workspace.
-            Messenger.Default.Send(new RefreshNotesMessage());
+            Messenger.Default.Send(new Singletons.EmptyFilterContext());
         }
 
         /// <summary>

@@ -27,7 +27,7 @@ namespace Zenmezo.Views
         public void HideVisibleNewRow()
         {
             if (taskControl.IsNewItemRowVisible)
-                taskControl.IsNewItemRowVisible = false;
+                taskControl.SetNewItemRowVisibility(false);
         }
 
         /// <summary>

@@ -31,14 +31,14 @@ public class ListOfGuardiansExcelReport : ExcelReportBase
         // Columns are declared by hand, so only these fields are exported, in this order. Each
         // FieldName must match a GuardianViewModel property, or that column stays blank.
         var grid = new GridControl { AutoGenerateColumns = AutoGenerateColumnsMode.None };
-        grid.Columns.Add(new GridColumn { FieldName = "SurName", Header = "Surname", Width = new GridColumnWidth(200) });
-        grid.Columns.Add(new GridColumn { FieldName = "OtherNames", Header = "Other names", Width = new GridColumnWidth(250) });
+        grid.Columns.Add(new GridColumn { FieldName = "LastName", Header = "Surname", Width = new GridColumnWidth(200) });
+        grid.Columns.Add(new GridColumn { FieldName = "Name", Header = "Other names", Width = new GridColumnWidth(250) });
         grid.Columns.Add(new GridColumn { FieldName = "Gender", Header = "Gender", Width = new GridColumnWidth(60) });
         grid.Columns.Add(new GridColumn { FieldName = "DateOfBirth", Header = "Date of Birth", Width = new GridColumnWidth(65) });
-        grid.Columns.Add(new GridColumn { FieldName = "Title", Header = "Title", Width = new GridColumnWidth(60) });
-        grid.Columns.Add(new GridColumn { FieldName = "ContactMobile", Header = "Mobile number", Width = new GridColumnWidth(100) });
-        grid.Columns.Add(new GridColumn { FieldName = "Email", Header = "Email", Width = new GridColumnWidth(150) });
-        grid.Columns.Add(new GridColumn { FieldName = "Relationship", Header = "Relationship", Width = new GridColumnWidth(100) });
+        grid.Columns.Add(new GridColumn { FieldName = "LetterGreeting", Header = "Title", Width = new GridColumnWidth(60) });
+        grid.Columns.Add(new GridColumn { FieldName = "Phone", Header = "Mobile number", Width = new GridColumnWidth(100) });
+        grid.Columns.Add(new GridColumn { FieldName = "EMail", Header = "Email", Width = new GridColumnWidth(150) });
+        grid.Columns.Add(new GridColumn { FieldName = "Role", Header = "Relationship", Width = new GridColumnWidth(100) });
         grid.Columns.Add(new GridColumn { FieldName = "PupilFirstNameAndMiddleName", Header = "Pupil name", Width = new GridColumnWidth(250) });
         grid.Columns.Add(new GridColumn { FieldName = "PupilSurName", Header = "Pupil surname", Width = new GridColumnWidth(100) });
         var tableView = new TableView

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 namespace Zenmezo.Reports.ExcelReports
 {
     /// <summary>
-    /// Builds a one-sheet xlsx listing pupils, one row per view model, with a fixed set of fourteen
+    /// Builds a one-sheet xlsx listing pupils, one row per view model, with a fixed set of nine
     /// columns.
     /// </summary>
     public class ListOfPupilsExcelReport : ExcelReportBase
@@ -36,20 +36,14 @@ namespace Zenmezo.Reports.ExcelReports
                 AutoGenerateColumns = AutoGenerateColumnsMode.None,
                 Columns =
                 {
-                    new GridColumn {FieldName = nameof(PupilViewModel.Id), Header = "ID", Width = new GridColumnWidth(100) },
-                    new GridColumn {FieldName = nameof(PupilViewModel.FamilyName), Header = "Фамилия", Width = new GridColumnWidth(100) },
+                    new GridColumn {FieldName = nameof(PupilViewModel.Pupil) + ".Id", Header = "ID", Width = new GridColumnWidth(100) },
+                    new GridColumn {FieldName = nameof(PupilViewModel.LastName), Header = "Фамилия", Width = new GridColumnWidth(100) },
                     new GridColumn {FieldName = nameof(PupilViewModel.Name), Header = "Имя", Width = new GridColumnWidth(100) },
-                    new GridColumn {FieldName = nameof(PupilViewModel.Othchestvo), Header = "Отчество", Width = new GridColumnWidth(100) },
-                    new GridColumn {FieldName = nameof(PupilViewModel.ClassSection), Header = "Класс", Width = new GridColumnWidth(100) },
-                    new GridColumn {FieldName = nameof(PupilViewModel.IsMale), Header = "IsMale", Width = new GridColumnWidth(100) },
+                    new GridColumn {FieldName = nameof(PupilViewModel.Gender), Header = "Gender", Width = new GridColumnWidth(100) },
                     new GridColumn {FieldName = nameof(PupilViewModel.DateOfBirth), Header = "Дата рождения", Width = new GridColumnWidth(100) },
-                    new GridColumn {FieldName = nameof(PupilViewModel.Region), Header = "Регион", Width = new GridColumnWidth(100) },
-                    new GridColumn {FieldName = nameof(PupilViewModel.Place), Header = "Место проживания", Width = new GridColumnWidth(100) },
-                    new GridColumn {FieldName = nameof(PupilViewModel.EducationalInstitution), Header = "Образовательное учреждение", Width = new GridColumnWidth(100) },
-                    new GridColumn {FieldName = nameof(PupilViewModel.Parents), Header = "Родители", Width = new GridColumnWidth(100) },
-                    new GridColumn {FieldName = nameof(PupilViewModel.IsInvalid), Header = "IsInvalid", Width = new GridColumnWidth(100) },
-                    new GridColumn {FieldName = nameof(PupilViewModel.Info), Header = "Информация", Width = new GridColumnWidth(100) },
-                    new GridColumn {FieldName = nameof(PupilViewModel.FullNameOfGroup), Header = "Название группы", Width = new GridColumnWidth(100) },
+                    new GridColumn {FieldName = nameof(PupilViewModel.Country), Header = "Регион", Width = new GridColumnWidth(100) },
+                    new GridColumn {FieldName = nameof(PupilViewModel.City), Header = "Место проживания", Width = new GridColumnWidth(100) },
+                    new GridColumn {FieldName = nameof(PupilViewModel.Comment), Header = "Информация", Width = new GridColumnWidth(100) },
                 }
             };
 

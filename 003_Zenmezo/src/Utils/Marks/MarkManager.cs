@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Zenmezo.ViewModels.Marks;
 
 namespace Zenmezo.Utils.Marks;
@@ -18,5 +19,20 @@ public partial class MarkManager
 		}
 		mark.Value = mark.AverageValue.Value;
 		return markSystem.GetFormattedMark(mark, displayValueDigits);
+	}
+
+	/// <summary>
+	/// Average of the marks of one area group, weighted like the marks of a subject area.
+	/// </summary>
+	public Mark CalculateAreaGroupAverage(DataAccess.Entities.AreaGroup areaGroup, Int32? displayValueDigits = null)
+	{
+		var areaGroupMarks = marks.Where(m => m.AreaGroup?.Id == areaGroup.Id).ToList();
+		if (areaGroupMarks.Any())
+		{
+			var areaGroupAverage = CalculateMarksAverage(areaGroupMarks, displayValueDigits);
+			areaGroupAverage.Weight = areaGroup.Weight;
+			return areaGroupAverage;
+		}
+		return null;
 	}
 }

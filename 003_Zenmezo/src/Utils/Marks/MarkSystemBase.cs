@@ -375,6 +375,22 @@ namespace Zenmezo.Utils.Marks
             return GetXLabelCollection();
         }
 
+        // Data lookups the marks views share.
+        public static List<Subject> GetSubjects()
+        {
+            using (var unitOfWork = DataAccess.UnitOfWorkFactory.CreateUnitOfWork()) return unitOfWork.SubjectRepository.GetAll().ToList();
+        }
+
+        public static List<SubjectArea> GetSubjectAreas()
+        {
+            using (var unitOfWork = DataAccess.UnitOfWorkFactory.CreateUnitOfWork()) return unitOfWork.SubjectAreaRepository.GetAll().ToList();
+        }
+
+        public static List<AreaGroup> GetAreaGroups()
+        {
+            using (var unitOfWork = DataAccess.UnitOfWorkFactory.CreateUnitOfWork()) return unitOfWork.AreaGroupRepository.GetAll().ToList();
+        }
+
         List<string> _AssignedMarkSystemCountries;
         /// <summary>
         /// Countries of the mark scale. Needed by the mark selection of each country.

@@ -12,6 +12,7 @@ using Zenmezo.Dialogs;
 using Zenmezo.Models;
 using Zenmezo.Utils;
 using Zenmezo.Utils.Marks;
+using Zenmezo.Common;
 using DevExpress.Xpf.Core;
 
 namespace Zenmezo.ViewModels.Marks
@@ -84,7 +85,7 @@ namespace Zenmezo.ViewModels.Marks
             {
                 selectedYearFilterItem = YearFilterItems.FirstOrDefault();
                 if (selectedYearFilterItem != null)
-                    selectedYearFilterItem.IsActive = true;
+                    selectedYearFilterItem.IsChecked = true;
                 selectedYearFilterItemHelper = selectedYearFilterItem;
             }
             else
@@ -149,7 +150,7 @@ namespace Zenmezo.ViewModels.Marks
                 {
                     // Picks the mark system whose version equals the configured one. If no version
                     // matches, this stays null and is looked up again on the next read.
-                    this.markSystem = MarkSystemBase.GetMarkSystemVersions().FirstOrDefault(e => e.GetVersion() == this.MarkSystemConfig.MarkSystemVersion);
+                    this.markSystem = ZenmezoService.Instance.GetMarkSystem(this.MarkSystemConfig.MarkSystemTypeId);
                     if (this.markSystem != null)
                     {
                         // The shared config is handed to the mark system so its rounding and
@@ -170,7 +171,7 @@ namespace Zenmezo.ViewModels.Marks
                 {
                     // Loaded once per instance. Later changes to the course's config are not seen
                     // until a new view model is created.
-                    this.markSystemConfig = this.courseViewModel.GetMarkSystemConfig();
+                    this.markSystemConfig = this.courseViewModel.MarkSystemConfig;
                 }
 
                 return this.markSystemConfig;
@@ -542,7 +543,7 @@ namespace Zenmezo.ViewModels.Marks
         /// </summary>
         double ConvertMarkValue(double value)
         {
-            return MarkItemViewModel.GetValue(value, this.MarkSystem.GetVersion());
+            return value;
         }
 
         ChartSeriesItem CreateChartSeriesItem(Mark mark)
@@ -582,7 +583,7 @@ namespace Zenmezo.ViewModels.Marks
 
                     var certificationItemViewModel = new CertificationItemViewModel(certificationItem);
 
-                    certificationItemViewModel.SetConfig(config);
+                    certificationItemViewModel.CertificationItemConfig = config;
 
                     result.Add(certificationItemViewModel);
                 }
@@ -627,14 +628,14 @@ namespace Zenmezo.ViewModels.Marks
                 var certificationItems = new List<CertificationItem>();
                 certificationItems.Add(new CertificationItem
                 {
-                    Number = 0,
+                    Period = 0,
                     CourseId = courseId,
                     PupilId = pupilId,
                     SubjectId = subjectId
                 });
                 certificationItems.Add(new CertificationItem
                 {
-                    Number = 1,
+                    Period = 1,
                     CourseId = courseId,
                     PupilId = pupilId,
                     SubjectId = subjectId
@@ -644,7 +645,7 @@ namespace Zenmezo.ViewModels.Marks
                 {
                     var certificationItemViewModel = new CertificationItemViewModel(certificationItem);
                     var config = this.courseViewModel.CertificationItemConfigs.FirstOrDefault(c => c.Period == certificationItem.Period);
-                    certificationItemViewModel.SetConfig(config);
+                    certificationItemViewModel.CertificationItemConfig = config;
 
                     // Uses the field directly. It was filled by the AllCertificationItemViewModels
                     // read a few lines above.
@@ -675,10 +676,10 @@ namespace Zenmezo.ViewModels.Marks
                         foreach (var item in this.certificationItemViewModels.Where(c => c.IsDirty))
                         {
                             var certificationItem = item.CertificationItem;
-                            certificationItem.Mark = item.Mark;
-                            certificationItem.ManualMark = item.ManualMark;
-                            certificationItem.MarkA = item.MarkA;
-                            certificationItem.MarkP = item.MarkP;
+                            certificationItem.CalculatedValue = item.CalculatedValue;
+                            certificationItem.DisplayValue = item.DisplayValue;
+                            certificationItem.Comment = item.Comment;
+                            certificationItem.IsLocked = item.IsLocked;
                             certificationItem.Date = DateTime.Today;
 
                             unitOfWork.CertificationItemRepository.Save(certificationItem);
@@ -701,8 +702,8 @@ namespace Zenmezo.ViewModels.Marks
             var selectedPupilTestItemViewModel = this.SelectedPupilTestItemViewModel;
             if (selectedPupilTestItemViewModel != null)
             {
-                var testSetName = selectedPupilTestItemViewModel.TestSetName;
-                var itemsCount = selectedPupilTestItemViewModel.ItemsCount;
+                var testSetName = selectedPupilTestItemViewModel.TestName;
+                var itemsCount = selectedPupilTestItemViewModel.GetParticipantsCount();
                 
                 var delete = false;
                 if (itemsCount == 1)
@@ -783,9 +784,9 @@ namespace Zenmezo.ViewModels.Marks
                         }
                     }
 
-                    if (this.SelectedYearFilterItem.Semester.HasValue)
+                    if (this.SelectedYearFilterItem.Period.HasValue)
                     {
-                        items = items.Where(item => item.Semester == this.SelectedYearFilterItem.Semester.Value);
+                        items = items.Where(item => item.Period == this.SelectedYearFilterItem.Period.Value);
                     }
                 }
             }
@@ -841,12 +842,12 @@ namespace Zenmezo.ViewModels.Marks
                     // half-year 0.
                     if (certificationDate.HasValue)
                     {
-                        pupilTestItemViewModel.Semester =
-                          pupilTestItemViewModel.Date <= certificationDate.Value ? 0 : 1;
+                        pupilTestItemViewModel.Period =
+                          pupilTestItemViewModel.TestDate <= certificationDate.Value ? 0 : 1;
                     }
                     else
                     {
-                        pupilTestItemViewModel.Semester = 0;
+                        pupilTestItemViewModel.Period = 0;
                     }
 
                     this.pupilTestItemViewModels.Add(pupilTestItemViewModel);
@@ -927,7 +928,7 @@ namespace Zenmezo.ViewModels.Marks
 
         string FormatMark(Mark mark)
         {
-            return MarksHelper.FormatMark(mark != null ? mark.DisplayValue : null, this.MarkSystem.GetVersion());
+            return mark != null ? mark.DisplayValue : string.Empty;
         }
 
         /// <summary>
@@ -953,12 +954,12 @@ namespace Zenmezo.ViewModels.Marks
             if (certificationItemViewModel.Period == 0)
             {
                 marks = this.PupilTestItemViewModels
-                    .Where(pupilTestItemViewModel => pupilTestItemViewModel.Date.Date <= maxDate).Select(item => item.Mark).ToList();
+                    .Where(pupilTestItemViewModel => pupilTestItemViewModel.TestDate.Date <= maxDate).Select(item => item.Mark).ToList();
             }
             else
             {
                 marks = this.PupilTestItemViewModels
-                    .Where(p => p.Date.Date > maxDate)
+                    .Where(p => p.TestDate.Date > maxDate)
                     .Select(item => item.Mark).ToList();
             }
 
@@ -966,12 +967,12 @@ namespace Zenmezo.ViewModels.Marks
 
             if (this.SelectedSubject != null)
             {
-                calculatedMark = markManager.CalculateAverage(this.SelectedSubject);
-                certificationItemViewModel.Mark = this.FormatMark(calculatedMark);
+                calculatedMark = markManager.CalculateSubjectAverage(this.SelectedSubject);
+                certificationItemViewModel.CalculatedValue = this.FormatMark(calculatedMark);
                 // MarkA and MarkP take the last values computed by UpdateAverages, so they are
                 // only current if UpdateAverages ran after the latest change.
-                certificationItemViewModel.MarkA = this.FormatMark(this.SubjectAverageMark);
-                certificationItemViewModel.MarkP = this.FormatMark(this.SubjectCertificationAverageMark);
+                certificationItemViewModel.SubjectAverage = this.FormatMark(this.SubjectAverageMark);
+                certificationItemViewModel.SubjectCertificationAverage = this.FormatMark(this.SubjectCertificationAverageMark);
             }
 
             return calculatedMark;
@@ -997,13 +998,13 @@ namespace Zenmezo.ViewModels.Marks
             // tests of that half-year count.
             var filteredMarks = new MarkManager(
                 this.PupilTestItemViewModels
-                    .Where(item => item.Semester == this.SelectedYearFilterItem.Semester || !this.SelectedYearFilterItem.Semester.HasValue)
+                    .Where(item => item.Period == this.SelectedYearFilterItem.Period || !this.SelectedYearFilterItem.Period.HasValue)
                     .Select(item => item.Mark).ToList(), this.MarkSystem);
 
             var buffer = string.Empty;
             if (this.SelectedSubject != null)
             {
-                this.SubjectAverageMark = filteredMarks.CalculateAverage(this.SelectedSubject);
+                this.SubjectAverageMark = filteredMarks.CalculateSubjectAverage(this.SelectedSubject);
                 if (this.SubjectAverageMark != null)
                 {
                     buffer = Constants.OSlash + Constants.CrLf +
@@ -1016,9 +1017,9 @@ namespace Zenmezo.ViewModels.Marks
             // The certification average uses every test, ignoring the year filter.
             var allMarks = new MarkManager(this.PupilTestItemViewModels.Select(item => item.Mark).ToList(), this.MarkSystem);
             this.SubjectCertificationAverage = string.Empty;
-            if (this.SelectedSubject != null && this.SelectedSubject.HasOverallAverage)
+            if (this.SelectedSubject != null && this.SelectedSubject.UseCertificationMarks == false)
             {
-                this.SubjectCertificationAverageMark = allMarks.CalculateAverage(this.SelectedSubject);
+                this.SubjectCertificationAverageMark = allMarks.CalculateSubjectAverage(this.SelectedSubject);
                 if (this.SubjectCertificationAverageMark != null)
                 {
                     this.SubjectCertificationAverage = Constants.OSlash + Constants.CrLf +
@@ -1028,39 +1029,35 @@ namespace Zenmezo.ViewModels.Marks
             else if (this.CertificationItemViewModels.Count != 0)
             {
                 var firstHalfYearMarks = this.PupilTestItemViewModels
-                    .Where(item => item.Semester == 0 && item.Mark.Value != 0 && item.Subject == this.SelectedSubject)
+                    .Where(item => item.Period == 0 && item.Mark.Value != 0 && item.Subject == this.SelectedSubject)
                     .Select(item => item.Mark);
                 var firstHalfYearMarkManager = new MarkManager(firstHalfYearMarks, this.MarkSystem);
                 var secondHalfYearMarks = this.PupilTestItemViewModels
-                    .Where(item => item.Semester == 1 && item.Mark.Value != 0 && item.Subject == this.SelectedSubject)
+                    .Where(item => item.Period == 1 && item.Mark.Value != 0 && item.Subject == this.SelectedSubject)
                     .Select(item => item.Mark);
                 var secondHalfYearMarkManager = new MarkManager(secondHalfYearMarks, this.MarkSystem);
 
-                if (this.SelectedSubject.HasManualCertificationMark)
+                if (this.SelectedSubject.UseAvgCertificationCalculation)
                 {
                     // A manual half-year mark takes precedence only if the mark system accepts it
                     // as valid; otherwise the computed first half-year average is used.
-                    if (!string.IsNullOrEmpty(this.CertificationItemViewModels[0].ManualMark) &&
-                        this.MarkSystem.IsDisplayValueValid(this.CertificationItemViewModels[0].ManualMark))
+                    if (!string.IsNullOrEmpty(this.CertificationItemViewModels[0].DisplayValue) &&
+                        this.MarkSystem.IsDisplayValueValid(this.CertificationItemViewModels[0].DisplayValue))
                     {
-                        this.CertificationItemViewModels[0].Mark = this.CertificationItemViewModels[0].ManualMark;
+                        this.CertificationItemViewModels[0].CalculatedValue = this.CertificationItemViewModels[0].DisplayValue;
                     }
                     else if (firstHalfYearMarks.Count() != 0)
                     {
-                        this.CertificationItemViewModels[0].Mark = this.MarkSystem.RoundMark(
-                            firstHalfYearMarkManager.CalculateAverage(this.SelectedSubject).Value,
-                            this.MarkSystem.Rounding.Mode,
-                            this.MarkSystem.Rounding.Decimals);
+                        this.CertificationItemViewModels[0].CalculatedValue = this.MarkSystem.GetMarkDisplayValue(
+                            this.MarkSystem.GetRoundedValue(firstHalfYearMarkManager.CalculateSubjectAverage(this.SelectedSubject).Value), false);
                     }
 
                     // In this branch, a half-year without marks leaves the earlier entry mark
                     // unchanged. The branch below clears it instead.
                     if (secondHalfYearMarks.Count() != 0)
                     {
-                        this.CertificationItemViewModels[1].Mark = this.MarkSystem.RoundMark(
-                            secondHalfYearMarkManager.CalculateAverage(this.SelectedSubject).Value,
-                            this.MarkSystem.Rounding.Mode,
-                            this.MarkSystem.Rounding.Decimals);
+                        this.CertificationItemViewModels[1].CalculatedValue = this.MarkSystem.GetMarkDisplayValue(
+                            this.MarkSystem.GetRoundedValue(secondHalfYearMarkManager.CalculateSubjectAverage(this.SelectedSubject).Value), false);
                     }
 
                     // Built only to call GetAverageValue over both entries; no window is attached.
@@ -1077,32 +1074,28 @@ namespace Zenmezo.ViewModels.Marks
                         }
                     }
                 }
-                else if (this.SelectedSubject.HasHalfYearCertification)
+                else if (this.SelectedSubject.UseStandardCertificationCalculation)
                 {
                     if (firstHalfYearMarks.Any())
                     {
-                        this.CertificationItemViewModels[0].Mark = this.MarkSystem.RoundMark(
-                            firstHalfYearMarkManager.CalculateAverage(this.SelectedSubject).Value,
-                            this.MarkSystem.Rounding.Mode,
-                            this.MarkSystem.Rounding.Decimals);
+                        this.CertificationItemViewModels[0].CalculatedValue = this.MarkSystem.GetMarkDisplayValue(
+                            this.MarkSystem.GetRoundedValue(firstHalfYearMarkManager.CalculateSubjectAverage(this.SelectedSubject).Value), false);
                     }
                     else
                     {
                         // Without marks in a half-year, the entry is cleared so no stale mark
                         // remains.
-                        this.CertificationItemViewModels[0].Mark = string.Empty;
+                        this.CertificationItemViewModels[0].CalculatedValue = string.Empty;
                     }
 
                     if (secondHalfYearMarks.Any())
                     {
-                        this.CertificationItemViewModels[1].Mark = this.MarkSystem.RoundMark(
-                            secondHalfYearMarkManager.CalculateAverage(this.SelectedSubject).Value,
-                            this.MarkSystem.Rounding.Mode,
-                            this.MarkSystem.Rounding.Decimals);
+                        this.CertificationItemViewModels[1].CalculatedValue = this.MarkSystem.GetMarkDisplayValue(
+                            this.MarkSystem.GetRoundedValue(secondHalfYearMarkManager.CalculateSubjectAverage(this.SelectedSubject).Value), false);
                     }
                     else
                     {
-                        this.CertificationItemViewModels[1].Mark = string.Empty;
+                        this.CertificationItemViewModels[1].CalculatedValue = string.Empty;
                     }
 
                     var certificationDetailsWindowViewModel = new CertificationDetailsWindowViewModel(
@@ -1123,7 +1116,7 @@ namespace Zenmezo.ViewModels.Marks
             buffer = string.Empty;
             if (this.SelectedAreaGroup != null)
             {
-                var areaGroupMark = filteredMarks.CalculateAverage(this.SelectedAreaGroup);
+                var areaGroupMark = filteredMarks.CalculateAreaGroupAverage(this.SelectedAreaGroup);
                 if (areaGroupMark != null)
                 {
                     buffer = Constants.OSlash + Constants.CrLf +
@@ -1135,7 +1128,7 @@ namespace Zenmezo.ViewModels.Marks
             buffer = string.Empty;
             if (this.SelectedSubjectArea != null)
             {
-                var subjectAreaMark = filteredMarks.CalculateAverage(this.SelectedSubjectArea);
+                var subjectAreaMark = filteredMarks.CalculateSubjectAreaAverage(this.SelectedSubjectArea);
                 if (subjectAreaMark != null)
                 {
                     buffer = Constants.OSlash + Constants.CrLf +
@@ -1159,11 +1152,11 @@ namespace Zenmezo.ViewModels.Marks
             }
 
             var marks = this.PupilTestItemViewModels
-                .Where(item => item.Semester == this.SelectedYearFilterItem.Semester || !this.SelectedYearFilterItem.Semester.HasValue)
+                .Where(item => item.Period == this.SelectedYearFilterItem.Period || !this.SelectedYearFilterItem.Period.HasValue)
                 .Select(item => item.Mark)
                 .Where(e => e.Subject != null && subject != null && e.Subject.Id == subject.Id)
                 .ToList();
-            return new MarkManager(marks, this.MarkSystem).CalculateMarksProgress(marks);
+            return new MarkManager(marks, this.MarkSystem).GetMarksProgress(marks);
         }
 
         public void UpdateChart(Subject subject = null)
@@ -1175,7 +1168,7 @@ namespace Zenmezo.ViewModels.Marks
 
         public List<YearFilterItem> YearFilterItems
         {
-            get => MarkSystemBase.GetYearFilterItems();
+            get => ZenmezoService.Instance.YearFilterItems;
         }
 
         public string SelectedYearFilterName
@@ -1200,8 +1193,8 @@ namespace Zenmezo.ViewModels.Marks
                 this.selectedYearFilterItem = value;
                 selectedYearFilterItemHelper = this.selectedYearFilterItem;
 
-                YearFilterItems.ForEach(e => e.IsActive = false);
-                this.selectedYearFilterItem.IsActive = true;
+                YearFilterItems.ForEach(e => e.IsChecked = false);
+                this.selectedYearFilterItem.IsChecked = true;
 
                 this.RaisePropertyChanged(() => this.SelectedYearFilterItem);
                 this.RaisePropertyChanged(() => this.SelectedYearFilterName);
@@ -1230,6 +1223,39 @@ namespace Zenmezo.ViewModels.Marks
         bool OnEditCourseTestSetCommandCanExecute()
         {
             return this.SelectedPupilTestItemViewModel != null;
+        }
+
+        void EditCourseTestSet()
+        {
+            var selectedPupilTestItemViewModel = this.SelectedPupilTestItemViewModel;
+            if (selectedPupilTestItemViewModel != null)
+            {
+                this.ShowTestSetDetailsWindow(this.courseViewModel.Pupils.ToList(), selectedPupilTestItemViewModel.TestSetType,
+                    selectedPupilTestItemViewModel.TestSet);
+            }
+        }
+
+        /// <summary>
+        /// Opens the test set window for a new test set of the given type (or the given stored one)
+        /// and reloads the pupil's marks when it was saved.
+        /// </summary>
+        void ShowTestSetDetailsWindow(List<PupilViewModel> pupils, TestSetType testSetType, TestSet testSet = null)
+        {
+            testSet = testSet ?? new TestSet
+            {
+                CourseId = this.courseViewModel.Course.Id,
+                SubjectId = this.SelectedSubject?.Id,
+                TestSetType = testSetType,
+                Date = DateTime.Today,
+                Weight = 1
+            };
+            var testSetWindowViewModel = new TestSetWindowViewModel(this.courseViewModel, testSet, pupils);
+            var window = new TestSetWindow { DataContext = testSetWindowViewModel, Owner = Application.Current.MainWindow };
+            testSetWindowViewModel.View = window;
+            if (window.ShowDialog() == true)
+            {
+                this.RefreshPupilTestItemViewModels(this.SelectedPupilTestItemViewModel);
+            }
         }
 
         /// <summary>
@@ -1261,8 +1287,8 @@ namespace Zenmezo.ViewModels.Marks
         void OnAddCourseTestSetCommand()
         {
             this.ShowTestSetDetailsWindow(
-                this.courseViewModel.Pupils.Where(p => p.IsSelected).ToList(),
-                TestSetType.Exam);
+                this.courseViewModel.Pupils.Where(p => p.IsChecked).ToList(),
+                TestSetType.Course);
         }
     }
 }

@@ -29,23 +29,15 @@ namespace Zenmezo.ViewModels.Marks
 
             if (testSet != null)
             {
-                // A test set without a period gives Period 0.
-                Period = testSet.TestPeriodId.GetValueOrDefault();
-                // Every template type except LISC_EKSPRESS shows its type id after the template
-                // name through the ValueCommaValue format. With no test set, TestName stays null.
-                if (testSet.TestTemplateTypeId != TestTemplateType.LISC_EKSPRESS)
-                {
-                    TestName = string.Format(Localizations.ValueCommaValue, testSet.TestTemplate, testSet.TestTemplateTypeId);
-                }
-                else
-                {
-                    TestName = testSet.TestTemplate;
-                }
+                // The half-year (Period) is set by the pupil's marks view from the certification date.
+                TestName = testSet.Name;
             }
             if (testItem != null)
             {
-                IsDeleted = testItem.IsDeleted;
-                TestDate = testItem.TestDate;
+                MarkDisplayValue = testItem.DisplayValue;
+                MarkComment = testItem.Comment;
+                // A test item has no date of its own; it is the test set's date.
+                TestDate = testSet?.Date ?? default(DateTime);
             }
         }
 
@@ -83,9 +75,9 @@ namespace Zenmezo.ViewModels.Marks
                 result.Subject = Subject;
                 result.AreaGroup = AreaGroup;
                 result.SubjectArea = SubjectArea;
-                result.PupilId = _testItem.PupilId;
-                result.IsDeleted = _testItem.IsDeleted;
-                result.TestTemplateTypeId = _testSet.TestTemplateTypeId;
+                result.Value = _testItem.Value;
+                result.Weight = _testSet.Weight;
+                result.TestDate = TestDate;
                 return result;
             }
         }
@@ -167,9 +159,9 @@ namespace Zenmezo.ViewModels.Marks
             {
                 if (TestSet != null)
                 {
-                    if (!string.IsNullOrWhiteSpace(TestSet.TestComment))
+                    if (!string.IsNullOrWhiteSpace(TestSet.Comment))
                     {
-                        return TestSet.TestComment;
+                        return TestSet.Comment;
                     }
                 }
 
@@ -183,9 +175,9 @@ namespace Zenmezo.ViewModels.Marks
             {
                 if (TestSet != null)
                 {
-                    return TestSet.TestSetTypeId;
+                    return TestSet.TestSetType;
                 }
-                return TestSetType.Undefined;
+                return TestSetType.NotDefined;
             }
         }
 
@@ -193,7 +185,7 @@ namespace Zenmezo.ViewModels.Marks
         /// A row without a test set falls back to TestSetType.Undefined, so this explanation still
         /// has a value.
         /// </summary>
-        public string TestSetTypeExplanation => TestSetType.Explanation();
+        public string TestSetTypeExplanation => TestSetType.AsString();
 
         public string AreaGroupName
         {
@@ -201,11 +193,7 @@ namespace Zenmezo.ViewModels.Marks
             {
                 if (AreaGroup != null)
                 {
-                    // A group number of 0 means the group name is shown alone.
-                    if (AreaGroup.AreaGroupNumber != 0)
-                        return string.Format(Localizations.ValueCommaValue, AreaGroup.AreaGroupName,
-                            AreaGroup.AreaGroupNumber);
-                    return AreaGroup.AreaGroupName;
+                    return AreaGroup.Name;
                 }
 
                 return string.Empty;
@@ -218,22 +206,7 @@ namespace Zenmezo.ViewModels.Marks
             {
                 if (SubjectArea != null)
                 {
-                    // The number is appended only when the area has a nonzero number and its
-                    // subject asks for shortened names. Every other case shows just the short
-                    // name.
-                    if (SubjectArea.SubjectAreaNumber != 0)
-                    {
-                        if (Subject != null)
-                        {
-                            if (Subject.ShortenSubjectAreaNames)
-                            {
-                                return string.Format(Localizations.ValueCommaValue,
-                                    SubjectArea.SubjectAreaNameShort, SubjectArea.SubjectAreaNumber);
-                            }
-                        }
-                    }
-
-                    return SubjectArea.SubjectAreaNameShort;
+                    return SubjectArea.Name;
                 }
 
                 return string.Empty;
@@ -308,9 +281,9 @@ namespace Zenmezo.ViewModels.Marks
         {
             // Each call opens its own unit of work and runs the count query, and the using block
             // disposes it afterwards. Calling this once per row runs one query per row.
-            using (var uow = UnitOfWorkFactory.Create())
+            using (var uow = UnitOfWorkFactory.CreateUnitOfWork())
             {
-                return uow.Participants.GetCountByTestSet(TestSet);
+                return uow.TestItemRepository.Count(TestSet);
             }
         }
 
