@@ -49,6 +49,7 @@ namespace Zenmezo.Common
         public static readonly string d6783a99b38749d32ba2717802ff3be46 = nameof(d6783a99b38749d32ba2717802ff3be46);
 
         public const string OSlash = "Ø";
+        public const string CrLf = "\r\n";
 
         // Log lines written when a method is entered and left.
         public const string LogMessageEnter = "Enter";

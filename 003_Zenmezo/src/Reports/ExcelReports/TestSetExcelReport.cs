@@ -2,6 +2,7 @@ using DevExpress.Xpf.Grid;
 using DevExpress.XtraPrinting;
 using Zenmezo.ViewModels.Marks;
 using System.Collections.Generic;
+using Zenmezo.DataAccess.Entities;
 
 namespace Zenmezo.Reports.ExcelReports
 {
@@ -16,22 +17,22 @@ namespace Zenmezo.Reports.ExcelReports
         private readonly string _reportName;
 
         /// <summary>
-        /// The sheet name combines day, month, year, work type and group name, e.g.
-        /// 5-3-2024-X-Group. Unpadded parts keep it short, but the result still has to satisfy
+        /// The sheet name combines day, month, year, test set type and name, e.g.
+        /// 5-3-2024-Single-Name. Unpadded parts keep it short, but the result still has to satisfy
         /// Excel's sheet-name rules.
         /// </summary>
         public TestSetExcelReport(TestSetWindowViewModel testSetWindow)
         {
-            _testItemViewModels = testSetWindow.Items;
+            _testItemViewModels = testSetWindow.TestItemViewModels;
             _finalWindow = testSetWindow;
-            if (!string.IsNullOrEmpty(testSetWindow.PaperGroupViewModel.Name))
+            if (!string.IsNullOrEmpty(testSetWindow.TestSetName))
             {
-                _reportName = testSetWindow.Date.Day + "-" + testSetWindow.Date.Month + "-" + testSetWindow.Date.Year
-                              + "-" + testSetWindow.WorkTypeCoder.ToString() + "-" + testSetWindow.PaperGroupViewModel.Name;
+                _reportName = testSetWindow.TestSetDate.Day + "-" + testSetWindow.TestSetDate.Month + "-" + testSetWindow.TestSetDate.Year
+                              + "-" + testSetWindow.TestSetType.ToString() + "-" + testSetWindow.TestSetName;
             }
             else
             {
-                // Used when the group has no name, so the sheet name is never empty.
+                // Used when the test set has no name, so the sheet name is never empty.
                 _reportName = "Список пробного тестирования";
             }
         }
@@ -48,21 +49,22 @@ namespace Zenmezo.Reports.ExcelReports
                 AutoGenerateColumns = AutoGenerateColumnsMode.None,
                 Columns =
                 {
-                    new GridColumn {FieldName = "Subject", Header = "Субъект", Width = new GridColumnWidth(100) },
-                    new GridColumn {FieldName = "PupilName", Header = "Ученик", Width = new GridColumnWidth(100) },
-                    new GridColumn {FieldName = "Pupil.DateOfBirth", Header = "Дата рождения", Width = new GridColumnWidth(100) },
+                    new GridColumn {FieldName = "TestSet.Name", Header = "Субъект", Width = new GridColumnWidth(100) },
+                    new GridColumn {FieldName = "PupilFullName", Header = "Ученик", Width = new GridColumnWidth(100) },
+                    new GridColumn {FieldName = "PupilViewModel.DateOfBirth", Header = "Дата рождения", Width = new GridColumnWidth(100) },
                 }
             };
             // The score column is added only when there are items; an empty session exports
             // without it.
-            if (_finalWindow != null && _finalWindow.Items != null && _finalWindow.Items.Count > 0)
+            if (_finalWindow != null && _finalWindow.TestItemViewModels != null && _finalWindow.TestItemViewModels.Count > 0)
             {
-                // Both branches bind the same TestResult field and differ only in the header.
-                if (_finalWindow.PaperGroupViewModel.IsFinalTest)
+                // Both branches bind the same mark field and differ only in the header; a test
+                // set of the whole course counts as the final test.
+                if (_finalWindow.TestSetType == TestSetType.Course)
                 {
                     grid.Columns.Add(new GridColumn
                     {
-                        FieldName = "TestResult",
+                        FieldName = "MarkDisplayValue",
                         Header = "ЕГЭ итог",
                         Width = new GridColumnWidth(100)
                     });
@@ -71,7 +73,7 @@ namespace Zenmezo.Reports.ExcelReports
                 {
                     grid.Columns.Add(new GridColumn
                     {
-                        FieldName = "TestResult", 
+                        FieldName = "MarkDisplayValue", 
                         Header = "ПТ Баллы",
                         Width = new GridColumnWidth(100)
                     });
@@ -79,7 +81,7 @@ namespace Zenmezo.Reports.ExcelReports
             }
             // Added after the score column so that Класс stays the last column.
             grid.Columns.Add(
-                new GridColumn { FieldName = "Parallel", Header = "Класс", Width = new GridColumnWidth(100) });
+                new GridColumn { FieldName = "Course.Name", Header = "Класс", Width = new GridColumnWidth(100) });
 
             grid.View = new TableView
             {

@@ -76,6 +76,15 @@ namespace DevExpress.Xpf.Bars
         public object Content { get; set; }
 
         public BarItemLinkCollection Links { get; } = new BarItemLinkCollection();
+
+        public static readonly DependencyProperty CommandProperty = DependencyProperty.Register(
+            "Command", typeof(System.Windows.Input.ICommand), typeof(BarItem), new PropertyMetadata(null));
+
+        public System.Windows.Input.ICommand Command
+        {
+            get { return (System.Windows.Input.ICommand)GetValue(CommandProperty); }
+            set { SetValue(CommandProperty, value); }
+        }
     }
 
     public class BarButtonItem : BarItem
@@ -106,6 +115,15 @@ namespace DevExpress.Xpf.Bars
 
     public class BarSubItem : BarItem
     {
+        public static readonly DependencyProperty ItemLinksSourceProperty = DependencyProperty.Register(
+            "ItemLinksSource", typeof(System.Collections.IEnumerable), typeof(BarSubItem), new PropertyMetadata(null));
+
+        public System.Collections.IEnumerable ItemLinksSource
+        {
+            get { return (System.Collections.IEnumerable)GetValue(ItemLinksSourceProperty); }
+            set { SetValue(ItemLinksSourceProperty, value); }
+        }
+
         public DataTemplate ItemTemplate { get; set; }
     }
 

@@ -1,0 +1,61 @@
+using System;
+using System.Linq;
+using Xunit;
+using Zenmezo.DataAccess;
+using Zenmezo.DataAccess.Entities;
+using Zenmezo.Options;
+
+namespace Zenmezo.Tests
+{
+    /// <summary>
+    /// The course operations of the main window's view model, through the calls its contexts make
+    /// (MainWindowViewModel.4/.9): the view model itself needs a window.
+    /// </summary>
+    [Collection("Data")]
+    public class MainWindowTests
+    {
+        private static Course Create(UnitOfWork uow, string name) =>
+            uow.CourseRepository.CreateCourse(name, ZenmezoOptions.Instance.BeginOfSchoolYear, ZenmezoOptions.Instance.EndOfSchoolYear, new MarkSystemConfig());
+
+        [Fact]
+        public void CourseIsCreatedInTheCurrentSchoolYear_ArchivedAndRestored()
+        {
+            DataAccessTests.NewDatabase();
+            using (var uow = new UnitOfWork())
+            {
+                var course = Create(uow, "5a");
+                Assert.True(course.FirstDayOfSchoolYear <= DateTime.Today && DateTime.Today <= course.LastDayOfSchoolYear);
+
+                uow.CourseRepository.SetArchiveDate(DateTime.UtcNow, course);
+                Assert.True(uow.CourseRepository.GetBy(course.Id).IsArchived);
+
+                uow.CourseRepository.SetArchiveDate(null, course);
+                Assert.False(uow.CourseRepository.GetBy(course.Id).IsArchived);
+            }
+        }
+
+        [Fact]
+        public void DeletingACourse_DeletesItsPupils_AndLeavesOtherCoursesPupils()
+        {
+            DataAccessTests.NewDatabase();
+            using (var uow = new UnitOfWork())
+            {
+                var course = Create(uow, "5a");
+                var other = Create(uow, "5b");
+                Pupil mine = new Pupil { Name = "Ada" }, theirs = new Pupil { Name = "Bob" };
+                uow.PupilRepository.Save(mine);
+                uow.PupilRepository.Save(theirs);
+                uow.CourseToPupilRepository.Save(new CourseToPupil(course, mine));
+                uow.CourseToPupilRepository.Save(new CourseToPupil(other, theirs));
+
+                // As DeleteCourseContext.DeletePupils: the course's pupils first, then the course.
+                foreach (var pupil in uow.PupilRepository.GetPupilsOfCourse(course.Id).ToList())
+                    uow.PupilRepository.DeletePupil(pupil, course);
+                uow.CourseRepository.DeleteCourse(course);
+
+                Assert.Null(uow.CourseRepository.GetBy(course.Id));
+                Assert.Equal(new[] { "Bob" }, uow.PupilRepository.GetAll().Select(p => p.Name));
+            }
+        }
+    }
+}

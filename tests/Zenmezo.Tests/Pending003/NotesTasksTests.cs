@@ -1,0 +1,111 @@
+using System;
+using System.Linq;
+using Xunit;
+using Zenmezo.DataAccess;
+using Zenmezo.DataAccess.Entities;
+using Zenmezo.ViewModels;
+using Task = Zenmezo.DataAccess.Entities.Task;
+using TaskStatus = Zenmezo.DataAccess.Entities.TaskStatus;
+
+namespace Zenmezo.Tests
+{
+    /// <summary>
+    /// Notes and tasks are saved through their view models and read back with the criteria the
+    /// filter controls fill, passed to the repositories as NoteControl and TaskControl pass them;
+    /// the controls themselves are WPF types.
+    /// </summary>
+    [Collection("Data")]
+    public class NotesTasksTests
+    {
+        static Pupil NewPupil(UnitOfWork uow, string name)
+        {
+            var pupil = new Pupil { Name = name };
+            uow.PupilRepository.Save(pupil);
+            return pupil;
+        }
+
+        [Fact]
+        public void NoteOfAPupilIsFoundByDateRangeEvaluationAndTag()
+        {
+            DataAccessTests.NewDatabase();
+            Pupil anna;
+            using (var uow = new UnitOfWork())
+                anna = NewPupil(uow, "Anna");
+
+            void SaveNote(DateTime date, Evaluation evaluation, string tag)
+            {
+                var note = new NoteViewModel(new Note { Date = date, Comment = tag + " note", Tag = tag }) { PupilId = anna.Id, CurrentEvaluation = evaluation };
+                note.Save();
+                Assert.False(note.IsModified);
+            }
+
+            SaveNote(DateTime.Today, Evaluation.LightRed, "Homework, Test");
+            SaveNote(DateTime.Today, Evaluation.Green, "Test");
+            SaveNote(DateTime.Today, Evaluation.LightRed, "Homework");
+            SaveNote(DateTime.Today.AddMonths(-2), Evaluation.LightRed, "Test");
+
+            var criteria = new NoteFilterCriteria { PupilId = anna.Id };
+            criteria.SetWeekFilter();
+            criteria.Evaluations.Add(Evaluation.LightRed);
+            criteria.Tags.Add("Test");
+
+            using (var uow = new UnitOfWork())
+            {
+                var notes = uow.NoteRepository.LoadNotes(criteria.PupilId, criteria.CourseId, criteria.PupilId.HasValue, criteria.FromDate,
+                                                         criteria.ToDate, criteria.Evaluations, criteria.Tags, false).ToList();
+                Assert.Equal("Homework, Test note", notes.Single().Comment);
+            }
+        }
+
+        [Fact]
+        public void TaskOfAPupilIsFoundByDateRangeAndStatus()
+        {
+            DataAccessTests.NewDatabase();
+            Pupil anna;
+            using (var uow = new UnitOfWork())
+                anna = NewPupil(uow, "Anna");
+
+            void SaveTask(DateTime date, int status, string description)
+            {
+                // A new row's task is marked modified, so its first Save writes it.
+                var task = new TaskViewModel(new Task { StartTime = date, Status = status, Description = description }) { IsModified = true, Pupil = anna };
+                task.Save();
+            }
+
+            SaveTask(DateTime.Today, TaskStatus.Open, "open");
+            SaveTask(DateTime.Today, TaskStatus.Finished, "finished");
+            SaveTask(DateTime.Today.AddMonths(-2), TaskStatus.Open, "old");
+
+            var criteria = new TaskFilterCriteria { PupilId = anna.Id, Status = TaskStatus.Open };
+            criteria.SetWeekFilter();
+
+            using (var uow = new UnitOfWork())
+            {
+                Assert.Equal("open", uow.TaskRepository.LoadTasks(criteria.PupilId, criteria.CourseId, false, criteria.Status,
+                                                                   criteria.FromDate, criteria.ToDate, true).Single().Description);
+                // The empty entry of the status filter stands for Undefined: every status of the range.
+                Assert.Equal(2, uow.TaskRepository.LoadTasks(criteria.PupilId, criteria.CourseId, false, TaskStatus.Undefined,
+                                                              criteria.FromDate, criteria.ToDate, true).Count());
+            }
+        }
+
+        [Fact]
+        public void TaskJumpForThreePupilsCreatesOneTaskEach()
+        {
+            DataAccessTests.NewDatabase();
+            var course = new Course { Name = "5a", FirstDayOfSchoolYear = new DateTime(2024, 8, 1), LastDayOfSchoolYear = new DateTime(2025, 7, 31) };
+            using (var uow = new UnitOfWork())
+            {
+                uow.CourseRepository.Save(course);
+                var pupils = new[] { "Anna", "Ben", "Cleo" }.Select(name => NewPupil(uow, name)).ToList();
+
+                // As TaskJumpWindow does: one shared unit of work, a fresh task per selected pupil.
+                foreach (var pupil in pupils)
+                    uow.TaskRepository.Save(new Task { CourseId = course.Id, OriginalCourseId = course.Id, PupilId = pupil.Id, Description = "Bring the atlas", Status = TaskStatus.Open });
+
+                var tasks = uow.TaskRepository.LoadTasks(null, course.Id, false, TaskStatus.Undefined, null, null, false).ToList();
+                Assert.Equal(pupils.Select(p => p.Id).OrderBy(id => id), tasks.Select(t => t.PupilId.Value).OrderBy(id => id));
+            }
+        }
+    }
+}
