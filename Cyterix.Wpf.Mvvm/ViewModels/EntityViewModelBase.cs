@@ -21,6 +21,9 @@ namespace Cyterix.Wpf.Mvvm.ViewModels
             set => Set(value);
         }
 
+        /// <summary>An entity view model without its entity (e.g. after a RefreshItem that found nothing) is not saved.</summary>
+        public virtual bool IsValid => Entity != null;
+
         public virtual void Save()
         {
         }

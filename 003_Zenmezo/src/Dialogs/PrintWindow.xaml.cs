@@ -39,6 +39,11 @@ namespace Zenmezo.Dialogs
             get { return _printerSettings; }
         }
 
+        /// <summary>
+        /// The orientation chosen with the radio buttons; "Automatic" is the report's own default.
+        /// </summary>
+        public Reports.PageOrientation PageOrientation { get; private set; } = Reports.PageOrientation.Portrait;
+
         private void OkButton_OnClick(object sender, RoutedEventArgs e)
         {
             // do not print if already printing
@@ -52,8 +57,8 @@ namespace Zenmezo.Dialogs
                 // press OK again.
                 if (
                     DXMessageBox.Show(
-                        String.Format(Translation.ResouceManager.BatchPrintQuestion, ItemsToPrint.Count),
-                        Translation.ResouceManager.BatchPrint, MessageBoxButton.OKCancel, MessageBoxImage.Question) !=
+                        String.Format(Properties.Resources.ResourceManager.GetString("BatchPrintQuestion", Properties.Resources.Culture), ItemsToPrint.Count),
+                        Properties.Resources.ResourceManager.GetString("BatchPrint", Properties.Resources.Culture), MessageBoxButton.OKCancel, MessageBoxImage.Question) !=
                     MessageBoxResult.OK)
                     return;
             }
@@ -116,11 +121,9 @@ namespace Zenmezo.Dialogs
                 if (_cancel)
                     break;
 
-                // print
-                if (c == 0)
-                    Dispatcher.Invoke(Print, new object[] { item });
-                else
-                    Dispatcher.BeginInvoke(Print, new object[] { item });
+                // print; each item is printed before the next one, so none is still queued when
+                // the dialog closes
+                Dispatcher.Invoke(Print, new object[] { item });
 
                 // update progress
                 var progress = (100.0 / total) * (c + 1);
@@ -168,18 +171,18 @@ namespace Zenmezo.Dialogs
         private void btnEinstellungen_SelectionChanged(object sender, RoutedEventArgs e)
         {
             var dup = ((ComboBoxItem) duplexComboBox.SelectedItem).Name;
-            // The names tested below do not match the x:Name values in the XAML, so every
-            // selection falls through to Duplex.Default.
+            // The names are the x:Name values of the items in the XAML; long-edge binding is
+            // vertical duplex, short-edge binding horizontal.
             if (dup == null)
                 return;
 
-            if (dup.Equals("Simple"))
+            if (dup.Equals("simplexItem"))
                 _printerSettings.Duplex = Duplex.Simplex;
-            else if (dup.Equals("Horizontal"))
+            else if (dup.Equals("shortEdgeItem"))
                 _printerSettings.Duplex = Duplex.Horizontal;
-            else if (dup.Equals("Vertical"))
+            else if (dup.Equals("longEdgeItem"))
                 _printerSettings.Duplex = Duplex.Vertical;
-            else if (dup.Equals("Double"))
+            else if (dup.Equals("defaultDuplexItem"))
                 _printerSettings.Duplex = Duplex.Default;
             else
                 _printerSettings.Duplex = Duplex.Default;
@@ -187,6 +190,8 @@ namespace Zenmezo.Dialogs
 
         private void rbAusrichtung_Checked(object sender, RoutedEventArgs e)
         {
+            PageOrientation = sender == landscapeRadio ? Reports.PageOrientation.Landscape
+                : sender == autoRotateRadio ? Reports.PageOrientation.Default : Reports.PageOrientation.Portrait;
         }
 
         private void selectDefaultPrinter(Selector prnt)

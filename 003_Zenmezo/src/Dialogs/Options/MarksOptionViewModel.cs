@@ -847,7 +847,7 @@ namespace Zenmezo.Dialogs.Options
                 return;
 
             Zenmezo.DataAccess.Entities.AreaGroup areaGroupItem = new Zenmezo.DataAccess.Entities.AreaGroup();
-            areaGroupItem.AreaGroupName = newAreaGroupName;
+            areaGroupItem.Name = newAreaGroupName;
             // 9999 sorts the new group after existing ones.
             areaGroupItem.Position = 9999;
             areaGroupItem.CourseId = new Guid?(ApplicationContext.Instance.CourseId);

@@ -293,8 +293,8 @@ namespace Zenmezo.ViewModels.Marks
                 if (_selectedMarkScaleInputItem == value) return;
                 _selectedMarkScaleInputItem = value;
                 // Only one input item may be marked selected at a time.
-                MarkScaleInputItems.ForEach(s => s.IsSelected = false);
-                _selectedMarkScaleInputItem.IsSelected = true;
+                MarkScaleInputItems.ForEach(s => s.IsChecked = false);
+                _selectedMarkScaleInputItem.IsChecked = true;
                 RaisePropertyChanged(() => SelectedMarkScaleInputItem);
                 RaisePropertyChanged(() => SelectedInputItemName);
                 RaisePropertyChanged(() => IsFloatValue);
@@ -516,7 +516,7 @@ namespace Zenmezo.ViewModels.Marks
             // The main scale is recalculated first. When a failure scale exists it is then updated
             // from the main scale, unless all marks are shown, and recalculated last.
             CalculatePercentage(false);
-            if (MarkItems.FailureScaleItemCollection != null)
+            if (MarkItems.Detailed != null)
             {
                 if (!ShowAllMarks)
                 {
@@ -530,12 +530,12 @@ namespace Zenmezo.ViewModels.Marks
 
         private void AddScaleItemHandlers()
         {
-            MarkItems.AllScaleItems.ForEach(AddScaleItemHandler);
+            MarkItems.Visible.ForEach(AddScaleItemHandler);
         }
 
         private void RemoveScaleItemHandlers()
         {
-            MarkItems?.AllScaleItems?.ForEach(RemoveScaleItemHandler);
+            MarkItems?.Visible?.ForEach(RemoveScaleItemHandler);
         }
 
         private void AddScaleItemHandler(MarkScaleItemViewModel markScaleItem)
@@ -561,28 +561,28 @@ namespace Zenmezo.ViewModels.Marks
         {
             // Values are joined with ";" using the current culture. For example, 12.5 becomes
             // "12,5" under a German culture, so reading them back needs the same culture.
-            var scoreItems = MarkItems.ScaleItemCollection.Select(s => s.Score.ToString(CultureInfo.CurrentCulture)).ToArray();
-            var percentageItems = MarkItems.ScaleItemCollection.Select(s => s.Percentage.ToString(CultureInfo.CurrentCulture)).ToArray();
-            markScale.JsonScoreValues = string.Join(";", scoreItems);
-            markScale.JsonPercentageValues = string.Join(";", percentageItems);
+            var scoreItems = MarkItems.Base.Select(s => s.Score.ToString(CultureInfo.CurrentCulture)).ToArray();
+            var percentageItems = MarkItems.Base.Select(s => s.Percentage.ToString(CultureInfo.CurrentCulture)).ToArray();
+            markScale.Value = string.Join(";", scoreItems);
+            markScale.Percentage = string.Join(";", percentageItems);
             markScale.MarkScaleType = SelectedMarkScaleItem.MarkScaleType;
-            markScale.IncrementValue = SelectedMarkScaleInputItem.Value;
-            markScale.OutputValue = SelectedMarkScaleOutputItem.Value;
-            markScale.MaxScore = (double)MaxScore;
+            markScale.InputInterval = SelectedMarkScaleInputItem.Value;
+            markScale.OutputInterval = SelectedMarkScaleOutputItem.Value;
+            markScale.MaxValue = (double)MaxScore;
             markScale.ShowPercentage = ShowPercentage;
             markScale.IsPercentageScale = SelectedMarkScaleOutputItem.IsPercentage;
             markScale.ShowAllMarks = ShowAllMarks;
 
             // Limit values are written only when there is a failure scale. Otherwise whatever
             // limits the scale already held stay unchanged.
-            if (MarkItems.FailureScaleItemCollection != null)
+            if (MarkItems.Detailed != null)
             {
-                if (MarkItems.HasFailureScale)
+                if (MarkItems.ShowAllMarks)
                 {
-                    var limitsScores = MarkItems.FailureScaleItemCollection.Select(s => s.Score.ToString(CultureInfo.CurrentCulture)).ToArray();
-                    var limitsPercentage = MarkItems.FailureScaleItemCollection.Select(s => s.Percentage.ToString(CultureInfo.CurrentCulture)).ToArray();
-                    markScale.LimitScoreValues = string.Join(";", limitsScores);
-                    markScale.LimitPercentageValues = string.Join(";", limitsPercentage);
+                    var limitsScores = MarkItems.Detailed.Select(s => s.Score.ToString(CultureInfo.CurrentCulture)).ToArray();
+                    var limitsPercentage = MarkItems.Detailed.Select(s => s.Percentage.ToString(CultureInfo.CurrentCulture)).ToArray();
+                    markScale.DetailedValue = string.Join(";", limitsScores);
+                    markScale.DetailedPercentage = string.Join(";", limitsPercentage);
                 }
             }
         }
@@ -596,7 +596,7 @@ namespace Zenmezo.ViewModels.Marks
              {
                 using (var unitOfWork = new UnitOfWork())
                 {
-                    unitOfWork.MarkScalesRepository.UpdateMarkScale(_markScale);
+                    unitOfWork.MarkScaleRepository.UpdateMarkScale(_markScale);
                 }
 
                 IsDirty = false;
@@ -618,7 +618,7 @@ namespace Zenmezo.ViewModels.Marks
                 var markItems = new List<MarkScaleItemViewModel>();
 
                 // When a failure scale exists, it replaces the main scale for the lookup.
-                var sortedScaleItems = MarkItems.FailureScaleItemCollection ?? MarkItems.ScaleItemCollection;
+                var sortedScaleItems = MarkItems.Detailed ?? MarkItems.Base;
                 // On a fault scale, the mark comes from the highest limit at or below the score.
                 // On a score scale, it comes from the lowest limit at or above it. For example, on
                 // a score scale with limits 50, 70 and 90, a score of 65 gets the row for 70.
@@ -636,7 +636,7 @@ namespace Zenmezo.ViewModels.Marks
                     var mark1 = isTypeFault ? markItems.MaxBy(s => s.Score) : markItems.MinBy(s => s.Score);
                     if (mark1 != null)
                     {
-                        mark = mark1.ToMark();
+                        mark = mark1.Mark;
                     }
                 }
                 else
@@ -688,7 +688,7 @@ namespace Zenmezo.ViewModels.Marks
 
         private void CalculatePercentage(bool isFailureScale)
         {
-            var scaleItems = isFailureScale ? MarkItems.FailureScaleItemCollection : MarkItems.ScaleItemCollection;
+            var scaleItems = isFailureScale ? MarkItems.Detailed : MarkItems.Base;
             for (int idx = 0; idx < scaleItems.Count; idx += 1)
             {
                 var markScaleItem = scaleItems[idx];
@@ -754,8 +754,8 @@ namespace Zenmezo.ViewModels.Marks
 
         private void ConvertPercentageToScore()
         {
-            MarkItems?.ScaleItemCollection?.ForEach(MarkScoreService.ConvertPercentageToScore);
-            MarkItems?.FailureScaleItemCollection?.ForEach(MarkScoreService.ConvertPercentageToScore);
+            MarkItems?.Base?.ForEach(MarkScoreService.ConvertPercentageToScore);
+            MarkItems?.Detailed?.ForEach(MarkScoreService.ConvertPercentageToScore);
 
             RecalculateMarkScale();
         }
@@ -786,14 +786,14 @@ namespace Zenmezo.ViewModels.Marks
 
             // Values are matched within 0.1 because they are stored as doubles. Increments closer
             // together than that would resolve to the first match.
-            _selectedMarkScaleInputItem = MarkScaleInputItems.FirstOrDefault(s => Math.Abs(s.Value - markScale.IncrementValue) < 0.1);
+            _selectedMarkScaleInputItem = MarkScaleInputItems.FirstOrDefault(s => Math.Abs(s.Value - markScale.InputInterval) < 0.1);
             if (markScale.IsPercentageScale)
             {
                 _selectedMarkScaleOutputItem = MarkScaleOutputItems.FirstOrDefault(s => s.IsPercentage == markScale.IsPercentageScale);
             }
             else
             {
-                _selectedMarkScaleOutputItem = MarkScaleOutputItems.FirstOrDefault(s => Math.Abs(s.Value - markScale.OutputValue) < 0.1);
+                _selectedMarkScaleOutputItem = MarkScaleOutputItems.FirstOrDefault(s => Math.Abs(s.Value - markScale.OutputInterval) < 0.1);
             }
             // Falls back to the first output item when the stored value has no match. When the
             // list is empty this stays null.
@@ -802,10 +802,10 @@ namespace Zenmezo.ViewModels.Marks
                 _selectedMarkScaleOutputItem = MarkScaleOutputItems.FirstOrDefault();
             }
 
-            MarkScaleInputItems.ForEach(s => s.IsSelected = false);
+            MarkScaleInputItems.ForEach(s => s.IsChecked = false);
             if (_selectedMarkScaleInputItem != null)
             {
-                _selectedMarkScaleInputItem.IsSelected = true;
+                _selectedMarkScaleInputItem.IsChecked = true;
             }
 
             MarkScaleOutputItems.ForEach(s => s.IsChecked = false);
@@ -816,7 +816,7 @@ namespace Zenmezo.ViewModels.Marks
 
             // Backing fields are written directly, so the MaxScore setter's conversion and the
             // CanSave update do not run while loading.
-            _maxScore = (decimal)markScale.MaxScore;
+            _maxScore = (decimal)markScale.MaxValue;
             _showPercentage = markScale.ShowPercentage;
 
             // Goes through the property setter, so a changed value regenerates the mark rows.
