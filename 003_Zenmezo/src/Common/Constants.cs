@@ -50,6 +50,10 @@ namespace Zenmezo.Common
 
         public const string OSlash = "Ø";
         public const string CrLf = "\r\n";
+        public const string Comma = ",";
+        public const string Dot = ".";
+        public const string BOpen = "(";
+        public const string BClose = ")";
 
         // Log lines written when a method is entered and left.
         public const string LogMessageEnter = "Enter";

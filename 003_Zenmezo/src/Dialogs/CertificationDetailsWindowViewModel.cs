@@ -91,7 +91,7 @@ namespace Zenmezo.Dialogs
             // computed option and a manual option with the same mark stay distinct. Assigning here
             // runs the setter, which writes back to the item config and marks the selection as
             // changed. The next Save therefore persists it.
-            SelectedCertificationOutputItem = CertificationOutputItems.FirstOrDefault(x => (Math.Abs(x.Mark - certificationMarkValue) < 0.0001) && x.IsManual == isCertificationMarkManual);
+            SelectedCertificationOutputItem = CertificationOutputItems.FirstOrDefault(x => (Math.Abs(x.Value - certificationMarkValue) < 0.0001) && x.IsManual == isCertificationMarkManual);
 
             if (!string.IsNullOrWhiteSpace(certificationItemViewModels[0].CurrentAverage))
             {
@@ -553,7 +553,7 @@ namespace Zenmezo.Dialogs
 
         #endregion Properties
 
-        public CertificationItemConfig CertificationItemConfig => _CertificationItemViewModel == null ? null : _CertificationItemViewModel.CertificationItem;
+        public CertificationItemConfig CertificationItemConfig => _CertificationItemViewModel == null ? null : _CertificationItemViewModel.CertificationItemConfig;
 
         #region Properties
 
@@ -654,7 +654,7 @@ namespace Zenmezo.Dialogs
                 }
                 // The separator is first adapted to the current culture, then the text is
                 // translated by the mark-system rule.
-                _CertificationMark = TypeConverterUtils.TranslateCertificationMarkForItemWithoutNoteIfSuitable(ConvertCertificationValueToDecimal(value), MarkSystem.CertificationDecimalPlaceCountIfNoCertificationMark);
+                _CertificationMark = ConvertCertificationValueToDecimal(value);
 
                 base.RaisePropertyChanged(() => CertificationMark);
                 // IsProposalAccepted depends on this value, so it is raised too.
@@ -731,11 +731,11 @@ namespace Zenmezo.Dialogs
 
                 // The proposal text is combined with the chosen option by the mark system, then
                 // translated like a typed mark.
-                CertificationMarkProposal = TypeConverterUtils.TranslateCertificationMarkForItemWithoutNoteIfSuitable(MarkSystem.GetComplementedCalculationMethodInfo(certificationInfo, _SelectedCertificationOutputItem), MarkSystem.CertificationDecimalPlaceCountIfNoCertificationMark);
+                CertificationMarkProposal = MarkSystem.GetCertificationProposal(certificationInfo, _SelectedCertificationOutputItem);
 
                 // The choice is written to the item config and marked as changed. Save persists it
                 // through the data access layer.
-                CertificationItemConfig.Mark = _SelectedCertificationOutputItem.Mark;
+                CertificationItemConfig.OutputInterval = _SelectedCertificationOutputItem.Value;
                 CertificationItemConfig.IsCertificationMarkManual = _SelectedCertificationOutputItem.IsManual;
                 _IsSelectedCertificationOutputItemChanged = true;
 
@@ -904,7 +904,7 @@ namespace Zenmezo.Dialogs
             {
                 using (UnitOfWork unitOfWork = new UnitOfWork())
                 {
-                    unitOfWork.CertificationDAO.UpdateRelevantEntitiesForCertification(CertificationItemConfig);
+                    unitOfWork.CertificationItemConfigRepository.Save(CertificationItemConfig);
                 }
 
                 _IsSelectedCertificationOutputItemChanged = false;
@@ -933,7 +933,7 @@ namespace Zenmezo.Dialogs
                 // A changed main-subject mark causes the pupil's main subjects to be recalculated.
                 if (Subject.IsMainSubject)
                 {
-                    Pupil.MarksViewModel.RecalculateMainSubjects();
+                    Pupil.PupilMarksViewModel.RefreshMarks();
                 }
             }
 
@@ -942,7 +942,7 @@ namespace Zenmezo.Dialogs
             _CertificationItemViewModel.Comment = CertificationComment;
             _CertificationItemViewModel.IsDirty = true;
 
-            Pupil.MarksViewModel.RefreshCertification();
+            Pupil.PupilMarksViewModel.RefreshCertificationItemViewModels();
         }
         #endregion Save
     }

@@ -94,11 +94,11 @@ namespace Zenmezo.Dialogs
                     _setToDefaultCommand = new DelegateCommand(()=> {
                         // GetSystemConfigDefaultValues is called once per setting, so each line
                         // reads a fresh result from the mark system.
-                        this.Digits = (decimal)_markSystem.GetSystemConfigDefaultValues().Digits;
+                        this.Digits = (decimal)_markSystem.DefaultMarkSystemConfig.Digits;
                         // Only IsRoundingUp is restored; IsRoundingDown and IsRoundingDisabled
                         // keep their current values.
-                        this.IsRoundingUp = (_markSystem.GetSystemConfigDefaultValues().Up ? 1 : 0) == ConstantPool.ReadInt32(19272);
-                        var defaultTrend = _markSystem.GetSystemConfigDefaultValues().Trend;
+                        this.IsRoundingUp = (_markSystem.DefaultMarkSystemConfig.IsRoundingUp ? 1 : 0) == ConstantPool.ReadInt32(19272);
+                        var defaultTrend = _markSystem.DefaultMarkSystemConfig.TrendValue;
                         // Unlike the constructor, there is no fallback here: if the default trend
                         // matches no entry, the selection becomes null.
                         this.SelectedTrendValueItem = TrendValueItems.FirstOrDefault(item => Math.Abs(item.TrendValue - defaultTrend) < ConstantPool.ReadDouble(23332));
@@ -137,6 +137,23 @@ namespace Zenmezo.Dialogs
         /// Closing is skipped while View is unset, so the command does nothing before the window is
         /// attached.
         /// </summary>
+        /// <summary>
+        /// Writes digits, rounding mode and trend step into the course's configuration, stores it and closes the window.
+        /// </summary>
+        void Save() {
+            _markSystemConfig.Digits = (int)Digits;
+            _markSystemConfig.UseRounding = !IsRoundingDisabled;
+            _markSystemConfig.IsRoundingUp = IsRoundingUp;
+            if (SelectedTrendValueItem != null)
+                _markSystemConfig.TrendValue = SelectedTrendValueItem.TrendValue;
+            using (var unitOfWork = Zenmezo.DataAccess.UnitOfWorkFactory.CreateUnitOfWork())
+                unitOfWork.MarkSystemConfigRepository.Save(_markSystemConfig);
+            if (View != null) {
+                View.DialogResult = true;
+                View.Close();
+            }
+        }
+
         void Cancel() {
             if (View != null)
                 View.Close();

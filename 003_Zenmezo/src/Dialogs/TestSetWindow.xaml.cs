@@ -91,7 +91,7 @@ namespace Zenmezo.Dialogs
             // Overlap resolution is applied only for this mark system type. Since it is set on the
             // shared axis label, it stays in effect if MarkSystem is later replaced by another
             // type.
-            if (MarkSystem.GetMarkSystemTypeId() == MarkSystemTypeIds.Sek_2)
+            if (MarkSystem.MarkSystemTypeId == MarkSystemTypeIds.Sek_2)
             {
                 var resolveOverlappingOptions = new AxisLabelResolveOverlappingOptions
                 {

@@ -43,21 +43,43 @@ namespace Zenmezo.Reports
 
         private bool _showPupilAndCourse;
 
+        // Element names of the XML and the subject count from which the card is landscape.
+        private const int SchoolGradeForLanscapeCount = 10;
+        private const string XmlTagGradingReportCard = "GradingReportCard";
+        private const string XmlAttributeType = "type";
+        private const string XmlTagSchool = "School";
+        private const string XmlTagTeacher = "Teacher";
+        private const string XmlTagSchoolYear = "SchoolYear";
+        private const string XmlLastPage = "LastPage";
+        private const string XmlMarkSystem = "MarkSystem";
+        private const string XmlPupilShowMarks = "PupilShowMarks";
+        private const string XmlTagSubjects = "Subjects";
+        private const string XmlTagSubject = "Subject";
+        private const string XmlTagCitation = "Citation";
+        private const string XmlAttributeCitationLabel = "Label";
+        private const string XmlTagsMark = "Marks";
+        private const string XmlTagMark = "Mark";
+        private const string XmlMarkCaption = "Caption";
+        private const string XmlMarkNote = "Note";
+        private const string XmlMarkFeedback = "Feedback";
+        private const string XmlMarkSymbol = "Symbol";
+        private const string XmlTagMaxMarks = "MaxMarks";
+
         #endregion
         public CertificationReportCardReport(CourseViewModel course, PupilViewModel pupil)
         {
             _courseViewModel = course;
             _pupil = pupil;
-            _markSystemConfig = _courseViewModel.Entity.MarkSystem;
-            _markSystem = TranslateCaptionsHelper.GetCatlogMarkSystem(JpGlobals.Language, _markSystemConfig.Identifier);
-            _certifications = pupil.Certifications.ToList();
+            _markSystemConfig = _courseViewModel.MarkSystemConfig;
+            _markSystem = ZenmezoService.Instance.GetMarkSystem(_markSystemConfig.MarkSystemTypeId);
+            _certifications = pupil.PupilMarksViewModel.CertificationItemViewModels.ToList();
             // Keeps only the pupil's subjects that have a certification with a subject id, ordered
-            // by school grade and then name; certifications without a subject id are left out.
-            _subjects = pupil.Entity.Subjects.Where(em => _certifications.Select(s => s.SubjectId)
-                .Where(n => n.HasValue).Contains(em.Id)).OrderBy(x => x.SchoolGrade).ThenBy(x => x.Name).ToList();
+            // by position and then name; certifications without a subject id are left out.
+            _subjects = new Zenmezo.DataAccess.UnitOfWork().SubjectRepository.GetAll().Where(em => _certifications.Select(s => s.SubjectId)
+                .Where(n => n.HasValue).Contains(em.Id)).OrderBy(x => x.Position).ThenBy(x => x.Name).ToList();
             _filterCriteria = new FilterCriteriaBase();
-            _filterCriteria.SetCourseFilter(_courseViewModel.Entity.Id);
-            _filterCriteria.SetPupilFilter(_pupil.Entity.Id);
+            _filterCriteria.CourseId = _courseViewModel.Entity.Id;
+            _filterCriteria.PupilId = _pupil.Entity.Id;
             // Orientation depends only on how many subjects have at least one certification:
             // reaching the threshold switches to landscape, so one more subject can flip the page.
             if (_subjects.Count() >= SchoolGradeForLanscapeCount)
@@ -68,9 +90,8 @@ namespace Zenmezo.Reports
             {
                 defaultPageOrientation = PageOrientation.Portrait;
             }
-            // Must come after the orientation and filter are set, because it builds the XML from
-            // this state.
-            CreateXml(Resources.ReportXmlMarksCertificationReportCard);
+            // The scratch files are named here; LoadData builds the XML from the state above.
+            SetFilePaths(Resources.ReportXmlMarksCertificationReportCard);
         }
 
         #region Methods
@@ -83,15 +104,12 @@ namespace Zenmezo.Reports
 
         public override void CreateXml()
         {
-            var xRoot = XmlTargetDoc.CreateElement(XmlTagGradingReportCard);
+            var xRoot = MainDocument.CreateElement(XmlTagGradingReportCard);
             xRoot.SetAttribute(XmlAttributeType, GetType().ToString());
 
 
-            var xFilterNode = xRoot.AppendChild(_filterCriteria.CreateXmlNode(XmlTagFilters));
-            // Runs between adding the filter node and the school info, so the filters are written
-            // before the other root children.
-            CreateXmlForTeacherFilterCriteria(this, _pupil.Entity);
-            xRoot.AppendChild(CreateXmlSchoolInfo());
+            var xFilterNode = xRoot.AppendChild(CreatePageheaderNode(_filterCriteria, Resources.GradingReportCard));
+            xRoot.AppendChild(CreatePagefooterNode());
 
             var dictLabels = new Dictionary<string, string>
             {
@@ -101,8 +119,8 @@ namespace Zenmezo.Reports
                 {XmlTagGradingReportCard,Resources.GradingReportCard},
                 {XmlLastPage,Resources.LastPage}
             };
-            xRoot.AppendChild(CreateXmlLabelCollection(dictLabels));
-            AppendNodeText(xRoot, XmlMarkSystem, _markSystem.Identifier.ToString());
+            xRoot.AppendChild(CreateVariablesNode(dictLabels));
+            AppendNodeText(xRoot, XmlMarkSystem, _markSystem.MarkSystemTypeId.ToString());
             // _showPupilAndCourse is never set here, so this writes the bool default, "False".
             AppendNodeText(xRoot, XmlPupilShowMarks, _showPupilAndCourse.ToString());
             var xSubjectsNode = AppendNode(xRoot, XmlTagSubjects);
@@ -136,11 +154,11 @@ namespace Zenmezo.Reports
                         {
                             var xMarkNode = AppendNode(xMarkNodes, XmlTagMark);
                             var xMarkCaption = AppendNodeText(xMarkNode, XmlMarkCaption,
-                                (mark.Month + FirstMonth).ToString(CultureInfo.InvariantCulture));
-                            var xMarkNote = AppendNodeText(xMarkNode, XmlMarkNote, mark.Note);
-                            var xMarkFeedback = AppendNodeText(xMarkNode, XmlMarkFeedback, mark.Feedback);
-                            // A missing symbol is written as an empty string.
-                            var xNicknameShortKey = AppendNodeText(xMarkNode, XmlMarkSymbol, mark.Symbol == null ? string.Empty : mark.Symbol);
+                                mark.Period.ToString(CultureInfo.InvariantCulture));
+                            var xMarkNote = AppendNodeText(xMarkNode, XmlMarkNote, mark.Comment);
+                            var xMarkFeedback = AppendNodeText(xMarkNode, XmlMarkFeedback, mark.CurrentAverage);
+                            // A missing mark is written as an empty string.
+                            var xNicknameShortKey = AppendNodeText(xMarkNode, XmlMarkSymbol, mark.DisplayValue == null ? string.Empty : mark.DisplayValue);
                         }
                     }
                 }
@@ -150,8 +168,8 @@ namespace Zenmezo.Reports
 
             // The root is attached to the document only after all children are built, and the file
             // is saved right after.
-            var xReports = XmlTargetDoc.AppendChild(xRoot);
-            XmlTargetDoc.Save(XmlPathFile(this));
+            var xReports = MainDocument.AppendChild(xRoot);
+            MainDocument.Save(InputXmlFilePath);
         }
         #endregion
     }

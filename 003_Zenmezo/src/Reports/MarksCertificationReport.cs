@@ -5,6 +5,7 @@ namespace Zenmezo.Reports
     using System.Globalization;
     using System.Linq;
     using System.Xml;
+    using DataAccess;
     using DataAccess.Entities;
     using DevExpress.Printing.Utils;
     using DevExpress.Xpf.Printing;
@@ -41,17 +42,17 @@ namespace Zenmezo.Reports
         {
             _courseViewModel = course;
             _period = period;
-            _pupils = course.Children.OfType<PupilViewModel>().ToList();
-            var ms = _courseViewModel.MarkSystem;
-            _markSystem = MarkManager.CreateMarkSystem(GeneralConfiguration.Current, ms.MarkSystemType);
-            _subjects = GeneralConfiguration.Current.Subjects.Where(IsCourseSubject).OrderBy(x => x.Order).ThenBy(x => x.Name)
+            _pupils = course.Pupils.OfType<PupilViewModel>().ToList();
+            var ms = _courseViewModel.MarkSystemConfig;
+            _markSystem = ZenmezoService.Instance.GetMarkSystem(ms.MarkSystemTypeId);
+            _subjects = new UnitOfWork().SubjectRepository.GetAll().Where(IsCourseSubject).OrderBy(x => x.Position).ThenBy(x => x.Name)
                 .ToList();
             // Display digits above 5 are capped at 4, so 6 becomes 4 while 5 stays 5. Every
             // combined mark in the report uses this limit.
-            _maxDigitsDisplay = ms.MaxDigits > 5 ? 4 : ms.MaxDigits;
+            _maxDigitsDisplay = ms.Digits > 5 ? 4 : ms.Digits;
             _filterCriteria = new FilterCriteriaBase()
             {
-                Course = _courseViewModel.Id
+                CourseId = _courseViewModel.Course.Id
             };
             // Fewer than 10 subjects gives portrait pages, and 10 or more gives landscape. The
             // property setter can still override this later.
@@ -63,8 +64,6 @@ namespace Zenmezo.Reports
             {
                 _defaultPageOrientation = PageOrientation.Landscape;
             }
-
-            Debug.LogMethodCall(this, Log.ErrorMessage);
         }
 
         public override PageOrientation DefaultPageOrientation
@@ -88,22 +87,21 @@ namespace Zenmezo.Reports
 
         public override void CreateXml()
         {
-            XmlElement report = this.XmlDoc.CreateElement(ERROR_MESSAGE);
+            XmlElement report = this.MainDocument.CreateElement(GetType().Name);
             report.SetAttribute("Report", GetType().ToString());
             var period = _period == 0 ? "Фамилия" : "Marks";
-            report.AppendChild(this.CreateFilterElement(_filterCriteria, period));
-            this.CreateCourseElement(_courseViewModel.Course);
+            report.AppendChild(this.CreatePageheaderNode(_filterCriteria, period));
 
-            report.AppendChild(this.CreateReportNameElement());
+            report.AppendChild(this.CreatePagefooterNode());
 
             var attributes = new Dictionary<string, string>
         {
             { "FullName", "[FullName]" }
         };
-            XmlNode main = report.AppendChild(this.CreateMainElement(attributes));
+            XmlNode main = report.AppendChild(this.CreateVariablesNode(attributes));
 
 
-            AppendNodeText(report, "MarkSystem", _markSystem.MarkSystemType.ToString());
+            AppendNodeText(report, "MarkSystem", _markSystem.MarkSystemTypeId.ToString());
             XmlElement mw = AppendNodeText(report, "MarkWithDigits",
                 ShowPupilAndCourse.ToString(CultureInfo.InvariantCulture));
             XmlElement items = AppendNode(report, "Items");
@@ -118,7 +116,7 @@ namespace Zenmezo.Reports
                     var marks = new List<Mark>();
                     // A fresh mark manager is created per pupil, so one pupil's combined mark is
                     // built only from that pupil's marks.
-                    var markManager = MarkManager.CreateMarkManager(null, _markSystem);
+                    var markManager = new MarkManager(null, _markSystem);
                     if (_subjects.Any())
                     {
                         XmlElement subjects = AppendNode(pupilElement, "Subjects");
@@ -130,24 +128,24 @@ namespace Zenmezo.Reports
                         {
                             XmlElement subjectRoot = AppendNode(subjects, "Subject");
                             subjectRoot.SetAttribute("Id", subject.Id.ToString());
-                            subjectCount = GetLongestTitle(subject.Name, subjectCount);
+                            subjectCount = CalcHeaderHeight(subject.Name, subjectCount);
                             // Only the first certification item for a subject is used, and any
                             // later duplicates are ignored.
-                            var cert = pupil.CertificationItems.FirstOrDefault(i => i.Subject == subject.Id);
+                            var cert = pupil.PupilMarksViewModel.CertificationItemViewModels.FirstOrDefault(i => i.SubjectId == subject.Id);
                             if (cert != null)
                             {
-                                string markValue = cert.GetMarkValue();
+                                string markValue = cert.DisplayValue;
                                 // Blank or whitespace marks are skipped. They leave the subject
                                 // cell empty and are left out of both the pupil's and the class
                                 // averages.
                                 if (!String.IsNullOrWhiteSpace(markValue))
                                 {
-                                    double mv = _markSystem.GetMarkFromText(markValue);
+                                    double mv = _markSystem.GetMarkValue(markValue);
                                     subjectRoot.InnerText = markValue;
                                     Mark mark = new Mark();
-                                    mark.SetText(markValue);
-                                    mark.SetMark(mv);
-                                    mark.SetOrder(1);
+                                    mark.DisplayValue = markValue;
+                                    mark.Value = mv;
+                                    mark.Weight = 1;
                                     marks.Add(mark);
                                     AddAverage(subject.Id.ToString(), mark);
                                 }
@@ -156,14 +154,14 @@ namespace Zenmezo.Reports
 
                         XmlElement subject1 = AppendNode(subjects, "Subject");
                         subject1.SetAttribute("Id", "All");
-                        Mark allMark = markManager.CreateCombinedMark(marks, _maxDigitsDisplay);
+                        Mark allMark = markManager.CalculateMarksAverage(marks, _maxDigitsDisplay);
                         if (allMark != null)
                         {
-                            allMark.SetOrder(100);
-                            subject1.InnerText = allMark.GetMarkValue();
+                            allMark.Weight = 100;
+                            subject1.InnerText = allMark.DisplayValue;
                             // Only a non-empty combined mark counts toward the class overall
                             // average. Pupils without any marks do not pull it down.
-                            if (allMark.GetMarkValue() != string.Empty)
+                            if (allMark.DisplayValue != string.Empty)
                             {
                                 AddAverage("All", allMark);
                             }
@@ -193,10 +191,10 @@ namespace Zenmezo.Reports
                         // A subject that no pupil has a mark for gets no "All" element at all.
                         if (_subjectAverages.ContainsKey(id))
                         {
-                            var mark = MarkManager.CreateMarkManager(_subjectAverages[id], _markSystem)
-                                .CreateCombinedMark(_subjectAverages[id], _maxDigitsDisplay);
+                            var mark = new MarkManager(_subjectAverages[id], _markSystem)
+                                .CalculateMarksAverage(_subjectAverages[id], _maxDigitsDisplay);
                             AppendNodeText(subjectRoot, "All",
-                                mark != null ? mark.GetMarkValue() : string.Empty);
+                                mark != null ? mark.DisplayValue : string.Empty);
                         }
                     }
 
@@ -206,9 +204,9 @@ namespace Zenmezo.Reports
                     // mark. Otherwise the overall class value stays empty.
                     if (_subjectAverages.Any(a => a.Key == "All"))
                     {
-                        value = MarkManager.CreateMarkManager(_subjectAverages["All"], _markSystem)
-                            .CreateCombinedMark(_subjectAverages["All"], _maxDigitsDisplay)
-                            .GetMarkValue();
+                        value = new MarkManager(_subjectAverages["All"], _markSystem)
+                            .CalculateMarksAverage(_subjectAverages["All"], _maxDigitsDisplay)
+                            .DisplayValue;
                     }
 
                     var allValue = AppendNodeText(lvAvg, "All", value);
@@ -218,13 +216,13 @@ namespace Zenmezo.Reports
 
             // The report element is attached to the document only after it is fully built, and
             // then the whole document is saved to the report file path.
-            XmlNode generalXml = this.XmlDoc.AppendChild(report);
-            this.XmlDoc.Save(this.XmlFilePath);
+            XmlNode generalXml = this.MainDocument.AppendChild(report);
+            this.MainDocument.Save(this.InputXmlFilePath);
         }
 
         private bool IsCourseSubject(Subject s)
         {
-            return s.Course == _courseViewModel.Id;
+            return s.CourseId == _courseViewModel.Course.Id;
         }
     }
 }

@@ -36,22 +36,22 @@ namespace Zenmezo.Reports
         {
             this._courseViewModel = course;
             this._pupils = course.Pupils.OfType<PupilViewModel>().ToList();
-            var markSystemConfig = this._courseViewModel.GetMarkSystem();
-            this._markSystem = ServiceLocator.Current.GetService<Zenmezo.Utils.Marks.MarkSystemFactory>().CreateMarkSystem(markSystemConfig);
+            var markSystemConfig = this._courseViewModel.MarkSystemConfig;
+            this._markSystem = ZenmezoService.Instance.GetMarkSystem(markSystemConfig.MarkSystemTypeId);
             this._testItems = this.GetTestItems();
-            // Subjects are sorted by SortCode, then Name, which fixes the column order of every
+            // Subjects are sorted by Position, then Name, which fixes the column order of every
             // row and of the average row.
-            this._subjects = ServiceLocator.Current.GetService<ISubjectDao>()
+            this._subjects = new Zenmezo.DataAccess.UnitOfWork().SubjectRepository.GetAll()
                  .Where(this.IsSubjectOfCourse)
-                 .OrderBy(x => x.SortCode)
+                 .OrderBy(x => x.Position)
                  .ThenBy(x => x.Name)
                  .ToList();
             // MaxDigits is a static field that is never assigned here, so it holds zero and this
             // clamp makes _maxDigitsDisplay the smaller of zero and the configured value.
-            this._maxDigitsDisplay = ((markSystemConfig.MaxDigitsDisplay > MarksGeneralReport.MaxDigits) ? MarksGeneralReport.MaxDigits : markSystemConfig.MaxDigitsDisplay);
+            this._maxDigitsDisplay = ((markSystemConfig.Digits > MarksGeneralReport.MaxDigits) ? MarksGeneralReport.MaxDigits : markSystemConfig.Digits);
             this._filterCriteria = new FilterCriteriaBase
             {
-                CourseId = this._courseViewModel.Id.Value
+                CourseId = this._courseViewModel.Course.Id
             };
             // Six or fewer subjects fit in portrait; seven or more switch the page to landscape.
             if (this._subjects.Count < 7)
@@ -62,7 +62,7 @@ namespace Zenmezo.Reports
             {
                 this._defaultPageOrientation = PageOrientation.Landscape;
             }
-            this.CreateXml(Strings.MarksGeneralReport);
+            this.SetFilePaths(Strings.MarksGeneralReport);
         }
         public override PageOrientation DefaultPageOrientation
         {
@@ -95,17 +95,18 @@ namespace Zenmezo.Reports
             List<PupilTestItemViewModel> pupilTestItemViewModelList = new List<PupilTestItemViewModel>();
             foreach (PupilViewModel pupil in this._pupils)
             {
-                pupilTestItemViewModelList.AddRange(pupil.Tests);
+                pupilTestItemViewModelList.AddRange(pupil.PupilMarksViewModel.PupilTestItemViewModels);
             }
             return pupilTestItemViewModelList;
         }
         public override void CreateXml()
         {
-            XmlElement xmlElement1 = this.XmlDoc.CreateElement(Strings.MarksGeneralReport_XRT);
+            XmlElement xmlElement1 = this.MainDocument.CreateElement(Strings.MarksGeneralReport_XRT);
             xmlElement1.SetAttribute(Strings.MgrTypeAttr, this.GetType().ToString());
             string str = Strings.MarksGeneralReport_Title;
-            XmlNode xmlNode = xmlElement1.AppendChild((XmlNode)this.CreateGeneralInfoElement());
-            int? period = this._courseViewModel.InstanceData.Period;
+            XmlNode xmlNode = xmlElement1.AppendChild((XmlNode)this.CreateVariablesNode());
+            // The report covers the whole school year; no period is selected.
+            int? period = null;
             int num1 = 1;
             // Period 1 and 2 add a term suffix to the title; any other value, or none, leaves the
             // plain title.
@@ -121,8 +122,7 @@ namespace Zenmezo.Reports
                     str += Strings.Course_SecondTerm_Suffix;
                 }
             }
-            XmlNode pageHeaderElement = xmlElement1.AppendChild((XmlNode)this.CreatePageHeaderElement(this._filterCriteria, str));
-            this.CreateCourseElement(this._courseViewModel.Id);
+            XmlNode pageHeaderElement = xmlElement1.AppendChild((XmlNode)this.CreatePageheaderNode(this._filterCriteria, str));
             Dictionary<string, string> columnWidths = new Dictionary<string, string>()
       {
         {
@@ -130,7 +130,7 @@ namespace Zenmezo.Reports
           Strings.MarksGeneralReport_ColumnWidths
         }
       };
-            XmlNode columnWidthsNode = xmlElement1.AppendChild((XmlNode)this.CreateColumnWidthsElement(columnWidths));
+            XmlNode columnWidthsNode = xmlElement1.AppendChild((XmlNode)this.CreateVariablesNode(columnWidths));
             XmlElement markSystemElement = AppendNodeText(xmlElement1, Strings.Query_EntityType, this._markSystem.GetType().ToString());
             AppendNodeText(xmlElement1, Strings.MarksGeneralReport_ShowPupilAndCourse, ShowPupilAndCourse.ToString());
             XmlElement xmlElement2 = AppendNode(xmlElement1, Strings.ReportElement_BODY);
@@ -145,38 +145,37 @@ namespace Zenmezo.Reports
                     // toward each pupil's marks, not just one.
                     List<Zenmezo.ViewModels.Marks.Mark> pupilMarks = this._testItems.Where(p =>
                     {
-                        Guid? pupilId = p.PupilId;
-                        Guid id = pupil.Id.Value;
+                        Guid? pupilId = p.TestItem.PupilId;
+                        Guid id = pupil.Pupil.Id;
                         if (!pupilId.HasValue)
                         {
                             return true;
                         }
                         return pupilId.GetValueOrDefault() == id;
                     })
-                          .Where(i => (int?)i.Semester == period || !period.HasValue)
+                          .Where(i => (int?)i.Period == period || !period.HasValue)
                           .ToList()
                           .Select(m => m.Mark)
                           .ToList();
                     List<Zenmezo.ViewModels.Marks.Mark> marksList = new List<Zenmezo.ViewModels.Marks.Mark>();
-                    Zenmezo.Utils.Marks.MarkManager currentMarkManager = pupilMarks.GetCurrentMarkManager(this._markSystem);
+                    Zenmezo.Utils.Marks.MarkManager currentMarkManager = new Zenmezo.Utils.Marks.MarkManager(pupilMarks, this._markSystem);
                     if (this._subjects.Any<Subject>())
                     {
                         XmlElement markListElement = AppendNode(xmlElement3, Strings.MgrMarkList);
                         // The width count starts from the length of the header-widths resource
-                        // string; AddToMaxDigits then grows it with each subject name.
+                        // string; CalcHeaderHeight then grows it to the longest subject name.
                         int num = columnWidths[Strings.MarksGeneralReport_HeaderWidths].Length;
                         foreach (Subject subject in this._subjects)
                         {
                             XmlElement xmlElement4 = AppendNode(markListElement, Strings.MgrMark);
                             xmlElement4.SetAttribute(Strings.MgrType, subject.Id.ToString());
-                            num = this.AddToMaxDigits((object)subject.Name, num);
-                            Zenmezo.ViewModels.Marks.Mark currentWholeMark = currentMarkManager.GetCurrentWholeMark(subject, this._maxDigitsDisplay);
+                            num = this.CalcHeaderHeight(subject.Name, num);
+                            Zenmezo.ViewModels.Marks.Mark currentWholeMark = currentMarkManager.CalculateSubjectAverage(subject, this._maxDigitsDisplay);
                             // A subject with no whole mark leaves its cell empty and adds nothing
                             // to the averages, so class averages cover only pupils who have a mark
                             // there.
                             if (currentWholeMark != null)
                             {
-                                MarkValidator.SetNumberPrecision((Zenmezo.ViewModels.Marks.Mark)currentWholeMark, 6);
                                 xmlElement4.InnerText = currentWholeMark.ToString();
                                 // Only marks that print as non-empty text feed the subject average
                                 // and the pupil's own average, so blank marks never pull an
@@ -192,10 +191,9 @@ namespace Zenmezo.Reports
                         xmlElement6.SetAttribute(Strings.MgrType, Strings.MarksGeneralReport_WholeMark);
                         // The pupil's overall average is taken over the per-subject whole marks
                         // collected above, not over the raw test marks.
-                        Zenmezo.ViewModels.Marks.Mark avgMark = currentMarkManager.GetAverageMark(marksList, this._maxDigitsDisplay);
+                        Zenmezo.ViewModels.Marks.Mark avgMark = currentMarkManager.CalculateMarksAverage(marksList, this._maxDigitsDisplay);
                         if (avgMark != null)
                         {
-                            MarkValidator.SetNumberPrecision((Zenmezo.ViewModels.Marks.Mark)avgMark, 6);
                             xmlElement6.InnerText = avgMark.ToString();
                             if (avgMark.ToString() != string.Empty)
                             {
@@ -212,7 +210,7 @@ namespace Zenmezo.Reports
                         string innerText = (num * 14).ToString((IFormatProvider)CultureInfo.InvariantCulture);
                         AppendNodeText(element, localName, innerText);
                     }
-                    XmlElement xmlElement7 = AppendNodeText(xmlElement3, Strings.MgrGeneralInfo, pupil.GetDisplayName(num3));
+                    XmlElement xmlElement7 = AppendNodeText(xmlElement3, Strings.MgrGeneralInfo, pupil.GetFullName(num3));
                     num3++;
                 }
                 // The class-average row is written only when there are pupils and subjects,
@@ -233,7 +231,7 @@ namespace Zenmezo.Reports
                             // child.
                             if (this._subjectAverages.ContainsKey(subjectId))
                             {
-                                Zenmezo.ViewModels.Marks.Mark avgMark = this._subjectAverages[subjectId].GetCurrentMarkManager(this._markSystem).GetAverageMark(this._subjectAverages[subjectId], this._maxDigitsDisplay);
+                                Zenmezo.ViewModels.Marks.Mark avgMark = new Zenmezo.Utils.Marks.MarkManager(this._subjectAverages[subjectId], this._markSystem).CalculateMarksAverage(this._subjectAverages[subjectId], this._maxDigitsDisplay);
                                 XmlElement xmlElement6 = AppendNodeText(xmlElement3, Strings.MarksGeneralReport_WholeMark, avgMark != null ? avgMark.ToString() : string.Empty);
                             }
                         }
@@ -244,7 +242,7 @@ namespace Zenmezo.Reports
                     // average.
                     if (this._subjectAverages.Any(x => x.Key == Strings.MarksGeneralReport_WholeMark))
                     {
-                        wholeAverage = this._subjectAverages[Strings.MarksGeneralReport_WholeMark].GetCurrentMarkManager(this._markSystem).GetAverageMark(this._subjectAverages[Strings.MarksGeneralReport_WholeMark], this._maxDigitsDisplay).ToString();
+                        wholeAverage = new Zenmezo.Utils.Marks.MarkManager(this._subjectAverages[Strings.MarksGeneralReport_WholeMark], this._markSystem).CalculateMarksAverage(this._subjectAverages[Strings.MarksGeneralReport_WholeMark], this._maxDigitsDisplay).ToString();
                     }
                     XmlElement xmlElement7 = AppendNodeText(xmlElement5, Strings.MarksGeneralReport_WholeMark, wholeAverage);
                     xmlElement5.SetAttribute(Strings.MgrType, Strings.MarksGeneralReport_WholeMark);
@@ -252,17 +250,17 @@ namespace Zenmezo.Reports
             }
             // The root is attached to the document only after its whole tree is built, then saved
             // to the report file path.
-            XmlNode xmlNode1 = (XmlNode)this.XmlDoc.AppendChild((XmlNode)xmlElement1);
-            this.XmlDoc.Save(this.ReportXmlFilePath);
+            XmlNode xmlNode1 = (XmlNode)this.MainDocument.AppendChild((XmlNode)xmlElement1);
+            this.MainDocument.Save(this.InputXmlFilePath);
         }
         /// <summary>
-        /// Subjects without a CourseTemplateId belong to every course; otherwise the template id
-        /// must equal this course's id.
+        /// Subjects without a CourseId belong to every course; otherwise the course id must equal
+        /// this course's id.
         /// </summary>
         private bool IsSubjectOfCourse(Subject s)
         {
-            Guid? courseTemplateId = s.CourseTemplateId;
-            Guid id = this._courseViewModel.Id.Value;
+            Guid? courseTemplateId = s.CourseId;
+            Guid id = this._courseViewModel.Course.Id;
             if (!courseTemplateId.HasValue)
             {
                 return true;

@@ -34,13 +34,11 @@ namespace Zenmezo.Reports
         {
             _courseViewModel = course;
             _test = test;
-            _markSystemConfig = _courseViewModel.GetMarkSystemConfig();
-            // The mark system is built from a new MarkSystemConfig made from the course config,
-            // not from the course's own instance.
-            _markSystem = MarkSystemFactory.CreateMarkSystem(ViewModelLocator.Resolve<InstallationSettings>(), new MarkSystemConfig(_markSystemConfig));
+            _markSystemConfig = _courseViewModel.MarkSystemConfig;
+            _markSystem = ZenmezoService.Instance.GetMarkSystem(_markSystemConfig.MarkSystemTypeId);
             _filterCriteria = new FilterCriteriaBase();
-            _filterCriteria.SetCourse(_courseViewModel.GetId());
-            Title = Properties.Resources.MarksWorkReportHeader;
+            _filterCriteria.CourseId = _courseViewModel.Course.Id;
+            SetFilePaths(Properties.Resources.MarksWorkReportHeader);
         }
         public override PageOrientation DefaultPageOrientation
         {
@@ -88,7 +86,7 @@ namespace Zenmezo.Reports
             // Grid lines fall every MinMark units. For a scale running from 1 to 5, that gives
             // lines at 1, 2, 3, 4 and 5.
             axisX.NumericScaleOptions = new ManualNumericScaleOptions { AutoGrid = false, GridSpacing = _markSystem.WorstMark };
-            axisX.CustomLabels.AddRange(_markSystem.GetAxisLabels());
+            axisX.CustomLabels.AddRange(_markSystem.MarkSystemChartConfig.CustomAxisXLabelCollection);
             // The X range is fixed to the mark bounds with no side margins, so the custom labels
             // line up with the range ends.
             axisX.WholeRange = new Range {AutoSideMargins = false, MinValue = _markSystem.WorstMark, MaxValue = _markSystem.BestMark};
@@ -140,20 +138,17 @@ namespace Zenmezo.Reports
             {
                 // The image is always named after the report. A second call for the same report
                 // overwrites the earlier image.
-                string imageFile = ReportName + ".png";
-                var chart = new Charting(Charting.ChartingTypes.Horizontal);
-                chart.ImageFile = System.IO.Path.Combine(TempDir, imageFile);
+                string imageFile = GetType().Name + ".png";
+                var chart = new Charting(Charting.ChartingTypes.BarSideBySide2D);
+                chart.OutputPath = System.IO.Path.Combine(ReportTmpImagesPath, imageFile);
                 chart.Width = 1000;
                 chart.Height = 1000;
-                chart.RelativeImagePath = "images/";
-                chart.Title = "";
-                chart.AddPoints(points);
-                chart.AddStyling(new Charting.ChartingStyle(StyleChart));
-                chart.RenderToImage();
-                // Dispose is reached only if RenderToImage returns without throwing.
-                chart.Dispose();
-                // The stored path uses the same "images/" prefix as RelativeImagePath, so the
-                // report links to the rendered file.
+                chart.SeriesPoints(points);
+                chart.Style(new Charting.ChartingStyle(StyleChart));
+                chart.Create();
+                // Save is reached only if Create returns without throwing.
+                chart.Save();
+                // The stored path is relative to the report's HTML, in its images folder.
                 AppendNodeText(parent, name, "images/" + imageFile);
             }
         }
@@ -209,75 +204,62 @@ namespace Zenmezo.Reports
                     {"XtrsSpec", Properties.Resources.XtrsSpec},  
                     {"XtrsUnit", Properties.Resources.XtrsUnit},
                 };
-            XmlElement report_marks = XmlDocument.CreateElement("report");
+            XmlElement report_marks = MainDocument.CreateElement("report");
             report_marks.SetAttribute("type", GetType().ToString());
             // The filter caption is the report header, then ": ", then the test date, for example
             // "Header: 5.3.2024".
-            XmlNode xmlFilter = report_marks.AppendChild(CreateXmlFilterNode(_filterCriteria, Properties.Resources.MarksWorkReportHeader + ": " + _test.Date));
-            report_marks.AppendChild(CreateMappingXmlNode(mapping));
+            XmlNode xmlFilter = report_marks.AppendChild(CreatePageheaderNode(_filterCriteria, Properties.Resources.MarksWorkReportHeader + ": " + _test.TestSetDate.ToShortDateString()));
+            report_marks.AppendChild(CreateVariablesNode(mapping));
             AppendNodeText(report_marks, "ShowPupilAndCourse", showPupilAndCourse.ToString());
             report = AppendNode(report_marks, "Subject");
             AppendNodeText(report, "Name", _test.CourseName);
             AppendNodeText(report, "NameNxtis", _test.CourseName);
             AppendNodeText(report, "CourseNameOverriden", _test.CourseName);
-            AppendNodeText(report, "Year", _test.Year);
-            AppendNodeText(report, "Sequence", Convert.ToString(_test.Sequence));
-            // These flags are written as lowercase "true" or "false". The Synchronized attribute
+            AppendNodeText(report, "Year", _courseViewModel.Course.SchoolYearDisplayName);
+            // The flag is written as lowercase "true" or "false". The Synchronized attribute
             // below uses bool.ToString instead, which gives "True" or "False".
-            AppendNodeText(report, "Aggregate", _test.Aggregate ? "true" : "false");
-            AppendNodeText(report, "WithAssessment", _test.WithAssessment ? "true" : "false");
-            // Null optional values are written as empty strings, so these nodes always exist.
-            AppendNodeText(report, "PrihlaskaLimit", _test.PrihlaskaLimit != null? _test.PrihlaskaLimit.ToString(): string.Empty);           
-            AppendNodeText(report, "PayMonth",_test.PayMonth != null? _test.PayMonth.ToString(): string.Empty);
-            AppendNodeText(report, "ETeacherReference",_test.ETeacherReference != null? _test.ETeacherReference: string.Empty);
-            AppendNodeText(report, "ScheduleGroup",_test.ScheduleGroup != null? _test.ScheduleGroup: string.Empty);
+            AppendNodeText(report, "WithAssessment", _test.IsMarksScaleManagerUsed ? "true" : "false");
             report = AppendNode(report_marks, "Tests");
-            foreach (var test in _test.TestItems)
+            // One item per pupil of the test set, with the pupil's mark.
+            foreach (var test in _test.TestItemViewModels)
             {
                 var testNode = AppendNode(report, "Item");
-                AppendNodeText(testNode, "TestName", test.TestName);
+                AppendNodeText(testNode, "TestName", test.PupilFullName);
                 // The "d" format is the short date pattern of the current culture, so the output
                 // depends on that culture.
-                AppendNodeText(testNode, "TestDate", test.TestDate.ToString("d"));
-                AppendNodeText(testNode, "Comments", test.Comments != null ? test.Comments : string.Empty);
-                AppendNodeText(testNode, "Completed", test.Completed.ToString("d"));
-                // An item counts as synchronized only when Sysn is both non-null and non-empty.
-                if (test.Sysn != null && test.Sysn != string.Empty)
+                AppendNodeText(testNode, "TestDate", _test.TestSetDate.ToString("d"));
+                AppendNodeText(testNode, "Comments", test.Comment != null ? test.Comment : string.Empty);
+                AppendNodeText(testNode, "Completed", test.MarkDisplayValue);
+                // An item counts as synchronized when it has no unsaved change.
+                if (!test.IsDirty)
                     testNode.SetAttribute("Synchronized", true.ToString());
                 else
                     testNode.SetAttribute("Synchronized", false.ToString());
             }
             var markScaleManagerViewModel = _test.MarksScaleManagerViewModel;
-            // CoCasScale is used only when Scale is null. An empty but non-null Scale is kept.
-            var markScaleItemViewModels = markScaleManagerViewModel.Scale ?? markScaleManagerViewModel.CoCasScale;
-            // The Grades section is written only when the test is assessed and the chosen scale
-            // has at least one item.
-            if (_test.WithAssessment && markScaleItemViewModels.Any())
+            var markScaleItemViewModels = markScaleManagerViewModel.MarkScaleItems;
+            // The Grades section is written only when the test is assessed with a scale and the
+            // scale has at least one item.
+            if (_test.IsMarksScaleManagerUsed && markScaleItemViewModels.Any())
             {
                 var grades = AppendNode(report_marks, "Grades");
-                // The invariant culture keeps the mark system value independent of the user's
-                // locale.
-                AppendNodeText(grades, "MarkSystem", markScaleManagerViewModel.MarkSystem.ToString(CultureInfo.InvariantCulture));
-                AppendNodeText(grades, "Description", markScaleManagerViewModel.Name);
-                AppendNodeText(grades, "XtrsCode", markScaleManagerViewModel.XtrsCode);
+                AppendNodeText(grades, "MarkSystem", markScaleManagerViewModel.MarkSystem.Name);
+                AppendNodeText(grades, "Description", markScaleManagerViewModel.MarkScale?.Name);
                 
                 foreach (var markScaleItemViewModel in  markScaleItemViewModels)
                 {
                     var item = AppendNode(grades, "Item");
                     AppendNodeText(item, "Name", markScaleItemViewModel.Name);
-                    AppendNodeText(item, "Description", markScaleItemViewModel.Description);
-                    AppendNodeText(item, "XtrsCode", markScaleItemViewModel.XtrsCode);
-                    AppendNodeText(item, "XtrsDescription", markScaleItemViewModel.XtrsDescription);
+                    AppendNodeText(item, "Description", markScaleItemViewModel.MarkScaleType.ToString());
                 }
                 
             }
             // The report element is attached to the document only after all its children are
             // built.
-            XmlDocument.DocumentElement.AppendChild(report_marks);
+            MainDocument.AppendChild(report_marks);
            
-            // Saving writes the whole document to FilePath, including anything added to it before
-            // this call.
-            XmlDocument.Save(FilePath);
+            // Saving writes the whole document to InputXmlFilePath.
+            MainDocument.Save(InputXmlFilePath);
         }
     }
 }

@@ -249,7 +249,7 @@ namespace Zenmezo.Dialogs.Options
                     // Each read runs a fresh database query, so the value always reflects the
                     // stored test sets. It needs a current course; the query reads currentCourse
                     // without a null check.
-                    var list = unitOfWork.Query<TestSet>().WhereCourse(this.currentCourse, this.currentCourse.InCurrentCourseYear()).ToList();
+                    var list = unitOfWork.TestSetRepository.GetTestSets(this.currentCourse, this.currentCourse.FirstDayOfSchoolYear).ToList();
                     this.currentCourseHasTestSets = list.Any<TestSet>();
                 }
                 return this.currentCourseHasTestSets;
@@ -261,7 +261,7 @@ namespace Zenmezo.Dialogs.Options
         /// that keeps a result holds a snapshot.
         /// </summary>
         public List<MarkSystemBase> MarkSystems =>
-            DI.Current.Resolve<IMarkSystemCollectionService>(ApplicationContext.Instance.CurrentDatabaseType.ToString()).GetList();
+            ZenmezoService.Instance.MarkSystems;
 
         public MarkSystemBase CurrentMarkSystem => this.currentMarkSystem;
 
@@ -442,7 +442,7 @@ namespace Zenmezo.Dialogs.Options
                                                                             new MarkSystemConfigWindowViewModel(
                                                                                 this.currentMarkSystem,
                                                                                 this.markSystemConfig,
-                                                                                this.CurrentCourse
+                                                                                this.CurrentCourseHasTestSets
                                                                             ) {View = window};
 
                                                                         window.DataContext =
@@ -716,15 +716,46 @@ namespace Zenmezo.Dialogs.Options
         /// from the database. This replaces all three collections with new instances, so their
         /// change notifications are raised afterwards.
         /// </summary>
+        /// <summary>
+        /// Writes the course's subjects, area groups, subject areas (deleted rows are removed) and its
+        /// mark system configuration when anything changed.
+        /// </summary>
+        public void Save()
+        {
+            if (!this.IsDirty || this.currentCourse == null)
+                return;
+
+            using (var unitOfWork = UnitOfWorkFactory.CreateUnitOfWork())
+            {
+                foreach (var item in this.allSubjectItemViewModels)
+                    if (item.IsDeleted) unitOfWork.SubjectRepository.Delete(item.Model); else unitOfWork.SubjectRepository.Save(item.Model);
+                foreach (var item in this.allAreaGroupItemViewModels)
+                    if (item.IsDeleted) unitOfWork.AreaGroupRepository.Delete(item.Model); else unitOfWork.AreaGroupRepository.Save(item.Model);
+                foreach (var item in this.allSubjectAreaItemViewModels)
+                    if (item.IsDeleted) unitOfWork.SubjectAreaRepository.Delete(item.Model); else unitOfWork.SubjectAreaRepository.Save(item.Model);
+                if (this.markSystemConfig != null)
+                {
+                    unitOfWork.MarkSystemConfigRepository.Save(this.markSystemConfig);
+                    this.currentCourse.MarkSystemConfigId = this.markSystemConfig.Id;
+                    unitOfWork.CourseRepository.Update(this.currentCourse);
+                }
+            }
+
+            foreach (var item in this.allSubjectItemViewModels) item.IsDirty = false;
+            foreach (var item in this.allAreaGroupItemViewModels) item.IsDirty = false;
+            foreach (var item in this.allSubjectAreaItemViewModels) item.IsDirty = false;
+            this.IsDirty = false;
+        }
+
         private void BuildUp()
         {
             using (UnitOfWork unitOfWork = new UnitOfWork())
             {
-                var courseSubjects = unitOfWork.SubjectRepository.WhereCourse(this.CurrentCourse);
+                var courseSubjects = unitOfWork.SubjectRepository.GetBy(this.CurrentCourse).ToList();
 
                 var subjectsSorted = courseSubjects
                     .OrderBy(s => s.Position)
-                    .ThenBy(s => s.SubjectName);
+                    .ThenBy(s => s.Name);
 
                 var subjectViewModels = subjectsSorted.Select(SubjectItemViewModel.CreateInstance).ToList();
 
@@ -739,7 +770,7 @@ namespace Zenmezo.Dialogs.Options
 
                 // The null subject argument loads area groups for the whole course, not for one
                 // subject.
-                var areaGroups = unitOfWork.AreaGroupRepository.WhereSubject(null, CurrentCourse);
+                var areaGroups = courseSubjects.SelectMany(subject => unitOfWork.AreaGroupRepository.GetBy(subject)).ToList();
 
                 var areaGroupViewModels = areaGroups.Select(AreaGroupItemViewModel.CreateInstance).ToList();
 
@@ -747,7 +778,7 @@ namespace Zenmezo.Dialogs.Options
                     areaGroupViewModel.AssignedSubject = courseSubjects.FirstOrDefault(s => s.Id == areaGroupViewModel.AssignedSubjectId);
 
                 this.allAreaGroupItemViewModels = new ObservableCollection<AreaGroupItemViewModel>(areaGroupViewModels);
-                var subjectAreas = unitOfWork.SubjectAreaRepository.WhereActiveSubjects(null, CurrentCourse);
+                var subjectAreas = courseSubjects.SelectMany(subject => unitOfWork.SubjectAreaRepository.GetBy(subject, null)).ToList();
 
                 var subjectAreaViewModels =
                     subjectAreas.Select(SubjectAreaItemViewModel.CreateInstance).ToList();
@@ -772,12 +803,12 @@ namespace Zenmezo.Dialogs.Options
                 this.markSystemConfig = null;
                 if (this.CurrentCourse != null)
                 {
-                    if (unitOfWork.MarkSystemConfigRepository.Any())
+                    if (unitOfWork.MarkSystemConfigRepository.GetAll().Any())
                     {
                         if (CurrentCourse.MarkSystemConfigId != null && CurrentCourse.MarkSystemConfigId.HasValue)
                         {
                             if (CurrentCourse.MarkSystemConfigId != null && CurrentCourse.MarkSystemConfigId.HasValue)
-                                this.markSystemConfig = unitOfWork.MarkSystemConfigRepository.FirstOrDefault(t => t.Id == CurrentCourse.MarkSystemConfigId.Value);
+                                this.markSystemConfig = unitOfWork.MarkSystemConfigRepository.GetAll().FirstOrDefault(t => t.Id == CurrentCourse.MarkSystemConfigId.Value);
                         }
 
                         // If the course has no mark system config, or it is not found, the 1 to 6
@@ -785,7 +816,7 @@ namespace Zenmezo.Dialogs.Options
                         // saved.
                         if (this.markSystemConfig == null)
                         {
-                            this.markSystemConfig = unitOfWork.MarkSystemConfigRepository.FirstOrDefault(t => t.MarkSystemTypeId == MarkSystemTypeIds.Mark_1_6);
+                            this.markSystemConfig = unitOfWork.MarkSystemConfigRepository.GetAll().FirstOrDefault(t => t.MarkSystemTypeId == MarkSystemTypeIds.Mark_1_6);
                             this.IsDirty = true;
                         }
 

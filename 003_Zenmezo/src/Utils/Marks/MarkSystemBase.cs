@@ -196,7 +196,7 @@ namespace Zenmezo.Utils.Marks
                 // Keeps the fractional step so an exact half step can be detected before rounding
                 // loses it.
                 var rest = Math.Round(temp % 1, 2);
-                temp = Math.Round(temp, 1, MidpointRounding.AwayFromZero); // verhindert, dass bei 6.34 als 6. Schritt 6.35 herauskommt, vermutlich wegen float?
+                temp = Math.Round(temp, 0, MidpointRounding.AwayFromZero); // rounds to whole steps: 6.34 steps give the 6th step, not 6.35
                 if (rest == 0.5m)
                 {
                     if (!IsGerman())
@@ -313,8 +313,8 @@ namespace Zenmezo.Utils.Marks
         // Helpers the mark systems share: bounds, steps and snapping of stored values.
         protected double MaxMarkValue => Math.Max(BestMark, WorstMark);
         protected double MinMarkValue => Math.Min(BestMark, WorstMark);
-        protected double GetMaxMarkValue() => MaxMarkValue;
-        protected double GetMinMarkValue() => MinMarkValue;
+        public double GetMaxMarkValue() => MaxMarkValue;
+        public double GetMinMarkValue() => MinMarkValue;
         protected double GetDisplayedMax() => MaxMarkValue;
         protected double GetDisplayedMin() => MinMarkValue;
         protected MarkSystemConfig CurrentConfig => MarkSystemConfig ?? DefaultMarkSystemConfig;

@@ -32,7 +32,7 @@ namespace Zenmezo.ViewModels.Marks
 
 			// A new entity starts dirty so it gets saved even if the user changes nothing; an
 			// existing one starts clean.
-			this.IsDirty = this.CertificationItem.IsNew;
+			this.IsDirty = this.CertificationItem.Id == Guid.Empty;
 		}
 
 		/// <summary>
@@ -114,6 +114,7 @@ namespace Zenmezo.ViewModels.Marks
 		public DateTime? Date
 		{
 			get { return this.date; }
+			set { this.date = value; }
 		}
 
 		private Guid? pupilId;
@@ -186,6 +187,9 @@ namespace Zenmezo.ViewModels.Marks
 		/// <summary>
 		/// Aktueller Durchschnitt
 		/// </summary>
+		/// <summary>Period 0 is the half-year certificate, any other the year certificate.</summary>
+		public CertificationType CertificationType => this.Period == 0 ? CertificationType.HalfYear : CertificationType.FullYear;
+
 		public string CurrentAverage { get; set; }
 
 		/// <summary>

@@ -646,7 +646,7 @@ namespace Zenmezo.ViewModels.Marks
                     var mark2 = isTypeFault ? sortedScaleItems.MinBy(s => s.Score) : sortedScaleItems.MaxBy(s => s.Score);
                     if (mark2 != null)
                     {
-                        mark = mark2.ToMark();
+                        mark = mark2.Mark();
                     }
                 }
             }

@@ -596,7 +596,7 @@ namespace Zenmezo.ViewModels.Marks
         /// Dirty entries are saved before the cached lists are dropped; otherwise unsaved edits
         /// would be lost on rebuild.
         /// </summary>
-        void RefreshCertificationItemViewModels()
+        public void RefreshCertificationItemViewModels()
         {
             this.SaveCertificationItems();
             this.certificationItemViewModels = null;

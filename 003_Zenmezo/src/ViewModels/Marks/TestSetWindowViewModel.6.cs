@@ -89,9 +89,9 @@ namespace Zenmezo.ViewModels.Marks
                     {
                         if (courseViewModel.Class.SubjectArea.TestMarkVisible != null)
                         {
-                            ReportEngine reportEngine = ReportEngine.Instance;
-                            MarksWorkReport report = MarksWorkReportFactory.FromCourseViewModel(courseViewModel, this);
-                            reportEngine.ShowPdfPreview(report, false);
+                            ReportEngine reportEngine = new ReportEngine();
+                            MarksWorkReport report = new MarksWorkReport(courseViewModel, this);
+                            reportEngine.Print(report, true);
                         }
                     }
                 }

@@ -245,7 +245,7 @@ namespace Zenmezo.ViewModels.Marks
             var excelExportReport = new TestSetExcelReport(this);
             try
             {
-                excelExportReport.Export();
+                excelExportReport.CreateExcelReport();
                 // A null file name means no file was written, so the user is not offered to open
                 // one.
                 if (excelExportReport.FileName != null)

@@ -7,6 +7,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using Zenmezo.DataAccess;
 using Zenmezo.Messages;
+using Zenmezo.Common;
 
 namespace Zenmezo.Views.Marks
 {
@@ -39,8 +40,8 @@ namespace Zenmezo.Views.Marks
             diagram.AxisY.Label.FontSize = 15;
             // Fixes the visible Y range to the marking system's bounds instead of letting the
             // chart fit it to the data.
-            diagram.AxisY.ActualWholeRange.SetMinMaxValues(markSystemConf.MinimumValue, markSystemConf.MaximumValue);
-            GridScaleOptions.GridSpacing = markSystemConf.NumericValue;
+            diagram.AxisY.ActualWholeRange.SetMinMaxValues(markSystemConf.ChartAxisMinValue, markSystemConf.ChartAxisMaxValue);
+            GridScaleOptions.GridSpacing = markSystemConf.ChartAxisGridSpacing;
         }
 
         private void YearFilterTextBlock_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)

@@ -1,0 +1,43 @@
+<?xml version="1.0" encoding="UTF-8"?>
+<!-- WeekScheduleReport.xslt: lays out the XML that WeekScheduleReport writes as HTML. -->
+<xsl:stylesheet version="1.0" xmlns:xsl="http://www.w3.org/1999/XSL/Transform">
+  <xsl:output method="html" encoding="UTF-8" indent="yes"/>
+
+  <xsl:template match="/">
+    <html>
+      <head>
+        <meta http-equiv="Content-Type" content="text/html; charset=utf-8"/>
+        <link rel="stylesheet" type="text/css" href="images/ReportStyle.css"/>
+        <title><xsl:value-of select="//Pageheader/Title"/></title>
+      </head>
+      <body>
+        <xsl:apply-templates select="//Pageheader"/>
+        <table class="week">
+          <xsl:for-each select="/informe/dias/dia">
+            <tr>
+              <th><xsl:value-of select="diaHeader"/><br/><xsl:value-of select="descripcionDia"/></th>
+              <xsl:for-each select="fechaCompletaDia/item">
+                <td>
+                  <xsl:if test="/informe/@muestraHoras"><xsl:value-of select="hora"/>. </xsl:if>
+                  <xsl:value-of select="texto"/>
+                </td>
+              </xsl:for-each>
+            </tr>
+          </xsl:for-each>
+        </table>
+      </body>
+    </html>
+  </xsl:template>
+
+  <xsl:template match="Pageheader" priority="2">
+    <div class="header">
+      <h1><xsl:value-of select="Title"/></h1>
+      <xsl:if test="SubTitle"><h2><xsl:value-of select="SubTitle"/></h2></xsl:if>
+      <xsl:if test="Course"><span class="course"><xsl:value-of select="Course"/></span></xsl:if>
+      <xsl:if test="Teacher"><span class="teacher"><xsl:value-of select="Teacher"/></span></xsl:if>
+      <xsl:if test="Pupil"><span class="pupil"><xsl:value-of select="Pupil/Name"/>, <xsl:value-of select="Pupil/FirstName"/></span></xsl:if>
+      <xsl:if test="DateRange"><span class="daterange"><xsl:value-of select="DateRange/DateFrom"/> - <xsl:value-of select="DateRange/DateTo"/></span></xsl:if>
+    </div>
+  </xsl:template>
+
+</xsl:stylesheet>

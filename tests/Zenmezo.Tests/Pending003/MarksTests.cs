@@ -1,0 +1,140 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using Xunit;
+using Zenmezo.DataAccess;
+using Zenmezo.DataAccess.Entities;
+using Zenmezo.Utils.Marks;
+using Zenmezo.ViewModels.Marks;
+
+namespace Zenmezo.Tests
+{
+    /// <summary>
+    /// Mark systems, a pupil's averages from stored test items, and the certification proposal.
+    /// The mark systems whose numbers are hidden (10-1, 1-10) are left out: their stand-in constants are 0.
+    /// </summary>
+    [Collection("Data")]
+    public class MarksTests
+    {
+        public MarksTests()
+        {
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        }
+
+        static MarkSystemBase NewMarkSystem(Type type)
+        {
+            // The program hands the course's configuration to the shared mark system before use.
+            var markSystem = (MarkSystemBase)Activator.CreateInstance(type);
+            markSystem.MarkSystemConfig = markSystem.DefaultMarkSystemConfig;
+            return markSystem;
+        }
+
+        [Theory]
+        [InlineData(typeof(MarkSystem_100_0), 30, "70", "35.3", 64.5)]
+        [InlineData(typeof(MarkSystem_10_0), 3, "7", "7.3", 2.5)]
+        [InlineData(typeof(MarkSystem_1_5), 3, "3", "7", 6)]
+        [InlineData(typeof(MarkSystem_1_6), 2, "2", "1", 1.6)]
+        [InlineData(typeof(MarkSystem_1_8), 3, "CS3", "CS2.345", 2.345)]
+        [InlineData(typeof(MarkSystem_20_0), 5, "25", "35", 0)]
+        [InlineData(typeof(MarkSystem_6_1), 2, "5", "2.555", 4.44)]
+        [InlineData(typeof(MarkSystem_A_E), 12, "12", "12.5", 12)]
+        [InlineData(typeof(MarkSystem_A_F), 3, "3", "2.5", 2)]
+        [InlineData(typeof(MarkSystem_E1_E4G1_G6), 12, "R2", "R2.4", 12.4)]
+        [InlineData(typeof(MarkSystem_L1_G6), 7, "07", "07.456", 7.46)]
+        [InlineData(typeof(MarkSystem_Sek2), 5, "10", "20", 0)]
+        public void MarkValueAndDisplayRoundTripAndInputIsRoundedOrBounded(Type type, double value, string display, string input, double stored)
+        {
+            var markSystem = NewMarkSystem(type);
+
+            Assert.Equal(display, markSystem.MarkValueToString(value, false));
+            Assert.Equal(value, markSystem.GetMarkValue(display), 6);
+            Assert.Equal(stored, markSystem.GetMarkValue(input), 6);
+        }
+
+        /// <summary>
+        /// 6-1 stores 7 minus the shown mark. Math: 2 (weight 1), 4 (weight 3) in the first half-year,
+        /// 1 (weight 1) in the second; Art: 5 (weight 1).
+        /// </summary>
+        static (Course course, Subject math, List<PupilTestItemViewModel> items) StoreMarks()
+        {
+            DataAccessTests.NewDatabase();
+            var course = new Course { Name = "7a", FirstDayOfSchoolYear = new DateTime(2023, 8, 1), LastDateOfPeriod1 = new DateTime(2024, 1, 31) };
+            var pupil = new Pupil { Name = "Anna" };
+            var math = new Subject { Name = "Math", Weight = 1 };
+            var art = new Subject { Name = "Art", Weight = 1 };
+            using (var uow = new UnitOfWork())
+            {
+                uow.CourseRepository.Save(course);
+                uow.PupilRepository.Save(pupil);
+                math.CourseId = art.CourseId = course.Id;
+                uow.SubjectRepository.Save(math);
+                uow.SubjectRepository.Save(art);
+
+                void Test(Subject subject, DateTime date, int weight, double value, string display)
+                {
+                    var testSet = new TestSet { CourseId = course.Id, SubjectId = subject.Id, Date = date, Weight = weight, Name = subject.Name, TestSetType = TestSetType.Course };
+                    uow.TestSetRepository.Save(testSet);
+                    uow.TestItemRepository.Save(new TestItem { TestSetId = testSet.Id, PupilId = pupil.Id, Value = value, DisplayValue = display });
+                }
+
+                Test(math, new DateTime(2023, 9, 10), 1, 5, "2");
+                Test(math, new DateTime(2023, 11, 5), 3, 3, "4");
+                Test(math, new DateTime(2024, 3, 1), 1, 6, "1");
+                Test(art, new DateTime(2023, 10, 1), 1, 2, "5");
+            }
+
+            // As PupilMarksViewModel.LoadPupilTestItemViewModels reads them.
+            var items = new List<PupilTestItemViewModel>();
+            using (var uow = UnitOfWorkFactory.CreateUnitOfWork())
+            {
+                var testSets = uow.TestSetRepository.GetTestSets(course, course.FirstDayOfSchoolYear).ToList();
+                foreach (var testItem in uow.TestSetRepository.GetTestItems(course, pupil, course.FirstDayOfSchoolYear))
+                {
+                    var testSet = testSets.First(ts => ts.Id == testItem.TestSetId);
+                    var item = new PupilTestItemViewModel(testItem, testSet) { Subject = MarkSystemBase.GetSubjects().FirstOrDefault(e => e.Id == testSet.SubjectId) };
+                    item.Period = item.TestDate <= course.LastDateOfPeriod1.Value ? 0 : 1;
+                    items.Add(item);
+                }
+            }
+            return (course, math, items);
+        }
+
+        [Fact]
+        public void SubjectAndOverallAveragesAreWeightedAndTheTrendFollowsTheTestDates()
+        {
+            var (_, math, items) = StoreMarks();
+            var markSystem = NewMarkSystem(typeof(MarkSystem_6_1));
+            var markManager = new MarkManager(items.Select(item => item.Mark), markSystem);
+
+            // Math: (5 + 3 * 3 + 6) / 5 = 4, shown as 3; all: 22 / 6 = 3.666 cut to 3.66, shown as 3.34.
+            var subjectAverage = markManager.CalculateSubjectAverage(math);
+            Assert.Equal(4, subjectAverage.Value, 6);
+            Assert.Equal("3", subjectAverage.DisplayValue);
+            Assert.Equal("3.34", markManager.CalculateMarksAverage().DisplayValue);
+
+            var mathMarks = items.Where(item => item.Subject.Id == math.Id).Select(item => item.Mark).ToList();
+            var progress = markManager.GetMarksProgress(mathMarks);
+            Assert.Equal(new[] { "2", "3.5", "3" }, progress.Select(mark => mark.DisplayValue));
+            Assert.Equal(new DateTime(2023, 11, 5), progress[1].TestDate);
+        }
+
+        [Fact]
+        public void CertificationProposalComesFromTheHalfYearAverage()
+        {
+            var (_, math, items) = StoreMarks();
+            var markSystem = NewMarkSystem(typeof(MarkSystem_6_1));
+
+            // First half-year only: (5 + 3 * 3) / 4 = 3.5, shown as 3.5; the second-half 1 does not count.
+            var firstHalfYear = items.Where(item => item.Period == 0).Select(item => item.Mark);
+            var average = new MarkManager(firstHalfYear, markSystem).CalculateSubjectAverage(math).DisplayValue;
+            Assert.Equal("3.5", average);
+
+            var wholeMarks = markSystem.MarkScaleOutputItems[0];
+            var halfMarks = markSystem.MarkScaleOutputItems[1];
+            // Outside the German configuration a half step goes one step down the stored scale: 3.5 becomes 4.
+            Assert.Equal("4", markSystem.GetCertificationProposal(average, wholeMarks));
+            Assert.Equal("3.5", markSystem.GetCertificationProposal(average, halfMarks));
+        }
+    }
+}

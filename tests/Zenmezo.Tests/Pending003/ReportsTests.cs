@@ -1,0 +1,100 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Xunit;
+using Zenmezo.DataAccess;
+using Zenmezo.DataAccess.Entities;
+using Zenmezo.Reports;
+using Zenmezo.ViewModels;
+using Zenmezo.ViewModels.WeekScheduler;
+using Task = Zenmezo.DataAccess.Entities.Task;
+using TaskStatus = Zenmezo.DataAccess.Entities.TaskStatus;
+
+namespace Zenmezo.Tests
+{
+    /// <summary>
+    /// Reports go through ReportEngine.Print as the print commands start them: the report's XML,
+    /// the embedded XSLT and the HTML the engine writes. The PDF step is the EO.Pdf stand-in, which
+    /// produces no PDF, so nothing is shown or printed. Reports built from WPF view models (pupil
+    /// marks, absences with their grids) and the xlsx exports (a GridControl) are not tested here.
+    /// </summary>
+    [Collection("Data")]
+    public class ReportsTests
+    {
+        static string PrintAndReadHtml(ReportBase report)
+        {
+            new ReportEngine().Print(report, true);
+            return File.ReadAllText(report.PrintPreviewHtmlFilePath);
+        }
+
+        [Fact]
+        public void NotesReport_HtmlListsEachNoteOfThePupil()
+        {
+            DataAccessTests.NewDatabase();
+            var anna = new Pupil { Name = "Anna", LastName = "Berg" };
+            using (var uow = new UnitOfWork())
+                uow.PupilRepository.Save(anna);
+
+            var notes = new List<NoteViewModel>();
+            foreach (var comment in new[] { "Forgot homework", "Excellent talk" })
+            {
+                var note = new NoteViewModel(new Note { Date = DateTime.Today, Comment = comment, Tag = "Oral" }) { PupilId = anna.Id };
+                note.Save();
+                notes.Add(note);
+            }
+
+            var html = PrintAndReadHtml(new NotesReport(notes, new NoteFilterCriteria { PupilId = anna.Id }, false));
+
+            Assert.Contains("Forgot homework", html);
+            Assert.Contains("Excellent talk", html);
+            Assert.Contains("Oral", html);
+            // The page header names the filtered pupil, read from the database.
+            Assert.Contains("Berg", html);
+        }
+
+        [Fact]
+        public void TasksReport_ShowsCourseAndPupilColumnsOnlyWhenAsked()
+        {
+            DataAccessTests.NewDatabase();
+            var anna = new Pupil { Name = "Anna", LastName = "Berg" };
+            using (var uow = new UnitOfWork())
+                uow.PupilRepository.Save(anna);
+            var task = new TaskViewModel(new Task { StartTime = DateTime.Today, Status = TaskStatus.Open, Description = "Collect forms" }) { IsModified = true, Pupil = anna };
+            task.Save();
+
+            var withPupil = PrintAndReadHtml(new TasksReport(new List<TaskViewModel> { task }, new TaskFilterCriteria(), true));
+            var withoutPupil = PrintAndReadHtml(new TasksReport(new List<TaskViewModel> { task }, new TaskFilterCriteria(), false));
+
+            Assert.Contains("Collect forms", withPupil);
+            Assert.Contains(anna.ToString(), withPupil);
+            Assert.Contains("Collect forms", withoutPupil);
+            Assert.DoesNotContain(anna.ToString(), withoutPupil);
+        }
+
+        [Fact]
+        public void WeekScheduleReport_PutsTheItemUnderItsDay()
+        {
+            DataAccessTests.NewDatabase();
+            var scheduler = new WeekSchedulerViewModel();
+            var monday = scheduler.StartDay.Date;
+            using (var uow = new UnitOfWork())
+            {
+                uow.WeekSchedulerTimeRepository.Save(new ScheduleTimeItem { Hour = 0, StartTime = monday.AddHours(8), EndTime = monday.AddHours(9) });
+                uow.WeekSchedulerTimeRepository.Save(new ScheduleTimeItem { Hour = 1, StartTime = monday.AddHours(9), EndTime = monday.AddHours(10) });
+                uow.ScheduleItemRepository.Save(new ScheduleItem { Day = monday.AddDays(1), Hour = 0, Duration = 1, Caption = "Maths 7b" });
+            }
+
+            // The scheduler's view has shown the week (this loads its items and day headers).
+            Assert.Single(scheduler.ScheduleItemViewModels);
+
+            // The filter as the scheduler's print command fills it.
+            var filter = new FilterCriteriaBase { FromDate = scheduler.CurrentDay.Date, ToDate = monday };
+            var html = PrintAndReadHtml(new WeekScheduleReport(filter, scheduler, false, scheduler.OnlyWorkingDays));
+
+            var rows = html.Split(new[] { "<tr" }, StringSplitOptions.None);
+            Assert.Contains("Maths 7b", rows[2]);
+            Assert.DoesNotContain("Maths 7b", rows[1]);
+        }
+    }
+}
