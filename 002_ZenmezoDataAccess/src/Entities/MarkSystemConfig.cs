@@ -35,4 +35,47 @@ public class MarkSystemConfig : EntityBaseWithGenericId<Guid, MarkSystemConfig>,
     /// <summary>See MarkSystemType.cs -> TrendValue.</summary>
     [Column, Nullable]
     public virtual double TrendValue { get; set; }
+
+    // Settings that single mark systems set in their defaults or read; kept in memory only, not stored.
+    [NotColumn] public virtual bool AddDown { get; set; }
+    [NotColumn] public virtual bool AddUp { get; set; }
+    [NotColumn] public virtual bool AdjustIfNoneCertificatedOfMax { get; set; }
+    [NotColumn] public virtual bool BonusPointsAvailable { get; set; }
+    [NotColumn] public virtual bool CanHaveNegativeTrends { get; set; }
+    [NotColumn] public virtual bool CountJumpPenalties { get; set; }
+    [NotColumn] public virtual bool DisplayZeroBasedMarkValue { get; set; }
+    [NotColumn] public virtual bool HasGradingMark { get; set; }
+    [NotColumn] public virtual bool HasToPassLastExam { get; set; }
+    [NotColumn] public virtual bool HasTrendOfGrows { get; set; }
+    [NotColumn] public virtual bool IfNextMarkLowerThanPreNotCount { get; set; }
+    [NotColumn] public virtual bool IsCertificationMarkUpgradingEnabled { get; set; }
+    [NotColumn] public virtual bool IsChartFitMode { get; set; }
+    [NotColumn] public virtual bool IsChartToolTipInverted { get; set; }
+    [NotColumn] public virtual bool IsChartToolTipOnSerialPointMode { get; set; }
+    [NotColumn] public virtual bool IsFirstItemTrend { get; set; }
+    [NotColumn] public virtual bool IsMarkTrendValuesEnabled { get; set; }
+    [NotColumn] public virtual bool LatterMarkFillingMethodIsCurrentMark { get; set; }
+    [NotColumn] public virtual bool NegativeMarks { get; set; }
+    [NotColumn] public virtual bool PassingMark { get; set; }
+    [NotColumn] public virtual bool StartLiftPenalty { get; set; }
+    [NotColumn] public virtual bool ThereArentFreeChoiceLessonForEverySemester { get; set; }
+    [NotColumn] public virtual bool UseAlphaRounding { get; set; }
+    [NotColumn] public virtual bool UserDefine { get; set; }
+    [NotColumn] public virtual double BestMark { get; set; }
+    [NotColumn] public virtual double CertificationMarkMinMark { get; set; }
+    [NotColumn] public virtual double ChartFitMinHeightRate { get; set; }
+    [NotColumn] public virtual double ChartMinScaleLineWidthRate { get; set; }
+    [NotColumn] public virtual double ChartUnifiedScale { get; set; }
+    [NotColumn] public virtual double ExcellenceThreshold { get; set; }
+    [NotColumn] public virtual double ExpectMark { get; set; }
+    [NotColumn] public virtual double GradingMark { get; set; }
+    [NotColumn] public virtual double MarkClip { get; set; }
+    [NotColumn] public virtual double MinMarkForTrends { get; set; }
+    [NotColumn] public virtual double PointsInNecessarySections { get; set; }
+    [NotColumn] public virtual double RoundingBase { get; set; }
+    [NotColumn] public virtual double RunePenalty { get; set; }
+    [NotColumn] public virtual double TeamWorkCourseMarkSum { get; set; }
+    [NotColumn] public virtual double TrendMarkColorSum { get; set; }
+    [NotColumn] public virtual int NumberOfCertificationMarks { get; set; }
+    [NotColumn] public virtual string MarkScale { get; set; }
 }

@@ -218,7 +218,7 @@ namespace Zenmezo.ViewModels.Marks
             {
                 if (_markSystem == null)
                 {
-                    _markSystem = MarkScaleConfiguration.Instance.MarkSystems.FirstOrDefault(s => s.MarkSystemType == MarkSystemConfig.MarkSystemTypeId);
+                    _markSystem = ZenmezoService.Instance.GetMarkSystem(MarkSystemConfig.MarkSystemTypeId);
                 }
 
                 // The config is assigned again on every read, so the cached mark system always
