@@ -55,6 +55,11 @@ namespace Zenmezo.Common
         public const string BOpen = "(";
         public const string BClose = ")";
 
+        // Element and attribute names of the subject marks report (MarksSubjectReport).
+        public const string SubjectArea = "SubjectArea";
+        public const string MarkNode = "markgroup";
+        public const string MarkGeneral = "markgeneral";
+
         // Log lines written when a method is entered and left.
         public const string LogMessageEnter = "Enter";
         public const string LogMessageExit = "Exit";

@@ -38,18 +38,14 @@ namespace Zenmezo.Reports
             _courseViewModel = course;
             _pupil           = pupil;
 
-            _markSystemConfig = _courseViewModel.ConfigFile();
-            _markSystem       = MarkSystemBase.CreateFromMarkSystem(MarkSystemProvider.GetMarkSystem(), _markSystemConfig.MarkSystem);
+            _markSystemConfig = _courseViewModel.MarkSystemConfig;
+            _markSystem       = _pupil.PupilMarksViewModel.MarkSystem;
 
             _filterCriteria = new FilterCriteriaBase
                               {
-                                Pupil  = pupil.Pupil.ID,
-                                Course = _courseViewModel.Course.ID
+                                PupilId  = pupil.Pupil.Id,
+                                CourseId = _courseViewModel.Course.Id
                               };
-
-            // Reports default to A4. Orientation is left to whatever value DefaultPageOrientation
-            // is given.
-            DefaultPageSize = PageSize.A4;
         }
 
         public override PageOrientation DefaultPageOrientation
@@ -104,9 +100,9 @@ namespace Zenmezo.Reports
             // The Y range is pinned to the mark system's minimum and maximum, so every chart uses
             // the same scale whatever the data.
             axisY.WholeRange = new Charts.Range { AutoSideMargins = true };
-            axisY.WholeRange.SetMinMaxValues(_markSystem.MinValue, _markSystem.BestMark);
+            axisY.WholeRange.SetMinMaxValues(_markSystem.GetMinMarkValue(), _markSystem.BestMark);
 
-            axisY.CustomLabels.AddRange( _markSystem.GetCustomLabels());
+            axisY.CustomLabels.AddRange(MarkSystemChartConfigHelper.GetCustomAxisLabels(_markSystem.MarkSystemChartConfig));
             // With the axis reversed, MinValue is drawn at the top.
             axisY.Reverse                            = true;
             axisY.Label.SetValue(System.Windows.Controls.Control.ForegroundProperty, new BrushConverter().ConvertFromString("#FF000000"));
@@ -119,7 +115,7 @@ namespace Zenmezo.Reports
             //Font
 
             const string font = "Titillium Web";
-            axisY.Label.ElementTemplate = (DataTemplate) TryFindResource(font);
+            axisY.Label.ElementTemplate = (DataTemplate) Application.Current.TryFindResource(font);
 
             var resolveOverlappingOptions = new Charts.AxisLabelResolveOverlappingOptions();
 
@@ -150,22 +146,18 @@ namespace Zenmezo.Reports
             // No image and no XML node are produced when there is nothing to plot.
             if (!series.Any())
                 return;
-            // The file name is derived from the page data path plus the subject. The XML refers to
-            // it relative to an images folder.
-            string fileName = (PageDataPath + @"\" + subject).ToFileName() + ".png";
+            // The file name is derived from the report plus the subject. The XML refers to it
+            // relative to the images folder.
+            string fileName = GetValidFileName(GetType().Name + "_" + subject) + ".png";
 
-            Charting c = new Charting(Charting.ChartingTypes.Line);
-            c.FileName = System.IO.Path.Combine(ImageDirectory, fileName);
-            c.DataOrientation = 0;
-            c.Horizontal = 0;
-            c.BackgroundColor = "#FFFFFF";
-            c.ForegroundColor = "#000000";
-            c.SetSeries(series);
-            c.SetStyle(StyleChart);
-            // The image must be rendered before Dispose. The XML node is added afterwards, so it
-            // points at a file that already exists.
-            c.RenderImage();
-            c.Dispose();
+            Charting c = new Charting(Charting.ChartingTypes.Line2D);
+            c.OutputPath = System.IO.Path.Combine(ReportTmpImagesPath, fileName);
+            c.SeriesPoints(series.Select(s => new Charts.SeriesPoint((DateTime)s.Argument, Convert.ToDouble(s.Value))).ToList());
+            c.Style(StyleChart);
+            // The image is saved before the XML node is added, so the node points at a file that
+            // already exists.
+            c.Create();
+            c.Save();
             XmlElement node = AppendNodeText(parent, name, "images/" + fileName);
         }
 
@@ -174,12 +166,12 @@ namespace Zenmezo.Reports
         {
             // A null period means no certificate period is pending. Every test is then included
             // below, whatever its period.
-            int? period = _pupil.PupilWorkAsMarks.NextCertification().Period;
+            int? period = _pupil.PupilMarksViewModel.SelectedYearFilterItem.Period;
 
-            XmlElement xmlData = XmlDocument.CreateElement("zenmezo");
+            XmlElement xmlData = MainDocument.CreateElement("zenmezo");
             xmlData.SetAttribute("reporttype", GetType().ToString());
 
-            string reportTitle = Defaults.CourseReportMarksCertificatesPeriodTitle;
+            string reportTitle = Properties.Resources.Marks;
 
             // Only 0 and 1 add a suffix. Any other period, or null, leaves the base title
             // unchanged.
@@ -188,13 +180,9 @@ namespace Zenmezo.Reports
             else if (period == 1)
                 reportTitle += " Final";
 
-            xmlData.AppendChild(CreateXmlElementPageData(_filterCriteria, reportTitle));
+            xmlData.AppendChild(CreatePageheaderNode(_filterCriteria, reportTitle));
 
-            CreateXmlElementsAddress(_pupil.User);
-
-            xmlData.AppendChild(CreateXmlElementMark());
-
-            XmlElement mainElement = CreateXmlElementLabels(
+            XmlElement mainElement = CreateVariablesNode(
 
                     new Dictionary<string, string>
                     {
@@ -221,48 +209,43 @@ namespace Zenmezo.Reports
             // The Where keeps tests of the current period, or all tests when the period is null.
             var testItems = new System.Collections.ObjectModel.ObservableCollection<PupilTestItemViewModel>(
 
-                    _pupil.PupilWorkAsMarks.GetTests()
+                    _pupil.PupilMarksViewModel.PupilTestItemViewModels
                         .Where(i => i.Period == period || !period.HasValue)
                         .ToList()
 
                 );
 
 
-            var certificationItems = _pupil.PupilWorkAsMarks.GetCertifications().ToList();
+            var certificationItems = _pupil.PupilMarksViewModel.AllCertificationItemViewModels.ToList();
 
             // Subjects are collected from the tests themselves, so a subject with no tests in the
-            // period gets no node. Nulls are dropped before sorting by Sequence, then by Name.
-            foreach (var subject in testItems.Select(s => s.SubjectAssigned).Distinct().Where(y => y != null).OrderBy(x => x.Sequence).ThenBy(x => x.Name).ToList())
+            // period gets no node. Nulls are dropped before sorting by Position, then by Name.
+            foreach (var subject in testItems.Select(s => s.Subject).Distinct().Where(y => y != null).OrderBy(x => x.Position).ThenBy(x => x.Name).ToList())
             {
-                var subjectMarks = testItems.Where(p => p.SubjectAssigned.ID == subject.ID).Select(x => x.Mark).ToList();
+                var subjectMarks = testItems.Where(p => p.SubjectId == subject.Id).Select(x => x.Mark).ToList();
 
                 if (subjectMarks.Any())
                 {
                     XmlElement subjectNode = AppendNode(subjectsNode, "Subject");
                     AppendNodeCData(subjectNode, "Name", subject.Name);
                     var subj = new MarkManager(subjectMarks, _markSystem);
-                    var markAndSubjectTotal  = subj.TotalByCategory(subject, null);
+                    var markAndSubjectTotal  = subj.CalculateSubjectAverage(subject, null);
 
                     if (markAndSubjectTotal != null)
                     {
-                        AppendNodeText(subjectNode, "TotalMark", markAndSubjectTotal.GetFormattedText());
+                        AppendNodeText(subjectNode, "TotalMark", markAndSubjectTotal.DisplayValue);
                     }
-
-                    // This runs before the Certification element is written, so the written value
-                    // reflects the certification state after the subject is removed.
-                    _pupil.PupilWorkAsMarks.RemovePupilCertification(subject);
-                    CreateXmlElement(subjectNode, "Certification", subject.Name, _pupil.PupilWorkAsMarks.Certification);
 
                     var hasCertifications = AppendCertifications(subjectNode, subject, certificationItems);
                     // This lists only marks attached directly to the subject, with neither an area
                     // group nor a subject area. Grouped marks are written by the two blocks below.
-                    var hasMarks          = AppendMarks(subjectNode, testItems.Where(x => x.SubjectAssigned.ID == subject.ID && x.AreaGroupAssigned == null && x.SubjectAreaAssigned == null));
+                    var hasMarks          = AppendMarks(subjectNode, testItems.Where(x => x.SubjectId == subject.Id && x.AreaGroup == null && x.SubjectArea == null));
                     AppendAreaGroupMarks(testItems, subject, subjectMarks, subjectNode);
 
                     // The area list comes from all of the subject's marks, but the query below
                     // keeps only tests without an area group. An area used only inside groups
                     // therefore adds no SubjectArea node, and SubjectAreas can end up empty.
-                    var sas = subjectMarks.Select(s => s.SubjectAreaAssigned).Distinct().Where(y => y != null).OrderBy(x => x.Name).ToList();
+                    var sas = subjectMarks.Select(s => s.SubjectArea).Distinct().Where(y => y != null).OrderBy(x => x.Name).ToList();
 
                     if (sas.Any())
                     {
@@ -270,7 +253,7 @@ namespace Zenmezo.Reports
 
                         foreach (var subjectArea in sas)
                         {
-                            var tests = testItems.Where(p => p.SubjectAssigned.ID == subject.ID && p.SubjectAreaAssigned != null && p.AreaGroupAssigned == null && p.SubjectAreaAssigned.ID == subjectArea.ID);
+                            var tests = testItems.Where(p => p.SubjectId == subject.Id && p.SubjectArea != null && p.AreaGroup == null && p.SubjectArea.Id == subjectArea.Id);
                             AppendSubjectAreaMarks(areasNode, subjectArea,tests);
                         }
                     }
@@ -284,21 +267,17 @@ namespace Zenmezo.Reports
                 }
             }
 
-            // This runs once after all subjects, so the per-subject removals above still apply
-            // while the XML is built.
-            _pupil.PupilWorkAsMarks.RemovePupilCertification(_pupil.PupilWorkAsMarks.ModelResetCertification());
-
             // The root is attached only once complete, and the document is saved to the data file
             // for the XSLT renderer.
-            XmlDocument.AppendChild(xmlData);
-            XmlDocument.Save(DataFilePath);
+            MainDocument.AppendChild(xmlData);
+            MainDocument.Save(InputXmlFilePath);
         }
 
         private bool AppendCertifications(XmlElement subjectNode, Subject subject, List<CertificationItemViewModel> certificationItems)
         {
             // A certification without a subject maps to Guid.Empty. It matches only a subject
             // whose ID is Guid.Empty.
-            var items = certificationItems.Where(x => (x.SubjectAssigned == null ? Guid.Empty : x.SubjectAssigned.ID) == subject.ID);
+            var items = certificationItems.Where(x => (x.SubjectId ?? Guid.Empty) == subject.Id);
 
             if (items.Any())
             {
@@ -308,21 +287,20 @@ namespace Zenmezo.Reports
 
                 foreach (var certificationItem in items)
                 {
-                    // A certification without an assigned period is still listed, shown as "n.a.".
-                    var value = (certificationItem.PeriodAssigned == null) ? "n.a." : certificationItem.PeriodAssigned;
+                    // A certification without a mark is still listed, shown as "n.a.".
+                    var value = (certificationItem.DisplayValue == null) ? "n.a." : certificationItem.DisplayValue;
 
-                    // The Period element is the 1-based sequence, for example Sequence 0 is
-                    // written as "1".
-                    AppendCertification(certificationsNode, value, certificationItem.Comment, (certificationItem.Sequence + 1).ToString(CultureInfo.InvariantCulture));
+                    // The Period element is 1-based, for example period 0 is written as "1".
+                    AppendCertification(certificationsNode, value, certificationItem.Comment, (certificationItem.Period + 1).ToString(CultureInfo.InvariantCulture));
 
                     count += 1;
                 }
 
                 bool empty = false;
 
-                // Empty is true only when every certification lacks a period, for example 3 of 3
-                // unassigned. One assigned period makes it false.
-                if (items.Count(d => d.PeriodAssigned == null) == items.Count())
+                // Empty is true only when every certification lacks a mark, for example 3 of 3
+                // unassigned. One given mark makes it false.
+                if (items.Count(d => d.DisplayValue == null) == items.Count())
                     empty = true;
 
                 AppendNodeText(certificationsNode, "Empty", empty.ToString());
@@ -350,7 +328,7 @@ namespace Zenmezo.Reports
             XmlElement subjectNode)
         {
             // Groups are taken from the subject's marks, with nulls removed, and sorted by name.
-            var areaGroups        = subjectMarks.Select(x => x.AreaGroupAssigned).Distinct().Where(y => y != null).OrderBy(a => a.Name).ToList();
+            var areaGroups        = subjectMarks.Select(x => x.AreaGroup).Distinct().Where(y => y != null).OrderBy(a => a.Name).ToList();
 
             if (areaGroups.Any())
             {
@@ -360,27 +338,20 @@ namespace Zenmezo.Reports
                 {
                     var _xmlElement = AppendNode(ags, "AreaGroup");
 
-                    var agms = subjectMarks.Where(x => x.AreaGroupAssigned != null && x.AreaGroupAssigned.ID == areaGroup.ID).ToList();
+                    var agms = subjectMarks.Where(x => x.AreaGroup != null && x.AreaGroup.Id == areaGroup.Id).ToList();
 
                     var text = areaGroup.Name;
 
-                    // A nonzero sequence is appended to the name, for example "Algebra" with
-                    // Sequence 2 becomes "Algebra <2>". Sequence 0 shows the bare name.
-                    if (areaGroup.Sequence != 0)
-                    {
-                        text = text +" <"+ areaGroup.Sequence.ToString() + ">";
-                    }
-
                     AppendNodeCData(_xmlElement, "Name", text);
 
-                    // The total covers only this group's marks. It is omitted when TotalByCategory
-                    // returns null.
-                    var ma = new MarkManager(agms, _markSystem).TotalByCategory(areaGroup, null);
+                    // The total covers only this group's marks. It is omitted when the average
+                    // is null.
+                    var ma = new MarkManager(agms, _markSystem).CalculateAreaGroupAverage(areaGroup, null);
 
                     if (ma != null)
-                        AppendNodeText(_xmlElement, "TotalMark", ma.GetFormattedText());
+                        AppendNodeText(_xmlElement, "TotalMark", ma.DisplayValue);
 
-                    var areas = agms.Select(s => s.SubjectAreaAssigned).Distinct().Where(y => y != null).OrderBy(x => x.Name).ToList();
+                    var areas = agms.Select(s => s.SubjectArea).Distinct().Where(y => y != null).OrderBy(x => x.Name).ToList();
 
                     if (areas.Any())
                     {
@@ -390,7 +361,7 @@ namespace Zenmezo.Reports
                         {
                             // Tests must match subject, group and area all at once, so a test
                             // lacking either a group or an area never appears here.
-                            var tests = testItems.Where(p => p.SubjectAssigned.ID == subject.ID && p.AreaGroupAssigned != null && p.AreaGroupAssigned.ID == areaGroup.ID && p.SubjectAreaAssigned != null && p.SubjectAreaAssigned.ID == area.ID);
+                            var tests = testItems.Where(p => p.SubjectId == subject.Id && p.AreaGroup != null && p.AreaGroup.Id == areaGroup.Id && p.SubjectArea != null && p.SubjectArea.Id == area.Id);
                             AppendSubjectAreaMarks(areasNode, area, tests);
                         }
                     }
@@ -414,20 +385,13 @@ namespace Zenmezo.Reports
 
             var text = subjectArea.Name;
 
-            // This uses the same naming rule as area groups: "Name <n>" only for a nonzero
-            // sequence.
-            if (subjectArea.Sequence != 0)
-            {
-                text = text + " <" + subjectArea.Sequence.ToString() + ">";
-            }
-
             AppendNodeCData(subjectAreaNode, "Name", text);
 
             var ts = new MarkManager(subjectAreaMarks, _markSystem);
-            var ma = ts.TotalByCategory(subjectArea, null);
+            var ma = ts.CalculateSubjectAreaAverage(subjectArea, null);
 
             if (ma != null)
-                AppendNodeText(subjectAreaNode, "TotalMark", ma.GetFormattedText());
+                AppendNodeText(subjectAreaNode, "TotalMark", ma.DisplayValue);
 
             var empty = AppendMarks(subjectAreaNode, tests);
         }
@@ -440,29 +404,21 @@ namespace Zenmezo.Reports
 
             XmlElement marksNode = AppendNode(parent, "Marks");
 
-            // Marks are listed with the newest assignment first.
-            foreach (var testItem in tests.OrderByDescending(x => x.Assigned))
+            // Marks are listed with the newest test first.
+            foreach (var testItem in tests.OrderByDescending(x => x.TestDate))
             {
                 XmlElement markNode = AppendNode(marksNode, "Mark");
 
-                AppendNodeCData(markNode, "TestName", testItem.Test.Name);
-                AppendNodeCData(markNode, "Comment", testItem.Comment);
-                AppendNodeText(markNode, "Date", testItem.Assigned);
+                AppendNodeCData(markNode, "TestName", testItem.TestName);
+                AppendNodeCData(markNode, "Comment", testItem.MarkComment);
+                AppendNodeDate(markNode, "Date", testItem.TestDate);
                 AppendNodeText(markNode, "Weight", testItem.Mark.Weight.ToString(CultureInfo.InvariantCulture));
-                AppendNodeText(markNode, "Value", testItem.Mark.GetFormattedText());
+                AppendNodeText(markNode, "Value", testItem.Mark.DisplayValue);
 
                 empty = false;
             }
 
             return empty;
-        }
-
-        [Localizable(false)]
-        public override void LoadResources()
-        {
-            base.LoadResources();
-            // The XSLT is added after the base resources are loaded.
-            AddResources(new List<string> { "MarksPupilReport.xslt" });
         }
     }
 }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Xml;
+using Zenmezo.Common;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.Dialogs;
@@ -23,7 +24,7 @@ namespace Zenmezo.Reports
     {
         #region Private fields
 
-        private PageOrientation _defaultPageOrientation = PageOrientation.LandScape;
+        private PageOrientation _defaultPageOrientation = PageOrientation.Landscape;
 
         private readonly FilterCriteriaBase _filterCriteria;
         private readonly CourseViewModel _courseViewModel;
@@ -49,18 +50,18 @@ namespace Zenmezo.Reports
                                   ReportTypes reportType)
         {
             _courseViewModel = course;
-            _pupils = course.Children.OfType<PupilViewModel>().ToList();
+            _pupils = course.Pupils.OfType<PupilViewModel>().ToList();
             _reportType = reportType;
-            var markSystemConfiguration = _courseViewModel.ToEntity();
-            _markSystem = Session.Instance.GetMarkSystem(markSystemConfiguration.ToMarkSystemConfig());
+            var markSystemConfiguration = _courseViewModel.MarkSystemConfig;
+            _markSystem = ZenmezoService.Instance.GetMarkSystem(markSystemConfiguration.MarkSystemTypeId);
             _testItems = GetTestItems();
             _subject = subject;
             _showGroupAvgs = showGroupAvgs;
             _showGroupAvgs = true;
             // Areas are sorted by name. Later steps match areas by name (maxItems, header
-            // dictionaries, line 379), so two areas with the same name share one header block, and
+            // dictionaries), so two areas with the same name share one header block, and
             // the first of them gives the PK and weight.
-            _subjectareas = Session.Instance.SubjectAreas.Where(c => c.FK_Subject == _subject.PK).OrderBy(x => x.Name).ToList();
+            _subjectareas = MarkSystemBase.GetSubjectAreas().Where(c => c.SubjectId == _subject.Id).OrderBy(x => x.Name).ToList();
             _hasSubjectAreas = _subjectareas.Any() ? true : false;
 
             // A subject without areas gets one unnamed placeholder area with weight 1 and the
@@ -70,27 +71,27 @@ namespace Zenmezo.Reports
             if (!_hasSubjectAreas)
             {
                 SubjectArea c = new SubjectArea();
-                c.PK = Guids.OneMinus;
-                c.FK_Subject = _subject.PK;
+                c.Id = Guids.OneMinus;
+                c.SubjectId = _subject.Id;
                 c.Name = "";
                 c.Weight = 1;
                 _subjectareas.Add(c);
 
                 // This changes the shared test item view models, not copies. That is why CreateXml
                 // clears the placeholder area at its end.
-                foreach (PupilTestItemViewModel testItem in _testItems.Where(i => i.FK_Subject == _subject.PK && i.SubjectArea == null))
+                foreach (PupilTestItemViewModel testItem in _testItems.Where(i => i.SubjectId == _subject.Id && i.SubjectArea == null))
                     testItem.SubjectArea = c;
             }
 
             // This must run before any layout, because every page computation divides by
             // _testsPerPage.
             SetTestsPerPage();
-            _subjectgroups = Session.Instance.AreaGroups.Where(c => c.FK_Subject == _subject.PK).OrderBy(x => x.Name).ToList();
+            _subjectgroups = MarkSystemBase.GetAreaGroups().Where(c => c.SubjectId == _subject.Id).OrderBy(x => x.Name).ToList();
             // Uses the smaller of the configured digit count and MaxDigits.
-            _maxDigitsDisplay = markSystemConfiguration.MaxDigits > MaxDigits ? MaxDigits : markSystemConfiguration.MaxDigits;
-            _filterCriteria = new FilterCriteriaBase { ID_Course = _courseViewModel.CreateCourse().PK };
-            _defaultPageOrientation = PageOrientation.LandScape;
-            SetFileName(Enum.GetName(typeof(ReportTypes), reportType));
+            _maxDigitsDisplay = markSystemConfiguration.Digits > MaxDigits ? MaxDigits : markSystemConfiguration.Digits;
+            _filterCriteria = new FilterCriteriaBase { CourseId = _courseViewModel.Course.Id };
+            _defaultPageOrientation = PageOrientation.Landscape;
+            SetFilePaths(Enum.GetName(typeof(ReportTypes), reportType));
         }
 
         private void SetTestsPerPage()
@@ -130,7 +131,7 @@ namespace Zenmezo.Reports
             List<PupilTestItemViewModel> list = new List<PupilTestItemViewModel>();
 
             foreach (PupilViewModel pupilViewModel in _pupils)
-                list.AddRange(pupilViewModel.Tests.GetPupilTestItems());
+                list.AddRange(pupilViewModel.PupilMarksViewModel.PupilTestItemViewModels);
 
             return list;
         }
@@ -138,18 +139,18 @@ namespace Zenmezo.Reports
         /// <summary>
         /// Writes the whole report in one pass. It first collects marks per pupil into the
         /// dictionaries below, then lays out the header columns page by page. After that it appends
-        /// the class-wide averages and the page count, saves to FullPath, and finally undoes the
+        /// the class-wide averages and the page count, saves to InputXmlFilePath, and finally undoes the
         /// placeholder subject area.
         /// </summary>
         public override void CreateXml()
         {
-            XmlElement reportNode = Document.CreateElement("Report");
+            XmlElement reportNode = MainDocument.CreateElement("Report");
             reportNode.SetAttribute("ReportType", Enum.GetName(typeof(ReportTypes), _reportType));
             string file = string.Empty;
-            // The period is taken from the selected pupil's settings and applies to every pupil.
-            // Null means all periods (see the filter at line 209). Periods 1 and 2 add "_1" or
-            // "_2" to the filter-criteria node name; any other value adds nothing.
-            int? period = _courseViewModel.SelectedPupil.Tests.Settings.Period;
+            // The period is the selected pupil's half-year filter and applies to every pupil.
+            // Null means all periods (see the filter below). Periods 1 and 2 add "_1" or
+            // "_2" to the report title; any other value adds nothing.
+            int? period = _courseViewModel.CurrentPupilViewModel.PupilMarksViewModel.SelectedYearFilterItem.Period;
 
             if (period == 1)
             {
@@ -160,27 +161,7 @@ namespace Zenmezo.Reports
                 file = "_2";
             }
 
-            XmlNode markGeneralNode = reportNode.AppendChild(GenerateFilterCriteria(_filterCriteria, "FilterCriteria_S" + _subject.Name + file));
-
-            AddColumHeaders(_courseViewModel.Columns);
-
-            // Maps each test-category key to its certificate text. TcA's entry also seeds the
-            // column-width measure at line 188, and TcE's entry prefixes the average-column labels
-            // at line 271.
-            var certs = new Dictionary<string, string>
-                            {
-                                {Constants.TcA, Constants.TcACert},
-                                {Constants.TcB, Constants.TcBCert},
-                                {Constants.TcE, Constants.TcECert},
-                                {Constants.TcF, Constants.TcFCert},
-                                {Constants.TcH, Constants.TcHCert},
-                                {Constants.TcK, Constants.TcKCert},
-                                {Constants.TcL, Constants.TcLCert},
-                                {Constants.TcP, Constants.TcPCert},
-                                {Constants.TcS, Constants.TcSCert},
-                                {Constants.TcSE, Constants.TcSECert}
-                            };
-            XmlNode markGeneralPupilsNode = reportNode.AppendChild(GenerateCertificationCriteria(certs));
+            XmlNode markGeneralNode = reportNode.AppendChild(CreatePageheaderNode(_filterCriteria, _subject.Name + file));
 
             AppendNodeText(reportNode, "MarkSystem", _markSystem.MarkSystemTypeId.ToString());
 
@@ -219,10 +200,10 @@ namespace Zenmezo.Reports
             // and no ReportConfiguration.
             if (_pupils.Any())
             {
-                // count is a running width measure. It starts at the length of the TcA certificate
-                // text, is passed through GetMaxLength for every test name written, and sets the
-                // ReportConfiguration value at line 591.
-                int count = certs[Constants.TcA].Length;
+                // count is a running width measure. It starts at 0, is passed through
+                // CalcHeaderHeight for every test name written, and sets the ReportConfiguration
+                // value at the end.
+                int count = 0;
                 XmlElement testitemsNode = AppendNode(mainsubjectareapupilsgroupsNode, "testitems");
                 // maxItems records each area that at least one pupil has items in. Its keys drive
                 // the header loop at line 376.
@@ -240,9 +221,6 @@ namespace Zenmezo.Reports
                 List<Mark> averageTotalCertsPupilMarks = new List<Mark>();
                 List<Mark> markGeneralOfAllPupils = new List<Mark>();
                 int columnIndex = 1;
-                // Every average item gets its own label. Dictionary.Add throws if the same item
-                // view model is added twice.
-                Dictionary<PupilTestItemViewModel, string> groupedGroupTempValues = new Dictionary<PupilTestItemViewModel, string>();
 
                 foreach (PupilViewModel pupil in _pupils)
                 {
@@ -250,22 +228,22 @@ namespace Zenmezo.Reports
                     // Keeps this pupil's items of the chosen period, or all periods when none is
                     // chosen. The subject filter is applied later, per area and group.
                     List<PupilTestItemViewModel> testitemsfromsubject = _testItems
-                                        .Where(p => p.PupilTest.FK_Pupil == pupil.Pupil.PK)
+                                        .Where(p => p.TestItem.PupilId == pupil.Pupil.Id)
                                         .Where(i => i.Period == period || !period.HasValue)
                                         .ToList();
 
                     // One mark manager is built over all of the pupil's items. The area, group and
                     // subject averages below are all derived from it.
-                    MarkManager pupilGeneralMarkManager = testitemsfromsubject.ToList().Select(m => m.ToMark()).ToList().GenerateMarkManagerWithMarks(_markSystem);
+                    MarkManager pupilGeneralMarkManager = new MarkManager(testitemsfromsubject.ToList().Select(m => m.Mark).ToList(), _markSystem);
                     XmlElement subjectareapupilmarkNode = AppendNode(mainpupilmarkNode, "subjectareapupilmark");
 
                     foreach (SubjectArea subjectarea in _subjectareas)
                     {
-                        // Items are ordered by course date, so tests appear chronologically within
+                        // Items are ordered by test date, so tests appear chronologically within
                         // an area.
                         List<PupilTestItemViewModel> items = testitemsfromsubject
-                            .Where(s => s.Subject.PK == _subject.PK && s.SubjectArea != null && s.SubjectArea.PK == subjectarea.PK)
-                            .OrderBy(x => x.CourseDate).ToList();
+                            .Where(s => s.SubjectId == _subject.Id && s.SubjectArea != null && s.SubjectArea.Id == subjectarea.Id)
+                            .OrderBy(x => x.TestDate).ToList();
 
                         // An area with no items for this pupil writes no pupilmark node. The pupil
                         // then has no cell for that area, and its marks are left out of the area's
@@ -273,9 +251,9 @@ namespace Zenmezo.Reports
                         if (items.Any())
                         {
                             XmlElement pupilmarkNode = AppendNode(subjectareapupilmarkNode, "pupilmark");
-                            pupilmarkNode.SetAttribute(Constants.SubjectArea, subjectarea.PK.ToString());
-                            List<PupilTestItemViewModel> tests = items.Where(x => x.WeightTest == WeightTestType.Test).ToList();
-                            List<PupilTestItemViewModel> avgs;
+                            pupilmarkNode.SetAttribute(Constants.SubjectArea, subjectarea.Id.ToString());
+                            // Every test set counts as a test; the program has no entered average items.
+                            List<PupilTestItemViewModel> tests = items.ToList();
 
                             Mark subjectareaMark;
 
@@ -287,15 +265,14 @@ namespace Zenmezo.Reports
                                     count = AddSubjectTestItems(count, testsNode, testItem);
 
                                     // Marks are collected per test across all pupils. They feed
-                                    // the per-test class average written on the header at line
-                                    // 437.
-                                    if (!subjectareasTestMarks.ContainsKey(testItem.Test.PK))
+                                    // the per-test class average written on the header below.
+                                    if (!subjectareasTestMarks.ContainsKey(testItem.TestSet.Id))
                                     {
                                         subjectareasTestMarks.Add(
-                                            testItem.Test.PK, new List<Mark>());
+                                            testItem.TestSet.Id, new List<Mark>());
                                     }
 
-                                    subjectareasTestMarks[testItem.Test.PK].Add(testItem.ToMark());
+                                    subjectareasTestMarks[testItem.TestSet.Id].Add(testItem.Mark);
 
                                     if (!subjecttestHeaders.ContainsKey(subjectarea.Name))
                                     {
@@ -304,43 +281,13 @@ namespace Zenmezo.Reports
 
                                     // Only the first pupil who has a test adds its header. Later
                                     // pupils just add marks, so each test gets one column.
-                                    if (!subjecttestHeaders[subjectarea.Name].Any(x => x.FK == testItem.Test.PK))
+                                    if (!subjecttestHeaders[subjectarea.Name].Any(x => x.Id == testItem.TestSet.Id))
                                     {
                                         subjecttestHeaders[subjectarea.Name].Add(
                                             new ReportHeader(
-                                                testItem.Test.PK, testItem.Name, testItem.CourseDate,
-                                                testItem.Test.Weight));
+                                                testItem.TestSet.Id, testItem.TestName, testItem.TestDate,
+                                                testItem.TestSet.Weight));
                                     }
-                                }
-                            }
-
-                            avgs = items.Where(x => x.WeightTest == WeightTestType.Average).ToList();
-
-                            if (avgs.Any())
-                            {
-                                XmlElement avgresultNode = AppendNode(pupilmarkNode, "avgresult");
-                                // Average columns are numbered from 1 per pupil and per area. The
-                                // label (TcE certificate text + separator + number) lines up by
-                                // position, not by the average item's identity. For example, a
-                                // pupil's second average in an area is always labelled "...2".
-                                int tempColumnIndex = 1;
-                                foreach (PupilTestItemViewModel avgTestItem in avgs)
-                                {
-                                    count = AddSubjectTestItems(count, avgresultNode, avgTestItem, tempColumnIndex);
-                                    string averageAveragesTempValue = certs[Constants.TcE] + Constants.HeaderSeparation + tempColumnIndex.ToString();
-                                    groupedGroupTempValues.Add(avgTestItem, averageAveragesTempValue);
-
-                                    if (!avgsTestHeaders.ContainsKey(subjectarea.Name))
-                                    {
-                                        avgsTestHeaders.Add(subjectarea.Name, new List<string>());
-                                    }
-
-                                    if (!avgsTestHeaders[subjectarea.Name].Where(x => x == averageAveragesTempValue).Any())
-                                    {
-                                        avgsTestHeaders[subjectarea.Name].Add(averageAveragesTempValue);
-                                    }
-
-                                    tempColumnIndex = tempColumnIndex + 1;
                                 }
                             }
 
@@ -350,10 +297,10 @@ namespace Zenmezo.Reports
                             // Only the key is used later.
                             if (!maxItems.ContainsKey(subjectarea.Name))
                             {
-                                maxItems.Add(subjectarea.Name, avgs.Count() + tests.Count());
+                                maxItems.Add(subjectarea.Name, tests.Count());
                             }
 
-                            subjectareaMark = pupilGeneralMarkManager.GenerateAverageMark(subjectarea, _maxDigitsDisplay);
+                            subjectareaMark = pupilGeneralMarkManager.CalculateSubjectAreaAverage(subjectarea, _maxDigitsDisplay);
 
                             // Areas without a computable average write no markSubjectarea node and
                             // add nothing to the class average.
@@ -377,35 +324,35 @@ namespace Zenmezo.Reports
                         foreach (AreaGroup areagroup in _subjectgroups)
                         {
                             var groupedItems = testitemsfromsubject
-                                .Where(s => s.Subject.PK == _subject.PK && s.AreaGroup != null && s.AreaGroup.PK == areagroup.PK)
-                                .OrderBy(x => x.CourseDate).ToList();
+                                .Where(s => s.SubjectId == _subject.Id && s.AreaGroup != null && s.AreaGroup.Id == areagroup.Id)
+                                .OrderBy(x => x.TestDate).ToList();
 
                             if (groupedItems.Any())
                             {
                                 XmlElement pupilmarkareaNode = AppendNode(pupilmarkgroupNode, Constants.MarkNode);
-                                pupilmarkareaNode.SetAttribute(Constants.SubjectArea, areagroup.PK.ToString());
+                                pupilmarkareaNode.SetAttribute(Constants.SubjectArea, areagroup.Id.ToString());
 
                                 XmlElement avgtestresultNode = AppendNodeText(pupilmarkareaNode, "avgtestresult", areagroup.Name);
 
                                 // A group header is added once, the first time any pupil has items
                                 // in that group.
-                                if (averagesHeaders.All(x => x.FK != areagroup.PK))
+                                if (averagesHeaders.All(x => x.Id != areagroup.Id))
                                 {
-                                    averagesHeaders.Add(new ReportHeader(areagroup.PK, areagroup.Name, areagroup.Weight));
+                                    averagesHeaders.Add(new ReportHeader(areagroup.Id, areagroup.Name, areagroup.Weight));
                                 }
 
-                                Mark subjectGroupMark = pupilGeneralMarkManager.GenerateAverageMark(areagroup, _maxDigitsDisplay);
+                                Mark subjectGroupMark = pupilGeneralMarkManager.CalculateAreaGroupAverage(areagroup, _maxDigitsDisplay);
 
                                 if (subjectGroupMark != null)
                                 {
                                     XmlElement subjectGroupMarkNode = AppendNodeText(pupilmarkareaNode, "avgMarkSubjectarea", subjectGroupMark.ToString());
 
-                                    if (!averageMarks.ContainsKey(areagroup.PK))
+                                    if (!averageMarks.ContainsKey(areagroup.Id))
                                     {
-                                        averageMarks.Add(areagroup.PK, new List<Mark>());
+                                        averageMarks.Add(areagroup.Id, new List<Mark>());
                                     }
 
-                                    averageMarks[areagroup.PK].Add(subjectGroupMark);
+                                    averageMarks[areagroup.Id].Add(subjectGroupMark);
                                 }
                             }
                         }
@@ -413,7 +360,7 @@ namespace Zenmezo.Reports
 
                     // A pupil with no average for the subject is left out of
                     // markGeneralOfAllPupils, so they do not lower the class average.
-                    Mark subjectGeneralMark = pupilGeneralMarkManager.GenerateAverageMark(_subject, _maxDigitsDisplay);
+                    Mark subjectGeneralMark = pupilGeneralMarkManager.CalculateSubjectAverage(_subject, _maxDigitsDisplay);
 
                     if (subjectGeneralMark != null)
                     {
@@ -423,7 +370,7 @@ namespace Zenmezo.Reports
                         markGeneralOfAllPupils.Add(subjectGeneralMark);
                     }
 
-                    if (_reportType == ReportTypes.MarksSubject)
+                    if (_reportType == ReportTypes.MarksSubjectReport)
                     {
                         // Adding averages and certifications
                         CalculateAndSetAveragesAndCertifications(averageAveragesFirstHalfYearPupilMarks, averageAveragesSecondHalfYearPupilMarks, averageCertsFirstHalfYearPupilMarks, averageCertsSecondHalfYearPupilMarks, averageTotalCertsPupilMarks, pupil, mainpupilmarkNode);
@@ -432,7 +379,7 @@ namespace Zenmezo.Reports
                     // columnIndex counts pupils from 1 in course order and is used only for the
                     // display name.
                     XmlElement pupilDisplayNameNode = AppendNodeText(mainpupilmarkNode, "pupilDisplayName",
-                        pupil.ToDisplayName(columnIndex));
+                        pupil.GetFullName(columnIndex));
                     columnIndex = columnIndex + 1;
                 }
 
@@ -448,7 +395,7 @@ namespace Zenmezo.Reports
                     XmlElement subjectAreaHeaderNode = AppendNode(mainsubjectareapupilgroupNode, "pupilmark");
                     // Each key came from an entry in _subjectareas, so a match exists.
                     SubjectArea subjectArea = _subjectareas.FirstOrDefault(x => x.Name == subjectAreaKey);
-                    subjectAreaHeaderNode.SetAttribute(Constants.SubjectArea, subjectArea.PK.ToString());
+                    subjectAreaHeaderNode.SetAttribute(Constants.SubjectArea, subjectArea.Id.ToString());
                     int headerCount = 0;
                     int testsWritten = 0;
 
@@ -472,9 +419,9 @@ namespace Zenmezo.Reports
                         // check covers the whole block.
                         int testHeaderCount = subjecttestHeaders[subjectAreaKey].Count + 1;
 
-                        // Headers are sorted by the CreatedOn value given to ReportHeader, not by
+                        // Headers are sorted by the test date given to ReportHeader, not by
                         // first appearance.
-                        foreach (ReportHeader subjecttest in subjecttestHeaders[subjectAreaKey].OrderBy(x => x.CreatedOn))
+                        foreach (ReportHeader subjecttest in subjecttestHeaders[subjectAreaKey].OrderBy(x => x.TestDate))
                         {
                             if (avgsTestHeaders.ContainsKey(subjectAreaKey))
                             {
@@ -485,8 +432,8 @@ namespace Zenmezo.Reports
                                 CalculatePageNumber(ref pageColumnIndex, testsWritten, testHeaderCount);
                             }
 
-                            XmlElement testHeaderNode = AppendNodeText(subjectAreaHeaderNode, "testitem", GetShortenedName(subjecttest.Header, 20));
-                            testHeaderNode.SetAttribute(Constants.SubjectArea, subjecttest.FK.ToString());
+                            XmlElement testHeaderNode = AppendNodeText(subjectAreaHeaderNode, "testitem", GetShortenedName(subjecttest.TestName, 20));
+                            testHeaderNode.SetAttribute(Constants.SubjectArea, subjecttest.Id.ToString());
                             testHeaderNode.SetAttribute("ReportType", "tests");
 
                             // A new page starts before the very first column, when this column
@@ -509,11 +456,11 @@ namespace Zenmezo.Reports
                             columnIndexPerPage += 1;
                             // Every header was added together with its mark list, so this key is
                             // always present.
-                            List<Mark> testMarks = subjectareasTestMarks[subjecttest.FK];
+                            List<Mark> testMarks = subjectareasTestMarks[subjecttest.Id];
 
                             if (testMarks.Any())
                             {
-                                Mark testAverage = testMarks.GenerateMarkManagerWithMarks(_markSystem).GenerateAverageMark(_maxDigitsDisplay);
+                                Mark testAverage = new MarkManager(testMarks, _markSystem).CalculateMarksAverage(_maxDigitsDisplay);
 
                                 if (testAverage != null)
                                 {
@@ -586,15 +533,15 @@ namespace Zenmezo.Reports
 
                     if (subjectareasAvgMarks.ContainsKey(subjectAreaKey))
                     {
-                        Mark subjectAreaAverage = subjectareasAvgMarks[subjectAreaKey].GenerateMarkManagerWithMarks(_markSystem).GenerateAverageMark(_maxDigitsDisplay);
+                        Mark subjectAreaAverage = new MarkManager(subjectareasAvgMarks[subjectAreaKey], _markSystem).CalculateMarksAverage(_maxDigitsDisplay);
                         subjectAreaAverageNode.SetAttribute("average", subjectAreaAverage.ToString());
                     }
 
                     subjectAreaHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
 
                     // Copies the area's final page number onto every pupil cell of this area. It
-                    // matches on the first attribute, which AppendChildElement/SetAttribute leaves
-                    // as the SubjectArea PK for pupilmark nodes. Group nodes under "subjectarea"
+                    // matches on the first attribute, which SetAttribute leaves as the SubjectArea
+                    // id for pupilmark nodes. Group nodes under "subjectarea"
                     // carry group keys, so they are not touched here.
                     foreach (XmlNode pupilMarkNode in testitemsNode)
                     {
@@ -606,7 +553,7 @@ namespace Zenmezo.Reports
                                 {
                                     if (markNode.Attributes.Count > 0)
                                     {
-                                        if (markNode.Attributes[0].Value == subjectArea.PK.ToString())
+                                        if (markNode.Attributes[0].Value == subjectArea.Id.ToString())
                                         {
                                             foreach (XmlElement element in markNode)
                                             {
@@ -630,14 +577,14 @@ namespace Zenmezo.Reports
                     int averagesWritten = 0;
                     int averagesHeaderCount = 0;
 
-                    // Only the MarksCertificationSubject report reserves an extra column in the
+                    // Only the subject certificate report reserves an extra column in the
                     // group-average block's fit check.
-                    if (_reportType == ReportTypes.MarksCertificationSubject)
+                    if (_reportType == ReportTypes.MarksSubjectCertReport)
                     {
                         averagesHeaderCount = averagesHeaders.Count + 1;
                     }
 
-                    if (_reportType == ReportTypes.MarksSubject)
+                    if (_reportType == ReportTypes.MarksSubjectReport)
                     {
                         averagesHeaderCount = averagesHeaders.Count;
                     }
@@ -649,7 +596,7 @@ namespace Zenmezo.Reports
                         CalculatePageNumber(ref pageColumnIndex, averagesWritten, averagesHeaderCount);
                         pageColumnIndex += 1;
                         XmlElement averageHeaderNode = AppendNode(mainsubjectareapupilgroupNode, Constants.MarkNode);
-                        averageHeaderNode.SetAttribute(Constants.SubjectArea, averageHeader.FK.ToString());
+                        averageHeaderNode.SetAttribute(Constants.SubjectArea, averageHeader.Id.ToString());
 
                         if (columnIndexPerPage == 0
                             || columnIndexPerPage + 1 >= _testsPerPage
@@ -661,11 +608,11 @@ namespace Zenmezo.Reports
 
                         averageHeaderNode.SetAttribute("column", columnIndexPerPage.ToString());
                         averageHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
-                        XmlElement averageNameNode = AppendNodeText(averageHeaderNode, "avgtestresult", GetShortenedName(averageHeader.Header, averageHeader.Weight, 20));
+                        XmlElement averageNameNode = AppendNodeText(averageHeaderNode, "avgtestresult", GetShortenedName(averageHeader.TestName, averageHeader.TestWeight, 20));
 
-                        if (averageMarks.ContainsKey(averageHeader.FK))
+                        if (averageMarks.ContainsKey(averageHeader.Id))
                         {
-                            Mark groupAverage = averageMarks[averageHeader.FK].GenerateMarkManagerWithMarks(_markSystem).GenerateAverageMark(_maxDigitsDisplay);
+                            Mark groupAverage = new MarkManager(averageMarks[averageHeader.Id], _markSystem).CalculateMarksAverage(_maxDigitsDisplay);
                             averageNameNode.SetAttribute("groupAverage", groupAverage.ToString());
                             averageNameNode.SetAttribute("numberOfPages", pageNr.ToString());
                         }
@@ -675,8 +622,8 @@ namespace Zenmezo.Reports
                 }
 
                 // The half-year and certificate columns follow the group averages and exist only
-                // for MarksSubject. The pupils' values for them were filled in at line 360.
-                if (_reportType == ReportTypes.MarksSubject)
+                // for the subject overview. The pupils' values for them were filled in per pupil above.
+                if (_reportType == ReportTypes.MarksSubjectReport)
                 {
                     pageColumnIndex = CalculateCertificationAndAveragesPage(mainsubjectareapupilsgroupsNode, subjectareapupilsgroupsNode, subjectareapupilgroupNode, subjectareapupilNode, certSecondHalfYearHeaderNode, certTotalAverageNode, averageAveragesFirstHalfYearPupilMarks, averageAveragesSecondHalfYearPupilMarks, averageCertsFirstHalfYearPupilMarks, averageCertsSecondHalfYearPupilMarks, averageTotalCertsPupilMarks, pageColumnIndex, ref columnIndexPerPage, ref pageNr);
                 }
@@ -685,7 +632,7 @@ namespace Zenmezo.Reports
                 Mark globalPartialAverage;
                 // This is the class average of the pupils' subject averages, not of all single
                 // marks.
-                globalPartialAverage = markGeneralOfAllPupils.GenerateMarkManagerWithMarks(_markSystem).GenerateAverageMark(_maxDigitsDisplay);
+                globalPartialAverage = new MarkManager(markGeneralOfAllPupils, _markSystem).CalculateMarksAverage(_maxDigitsDisplay);
                 AppendNodeText(mainsubjectareapupilsgroupsNode, Constants.MarkGeneral, globalPartialAverage.ToString());
 
                 // Count of required pages
@@ -706,18 +653,18 @@ namespace Zenmezo.Reports
             #endregion AddingData
             // The document is saved before the placeholder area is removed. The placeholder must
             // stay on the items while the XML is being built.
-            XmlNode node = Document.AppendChild(reportNode);
-            Document.Save(FullPath);
+            XmlNode node = MainDocument.AppendChild(reportNode);
+            MainDocument.Save(InputXmlFilePath);
 
             // Undoes the constructor's placeholder. Items linked to the Guids.OneMinus area go
             // back to having no area.
-            foreach (PupilTestItemViewModel pupilTestItemViewModel in _testItems.Where(i => i.SubjectArea != null && i.FK_SubjectArea == Guids.OneMinus))
+            foreach (PupilTestItemViewModel pupilTestItemViewModel in _testItems.Where(i => i.SubjectArea != null && i.SubjectAreaId == Guids.OneMinus))
                 pupilTestItemViewModel.SubjectArea = null;
         }
 
         private XmlElement AppendPupilsNode(XmlElement reportNode)
         {
-            if (_reportType == ReportTypes.MarksCertificationSubject)
+            if (_reportType == ReportTypes.MarksSubjectCertReport)
             {
                 return AppendNode(reportNode, "mainpupilsgroups");
             }
@@ -812,29 +759,31 @@ namespace Zenmezo.Reports
         /// </summary>
         private string GetShortenedName(string name, int weight, int maxlength)
         {
-            string weightString = weight == 1 ? string.Empty : Constants.LeftParenthesis + weight.ToString() + Constants.FairRParenthesis;
+            string weightString = weight == 1 ? string.Empty : Constants.BOpen + weight.ToString() + Constants.BClose;
             return GetShortenedName(name, maxlength) + weightString;
         }
 
         /// <summary>
         /// index 0 means "no index". Only average items, numbered from 1, get the index attribute.
-        /// The return value is the running width measure after GetMaxLength has seen this item's
+        /// The return value is the running width measure after CalcHeaderHeight has seen this item's
         /// name.
         /// </summary>
         private int AddSubjectTestItems(int len, XmlElement node, PupilTestItemViewModel testItem, int index = 0)
         {
             var testitemNode = AppendNode(node, "testitem");
-            testitemNode.SetAttribute(Constants.SubjectArea, testItem.Test.PK.ToString());
-            AppendNodeText(testitemNode, "courseDate", testItem.Name);
-            AppendNodeText(testitemNode, "createdOn", testItem.CreatedOn);
-            AppendNodeText(testitemNode, "weighted", testItem.Test.Weight.ToString());
+            testitemNode.SetAttribute(Constants.SubjectArea, testItem.TestSet.Id.ToString());
+            AppendNodeText(testitemNode, "courseDate", testItem.TestName);
+            AppendNodeDate(testitemNode, "createdOn", testItem.TestDate);
+            AppendNodeText(testitemNode, "weighted", testItem.TestSet.Weight.ToString());
+            // The pupil's own mark of this test (average columns carry none).
+            AppendNodeText(testitemNode, "mark", testItem.MarkDisplayValue);
 
             if (index != 0)
             {
                 testitemNode.SetAttribute("index", index.ToString());
             }
 
-            return GetMaxLength(testItem.Name, len);
+            return CalcHeaderHeight(testItem.TestName, len);
         }
 
         /// <summary>
@@ -855,8 +804,8 @@ namespace Zenmezo.Reports
 
             // Each class average is built from the display values the pupils received in
             // CalculateAndSetAveragesAndCertifications.
-            MarkManager averageAveragesFirstHalfYearMarkManager = averageAveragesFirstHalfYearPupilMarks.GenerateMarkManagerWithMarks(_markSystem);
-            AppendNodeText(markGeneralPupilsNode, "averageaveragesfirsthalfyear", averageAveragesFirstHalfYearMarkManager.GenerateAverageMark(_maxDigitsDisplay).ToString());
+            MarkManager averageAveragesFirstHalfYearMarkManager = new MarkManager(averageAveragesFirstHalfYearPupilMarks, _markSystem);
+            AppendNodeText(markGeneralPupilsNode, "averageaveragesfirsthalfyear", averageAveragesFirstHalfYearMarkManager.CalculateMarksAverage(_maxDigitsDisplay).ToString());
             CalculatePageNumber(ref columnIndex, 0, 3);
 
             averageFirstHalfYearHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
@@ -873,8 +822,8 @@ namespace Zenmezo.Reports
                 pageNr = pageNr + 1;
             }
 
-            MarkManager averageAveragesSecondHalfYearMarkManager = averageAveragesSecondHalfYearPupilMarks.GenerateMarkManagerWithMarks(_markSystem);
-            AppendNodeText(markGeneralPupilsNode, "averageaveragessecondhalfyear", averageAveragesSecondHalfYearMarkManager.GenerateAverageMark(_maxDigitsDisplay).ToString());
+            MarkManager averageAveragesSecondHalfYearMarkManager = new MarkManager(averageAveragesSecondHalfYearPupilMarks, _markSystem);
+            AppendNodeText(markGeneralPupilsNode, "averageaveragessecondhalfyear", averageAveragesSecondHalfYearMarkManager.CalculateMarksAverage(_maxDigitsDisplay).ToString());
             CalculatePageNumber(ref columnIndex, 0, 3);
             averageSecondHalfYearHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
             columnIndex += 3;
@@ -888,8 +837,8 @@ namespace Zenmezo.Reports
                 pageNr = pageNr + 1;
             }
 
-            var averageTotalCertMarkManager = averageTotalCertsPupilMarks.GenerateMarkManagerWithMarks(_markSystem);
-            XmlElement element2 = AppendNodeText(markGeneralPupilsNode, "averagetotalcert", averageTotalCertMarkManager.GenerateAverageMark(_maxDigitsDisplay).ToString());
+            var averageTotalCertMarkManager = new MarkManager(averageTotalCertsPupilMarks, _markSystem);
+            XmlElement element2 = AppendNodeText(markGeneralPupilsNode, "averagetotalcert", averageTotalCertMarkManager.CalculateMarksAverage(_maxDigitsDisplay).ToString());
             CalculatePageNumber(ref columnIndex, 0, 3);
             certTotalAverageNode.SetAttribute("numberOfPages", pageNr.ToString());
             columnIndex += 3;
@@ -904,8 +853,8 @@ namespace Zenmezo.Reports
             }
 
             certFirstHalfYearHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
-            MarkManager averageCertsFirstHalfYearMarkManager = averageCertsFirstHalfYearPupilMarks.GenerateMarkManagerWithMarks(_markSystem);
-            XmlElement element3 = AppendNodeText(markGeneralPupilsNode, "averagecertfirsthalfyear", averageCertsFirstHalfYearMarkManager.GenerateAverageMark(_maxDigitsDisplay).ToString());
+            MarkManager averageCertsFirstHalfYearMarkManager = new MarkManager(averageCertsFirstHalfYearPupilMarks, _markSystem);
+            XmlElement element3 = AppendNodeText(markGeneralPupilsNode, "averagecertfirsthalfyear", averageCertsFirstHalfYearMarkManager.CalculateMarksAverage(_maxDigitsDisplay).ToString());
             CalculatePageNumber(ref columnIndex, 0, 4);
             certFirstHalfYearHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
             columnIndex += 4;
@@ -920,8 +869,8 @@ namespace Zenmezo.Reports
             }
 
             certSecondHalfYearHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
-            MarkManager averageCertsSecondHalfYearMarkManager = averageCertsSecondHalfYearPupilMarks.GenerateMarkManagerWithMarks(_markSystem);
-            XmlElement element4 = AppendNodeText(markGeneralPupilsNode, "averagecertsecondhalfyear", averageCertsSecondHalfYearMarkManager.GenerateAverageMark(_maxDigitsDisplay).ToString());
+            MarkManager averageCertsSecondHalfYearMarkManager = new MarkManager(averageCertsSecondHalfYearPupilMarks, _markSystem);
+            XmlElement element4 = AppendNodeText(markGeneralPupilsNode, "averagecertsecondhalfyear", averageCertsSecondHalfYearMarkManager.CalculateMarksAverage(_maxDigitsDisplay).ToString());
             CalculatePageNumber(ref columnIndex, 0, 4);
             certSecondHalfYearHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
             columnIndex += 4;
@@ -930,27 +879,29 @@ namespace Zenmezo.Reports
         }
 
         /// <summary>
-        /// Needs more than four GroupTemps entries. Indexes 0 and 1 give the half-year averages,
-        /// index 2 goes to the certificate view model, and indexes 3 and 4 give the half-year
-        /// certificates. Pupils with fewer entries write none of these nodes and add nothing to the
-        /// class averages.
+        /// Needs the pupil's two certification entries of the subject (ordered by period): period 0
+        /// is the half-year certificate, period 1 the year certificate. The half-year averages come
+        /// from the pupil's marks of the subject in each half-year. Pupils with fewer entries write
+        /// none of these nodes and add nothing to the class averages.
         /// </summary>
         private void CalculateAndSetAveragesAndCertifications(List<Mark> averageAveragesFirstHalfYearPupilMarks, List<Mark> averageAveragesSecondHalfYearPupilMarks, List<Mark> averageCertsFirstHalfYearPupilMarks, List<Mark> averageCertsSecondHalfYearPupilMarks, List<Mark> averageTotalCertsPupilMarks, PupilViewModel pupil, XmlElement pupilNode)
         {
-            if (pupil.Tests.GroupTemps != null)
+            var certificationItems = pupil.PupilMarksViewModel.AllCertificationItemViewModels.Where(c => c.SubjectId == _subject.Id).OrderBy(c => c.Period).ToList();
+            var subjectMarks = pupil.PupilMarksViewModel.PupilTestItemViewModels.Where(i => i.SubjectId == _subject.Id).ToList();
+            if (certificationItems != null)
             {
-                if (pupil.Tests.GroupTemps.Count > 4)
+                if (certificationItems.Count > 1)
                 {
-                    Mark averageAveragesFirstHalfYearMark = pupil.Tests.GetAverageMark(pupil.Tests.GroupTemps[0]);
-                    Mark averageAveragesSecondHalfYearMark = pupil.Tests.GetAverageMark(pupil.Tests.GroupTemps[1]);
-                    CertificationDetailsWindowViewModel certificationDetailsWindowViewModel = new CertificationDetailsWindowViewModel(pupil.Tests.GroupTemps, pupil.Tests.GroupTemps[2], pupil.Pupil, _subject, _markSystem, ShowPupilAndCourse ? true : false);
+                    Mark averageAveragesFirstHalfYearMark = new MarkManager(subjectMarks.Where(i => i.Period == 0).Select(i => i.Mark), _markSystem).CalculateSubjectAverage(_subject, _maxDigitsDisplay);
+                    Mark averageAveragesSecondHalfYearMark = new MarkManager(subjectMarks.Where(i => i.Period == 1).Select(i => i.Mark), _markSystem).CalculateSubjectAverage(_subject, _maxDigitsDisplay);
+                    CertificationDetailsWindowViewModel certificationDetailsWindowViewModel = new CertificationDetailsWindowViewModel(certificationItems, certificationItems[1], pupil.Pupil, _subject, _markSystem, ShowPupilAndCourse ? true : false);
 
                     string averageAveragesFirstHalfYearMarkValueToString = string.Empty;
 
                     // Average averages first half year
                     if (averageAveragesFirstHalfYearMark != null)
                     {
-                        var averageMarkForPrint = _markSystem.GetDisplayValueForMarkWithDisplayMarkDigits(averageAveragesFirstHalfYearMark.AverageMarkValue, _markSystem.Configuration.DisplayMarkDigits, _maxDigitsDisplay);
+                        var averageMarkForPrint = averageAveragesFirstHalfYearMark.DisplayValue;
                         averageAveragesFirstHalfYearMarkValueToString = averageMarkForPrint;
                     }
 
@@ -961,34 +912,24 @@ namespace Zenmezo.Reports
                     // Average averages second half year
                     if (averageAveragesSecondHalfYearMark != null)
                     {
-                        var averageMarkForPrint = _markSystem.GetDisplayValueForMarkWithDisplayMarkDigits(averageAveragesSecondHalfYearMark.AverageMarkValue, _markSystem.Configuration.DisplayMarkDigits, _maxDigitsDisplay);
+                        var averageMarkForPrint = averageAveragesSecondHalfYearMark.DisplayValue;
                         averageAveragesSecondHalfYearMarkValueToString = averageMarkForPrint;
                     }
 
                     XmlElement markAveragesSecondHalfYear = AppendNodeText(pupilNode, "markaveragessecondhalfyear", averageAveragesSecondHalfYearMarkValueToString);
                     AddMarkToList(averageAveragesSecondHalfYearPupilMarks, averageAveragesSecondHalfYearMarkValueToString);
 
-                    string markTotalCertsValueToString = string.Empty;
-
-                    // For IsTo6 subjects the stored total is used with OSlash removed. All other
-                    // subjects compute it from the certificate details.
-                    if (!_subject.IsTo6)
-                    {
-                        markTotalCertsValueToString = certificationDetailsWindowViewModel.GetStringFromDetails(_subject, pupil.Tests.GroupTemps, _maxDigitsDisplay);
-                    }
-                    else
-                    {
-                        markTotalCertsValueToString = pupil.Tests.AverageMarkTotalCert.Replace(Constants.OSlash, "");
-                    }
+                    // The year total is computed from the certificate details.
+                    string markTotalCertsValueToString = certificationDetailsWindowViewModel.GetTotalAverage(_subject, certificationItems, _maxDigitsDisplay);
 
                     XmlElement markTotalCertification = AppendNodeText(pupilNode, "marktotalcert", markTotalCertsValueToString);
                     AddMarkToList(averageTotalCertsPupilMarks, markTotalCertsValueToString);
 
-                    string certFirstHalfYearMarkValueToString = pupil.Tests.GroupTemps[3].ToDisplayValue();
+                    string certFirstHalfYearMarkValueToString = certificationItems[0].DisplayValue;
                     AppendNodeText(pupilNode, "markcertfirsthalf", certFirstHalfYearMarkValueToString);
                     AddMarkToList(averageCertsFirstHalfYearPupilMarks, certFirstHalfYearMarkValueToString);
 
-                    string certSecondHalfYearMarkValueToString = pupil.Tests.GroupTemps[4].ToDisplayValue();
+                    string certSecondHalfYearMarkValueToString = certificationItems[1].DisplayValue;
                     XmlElement markCertSecondHalfYear = AppendNodeText(pupilNode, "marksecondcerticificationhalf", certSecondHalfYearMarkValueToString);
                     AddMarkToList(averageCertsSecondHalfYearPupilMarks, certSecondHalfYearMarkValueToString);
                 }
@@ -1003,7 +944,7 @@ namespace Zenmezo.Reports
         {
             if (!string.IsNullOrEmpty(displayValue))
             {
-                markList.Add(new Mark() { DisplayValue = displayValue, MarkValue = _markSystem.GetMarkValue(displayValue), Weight = 1 });
+                markList.Add(new Mark() { DisplayValue = displayValue, Value = _markSystem.GetMarkValue(displayValue), Weight = 1 });
             }
         }
 

@@ -1,12 +1,15 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Controls;
+using System.Xml;
+using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.ViewModels;
 
 namespace Zenmezo.Reports
 {
     /// <summary>
-    /// Teacher overview report; it stores the course items but builds no XML of its own.
+    /// Teacher overview report: one node per course item with the teachers of that course.
     /// </summary>
     public sealed class TeacherOverviewReport : ReportBase
     {
@@ -27,6 +30,34 @@ namespace Zenmezo.Reports
         {
             get => defaultPageOrientation;
             set => defaultPageOrientation = value;
+        }
+
+        public override void CreateXml()
+        {
+            XmlElement root = MainDocument.CreateElement("TeacherOverview");
+            root.AppendChild(CreatePageheaderNode(null, Properties.Resources.TeachersOverview));
+            root.AppendChild(CreatePagefooterNode());
+            using (var unitOfWork = new UnitOfWork())
+            {
+                _teachers = unitOfWork.TeacherRepository.GetAll().ToList();
+            }
+            foreach (var courseItem in _courseItemViewModels)
+            {
+                XmlElement courseNode = AppendNode(root, "Course");
+                AppendNodeCData(courseNode, "Name", courseItem.Description);
+                AppendNodeCData(courseNode, "Notes", courseItem.Notes);
+                // A course's teachers are the teacher rows that carry its id.
+                foreach (var teacher in _teachers.Where(t => t.CourseId == courseItem.Course.Id))
+                {
+                    XmlElement teacherNode = AppendNode(courseNode, "Teacher");
+                    AppendNodeCData(teacherNode, "LastName", teacher.LastName);
+                    AppendNodeCData(teacherNode, "FirstName", teacher.Name);
+                    AppendNodeCData(teacherNode, "EMail", teacher.EMail);
+                    AppendNodeCData(teacherNode, "PhoneNumber", teacher.PhoneNumber);
+                }
+            }
+            MainDocument.AppendChild(root);
+            MainDocument.Save(InputXmlFilePath);
         }
     }
 }

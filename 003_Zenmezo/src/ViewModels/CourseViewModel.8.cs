@@ -34,6 +34,7 @@ namespace Zenmezo.ViewModels
                 var model = new PupilAbsencesViewModel(Course3, pupil);
                 {
                     var detailReport = new AbsencesDetailsReport(model, model.Absences.ToList());
+                    detailReport.DefaultPageOrientation = Window.PageOrientation == Reports.PageOrientation.Default ? detailReport.DefaultPageOrientation : Window.PageOrientation;
                     Engine.Print(detailReport, Properties.Settings.Default.ShowPrintPreview, Window.PrinterSettings);
                 }
             }

@@ -36,6 +36,7 @@ namespace Zenmezo.ViewModels
                     taskFilterCriteria.PupilId = pvm.Pupil.Id;
                     PupilProfileReport pupilProfileDocument =
                         new PupilProfileReport(pvm, taskFilterCriteria, ConstantPool.ReadInt32(22284) != 0);
+                    pupilProfileDocument.DefaultPageOrientation = Window.PageOrientation == Reports.PageOrientation.Default ? pupilProfileDocument.DefaultPageOrientation : Window.PageOrientation;
                     Engine.Print(pupilProfileDocument, ConstantPool.ReadInt32(22288) != 0, Window.PrinterSettings);
                 }
             }
@@ -56,6 +57,7 @@ namespace Zenmezo.ViewModels
                 if (item is PupilViewModel pvm)
                 {
                     MarksPupilReport document = new MarksPupilReport(Course, pvm);
+                    document.DefaultPageOrientation = Window.PageOrientation == Reports.PageOrientation.Default ? document.DefaultPageOrientation : Window.PageOrientation;
                     Engine.Print(document, ConstantPool.ReadInt32(22292) != 0, Window.PrinterSettings);
                 }
             }
@@ -76,6 +78,7 @@ namespace Zenmezo.ViewModels
                 if (item is PupilViewModel pvm)
                 {
                     CertificationReportCardReport document = new CertificationReportCardReport(Course, pvm);
+                    document.DefaultPageOrientation = Window.PageOrientation == Reports.PageOrientation.Default ? document.DefaultPageOrientation : Window.PageOrientation;
                     Engine.Print(document, ConstantPool.ReadInt32(22296) != 0, Window.PrinterSettings);
                 }
             }

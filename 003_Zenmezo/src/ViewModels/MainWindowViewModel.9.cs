@@ -408,6 +408,7 @@ namespace Zenmezo.ViewModels
                     NotesGrid.NoteFilterCriteria = criteria;
 
                     NotesReport report = new NotesReport(NotesGrid.NotesGrid.GetDataItems<NoteViewModel>().ToList(), NotesGrid.NoteFilterCriteria, ConstantPool.ReadInt32(22268) != 0);
+                    report.DefaultPageOrientation = Printer.PageOrientation == Reports.PageOrientation.Default ? report.DefaultPageOrientation : Printer.PageOrientation;
                     Reporter.Print(report, ConstantPool.ReadInt32(22272) != 0, Printer.PrinterSettings);
                 }
             }
@@ -433,6 +434,7 @@ namespace Zenmezo.ViewModels
                     TasksGrid.TaskFilterCriteria = criteria;
 
                     TasksReport report = new TasksReport(TasksGrid.TasksGrid.GetDataItems<TaskViewModel>().ToList(), TasksGrid.TaskFilterCriteria, ConstantPool.ReadInt32(22276) != 0);
+                    report.DefaultPageOrientation = Printer.PageOrientation == Reports.PageOrientation.Default ? report.DefaultPageOrientation : Printer.PageOrientation;
                     Reporter.Print(report, ConstantPool.ReadInt32(22280) != 0, Printer.PrinterSettings);
                 }
             }

@@ -1,6 +1,7 @@
 using Zenmezo.ViewModels.Marks;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 
 namespace Zenmezo.Services.Marks
@@ -14,11 +15,11 @@ namespace Zenmezo.Services.Marks
         private readonly MarkScaleItemFactory _markScaleItemFactory;
         private readonly MarksScaleManagerViewModel _viewModel;
 
-        private Common.MarkScaleOutputItem MarkScaleOutputItem => _viewModel.MarkScaleOutputItem;
+        private Common.MarkScaleOutputItem MarkScaleOutputItem => _viewModel.SelectedMarkScaleOutputItem;
 
         private DataAccess.Entities.MarkSystemConfig MarkSystemConfig => _viewModel.MarkSystemConfig;
 
-        private Utils.Marks.MarkSystemBase MarkSystemUtil => _viewModel.MarkSystemUtil;
+        private Utils.Marks.MarkSystemBase MarkSystemUtil => _viewModel.MarkSystem;
 
         private MarkScoreService MarkScoreService => _viewModel.MarkScoreService;
 
@@ -36,7 +37,7 @@ namespace Zenmezo.Services.Marks
 
             // Integer math: 1920*1080 divided by Height, then by 1920, reduces to 1080/Height
             // truncated. For example, Height 270 gives 4 and Height 2000 gives 0.
-            var number = (int)((1920 * 1080) / MarkScaleOutputItem.Height) / 1920;
+            var number = (int)((1920 * 1080) / MarkScaleOutputItem.Value) / 1920;
             // A height above 1080 leaves no finer rows, so the base list itself is returned, not a
             // copy.
             if (number == 0) return baseItems;
@@ -55,7 +56,7 @@ namespace Zenmezo.Services.Marks
                 // 2, 4; with an odd number, 0 is never reached.
                 for (int j = -number; j <= number; j += 2)
                 {
-                    double newValueToGenerate = baseValue + j * MarkScaleOutputItem.Height;
+                    double newValueToGenerate = baseValue + j * MarkScaleOutputItem.Value;
                     double newValueMod = Math.Round(newValueToGenerate % 1000, 10);
                     double checkValue = MarkSystemConfig.IsFirstItemTrend ? 314 : 500;
                     // Keeps generated values on the correct side of the threshold: a negative
@@ -64,20 +65,20 @@ namespace Zenmezo.Services.Marks
                     if (newValueToGenerate != 13 && (j < 0 && newValueMod <= checkValue || j > 0 && newValueMod > checkValue))
                         continue;
 
-                    var lowerBoundMarkScale = MarkSystemUtil.IsHighMarkSystem ? MarkSystemUtil.MinimalMarkScore : MarkSystemUtil.MaximalMarkScore;
-                    var upperBoundMarkScale = MarkSystemUtil.IsHighMarkSystem ? MarkSystemUtil.MaximalMarkScore : MarkSystemUtil.MinimalMarkScore;
+                    var lowerBoundMarkScale = !MarkSystemUtil.IsReversed ? MarkSystemUtil.GetMinMarkValue() : MarkSystemUtil.GetMaxMarkValue();
+                    var upperBoundMarkScale = !MarkSystemUtil.IsReversed ? MarkSystemUtil.GetMaxMarkValue() : MarkSystemUtil.GetMinMarkValue();
                     // Drops values outside the scale bounds, widened by 313 below and 499 above.
                     // The bounds swap depending on whether the mark system counts high or low.
                     if (newValueToGenerate + 313 < lowerBoundMarkScale || newValueToGenerate > upperBoundMarkScale + 499)
                         continue;
 
-                    var displayValue = MarkSystemUtil.ConvertDigitMarkScoreToGradeNotation(newValueToGenerate, true);
+                    var displayValue = MarkSystemUtil.MarkValueToString(newValueToGenerate, true);
                     // The score step differs for the centre row of the first and last groups.
                     // Other rows add 4 to a running total that carries across the whole list.
                     if (isFirstItem && j == 0)
                     {
                         markScoreToDisplay += number;
-                        if (MarkSystemConfig.IsFirstItemTrend || MarkScaleOutputItem.Height == 1)
+                        if (MarkSystemConfig.IsFirstItemTrend || MarkScaleOutputItem.Value == 1)
                         {
                             markScoreToDisplay += 1;
                         }
@@ -87,7 +88,7 @@ namespace Zenmezo.Services.Marks
                         markScoreToDisplay += number + 2;
                         if (MarkSystemConfig.IsFirstItemTrend)
                         {
-                            if (MarkScaleOutputItem.Height != 1)
+                            if (MarkScaleOutputItem.Value != 1)
                             {
                                 markScoreToDisplay -= 2;
                             }
@@ -100,8 +101,7 @@ namespace Zenmezo.Services.Marks
 
                     // The running score is applied to base row i, and its recomputed percentage
                     // becomes this row's percentage.
-                    var percentage = MarkScoreService.ApplyScoreChangeOnNonBaseItemAndRecomputePercentages(baseItems, i,
-                        markScoreToDisplay);
+                    var percentage = MarkScoreService.ScoreToPercentage(markScoreToDisplay);
 
                     var isTheBaseItem = newValueToGenerate == baseItem.Mark.Value;
 
@@ -120,13 +120,13 @@ namespace Zenmezo.Services.Marks
             // Template values overlay the generated rows by position. Generation still runs first
             // so the counts can be compared.
             var detailedItems = GetDetailedItemsFromBaseItems(baseItems);
-            if (string.IsNullOrWhiteSpace(MarkScale.TemplateBaseItems) || string.IsNullOrWhiteSpace(MarkScale.TemplateDetailedItems))
+            if (string.IsNullOrWhiteSpace(MarkScale.DetailedValue) || string.IsNullOrWhiteSpace(MarkScale.DetailedPercentage))
             {
                 return detailedItems;
             }
 
-            var baseItemsFromTemplate = MarkScale.TemplateBaseItems.Split('@').ToList();
-            var detailedItemsFromTemplate = MarkScale.TemplateDetailedItems.Split('@').ToList();
+            var baseItemsFromTemplate = MarkScale.DetailedValue.Split(';').ToList();
+            var detailedItemsFromTemplate = MarkScale.DetailedPercentage.Split(';').ToList();
 
             // Overlays only when counts match, so a scale whose shape has changed keeps its
             // computed values. Both strings must be non-blank.
@@ -137,12 +137,12 @@ namespace Zenmezo.Services.Marks
 
             for (int i = 0; i < baseItemsFromTemplate.Count; i++)
             {
-                var newValue = Convert.ToDouble(baseItemsFromTemplate[i]);
-                var percentage = Convert.ToDouble(detailedItemsFromTemplate[i]);
+                var newValue = Convert.ToDouble(baseItemsFromTemplate[i], CultureInfo.InvariantCulture);
+                var percentage = Convert.ToDouble(detailedItemsFromTemplate[i], CultureInfo.InvariantCulture);
 
                 var item = detailedItems[i];
-                item.MarkPercentage = percentage;
-                item.MarkValue = newValue;
+                item.Percentage = percentage;
+                item.Score = newValue;
             }
 
             return detailedItems;

@@ -15,8 +15,8 @@ namespace Zenmezo.Services.Marks
         private readonly TrendMarkScaleItemFactory _trendMarkScaleItemFactory;
         private readonly DetailedMarkScaleItemFactory _detailedMarkScaleItemFactory;
 
-        private Common.MarkScaleOutputItem MarkScaleOutputItem => _viewModel.MarkScaleOutputItem;
-        private bool TrendMarkScaleResultsEnabled => _viewModel.TrendMarkScaleResultsEnabled;
+        private Common.MarkScaleOutputItem MarkScaleOutputItem => _viewModel.SelectedMarkScaleOutputItem;
+        private bool TrendMarkScaleResultsEnabled => _viewModel.ShowAllMarks;
         private MarkItems MarkItems => _viewModel.MarkItems;
 
         public MarkItemsService(MarksScaleManagerViewModel marksScaleManagerViewModel, MarkScaleItemFactory markScaleItemFactory, BaseMarkScaleListGenerator baseMarkScaleListGenerator)
@@ -27,7 +27,7 @@ namespace Zenmezo.Services.Marks
             _detailedMarkScaleItemFactory = new DetailedMarkScaleItemFactory(marksScaleManagerViewModel, markScaleItemFactory);
         }
 
-        public MarkItems GetMarkItems(bool outputTemplateChanged, bool markScaleTemplateChanged, bool typeChanged)
+        public MarkItems GenerateMarkItems(bool outputTemplateChanged, bool markScaleTemplateChanged, bool typeChanged)
         {
             // When only the output template changes, the existing base rows are kept and just the
             // finer rows are rebuilt.
@@ -43,7 +43,7 @@ namespace Zenmezo.Services.Marks
             List<MarkScaleItemViewModel> baseItems = GetBaseMarkScaleItemsForRecalclulation(markScaleTemplateChanged, typeChanged);
 
             // A height of 1 means a single row per mark, so no finer rows are produced.
-            if (MarkScaleOutputItem.Height == 1)
+            if (MarkScaleOutputItem.Value == 1)
             {
                 return new MarkItems(baseItems);
             }
@@ -65,7 +65,7 @@ namespace Zenmezo.Services.Marks
             // regenerated when that flag or the type changes, or when none exist yet.
             if (outputTemplateChanged || typeChanged || MarkItems?.Base is null)
             {
-                return _baseMarkScaleListGenerator.GetBaseItemsList();
+                return _baseMarkScaleListGenerator.GenerateBaseMarkScaleItems();
             }
 
             return MarkItems.Base;
@@ -77,7 +77,7 @@ namespace Zenmezo.Services.Marks
         /// </summary>
         private MarkItems GetMarkItems()
         {
-            if (MarkScaleOutputItem.Height == 1)
+            if (MarkScaleOutputItem.Value == 1)
             {
                 return new MarkItems(MarkItems.Base);
             }
@@ -97,7 +97,7 @@ namespace Zenmezo.Services.Marks
         /// Replaces only DetailedItems on the current MarkItems instance; the base rows and the
         /// trend flag stay untouched.
         /// </summary>
-        public void RecalculateDetailedItemsFromBase()
+        public void UpdateFailureScaleItems()
         {
             var markItems = MarkItems;
             List<MarkScaleItemViewModel> newItems;

@@ -10,21 +10,19 @@ namespace Zenmezo.Services.Marks
         public MarkScale CreateNewMarkScale(MarkScaleTemplate markScaleTemplate)
         {
             var scale = new MarkScale();
-            scale.DefaultLayoutSetting = markScaleTemplate.DefaultLayoutSetting;
+            scale.Name = markScaleTemplate.Name;
             scale.MarkScaleType = markScaleTemplate.MarkScaleType;
-            scale.ImportedAsAltered = markScaleTemplate.ImportedAsAltered;
-            scale.AllowMarkOutput = markScaleTemplate.AllowMarkOutput;
-            scale.TrendResultsOnlyChk = markScaleTemplate.TrendResultsOnlyChk;
-            scale.FrontCustomCssTemplate = markScaleTemplate.FrontCustomCssTemplate;
-            scale.BackCustomCssTemplate = markScaleTemplate.BackCustomCssTemplate;
-            scale.BackItemInfoChk = markScaleTemplate.BackItemInfoChk;
-            scale.UseItemImages = markScaleTemplate.UseItemImages;
-            // The template's base and detailed strings are '@'-separated lists that are later
+            scale.MaxValue = markScaleTemplate.MaxValue;
+            scale.InputInterval = markScaleTemplate.InputInterval;
+            scale.OutputInterval = markScaleTemplate.OutputInterval;
+            scale.UseTrend = markScaleTemplate.UseTrend;
+            scale.ShowAllMarks = markScaleTemplate.ShowAllMarks;
+            // The template's base and detailed strings are ';'-separated lists that are later
             // parsed as numbers and overlaid by position.
-            scale.TemplateBaseItems = markScaleTemplate.BaseItems;
-            scale.TemplateDetailedItems = markScaleTemplate.DetailedItems;
-            // Default entry starts from the base rows only for money scales.
-            scale.IsDefaultEntryBase = markScaleTemplate.MarkScaleType == MarkScaleType.Money;
+            scale.Value = markScaleTemplate.Value;
+            scale.Percentage = markScaleTemplate.Percentage;
+            scale.DetailedValue = markScaleTemplate.DetailedValue;
+            scale.DetailedPercentage = markScaleTemplate.DetailedPercentage;
             return scale;
         }
 
@@ -35,10 +33,10 @@ namespace Zenmezo.Services.Marks
         public MarkScale CreateDefaultMarkScale(MarkScaleType markScaleType)
         {
             var scale = new MarkScale();
-            scale.ImportedAsAltered = false;
             scale.MarkScaleType = markScaleType;
-            scale.TrendResultsOnlyChk = true;
-            scale.DefaultLayoutSetting = 6;
+            // The view model's own defaults: a total of 100 in whole steps.
+            scale.MaxValue = 100;
+            scale.InputInterval = 1;
             return scale;
         }
     }

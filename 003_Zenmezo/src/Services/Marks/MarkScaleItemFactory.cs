@@ -11,7 +11,7 @@ namespace Zenmezo.Services.Marks
 
         private MarkScoreService MarkScoreService => _viewModel.MarkScoreService;
 
-        private string MarkScoreTag => _viewModel.MarkScoreTag;
+        private string MarkScoreTag => _viewModel.ScoreColumnHeader;
 
         public MarkScaleItemFactory(MarksScaleManagerViewModel marksScaleManagerViewModel)
         {
@@ -22,23 +22,21 @@ namespace Zenmezo.Services.Marks
         {
             // The formula result is rounded before display, so the stored value and the percentage
             // may not match exactly.
-            var markValue = MarkScoreService.ApplyMarkScoreFormula(percentage);
-            markValue = MarkScoreService.RoundMarkValue(markValue);
+            var markValue = MarkScoreService.PercentageToScore(percentage);
+            markValue = MarkScoreService.GetFormattedScore(markValue);
 
-            // IsFromSpatrium marks the row that coincides with its base value.
-            var item = new MarkScaleItemViewModel { IsFromSpatrium = isBaseItem };
+            // IsBaseItem marks the row that coincides with its base value.
+            var item = new MarkScaleItemViewModel { IsBaseItem = isBaseItem };
 
-            item.MarkDisplayValue = displayValue + " - " + MarkScoreTag;
+            item.InfoText = displayValue + " - " + MarkScoreTag;
 
             var mark = new Mark();
             mark.Value = newValue;
-            // Every created mark gets the fixed score 9 regardless of its value.
-            mark.MarkScore = 9;
-            mark.MarkValueFormattedString = displayValue;
+            mark.DisplayValue = displayValue;
             item.Mark = mark;
 
-            item.MarkValue = markValue;
-            item.MarkPercentage = percentage;
+            item.Score = markValue;
+            item.Percentage = percentage;
             return item;
         }
     }

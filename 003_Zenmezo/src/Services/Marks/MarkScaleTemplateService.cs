@@ -28,33 +28,30 @@ namespace Zenmezo.Services.Marks
             _markScaleGenerator = markScaleGenerator;
         }
 
-        MarkSystemBase SelectedMarkSystem { get { return _marksScaleManagerViewModel.SelectedMarkSystem; } }
-        MarkScale SelectedMarkScale { get { return _marksScaleManagerViewModel.SelectedMarkScale; } }
-        TestSetWindow TestSetWindow { get { return _marksScaleManagerViewModel.TestSetWindow; } }
-        MarkScaleItem CurrentMarkScaleItem { get { return _marksScaleManagerViewModel.CurrentMarkScaleItem; } }
-        string SelectedMarkScaleTemplate { get { return _marksScaleManagerViewModel.SelectedMarkScaleTemplate; } }
+        MarkSystemBase SelectedMarkSystem { get { return _marksScaleManagerViewModel.MarkSystem; } }
+        MarkScale SelectedMarkScale { get { return _marksScaleManagerViewModel.MarkScale; } }
+        TestSetWindow TestSetWindow { get { return _marksScaleManagerViewModel.View; } }
+        MarkScaleItem CurrentMarkScaleItem { get { return _marksScaleManagerViewModel.SelectedMarkScaleItem; } }
+        string SelectedMarkScaleTemplate { get { return _marksScaleManagerViewModel.NewMarkScaleName; } }
 
         /// <summary>
         /// Stores the current scales first, then writes a template built from them over the stored
-        /// one only when a template was loaded, clearing that flag afterwards. The confirmation is
-        /// shown either way.
+        /// default one (or as the first default).
         /// </summary>
         public void SaveDefaultMarkScaleTemplate()
         {
-            _marksScaleManagerViewModel.SaveScales(SelectedMarkScale);
+            _marksScaleManagerViewModel.SetCurrentMarkScale(SelectedMarkScale);
             MarkScaleTemplate markScaleTemplate = CreateMarkScaleTemplate();
+            markScaleTemplate.IsDefault = true;
+            markScaleTemplate.Id = GetDefaultMarkScaleTemplate()?.Id ?? System.Guid.Empty;
 
-            if (_marksScaleManagerViewModel.IsTemplateSelected)
+            using (var c = new UnitOfWork())
             {
-                using (var c = new UnitOfWork())
-                {
-                    c.MarkScaleTemplateRepository.Update(markScaleTemplate);
-                }
-                _marksScaleManagerViewModel.IsTemplateSelected = false;
+                c.MarkScaleTemplateRepository.Save(markScaleTemplate);
             }
 
-            MessageBoxResult result = DXMessageBox.Show(TestSetWindow, MessageCatalog.DefaultMarkScaleTemplateChangedCorrectly,
-                MessageCatalog.ProcessFinished, MessageBoxButton.OK, MessageBoxImage.Information,
+            MessageBoxResult result = DXMessageBox.Show(TestSetWindow, "DefaultMarkScaleTemplateChangedCorrectly".GetTranslation(),
+                "ProcessFinished".GetTranslation(), MessageBoxButton.OK, MessageBoxImage.Information,
                 MessageBoxResult.None, MessageBoxOptions.None, FloatingMode.Window);
         }
 
@@ -68,18 +65,18 @@ namespace Zenmezo.Services.Marks
             {
                 c.MarkScaleTemplateRepository.Delete(markScaleTemplate);
             }
-            _marksScaleManagerViewModel.ConfigureProfileModel();
+            _marksScaleManagerViewModel.RefreshMarkScaleTemplates();
         }
 
         /// <summary>
-        /// Queries by the selected mark system's runtime type plus the selected scale id; both
+        /// Queries by the selected mark system's type id plus the selected scale type; both
         /// selections must be non-null.
         /// </summary>
-        public List<MarkScaleTemplate> GetMarkScaleTemplates()
+        public List<MarkScaleTemplate> GetMarkScaleTemplateCollection()
         {
             using (var c = new UnitOfWork())
             {
-                return c.MarkScaleTemplateRepository.GetBy(SelectedMarkSystem.GetType(), SelectedMarkScale.Id).ToList();
+                return c.MarkScaleTemplateRepository.GetBy(SelectedMarkSystem.MarkSystemTypeId, CurrentMarkScaleItem.MarkScaleType).ToList();
             }
         }
 
@@ -88,30 +85,40 @@ namespace Zenmezo.Services.Marks
         /// </summary>
         public void LoadDefaultMarkScaleTemplate()
         {
-            _marksScaleManagerViewModel.SaveScales(SelectedMarkScale);
+            _marksScaleManagerViewModel.SetCurrentMarkScale(SelectedMarkScale);
             var defaultMarkScaleTemplate = GetDefaultMarkScaleTemplate();
             LoadMarkScaleTemplate(defaultMarkScaleTemplate);
         }
 
         /// <summary>
-        /// A null template falls back to the generator's lower-phase template for the current scale
-        /// type, and the boolean passed to ConfigureOrLoadMarkScale tells the two cases apart. Both
-        /// paths mark a template as selected and recheck the saved scales against it.
+        /// A null template falls back to the generator's default scale for the current scale
+        /// type, and the boolean passed to SetMarkScaleGUIElements tells the two cases apart. Both
+        /// paths mark the scale as changed and rebuild its rows from the loaded values.
         /// </summary>
         public void LoadMarkScaleTemplate(MarkScaleTemplate markScaleTemplate)
         {
             if (markScaleTemplate != null)
             {
-                _marksScaleManagerViewModel.FillMarkSystem(_markScaleGenerator.ApplyMarkScaleTemplate(markScaleTemplate));
-                _marksScaleManagerViewModel.ConfigureOrLoadMarkScale(SelectedMarkScale, true);
+                FillMarkScale(_markScaleGenerator.CreateNewMarkScale(markScaleTemplate));
+                _marksScaleManagerViewModel.SetMarkScaleGUIElements(SelectedMarkScale, true);
             }
             else
             {
-                _marksScaleManagerViewModel.FillMarkSystem(_markScaleGenerator.GetLowerPhaseTemplate(CurrentMarkScaleItem.MarkScaleType));
-                _marksScaleManagerViewModel.ConfigureOrLoadMarkScale(SelectedMarkScale, false);
+                FillMarkScale(_markScaleGenerator.CreateDefaultMarkScale(CurrentMarkScaleItem.MarkScaleType));
+                _marksScaleManagerViewModel.SetMarkScaleGUIElements(SelectedMarkScale, false);
             }
-            _marksScaleManagerViewModel.IsTemplateSelected = true;
-            _marksScaleManagerViewModel.EvaluateSavedScalesAgainstTemplate();
+            _marksScaleManagerViewModel.IsDirty = true;
+            _marksScaleManagerViewModel.MarkItems = null;
+            _marksScaleManagerViewModel.OnMarkScaleTemplateLoaded();
+        }
+
+        /// <summary>
+        /// The loaded values replace the test set's scale under its own id.
+        /// </summary>
+        void FillMarkScale(MarkScale markScale)
+        {
+            markScale.Id = SelectedMarkScale.Id;
+            _marksScaleManagerViewModel.MarkScale = markScale;
         }
 
         public void SaveMarkScaleTemplate()
@@ -122,62 +129,57 @@ namespace Zenmezo.Services.Marks
                 return;
             }
 
-            _marksScaleManagerViewModel.SaveScales(SelectedMarkScale);
+            _marksScaleManagerViewModel.SetCurrentMarkScale(SelectedMarkScale);
             MarkScaleTemplate yetExistentMarkScaleTemplate = CreateMarkScaleTemplate();
             yetExistentMarkScaleTemplate.Name = SelectedMarkScaleTemplate;
 
             MarkScaleTemplate markScaleTemplateToBeSaved = yetExistentMarkScaleTemplate;
             // Records which of the two view types is active so loading the template can restore
             // it.
-            markScaleTemplateToBeSaved.MarkViewType = _marksScaleManagerViewModel.Show62AsHEm ? MarkViewType.HEm : MarkViewType.A62;
+            markScaleTemplateToBeSaved.MarkViewType = _marksScaleManagerViewModel.ShowPercentage ? MarkViewType.Percentage : MarkViewType.Score;
 
-            // The insert happens only while a template is selected, yet the success message below
-            // is shown even when nothing was inserted.
-            if (_marksScaleManagerViewModel.IsTemplateSelected)
+            using (var c = new UnitOfWork())
             {
-                using (var c = new UnitOfWork())
-                {
-                    c.MarkScaleTemplateRepository.Insert(markScaleTemplateToBeSaved);
-                }
+                c.MarkScaleTemplateRepository.Insert(markScaleTemplateToBeSaved);
             }
 
-            MessageBoxResult result = DXMessageBox.Show(TestSetWindow, string.Concat(MessageCatalog.MarkTemplateChangedCorrectly, markScaleTemplateToBeSaved.Name, "\"!"),
-                MessageCatalog.ProcessFinished, MessageBoxButton.OK, MessageBoxImage.Information,
+            MessageBoxResult result = DXMessageBox.Show(TestSetWindow, string.Concat("MarkTemplateChangedCorrectly".GetTranslation(), markScaleTemplateToBeSaved.Name, "\"!"),
+                "ProcessFinished".GetTranslation(), MessageBoxButton.OK, MessageBoxImage.Information,
                 MessageBoxResult.None, MessageBoxOptions.None, FloatingMode.Window);
 
             // Clearing the name and rebuilding the profile model makes the next save start from an
             // empty name.
-            _marksScaleManagerViewModel.SelectedMarkScaleTemplate = null;
-            _marksScaleManagerViewModel.ConfigureProfileModel();
+            _marksScaleManagerViewModel.NewMarkScaleName = null;
+            _marksScaleManagerViewModel.RefreshMarkScaleTemplates();
         }
 
         MarkScaleTemplate GetDefaultMarkScaleTemplate()
         {
             using (var c = new UnitOfWork())
             {
-                return c.MarkScaleTemplateRepository.GetByDiscipline(SelectedMarkSystem.GetType(), SelectedMarkScale.Id);
+                return c.MarkScaleTemplateRepository.GetDefaultMarkScaleTemplate(SelectedMarkSystem.MarkSystemTypeId, CurrentMarkScaleItem.MarkScaleType);
             }
         }
 
         /// <summary>
-        /// Snapshot of the selected scale: name, discipline as both type and scale id, note, total
-        /// score and each per-area mark.
+        /// Snapshot of the selected scale: name, mark system, scale type, total score, intervals,
+        /// flags and the stored rows.
         /// </summary>
         MarkScaleTemplate CreateMarkScaleTemplate()
         {
             var template = new MarkScaleTemplate();
             template.Name = SelectedMarkScale.Name;
-            template.SetDiscipline(SelectedMarkSystem.GetType());
-            template.SetDiscipline(SelectedMarkScale.Id);
-            template.SetCustomNote(SelectedMarkScale.Note);
-            template.SetCustomScale(SelectedMarkScale.TotalScore);
-            template.SetChest(SelectedMarkScale.ChestMark);
-            template.SetLeft(SelectedMarkScale.LeftArmMark);
-            template.SetRight(SelectedMarkScale.RightArmMark);
-            template.SetTriceps(SelectedMarkScale.TricepsMark);
-            template.SetBiceps(SelectedMarkScale.BicepsMark);
-            template.SetShoulder(SelectedMarkScale.ShoulderMark);
-            template.SetForearm(SelectedMarkScale.ForearmMark);
+            template.MarkSystemTypeId = SelectedMarkSystem.MarkSystemTypeId;
+            template.MarkScaleType = SelectedMarkScale.MarkScaleType;
+            template.MaxValue = SelectedMarkScale.MaxValue;
+            template.InputInterval = SelectedMarkScale.InputInterval;
+            template.OutputInterval = SelectedMarkScale.OutputInterval;
+            template.UseTrend = SelectedMarkScale.UseTrend;
+            template.ShowAllMarks = SelectedMarkScale.ShowAllMarks;
+            template.Value = SelectedMarkScale.Value;
+            template.Percentage = SelectedMarkScale.Percentage;
+            template.DetailedValue = SelectedMarkScale.DetailedValue;
+            template.DetailedPercentage = SelectedMarkScale.DetailedPercentage;
 
             return template;
         }

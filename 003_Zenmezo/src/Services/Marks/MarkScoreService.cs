@@ -15,11 +15,11 @@ namespace Zenmezo.Services.Marks
             _marksScaleManagerViewModel = marksScaleManagerViewModel;
         }
 
-        decimal TotalScore { get { return _marksScaleManagerViewModel.TotalScore; } }
+        decimal TotalScore { get { return _marksScaleManagerViewModel.MaxScore; } }
         MarkScaleType MarkScaleType { get { return CurrentMarkScaleItem.MarkScaleType; } }
-        MarkScaleInputItem SelectedEvaluationItem { get { return _marksScaleManagerViewModel.SelectedEvaluationItem; } }
-        MarkScaleItem CurrentMarkScaleItem { get { return _marksScaleManagerViewModel.CurrentMarkScaleItem; } }
-        MarkScaleOutputItem SelectedDisplayItem { get { return _marksScaleManagerViewModel.SelectedDisplayItem; } }
+        MarkScaleInputItem SelectedEvaluationItem { get { return _marksScaleManagerViewModel.SelectedMarkScaleInputItem; } }
+        MarkScaleItem CurrentMarkScaleItem { get { return _marksScaleManagerViewModel.SelectedMarkScaleItem; } }
+        MarkScaleOutputItem SelectedDisplayItem { get { return _marksScaleManagerViewModel.SelectedMarkScaleOutputItem; } }
 
         /// <summary>
         /// Any evaluation item other than integer, half or quarter gets the plain decimal mask.
@@ -28,24 +28,24 @@ namespace Zenmezo.Services.Marks
         {
             string scoreInputMask = string.Empty;
 
-            if (SelectedEvaluationItem == MarkScaleInputItem.IntegerScale)
+            if (SelectedEvaluationItem.Value == 1)
             {
-                scoreInputMask = ApplicationCatalog.IntegerScaleInputMask;
+                scoreInputMask = "d5";
             }
 
-            else if (SelectedEvaluationItem == MarkScaleInputItem.HalfDecimalScale)
+            else if (SelectedEvaluationItem.Value == 0.5)
             {
-                scoreInputMask = ApplicationCatalog.HalfDecimalScaleInputMask;
+                scoreInputMask = "n1";
             }
 
-            else if (SelectedEvaluationItem == MarkScaleInputItem.QuarterDecimalScale)
+            else if (SelectedEvaluationItem.Value == 0.25)
             {
-                scoreInputMask = ApplicationCatalog.QuarterDecimalScaleInputMask;
+                scoreInputMask = "n2";
             }
 
             else
             {
-                scoreInputMask = ApplicationCatalog.DecimalScaleInputMask;
+                scoreInputMask = "n2";
             }
             return scoreInputMask;
         }
@@ -61,7 +61,7 @@ namespace Zenmezo.Services.Marks
             {
                 upperScoreLimit = baseItems[index - 1].Score;
             }
-            else if (MarkScaleType == MarkScaleType.Bundled)
+            else if (MarkScaleType == MarkScaleType.Fault)
             {
                 upperScoreLimit = 10;
             }
@@ -83,14 +83,14 @@ namespace Zenmezo.Services.Marks
             currentScore = Math.Round(currentScore, 5);
             if (currentScore % 0.01 > 0)
             {
-                currentScore *= (100d / (int)SelectedEvaluationItem);
-                if (MarkScaleType == MarkScaleType.Bundled)
+                currentScore *= (1 / SelectedEvaluationItem.Value);
+                if (MarkScaleType == MarkScaleType.Fault)
                 {
-                    currentScore = Math.Floor(currentScore) / (100d / (int)SelectedEvaluationItem);
+                    currentScore = Math.Floor(currentScore) / (1 / SelectedEvaluationItem.Value);
                 }
                 else
                 {
-                    currentScore = Math.Ceiling(currentScore) / (100d / (int)SelectedEvaluationItem);
+                    currentScore = Math.Ceiling(currentScore) / (1 / SelectedEvaluationItem.Value);
                 }
             }
             return currentScore;
@@ -125,7 +125,7 @@ namespace Zenmezo.Services.Marks
         /// </summary>
         public void ConvertPercentageToScore(MarkScaleItemViewModel item)
         {
-            item.IgnoreScoreLimitsAfterPercentageChange = true;
+            item.CanRaiseChangedEvents = false;
             try
             {
                 var score = PercentageToScore(item.Percentage);
@@ -140,7 +140,7 @@ namespace Zenmezo.Services.Marks
             {
                 item.Score = 0;
             }
-            item.IgnoreScoreLimitsAfterPercentageChange = false;
+            item.CanRaiseChangedEvents = true;
         }
 
         /// <summary>
@@ -152,7 +152,7 @@ namespace Zenmezo.Services.Marks
         {
             var upperBaseScore = GetUpperScoreLimit(baseItems, markScaleItemIndex);
             var lowerBaseScore = baseItems[markScaleItemIndex].Score;
-            var intervalsCount = (int)(100d / (int)SelectedDisplayItem);
+            var intervalsCount = (int)(100d / (int)SelectedDisplayItem.Value);
             var approximatedScoreInterval = (Math.Abs(upperBaseScore - lowerBaseScore) / intervalsCount);
             var upgradedScoreInterval = factor * approximatedScoreInterval;
             var calculatedScore = GetPercentageOfLimit(upperBaseScore, upgradedScoreInterval);
@@ -166,7 +166,7 @@ namespace Zenmezo.Services.Marks
             {
                 upperPercentageLimit = baseItems[index - 1].Percentage;
             }
-            else if (CurrentMarkScaleItem.MarkScaleType == MarkScaleType.Bundled)
+            else if (CurrentMarkScaleItem.MarkScaleType == MarkScaleType.Fault)
             {
                 upperPercentageLimit = 100;
             }
@@ -184,7 +184,7 @@ namespace Zenmezo.Services.Marks
             {
                 summand *= 0.10d;
             }
-            if (CurrentMarkScaleItem.MarkScaleType == MarkScaleType.Bundled)
+            if (CurrentMarkScaleItem.MarkScaleType == MarkScaleType.Fault)
             {
                 result += summand;
             }
@@ -194,6 +194,19 @@ namespace Zenmezo.Services.Marks
             }
 
             return Math.Round(result, 5);
+        }
+
+        /// <summary>
+        /// The bound a row's score must stay within: the total, or the score of the row above.
+        /// </summary>
+        public double GetPercentage(List<MarkScaleItemViewModel> scaleItems, int index)
+        {
+            return GetUpperScoreLimit(scaleItems, index);
+        }
+
+        public double RoundPercentage(double value)
+        {
+            return GetFormattedScore(value);
         }
     }
 }

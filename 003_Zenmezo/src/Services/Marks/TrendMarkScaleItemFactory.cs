@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Zenmezo.Common;
 using Zenmezo.ViewModels.Marks;
@@ -18,10 +19,10 @@ namespace Zenmezo.Services.Marks
             _markScaleItemFactory = markScaleItemFactory;
         }
 
-        private MarkScaleOutputItem MarkScaleOutputItem => _marksScaleManagerViewModel.MarkScaleOutputItem;
+        private MarkScaleOutputItem MarkScaleOutputItem => _marksScaleManagerViewModel.SelectedMarkScaleOutputItem;
         private Utils.Marks.MarkSystemBase MarkSystem => _marksScaleManagerViewModel.MarkSystem;
         private MarkScoreService MarkService => _marksScaleManagerViewModel.MarkScoreService;
-        private DataAccess.Entities.MarkScale AggregationStyle => _marksScaleManagerViewModel.AggregationStyle;
+        private DataAccess.Entities.MarkScale AggregationStyle => _marksScaleManagerViewModel.MarkScale;
 
 
         /// <summary>
@@ -38,12 +39,12 @@ namespace Zenmezo.Services.Marks
                 bool lastMarkCheck = i == baseItems.Count - 1;
                 var currentMarkItem = baseItems[i];
 
-                var currentLGRD = (double) currentMarkItem.MarkAsDouble!;
+                var currentLGRD = currentMarkItem.Mark.Value;
                 // j takes only -1 then +1, so the lower item is always added before the upper one;
                 // GetTrendItemsFromTemplate depends on this order.
                 for (int j = -1; j <= 1; j = j + 2)
                 {
-                    var markValue = currentLGRD + j * MarkScaleOutputItem.InitialValue;
+                    var markValue = currentLGRD + j * MarkSystem.MarkSystemConfig.TrendValue;
                     // The 6_1, 10_0, 10_1 and 5_1 systems cap at MaxValue, all others at
                     // ExtendedMaxValue.
                     var maxMarkValue = MarkSystem.MarkSystemTypeId == Mark_6_1 ||
@@ -51,23 +52,23 @@ namespace Zenmezo.Services.Marks
                                        MarkSystem.MarkSystemTypeId == Mark_10_1 ||
                                        MarkSystem.MarkSystemTypeId == Mark_5_1
                         ? MarkSystem.BestMark
-                        : MarkSystem.ExtendedMaxValue;
+                        : MarkSystem.GetMaxMarkValue();
                     // The tolerance keeps a value that lands on the maximum through floating-point
                     // rounding from being dropped.
-                    if (markValue > maxMarkValue + AppConstants.RoundingErrorTolerance)
+                    if (markValue > maxMarkValue + Utils.Marks.MarkSystemBase.TOLERANCE)
                     {
                         continue;
                     }
 
-                    var markString = MarkScaleOutputItem.MarkAsString(MarkSystem, markValue);
+                    var markString = MarkSystem.MarkValueToString(markValue, true);
                     var trendValue = GetTrendValueCalc1(baseItems, i, j, lastMarkCheck);
 
                     // Exact double comparison; true only when InitialValue is zero, since
                     // otherwise both values are offset from the base mark.
-                    bool isBaseLGRD = markValue == (double) currentMarkItem.MarkAsDouble!;
+                    bool isBaseLGRD = markValue == currentMarkItem.Mark.Value;
 
                     var newMark =
-                        _markScaleItemFactory.CreateMarkScaleItem(markValue, markString, trendValue, isBaseLGRD);
+                        _markScaleItemFactory.CreateNewMarkScaleItem(markValue, markString, trendValue, isBaseLGRD);
                     returnItems.Add(newMark);
                 }
             }
@@ -82,14 +83,14 @@ namespace Zenmezo.Services.Marks
         {
             var returnItems = GetTrendItemsFromBaseItems(baseItems);
 
-            if (string.IsNullOrWhiteSpace(AggregationStyle.AggregationTrendValueList) ||
-                string.IsNullOrWhiteSpace(AggregationStyle.AggregationMVSTDValueList))
+            if (string.IsNullOrWhiteSpace(AggregationStyle.DetailedValue) ||
+                string.IsNullOrWhiteSpace(AggregationStyle.DetailedPercentage))
             {
                 return returnItems;
             }
 
-            var trendValues = AggregationStyle.AggregationTrendValueList.Split(';').ToList();
-            var mvstdValues = AggregationStyle.AggregationMVSTDValueList.Split(';').ToList();
+            var trendValues = AggregationStyle.DetailedValue.Split(';').ToList();
+            var mvstdValues = AggregationStyle.DetailedPercentage.Split(';').ToList();
 
             if (trendValues.Count != returnItems.Count)
             {
@@ -98,14 +99,14 @@ namespace Zenmezo.Services.Marks
 
             for (int i = 0; i < trendValues.Count; i++)
             {
-                var trend = System.Convert.ToDouble(trendValues[i]);
+                var trend = System.Convert.ToDouble(trendValues[i], CultureInfo.InvariantCulture);
                 // Indexed by the trend list's length, so a shorter MVSTD list throws here.
-                var mvstd = System.Convert.ToDouble(mvstdValues[i]);
+                var mvstd = System.Convert.ToDouble(mvstdValues[i], CultureInfo.InvariantCulture);
 
                 var item = returnItems[i];
 
-                item.ActualMeasurementPoint = mvstd;
-                item.Trend = trend;
+                item.Percentage = mvstd;
+                item.Score = trend;
             }
 
             return returnItems;
@@ -119,11 +120,11 @@ namespace Zenmezo.Services.Marks
             int baseMarkScaleItemIndex,
             int direction, bool isLastBaseMark)
         {
-            double markValueOfBaseGrade = MarkService.GetMarkNumericValue(baseMarkItems, baseMarkScaleItemIndex);
-            var currentStandardDeviation = (double) baseMarkItems[baseMarkScaleItemIndex].TrendValue!;
+            double markValueOfBaseGrade = baseMarkItems[baseMarkScaleItemIndex].Mark.Value;
+            var currentStandardDeviation = baseMarkItems[baseMarkScaleItemIndex].Percentage;
             var deviation = System.Math.Abs(markValueOfBaseGrade - currentStandardDeviation);
             // With InitialValue 0.5 the interval is 5.5.
-            double interval = System.Math.Round(6 - MarkScaleOutputItem.InitialValue, 4);
+            double interval = System.Math.Round(6 - MarkSystem.MarkSystemConfig.TrendValue, 4);
 
             double trendValue;
 
@@ -136,7 +137,7 @@ namespace Zenmezo.Services.Marks
                 // 5.5.
                 double intervalFactor = isLastBaseMark ? interval * 2 : interval;
                 double multiplier = deviation * intervalFactor;
-                trendValue = MarkService.GetTrendValue(markValueOfBaseGrade, multiplier);
+                trendValue = markValueOfBaseGrade + multiplier;
             }
             else if (direction == decreasing)
             {
@@ -145,7 +146,7 @@ namespace Zenmezo.Services.Marks
                 if (!isLastBaseMark)
                 {
                     double multiplier = deviation * interval;
-                    trendValue = MarkService.GetTrendValue(currentStandardDeviation, multiplier, false);
+                    trendValue = currentStandardDeviation - multiplier;
                 }
             }
             else

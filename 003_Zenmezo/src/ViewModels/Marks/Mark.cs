@@ -82,5 +82,10 @@ namespace Zenmezo.ViewModels.Marks
 			get { return this.testDate; }
 			set { this.testDate = value; }
 		}
+
+		/// <summary>
+		/// The display text; the reports write marks and averages through it.
+		/// </summary>
+		public override string ToString() => DisplayValue ?? string.Empty;
 	}
 }

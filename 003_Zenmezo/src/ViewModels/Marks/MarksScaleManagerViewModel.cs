@@ -138,7 +138,7 @@ namespace Zenmezo.ViewModels.Marks
 
             // IsTypeFault is set only after loading, because MarkScaleInputItems switches lists on
             // this flag and the stored scale decides which one applies.
-            if (_markScale.IsTypeFault)
+            if (_markScale.MarkScaleType == MarkScaleType.Fault)
             {
                 IsTypeFault = true;
             }
@@ -163,6 +163,19 @@ namespace Zenmezo.ViewModels.Marks
         #endregion
 
         public bool IsDirty { get; set; }
+        /// <summary>
+        /// Set on every edit of the scale; the same flag SaveMarkScale reads.
+        /// </summary>
+        public bool CanSave
+        {
+            get { return IsDirty; }
+            set { IsDirty = value; }
+        }
+        public bool IsTypeFault
+        {
+            get { return GetValue<bool>(); }
+            set { if (SetValue(value)) { RaisePropertyChanged(() => MarkScaleInputItems); } }
+        }
         public List<MarkScaleTemplate> CurrentMarkScaleTemplates
         {
             get { return GetValue<List<MarkScaleTemplate>>(); }
@@ -191,10 +204,10 @@ namespace Zenmezo.ViewModels.Marks
                             var course = unitOfWork.CourseRepository.Get(_testSet.CourseId.Value);
                             if (course != null)
                             {
-                                var markSystemTypeId = course.MarkSystemTypeId;
-                                if (markSystemTypeId != null)
+                                var markSystemConfigId = course.MarkSystemConfigId;
+                                if (markSystemConfigId != null)
                                 {
-                                    _markSystemConfig = unitOfWork.MarkSystemConfigRepository.GetSystemConfigWithDefault(markSystemTypeId.Value);
+                                    _markSystemConfig = unitOfWork.MarkSystemConfigRepository.GetBy(markSystemConfigId.Value);
                                 }
                             }
                         }
@@ -254,8 +267,8 @@ namespace Zenmezo.ViewModels.Marks
                 // FirstOrDefault is used.
                 if (_markScaleOutputItems == null)
                 {
-                    _markScaleOutputItems = new List<MarkScaleOutputItem>(ScaleGenerator.CustomOutputItems);
-                    if (ScaleGenerator.IsFaultScale)
+                    _markScaleOutputItems = new List<MarkScaleOutputItem>(MarkScaleConfiguration.Instance.MarkScaleOutputItems);
+                    if (IsTypeFault)
                     {
                         if (MarkSystemConfig.HasGradingMark)
                         {
@@ -504,7 +517,7 @@ namespace Zenmezo.ViewModels.Marks
             // Handlers are removed from the old items before they are replaced, so discarded items
             // do not keep calling back into this view model.
             RemoveScaleItemHandlers();
-            MarkItems = _markItemsService.GenerateMarkItems(show, showAllMarks, _isMarkScaleTypeChanged);
+            MarkItems = _markItemsService.GetMarkItems(show, showAllMarks, _isMarkScaleTypeChanged);
             AddScaleItemHandlers();
             // Percentages are recalculated after the handlers are attached, so the conversions
             // they run on attach are included.
@@ -520,7 +533,7 @@ namespace Zenmezo.ViewModels.Marks
             {
                 if (!ShowAllMarks)
                 {
-                    _markItemsService.UpdateFailureScaleItems();
+                    _markItemsService.RecalculateDetailedItemsFromBase();
                 }
                 CalculatePercentage(true);
             }
@@ -570,7 +583,6 @@ namespace Zenmezo.ViewModels.Marks
             markScale.OutputInterval = SelectedMarkScaleOutputItem.Value;
             markScale.MaxValue = (double)MaxScore;
             markScale.ShowPercentage = ShowPercentage;
-            markScale.IsPercentageScale = SelectedMarkScaleOutputItem.IsPercentage;
             markScale.ShowAllMarks = ShowAllMarks;
 
             // Limit values are written only when there is a failure scale. Otherwise whatever
@@ -596,7 +608,8 @@ namespace Zenmezo.ViewModels.Marks
              {
                 using (var unitOfWork = new UnitOfWork())
                 {
-                    unitOfWork.MarkScaleRepository.UpdateMarkScale(_markScale);
+                    unitOfWork.MarkScaleRepository.Save(_markScale);
+                    _testSet.MarkScaleId = _markScale.Id;
                 }
 
                 IsDirty = false;
@@ -646,7 +659,7 @@ namespace Zenmezo.ViewModels.Marks
                     var mark2 = isTypeFault ? sortedScaleItems.MinBy(s => s.Score) : sortedScaleItems.MaxBy(s => s.Score);
                     if (mark2 != null)
                     {
-                        mark = mark2.Mark();
+                        mark = mark2.Mark;
                     }
                 }
             }
@@ -692,8 +705,8 @@ namespace Zenmezo.ViewModels.Marks
             for (int idx = 0; idx < scaleItems.Count; idx += 1)
             {
                 var markScaleItem = scaleItems[idx];
-                var percentageValue = MarkScoreService.GetPercentage(scaleItems, idx);
-                percentageValue = MarkScoreService.RoundPercentage(percentageValue);
+                var percentageValue = MarkScoreService.GetUpperScoreLimit(scaleItems, idx);
+                percentageValue = MarkScoreService.GetFormattedScore(percentageValue);
 
                 // The first row is exempt from the equal-score check. Every later row whose score
                 // equals its computed percentage value is flagged as out of range.
@@ -783,13 +796,14 @@ namespace Zenmezo.ViewModels.Marks
         public void SetMarkScaleGUIElements(MarkScale markScale, bool isDefaultMarkScale = false)
         {
             _isDefault = isDefaultMarkScale;
+            _selectedMarkScaleItem = MarkScaleItems.FirstOrDefault(s => s.MarkScaleType == GetMarkScaleType(markScale));
 
             // Values are matched within 0.1 because they are stored as doubles. Increments closer
             // together than that would resolve to the first match.
             _selectedMarkScaleInputItem = MarkScaleInputItems.FirstOrDefault(s => Math.Abs(s.Value - markScale.InputInterval) < 0.1);
-            if (markScale.IsPercentageScale)
+            if (Math.Abs(markScale.OutputInterval - 100.0) < 3.0)
             {
-                _selectedMarkScaleOutputItem = MarkScaleOutputItems.FirstOrDefault(s => s.IsPercentage == markScale.IsPercentageScale);
+                _selectedMarkScaleOutputItem = MarkScaleOutputItems.FirstOrDefault(s => Math.Abs(s.Value - 100.0) < 3.0);
             }
             else
             {
@@ -835,7 +849,7 @@ namespace Zenmezo.ViewModels.Marks
 
         private void ShowHelpMessage(double defaultMark)
         {
-            string markMsg = TestSetHelper.GetMarkItem(_testSet.MarkingMode);
+            string markMsg = SelectedMarkScaleItem.Name;
             string markString = "Max." + defaultMark.ToString(CultureInfo.CurrentCulture);
             string decString = MarkSystemConfig.HasGradingMark
                 ? "Max." + MarkSystemConfig.GradingMark.ToString(CultureInfo.CurrentCulture)
@@ -845,7 +859,7 @@ namespace Zenmezo.ViewModels.Marks
             builder.AppendLine(Global.MarkScaleManager_HelpMessage_1_Text + markMsg + Global.MarkScaleManager_HelpMessage_MarkString_Text + markString + Global.MarkScaleManager_HelpMessage_8_Text);
             builder.AppendLine(Global.MarkScaleManager_HelpMessage_5_Text + decString + Global.MarkScaleManager_HelpMessage_6_Text);
             builder.AppendLine();
-            if (_testSet.MarkingMode == MarkingMode.Points)
+            if (SelectedMarkScaleItem.MarkScaleType == MarkScaleType.Score)
             {
                 builder.AppendLine(Global.MarkScaleManager_HelpMessage_2_Text + markMsg + Global.MarkScaleManager_HelpMessage_3_Text);
             }
@@ -932,13 +946,13 @@ namespace Zenmezo.ViewModels.Marks
 
         public string GetMarkInputMask()
         {
-            if (!ScaleGenerator.IsFaultScale || !MarkSystemConfig.HasGradingMark)
+            if (!IsTypeFault || !MarkSystemConfig.HasGradingMark)
             {
-                return ScaleGenerator.CurrentInputMask;
+                return MarkScoreService.GetScoreInputMask();
             }
             else
             {
-                return ScaleGenerator.GradingMarkInputMask;
+                return MarkSystem.MarkInputMask;
             }
         }
 
@@ -950,12 +964,12 @@ namespace Zenmezo.ViewModels.Marks
         public void OnMarkScaleTemplateLoaded()
         {
             UpdateScaleVisibility(false, false);
-            UIHelper.BeginInvoke(DispatcherPriority.Background, new Action(UpdateElements));
+            App.Current?.Dispatcher.BeginInvoke(DispatcherPriority.Background, new Action(UpdateElements));
         }
 
         private void GotoHelpCommandHandler()
         {
-            HelpHelper.ShowHelp(HelpHelper.BaseUrl, Global.MarkscaleManager_HelpUrl);
+            ShowHelpMessage(MarkSystem.GetMaxMarkValue());
         }
 
         private void UpdateElements()
@@ -969,6 +983,30 @@ namespace Zenmezo.ViewModels.Marks
                 SetValue(false, nameof(ShowAllMarks));
             }
             SetValue(!isPercentageScale, nameof(IsShowAllMarksVisible));
+        }
+
+        /// <summary>
+        /// The test set's stored scale, or a new one of the given type with the default maximum
+        /// score and the first increments.
+        /// </summary>
+        private MarkScale LoadMarkScale(bool createNew, MarkScaleType markScaleType)
+        {
+            MarkScale markScale = null;
+            if (!createNew && _testSet.MarkScaleId.HasValue)
+            {
+                using (var unitOfWork = new UnitOfWork())
+                {
+                    markScale = unitOfWork.MarkScaleRepository.Get(_testSet.MarkScaleId.Value);
+                }
+            }
+            if (markScale == null)
+            {
+                markScale = _markScaleGenerator.CreateDefaultMarkScale(markScaleType);
+                markScale.MaxValue = (double)_maxScore;
+                markScale.InputInterval = MarkScaleConfiguration.Instance.MarkScaleInputItems[0].Value;
+                markScale.OutputInterval = MarkScaleConfiguration.Instance.MarkScaleOutputItems[0].Value;
+            }
+            return markScale;
         }
 
         private void ResetMarkScale(MarkScaleType markScaleType, bool showPercentage)

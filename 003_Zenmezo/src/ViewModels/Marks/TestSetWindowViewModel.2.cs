@@ -70,7 +70,7 @@ namespace Zenmezo.ViewModels.Marks
                     var clipBoardId = ValidateLength(splitLine[idIndex].Trim(), 50);
                     // Rows are matched to test items by name only. The id is used only to label
                     // unknown pupils in the report.
-                    var candidates = testItems.Where(x => x.Name == clipBoardName).ToList();
+                    var candidates = testItems.Where(x => x.PupilFullName == clipBoardName).ToList();
 
                     // Several test items share this name, so the row cannot be assigned to one of
                     // them and counts as failed.
@@ -79,7 +79,7 @@ namespace Zenmezo.ViewModels.Marks
                         anyFailed = true;
                         duplicatesFound = true;
                         failedCount += 1;
-                        duplicateNames.Add(candidates.First().Name);
+                        duplicateNames.Add(candidates.First().PupilFullName);
                     }
                     else if (!candidates.Any())
                     {
@@ -94,27 +94,27 @@ namespace Zenmezo.ViewModels.Marks
                     {
                         var finalItem = candidates.FirstOrDefault();
 
-                        if (IsCourseWork)
+                        if (!IsMarksScaleManagerUsed)
                         {
-                            // In coursework mode the percentage replaces the mark score. A value
-                            // that fails the pattern resets the score to 0 rather than keeping the
-                            // old one.
-                            if (Regex.IsMatch(splitLine[percentageIndex], ScoreSettings.MarkScoreService.ScorePattern))
+                            // Without the mark scale the percentage column gives the score. A
+                            // value that is no number resets the score to 0 rather than keeping
+                            // the old one.
+                            if (double.TryParse(splitLine[percentageIndex], out _))
                             {
                                 if (!string.IsNullOrEmpty(splitLine[percentageIndex]))
                                 {
-                                    finalItem.MarkScore = double.Parse(splitLine[percentageIndex]);
+                                    finalItem.Score = double.Parse(splitLine[percentageIndex]);
                                 }
                             }
                             else
                             {
-                                finalItem.MarkScore = 0;
+                                finalItem.Score = 0;
                             }
                         }
-                        else if (MarkScaleViewModel.MarkScale.IsValidScore(splitLine[scoreIndex]))
+                        else if (double.TryParse(splitLine[scoreIndex], out var score))
                         {
-                            finalItem.Score = MarkScaleViewModel.MarkScale.ParseScore(splitLine[scoreIndex]);
-                            finalItem.Mark = MarkScaleViewModel.MarkScale.CalculateMark(finalItem.Score, MarkScaleViewModel.MarkScale.Boundaries.Grades, null);
+                            // Setting the score calculates the mark through the mark scale.
+                            finalItem.Score = score;
                             // The score was imported, but a percentage column was also pasted.
                             // That column is not used outside coursework mode, so it is reported
                             // as ignored.
@@ -129,7 +129,7 @@ namespace Zenmezo.ViewModels.Marks
                             // An invalid score clears both score and mark, so an unreadable cell
                             // wipes any earlier result.
                             finalItem.Score = 0;
-                            finalItem.Mark = string.Empty;
+                            finalItem.MarkDisplayValue = string.Empty;
                         }
 
                         if (sittingIndex >= 0)
@@ -137,12 +137,8 @@ namespace Zenmezo.ViewModels.Marks
                             sitting = splitLine[sittingIndex];
                         }
 
-                        // Sitting becomes empty for every matched row when no sitting column is
-                        // present, overwriting any previous value.
-                        finalItem.Sitting = sitting;
-                        finalItem.RefreshMarkBreakdowns();
                         // Marks the item as changed so the edit is treated as unsaved.
-                        finalItem.Saved = false;
+                        finalItem.IsDirty = true;
                     }
                 }
                 // Refreshes the bound list once, after all rows have been applied.
@@ -203,10 +199,10 @@ namespace Zenmezo.ViewModels.Marks
         /// </summary>
         private string ValidateColumnLayout(List<string> header, out int idIndex, out int nameIndex, out int scoreIndex, out int percentageIndex, out int sittingIndex)
         {
-            idIndex = header.FindIndex(x => x == Settings.Default.ImportMarksIdColumn || x == ApplicationResources.Default.ImportMarksIdColumnAlt);
-            nameIndex = header.FindIndex(x => x == Settings.Default.ImportMarksNameColumn || x == ApplicationResources.Default.ImportMarksNameColumnAlt);
-            scoreIndex = header.FindIndex(x => x == Settings.Default.ImportMarksScoreColumn || x == ApplicationResources.Default.ImportMarksScoreColumnAlt);
-            percentageIndex = header.FindIndex(x => x == Settings.Default.ImportMarksPercentageColumn || x == ApplicationResources.Default.ImportMarksPercentageColumnAlt);
+            idIndex = header.FindIndex(x => x == Properties.Settings.Default.ImportMarksIdColumn || x == ApplicationResources.Default.ImportMarksIdColumnAlt);
+            nameIndex = header.FindIndex(x => x == Properties.Settings.Default.ImportMarksNameColumn || x == ApplicationResources.Default.ImportMarksNameColumnAlt);
+            scoreIndex = header.FindIndex(x => x == Properties.Settings.Default.ImportMarksScoreColumn || x == ApplicationResources.Default.ImportMarksScoreColumnAlt);
+            percentageIndex = header.FindIndex(x => x == Properties.Settings.Default.ImportMarksPercentageColumn || x == ApplicationResources.Default.ImportMarksPercentageColumnAlt);
             sittingIndex = header.FindIndex(x => x == ApplicationResources.Default.ImportMarksSittingColumn || x == ApplicationResources.Default.ImportMarksSittingColumnAlt);
             var columnIndexes = new List<int>();
 
@@ -249,12 +245,12 @@ namespace Zenmezo.ViewModels.Marks
                 return Strings.ThereIsAProblemClipBoardHeader;
             }
 
-            if (IsCourseWork && percentageIndex < 0)
+            if (!IsMarksScaleManagerUsed && percentageIndex < 0)
             {
                 return Strings.ThereIsAProblemIdIsNotPresentInClipBoardHearer;
             }
 
-            if (!IsCourseWork && scoreIndex < 0)
+            if (IsMarksScaleManagerUsed && scoreIndex < 0)
             {
                 return Strings.ThereIsAProblemScoreIsNotPresentInClipBoardHearer;
             }
@@ -291,15 +287,13 @@ namespace Zenmezo.ViewModels.Marks
 
             var newTestItem = new TestItem();
             newTestItem.PupilId = pupilViewModel.Pupil.Id;
-            var newViewModel = new TestItemViewModel(this, newTestItem, ScoreSettings, IsCourseWork);
+            var newViewModel = new TestItemViewModel(this, newTestItem, MarksScaleManagerViewModel, IsMarksScaleManagerUsed);
             newViewModel.TestSet = testSet;
-            newViewModel.Pupil = pupilViewModel;
+            newViewModel.PupilViewModel = pupilViewModel;
             newViewModel.Course = course;
-            newViewModel.Saved = false;
+            newViewModel.IsDirty = true;
             testItems.Add(newViewModel);
 
-            // Adding a pupil individually clears the select-all state.
-            AllKnownPupilsSelected = false;
             // Moves the pupil from the missing list to the deletable list so both views stay
             // consistent with the test items.
             missingPupils.Remove(pupilViewModel);
@@ -312,8 +306,6 @@ namespace Zenmezo.ViewModels.Marks
             RaisePropertyChanged(() => TestItemViewModels);
             RaisePropertyChanged(() => MissingPupils);
             RaisePropertyChanged(() => DeletablePupils);
-
-            ConfigureShowClearButtonDependentFlags();
         }
 
 

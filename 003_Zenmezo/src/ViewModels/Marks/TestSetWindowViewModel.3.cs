@@ -24,7 +24,7 @@ namespace Zenmezo.ViewModels.Marks
             // testItemVM may be null when no entry matches; the removal below then works on null,
             // and the pupil is still moved to the missing list.
             var testItemVM = testItems.FirstOrDefault(item => item.PupilViewModel == pupilVM);
-            if (MessageBox.Show(Language.Dictionary.AskBeforeTogglePupil, Language.Dictionary.Warning, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
+            if (MessageBox.Show(Global.AskBeforeTogglePupil, Global.Warning, MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
             {
                 // IsBusy is set here and is not reset anywhere in this method.
                 IsBusy = true;
@@ -37,11 +37,11 @@ namespace Zenmezo.ViewModels.Marks
                 {
                     removedItems.Add(testItemVM);
                 }
-                HasChanges = true;
+                IsDirty = true;
                 RaisePropertyChanged(() => TestItemViewModels);
                 RaisePropertyChanged(() => MissingPupils);
                 RaisePropertyChanged(() => DeletablePupils);
-                HasChanges = true;
+                IsDirty = true;
             }
         }
 
@@ -71,29 +71,29 @@ namespace Zenmezo.ViewModels.Marks
         {
             get
             {
-                // Physical tests take their score mask from the mark score service. All other test
-                // types use the fixed mask "d5".
-                if (IsPhysicalType())
+                // With the mark scale in use the score mask comes from the mark score service.
+                // Otherwise the fixed mask "d5" is used.
+                if (IsMarksScaleManagerUsed)
                 {
-                    return MarksScaleManagerViewModel.NumericScaleMask(marksScaleManager.MarkScoreService);
+                    return marksScaleManager.MarkScoreService.GetScoreInputMask();
                 }
                 else return "d5";
             }
         }
 
-        public string MarkInputMask => marksScaleManager.NumericScaleMask();
+        public string MarkInputMask => marksScaleManager.GetMarkInputMask();
 
 
         private void HandleScoreChanged(WaitingMessageContext e)
         {
-            HasChanges = true;
-            RaisePropertyChanged(() => ShowTestItemViewModelsHavingMarksGrouped);
+            IsDirty = true;
+            RaisePropertyChanged(() => TestItemViewModelsHavingMarksGrouped);
         }
 
         private void HandleMarkValueChanged(EndWaitingContext e)
         {
-            HasChanges = true;
-            RaisePropertyChanged(() => ShowTestItemViewModelsHavingMarksGrouped);
+            IsDirty = true;
+            RaisePropertyChanged(() => TestItemViewModelsHavingMarksGrouped);
         }
 
 
@@ -109,14 +109,8 @@ namespace Zenmezo.ViewModels.Marks
         {
             get
             {
-                switch (TestSetType)
-                {
-                    case TestSetType.MathematicsTest: return Language.Dictionary.TestSideMathematics;
-                    case TestSetType.GermanTest: return Language.Dictionary.TestSideGerman;
-                    case TestSetType.PhysicalTest: return Language.Dictionary.TestSidePhysics;
-                    // Test types not listed here get an empty window title.
-                    default: return string.Empty;
-                }
+                // Test types without a text get an empty window title.
+                return TestSetType.AsString();
             }
         }
 
@@ -126,13 +120,13 @@ namespace Zenmezo.ViewModels.Marks
             {
                 if (marksScaleManager == null)
                 {
-                    marksScaleManager = new MarksScaleManagerViewModel(testSet, this);
+                    marksScaleManager = new MarksScaleManagerViewModel(testSet, View);
                     marksScaleManager.OnMarkScaleChanged += OnMarkScaleChanged;
 
-                    // Building the manager also sets HasChanges, so the first read of this
+                    // Building the manager also sets IsDirty, so the first read of this
                     // property marks the window as changed whenever the test set already has a
                     // mark scale id.
-                    HasChanges = testSet.MarkScaleId.HasValue;
+                    IsDirty = testSet.MarkScaleId.HasValue;
                 }
                 return marksScaleManager;
             }
@@ -147,12 +141,12 @@ namespace Zenmezo.ViewModels.Marks
                 // selection before the new one is set.
                 if (selectedTestItem != null)
                 {
-                    selectedTestItem.IsValueToReview = false;
+                    selectedTestItem.IsSelected = false;
                 }
                 selectedTestItem = value;
                 if (selectedTestItem != null)
                 {
-                    selectedTestItem.IsValueToReview = true;
+                    selectedTestItem.IsSelected = true;
                 }
 
                 RaisePropertyChanged(() => SelectedTestItemViewModel);
@@ -165,25 +159,24 @@ namespace Zenmezo.ViewModels.Marks
             {
                 if (testItems == null)
                 {
-                    // A protected test set gets one new, unsaved entry per pupil in allPupils,
+                    // A new test set gets one new, unsaved entry per pupil in allPupils,
                     // built only in memory.
-                    if (testSet.IsProtected)
+                    if (testSet.Id == Guid.Empty)
                     {
-                        //When TestSet is protected the TestItemViewModels are not in database
+                        //When TestSet is new the TestItemViewModels are not in database
                         testItems = new List<TestItemViewModel>();
 
                         foreach (PupilViewModel pupilVM in allPupils)
                         {
                             //Create "empty" TestItem
-                            var item = TestItem.New();
-                            item.PupilId = pupilVM.Id;
+                            var item = new TestItem();
+                            item.PupilId = pupilVM.Pupil.Id;
 
                             //Instantiate TestItemViewModel with this TestItem
-                            TestItemViewModel testItemVM = new TestItemViewModel(this, item, MarksScaleManagerViewModel, IsPhysicalType());
+                            TestItemViewModel testItemVM = new TestItemViewModel(this, item, MarksScaleManagerViewModel, IsMarksScaleManagerUsed);
                             testItemVM.TestSet = testSet;
                             testItemVM.PupilViewModel = pupilVM;
-                            testItemVM.CourseId = course.Id;
-                            testItemVM.IsTestSetProtected = testSet.IsProtected;
+                            testItemVM.Course = course;
 
                             //Put the TestItemViewModel to the list
                             testItems.Add(testItemVM);
@@ -195,10 +188,10 @@ namespace Zenmezo.ViewModels.Marks
                         //Create all TestItemViewModels for all pupils          
                         using (var uow = UnitOfWorkFactory.Create())
                         {
-                            var loadedTestItems = uow.TestItemRepository.GetAllForTestSet(testSet);
+                            var loadedTestItems = uow.TestItemRepository.GetBy(testSet);
 
                             testItems = loadedTestItems
-                                .Select(ti => new TestItemViewModel(this, ti, MarksScaleManagerViewModel, IsPhysicalType()))
+                                .Select(ti => new TestItemViewModel(this, ti, MarksScaleManagerViewModel, IsMarksScaleManagerUsed) { TestSet = testSet, Course = course })
                                 .ToList();
 
                             //Search pupil corresponding to TestItem
@@ -211,7 +204,7 @@ namespace Zenmezo.ViewModels.Marks
                                 {
                                     //The pupil is not registered anymore.
                                     //Find the pupil in DB
-                                    var pupil = DatabaseExtension.Pupils.FirstOrDefault(p => p.Id == testItemVM.PupilId);
+                                    var pupil = uow.PupilRepository.Get(testItemVM.PupilId);
 
                                     if (pupil != null)
                                     {
@@ -220,9 +213,9 @@ namespace Zenmezo.ViewModels.Marks
                                     else
                                     {
                                         //Sometimes the pupliId is unknown. It's not problem, so far.
-                                        testItemVM.PupilName = testItemVM.PupilId.ToString();
+                                        testItemVM.PupilFullName = testItemVM.PupilId.ToString();
 
-                                        testItemVM.Gender = null;
+                                        testItemVM.PupilGender = null;
                                     }
                                 }
                             }
@@ -245,20 +238,20 @@ namespace Zenmezo.ViewModels.Marks
             var sortingList = new List<SortInfo<TestItemViewModel>>();
 
             // Sort by LastName
-            if (Enum.TryParse(Settings.TestPageSortListUser.LastNameSort, true, out ListSortDirection tmpSortLastNameDirection))
+            if (Enum.TryParse(Properties.Settings.Default.SortPupilsBy, true, out ListSortDirection tmpSortLastNameDirection))
             {
                 var sortLastNameInfo = new SortInfo<TestItemViewModel>();
-                sortLastNameInfo.SortKeySelector = vm => vm.LastName;
-                sortLastNameInfo.SortDirection = tmpSortLastNameDirection;
+                sortLastNameInfo.Field = vm => vm.PupilViewModel?.LastName;
+                sortLastNameInfo.Direction = tmpSortLastNameDirection;
                 sortingList.Add(sortLastNameInfo);
             }
 
             // Sort by FirstName
-            if (Enum.TryParse(Settings.TestPageSortListUser.FirstNameSort, true, out ListSortDirection tmpSortFirstNameDirection))
+            if (Enum.TryParse(Properties.Settings.Default.SegundoSortPupilsBy, true, out ListSortDirection tmpSortFirstNameDirection))
             {
                 var sortFirstNameInfo = new SortInfo<TestItemViewModel>();
-                sortFirstNameInfo.SortKeySelector = vm => vm.FirstName;
-                sortFirstNameInfo.SortDirection = tmpSortFirstNameDirection;
+                sortFirstNameInfo.Field = vm => vm.PupilViewModel?.Name;
+                sortFirstNameInfo.Direction = tmpSortFirstNameDirection;
                 sortingList.Add(sortFirstNameInfo);
             }
 
@@ -267,29 +260,29 @@ namespace Zenmezo.ViewModels.Marks
         }
 
         /// <summary>
-        /// Only entries whose mark has a MarkNumber count. Entries are grouped by the mark's
-        /// GroupId, and each group becomes one chart point whose label comes from FormatLabel and
+        /// Only entries whose mark has a display value count. Entries are grouped by the mark's
+        /// whole value, and each group becomes one chart point whose label comes from FormatLabel and
         /// whose value is the group size. For example, three pupils in one group and one in another
         /// give two points with values 3 and 1.
         /// </summary>
         public List<SeriesPoint> TestItemViewModelsHavingMarksGrouped => TestItemViewModels
-            .Where(testItem => testItem.Mark?.MarkNumber != null)
-            .GroupBy(testItem => testItem.Mark.GroupId)
+            .Where(testItem => !string.IsNullOrEmpty(testItem.Mark?.DisplayValue))
+            .GroupBy(testItem => (int)testItem.Mark.Value)
             .Select(group => new SeriesPoint((string)FormatLabel(group.Key), group.Count()))
             .ToList();
         
         private string FormatLabel (int entryId)
         {
-            return MarksScaleManagerViewModel.GetMakScaleResultForMarkNumber(entryId, MarksScaleManagerViewModel.MarkScaleViewModel.MarkNumbersAndResultsForTestItem);
+            return MarksScaleManagerViewModel.MarkSystem.MarkValueToString(entryId, false);
         }
 
-        public List<TestItemViewModel> TestItemViewModelsHavingMarks => TestItemViewModels.Where(testItem => testItem.Mark?.MarkNumber != null).ToList();
+        public List<TestItemViewModel> TestItemViewModelsHavingMarks => TestItemViewModels.Where(testItem => !string.IsNullOrEmpty(testItem.Mark?.DisplayValue)).ToList();
 
         /// <summary>
-        /// The command can only run while HasChanges is false, so the mark scale type cannot be
+        /// The command can only run while IsDirty is false, so the mark scale type cannot be
         /// switched while there are unsaved edits. DelegateCommand evaluates this when the UI
-        /// requeries it, so a change to HasChanges may need a requery to show.
+        /// requeries it, so a change to IsDirty may need a requery to show.
         /// </summary>
-        public DelegateCommand SwitchMarkScaleTypeCommand => closeCommand ?? (closeCommand = new DelegateCommand(() => MarksScaleManagerViewModel.SwitchMarkScaleType(), () => HasChanges == false));
+        public DelegateCommand SwitchMarkScaleTypeCommand => closeCommand ?? (closeCommand = new DelegateCommand(() => (MarksScaleManagerViewModel.IsTypeFault ? MarksScaleManagerViewModel.SwitchTypeScoreCommand : MarksScaleManagerViewModel.SwitchTypeFaultCommand).Execute(null), () => IsDirty == false));
     }
 }

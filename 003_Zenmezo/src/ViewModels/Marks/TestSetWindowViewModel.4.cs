@@ -9,6 +9,7 @@ using DevExpress.Xpf.Core;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.Dialogs;
+using Zenmezo.Utils.Marks;
 
 namespace Zenmezo.ViewModels.Marks
 {
@@ -18,30 +19,30 @@ namespace Zenmezo.ViewModels.Marks
 
         private void ApplyDefaultScale()
         {
-            MarkScaleItem markScaleItem = MarksScaleManager.SelectedMarkScale;
-            MarkScaleType type = MarkScaleType.Mark;
-            string markScaleTypeLabel = Localization.MarkLabelAccusative;
-            // Every scale type other than SingleScale falls back to the Mark type and its
+            MarkScaleItem markScaleItem = MarksScaleManagerViewModel.SelectedMarkScaleItem;
+            MarkScaleType type = MarkScaleType.Score;
+            string markScaleTypeLabel = Global.MarkLabelAccusative;
+            // Every scale type other than Fault falls back to the Score type and its
             // accusative label.
-            if (markScaleItem.ScaleType == MarkScaleType.SingleScale)
+            if (markScaleItem.MarkScaleType == MarkScaleType.Fault)
             {
-                type = MarkScaleType.SingleScale;
-                markScaleTypeLabel = Localization.SingleScale;
+                type = MarkScaleType.Fault;
+                markScaleTypeLabel = Global.SingleScale;
             }
 
-            string messageText = $"{Localization.WouldYouLikeToCreateTestSet} \"{(string)markScaleTypeLabel}\"?";
-            string messageTitle = markScaleTypeLabel + " " + Localization.NewTestSet;
+            string messageText = $"{Global.WouldYouLikeToCreateTestSet} \"{(string)markScaleTypeLabel}\"?";
+            string messageTitle = markScaleTypeLabel + " " + Global.NewTestSet;
             MessageBoxResult result = DXMessageBox.Show(this.View, messageText, messageTitle, MessageBoxButton.YesNo,
                 MessageBoxImage.Question, MessageBoxResult.Yes, MessageBoxOptions.None, FloatingMode.Window);
             if (result == MessageBoxResult.Yes)
             {
                 // FirstOrDefault yields null when no scale of the chosen type exists in
-                // MarkScales, and that null becomes the selected scale.
-                MarksScaleManager.SelectedMarkScale =
-                    MarksScaleManager.MarkScales.FirstOrDefault(m => m.ScaleType == type);
+                // MarkScaleItems, and that null becomes the selected scale.
+                MarksScaleManagerViewModel.SelectedMarkScaleItem =
+                    MarksScaleManagerViewModel.MarkScaleItems.FirstOrDefault(m => m.MarkScaleType == type);
                 // The scale manager is marked dirty only when the user confirms. Declining leaves
                 // both the selection and the dirty state unchanged.
-                MarksScaleManager.IsDirty = true;
+                MarksScaleManagerViewModel.IsDirty = true;
             }
         }
 
@@ -71,11 +72,11 @@ namespace Zenmezo.ViewModels.Marks
             set
             {
                 this.view = value;
-                // The display format and scale come from the default mark scale rather than the
-                // selected one. The columns are refreshed only after both are assigned, so they
+                // The display format is the mark input mask and the scale is the test set's mark
+                // scale. The columns are refreshed only after both are assigned, so they
                 // render with the new scale.
-                this.view.DisplayFormat = MarksScaleManager.GetDefaultMarkScale().DisplayFormat;
-                this.view.MarkScale = MarksScaleManager.GetDefaultMarkScale();
+                this.view.DisplayFormat = MarksScaleManagerViewModel.GetMarkInputMask();
+                this.view.MarkScale = MarksScaleManagerViewModel.MarkScale;
                 this.view.RefreshColumns();
             }
         }
@@ -177,14 +178,11 @@ namespace Zenmezo.ViewModels.Marks
         {
             get
             {
-                List<TestItemViewModel> testItemViewModels = this.TestItems;
-                // Average is taken over the scale values of the unmodified marks, not the adjusted
-                // ones, and labelled to 2 decimals. For example, scale values 4, 5 and 6 give an
-                // average of 5.
-                return testItemViewModels.Select(ti => ti.UnmodifiedMark).ToList()
-                    .ToScaleValues(this.marksScaleManager.GetDefaultMarkScale())
-                    .Average()
-                    .ToDescriptiveMarkLabel(2);
+                List<TestItemViewModel> testItemViewModels = this.TestItemViewModelsHavingMarks;
+                // Average is taken over the mark values through the mark system and labelled to
+                // 2 decimals. For example, mark values 4, 5 and 6 give an average of 5.
+                return new MarkManager(testItemViewModels.Select(ti => ti.Mark), this.MarksScaleManagerViewModel.MarkSystem)
+                    .CalculateMarksAverage(2).DisplayValue;
             }
         }
 
@@ -195,21 +193,19 @@ namespace Zenmezo.ViewModels.Marks
         {
             get
             {
-                List<TestItemViewModel> testItemViewModels = this.TestItems;
-                // The median uses the same unmodified marks and default scale as the average, so
-                // the two footer figures stay comparable. For example, scale values 4, 5 and 9
-                // give a median of 5.
-                return testItemViewModels.Select(ti => ti.UnmodifiedMark).ToList()
-                    .ToScaleValues(this.marksScaleManager.GetDefaultMarkScale())
-                    .Median()
-                    .ToDescriptiveMarkLabel(2);
+                List<TestItemViewModel> testItemViewModels = this.TestItemViewModelsHavingMarks;
+                // The median uses the same marks and mark system as the average, so the two
+                // footer figures stay comparable. For example, mark values 4, 5 and 9 give a
+                // median of 5.
+                return new MarkManager(testItemViewModels.Select(ti => ti.Mark), this.MarksScaleManagerViewModel.MarkSystem)
+                    .CalculateMarksMedian(2).DisplayValue;
             }
         }
 
         /// <summary>
         ///     sets the footer text as test set participants
         /// </summary>
-        public string TestSetParticipants => this.TestItems.Count().ToString(CultureInfo.InvariantCulture);
+        public string TestSetParticipants => this.TestItemViewModels.Count().ToString(CultureInfo.InvariantCulture);
 
         /// <summary>
         ///     set the footer text as test set statistic label (number of participants, average and median)
@@ -222,14 +218,14 @@ namespace Zenmezo.ViewModels.Marks
                 // participant count with a fixed suffix, leaving out the average and median.
                 if (string.IsNullOrWhiteSpace(TestSetAverage))
                 {
-                    return Localization.TestItem + " " + TestSetParticipants + " etc.";
+                    return Global.TestItem + " " + TestSetParticipants + " etc.";
                 }
 
                 // Reading this label evaluates the average twice (once for the check above) and
                 // then the median, so each access recomputes over all test items.
-                return Localization.TestItem + " " + TestSetParticipants + ": " + Constants.OSlash +
-                       Localization.Average + TestSetAverage +
-                       Localization.ClosingParentheses + TestSetMedian;
+                return Global.TestItem + " " + TestSetParticipants + ": " + Common.Constants.OSlash +
+                       Global.Average + TestSetAverage +
+                       Global.ClosingParentheses + TestSetMedian;
             }
         }
 
@@ -271,10 +267,10 @@ namespace Zenmezo.ViewModels.Marks
                 if (!value && this.maxScore != 1)
                 {
                     StringBuilder sb = new();
-                    sb.AppendLine(Localization.IfYouWantToUnweightTestItemsPlease);
+                    sb.AppendLine(Global.IfYouWantToUnweightTestItemsPlease);
                     sb.AppendLine();
-                    sb.AppendLine(Localization.DoYouWantToRemoveAllWeightings);
-                    if (DXMessageBox.Show(this.View, sb.ToString(), Localization.AllTestItemsHaveTheSameWeight,
+                    sb.AppendLine(Global.DoYouWantToRemoveAllWeightings);
+                    if (DXMessageBox.Show(this.View, sb.ToString(), Global.AllTestItemsHaveTheSameWeight,
                             MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes,
                             MessageBoxOptions.None, FloatingMode.Window) != MessageBoxResult.Yes)
                     {
@@ -310,7 +306,7 @@ namespace Zenmezo.ViewModels.Marks
         /// <summary>
         ///     The name representing the mark scale type selected for this test set.
         /// </summary>
-        public string MarkScaleTypeName => this.MarksScaleManager.SelectedMarkScale.Name;
+        public string MarkScaleTypeName => this.MarksScaleManagerViewModel.SelectedMarkScaleItem.Name;
 
         /// <summary>
         ///     The MarkScaleType currently set for this TestSet.

@@ -5,6 +5,7 @@ using System.Text;
 using DevExpress.Xpf.Core;
 using DevExpress.Xpf.Grid.TreeList;
 using Zenmezo.DataAccess.Entities;
+using Zenmezo.Utils.Marks;
 using System.Windows;
 using DevExpress.Mvvm;
 
@@ -28,18 +29,16 @@ namespace Zenmezo.ViewModels.Marks
                 {
                     testItems.ForEach(item => item.IsMarksScaleManagerUsed = includeInactive);
 
-                    // The warning appears only when switching on and some item holds a typed score
-                    // other than "A" or empty; switching off never prompts.
+                    // The warning appears only when switching on and some item holds a typed mark;
+                    // switching off never prompts.
                     if (includeInactive)
                     {
-                        // Non-short-circuit & evaluates both sides, so a null Score throws in
-                        // ToUpper before the empty check runs.
-                        if (testItems.Any(taivm => taivm.Score.ToUpper() != "A" & taivm.Score != ""))
+                        if (testItems.Any(taivm => !string.IsNullOrEmpty(taivm.MarkDisplayValue)))
                         {
                             StringBuilder sb = new StringBuilder();
-                            sb.AppendLine("UWAGA");
-                            sb.AppendLine("Oceny wpisywane w poszczególnych pracach będą kasowane");
-                            if (DXMessageBox.Show(View, sb.ToString(), "Uwaga", MessageBoxButton.OK, MessageBoxImage.Hand, MessageBoxResult.OK, MessageBoxOptions.None, FloatingMode.Adorner) == MessageBoxResult.OK)
+                            sb.AppendLine(Global.Warning);
+                            sb.AppendLine(Global.TypedMarksWillBeReplaced);
+                            if (DXMessageBox.Show(View, sb.ToString(), Global.Warning, MessageBoxButton.OK, MessageBoxImage.Hand, MessageBoxResult.OK, MessageBoxOptions.None, FloatingMode.Adorner) == MessageBoxResult.OK)
                             {
                                 // Confirming recalculates every item against the scale, which
                                 // replaces the typed scores.
@@ -62,9 +61,8 @@ namespace Zenmezo.ViewModels.Marks
 
         public string ScoreColumnHeader
         {
-            // The header falls back to "Ocena końcowa" when no catalog is set; the percentage text
-            // keeps a {0:n2} placeholder for formatting elsewhere.
-            get { return marksScaleManager.MarkScalesCatalog != null ? (marksScaleManager.MarkScalesCatalog.MarkScaleType == CatalogMarkScaleTypes.PercentageResults ? "Procent punktów: {0:n2} %" : "Ocena końcowa") : "Ocena końcowa"; }
+            // The header follows the type of the test set's mark scale.
+            get { return marksScaleManager.ScoreColumnHeader; }
         }
 
         public SubjectArea SelectedSubjectArea 
@@ -81,13 +79,19 @@ namespace Zenmezo.ViewModels.Marks
                 selectedAreaGroup = dfd;
                 RaisePropertyChanged(() => SelectedSubjectArea);
                 RaisePropertyChanged(() => SelectedAreaGroup);
-                IsModified = true;
+                IsDirty = true;
             }
         }
+        public bool AreaGroupVisible
+        {
+            get { return GetValue<bool>(); }
+            set { SetValue(value); }
+        }
+
         public List<Zenmezo.DataAccess.Entities.Subject> Subjects
         {
             // Each read queries the repository again and returns a new list.
-            get { return UserLogin.GetUserRepository().Subjects.Where(MatchesSubject).OrderBy(item => item.Name).ToList(); }
+            get { return MarkSystemBase.GetSubjects().Where(MatchesSubject).OrderBy(item => item.Name).ToList(); }
         }
 
         public List<AreaGroup> AreaGroups
@@ -97,11 +101,11 @@ namespace Zenmezo.ViewModels.Marks
                 List<AreaGroup> list;
                 if (SelectedSubject == null)
                 {
-                    list = UserLogin.GetUserRepository().AreaGroups.OrderBy(item => item.Name).ToList();
+                    list = MarkSystemBase.GetAreaGroups().OrderBy(item => item.Name).ToList();
                 }
                 else
                 {
-                    list = UserLogin.GetUserRepository().AreaGroups.Where(MatchesCourseAreaGroup).OrderBy(item => item.Name).ToList();
+                    list = MarkSystemBase.GetAreaGroups().Where(MatchesCourseAreaGroup).OrderBy(item => item.Name).ToList();
                     // The getter also sets AreaGroupVisible, but only when a subject is selected,
                     // so visibility keeps its last value otherwise.
                     AreaGroupVisible = list.Any();
@@ -114,7 +118,7 @@ namespace Zenmezo.ViewModels.Marks
         {
             get
             {
-                IQueryable<SubjectArea> iqSa = UserLogin.GetUserRepository().SubjectAreas.AsQueryable();
+                IQueryable<SubjectArea> iqSa = MarkSystemBase.GetSubjectAreas().AsQueryable();
                 if (SelectedSubject != null)
                 {
                     // Subject and group filters combine, so both must match when both are
@@ -133,7 +137,7 @@ namespace Zenmezo.ViewModels.Marks
         {
             // Items are recalculated before the view refresh so the grid shows the converted
             // values.
-            TestItemViewModels.ForEach(item => item.CalculateToMarkScaleIfNeeded());
+            TestItemViewModels.ForEach(item => item.UpdateMark());
             View.RefreshData();
             RaisePropertyChanged(() => ScoreColumnHeader);
             RaisePropertyChanged(() => ScoreInputMask);

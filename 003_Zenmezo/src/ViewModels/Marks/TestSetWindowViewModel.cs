@@ -76,25 +76,22 @@ namespace Zenmezo.ViewModels.Marks
                 // initializes a test set by db stored data
                 testSetComment = testSet.Comment;
                 testSetCode = testSet.Name;
-                // The stored percentage is used as the test's maximum score.
-                maxScore = (decimal)testSet.Percentage;
+                // The stored weight is the test set's weight.
+                maxScore = testSet.Weight;
                 // A test set stored without a start date is shown with today's date.
                 testDate = testSet.Date ?? DateTime.Today;
 
-                selectedSubject = QuarterTestViewModel.Instance.FilteredSubjects.FirstOrDefault(c => c.SubjectId == course.SubjectArea.SubjectId);
-                selectedSubjectArea = QuarterTestViewModel.Instance.FilteredSubjectAreas.FirstOrDefault(c => c.SubjectAreaId == course.SubjectAreaId);
+                selectedSubject = Subjects.FirstOrDefault(c => c.Id == testSet.SubjectId);
+                selectedSubjectArea = SubjectAreas.FirstOrDefault(c => c.Id == testSet.SubjectAreaId);
                 if (selectedSubjectArea != null)
                 {
                     // The area group is looked up only once a subject area was found; otherwise it
                     // stays null.
-                    selectedAreaGroup = QuarterTestViewModel.Instance.FilteredAreaGroups.FirstOrDefault(p => p.AreaGroupId == testSet.AreaGroupId);
+                    selectedAreaGroup = AreaGroups.FirstOrDefault(p => p.Id == selectedSubjectArea.AreaGroupId);
                 }
 
-                // A maximum score other than 1, or a subject that is not a main subject, makes the
-                // test set count as grouped.
-                SelectTestSetAsGrouped = maxScore != 1.0m
-                                       || (selectedSubject != null
-                                       && !selectedSubject.IsMainSubject);
+                // A weight other than 1 makes the test set count as weighted.
+                isSaving = maxScore != 1.0m;
             }
         }
 
@@ -153,16 +150,16 @@ namespace Zenmezo.ViewModels.Marks
                 // as missing.
                 foreach (var testitem in testItems)
                 {
-                    if (testitem.Pupil != null) missingPupilsCache.Add(testitem.Pupil);
+                    if (testitem.PupilViewModel != null) missingPupilsCache.Add(testitem.PupilViewModel);
                 }
 
 
-                missingPupils = new ObservableCollection<PupilViewModel>(allPupils.OrderBy(p => p.FamilyName).ToList());
+                missingPupils = new ObservableCollection<PupilViewModel>(allPupils.OrderBy(p => p.LastName).ToList());
                 foreach (var pupil in missingPupilsCache)
                 {
                     // Pupils are matched by person id rather than by reference, because test items
                     // may hold other view model instances for the same person.
-                    var found = missingPupils.FirstOrDefault(p => p.Person.PersonId == pupil.Person.PersonId);
+                    var found = missingPupils.FirstOrDefault(p => p.Pupil.Id == pupil.Pupil.Id);
                     if (found != null)
                     { _ = missingPupils.Remove(found); }
                 }
@@ -185,11 +182,11 @@ namespace Zenmezo.ViewModels.Marks
                 {
                     // This ordered list of all pupils is replaced by the list built below from the
                     // test items.
-                    deletablePupils = new ObservableCollection<PupilViewModel>(allPupils.OrderBy(p => p.PupilName)
+                    deletablePupils = new ObservableCollection<PupilViewModel>(allPupils.OrderBy(p => p.LastName)
                                                                                         .ToList());
-                    var testItemsWithoutPupils = testItems.Where(c => c.Pupil == null).ToList();
-                    var pupils = testItems.Where(c => c.Pupil != null)
-                                          .Select(c => c.Pupil)
+                    var testItemsWithoutPupils = testItems.Where(c => c.PupilViewModel == null).ToList();
+                    var pupils = testItems.Where(c => c.PupilViewModel != null)
+                                          .Select(c => c.PupilViewModel)
                                           .ToList();
                     // Test items without a pupil get a placeholder pupil holding only the pupil
                     // id, so they can still be listed and removed. The placeholder is also written
@@ -197,8 +194,8 @@ namespace Zenmezo.ViewModels.Marks
                     foreach (var t in testItemsWithoutPupils)
                     {
                         var f = new PupilViewModel(new Pupil());
-                        f.Pupil.PupilId = t.PupilId;
-                        t.Pupil = f;
+                        f.Pupil.Id = t.PupilId;
+                        t.PupilViewModel = f;
                         pupils.Add(f);
                     }
                     deletablePupils = new ObservableCollection<PupilViewModel>(pupils);

@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
-using Zenmezo.Common;
-using Zenmezo.Extensions;
 using Zenmezo.ViewModels.Marks;
 
 namespace Zenmezo.Services.Marks.Archive
@@ -18,10 +17,9 @@ namespace Zenmezo.Services.Marks.Archive
         }
 
         private Utils.Marks.MarkSystemBase MarkSystem => _marksScaleManagerViewModel.MarkSystem;
-        private MarkScaleItem MarkScaleItem => _marksScaleManagerViewModel.MarkScaleItem;
-        private string ND => _marksScaleManagerViewModel.ND;
+        private MarkScaleItem MarkScaleItem => _marksScaleManagerViewModel.SelectedMarkScaleItem;
 
-        private DataAccess.Entities.MarkScale AggregationStyle => _marksScaleManagerViewModel.AggregationStyle;
+        private DataAccess.Entities.MarkScale AggregationStyle => _marksScaleManagerViewModel.MarkScale;
 
         public List<MarkScaleItemViewModel> GenerateBaseMarkScaleItems()
         {
@@ -35,43 +33,28 @@ namespace Zenmezo.Services.Marks.Archive
             // against these defaults.
             var defaultItems = GenerateDefaultBaseMarkScaleItems();
             //If mark scale does not contain base marks yet, create those now
-            if (string.IsNullOrWhiteSpace(aggregationStyle.AggregationStyleItems))
+            if (string.IsNullOrWhiteSpace(aggregationStyle.Percentage))
             {
                 returnItems = defaultItems;
             }
             else
             {
-                // Stored marks are used only when they match the current mark system; otherwise
-                // the defaults are returned.
-                if (MarkSystem.SelectedMarkSystemValuesContainData(aggregationStyle))
+                // Stored marks are used only when they match the current mark system (one value per
+                // default mark); otherwise the defaults are returned.
+                if (MarkSystem.IsMarkScalePlausible(aggregationStyle) && aggregationStyle.Percentage.Split(';').Length == defaultItems.Count)
                 {
                     string[] previousGrades =
-                        aggregationStyle.AggregationStyleItems.Split(new[] {';'});
+                        aggregationStyle.Percentage.Split(new[] {';'});
 
                     for (int i = 0; i < previousGrades.Length; i++)
                     {
-                        // Stored values are ';'-separated and parsed with the comma-localized
-                        // conversion.
-                        double markValue = previousGrades[i].ToDoubleFromCommaLocalized();
-                        if (MarkScaleItem.SelectedMarkSystemDescending != aggregationStyle.MarkSystemDescending)
-                        {
-                            // When the stored descending flag differs from the current selection,
-                            // the value is mirrored about 5, so 1 becomes 4.
-                            markValue = (6 - 1) - markValue;
-                        }
+                        // Stored values are ';'-separated and written culture-invariantly.
+                        double markValue = double.Parse(previousGrades[i], CultureInfo.InvariantCulture);
 
-                        // Keys are 1-based positions in the stored list, and the displayed mark
-                        // name comes from the key rather than the stored value.
-                        int key = i + 1;
-                        string markString =
-                            MarkScaleOutputItem.MarkAsString(MarkSystem, key);
-                        string trendValueString = string.Format($"{markString}{DoubleExtensions.DecimalSeparator}{ND}");
-                        var retrievedMark = new ViewModels.Marks.Mark();
-                        retrievedMark.Key = key;
-                        retrievedMark.HasNumericValue = true;
-                        retrievedMark.GradeName = markString;
+                        // The mark of a stored value is the default mark at the same position.
+                        var retrievedMark = defaultItems[i].Mark;
                         MarkScaleItemViewModel markScaleItemViewModel =
-                            new MarkScaleItemViewModel(trendValueString, retrievedMark, markValue);
+                            new MarkScaleItemViewModel(defaultItems[i].InfoText, retrievedMark, markValue);
                         returnItems.Add(markScaleItemViewModel);
                     }
                 }
@@ -88,9 +71,9 @@ namespace Zenmezo.Services.Marks.Archive
                 delegate(MarkScaleItemViewModel markScaleItemViewModel)
                 {
                     bool valueAlreadyExists =
-                        defaultItems.Where((scaleItemViewModel => markScaleItemViewModel.MarkAsDouble ==
-                                                                  scaleItemViewModel.MarkAsDouble)).Any();
-                    markScaleItemViewModel.IsDuplicateEntry = valueAlreadyExists;
+                        defaultItems.Where((scaleItemViewModel => markScaleItemViewModel.Mark.Value ==
+                                                                  scaleItemViewModel.Mark.Value)).Any();
+                    markScaleItemViewModel.IsBaseItem = valueAlreadyExists;
                 });
 
             return returnItems;
@@ -99,13 +82,13 @@ namespace Zenmezo.Services.Marks.Archive
         public List<MarkScaleItemViewModel> GenerateDefaultBaseMarkScaleItems()
         {
             var returnItems =
-                MarkScaleItem.WriteBaseMarkScaleItemsFromTemplate(MarkSystem, MarkScaleItem.SelectedMarkSystemDescending);
+                MarkSystem.LoadDefaultMarksScale(MarkScaleItem.MarkScaleType);
 
             // The template items are reset to non-duplicate before use.
             returnItems.ToList().ForEach(
                 markScaleItemViewModel =>
                 {
-                    markScaleItemViewModel.IsDuplicateEntry = false;
+                    markScaleItemViewModel.IsBaseItem = false;
                 }
             );
 
