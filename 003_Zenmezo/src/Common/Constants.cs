@@ -81,6 +81,12 @@ namespace Zenmezo.Common
             public const double SliderMaxValue = ZoomRateMaximum;
         }
 
+        public static class Certification
+        {
+            // Certification periods (half-years) of a school year.
+            public const int Period = 2;
+        }
+
         // Wheel delta below which the seating plan's pupil list scrolls right.
         public const int ScrollerStepValue = 0;
 

@@ -47,15 +47,18 @@ namespace Zenmezo.Dialogs
 
         /// <summary>
         /// Callers must pass at least two item view models: index 0 is read as the first half-year
-        /// and index 1 as the second. Main-subject paths also read index 2.
+        /// and index 1 as the second.
         /// </summary>
         public CertificationDetailsWindowViewModel(List<CertificationItemViewModel> certificationItemViewModels, CertificationItemViewModel certificationItemViewModel, Pupil pupil, Subject subject,MarkSystemBase markSystem, bool isFullYear)
         {
             _IsFullYear = isFullYear;
-            CourseVM = CourseViewModel.CurrentCourse;
+            CourseVM = MainWindowViewModel.TryToGetGlobalMainWindowViewModel()?.CouseViewModel;
             // Only subjects of the same course are listed, sorted by short name, so previous and
             // next follow that order.
-            Subjects = Subject.GetAll().Where(x => x.CourseId == subject.CourseId).OrderBy(x => x.ShortName).ToList();
+            using (var unitOfWork = new UnitOfWork())
+            {
+                Subjects = unitOfWork.SubjectRepository.GetAll().Where(x => x.CourseId == subject.CourseId).OrderBy(x => x.Abbreviation).ToList();
+            }
             Subject = subject;
             Pupils = CourseVM.Pupils.Cast<PupilViewModel>().ToList();
             // This matches by reference against the course's pupil view models. If none matches,
@@ -73,7 +76,7 @@ namespace Zenmezo.Dialogs
             // branch below replaces it with the freshly computed average.
             TotalAverage = Constants.OSlash + Constants.NbSp + certificationItemViewModel.CertificationMarkProposal;
 
-            if (!subject.IsNotCalculated)
+            if (subject.UseCertificationMarks)
             {
                 TotalAverage = Constants.OSlash + Constants.NbSp + GetTotalAverage(subject, certificationItemViewModels);
 
@@ -85,13 +88,13 @@ namespace Zenmezo.Dialogs
                 }
             }
 
-            double certificationMarkValue = _CertificationItemViewModel.CertificationItem.Mark;
-            bool isCertificationMarkManual = _CertificationItemViewModel.CertificationItem.IsCertificationMarkManual;
+            double certificationMarkValue = CertificationItemConfig.OutputInterval;
+            bool isCertificationMarkManual = CertificationItemConfig.UseTrend;
             // The option is matched on its mark, within 0.0001, and on the manual flag together. A
             // computed option and a manual option with the same mark stay distinct. Assigning here
             // runs the setter, which writes back to the item config and marks the selection as
             // changed. The next Save therefore persists it.
-            SelectedCertificationOutputItem = CertificationOutputItems.FirstOrDefault(x => (Math.Abs(x.Value - certificationMarkValue) < 0.0001) && x.IsManual == isCertificationMarkManual);
+            SelectedCertificationOutputItem = CertificationOutputItems.FirstOrDefault(x => (Math.Abs(x.Value - certificationMarkValue) < 0.0001) && x.IsTrend == isCertificationMarkManual);
 
             if (!string.IsNullOrWhiteSpace(certificationItemViewModels[0].CurrentAverage))
             {
@@ -297,12 +300,12 @@ namespace Zenmezo.Dialogs
 
         private string GetRelatedSubjectarea(Subject subject)
         {
-            if (subject.IsMainSubject)
+            if (subject.UseStandardCertificationCalculation)
             {
                 return "";
             }
 
-            if (subject.IsAdvancedCourse)
+            if (subject.UseAvgCertificationCalculation)
             {
                 return "";
             }
@@ -321,7 +324,7 @@ namespace Zenmezo.Dialogs
         /// </summary>
         public Visibility IsFirstHalfYearCertificationMarkDisplayValueVisible =>
             !string.IsNullOrEmpty(CertificationItemViewModels[0].DisplayValue) &&
-            !Subject.IsAdvancedCourse ? Visibility.Visible : Visibility.Hidden;
+            !Subject.UseAvgCertificationCalculation ? Visibility.Visible : Visibility.Hidden;
 
         public string WeightingFirstHalfYearDisplayValue
         {
@@ -329,7 +332,7 @@ namespace Zenmezo.Dialogs
             {
                 // Weightings are shown only for main subjects and advanced courses; other subjects
                 // show an empty text.
-                if (_InitialSubject.IsMainSubject || _InitialSubject.IsAdvancedCourse)
+                if (_InitialSubject.UseStandardCertificationCalculation || _InitialSubject.UseAvgCertificationCalculation)
                     return _InitialSubject.WeightingFirstHalfYear.ToString();
                 return string.Empty;
             }
@@ -339,7 +342,7 @@ namespace Zenmezo.Dialogs
         {
             get
             {
-                if (_InitialSubject.IsMainSubject || _InitialSubject.IsAdvancedCourse)
+                if (_InitialSubject.UseStandardCertificationCalculation || _InitialSubject.UseAvgCertificationCalculation)
                     return _InitialSubject.WeightingSecondHalfYear.ToString();
                 return string.Empty;
             }
@@ -347,28 +350,28 @@ namespace Zenmezo.Dialogs
 
         /// <summary>
         /// Visible for a main subject with a second half-year average plus either a first half-year
-        /// average or an index 2 mark. It is also visible whenever both weightings are zero, or for
+        /// average or a first half-year mark. It is also visible whenever both weightings are zero, or for
         /// any advanced course.
         /// </summary>
         public Visibility IsWeightingVisible =>
-            _InitialSubject.IsMainSubject &&
+            _InitialSubject.UseStandardCertificationCalculation &&
             ((!string.IsNullOrEmpty(CertificationItemViewModels[0].CurrentAverage) &&
             !string.IsNullOrEmpty(CertificationItemViewModels[1].CurrentAverage) ||
-            !string.IsNullOrEmpty(CertificationItemViewModels[2].DisplayValue)) &&
+            !string.IsNullOrEmpty(CertificationItemViewModels[0].DisplayValue)) &&
             !string.IsNullOrEmpty(CertificationItemViewModels[1].CurrentAverage))
             ||
-            ((_InitialSubject.WeightingFirstHalfYear == 0 && _InitialSubject.WeightingSecondHalfYear == 0) || _InitialSubject.IsAdvancedCourse)
+            ((_InitialSubject.WeightingFirstHalfYear == 0 && _InitialSubject.WeightingSecondHalfYear == 0) || _InitialSubject.UseAvgCertificationCalculation)
 
             ? Visibility.Visible
             : Visibility.Hidden;
 
         public Visibility IsToolTipVisible =>
             !string.IsNullOrEmpty(CertificationItemViewModels[0].DisplayValue) &&
-            (_InitialSubject != null && _InitialSubject.IsMainSubject)
+            (_InitialSubject != null && _InitialSubject.UseStandardCertificationCalculation)
             ? Visibility.Visible
             : Visibility.Hidden;
 
-        public Visibility IsCertificationMarkUsed => (_InitialSubject != null && !_InitialSubject.IsMainSubject)
+        public Visibility IsCertificationMarkUsed => (_InitialSubject != null && !_InitialSubject.UseStandardCertificationCalculation)
             ? Visibility.Hidden
             : Visibility.Visible;
 
@@ -383,24 +386,24 @@ namespace Zenmezo.Dialogs
             double totalAverageSecondHalfYear = 0.0;
             double totalAverage = 0.0;
 
-            // Only indices 0 and 1 are null-checked. The main-subject branch also reads index 2.
+            // Only indices 0 and 1 are read.
             if (certificationItemViewModels is null || certificationItemViewModels[0] is null || certificationItemViewModels[1] is null)
             {
                 return string.Empty;
             }
 
-            if (subject.IsAdvancedCourse)
+            if (subject.UseAvgCertificationCalculation)
             {
                 totalAverageFirstHalfYear = MarkSystem.GetMarkValue(certificationItemViewModels[0].CurrentAverage);
                 totalAverageSecondHalfYear = MarkSystem.GetMarkValue(certificationItemViewModels[1].CurrentAverage);
             }
-            else if (subject.IsMainSubject)
+            else if (subject.UseStandardCertificationCalculation)
             {
-                // For main subjects a usable mark at index 2 replaces the first half-year average.
-                if (!string.IsNullOrEmpty(certificationItemViewModels[2].DisplayValue) &&
-                    MarkSystem.GetCreateDoubleOrEmpty(certificationItemViewModels[2].DisplayValue))
+                // For main subjects a usable first half-year mark replaces its average.
+                if (!string.IsNullOrEmpty(certificationItemViewModels[0].DisplayValue) &&
+                    MarkSystem.IsDisplayValueValid(certificationItemViewModels[0].DisplayValue))
                 {
-                    totalAverageFirstHalfYear = MarkSystem.GetMarkValue(certificationItemViewModels[2].DisplayValue);
+                    totalAverageFirstHalfYear = MarkSystem.GetMarkValue(certificationItemViewModels[0].DisplayValue);
                 }
                 else
                 {
@@ -434,11 +437,11 @@ namespace Zenmezo.Dialogs
                                    totalAverageSecondHalfYear / subject.WeightingSecondHalfYear;
                 }
 
-                totalAverage = MarkSystem.GetRoundUpDouble(totalAverage);
+                totalAverage = MarkSystem.GetRoundedValue(totalAverage);
 
-                totalAverageString = MarkSystem.GetDecimalStringFromDouble(
+                totalAverageString = MarkSystem.GetMarkDisplayValue(
                     totalAverage,
-                    MarkSystem.CertificationSettings.UseDecimalPlaces,
+                    false,
                     digits);
             }
             else
@@ -452,16 +455,16 @@ namespace Zenmezo.Dialogs
                 // With exactly one weighting zero, only the other half-year counts, unweighted.
                 if (subject.WeightingFirstHalfYear == 0)
                 {
-                    totalAverageString = MarkSystem.GetDecimalStringFromDouble(
-                        MarkSystem.GetRoundUpDouble(totalAverageSecondHalfYear),
-                        MarkSystem.CertificationSettings.UseDecimalPlaces,
+                    totalAverageString = MarkSystem.GetMarkDisplayValue(
+                        MarkSystem.GetRoundedValue(totalAverageSecondHalfYear),
+                        false,
                         digits);
                 }
                 else if (subject.WeightingSecondHalfYear == 0)
                 {
-                    totalAverageString = MarkSystem.GetDecimalStringFromDouble(
-                        MarkSystem.GetRoundUpDouble(totalAverageFirstHalfYear),
-                        MarkSystem.CertificationSettings.UseDecimalPlaces,
+                    totalAverageString = MarkSystem.GetMarkDisplayValue(
+                        MarkSystem.GetRoundedValue(totalAverageFirstHalfYear),
+                        false,
                         digits);
                 }
             }
@@ -484,7 +487,7 @@ namespace Zenmezo.Dialogs
                 return null;
             }
 
-            if (subject.IsAdvancedCourse)
+            if (subject.UseAvgCertificationCalculation)
             {
                 // For advanced courses an empty half-year average stays null instead of becoming
                 // zero.
@@ -497,12 +500,12 @@ namespace Zenmezo.Dialogs
                     average2 = MarkSystem.GetMarkValue(certificationItemViewModels[1].CurrentAverage);
                 }
             }
-            else if (subject.IsMainSubject)
+            else if (subject.UseStandardCertificationCalculation)
             {
-                if (!string.IsNullOrEmpty(certificationItemViewModels[2].DisplayValue) &&
-                    MarkSystem.GetCreateDoubleOrEmpty(certificationItemViewModels[2].DisplayValue))
+                if (!string.IsNullOrEmpty(certificationItemViewModels[0].DisplayValue) &&
+                    MarkSystem.IsDisplayValueValid(certificationItemViewModels[0].DisplayValue))
                 {
-                    average1 = MarkSystem.GetMarkValue(certificationItemViewModels[2].DisplayValue);
+                    average1 = MarkSystem.GetMarkValue(certificationItemViewModels[0].DisplayValue);
                 }
                 else
                 {
@@ -716,15 +719,15 @@ namespace Zenmezo.Dialogs
 
                 // These checks run in order and the last match wins. A half-year certificate
                 // always takes its text from the item itself, even for calculated subjects.
-                if (_InitialSubject.IsNotCalculated)
+                if (_InitialSubject.UseCertificationMarks == false)
                 {
                     certificationInfo = GetCertificationInfoIfIsAdvancedCourse();
                 }
-                if (!_InitialSubject.IsNotCalculated)
+                if (_InitialSubject.UseCertificationMarks)
                 {
                     certificationInfo = GetTotalAverage(_InitialSubject, _CertificationItemViewModels);
                 }
-                if (!_InitialSubject.IsNotCalculated && _CertificationItemViewModel.CertificationType == CertificationType.HalfYear)
+                if (_InitialSubject.UseCertificationMarks && _CertificationItemViewModel.CertificationType == CertificationType.HalfYear)
                 {
                     certificationInfo = GetCertificationInfoIfIsAdvancedCourse();
                 }
@@ -736,7 +739,7 @@ namespace Zenmezo.Dialogs
                 // The choice is written to the item config and marked as changed. Save persists it
                 // through the data access layer.
                 CertificationItemConfig.OutputInterval = _SelectedCertificationOutputItem.Value;
-                CertificationItemConfig.IsCertificationMarkManual = _SelectedCertificationOutputItem.IsManual;
+                CertificationItemConfig.UseTrend = _SelectedCertificationOutputItem.IsTrend;
                 _IsSelectedCertificationOutputItemChanged = true;
 
                 RaisePropertyChanged(() => SelectedCertificationOutputItem);
@@ -837,11 +840,11 @@ namespace Zenmezo.Dialogs
                     // the shared options.
                     _CertificationOutputItems = new List<MarkScaleOutputItem>(MarkSystem.MarkScaleOutputItems);
 
-                    if (MarkSystem.HasScaleExtension)
+                    if (MarkSystem.MarkSystemConfig.IsCertificationMarkUpgradingEnabled)
                     {
-                        if (MarkSystem.CertificationSettings.UseDecimalPlaces)
+                        if (MarkSystem.MarkSystemConfig.Digits > 0)
                         {
-                            double weightedMeanValue = MarkSystem.CertificationSettings.OptimalMarkForNonStandardCertificationLevel;
+                            double weightedMeanValue = MarkSystem.MarkSystemConfig.ExpectMark;
 
                             // The extra manual option goes in at position 1, right after the first
                             // standard option. Its label uses the current culture's number format.
@@ -921,7 +924,7 @@ namespace Zenmezo.Dialogs
                 {
                     _CertificationItemViewModel.CertificationMarkProposal = _CertificationItemViewModel.CurrentAverage;
                 }
-                else if (Subject.IsNotCalculated)
+                else if (Subject.UseCertificationMarks == false)
                 {
                     _CertificationItemViewModel.CertificationMarkProposal = GetCertificationInfoIfIsAdvancedCourse();
                 }
@@ -931,7 +934,7 @@ namespace Zenmezo.Dialogs
                 }
 
                 // A changed main-subject mark causes the pupil's main subjects to be recalculated.
-                if (Subject.IsMainSubject)
+                if (Subject.UseStandardCertificationCalculation)
                 {
                     Pupil.PupilMarksViewModel.RefreshMarks();
                 }

@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.TextFormatting;
 
+using Zenmezo.Common;
 using Zenmezo.ViewModels;
 
 using DevExpress.Xpf.Core;
@@ -30,10 +31,10 @@ namespace Zenmezo.Dialogs
             InitializeComponent();
 
             // Earliest accepted date: today minus (Constants.Certification.Period - 1) years. With
-            // a period of 3, today 2024-06-10 gives 2022-06-10.
+            // two periods, today 2024-06-10 gives 2023-06-10.
             _lastDate = DateTime.Today.AddYears(-(Constants.Certification.Period - 1));
-            // Latest accepted date is 18 years after the earliest one, so 2022-06-10 gives
-            // 2040-06-10.
+            // Latest accepted date is 18 years after the earliest one, so 2023-06-10 gives
+            // 2041-06-10.
             _upper = _lastDate.AddYears(18);
 
             // The editor limits match the IsValid bounds, so the picker offers the same range that
@@ -46,14 +47,14 @@ namespace Zenmezo.Dialogs
         {
             if (IsValid)
             {
-                // The view model is assigned before ToModel so the saved record carries the new
+                // The course is assigned before the update so the saved record carries the new
                 // date.
-                _courseViewModel.LastPeriodDate = LastPeriodDate;
+                _courseViewModel.Entity.LastDateOfPeriod1 = LastPeriodDate;
 
                 // update course model
                 using (var unitOfWork = new DataAccess.UnitOfWork())
                 {
-                    unitOfWork.CourseRepository.Update(_courseViewModel.ToModel());
+                    unitOfWork.CourseRepository.Update(_courseViewModel.Entity);
                 }
 
                 DialogResult = true;
@@ -62,8 +63,8 @@ namespace Zenmezo.Dialogs
 
             // Invalid date: the dialog stays open and the message shows both bounds as short
             // dates.
-            var message = string.Format(Resources.CertificationPeriodWindow_Ok_OnClick_Ok_, _lastDate.Date.ToShortDateString(), _upper.Date.ToShortDateString());
-            DXMessageBox.Show(this, message, Resources.Ok, MessageBoxButton.OK, MessageBoxImage.Information, MessageBoxResult.OK);
+            var message = string.Format(Properties.Resources.CertificationPeriodWindow_Ok_OnClick_Ok_, _lastDate.Date.ToShortDateString(), _upper.Date.ToShortDateString());
+            DXMessageBox.Show(this, message, Properties.Resources.Ok, MessageBoxButton.OK, MessageBoxImage.Information, MessageBoxResult.OK);
         }
 
         private bool IsValid => LastPeriodEdit.DateTime >= _lastDate && LastPeriodEdit.DateTime <= _upper;

@@ -168,9 +168,8 @@ namespace Zenmezo.Dialogs
                 {
                     _gotoHelpCommand = new DelegateCommand(() => {
 
-                        // Opens help relative to the current course root, so it depends on
-                        // AppContextManager.Current being set.
-                        OverviewHelp.GetHelpFileFromAddressIfItExists(AppContextManager.Current.CoursePaths.Root, StringPool.ReadInternedString(12998));
+                        // Opens the program's help, as the main window does.
+                        ViewModels.MainWindowViewModel.TryToGetGlobalMainWindowViewModel()?.GotoHelpCommand.Execute(null);
 
                     }, () => ConstantPool.ReadInt32(23328) != 0);
                 }

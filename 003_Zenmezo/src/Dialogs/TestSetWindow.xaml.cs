@@ -48,12 +48,13 @@ namespace Zenmezo.Dialogs
         {
             // FindElementByName returns the DevExpress window's own system buttons. They are
             // hidden by making them transparent and not hit-testable, so the layout is unchanged.
+            // A window template without them (the stand-in's) leaves nothing to hide.
             var button = (Button) LayoutHelper.FindElementByName(this, ButtonParts.SystemButtonMaximize.ToString());
-            button.IsHitTestVisible = false;
-            button.Opacity = 0;
+            button?.IsHitTestVisible = false;
+            button?.Opacity = 0;
             var buttonMinimize = (Button) LayoutHelper.FindElementByName(this, ButtonParts.SystemButtonMinimize.ToString());
-            buttonMinimize.IsHitTestVisible = false;
-            buttonMinimize.Opacity = 0;
+            buttonMinimize?.IsHitTestVisible = false;
+            buttonMinimize?.Opacity = 0;
         }
 
         [CanBeNull]
@@ -101,9 +102,29 @@ namespace Zenmezo.Dialogs
                 };
                 Axis2D.SetResolveOverlappingOptions(AxisX.Label, resolveOverlappingOptions);
             }
-            AxisX.CustomLabels.AddRange(MarkSystem.GetArgumentsMarksValueForEditor());
+            AxisX.CustomLabels.AddRange(MarkSystemChartConfigHelper.GetCustomAxisLabels(MarkSystem.MarkSystemChartConfig));
             ValueRange.SetMinMaxValues(MarkSystem.GetMinMarkValue(),MarkSystem.GetMaxMarkValue());
-            GridScaleOptions.GridSpacing = MarkSystem.GetAveregeAdditionalMarkCount();
+            GridScaleOptions.GridSpacing = MarkSystem.MarkSystemChartConfig.ChartAxisGridSpacing;
+        }
+
+        /// <summary>
+        /// The input mask of the mark column, set by the view model from its mark scale.
+        /// </summary>
+        public string DisplayFormat { get; set; }
+
+        public DataAccess.Entities.MarkScale MarkScale { get; set; }
+
+        /// <summary>
+        /// Applies the display format to the mark column.
+        /// </summary>
+        public void RefreshColumns()
+        {
+            MarkColumn.EditSettings = new DevExpress.Xpf.Editors.Settings.TextEditSettings { Mask = DisplayFormat };
+        }
+
+        public void RefreshData()
+        {
+            TestItemsGrid.RefreshData();
         }
 
         public ChartControl Chart => MainChart;
@@ -201,7 +222,7 @@ namespace Zenmezo.Dialogs
                     {
                         return;
                     }
-                    HoverText.Text = string.Format("Оценка {0} : Время {1}", axisLabel.Content, seriesPoint.Value);
+                    HoverText.Text = string.Format(ViewModels.Marks.Global.TestSetChartHoverText, axisLabel.Content, seriesPoint.Value);
                     HoverPopup.Placement = PlacementMode.Mouse;
                     HoverPopup.IsOpen = true;
                     Cursor = Cursors.Hand;

@@ -63,7 +63,7 @@ namespace Zenmezo.Dialogs.Options
                     return;
                 if (!(DataContext is MarksOptionViewModel vm))
                     return;
-                vm.AddGroupName(newValue);
+                vm.AddNewAreaGroup(newValue);
             }
         }
         /// <summary>
@@ -99,12 +99,12 @@ namespace Zenmezo.Dialogs.Options
             // the current area's group names and triggers the auto-fill.
             if (!(DataContext is MarksOptionViewModel vm))
                 return;
-            if (vm.CurrentSubjectArea == null)
+            if (vm.SelectedSubjectArea == null)
                 return;
-            // Group names of the current area only are reset from the edited subject name; other
-            // areas keep their names.
-            vm.CurrentSubjectArea.ResetGroupName(e.Value as string);
-            vm.AutoFillGroupName();
+            // Only the current area selects the group named like the edited subject; then every
+            // area's group list is refreshed.
+            vm.SelectedSubjectArea.SelectAreaGroup(e.Value as string);
+            vm.RefreshAreaGroups();
         }
         private void SubjectsTableView_OnShownEditor(object sender, EditorEventArgs e)
         {
@@ -162,7 +162,7 @@ namespace Zenmezo.Dialogs.Options
             {
                 var items = SubjectsGrid.GetDataItems<SubjectItemViewModel>();
                 // Sorting uses the default comparer on Name, so equal names keep their grid order
-                // and each subject gets a distinct SortOrder starting at 1, e.g. three subjects
+                // and each subject gets a distinct Position starting at 1, e.g. three subjects
                 // become 1, 2, 3.
                 var orderItems = from item in items 
                        orderby item.Name
@@ -170,9 +170,9 @@ namespace Zenmezo.Dialogs.Options
                 int index = 1;
                 foreach (var subjectItemViewModel in orderItems)
                 {
-                    subjectItemViewModel.SortOrder = index++;
+                    subjectItemViewModel.Position = index++;
                 }
-                // The grid is refreshed after all SortOrder values are set so it re-sorts once
+                // The grid is refreshed after all Position values are set so it re-sorts once
                 // instead of per item.
                 SubjectsGrid.RefreshData();
             }
@@ -181,7 +181,7 @@ namespace Zenmezo.Dialogs.Options
         private void CalculateOptionsButton_Click(object sender, RoutedEventArgs e)
         {
             var window = new SubjectsOptionsWindow();
-            var vm = (DataContext as MarksOptionViewModel).CreateSubjectOptionsVm();
+            var vm = DataContext as MarksOptionViewModel;
             window.DataContext = vm;
             
             var result = window.ShowDialog();

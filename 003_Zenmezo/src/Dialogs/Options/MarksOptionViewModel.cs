@@ -14,6 +14,7 @@ namespace Zenmezo.Dialogs.Options
     using Zenmezo.Extensions;
     using Zenmezo.Messages;
     using Zenmezo.Utils.Marks;
+    using Zenmezo.ViewModels;
 
     public partial class MarksOptionViewModel : BindableBase
     {
@@ -52,9 +53,14 @@ namespace Zenmezo.Dialogs.Options
             // Only the constructor picks the starting course, and only when the application has
             // one. Setting CurrentCourse runs Save and then BuildUp, so the grids are filled
             // before the view binds.
-            if (this.currentCourse == null && ApplicationContext.Instance.CourseId != Guid.Empty)
-                this.CurrentCourse = this.Courses.FirstOrDefault(t => t.Id == ApplicationContext.Instance.CourseId);
+            if (this.currentCourse == null && CurrentCourseId != Guid.Empty)
+                this.CurrentCourse = this.Courses.FirstOrDefault(t => t.Id == CurrentCourseId);
         }
+
+        /// <summary>
+        /// The id of the course selected in the main window, or an empty id without one.
+        /// </summary>
+        private static Guid CurrentCourseId => MainWindowViewModel.TryToGetGlobalMainWindowViewModel()?.SelectedCourseItem?.Course.Id ?? Guid.Empty;
 
         public bool IsDirty
         {
@@ -88,7 +94,7 @@ namespace Zenmezo.Dialogs.Options
                     if (this.selectedSubject != null)
                     {
                         var list = this.AllAreaGroupItemViewModels.Where(t =>
-                                t.AssignedSubjectId == this.selectedSubject.Id).ToList();
+                                t.Item.SubjectId == this.selectedSubject.Item.Id).ToList();
 
                         if (list.Any())
                         {
@@ -98,13 +104,13 @@ namespace Zenmezo.Dialogs.Options
                             if (DXMessageBox.Show(this.View, "Eine Area-Gruppe darf in einem Fach nicht verwendet werden, wenn keine Area-Gruppen aktiv sind.\r\nSoll die Zuordnung zu diesem Fach entfernt werden?", "Area-Gruppen nicht aktiv", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.None, MessageBoxOptions.None, FloatingMode.Window) == MessageBoxResult.Yes)
                             {
                                 foreach (var areaGroupItemViewModel in list)
-                                    areaGroupItemViewModel.AssignedSubjectId = null;
+                                    areaGroupItemViewModel.Item.SubjectId = null;
 
                                 foreach (var allSubjectAreaItemViewModel in this.AllSubjectAreaItemViewModels.ToList<SubjectAreaItemViewModel>())
                                 {
-                                    allSubjectAreaItemViewModel.SelectedAreaGroup = null;
-                                    allSubjectAreaItemViewModel.AreaGroupItemViewModels = null;
-                                    allSubjectAreaItemViewModel.RaiseAreaGroupPossibilitiesChanged();
+                                    allSubjectAreaItemViewModel.AreaGroup = null;
+                                    allSubjectAreaItemViewModel.AllAreaGroups = null;
+                                    allSubjectAreaItemViewModel.RaiseAreaGroupsChanged();
                                 }
                             }
                             else
@@ -130,8 +136,8 @@ namespace Zenmezo.Dialogs.Options
             // mark system is the real source and the field is only a fallback when there is none.
             get
             {
-                if (this.CurrentMarkSystem != null)
-                    this.useWeightingByArea = this.CurrentMarkSystem.WeightingByArea;
+                if (this.SelectedSubject != null)
+                    this.useWeightingByArea = this.SelectedSubject.UseWeightingByArea;
 
                 return this.useWeightingByArea;
             }
@@ -141,8 +147,8 @@ namespace Zenmezo.Dialogs.Options
                 if (this.useWeightingByArea == value)
                     return;
 
-                if (this.CurrentMarkSystem != null)
-                    this.CurrentMarkSystem.WeightingByArea = value;
+                if (this.SelectedSubject != null)
+                    this.SelectedSubject.UseWeightingByArea = value;
 
                 this.IsDirty = true;
 
@@ -157,8 +163,8 @@ namespace Zenmezo.Dialogs.Options
         {
             get
             {
-                if (this.CurrentMarkSystem != null)
-                    this.useSubjectAreaAvg = this.CurrentMarkSystem.UseSubjectAreaAvg;
+                if (this.SelectedSubject != null)
+                    this.useSubjectAreaAvg = this.SelectedSubject.UseSubjectAreaAvg;
 
                 return this.useSubjectAreaAvg;
             }
@@ -170,8 +176,8 @@ namespace Zenmezo.Dialogs.Options
 
                 this.useSubjectAreaAvg = value;
 
-                if (this.CurrentMarkSystem != null)
-                    this.CurrentMarkSystem.UseSubjectAreaAvg = value;
+                if (this.SelectedSubject != null)
+                    this.SelectedSubject.UseSubjectAreaAvg = value;
 
                 this.IsDirty = true;
 
@@ -186,9 +192,9 @@ namespace Zenmezo.Dialogs.Options
             {
                 // The stored group average is read from the mark system only while area groups are
                 // on. Otherwise the last local value is returned.
-                if (this.CurrentMarkSystem != null)
+                if (this.SelectedSubject != null)
                     if (this.hasAreaGroups)
-                        this.useGroupAvg = this.CurrentMarkSystem.UseGroupAverage;
+                        this.useGroupAvg = this.SelectedSubject.UseGroupAvg;
                 return this.useGroupAvg;
             }
 
@@ -199,8 +205,8 @@ namespace Zenmezo.Dialogs.Options
 
                 this.useGroupAvg = value;
 
-                if (this.CurrentMarkSystem != null)
-                    this.CurrentMarkSystem.UseGroupAverage = value;
+                if (this.SelectedSubject != null)
+                    this.SelectedSubject.UseGroupAvg = value;
 
                 this.IsDirty = true;
 
@@ -211,8 +217,13 @@ namespace Zenmezo.Dialogs.Options
 
         public bool IsSubjectSelected => this.SelectedSubject != null;
 
-        public List<Course> Courses => this.courses ?? (this.courses =
-                                           ApplicationContext.Instance.Courses.ToList<Course>());
+        public List<Course> Courses => this.courses ?? (this.courses = LoadCourses());
+
+        private static List<Course> LoadCourses()
+        {
+            using (var unitOfWork = new UnitOfWork())
+                return unitOfWork.CourseRepository.GetAll().ToList();
+        }
 
         public Course CurrentCourse
         {
@@ -285,10 +296,10 @@ namespace Zenmezo.Dialogs.Options
                     // A subject counts as having area groups only if it is marked groupable and at
                     // least one area group is assigned to it. Null, false and no subject all give
                     // false.
-                    if (this.selectedSubject.AreaIsGroupable != null && this.selectedSubject.AreaIsGroupable == true)
+                    if (this.selectedSubject.UseGroupAvg)
                     {
                         var list =
-                            this.AllAreaGroupItemViewModels.Where(t => t.AssignedSubjectId == this.selectedSubject.Id)
+                            this.AllAreaGroupItemViewModels.Where(t => t.Item.SubjectId == this.selectedSubject.Item.Id)
                                 .ToList<AreaGroupItemViewModel>();
                         // The field is written directly, not through HasAreaGroups. That way the
                         // release prompt, UseGroupAvg and the dirty flag are all bypassed when the
@@ -368,7 +379,7 @@ namespace Zenmezo.Dialogs.Options
             // On Yes, the page-wide value is copied to every subject in the list, including the
             // selected one.
             foreach (var subjectItemViewModel in this.AllSubjectItemViewModels)
-                subjectItemViewModel.UseGroupAverageForTests = this.useGroupAvg;
+                subjectItemViewModel.UseGroupAvg = this.useGroupAvg;
         }
 
         public DelegateCommand SwitchSubjectAreaAvgCommand => this.switchSubjectAreaAvgCommand ?? (this.switchSubjectAreaAvgCommand = new DelegateCommand(() =>
@@ -393,7 +404,7 @@ namespace Zenmezo.Dialogs.Options
                 return;
 
             foreach (var subjectItemViewModel in this.AllSubjectItemViewModels)
-                subjectItemViewModel.UseSubjectAreaAverage = this.useSubjectAreaAvg;
+                subjectItemViewModel.UseSubjectAreaAvg = this.useSubjectAreaAvg;
         }
 
         /// <summary>
@@ -428,7 +439,7 @@ namespace Zenmezo.Dialogs.Options
             // This list is rebuilt on every read. Callers get a new List each time, so it must be
             // re-raised after AllSubjectAreaItemViewModels changes. Without a selected subject it
             // is empty.
-            get => this.AllSubjectAreaItemViewModels != null && this.selectedSubject != null ? this.AllSubjectAreaItemViewModels.Where(t => t.AssignedSubjectId == this.selectedSubject.Id).ToList() : new List<SubjectAreaItemViewModel>();
+            get => this.AllSubjectAreaItemViewModels != null && this.selectedSubject != null ? this.AllSubjectAreaItemViewModels.Where(t => t.Item.SubjectId == this.selectedSubject.Item.Id).ToList() : new List<SubjectAreaItemViewModel>();
         }
 
         public DelegateCommand EditMarkSystemConfigCommand => this.editMarkSystemConfigCommand
@@ -471,15 +482,15 @@ namespace Zenmezo.Dialogs.Options
                                                                                              // deleted. The check goes to the database, so marks
                                                                                              // added elsewhere count too.
                                                                                              using (UnitOfWork unitOfWork = new UnitOfWork())
-                                                                                                 atLeastOneMarkPerSubject = unitOfWork.Marks.AtLeastOneMarkPerSubject(viewModel.Id);
+                                                                                                 atLeastOneMarkPerSubject = unitOfWork.TestSetRepository.GetAll().Any(testSet => testSet.SubjectId == viewModel.Item.Id);
 
                                                                                             if (atLeastOneMarkPerSubject)
                                                                                             {
-                                                                                                DXMessageBox.Show(this.View, $"Das Fach \"{viewModel.SubjectRealName}\" kann nicht gelöscht werden, da mindestens eine Markierung in diesem Fach vorhanden ist.", null, MessageBoxButton.OK, MessageBoxImage.Asterisk, MessageBoxResult.None, MessageBoxOptions.None, FloatingMode.Window);
+                                                                                                DXMessageBox.Show(this.View, $"Das Fach \"{viewModel.Name}\" kann nicht gelöscht werden, da mindestens eine Markierung in diesem Fach vorhanden ist.", null, MessageBoxButton.OK, MessageBoxImage.Asterisk, MessageBoxResult.None, MessageBoxOptions.None, FloatingMode.Window);
                                                                                                  return;
                                                                                             }
 
-                                                                                            if (DXMessageBox.Show(this.View, $"Soll das Fach \"{viewModel.SubjectRealName}\" gelöscht werden?", null, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes, MessageBoxOptions.None, FloatingMode.Window) ==
+                                                                                            if (DXMessageBox.Show(this.View, $"Soll das Fach \"{viewModel.Name}\" gelöscht werden?", null, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes, MessageBoxOptions.None, FloatingMode.Window) ==
                                                                                                  MessageBoxResult.Yes)
                                                                                              {
                                                                                                  // A deleted subject is flagged and taken out of the
@@ -488,7 +499,7 @@ namespace Zenmezo.Dialogs.Options
                                                                                                  // through the message.
                                                                                                  viewModel.IsDeleted = true;
                                                                                                  viewModel.Position = 0;
-                                                                                                 viewModel.AreaIsGroupable = false;
+                                                                                                 viewModel.UseGroupAvg = false;
                                                                                                  this.AllSubjectItemViewModels.Remove(viewModel);
                                                                                                  Messenger.Default.Send(new MarksOptionItemDeletedMessage(viewModel));
                                                                                                  int num = 0;
@@ -496,7 +507,7 @@ namespace Zenmezo.Dialogs.Options
                                                                                                  // renumbered from zero in their current order, with
                                                                                                  // name as tie-break. Example: positions 0,1,3 after
                                                                                                  // deleting 2 become 0,1,2.
-                                                                                                 foreach (SubjectItemViewModel itemViewModel in this.AllSubjectItemViewModels.Where(item => item.SubjectFieldTypeId == viewModel.SubjectFieldTypeId).OrderBy<SubjectItemViewModel, int>(item => item.Position).ThenBy<SubjectItemViewModel, string>(item => item.SubjectRealName))
+                                                                                                 foreach (SubjectItemViewModel itemViewModel in this.AllSubjectItemViewModels.OrderBy<SubjectItemViewModel, int>(item => item.Position).ThenBy<SubjectItemViewModel, string>(item => item.Name))
                                                                                                      itemViewModel.Position = num++;
                                                                                                  this.IsDirty = true;
                                                                                              }
@@ -572,22 +583,21 @@ namespace Zenmezo.Dialogs.Options
         {
             SubjectItemViewModel subjectViewModel = SubjectItemViewModel.CreateInstance(new Subject()
                                                             {
-                                                                SubjectName = "Fachname"
+                                                                Name = "Fachname"
                                                             });
 
-            subjectViewModel.CourseId = new Guid?(ApplicationContext.Instance.CourseId);
+            subjectViewModel.Course = this.currentCourse;
             // 999 places the new subject after existing ones. Existing subjects are then
             // renumbered from zero, so it stays last until the next renumbering.
             subjectViewModel.Position = 999;
-            subjectViewModel.UseSubjectAreaAverage = true;
-            subjectViewModel.UseGroupAverageForTests = false;
-            subjectViewModel.AreaGroupFunctionActive = false;
+            subjectViewModel.UseSubjectAreaAvg = true;
+            subjectViewModel.UseGroupAvg = false;
 
             var items = this.AllSubjectItemViewModels.Where(item =>
             {
                 bool? isDeleted = item.IsDeleted;
                 return !(isDeleted.GetValueOrDefault() == false & isDeleted.HasValue);
-            }).OrderBy<SubjectItemViewModel, int>(item => item.Position).ThenBy<SubjectItemViewModel, string>(item => item.SubjectRealName);
+            }).OrderBy<SubjectItemViewModel, int>(item => item.Position).ThenBy<SubjectItemViewModel, string>(item => item.Name);
 
             var num = 0;
 
@@ -605,17 +615,17 @@ namespace Zenmezo.Dialogs.Options
         {
             SubjectAreaItemViewModel subjectAreaItemViewModel = SubjectAreaItemViewModel.CreateInstance(new SubjectArea()
             {
-                SubjectAreaName = "Fachgebiet"
+                Name = "Fachgebiet"
             });
 
             // Needs a selected subject, because the new area is attached to it. CanAddItems does
             // not check the selection.
-            subjectAreaItemViewModel.AssignedSubjectId = this.SelectedSubject.Id;
-            subjectAreaItemViewModel.Position = 999;
-            subjectAreaItemViewModel.IsUserDefined = true;
+            subjectAreaItemViewModel.Item.SubjectId = this.SelectedSubject.Item.Id;
+            subjectAreaItemViewModel.Subject = this.SelectedSubject.Item;
+            subjectAreaItemViewModel.MarksOptionViewModel = this;
             // The new area shares the page's area group collection instance, like those built in
             // BuildUp.
-            subjectAreaItemViewModel.AreaGroupItemViewModels = this.allAreaGroupItemViewModels;
+            subjectAreaItemViewModel.AllAreaGroups = this.allAreaGroupItemViewModels;
 
             this.AllSubjectAreaItemViewModels.Add(subjectAreaItemViewModel);
             this.RaisePropertyChanged(() => FilteredSubjectAreaItemViewModels);
@@ -626,7 +636,7 @@ namespace Zenmezo.Dialogs.Options
 
         public DelegateCommand GotoHelpCommand => this.gotoHelpCommand ?? (this.gotoHelpCommand = new DelegateCommand(() =>
         {
-            ApplicationContext.Instance.MainWindow.GotoHelpPage("Leistungsbewertung.md");
+            MainWindowViewModel.TryToGetGlobalMainWindowViewModel()?.GotoHelpCommand.Execute(null);
         }, () => true));
 
         public DelegateCommand ImportSubjectsCommand => this.importSubjectsCommand ?? (this.importSubjectsCommand = new DelegateCommand(() =>
@@ -638,19 +648,15 @@ namespace Zenmezo.Dialogs.Options
                 Owner = (Window)this.View
             };
             // Cancelling the import reloads subjects, subject areas and area groups from the
-            // services and rebuilds the page. Anything the import window changed before closing is
+            // database and rebuilds the page. Anything the import window changed before closing is
             // then picked up.
             if (!importSubjectsWindow.ShowDialog().GetValueOrDefault())
             {
-                DI.Current.Resolve<ISubjectService>(ApplicationContext.Instance.CurrentDatabaseType.ToString()).ReloadCourseData();
-                DI.Current.Resolve<ISubjectAreaService>(ApplicationContext.Instance.CurrentDatabaseType.ToString()).ReloadCourseData();
-                DI.Current.Resolve<IAreaGroupService>(ApplicationContext.Instance.CurrentDatabaseType.ToString()).ReloadCourseData();
-
                 this.BuildUp();
                 return;
             }
 
-            List<SubjectItemViewModel> subjectItemViewModelList = importSubjectsWindow.SubjectItemViewModels;
+            List<SubjectItemViewModel> subjectItemViewModelList = importSubjectsWindow.SelectedSubjects;
 
             if (subjectItemViewModelList == null)
                 return;
@@ -661,9 +667,11 @@ namespace Zenmezo.Dialogs.Options
                 {
                     // Only subjects not yet known to the application are added. Re-importing an
                     // existing subject is skipped.
-                    if (!ApplicationContext.Instance.Subjects.Any(t => t.Id == subject.Id))
+                    if (!this.AllSubjectItemViewModels.Any(t => t.Item.Id == subject.Item.Id))
                     {
-                        DI.Current.Resolve<ISubjectService>(ApplicationContext.Instance.CurrentDatabaseType.ToString()).Add(subject.GetEntity(), ApplicationContext.Instance.CourseId);
+                        subject.Course = this.currentCourse;
+                        using (var unitOfWork = new UnitOfWork())
+                            unitOfWork.SubjectRepository.Save(subject.Item);
 
                         this.IsDirty = true;
                         this.IsMarksOptionChanged = true;
@@ -682,7 +690,7 @@ namespace Zenmezo.Dialogs.Options
             if (viewModel == null)
                 return;
 
-            if (DXMessageBox.Show(this.View, "Soll das Fachgebiet \"" + viewModel.SubjectAreaName + "\" gelöscht werden?", "Fachgebiet löschen", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes, MessageBoxOptions.None, FloatingMode.Window) ==
+            if (DXMessageBox.Show(this.View, "Soll das Fachgebiet \"" + viewModel.Name + "\" gelöscht werden?", "Fachgebiet löschen", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes, MessageBoxOptions.None, FloatingMode.Window) ==
                 MessageBoxResult.Yes)
             {
                 viewModel.IsDeleted = true;
@@ -697,12 +705,12 @@ namespace Zenmezo.Dialogs.Options
 
         public string SubjectAreaColumnHeader
         {
-            get => this.SelectedSubject == null ? "Zuordnung Subject-Areas" : string.Format("Subject-Areas\r\nzu {0} zuordnen", this.SelectedSubject.SubjectRealName);
+            get => this.SelectedSubject == null ? "Zuordnung Subject-Areas" : string.Format("Subject-Areas\r\nzu {0} zuordnen", this.SelectedSubject.Name);
         }
 
         public string OptionsHeader
         {
-            get => this.SelectedSubject == null ? "Leistungsberechnung wählen" : string.Format("Leistungsberechnung für {0}", this.SelectedSubject.SubjectRealName);
+            get => this.SelectedSubject == null ? "Leistungsberechnung wählen" : string.Format("Leistungsberechnung für {0}", this.SelectedSubject.Name);
         }
 
         public void RaiseSubjectNameChanged()
@@ -775,7 +783,7 @@ namespace Zenmezo.Dialogs.Options
                 var areaGroupViewModels = areaGroups.Select(AreaGroupItemViewModel.CreateInstance).ToList();
 
                 foreach (AreaGroupItemViewModel areaGroupViewModel in areaGroupViewModels)
-                    areaGroupViewModel.AssignedSubject = courseSubjects.FirstOrDefault(s => s.Id == areaGroupViewModel.AssignedSubjectId);
+                    areaGroupViewModel.Subject = courseSubjects.FirstOrDefault(s => s.Id == areaGroupViewModel.Item.SubjectId);
 
                 this.allAreaGroupItemViewModels = new ObservableCollection<AreaGroupItemViewModel>(areaGroupViewModels);
                 var subjectAreas = courseSubjects.SelectMany(subject => unitOfWork.SubjectAreaRepository.GetBy(subject, null)).ToList();
@@ -785,18 +793,17 @@ namespace Zenmezo.Dialogs.Options
 
                 foreach (SubjectAreaItemViewModel areaItemViewModel in subjectAreaViewModels)
                 {
-                    areaItemViewModel.Course = CurrentCourse;
-                    areaItemViewModel.AssignedSubject =
+                    areaItemViewModel.MarksOptionViewModel = this;
+                    areaItemViewModel.Subject =
                         courseSubjects
                         .FirstOrDefault(s =>
-                            s.Id == areaItemViewModel.AssignedSubjectId);
-                    areaItemViewModel.SelectedAreaGroup =
+                            s.Id == areaItemViewModel.Item.SubjectId);
+                    areaItemViewModel.AreaGroup =
                         areaGroups.FirstOrDefault(a =>
-                            a.Id == areaItemViewModel.SelectedAreaGroupId);
+                            a.Id == areaItemViewModel.Item.AreaGroupId);
                     // Every subject area shares the one area group collection, so a group added
                     // later shows up in all of them.
-                    areaItemViewModel.AreaGroupItemViewModels = this.allAreaGroupItemViewModels;
-                    areaItemViewModel.UseGroupAverage = true;
+                    areaItemViewModel.AllAreaGroups = this.allAreaGroupItemViewModels;
                 }
                 this.allSubjectAreaItemViewModels = new ObservableCollection<SubjectAreaItemViewModel>(subjectAreaViewModels);
 
@@ -874,18 +881,15 @@ namespace Zenmezo.Dialogs.Options
 
             // Group names are unique across the whole course. A duplicate name is ignored
             // silently.
-            if (this.AllAreaGroupItemViewModels.Any(t => t.AreaGroupName == newAreaGroupName))
+            if (this.AllAreaGroupItemViewModels.Any(t => t.Name == newAreaGroupName))
                 return;
 
             Zenmezo.DataAccess.Entities.AreaGroup areaGroupItem = new Zenmezo.DataAccess.Entities.AreaGroup();
             areaGroupItem.Name = newAreaGroupName;
-            // 9999 sorts the new group after existing ones.
-            areaGroupItem.Position = 9999;
-            areaGroupItem.CourseId = new Guid?(ApplicationContext.Instance.CourseId);
+            areaGroupItem.SubjectId = selectedSubject.Item.Id;
 
             AreaGroupItemViewModel viewModel = AreaGroupItemViewModel.CreateInstance(areaGroupItem);
-            viewModel.CourseId = ApplicationContext.Instance.CourseId;
-            viewModel.IsUserDefined = true;
+            viewModel.Subject = selectedSubject.Item;
             this.AllAreaGroupItemViewModels.Add(viewModel);
 
             this.RaisePropertyChanged(() => AllAreaGroupItemViewModels);
@@ -893,7 +897,7 @@ namespace Zenmezo.Dialogs.Options
             // Only the selected subject's areas get the list assigned again. Any area built in
             // BuildUp or added through AddSubjectAreaCommand already points at this collection.
             foreach (var subjectAreaViewModel in this.FilteredSubjectAreaItemViewModels)
-                subjectAreaViewModel.AreaGroupItemViewModels = this.AllAreaGroupItemViewModels;
+                subjectAreaViewModel.AllAreaGroups = this.AllAreaGroupItemViewModels;
 
             this.RefreshAreaGroups();
 
@@ -904,10 +908,8 @@ namespace Zenmezo.Dialogs.Options
         {
             foreach (var subjectAreaItemViewModel in this.AllSubjectAreaItemViewModels)
             {
-                // Each area's selected group is reset to its own group view model, and its choice
-                // list is then refreshed so the new group appears.
-                subjectAreaItemViewModel.SelectedAreaGroup = subjectAreaItemViewModel.AreaGroupItemViewModel;
-                subjectAreaItemViewModel.RaiseAreaGroupPossibilitiesChanged();
+                // Each area's choice list is refreshed so the new group appears.
+                subjectAreaItemViewModel.RaiseAreaGroupsChanged();
             }
         }
     }

@@ -11,7 +11,7 @@ namespace Zenmezo.Utils.Marks
     /// <summary>
     /// Notensystem vom 6 nach 1.
     /// </summary>
-    internal class MarkSystem_6_1 : MarkSystemBase
+    public class MarkSystem_6_1 : MarkSystemBase
     {
         #region Eigenschaften
 

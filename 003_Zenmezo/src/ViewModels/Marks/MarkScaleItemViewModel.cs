@@ -260,5 +260,23 @@ namespace Zenmezo.ViewModels.Marks
 			get { return this.isBaseItem; }
 			set { this.isBaseItem = value; }
 		}
+
+		/// <summary>
+		/// Range text "(bound &gt;= x score)" shown for the row.
+		/// </summary>
+		public string InitialScore
+		{
+			get { return this.GetValue<string>(); }
+			set { this.SetValue(value); }
+		}
+
+		/// <summary>
+		/// Set when the row's score lies past its bound.
+		/// </summary>
+		public bool IsOutOfRange
+		{
+			get { return this.GetValue<bool>(); }
+			set { this.SetValue(value); }
+		}
 	}
 }

@@ -517,7 +517,7 @@ namespace Zenmezo.ViewModels.Marks
             // Handlers are removed from the old items before they are replaced, so discarded items
             // do not keep calling back into this view model.
             RemoveScaleItemHandlers();
-            MarkItems = _markItemsService.GetMarkItems(show, showAllMarks, _isMarkScaleTypeChanged);
+            MarkItems = _markItemsService.GenerateMarkItems(show, showAllMarks, _isMarkScaleTypeChanged);
             AddScaleItemHandlers();
             // Percentages are recalculated after the handlers are attached, so the conversions
             // they run on attach are included.
@@ -533,7 +533,7 @@ namespace Zenmezo.ViewModels.Marks
             {
                 if (!ShowAllMarks)
                 {
-                    _markItemsService.RecalculateDetailedItemsFromBase();
+                    _markItemsService.UpdateFailureScaleItems();
                 }
                 CalculatePercentage(true);
             }

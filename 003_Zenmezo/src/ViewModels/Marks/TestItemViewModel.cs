@@ -44,6 +44,29 @@ namespace Zenmezo.ViewModels.Marks
             set { _testItem = value; }
         }
 
+        /// <summary>
+        /// The pupil of the test item; an item without one gives Guid.Empty.
+        /// </summary>
+        public Guid PupilId => TestItem.PupilId ?? Guid.Empty;
+
+        /// <summary>
+        /// An item with neither a mark nor a score is not written.
+        /// </summary>
+        public bool IsEmpty => string.IsNullOrEmpty(MarkDisplayValue) && !_score.HasValue;
+
+        /// <summary>
+        /// Writes the edited values back into the test item entity and returns it.
+        /// </summary>
+        public TestItem GetTestItem()
+        {
+            TestItem.Value = MarkValue;
+            TestItem.DisplayValue = MarkDisplayValue;
+            TestItem.Score = _score;
+            TestItem.Comment = Comment;
+            TestItem.PupilFullname = PupilFullName;
+            return TestItem;
+        }
+
         public TestSet TestSet
         {
             get { return _testSet; }
@@ -133,10 +156,10 @@ namespace Zenmezo.ViewModels.Marks
         }
 
         private int GetMarkValue(string markDisplayValue) {
-            var markLevel = _marksScaleManager.MarksScale.GetMarkScaleLevel(markDisplayValue);
-            // The scale level from the text is snapped to the nearest level with weight 1 before
-            // being cast to an integer.
-            markLevel = _marksScaleManager.MarksScale.GetMarkScaleLevelWithNearestWeight(markLevel, 1);
+            var markLevel = _marksScaleManager.MarkSystem.GetMarkValue(markDisplayValue);
+            // The mark value from the text is rounded to the nearest whole mark before being cast
+            // to an integer.
+            markLevel = Math.Round(markLevel);
             return (int)markLevel;
         }
 
@@ -164,18 +187,17 @@ namespace Zenmezo.ViewModels.Marks
 
                 // The typed text is normalised before the unchanged check's stored value, so the
                 // comparison above is against the raw input; "2,5" and "2.5" both become the local
-                // form, then rounded to the scale's decimal places.
-                _markDisplayValue = StringUtils.Format(TransformDecimalSeparator(value),
-                    _marksScaleManager.MarksScale.DecimalPlaces);
+                // form.
+                _markDisplayValue = TransformDecimalSeparator(value);
                 RaisePropertyChanged(() => MarkDisplayValue);
                 RaisePropertyChanged(() => MarkValue);
                 // MarkValue is derived from the formatted text after it is stored, so its own
                 // setter raises MarkValue and MarkDisplayValue again and marks the item dirty.
-                MarkValue = _marksScaleManager.MarksScale.GetMarkScaleLevel(MarkDisplayValue);
+                MarkValue = _marksScaleManager.MarkSystem.GetMarkValue(MarkDisplayValue);
                 
                 // The window is told of the change only after both the text and the number are
                 // updated, so it reads a consistent pair.
-                _testSetWindowViewModel.OnSelectedItemMarkChanged();
+                _testSetWindowViewModel.RaiseStatisticChanged();
                 IsDirty = true;
             }
         }
@@ -222,9 +244,9 @@ namespace Zenmezo.ViewModels.Marks
                 _score = value;
                 RaisePropertyChanged(() => Score);
                 IsDirty = true;
-                // The test's accuracy is recalculated on every real score change, including
-                // clearing it.
-                _testSetWindowViewModel.CalculateAccuracy();
+                // The mark is calculated through the mark scale on every real score change,
+                // including clearing it.
+                UpdateMark();
             }
         }
 
@@ -269,10 +291,10 @@ namespace Zenmezo.ViewModels.Marks
                 if (IsMarksScaleManagerUsed) {
                     // The scale manager may replace the mark; when it returns null the mark is
                     // cleared to an empty text and value 0.
-                    var mark = _marksScaleManager.SetMarkForTestItemViewModel(Mark);
+                    var mark = _marksScaleManager.CalculateMark(Score);
                     if (mark != null)
                     {
-                        MarkValue = mark.MarkValue;
+                        MarkValue = mark.Value;
                         MarkDisplayValue = mark.DisplayValue;
                     }
                     else

@@ -19,48 +19,29 @@ namespace Zenmezo.ViewModels.Marks
         /// </summary>
         private bool Validate()
         {
-            if (SelectedTeacher == null || SelectedTeacher.Id == Guid.Empty)
-            {
-                var result = DXMessageBox.Show(View, "Невозможно продолжить операцию!", "Ошибка!", MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.OK, MessageBoxOptions.None, FloatingMode.Window);
-                return false;
-            }
-
-            // The course is only checked when a change of course is required, so an empty course
-            // is accepted otherwise.
-            if (IsCourseChangeRequired)
-            {
-                // Although this message asks a question, it offers only OK and the method returns
-                // false whatever is clicked.
-                if (SelectedCourse == null || SelectedCourse.Id == Guid.Empty)
-                {
-                    var mbr = DXMessageBox.Show(View, "Потребуется изменить класс и предмет для перемещения класса в существующий учебный план.\r\nПродолжить операцию?", "Ошибка!", MessageBoxButton.OK, MessageBoxImage.Question, MessageBoxResult.Yes, MessageBoxOptions.None, FloatingMode.Window);
-                    return false;
-                }
-            }
-
             if (SelectedSubjectArea == null || SelectedSubjectArea.Id == Guid.Empty)
             {
                 // A missing subject area blocks saving only when there are subject areas to choose
                 // from. With an empty list, saving goes on without one.
                 if (SubjectAreas.Any())
                 {
-                    var result = DXMessageBox.Show(View, "Невозможно продолжить операцию!", "Ошибка!", MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.OK, MessageBoxOptions.None, FloatingMode.Window);
+                    var result = DXMessageBox.Show(View, Global.SubjectAreaMissing, Properties.Resources.Error, MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.OK, MessageBoxOptions.None, FloatingMode.Window);
                     return false;
                 }
             }
 
             if (string.IsNullOrWhiteSpace(TestSetName))
             {
-                DXMessageBox.Show(View, "Введите наименование работы!", "Ошибка!", MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.OK, MessageBoxOptions.None, FloatingMode.Window);
+                DXMessageBox.Show(View, Global.TestSetNameMissing, Properties.Resources.Error, MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.OK, MessageBoxOptions.None, FloatingMode.Window);
                 return false;
             }
 
-            // A scale entry without a value blocks saving only when a mark scale is required.
-            if (marksScaleManager.SelectedScale.Items.Any(x => x.Value == null))
+            // A scale entry without a mark blocks saving only when the mark scale is used.
+            if (MarksScaleManagerViewModel.MarkItems?.Base != null && MarksScaleManagerViewModel.MarkItems.Base.Any(x => x.Mark == null))
             {
-                if (IsMarkScaleRequired)
+                if (IsMarksScaleManagerUsed)
                 {
-                    var result = DXMessageBox.Show(View, "Шкала отметок не заполнена! Продолжить операцию?", "Ошибка!", MessageBoxButton.OK, MessageBoxImage.Question, MessageBoxResult.Yes, MessageBoxOptions.None, FloatingMode.Window);
+                    var result = DXMessageBox.Show(View, Global.MarkScaleIncomplete, Properties.Resources.Error, MessageBoxButton.OK, MessageBoxImage.Question, MessageBoxResult.Yes, MessageBoxOptions.None, FloatingMode.Window);
                     return false;
                 }
             }
@@ -69,7 +50,7 @@ namespace Zenmezo.ViewModels.Marks
             // text says.
             if (View.DateEdit.HasValidationError)
             {
-                var result = DXMessageBox.Show(View, "Неверный формат даты! Будет выставлена текущая дата.\r\nПродолжить операцию?", "Ошибка!", MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.OK, MessageBoxOptions.None, FloatingMode.Window);
+                var result = DXMessageBox.Show(View, Global.InvalidTestSetDate, Properties.Resources.Error, MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.OK, MessageBoxOptions.None, FloatingMode.Window);
                 return false;
             }
 
@@ -78,22 +59,15 @@ namespace Zenmezo.ViewModels.Marks
 
         private void PrintMarksWorkReport()
         {
-            // The report is built only when the course, its class and subject, the class's subject
-            // area and that area's TestMarkVisible are all present. Otherwise nothing happens and
-            // nothing is shown.
+            // The report is built only when the course and the test set's subject are present.
+            // Otherwise nothing happens and nothing is shown.
             if (courseViewModel != null)
             {
-                if (courseViewModel.Class != null && courseViewModel.Subject != null)
+                if (SelectedSubject != null)
                 {
-                    if (courseViewModel.Class.SubjectArea != null)
-                    {
-                        if (courseViewModel.Class.SubjectArea.TestMarkVisible != null)
-                        {
-                            ReportEngine reportEngine = new ReportEngine();
-                            MarksWorkReport report = new MarksWorkReport(courseViewModel, this);
-                            reportEngine.Print(report, true);
-                        }
-                    }
+                    ReportEngine reportEngine = new ReportEngine();
+                    MarksWorkReport report = new MarksWorkReport(courseViewModel, this);
+                    reportEngine.Print(report, true);
                 }
             }
         }
@@ -104,18 +78,17 @@ namespace Zenmezo.ViewModels.Marks
             {
                 return;
             }
-            // Test items are refreshed first so that the emptiness check below sees the current
-            // rows.
-            RefreshTestItems();
+            // The test items are read through TestItemViewModels, which loads them if needed, so
+            // the emptiness check below sees the current rows.
             // With no test items the user chooses between deleting this test set and cancelling.
             // Choosing Yes still runs SaveTestItems below, so removed marks are deleted too.
-            if (testItems.Any() == false)
+            if (TestItemViewModels.Any() == false)
             {
-                if (System.Windows.MessageBox.Show("Отсутствуют сохранённые данные в колонке" + Environment.NewLine + "Перейти в режим ввода новых данных для работы \"" + testSet.Name + "\"?\r\n(Если такие работы существуют, то режим ввода новых данных в работу не доступен)", "Сохранение данных", MessageBoxButton.YesNo, MessageBoxImage.Information) == MessageBoxResult.Yes)
+                if (System.Windows.MessageBox.Show(Global.NoTestItemsDeleteTestSet + " \"" + testSet.Name + "\"?", Global.SaveTestSet, MessageBoxButton.YesNo, MessageBoxImage.Information) == MessageBoxResult.Yes)
                 {
-                    using (UnitOfWork unitOfWork = DataBaseHelper.CreateUnitOfWork())
+                    using (UnitOfWork unitOfWork = UnitOfWorkFactory.Create())
                     {
-                        unitOfWork.TestSetRepository.TestSetDelete(testSet);
+                        unitOfWork.TestSetRepository.Delete(testSet);
                     }
                 }
                 else
@@ -125,8 +98,6 @@ namespace Zenmezo.ViewModels.Marks
             }
             else
             {
-                // SaveTestSet writes only in new mode, so an existing test set's fields are not
-                // updated here.
                 SaveTestSet();
             }
 
@@ -141,54 +112,47 @@ namespace Zenmezo.ViewModels.Marks
 
             // Other views are told to refresh only after a save that got this far. A cancel or a
             // failed validation returns earlier and sends nothing.
-            MessengerExtensions.Send<RefreshMarksMessage>(Messenger.Default, new RefreshMarksMessage());
+            Messenger.Default.Send(new RefreshMarksMessage());
         }
 
         private void SaveTestSet()
         {
-            if (IsNewMode)
-            {
-                // The header fields are copied from the dialog only when creating. TeacherId and
-                // SubjectAreaId become null when nothing is selected.
-                testSet.CourseId = course.Id;
-                testSet.Name = TestSetName;
-                testSet.Weight = Weight;
-                testSet.TestCritery = (int)TestCritery;
-                testSet.Date = Date;
-                testSet.TeacherId = SelectedTeacher != null ? SelectedTeacher.Id : (Guid?)null;
-                testSet.SubjectAreaId = SelectedSubjectArea != null ? SelectedSubjectArea.Id : (Guid?)null;
+            // The header fields are copied from the dialog for new and stored test sets alike. The
+            // mark scale is saved first so the test set takes its id. SubjectAreaId becomes null
+            // when nothing is selected.
+            testSet.CourseId = course.Id;
+            testSet.Name = TestSetName;
+            testSet.Weight = (int)TestSetWeight;
+            testSet.Comment = TestSetComment;
+            testSet.Date = TestSetDate;
+            MarksScaleManagerViewModel.SaveMarkScale();
+            testSet.SubjectAreaId = SelectedSubjectArea != null ? SelectedSubjectArea.Id : (Guid?)null;
 
-                using (UnitOfWork unitOfWork = DataBaseHelper.CreateUnitOfWork())
-                {
-                    unitOfWork.TestSetRepository.TestSetInsertOrUpdate(testSet);
-                }
+            using (UnitOfWork unitOfWork = UnitOfWorkFactory.Create())
+            {
+                unitOfWork.TestSetRepository.Save(testSet);
             }
         }
 
         private void SaveTestItems()
         {
             // Only rows with IsEmpty false are written. Empty rows are skipped, not deleted.
-            if (TestItems.Any(x => x.IsEmpty == false))
+            if (TestItemViewModels.Any(x => x.IsEmpty == false))
             {
-                using (UnitOfWork uow = DataBaseHelper.CreateUnitOfWork())
+                using (UnitOfWork uow = UnitOfWorkFactory.Create())
                 {
                     // ToList takes a snapshot of the filtered rows before the writes start.
-                    foreach (TestItemViewModel item in TestItems.Where(x => x.IsEmpty == false).ToList())
+                    foreach (TestItemViewModel item in TestItemViewModels.Where(x => x.IsEmpty == false).ToList())
                     {
                         TestItem testItemSet = item.GetTestItem();
                         testItemSet.TestSetId = testSet.Id;
-                        testItemSet.Ord = item.Ord;
-                        testItemSet.Average_100 = item.Average_100;
-                        testItemSet.MarkTypeId = item.MarkTypeId;
                         if (item.PupilViewModel != null)
                         {
                             // PupilId is left as it is when the row has no pupil view model.
                             testItemSet.PupilId = item.PupilViewModel.Pupil.Id;
                         }
 
-                        testItemSet.Mark = item.Mark;
-
-                        uow.TestItemRepository.TestItemInsertOrUpdate(testItemSet);
+                        uow.TestItemRepository.Save(testItemSet);
                     }
                 }
             }
@@ -196,11 +160,11 @@ namespace Zenmezo.ViewModels.Marks
             // Removed rows are deleted in a separate unit of work after the inserts and updates.
             if (removedItems.Count > 0)
             {
-                using (UnitOfWork uow = DataBaseHelper.CreateUnitOfWork())
+                using (UnitOfWork uow = UnitOfWorkFactory.Create())
                 {
                     foreach (TestItemViewModel item in removedItems)
                     {
-                        uow.TestItemRepository.TestItemDelete(item.GetTestItem());
+                        uow.TestItemRepository.Delete(item.GetTestItem());
                     }
                 }
             }
@@ -212,9 +176,9 @@ namespace Zenmezo.ViewModels.Marks
             {
                 // The prompt appears for every new test set and for any edited mark. Choosing No
                 // closes the dialog without saving.
-                if (IsNewMode || TestItems.Any(x => x.IsUpdated))
+                if (testSet.Id == Guid.Empty || TestItemViewModels.Any(x => x.IsDirty))
                 {
-                    if (DXMessageBox.Show(View, "Данные в работе изменены! Сохранить изменения?", "Выход", MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes, MessageBoxOptions.None, FloatingMode.Window) == MessageBoxResult.Yes)
+                    if (DXMessageBox.Show(View, Global.SaveTestSetChanges, Global.CloseTestSet, MessageBoxButton.YesNo, MessageBoxImage.Question, MessageBoxResult.Yes, MessageBoxOptions.None, FloatingMode.Window) == MessageBoxResult.Yes)
                     {
                         // If Save fails validation, the dialog stays open.
                         Save();

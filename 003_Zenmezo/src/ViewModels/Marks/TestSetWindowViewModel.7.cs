@@ -25,8 +25,8 @@ namespace Zenmezo.ViewModels.Marks
                 // Matching uses the nested pupil's Id, with null-conditional access so items
                 // without a pupil are skipped; if no item matches, the selection is cleared to
                 // null.
-                var selectedTestItem = TestItems.FirstOrDefault(ti => ti.Pupil?.Pupil?.Id == pupil.Id);
-                SelectedTestItem = selectedTestItem;
+                var selectedTestItem = TestItemViewModels.FirstOrDefault(ti => ti.PupilViewModel?.Pupil?.Id == pupil.Id);
+                SelectedTestItemViewModel = selectedTestItem;
             }
         }
 
@@ -38,7 +38,7 @@ namespace Zenmezo.ViewModels.Marks
         /// Maps a test item entity to a test item view model
         /// </summary>
         private TestItemViewModel CreateTestItemViewModel(TestItem testItem)
-            => this.MapTestItemFromEntity(testItem, LevelForMarks, GradeForMarks);
+            => new TestItemViewModel(this, testItem, MarksScaleManagerViewModel, IsMarksScaleManagerUsed);
 
         /// <summary>
         /// Creates a series point for the chart from a grouped test item collection
@@ -56,7 +56,7 @@ namespace Zenmezo.ViewModels.Marks
 
         private void UpdateItemVisibility(TestItemViewModel testItemViewModel)
         {
-            testItemViewModel.UpdateVisibility(includeInactive);
+            testItemViewModel.IsMarksScaleManagerUsed = includeInactive;
         }
 
         private bool MatchesAreaGroup(AreaGroup areaGroup)

@@ -1,3 +1,4 @@
+using System;
 using DevExpress.Mvvm;
 using Zenmezo.DataAccess.Entities;
 
@@ -10,6 +11,8 @@ namespace Zenmezo.ViewModels.Marks
     {
         private sealed partial class NullableGuidHolder
         {
+            internal Guid pupilId;
+
             internal bool MatchesPupil(Pupil pupil)
             {
                 // Compares against the Id held by this holder; a null pupil argument is not

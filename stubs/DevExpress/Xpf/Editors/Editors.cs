@@ -380,6 +380,11 @@ namespace DevExpress.Xpf.Editors.Settings
     {
         public double MaxWidth { get; set; }
     }
+
+    public class TextEditSettings : BaseEditSettings
+    {
+        public string Mask { get; set; }
+    }
 }
 
 namespace DevExpress.Xpf.Grid.LookUp
