@@ -5,6 +5,7 @@ using System.Linq;
 using Xunit;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
+using Zenmezo.Dialogs.Options;
 using Zenmezo.Utils.Marks;
 using Zenmezo.ViewModels.Marks;
 
@@ -135,6 +136,36 @@ namespace Zenmezo.Tests
             // Outside the German configuration a half step goes one step down the stored scale: 3.5 becomes 4.
             Assert.Equal("4", markSystem.GetCertificationProposal(average, wholeMarks));
             Assert.Equal("3.5", markSystem.GetCertificationProposal(average, halfMarks));
+        }
+    
+
+        [Fact]
+        public void MarkOptionsStoreTheAveragingSwitchesAndANewAreaGroupOnTheSubject()
+        {
+            DataAccessTests.NewDatabase();
+            var course = new Course { Name = "7a", FirstDayOfSchoolYear = new DateTime(2023, 8, 1) };
+            var math = new Subject { Name = "Math", Weight = 1 };
+            using (var uow = new UnitOfWork())
+            {
+                uow.CourseRepository.Save(course);
+                math.CourseId = course.Id;
+                uow.SubjectRepository.Save(math);
+            }
+
+            // The averaging switches of the options page belong to the selected subject.
+            var options = new MarksOptionViewModel { CurrentCourse = course };
+            options.UseWeightingByArea = true;
+            options.UseSubjectAreaAvg = true;
+            options.AddNewAreaGroup("Oral");
+            options.Save();
+
+            using (var uow = new UnitOfWork())
+            {
+                var stored = uow.SubjectRepository.Get(math.Id);
+                Assert.True(stored.UseWeightingByArea);
+                Assert.True(stored.UseSubjectAreaAvg);
+                Assert.Equal("Oral", uow.AreaGroupRepository.GetBy(stored).Single().Name);
+            }
         }
     }
 }

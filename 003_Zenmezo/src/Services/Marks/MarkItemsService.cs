@@ -5,7 +5,7 @@ using System.Collections.Generic;
 namespace Zenmezo.Services.Marks
 {
     /// <summary>
-    /// Chooses between base-only, trend and detailed rows from the output height and the trend flag
+    /// Chooses between base-only, trend and detailed rows from the output's trend flag
     /// on the view model.
     /// </summary>
     public class MarkItemsService
@@ -42,8 +42,8 @@ namespace Zenmezo.Services.Marks
         {
             List<MarkScaleItemViewModel> baseItems = GetBaseMarkScaleItemsForRecalclulation(markScaleTemplateChanged, typeChanged);
 
-            // A height of 1 means a single row per mark, so no finer rows are produced.
-            if (MarkScaleOutputItem.Value == 1)
+            // An output without trend means a single row per mark, so no finer rows are produced.
+            if (!MarkScaleOutputItem.IsTrend)
             {
                 return new MarkItems(baseItems);
             }
@@ -77,7 +77,7 @@ namespace Zenmezo.Services.Marks
         /// </summary>
         private MarkItems GetMarkItems()
         {
-            if (MarkScaleOutputItem.Value == 1)
+            if (!MarkScaleOutputItem.IsTrend)
             {
                 return new MarkItems(MarkItems.Base);
             }

@@ -572,10 +572,9 @@ namespace Zenmezo.ViewModels.Marks
         /// <param name="markScale">A markScale</param>
         public void SetCurrentMarkScale(MarkScale markScale)
         {
-            // Values are joined with ";" using the current culture. For example, 12.5 becomes
-            // "12,5" under a German culture, so reading them back needs the same culture.
-            var scoreItems = MarkItems.Base.Select(s => s.Score.ToString(CultureInfo.CurrentCulture)).ToArray();
-            var percentageItems = MarkItems.Base.Select(s => s.Percentage.ToString(CultureInfo.CurrentCulture)).ToArray();
+            // Values are joined with ";" culture-invariantly, as the mark-scale services read them.
+            var scoreItems = MarkItems.Base.Select(s => s.Score.ToString(CultureInfo.InvariantCulture)).ToArray();
+            var percentageItems = MarkItems.Base.Select(s => s.Percentage.ToString(CultureInfo.InvariantCulture)).ToArray();
             markScale.Value = string.Join(";", scoreItems);
             markScale.Percentage = string.Join(";", percentageItems);
             markScale.MarkScaleType = SelectedMarkScaleItem.MarkScaleType;
@@ -591,8 +590,8 @@ namespace Zenmezo.ViewModels.Marks
             {
                 if (MarkItems.ShowAllMarks)
                 {
-                    var limitsScores = MarkItems.Detailed.Select(s => s.Score.ToString(CultureInfo.CurrentCulture)).ToArray();
-                    var limitsPercentage = MarkItems.Detailed.Select(s => s.Percentage.ToString(CultureInfo.CurrentCulture)).ToArray();
+                    var limitsScores = MarkItems.Detailed.Select(s => s.Score.ToString(CultureInfo.InvariantCulture)).ToArray();
+                    var limitsPercentage = MarkItems.Detailed.Select(s => s.Percentage.ToString(CultureInfo.InvariantCulture)).ToArray();
                     markScale.DetailedValue = string.Join(";", limitsScores);
                     markScale.DetailedPercentage = string.Join(";", limitsPercentage);
                 }
