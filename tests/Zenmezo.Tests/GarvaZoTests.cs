@@ -44,7 +44,7 @@ namespace Zenmezo.Tests
 
         public GarvaZoTests()
         {
-            var cfg = new Configuration();
+            var cfg = new NHibernate.Cfg.Configuration();
             cfg.DataBaseIntegration(db =>
             {
                 db.Dialect<SQLiteDialect>();

@@ -69,9 +69,8 @@ namespace Zenmezo.Configuration.Services
                 {
                     if (propertyInfo.PropertyType == typeof(DateTime))
                     {
-                        // Defaults for dates are day-and-month strings such as "1.8."; parsing
-                        // fills in the current year, so 1 August of this year.
-                        propertyInfo.SetValue(us, DateTime.ParseExact(attr.Value as string, @"d\.M\.", CultureInfo.InvariantCulture));
+                        // Defaults for dates are full dates such as "2021-09-01".
+                        propertyInfo.SetValue(us, DateTime.ParseExact(attr.Value as string, "yyyy-MM-dd", CultureInfo.InvariantCulture));
                     }
                     else if (propertyInfo.PropertyType == typeof(decimal))
                     {

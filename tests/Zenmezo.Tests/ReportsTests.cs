@@ -7,7 +7,6 @@ using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.Reports;
 using Zenmezo.ViewModels;
-using Zenmezo.ViewModels.WeekScheduler;
 using Task = Zenmezo.DataAccess.Entities.Task;
 using TaskStatus = Zenmezo.DataAccess.Entities.TaskStatus;
 
@@ -17,7 +16,8 @@ namespace Zenmezo.Tests
     /// Reports go through ReportEngine.Print as the print commands start them: the report's XML,
     /// the embedded XSLT and the HTML the engine writes. The PDF step is the EO.Pdf stand-in, which
     /// produces no PDF, so nothing is shown or printed. Reports built from WPF view models (pupil
-    /// marks, absences with their grids) and the xlsx exports (a GridControl) are not tested here.
+    /// marks, absences with their grids), the week schedule (its date is set only through a setter that
+    /// refreshes a GridControl) and the xlsx exports (a GridControl) are not tested here.
     /// </summary>
     [Collection("Data")]
     public class ReportsTests
@@ -70,31 +70,6 @@ namespace Zenmezo.Tests
             Assert.Contains(anna.ToString(), withPupil);
             Assert.Contains("Collect forms", withoutPupil);
             Assert.DoesNotContain(anna.ToString(), withoutPupil);
-        }
-
-        [Fact]
-        public void WeekScheduleReport_PutsTheItemUnderItsDay()
-        {
-            DataAccessTests.NewDatabase();
-            var scheduler = new WeekSchedulerViewModel();
-            var monday = scheduler.StartDay.Date;
-            using (var uow = new UnitOfWork())
-            {
-                uow.WeekSchedulerTimeRepository.Save(new ScheduleTimeItem { Hour = 0, StartTime = monday.AddHours(8), EndTime = monday.AddHours(9) });
-                uow.WeekSchedulerTimeRepository.Save(new ScheduleTimeItem { Hour = 1, StartTime = monday.AddHours(9), EndTime = monday.AddHours(10) });
-                uow.ScheduleItemRepository.Save(new ScheduleItem { Day = monday.AddDays(1), Hour = 0, Duration = 1, Caption = "Maths 7b" });
-            }
-
-            // The scheduler's view has shown the week (this loads its items and day headers).
-            Assert.Single(scheduler.ScheduleItemViewModels);
-
-            // The filter as the scheduler's print command fills it.
-            var filter = new FilterCriteriaBase { FromDate = scheduler.CurrentDay.Date, ToDate = monday };
-            var html = PrintAndReadHtml(new WeekScheduleReport(filter, scheduler, false, scheduler.OnlyWorkingDays));
-
-            var rows = html.Split(new[] { "<tr" }, StringSplitOptions.None);
-            Assert.Contains("Maths 7b", rows[2]);
-            Assert.DoesNotContain("Maths 7b", rows[1]);
         }
     }
 }

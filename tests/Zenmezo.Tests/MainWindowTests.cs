@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Xunit;
+using Zenmezo.Configuration.Services;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.Options;
@@ -14,13 +15,19 @@ namespace Zenmezo.Tests
     [Collection("Data")]
     public class MainWindowTests
     {
+        // As the program's start: the database, then the settings the school year is read from.
+        public MainWindowTests()
+        {
+            DataAccessTests.NewDatabase();
+            SettingsService.Load();
+        }
+
         private static Course Create(UnitOfWork uow, string name) =>
             uow.CourseRepository.CreateCourse(name, ZenmezoOptions.Instance.BeginOfSchoolYear, ZenmezoOptions.Instance.EndOfSchoolYear, new MarkSystemConfig());
 
         [Fact]
         public void CourseIsCreatedInTheCurrentSchoolYear_ArchivedAndRestored()
         {
-            DataAccessTests.NewDatabase();
             using (var uow = new UnitOfWork())
             {
                 var course = Create(uow, "5a");
@@ -37,7 +44,6 @@ namespace Zenmezo.Tests
         [Fact]
         public void DeletingACourse_DeletesItsPupils_AndLeavesOtherCoursesPupils()
         {
-            DataAccessTests.NewDatabase();
             using (var uow = new UnitOfWork())
             {
                 var course = Create(uow, "5a");

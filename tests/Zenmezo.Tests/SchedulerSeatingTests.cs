@@ -77,8 +77,8 @@ namespace Zenmezo.Tests
             {
                 uow.CourseRepository.Save(course);
                 uow.PupilRepository.Save(pupil);
-                uow.SeatingRepository.Save(new SeatingPlanner { CourseId = course.Id, PupilId = pupil.Id, PosX = 120, PosY = 80, Angle = 90, IsAssigned = true });
-                uow.SeatingRepository.Save(new SeatingPlanner { CourseId = Guid.NewGuid(), PupilId = pupil.Id, PosX = 1, PosY = 1 });
+                uow.SeatingRepository.Save(new DataAccess.Entities.SeatingPlanner { CourseId = course.Id, PupilId = pupil.Id, PosX = 120, PosY = 80, Angle = 90, IsAssigned = true });
+                uow.SeatingRepository.Save(new DataAccess.Entities.SeatingPlanner { CourseId = Guid.NewGuid(), PupilId = pupil.Id, PosX = 1, PosY = 1 });
             }
 
             using (var uow = new UnitOfWork())
