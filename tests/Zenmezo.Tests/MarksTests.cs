@@ -14,6 +14,8 @@ namespace Zenmezo.Tests
     /// <summary>
     /// Mark systems, a pupil's averages from stored test items, and the certification proposal.
     /// The mark systems whose numbers are hidden (10-1, 1-10) are left out: their stand-in constants are 0.
+    /// The score -> mark lookup (MarksScaleManagerViewModel.CalculateMark over the items its services
+    /// build from the view model) is not tested: the view model's constructor reads App.Current.
     /// </summary>
     [Collection("Data")]
     public class MarksTests

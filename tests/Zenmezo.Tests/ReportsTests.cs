@@ -16,8 +16,10 @@ namespace Zenmezo.Tests
     /// Reports go through ReportEngine.Print as the print commands start them: the report's XML,
     /// the embedded XSLT and the HTML the engine writes. The PDF step is the EO.Pdf stand-in, which
     /// produces no PDF, so nothing is shown or printed. Reports built from WPF view models (pupil
-    /// marks, absences with their grids), the week schedule (its date is set only through a setter that
-    /// refreshes a GridControl) and the xlsx exports (a GridControl) are not tested here.
+    /// marks: CourseViewModel/PupilViewModel and a DevExpress chart; absences: the absence view models
+    /// resolve App.Container and AbsenceReport reads a GridControl), the week schedule (its week is set
+    /// only through CurrentDay, whose setter refreshes a GridControl) and the xlsx exports (a
+    /// SaveFileDialog and a GridControl) are not tested here.
     /// </summary>
     [Collection("Data")]
     public class ReportsTests
@@ -70,6 +72,30 @@ namespace Zenmezo.Tests
             Assert.Contains(anna.ToString(), withPupil);
             Assert.Contains("Collect forms", withoutPupil);
             Assert.DoesNotContain(anna.ToString(), withoutPupil);
+        }
+
+        [Fact]
+        public void TeacherOverview_ListsTheTeachersOfTheCoursesPrinted()
+        {
+            DataAccessTests.NewDatabase();
+            var course = new Course { Name = "7a", Comment = "Room 12" };
+            var otherCourse = new Course { Name = "8b" };
+            using (var uow = new UnitOfWork())
+            {
+                uow.CourseRepository.Save(course);
+                uow.CourseRepository.Save(otherCourse);
+                uow.TeacherRepository.Save(new Teacher { Name = "Eva", LastName = "Kraus", CourseId = course.Id });
+                uow.TeacherRepository.Save(new Teacher { Name = "Ole", LastName = "Lund", CourseId = otherCourse.Id });
+            }
+
+            // As PrintTeacherOverview hands over the course items that pass the ribbon's filter.
+            var html = PrintAndReadHtml(new TeacherOverviewReport(new[] { new CourseItemViewModel(course) }));
+
+            Assert.Contains("7a", html);
+            Assert.Contains("Room 12", html);
+            Assert.Contains("Kraus", html);
+            // A teacher is listed only under the course whose id it carries.
+            Assert.DoesNotContain("Lund", html);
         }
     }
 }

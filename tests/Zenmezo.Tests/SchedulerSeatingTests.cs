@@ -11,6 +11,8 @@ namespace Zenmezo.Tests
     /// <summary>
     /// The week scheduler and the seating plan read and write through the repositories the view
     /// models call; the view models themselves hold WPF types and are followed through the code.
+    /// Pasting a week onto the next one is not tested: the week is moved only through
+    /// WeekSchedulerViewModel.CurrentDay, whose setter refreshes a GridControl.
     /// </summary>
     [Collection("Data")]
     public class SchedulerSeatingTests

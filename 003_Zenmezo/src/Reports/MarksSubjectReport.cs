@@ -148,15 +148,15 @@ namespace Zenmezo.Reports
             reportNode.SetAttribute("ReportType", Enum.GetName(typeof(ReportTypes), _reportType));
             string file = string.Empty;
             // The period is the selected pupil's half-year filter and applies to every pupil.
-            // Null means all periods (see the filter below). Periods 1 and 2 add "_1" or
+            // Null means all periods (see the filter below). The half-years 0 and 1 add "_1" or
             // "_2" to the report title; any other value adds nothing.
             int? period = _courseViewModel.CurrentPupilViewModel.PupilMarksViewModel.SelectedYearFilterItem.Period;
 
-            if (period == 1)
+            if (period == 0)
             {
                 file = "_1";
             }
-            else if (period == 2)
+            else if (period == 1)
             {
                 file = "_2";
             }

@@ -935,13 +935,12 @@ namespace Zenmezo.ViewModels.WeekScheduler
             PrintWeekIndividualReportWindow printWeekIndividualReportWindow = new PrintWeekIndividualReportWindow();
             PrintWeekIndividualReportViewModel printWeekIndividualReportViewModel = new PrintWeekIndividualReportViewModel();
             printWeekIndividualReportWindow.DataContext = printWeekIndividualReportViewModel;
-            // The dialog is shown before Owner is set, so it opens without an owner window. The
-            // report runs only when the dialog was accepted.
+            printWeekIndividualReportWindow.Owner = Application.Current.MainWindow;
+            // The report runs only when the dialog was accepted.
             if (printWeekIndividualReportWindow.ShowDialog() == true)
             {
                 Messenger.Default.Send(new RefreshMessage(this));
             }
-            printWeekIndividualReportWindow.Owner = Application.Current.MainWindow;
 
             if (printWeekIndividualReportWindow.DialogResult == true)
             {
@@ -964,11 +963,11 @@ namespace Zenmezo.ViewModels.WeekScheduler
             PrintWeekIndividualReportWindow printWeekIndividualReportWindow = new PrintWeekIndividualReportWindow();
             PrintWeekIndividualReportViewModel printWeekIndividualReportViewModel = new PrintWeekIndividualReportViewModel();
             printWeekIndividualReportWindow.DataContext = printWeekIndividualReportViewModel;
+            printWeekIndividualReportWindow.Owner = Application.Current.MainWindow;
             if (printWeekIndividualReportWindow.ShowDialog() == true)
             {
                 Messenger.Default.Send(new RefreshMessage(this));
             }
-            printWeekIndividualReportWindow.Owner = Application.Current.MainWindow;
 
             if (printWeekIndividualReportWindow.DialogResult == true)
             {
@@ -991,11 +990,11 @@ namespace Zenmezo.ViewModels.WeekScheduler
             WeekSchedulerReportWindow weekSchedulerReportWindow = new WeekSchedulerReportWindow();
             PrintWeekIndividualReportViewModel weekSchedulerReportViewModel = new PrintWeekIndividualReportViewModel();
             weekSchedulerReportWindow.DataContext = weekSchedulerReportViewModel;
+            weekSchedulerReportWindow.Owner = Application.Current.MainWindow;
             if (weekSchedulerReportWindow.ShowDialog() == true)
             {
                 Messenger.Default.Send(new RefreshMessage(this));
             }
-            weekSchedulerReportWindow.Owner = Application.Current.MainWindow;
 
             if (weekSchedulerReportWindow.DialogResult == true)
             {
