@@ -582,7 +582,7 @@ using Zenmezo.DataAccess;
                                                                item.Name == ConfigItem.ConfigItemName.SyncSettings);
                 if (config != null)
                 {
-                    return JsonConvert.DeserializeObject<SyncSettings>(config.Value);
+                    return SyncSettings.Deserialize(config.Value);
                 }
 
                 return new SyncSettings();
@@ -891,6 +891,17 @@ using Zenmezo.DataAccess;
         {
             try
             {
+                // The current database is kept in the backup directory before it is overwritten.
+                using (var u = new UnitOfWork())
+                {
+                    if (!u.BackupBeforeRestore())
+                    {
+                        DXMessageBox.Show(string.Format(Properties.Resources.ZenmezoService_RestoreBackup_Failed_to_backup_the_current_database__The_restore_operation_will_not_continue_, Paths.BackupDirectory),
+                                          Properties.Resources.ZenmezoService_RestoreBackup_Backup_Failed, MessageBoxButton.OK, MessageBoxImage.Error);
+                        return;
+                    }
+                }
+
                 File.Copy(fileName, Paths.DatabasePath, true);
 
                 var result = DXMessageBox.Show(Texts.YouMustRestartZenmezoToSeeNewData, Texts.PleaseConfirm, MessageBoxButton.OK, MessageBoxImage.Information);

@@ -7,6 +7,8 @@ using log4net.Config;
 using Xunit;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
+using Zenmezo.Messages;
+using Zenmezo.ViewModels;
 
 namespace Zenmezo.Tests
 {
@@ -58,6 +60,38 @@ namespace Zenmezo.Tests
             }
             finally
             {
+                ZenmezoService.MaxCountDataItems = limit;
+                ZenmezoService.Instance.CheckRestriction();
+            }
+        }
+
+        // A gated action past the limit: the course's add-pupil command sends the message and stores nothing.
+        [Fact]
+        public void PastTheLimit_AddingAPupil_SendsRestrictedActionMessage_Instead()
+        {
+            DataAccessTests.NewDatabase();
+            var limit = ZenmezoService.MaxCountDataItems;
+            var recipient = new object();
+            RestrictedActionMessage sent = null;
+            DevExpress.Mvvm.Messenger.Default.Register<RestrictedActionMessage>(recipient, m => sent = m);
+            try
+            {
+                ZenmezoService.MaxCountDataItems = 0;
+                Course course;
+                using (var uow = new UnitOfWork())
+                    course = uow.CourseRepository.CreateCourse("5a", DateTime.Today, DateTime.Today.AddMonths(10), new MarkSystemConfig());
+                ZenmezoService.Instance.CheckRestriction(); // as the licence refresh does
+                var courseViewModel = new CourseViewModel(course) { NewPupilName = "Ada" };
+
+                courseViewModel.AddPupilCommand.Execute(null);
+
+                Assert.NotNull(sent);
+                using (var uow = new UnitOfWork())
+                    Assert.Empty(uow.PupilRepository.GetAll());
+            }
+            finally
+            {
+                DevExpress.Mvvm.Messenger.Default.Unregister<RestrictedActionMessage>(recipient);
                 ZenmezoService.MaxCountDataItems = limit;
                 ZenmezoService.Instance.CheckRestriction();
             }

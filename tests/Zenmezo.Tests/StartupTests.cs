@@ -1,10 +1,15 @@
 using System;
 using System.Linq;
+using System.Reflection;
+using System.Threading;
 using Xunit;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Components;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.DataAccess.Enums;
+using Zenmezo.Localization.Enums;
+using Zenmezo.Localization.Models;
+using Zenmezo.Localization.Services;
 
 namespace Zenmezo.Tests
 {
@@ -60,6 +65,31 @@ namespace Zenmezo.Tests
             }
 
             Assert.Equal(new[] { "Ada" }, ZenmezoService.Instance.PupilsFromCourse(course).Select(p => p.Name));
+        }
+
+        // ChangeApplicationLanguage stores the choice, then restarts through WinForms and WPF; the
+        // restart's start (LoadSettings) applies the stored language to the thread the resources read.
+        [Fact]
+        public void SwitchingTheLanguage_ChangesTheCultureTheResourcesAnswerIn()
+        {
+            DataAccessTests.NewDatabase();
+            var culture = Thread.CurrentThread.CurrentCulture;
+            var uiCulture = Thread.CurrentThread.CurrentUICulture;
+            try
+            {
+                typeof(LocalizationService).GetMethod("SaveLanguageToDatabase", BindingFlags.NonPublic | BindingFlags.Static)
+                    .Invoke(null, new object[] { new Language(LanguageType.German) });
+                LocalizationService.SetInitialApplicationLanguage();
+
+                Assert.Equal("de-DE", Thread.CurrentThread.CurrentUICulture.Name);
+                Assert.Null(Zenmezo.Properties.Resources.Culture);
+                Assert.Equal(LanguageType.German, LocalizationService.GetLanguages().Single(l => l.IsSelected).Type);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+                Thread.CurrentThread.CurrentUICulture = uiCulture;
+            }
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Data.SQLite;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Security.Cryptography;
@@ -10,6 +11,10 @@ using Xunit;
 using Zenmezo.Configuration.Services;
 using Zenmezo.Converters;
 using Zenmezo.DataAccess;
+using Zenmezo.DataAccess.Components;
+using Zenmezo.DataAccess.Entities;
+using Zenmezo.DataAccess.Enums;
+using Zenmezo.DbSyncManager;
 using Zenmezo.Messages;
 using Zenmezo.Theme.ProgressWindow;
 using Zenmezo.Updater.Models;
@@ -18,7 +23,7 @@ using Zenmezo.Updater.Services;
 namespace Zenmezo.Tests
 {
     // ZenmezoService.RestoreBackup asks for the file through OpenFileDialog and confirms through
-    // DXMessageBox (WPF), so the restore job is not tested here; DataJobsTests covers the backup copy.
+    // DXMessageBox (WPF); the restore test follows the steps after the dialogs.
     // A legacy import that takes courses over asks the mark-system registry, which loads every type of
     // the program (WPF views among them), so only the import's failing branch is tested here.
     [Collection("Data")]
@@ -118,6 +123,49 @@ namespace Zenmezo.Tests
 
             Assert.Null(info);
             Assert.False(File.Exists(localFile));
+        }
+
+        // As ValidateUserAndCopyFile after the dialogs: the current database is kept in the backup
+        // directory, the backup is copied over the database file, and the restart opens that file.
+        [Fact]
+        public void RestoreBringsBackTheBackupsRows()
+        {
+            Directory.CreateDirectory(Paths.BackupDirectory);
+            File.Delete(Paths.DatabasePath);
+            UnitOfWork.ConfigureDatabaseConnection(Paths.DatabasePath, "secret");
+            using (var migrator = new Migrator(DatabaseType.Local))
+                migrator.Perform();
+            var backup = Path.Combine(Paths.BackupDirectory, Guid.NewGuid().ToString("N") + Paths.BackupFileExtension);
+            using (var uow = new UnitOfWork())
+            {
+                uow.PupilRepository.Save(new Pupil { Name = "Anna" });
+                uow.DoBackup(backup);
+                uow.PupilRepository.Save(new Pupil { Name = "Bob" });
+                Assert.True(uow.BackupBeforeRestore());
+            }
+
+            SQLiteConnection.ClearAllPools();
+            File.Copy(backup, Paths.DatabasePath, true);
+            UnitOfWork.ConfigureDatabaseConnection(Paths.DatabasePath, "secret");
+
+            using (var uow = new UnitOfWork())
+                Assert.Equal(new[] { "Anna" }, uow.PupilRepository.GetAll().Select(p => p.Name));
+        }
+
+        // The sync options page saves what it shows; read back, the settings are not marked changed.
+        [Fact]
+        public void SavedSyncSettingsReadBackUnchanged()
+        {
+            DataAccessTests.NewDatabase();
+            var settings = SyncSettings.Default;
+            settings.DirectoryPath = Path.GetTempPath();
+            ZenmezoService.Instance.SaveSyncSettings(SyncSettings.Serialize(settings));
+
+            var read = ZenmezoService.Instance.GetSyncSettings();
+
+            Assert.Equal(settings.DirectoryPath, read.DirectoryPath);
+            Assert.True(read.SyncOnStart && read.IsSyncEnabled);
+            Assert.False(read.HasChanged);
         }
 
         [Fact]

@@ -167,9 +167,9 @@ namespace Zenmezo.Dialogs
                                 gender = Gender.Female;
                             }
                         }
-                        else if (lastNameIndex >= 0)
+                        else if (nameIndex >= 0)
                         {
-                            gender = ZenmezoService.Instance.GetGenderFromName(parts[lastNameIndex]);
+                            gender = ZenmezoService.Instance.GetGenderFromName(firstName);
                         }
 
                         // A row becomes a pupil only when both first and last name are non-empty

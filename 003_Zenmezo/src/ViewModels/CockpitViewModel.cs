@@ -14,6 +14,12 @@ namespace Zenmezo.ViewModels
 
         public TaskFilterCriteria Filter { get; set; } = new TaskFilterCriteria();
 
+        // The cockpit's task list shows today's tasks.
+        public CockpitViewModel()
+        {
+            Filter.SetTodayFilter();
+        }
+
         public DateTime SelectedDate { get; set; } = DateTime.Today;
 
         public System.Collections.Generic.IEnumerable<DataAccess.Entities.Pupil> UpcomingBirthdays =>

@@ -82,7 +82,8 @@ namespace Zenmezo.ViewModels
 					UpdateStatistics();
 			}
 
-			foreach (TeacherViewModel teacher in Teachers)
+			// The list the view shows holds the edits; Teachers would query fresh copies.
+			foreach (TeacherViewModel teacher in teachers ?? Teachers)
 				teacher.Save();
 
 			if (CurrentPupilViewModel != null)
@@ -114,7 +115,7 @@ namespace Zenmezo.ViewModels
 		{
 			// Adding a pupil is refused while the licence restricts new items. The user gets a
 			// RestrictedActionMessage instead, and nothing is stored.
-			if (ZenmezoService.Instance.CheckRestriction())
+			if (ZenmezoService.Instance.IsRestricted)
 			{
 				Messenger.Default.Send(
 					new RestrictedActionMessage(Properties.Resources.RestrictionMessage_AddPupil_You_are_not_allowed_to_insert_additional_pupils_));

@@ -142,8 +142,8 @@ namespace Zenmezo.ViewModels
         public string FullName
         {
             // Trim removes the separator when one part is empty, e.g. Name "Meyer" with empty
-            // FirstName gives "Meyer", not "Meyer ".
-            get { return String.Format("{0} {1}", Entity.Name, Entity.Name).Trim(); }
+            // LastName gives "Meyer", not "Meyer ".
+            get { return String.Format("{0} {1}", Entity.Name, Entity.LastName).Trim(); }
         }
 
         public string Title
@@ -171,20 +171,16 @@ namespace Zenmezo.ViewModels
         public ICommand SaveCommand { get; private set; }
         public Boolean Closed { get; set; } = false;
 
-        /// <summary>
-        /// This property reads and writes FirstName despite its name; FullName puts entity.Name
-        /// first.
-        /// </summary>
         public string LastName
         {
-            get { return Entity.Name; }
+            get { return Entity.LastName; }
             set
             {
-                if (Entity.Name == value)
+                if (Entity.LastName == value)
                     return;
 
                 IsModified = true;
-                Entity.Name = value;
+                Entity.LastName = value;
                 RaisePropertyChanged(() => LastName);
                 RaisePropertyChanged(() => FullName);
             }
@@ -312,7 +308,7 @@ namespace Zenmezo.ViewModels
             {
                 // Built anew on every read from the current names; gender is passed as null, so
                 // the greetings do not depend on it.
-                return Zenmezo.Common.LetterGreetingGenerator.GetLetterGreetings(Entity.Name, Entity.Name, default(Gender?));
+                return Zenmezo.Common.LetterGreetingGenerator.GetLetterGreetings(Entity.Name, Entity.LastName, default(Gender?));
             }
         }
 

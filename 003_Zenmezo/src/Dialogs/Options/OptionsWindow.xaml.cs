@@ -1,5 +1,8 @@
+using System.IO;
 using System.Windows;
 using DevExpress.Xpf.Core;
+using Zenmezo.DbSyncManager;
+using Zenmezo.ViewModels;
 
 namespace Zenmezo.Dialogs.Options
 {
@@ -22,7 +25,10 @@ namespace Zenmezo.Dialogs.Options
         {
             InitializeComponent();
             marksOptionControl.DataContext = new MarksOptionViewModel { View = this };
+            syncTab.DataContext = syncSettings;
         }
+
+        private readonly SyncSettings syncSettings = ZenmezoService.Instance.GetSyncSettings();
 
         /// <summary>
         /// Selects the tab of the given category.
@@ -50,6 +56,18 @@ namespace Zenmezo.Dialogs.Options
 
         private void OK_Button_Click(object sender, RoutedEventArgs e)
         {
+            if (syncSettings.HasChanged)
+            {
+                if (syncSettings.IsSyncEnabled && !Directory.Exists(syncSettings.DirectoryPath))
+                {
+                    DXMessageBox.Show(Properties.Resources.OptionsWindow_SyncDirectoryInvalid, Properties.Resources.OptionsWindow_SyncDirectoryInvalidCaption, MessageBoxButton.OK, MessageBoxImage.Warning);
+                    return;
+                }
+                ZenmezoService.Instance.SaveSyncSettings(SyncSettings.Serialize(syncSettings));
+                // Sync on start and on close read the main view model's settings.
+                var main = MainWindowViewModel.TryToGetGlobalMainWindowViewModel();
+                if (main != null) main.SyncSettings = syncSettings;
+            }
             DialogResult = true;
         }
 

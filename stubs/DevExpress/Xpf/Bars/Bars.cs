@@ -73,7 +73,14 @@ namespace DevExpress.Xpf.Bars
 
         public event EventHandler<ItemClickEventArgs> ItemClick;
 
-        public object Content { get; set; }
+        public static readonly DependencyProperty ContentProperty = DependencyProperty.Register(
+            "Content", typeof(object), typeof(BarItem), new PropertyMetadata(null));
+
+        public object Content
+        {
+            get { return GetValue(ContentProperty); }
+            set { SetValue(ContentProperty, value); }
+        }
 
         public BarItemLinkCollection Links { get; } = new BarItemLinkCollection();
 
@@ -93,7 +100,14 @@ namespace DevExpress.Xpf.Bars
 
     public class BarCheckItem : BarItem
     {
-        public bool? IsChecked { get; set; }
+        public static readonly DependencyProperty IsCheckedProperty = DependencyProperty.Register(
+            "IsChecked", typeof(bool?), typeof(BarCheckItem), new PropertyMetadata(false));
+
+        public bool? IsChecked
+        {
+            get { return (bool?)GetValue(IsCheckedProperty); }
+            set { SetValue(IsCheckedProperty, value); }
+        }
     }
 
     public class BarEditItem : BarItem
