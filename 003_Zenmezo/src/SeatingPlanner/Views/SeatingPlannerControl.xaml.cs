@@ -27,7 +27,7 @@ namespace Zenmezo.SeatingPlanner.Views
             {
                 if (_DropCursor == null)
                 {
-                    var dropCursorStream = Application.GetResourceStream(new Uri("/Zenmezo_SeatingPlanner;Component/Resources/drop.cur", UriKind.Relative));
+                    var dropCursorStream = Application.GetResourceStream(new Uri("/Zenmezo;component/Resources/drop.cur", UriKind.Relative));
                     if (dropCursorStream != null)
                         using (var stream = dropCursorStream.Stream)
                             _DropCursor = new Cursor(stream);
