@@ -1,6 +1,6 @@
 using System;
 using Zenmezo.Messages;
-using GalaSoft.MvvmLight.Messaging;
+using DevExpress.Mvvm;
 
 namespace Zenmezo.Dialogs
 {

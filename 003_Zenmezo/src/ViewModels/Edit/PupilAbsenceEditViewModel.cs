@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Linq.Expressions;
 using DevExpress.Xpf.Core;
-using GalaSoft.MvvmLight.Messaging;
+using DevExpress.Mvvm;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.Messages;
 using Zenmezo.Properties;
@@ -20,7 +20,7 @@ namespace Zenmezo.ViewModels.Edit
    public class PupilAbsenceEditViewModel : EditBaseViewModel<AbsenceItemViewModel>
    {
       private List<AbsenceItemViewModel> _absenceItemViewModels;
-      private AbsenceCategory? _category;
+      private AbsenceUnit? _category;
       private DateTime? _date;
       private string _description;
       private decimal _duration;
@@ -35,9 +35,9 @@ namespace Zenmezo.ViewModels.Edit
          // The Category and IsValidExcuse getters read ItemToEdit, so this lookup needs the base
          // constructor to have stored it; it can be null when no preset matches.
          _selectedAbsenceItemViewModel =
-            AbsenceItemViewModels.FirstOrDefault(i => i.Category == Category && i.IsValidExcuse == IsValidExcuse);
+            AbsenceItemViewModels.FirstOrDefault(i => i.Unit == Category && i.IsExcused == IsValidExcuse);
 
-         // Duration is kept as decimal here but as double on the item, so it is converted on load
+         // Duration is kept as decimal here but as int on the item, so it is converted on load
          // and again on save.
          _duration = (decimal)itemToEdit.Duration;
          // A non-null pupil list turns the dialog into the pupil-choosing variant; see
@@ -47,7 +47,7 @@ namespace Zenmezo.ViewModels.Edit
             Pupils = new ObservableCollection<Pupil>(pupils);
             if (itemToEdit.Pupil != null)
             {
-               SelectedPupil = itemToEdit.Pupil.Pupil;
+               SelectedPupil = itemToEdit.Pupil;
             }
          }
       }
@@ -121,13 +121,13 @@ namespace Zenmezo.ViewModels.Edit
          }
       }
 
-      public AbsenceCategory? Category
+      public AbsenceUnit? Category
       {
          get
          {
-            // A missing category falls back to the enum default, which the presets treat as a full
+            // A new absence starts with the enum default (Day), which the presets treat as a full
             // absence.
-            return _category ?? (_category = ItemToEdit != null ? ItemToEdit.Category ?? default(AbsenceCategory) : default(AbsenceCategory));
+            return _category ?? (_category = ItemToEdit != null ? ItemToEdit.Unit : default(AbsenceUnit));
          }
          set
          {
@@ -158,7 +158,7 @@ namespace Zenmezo.ViewModels.Edit
 
       public string Description
       {
-         get { return _description ?? (_description = ItemToEdit == null ? string.Empty : ItemToEdit.Description); }
+         get { return _description ?? (_description = ItemToEdit == null ? string.Empty : ItemToEdit.Comment); }
          set
          {
             if (_description != value)
@@ -174,7 +174,7 @@ namespace Zenmezo.ViewModels.Edit
          get
          {
             // A new absence starts out as not excused.
-            return _isValidExcuse ?? (_isValidExcuse = ItemToEdit == null ? false : ItemToEdit.IsValidExcuse);
+            return _isValidExcuse ?? (_isValidExcuse = ItemToEdit == null ? false : ItemToEdit.IsExcused);
          }
          set
          {
@@ -209,8 +209,8 @@ namespace Zenmezo.ViewModels.Edit
 
             // Setting a preset pushes its pair into Category and IsValidExcuse, so the editor's
             // fields follow the picked item; a null value throws.
-            Category = value.Category;
-            IsValidExcuse = value.IsValidExcuse;
+            Category = value.Unit;
+            IsValidExcuse = value.IsExcused;
 
             RaisePropertyChanged(() => SelectedAbsenceItemViewModel);
             RaisePropertyChanged(() => IsPartly);
@@ -219,9 +219,8 @@ namespace Zenmezo.ViewModels.Edit
 
       public bool IsPartly
       {
-         // Only PartlyAbsent counts as partial; every other category is saved with a duration of
-         // one.
-         get { return Category == AbsenceCategory.PartlyAbsent; }
+         // Every unit but Day counts as partial; a Day absence is saved with a duration of one.
+         get { return Category != AbsenceUnit.Day; }
       }
 
       public List<AbsenceItemViewModel> AbsenceItemViewModels
@@ -234,25 +233,25 @@ namespace Zenmezo.ViewModels.Edit
                // constructor matches against this list.
                _absenceItemViewModels = new List<AbsenceItemViewModel>
                                            {
-                                              new AbsenceItemViewModel
+                                              new AbsenceItemViewModel(new Absence())
                                                  {
-                                                    Category = default(AbsenceCategory),
-                                                    IsValidExcuse = true
+                                                    Unit = AbsenceUnit.Day,
+                                                    IsExcused = true
                                                  },
-                                              new AbsenceItemViewModel
+                                              new AbsenceItemViewModel(new Absence())
                                                  {
-                                                    Category = default(AbsenceCategory),
-                                                    IsValidExcuse = false
+                                                    Unit = AbsenceUnit.Day,
+                                                    IsExcused = false
                                                  },
-                                              new AbsenceItemViewModel
+                                              new AbsenceItemViewModel(new Absence())
                                                  {
-                                                    Category = AbsenceCategory.PartlyAbsent,
-                                                    IsValidExcuse = true
+                                                    Unit = AbsenceUnit.Session,
+                                                    IsExcused = true
                                                  },
-                                              new AbsenceItemViewModel
+                                              new AbsenceItemViewModel(new Absence())
                                                  {
-                                                    Category = AbsenceCategory.PartlyAbsent,
-                                                    IsValidExcuse = false
+                                                    Unit = AbsenceUnit.Session,
+                                                    IsExcused = false
                                                  }
                                            };
             }
@@ -277,16 +276,14 @@ namespace Zenmezo.ViewModels.Edit
             // nothing behind.
             ItemToEdit = new AbsenceItemViewModel(new Absence());
          }
-         ItemToEdit.Date = Date;
-         ItemToEdit.Description = Description;
-         ItemToEdit.IsValidExcuse = IsValidExcuse;
-         ItemToEdit.Category = Category;
+         ItemToEdit.Date = Date.Value;
+         ItemToEdit.Comment = Description;
+         ItemToEdit.IsExcused = IsValidExcuse == true;
+         ItemToEdit.Unit = Category.Value;
          if (IsAbsenceControl)
          {
-            // The pupil is set by id on the entity, then RefreshPupil is called so the item
-            // reflects the new id.
-            ItemToEdit.Absence.PupilId = SelectedPupil.Id;
-            ItemToEdit.RefreshPupil();
+            // Setting the id also refreshes the item's Pupil.
+            ItemToEdit.PupilId = SelectedPupil.Id;
          }
          // A full absence always counts as one, whatever was typed; the view model's Duration is
          // overwritten too.
@@ -295,7 +292,7 @@ namespace Zenmezo.ViewModels.Edit
             Duration = 1;
          }
 
-         ItemToEdit.Duration = (double)Duration;
+         ItemToEdit.Duration = (int)Duration;
 
          Messenger.Default.Send(new CloseWindowMessage { WindowDataContext = this });
       }
