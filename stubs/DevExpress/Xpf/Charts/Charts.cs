@@ -345,7 +345,14 @@ namespace DevExpress.Xpf.Charts
 
     public abstract class XYSeries : Series
     {
-        public object DataSource { get; set; }
+        public static readonly DependencyProperty DataSourceProperty = DependencyProperty.Register(
+            "DataSource", typeof(object), typeof(XYSeries), new PropertyMetadata(null));
+
+        public object DataSource
+        {
+            get { return GetValue(DataSourceProperty); }
+            set { SetValue(DataSourceProperty, value); }
+        }
 
         public string ArgumentDataMember { get; set; }
 
