@@ -248,9 +248,9 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
 
     private void CloseWorkspaceView(IWorkspaceView view)
     {
-        // The second argument is true here and in CloseActiveWorkspace; a null view closes the
-        // active workspace.
-        ApplyCourseChange(view, true);
+        // The second argument is false here (the checklist without images) and true in
+        // CloseActiveWorkspace (with images); a null view closes the active workspace.
+        ApplyCourseChange(view, false);
     }
 
     private void CloseActiveWorkspace()

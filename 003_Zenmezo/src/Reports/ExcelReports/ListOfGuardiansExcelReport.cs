@@ -39,8 +39,7 @@ public class ListOfGuardiansExcelReport : ExcelReportBase
         grid.Columns.Add(new GridColumn { FieldName = "Phone", Header = "Mobile number", Width = new GridColumnWidth(100) });
         grid.Columns.Add(new GridColumn { FieldName = "EMail", Header = "Email", Width = new GridColumnWidth(150) });
         grid.Columns.Add(new GridColumn { FieldName = "Role", Header = "Relationship", Width = new GridColumnWidth(100) });
-        grid.Columns.Add(new GridColumn { FieldName = "PupilFirstNameAndMiddleName", Header = "Pupil name", Width = new GridColumnWidth(250) });
-        grid.Columns.Add(new GridColumn { FieldName = "PupilSurName", Header = "Pupil surname", Width = new GridColumnWidth(100) });
+        grid.Columns.Add(new GridColumn { FieldName = "PupilFullname", Header = "Pupil name", Width = new GridColumnWidth(250) });
         var tableView = new TableView
         {
             AutoWidth = true,
