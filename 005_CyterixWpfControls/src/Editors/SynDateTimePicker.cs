@@ -186,9 +186,10 @@ namespace Cyterix.Wpf.Controls.Editors
 
         private void ShowTimePopup()
         {
-            // The clock is reset so each time pick starts with hours, then minutes. This needs the
-            // PART_Clock part present.
+            // The clock is reset so each time pick starts with hours, then minutes, from the
+            // current value (today when there is none). This needs the PART_Clock part present.
             Clock.DisplayMode = ClockDisplayMode.Hours;
+            Clock.Time = DateTime ?? System.DateTime.Today;
             IsDatePopupOpen = false;
             IsTimePopupOpen = true;
         }
