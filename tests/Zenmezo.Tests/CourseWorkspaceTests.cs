@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Xunit;
+using Zenmezo.Configuration.Services;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.DataAccess.Enums;
@@ -82,6 +83,34 @@ namespace Zenmezo.Tests
                 var read = new GuardianViewModel(uow.GuardianRepository.GetAll().Single(g => g.PupilId == pupil.Id));
                 Assert.Equal(("Eva", "Berg", "Mother", "eva@example.org"), (read.Name, read.LastName, read.Role, read.EMail));
             }
+        }
+
+        [Fact]
+        public void GuardianTabs_FollowAddingAndRemovingAGuardian()
+        {
+            SettingsService.Load();
+            Pupil anna;
+            using (var uow = new UnitOfWork())
+                anna = AddPupil(uow, course, "Anna", "Berg", ZenmezoService.Instance.GenderItemList.First());
+            var pupil = new PupilViewModel(anna);
+            var first = pupil.Guardian0;
+            var raised = new System.Collections.Generic.List<string>();
+            pupil.PropertyChanged += (sender, e) => raised.Add(e.PropertyName);
+
+            // As the add tab and a tab's remove menu of PupilView.
+            pupil.AddNewGuardianCommand.Execute(null);
+            Assert.Contains("Guardian1", raised);
+            raised.Clear();
+            pupil.RemoveGuardianCommand.Execute(first);
+            Assert.Contains("Guardian0", raised);
+            Assert.Null(pupil.Guardian1);
+
+            // A tab's remove menu shows the guardian's last name in its header.
+            var headers = new System.Collections.Generic.List<string>();
+            pupil.Guardian0.PropertyChanged += (sender, e) => headers.Add(e.PropertyName);
+            pupil.Guardian0.LastName = "Meyer";
+            Assert.Contains("ContextMenuGuardian0Header", headers);
+            pupil.UnsubscribeMessages();
         }
 
         [Fact]

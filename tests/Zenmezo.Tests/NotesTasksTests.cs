@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Xunit;
+using Zenmezo.Configuration.Services;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
 using Zenmezo.ViewModels;
@@ -87,6 +88,36 @@ namespace Zenmezo.Tests
                 Assert.Equal(2, uow.TaskRepository.LoadTasks(criteria.PupilId, criteria.CourseId, false, TaskStatus.Undefined,
                                                               criteria.FromDate, criteria.ToDate, true).Count());
             }
+        }
+
+        [Fact]
+        public void TaskAddedOutsideACourse_IsStoredAndListedInTheGlobalTasks()
+        {
+            DataAccessTests.NewDatabase();
+
+            // NewTaskRowViewModel.AddTask on a row with pupil and course pickers and neither chosen
+            // (the global task list) now saves the task itself instead of handing it to a course.
+            var task = new TaskViewModel(new Task { Status = TaskStatus.Open, StartTime = DateTime.Today, Description = "Order chalk" }) { IsModified = true };
+            using (new UnitOfWork())
+                task.Save();
+
+            using (var uow = new UnitOfWork())
+                Assert.Equal("Order chalk", uow.TaskRepository.LoadTasks(null, null, true, TaskStatus.Undefined, null, null, false).Single().Description);
+        }
+
+        [Fact]
+        public void PupilsDateFilters_KeepTheChosenDates()
+        {
+            DataAccessTests.NewDatabase();
+            SettingsService.Load();
+            var pupil = new PupilViewModel(new Pupil { Name = "Anna" });
+
+            pupil.SetTodayFilterForTasks();
+            pupil.SetThisMonthFilterForNotes();
+
+            Assert.Equal(DateTime.Today, pupil.TaskFilterCriteria.FromDate);
+            Assert.Equal(new DateTime(DateTime.Today.Year, DateTime.Today.Month, 1), pupil.NoteFilterCriteria.FromDate);
+            pupil.UnsubscribeMessages();
         }
 
         [Fact]

@@ -55,7 +55,15 @@ namespace Singletons
         /// <summary>
         /// The date is fixed on first read as UTC now; ResetInput later sets local time instead.
         /// </summary>
-        public DateTime? Date => _date ?? (_date = DateTime.UtcNow);
+        public DateTime? Date
+        {
+            get { return _date ?? (_date = DateTime.UtcNow); }
+            set
+            {
+                _date = value;
+                RaisePropertyChanged("Date");
+            }
+        }
 
         public string Comment
         {
@@ -195,9 +203,10 @@ namespace Singletons
                 taskListed.Pupil = _pupil;
             }
 
-            // With neither pupil nor course chosen, the task is handed to the selected course and
-            // pupil in the main grid by message instead of being saved here.
-            if (_pupil == null && _course == null &&
+            // With neither pupil nor course chosen on a row without pupil and course pickers (a
+            // pupil's tab), the task is handed to the selected course and pupil by message; a row
+            // with the pickers saves it here, as the note row does.
+            if (_pupil == null && _course == null && !_control.PupilAndCourse &&
                 !System.ComponentModel.DesignerProperties.GetIsInDesignMode(_control))
             {
                 var currentCourse = MainWindowViewModel.TryToGetGlobalMainWindowViewModel().CurrentWorkspaceViewModel as CourseViewModel;
@@ -245,7 +254,7 @@ namespace Singletons
         public void ResetInput()
         {
             Comment = string.Empty;
-            _date = DateTime.Now;
+            Date = DateTime.Now;
             Pupil = null;
             Course = null;
             Status = false;

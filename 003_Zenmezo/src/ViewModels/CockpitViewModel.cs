@@ -14,10 +14,12 @@ namespace Zenmezo.ViewModels
 
         public TaskFilterCriteria Filter { get; set; } = new TaskFilterCriteria();
 
-        // The cockpit's task list shows today's tasks.
+        // The cockpit's task list shows today's tasks; its task list's filter controls name the
+        // cockpit as the source of their criteria, and a new criteria object reloads the list.
         public CockpitViewModel()
         {
             Filter.SetTodayFilter();
+            Messenger.Default.Register<Singletons.TaskFilterContext>(this, message => { if (message.Source == this) { Filter = new TaskFilterCriteria(message.Criteria); RaisePropertyChanged(nameof(Filter)); } });
         }
 
         public DateTime SelectedDate { get; set; } = DateTime.Today;

@@ -189,9 +189,8 @@ namespace Zenmezo.ViewModels {
         }
 
         public void Save() {
-            // This requires the view to be set. Unlike Print, there is no null check here.
-            GlobalTasksView view = this.currentView;
-            view.TaskPanel.SaveTasks();
+            // Like Print, nothing is saved before a view is set.
+            this.currentView?.TaskPanel.SaveTasks();
         }
 
         public DelegateCommand<Views.IWorkspaceView> PrintCommand {

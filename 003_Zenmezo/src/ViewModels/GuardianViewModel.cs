@@ -58,6 +58,10 @@ namespace Zenmezo.ViewModels
                 Entity.LastName = value;
                 RaisePropertyChanged();
                 RaisePropertyChanged("GuardiansFullName");
+                // The slot headers of the menus show the last name.
+                RaisePropertyChanged("ContextMenuGuardian0Header");
+                RaisePropertyChanged("ContextMenuGuardian1Header");
+                RaisePropertyChanged("ContextMenuGuardian2Header");
             }
         }
 

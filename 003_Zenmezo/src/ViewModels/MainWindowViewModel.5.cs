@@ -222,6 +222,7 @@ namespace Zenmezo.ViewModels
 			// CurrentWorkspaceView and CurrentWorkspaceViewModel already resolve to the new pair
 			// once the content changes.
 			workspaceView.DataContext = workspaceViewModel;
+			workspaceViewModel.CurrentView = workspaceView;
 			MainWindow.ContentPanel.Content = workspaceView;
 
 			// Sicherheitshalber auch noch die Flags belegen .. 

@@ -825,8 +825,9 @@ namespace Zenmezo.ViewModels
         }
 
         /// <summary>
-        /// Adding or removing a guardian changes the add and remove limits and the per-slot menu
-        /// headers, so all of them are refreshed here.
+        /// Adding or removing a guardian changes the add and remove limits, the guardian in each
+        /// slot (the tabs' DataContext) and the per-slot menu headers, so all of them are
+        /// refreshed here.
         /// </summary>
         private void guardians_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
@@ -834,6 +835,11 @@ namespace Zenmezo.ViewModels
             this.AddNewGuardianCommand.RaiseCanExecuteChanged();
             this.RaisePropertyChanged("CanRemoveGuardian");
             this.RaisePropertyChanged("CanAddGuardian");
+            this.RaisePropertyChanged("Guardian0");
+            this.RaisePropertyChanged("Guardian1");
+            this.RaisePropertyChanged("Guardian2");
+            this.RaisePropertyChanged("IsGuardian1Visible");
+            this.RaisePropertyChanged("IsGuardian2Visible");
             this.RaisePropertyChanged("ContextMenuGuardian0Header");
             this.RaisePropertyChanged("ContextMenuGuardian1Header");
             this.RaisePropertyChanged("ContextMenuGuardian2Header");
@@ -1347,8 +1353,8 @@ namespace Zenmezo.ViewModels
 
         /// <summary>
         /// The filter stored in UserSettings is shared by all pupils. The getter returns a fresh copy
-        /// narrowed to this pupil and the current school year, so the shared filter itself never
-        /// holds one pupil's id.
+        /// narrowed to this pupil and, when it names no dates, to the current school year, so the
+        /// shared filter itself never holds one pupil's id.
         /// </summary>
         public TaskFilterCriteria TaskFilterCriteria
         {
@@ -1378,7 +1384,8 @@ namespace Zenmezo.ViewModels
                 TaskFilterCriteria crit =
                     new TaskFilterCriteria(UserSettings.Default.PupilTaskFilterCriteria);
                 crit.PupilId = pupilId;
-                crit.SetSchoolYearFilter(schoolYear);
+                if (crit.FromDate == null && crit.ToDate == null)
+                    crit.SetSchoolYearFilter(schoolYear);
                 return crit;
             }
 
@@ -1399,7 +1406,7 @@ namespace Zenmezo.ViewModels
 
         /// <summary>
         /// This works like TaskFilterCriteria: the shared note filter is copied and scoped to this
-        /// pupil and school year on every read.
+        /// pupil, and to the school year when it names no dates, on every read.
         /// </summary>
         public NoteFilterCriteria NoteFilterCriteria
         {
@@ -1429,7 +1436,8 @@ namespace Zenmezo.ViewModels
                 NoteFilterCriteria crit =
                     new NoteFilterCriteria(UserSettings.Default.PupilNoteFilterCriteria);
                 crit.PupilId = pupilId;
-                crit.SetSchoolYearFilter(schoolYear);
+                if (crit.FromDate == null && crit.ToDate == null)
+                    crit.SetSchoolYearFilter(schoolYear);
                 return crit;
             }
 
@@ -1505,8 +1513,8 @@ namespace Zenmezo.ViewModels
         }
 
         /// <summary>
-        /// The filter is replaced and then applied again. The second step rewrites the criteria
-        /// with this pupil's and school year's scope.
+        /// The filter is replaced and then applied again. The second step scopes the criteria to
+        /// this pupil.
         /// </summary>
         public void SetTodayFilterForTasks()
         {

@@ -101,6 +101,15 @@ namespace Zenmezo.Views
 
         #region Filter
 
+        /// <summary>
+        /// The date filter keeps its button hidden until a host shows it; a changed range shows
+        /// it, and a click hides it again.
+        /// </summary>
+        void DateRange_OnDateRangeChanged(object sender, RoutedEventArgs e)
+        {
+            ((FilterControls.DateRangeSelectionControl)sender).IsDisplayed = Visibility.Visible;
+        }
+
         private static void OnNoteFilterCriteriaChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var noteControl = d as NoteControl;

@@ -62,6 +62,15 @@ namespace Zenmezo.Views
         {
         }
 
+        /// <summary>
+        /// The date filter keeps its button hidden until a host shows it; a changed range shows
+        /// it, and a click hides it again.
+        /// </summary>
+        void DateRange_OnDateRangeChanged(object sender, RoutedEventArgs e)
+        {
+            ((FilterControls.DateRangeSelectionControl)sender).IsDisplayed = Visibility.Visible;
+        }
+
         public static readonly DependencyProperty TaskFilterCriteriaProperty = DependencyProperty.Register(
             nameof(TaskFilterCriteria),
             typeof(Zenmezo.ViewModels.TaskFilterCriteria),

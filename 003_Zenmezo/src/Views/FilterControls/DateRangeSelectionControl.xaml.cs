@@ -110,11 +110,12 @@ namespace Zenmezo.Views.FilterControls
             var filterCriteria = e.NewValue as IFilterCriteria;
             if (filterCriteria != null)
             {
-                // With no stored range the current week is the default; a stored interval missing
-                // from the list gives null, handled like user input.
+                // With no stored range (criteria set by the period commands or a cleared filter)
+                // the criteria's own dates are shown, handled like user input, as is a stored
+                // interval missing from the list.
                 var selectedTimeframe = filterCriteria.DateRangeIntervalItem != null
                     ? dateRangeSelectionControl.AllDateRangeIntervalItems.FirstOrDefault(it => it.DateRangeInterval == filterCriteria.DateRangeIntervalItem.DateRangeInterval)
-                    : dateRangeSelectionControl.AllDateRangeIntervalItems.FirstOrDefault(item => item.DateRangeInterval == DateRangeInterval.ThisWeek);
+                    : null;
                 // For user input the saved dates are restored with the flag set, so loading them
                 // does not count as a user edit.
                 if (selectedTimeframe == null || selectedTimeframe.DateRangeInterval == DateRangeInterval.UserInput)

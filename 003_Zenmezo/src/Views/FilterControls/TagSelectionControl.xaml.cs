@@ -59,7 +59,7 @@ namespace Zenmezo.Views.FilterControls
             foreach (var tagText in ZenmezoService.Instance.AllNoteTags)
             {
                 var tag = tagText;
-                bool isSelected = control.CurrentFilterCriteria.Tags.Contains(tag);
+                bool isSelected = control.CurrentFilterCriteria?.Tags.Contains(tag) == true;
                 control.TagListBox.Items.Add(tag);
                 if(isSelected)
                     control.TagListBox.SelectedItems.Add(tag);
