@@ -56,6 +56,14 @@ namespace DevExpress.Xpf.Bars
     {
     }
 
+    public class BarButtonItemLink : BarItemLink
+    {
+    }
+
+    public class BarSubItemLink : BarItemLink
+    {
+    }
+
     public class BarItemLinkCollection : ObservableCollection<BarItemLink>
     {
     }
@@ -92,6 +100,15 @@ namespace DevExpress.Xpf.Bars
             get { return (System.Windows.Input.ICommand)GetValue(CommandProperty); }
             set { SetValue(CommandProperty, value); }
         }
+
+        public static readonly DependencyProperty CommandParameterProperty = DependencyProperty.Register(
+            "CommandParameter", typeof(object), typeof(BarItem), new PropertyMetadata(null));
+
+        public object CommandParameter
+        {
+            get { return GetValue(CommandParameterProperty); }
+            set { SetValue(CommandParameterProperty, value); }
+        }
     }
 
     public class BarButtonItem : BarItem
@@ -112,7 +129,14 @@ namespace DevExpress.Xpf.Bars
 
     public class BarEditItem : BarItem
     {
-        public object EditValue { get; set; }
+        public static readonly DependencyProperty EditValueProperty = DependencyProperty.Register(
+            "EditValue", typeof(object), typeof(BarEditItem), new PropertyMetadata(null));
+
+        public object EditValue
+        {
+            get { return GetValue(EditValueProperty); }
+            set { SetValue(EditValueProperty, value); }
+        }
     }
 
     public class BarStaticItem : BarItem
@@ -139,6 +163,8 @@ namespace DevExpress.Xpf.Bars
         }
 
         public DataTemplate ItemTemplate { get; set; }
+
+        public DataTemplateSelector ItemTemplateSelector { get; set; }
     }
 
     public class BarSplitButtonItem : BarItem
@@ -204,8 +230,20 @@ namespace DevExpress.Xpf.Ribbon
         public ObservableCollection<RibbonPage> Pages { get; } = new ObservableCollection<RibbonPage>();
     }
 
+    [ContentProperty("Groups")]
     public class RibbonPage : FrameworkContentElement
     {
+        public string Caption { get; set; }
+
+        public ObservableCollection<RibbonPageGroup> Groups { get; } = new ObservableCollection<RibbonPageGroup>();
+    }
+
+    [ContentProperty("ItemLinks")]
+    public class RibbonPageGroup : FrameworkContentElement
+    {
+        public string Caption { get; set; }
+
+        public BarItemLinkCollection ItemLinks { get; } = new BarItemLinkCollection();
     }
 
     [ContentProperty("Categories")]
