@@ -1,10 +1,13 @@
 using System;
 using System.Linq;
+using DevExpress.Mvvm;
 using Xunit;
 using Zenmezo.Configuration.Services;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
+using Zenmezo.Messages;
 using Zenmezo.Options;
+using Zenmezo.ViewModels;
 
 namespace Zenmezo.Tests
 {
@@ -62,6 +65,31 @@ namespace Zenmezo.Tests
                 Assert.Null(uow.CourseRepository.GetBy(course.Id));
                 Assert.Equal(new[] { "Bob" }, uow.PupilRepository.GetAll().Select(p => p.Name));
             }
+        }
+
+        // The refresh the main window sends when the notes open: the bound note list gets new criteria and loads again.
+        [Fact]
+        public void GlobalNotesRefresh_ReloadsTheNoteList()
+        {
+            var notes = new GlobalNotesViewModel();
+            var before = notes.NoteFilterCriteria;
+            notes.RefreshDataCommand.Execute(null);
+            Assert.NotSame(before, notes.NoteFilterCriteria);
+        }
+
+        [Fact]
+        public void CockpitCalendarDay_IsTheTaskListsDay_AndTheCockpitsRefreshReloadsIt()
+        {
+            var cockpit = new CockpitViewModel();
+            var day = new DateTime(2025, 3, 3);
+            cockpit.SelectedDate = day;
+            Assert.Equal(day, cockpit.Filter.FromDate);
+            Assert.Equal(day.AddDays(1).AddMinutes(-1), cockpit.Filter.ToDate);
+
+            var before = cockpit.Filter;
+            Messenger.Default.Send(new RefreshMessage(cockpit));
+            Assert.NotSame(before, cockpit.Filter);
+            Assert.Equal(day, cockpit.Filter.FromDate);
         }
     }
 }

@@ -18,9 +18,36 @@ namespace Zenmezo.ViewModels
         public CockpitViewModel()
         {
             Filter.SetTodayFilter();
+            // Like GlobalTasksViewModel: its own refresh and the task list's filter messages reload the list; a new
+            // criteria object makes the bound TaskControl load again.
+            Messenger.Default.Register<Messages.RefreshMessage>(this, message => { if (message.Sender == this) ApplyTaskFilter(Filter); });
+            Messenger.Default.Register<Singletons.TaskFilterContext>(this, message => { if (message.Source == this) ApplyTaskFilter(message.Criteria); });
         }
 
-        public DateTime SelectedDate { get; set; } = DateTime.Today;
+        private void ApplyTaskFilter(TaskFilterCriteria criteria)
+        {
+            Filter = new TaskFilterCriteria(criteria);
+            RaisePropertyChanged(nameof(Filter));
+            RaisePropertyChanged(nameof(UpcomingBirthdays));
+        }
+
+        private DateTime selectedDate = DateTime.Today;
+
+        /// <summary>
+        /// The calendar's day; the task list shows that day's tasks.
+        /// </summary>
+        public DateTime SelectedDate
+        {
+            get => selectedDate;
+            set
+            {
+                selectedDate = value;
+                RaisePropertyChanged(nameof(SelectedDate));
+                Filter.FromDate = value.Date;
+                Filter.ToDate = value.Date.AddMinutes(24 * 60 - 1);
+                ApplyTaskFilter(Filter);
+            }
+        }
 
         public System.Collections.Generic.IEnumerable<DataAccess.Entities.Pupil> UpcomingBirthdays =>
             ZenmezoService.Instance.GetPupilsWithUpcomingBirthday(Configuration.UserSettings.Default.BirthdayReminderPreviousDays, Configuration.UserSettings.Default.BirthdayReminderNextDays);

@@ -20,6 +20,7 @@ namespace Zenmezo.ViewModels
             // criteria object makes the bound NoteControl load again.
             Messenger.Default.Register<Singletons.NoteFilterContext>(this, message => { if (message.Source == this) ApplyNoteFilter(message.Criteria); });
             Messenger.Default.Register<Singletons.EmptyFilterContext>(this, message => ApplyNoteFilter(NoteFilterCriteria));
+            Messenger.Default.Register<Messages.RefreshMessage>(this, message => { if (message.Sender == this) ApplyNoteFilter(NoteFilterCriteria); });
         }
 
         private void ApplyNoteFilter(NoteFilterCriteria criteria)

@@ -259,6 +259,7 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
         if (courseViewModel != null)
         {
             SelectedCourseItem = new CourseItemViewModel(courseViewModel.Course);
+            OpenCourse(SelectedCourseItem);
             Messenger.Default.Send(new ZenmezoServíceActiveItemsChanged());
             return;
         }
@@ -278,9 +279,8 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
     {
         var optionsWindow = new OptionsWindow();
         optionsWindow.Owner = Application.Current.MainWindow;
-        // The window is not shown modally here, so the refresh message below is sent right after
-        // setup rather than after the user closes it.
-        optionsWindow.OpenCathegory(OptionsWindow.OptionCategory.General);
+        // The window is shown modally, so the refresh message below is sent after the user closes it.
+        optionsWindow.ShowDialog(OptionsWindow.OptionCategory.General);
 
         Messenger.Default.Send(new RefreshMessage(CurrentWorkspaceViewModel));
     }

@@ -307,10 +307,9 @@ namespace Zenmezo.ViewModels
         public System.Windows.Input.ICommand CloseApplicationCommand => closeApplicationCommand ??= new DelegateCommand(SendCloseWindowMessage);
 
         /// <summary>
-        /// The command is built once on first access and then reused, so whatever the field already
-        /// holds is returned on later reads.
+        /// The command is built once on first access and then reused.
         /// </summary>
-        public System.Windows.Input.ICommand OnClosingMainWindowCommand => newCourseCommand ??= new DelegateCommand(HandleClosingMainWindow);
+        public System.Windows.Input.ICommand OnClosingMainWindowCommand => closingMainWindowCommand ??= new DelegateCommand(HandleClosingMainWindow);
 
         /// <summary>
         /// Runs when the main window is closing. Sync happens only when the user has enabled sync

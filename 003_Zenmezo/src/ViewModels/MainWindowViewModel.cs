@@ -35,6 +35,7 @@ namespace Zenmezo.ViewModels
 		private DbSyncManager.SyncSettings syncSettings;
 		private ICommand exitCommand;
 		private DelegateCommand newCourseCommand;
+		private DelegateCommand closingMainWindowCommand;
 		private DelegateCommand<bool> printCurrentWeekCommand;
 		private DelegateCommand<bool> printCurrentWeekIndividualCommand;
 		private MainWindow mainWindow;

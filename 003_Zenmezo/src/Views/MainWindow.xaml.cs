@@ -31,6 +31,8 @@ namespace Zenmezo.Views
                 if (DataContext == message.ViewModel)
                     Close();
             });
+            // Sync on close, offered on the options page, runs while the window closes.
+            Closing += (sender, e) => (DataContext as ViewModels.MainWindowViewModel)?.OnClosingMainWindowCommand.Execute(null);
 
             if (Properties.Settings.Default.MainWindowMaximized)
                 WindowState = WindowState.Maximized;

@@ -68,6 +68,7 @@ namespace Zenmezo.Dialogs.Options
                 var main = MainWindowViewModel.TryToGetGlobalMainWindowViewModel();
                 if (main != null) main.SyncSettings = syncSettings;
             }
+            ((MarksOptionViewModel)marksOptionControl.DataContext).Save();
             DialogResult = true;
         }
 
