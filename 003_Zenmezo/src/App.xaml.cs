@@ -142,7 +142,9 @@ namespace Zenmezo
             bool isStable = true;
             using (var uow = UowFactory.CreateNoValidation())
             {
-                if (uow.GetDatabaseVersion() > Zenmezo.Properties.Settings.Default.Version)
+                // A database the configured password can't open fails the connection test and takes
+                // the login path too.
+                if (!uow.TestLocalConnection() || uow.GetDatabaseVersion() > Zenmezo.Properties.Settings.Default.Version)
                 {
                     isStable = false;
                 }
@@ -162,8 +164,8 @@ namespace Zenmezo
             Logger.Info("CheckDatabaseFile()...");
             if (File.Exists(Paths.DatabasePath))
             {
-                // CheckVersion reports false only when the database version is newer than this
-                // build, so an older database passes here and is left for MigrateDatabase.
+                // CheckVersion reports false when the database can't be opened or its version is
+                // newer than this build, so an older database passes here and is left for MigrateDatabase.
                 if (!CheckVersion())
                 {
                     Logger.Info("Version check failed.  Asking for new dir.");

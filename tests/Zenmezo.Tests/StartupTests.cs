@@ -40,6 +40,21 @@ namespace Zenmezo.Tests
                 Assert.Contains(uow.CourseRepository.GetAll(), c => c.Name == "5a");
         }
 
+        // As App.CheckVersion: a database the start's password can't open fails the connection test, so the
+        // start offers the login window; with the password entered there it opens.
+        [Fact]
+        public void RefusedPasswordAtStart_TakesTheLoginPath()
+        {
+            var path = DataAccessTests.NewDatabase();
+            UnitOfWork.ConfigureDatabaseConnection(path, null);
+            using (var uow = UowFactory.CreateNoValidation())
+                Assert.False(uow.TestLocalConnection());
+
+            UnitOfWork.ConfigureDatabaseConnection(path, "secret");
+            using (var uow = UowFactory.CreateNoValidation())
+                Assert.True(uow.TestLocalConnection());
+        }
+
         [Fact]
         public void ZenmezoService_ReadsItsListsFromTheEmbeddedFiles()
         {
