@@ -966,7 +966,7 @@ namespace Zenmezo.DataAccess {
         /// </summary>
         /// <returns>True if the backup was successful</returns>
         public bool BackupBeforeRestore() {
-            string fileName = $"{DateTime.Now.ToString(Constants.BackupDateTimeFormatString)} {Paths.DatabaseName}";
+            string fileName = $"{DateTime.Now.ToString(Constants.BackupDateTimeFormatString)}{Constants.BackupSeparatingSign}{Paths.DatabaseName}{Constants.BackupFileExtension}";
             string target = Path.Combine(Paths.BackupDirectory, fileName);
 
             try {

@@ -90,6 +90,21 @@ namespace Zenmezo.Tests
             Assert.NotEqual("SQLite format 3", System.Text.Encoding.ASCII.GetString(header));
         }
 
+        // Restore's file dialog offers *.bak files: the safety copy taken before a restore is one of them.
+        [Fact]
+        public void SafetyCopyBeforeRestore_CarriesTheBackupExtension()
+        {
+            NewDatabase();
+            if (Directory.Exists(Paths.BackupDirectory))
+                Directory.Delete(Paths.BackupDirectory, true);
+            Directory.CreateDirectory(Paths.BackupDirectory);
+
+            using (var uow = new UnitOfWork())
+                Assert.True(uow.BackupBeforeRestore());
+
+            Assert.Single(Directory.GetFiles(Paths.BackupDirectory, "*" + Paths.BackupFileExtension));
+        }
+
         [Fact]
         public void FailingMigrationLeavesRecordedVersion()
         {

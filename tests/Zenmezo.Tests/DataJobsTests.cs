@@ -34,23 +34,22 @@ namespace Zenmezo.Tests
                 Assert.Equal("Anna", uow.PupilRepository.GetAll().Single().Name);
         }
 
+        // The safety copy before a restore is named like this backup, by the second it is taken; DataAccessTests
+        // checks it.
         [Fact]
-        public void BackupBeforeRestoreAndAutoBackupWriteIntoTheBackupDirectory()
+        public void AutoBackupWritesIntoTheBackupDirectory()
         {
             DataAccessTests.NewDatabase();
-            Directory.CreateDirectory(Paths.BackupDirectory);
-            var before = Directory.GetFiles(Paths.BackupDirectory).Length;
+            if (Directory.Exists(Paths.BackupDirectory))
+                Directory.Delete(Paths.BackupDirectory, true);
             UnitOfWork.IsAutoBackupEnabled = true;
             UnitOfWork.AutoBackupFilePath = string.Empty;
             Zenmezo.DataAccess.Properties.Settings.Default.LastAutoBackup = new DateTime(2019, 4, 1);
 
             using (var uow = new UnitOfWork())
-            {
-                Assert.True(uow.BackupBeforeRestore());
                 uow.DoAutoBackup();
-            }
 
-            Assert.Equal(before + 2, Directory.GetFiles(Paths.BackupDirectory).Length);
+            Assert.Single(Directory.GetFiles(Paths.BackupDirectory));
             Assert.Equal(DateTime.Today, Zenmezo.DataAccess.Properties.Settings.Default.LastAutoBackup);
         }
 
