@@ -14,15 +14,40 @@ namespace Zenmezo.ViewModels
 
         public TaskFilterCriteria Filter { get; set; } = new TaskFilterCriteria();
 
-        // The cockpit's task list shows today's tasks; its task list's filter controls name the
-        // cockpit as the source of their criteria, and a new criteria object reloads the list.
+        // The cockpit's task list shows today's tasks.
         public CockpitViewModel()
         {
             Filter.SetTodayFilter();
-            Messenger.Default.Register<Singletons.TaskFilterContext>(this, message => { if (message.Source == this) { Filter = new TaskFilterCriteria(message.Criteria); RaisePropertyChanged(nameof(Filter)); } });
+            // Like GlobalTasksViewModel: its own refresh and the task list's filter messages reload the list; a new
+            // criteria object makes the bound TaskControl load again.
+            Messenger.Default.Register<Messages.RefreshMessage>(this, message => { if (message.Sender == this) ApplyTaskFilter(Filter); });
+            Messenger.Default.Register<Singletons.TaskFilterContext>(this, message => { if (message.Source == this) ApplyTaskFilter(message.Criteria); });
         }
 
-        public DateTime SelectedDate { get; set; } = DateTime.Today;
+        private void ApplyTaskFilter(TaskFilterCriteria criteria)
+        {
+            Filter = new TaskFilterCriteria(criteria);
+            RaisePropertyChanged(nameof(Filter));
+            RaisePropertyChanged(nameof(UpcomingBirthdays));
+        }
+
+        private DateTime selectedDate = DateTime.Today;
+
+        /// <summary>
+        /// The calendar's day; the task list shows that day's tasks.
+        /// </summary>
+        public DateTime SelectedDate
+        {
+            get => selectedDate;
+            set
+            {
+                selectedDate = value;
+                RaisePropertyChanged(nameof(SelectedDate));
+                Filter.FromDate = value.Date;
+                Filter.ToDate = value.Date.AddMinutes(24 * 60 - 1);
+                ApplyTaskFilter(Filter);
+            }
+        }
 
         public System.Collections.Generic.IEnumerable<DataAccess.Entities.Pupil> UpcomingBirthdays =>
             ZenmezoService.Instance.GetPupilsWithUpcomingBirthday(Configuration.UserSettings.Default.BirthdayReminderPreviousDays, Configuration.UserSettings.Default.BirthdayReminderNextDays);
