@@ -56,6 +56,7 @@ namespace Zenmezo.ViewModels
 				CourseAbsencesViewModel absencesViewModel = AbsencesVM;
 				absencesViewModel?.SaveModifiedAbsences();
 			}
+			SeatingPlannerVM?.SaveSeatingPlanner();
 
 			// The course is written only when it is dirty and has a non-empty name.
 			// IsModified = false runs only on that path, so otherwise the view model stays dirty.

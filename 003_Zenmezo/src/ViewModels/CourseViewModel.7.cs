@@ -148,6 +148,7 @@ namespace Zenmezo.ViewModels
                 {
                     foreach (var vPupil in SelectedPupils)
                     {
+                        SeatingPlannerVM?.SavePupilSeating(vPupil, uof);
                         uof.PupilRepository.DeletePupil(vPupil.Pupil, Entity);
                         // Drops this course's cached link rows for the pupil so the local store
                         // matches the database deletion.

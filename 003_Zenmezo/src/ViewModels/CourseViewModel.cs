@@ -223,6 +223,7 @@ namespace Zenmezo.ViewModels
                 }
                 else
                 {
+                    SeatingPlannerVM?.SaveSeatingPlanner();
                     // This only runs when closing the planner leaves no pupil selected.
                     if (Pupils.Where(x => x.IsChecked).Count() == 0)
                     {

@@ -44,17 +44,6 @@ namespace Zenmezo.ViewModels.Absences
 
         public List<Pupil> CoursePupils =>
         ZenmezoService.Instance.ActivePupilsFromCourse(CourseId);
-        /// <summary>
-        /// The filter counts as visible unless every criterion is in its default state: no date
-        /// range, no pupil, and empty excused, unit and reason lists. Any one deviation makes it
-        /// visible.
-        /// </summary>
-        public override bool IsFilterVisible => FilterCriteria != null &&
-                (!FilterCriteria.FromDate.HasValue && !FilterCriteria.ToDate.HasValue &&
-                 !FilterCriteria.PupilId.HasValue &&
-                 (FilterCriteria.ExcusedTypes == null || !FilterCriteria.ExcusedTypes.Any()) &&
-                 (FilterCriteria.AbsenceUnits == null || !FilterCriteria.AbsenceUnits.Any()) &&
-                 (FilterCriteria.AbsenceReasons == null || !FilterCriteria.AbsenceReasons.Any())) == false;
 
         public Pupil CurrentFilterPupil
         {
@@ -92,7 +81,7 @@ namespace Zenmezo.ViewModels.Absences
             absence.IsExcused = defaultExcusedValue;
             absence.Unit = defaultAbsenceUnit;
             absence.Duration = defaultMinutesCount;
-            absence.Comment = AbsenceReasons
+            absence.Reason = AbsenceReasons
                 .FirstOrDefault(r => r == illnessExcuseText);
 
             ShowAddAbsenceRow(absence);
@@ -106,7 +95,7 @@ namespace Zenmezo.ViewModels.Absences
             absence.IsExcused = defaultExcusedValue;
             absence.Unit = defaultAbsenceUnit;
             absence.Duration = defaultMinutesCount;
-            absence.Comment = AbsenceReasons
+            absence.Reason = AbsenceReasons
                 .FirstOrDefault(r => r == delayExcuseText);
 
             ShowAddAbsenceRow(absence);

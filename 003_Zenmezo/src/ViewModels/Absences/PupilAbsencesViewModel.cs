@@ -52,20 +52,6 @@ namespace Zenmezo.ViewModels.Absences
 
         #endregion
 
-        public override bool IsFilterVisible
-        {
-            get
-            {
-                var enumerable = ExcusedFilterItems;
-                if (enumerable == null || !enumerable.Any() || FilterCriteria?.ExcusedTypes?.Any() == true || FilterCriteria?.PupilId != null || AbsenceFilterUnits == null || !AbsenceFilterUnits.Any() || FilterCriteria?.AbsenceReasons != null && FilterCriteria.AbsenceReasons.Any())
-                {
-                    return false;
-                }
-
-                return true;
-            }
-        }
-
         protected override void RemoveAbsence(AbsenceItemViewModel absence)
         {
             // Falls back to the current selection when no absence is passed in; with neither,

@@ -306,10 +306,26 @@ namespace DevExpress.Xpf.Editors
 
     public class ListBoxEdit : ListBox, BaseEdit
     {
+        public static readonly DependencyProperty EditValueProperty = EditValueRegistration.Register(typeof(ListBoxEdit),
+            (d, e) => ((ListBoxEdit)d).OnEditValueChanged(e.NewValue));
+
+        /// <summary>As in the suite: the selected item, or with several selectable a List&lt;object&gt; of them.</summary>
         public object EditValue
         {
-            get { return SelectedItem; }
-            set { SelectedItem = value; }
+            get { return GetValue(EditValueProperty); }
+            set { SetValue(EditValueProperty, value); }
+        }
+
+        void OnEditValueChanged(object newValue)
+        {
+            if (SelectionMode == SelectionMode.Single && !Equals(SelectedItem, newValue))
+                SelectedItem = newValue;
+        }
+
+        protected override void OnSelectionChanged(SelectionChangedEventArgs e)
+        {
+            base.OnSelectionChanged(e);
+            EditValue = SelectionMode == SelectionMode.Single ? SelectedItem : new System.Collections.Generic.List<object>(System.Linq.Enumerable.Cast<object>(SelectedItems));
         }
     }
 

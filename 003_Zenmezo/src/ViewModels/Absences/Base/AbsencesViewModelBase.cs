@@ -56,7 +56,17 @@ namespace Zenmezo.ViewModels.Absences.Base
             set => Set(value);
         }
 
-        public abstract bool IsFilterVisible { get; }
+        /// <summary>
+        /// The filter counts as visible unless every criterion is in its default state: no date
+        /// range, no pupil, and empty excused, unit and reason lists. Any one deviation makes it
+        /// visible.
+        /// </summary>
+        public virtual bool IsFilterVisible => FilterCriteria != null &&
+                (!FilterCriteria.FromDate.HasValue && !FilterCriteria.ToDate.HasValue &&
+                 !FilterCriteria.PupilId.HasValue &&
+                 (FilterCriteria.ExcusedTypes == null || !FilterCriteria.ExcusedTypes.Any()) &&
+                 (FilterCriteria.AbsenceUnits == null || !FilterCriteria.AbsenceUnits.Any()) &&
+                 (FilterCriteria.AbsenceReasons == null || !FilterCriteria.AbsenceReasons.Any())) == false;
 
         public DateTime CourseStartDate => Course.CourseStartDate.Date;
 
@@ -155,6 +165,7 @@ namespace Zenmezo.ViewModels.Absences.Base
                 // Recomputes FilteredAbsences from Absences. If Absences is not loaded yet, this
                 // yields an out-of-date or empty list.
                 UpdateFilteredAbsences();
+                this.UpdateStatisticsAsync();
             }
         }
 
@@ -293,9 +304,10 @@ namespace Zenmezo.ViewModels.Absences.Base
         {
             Messenger.Default.Register<AbsencesFilterUpdatedEvent>(this, OnAbsenceFilterUpdated);
             Messenger.Default.Register<AbsencesJumpEvent>(this, m => this.ScrollIntoCurrentAbsenceRow());
-            Messenger.Default.Register<AbsenceUpdatedEvent>(this, OnAbsenceUpdated);
-            Messenger.Default.Register<AbsenceCreatedEvent>(this, OnAbsenceCreated);
-            Messenger.Default.Register<AbsenceRemovedEvent>(this, OnAbsenceRemoved);
+            // The statistics are recomputed after each handler has updated the absence lists.
+            Messenger.Default.Register<AbsenceUpdatedEvent>(this, m => { OnAbsenceUpdated(m); this.UpdateStatisticsAsync(); });
+            Messenger.Default.Register<AbsenceCreatedEvent>(this, m => { OnAbsenceCreated(m); this.UpdateStatisticsAsync(); });
+            Messenger.Default.Register<AbsenceRemovedEvent>(this, m => { OnAbsenceRemoved(m); this.UpdateStatisticsAsync(); });
             // Any screen can ask for the new-absence row to be collapsed. Setting it to null also
             // raises IsNewRowVisible.
             Messenger.Default.Register<CollapseNewAbsenceRowRequest>(this, m => NewAbsenceRowViewModel = null);
@@ -326,9 +338,10 @@ namespace Zenmezo.ViewModels.Absences.Base
 
         void OnAbsenceFilterUpdated(AbsencesFilterUpdatedEvent absenceTruancyFilterUpdated)
         {
-            // Filter updates from other courses are ignored, so only this course's statistics are
-            // recalculated.
+            // Filter updates from other courses are ignored, so only this course's list and
+            // statistics are recalculated.
             if (!absenceTruancyFilterUpdated.IsSameCourse(this)) return;
+            UpdateFilteredAbsences();
             this.UpdateStatisticsAsync();
         }
 
