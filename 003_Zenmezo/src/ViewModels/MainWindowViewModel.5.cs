@@ -231,6 +231,9 @@ namespace Zenmezo.ViewModels
             CanViewCourseTopics = false;
             CanPrintMarkGeneralOverview = false;
             CanPrintMarkMarksCertification = false;
+            // The week scheduler's print commands are enabled while it is the shown workspace.
+            if ( weekSchedulerViewModel != null )
+                weekSchedulerViewModel.IsActive = workspaceViewModel == weekSchedulerViewModel;
 
             // The first three checks form one else-if chain, so at most one of these three flags
             // is set for a given view model.

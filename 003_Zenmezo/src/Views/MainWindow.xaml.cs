@@ -77,7 +77,10 @@ namespace Zenmezo.Views
 
         private void DateNavigator_OnSelectedDatesChanged(object sender, EventArgs e)
         {
-            // Picking a date closes the calendar popup.
+            // Picking a date moves the week scheduler to it and closes the calendar popup.
+            var dates = ((DevExpress.Xpf.Editors.DateNavigator)sender).SelectedDates;
+            if (dates.Count > 0 && DataContext is ViewModels.MainWindowViewModel viewModel)
+                viewModel.WeekSchedulerViewModel.CurrentDay = dates[0];
             CalendarPopupContainer.ClosePopup();
         }
 

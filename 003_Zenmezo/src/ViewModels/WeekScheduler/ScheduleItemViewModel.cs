@@ -295,6 +295,8 @@ namespace Zenmezo.ViewModels.WeekScheduler
                 }
 
                 ScheduleItem.CourseId = value.Id;
+                // The subjects offered follow the chosen course.
+                RaisePropertyChanged("Subjects");
             }
         }
 
@@ -464,6 +466,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
                     CancelEdit();
                     NoteEditMode = false;
                     IsEditPopupOpen = false;
+                    IsEditing = false;
 
                     // An entry that is still the week's current item when editing is cancelled is
                     // deleted from the database and removed from the week. Cancelling an existing
@@ -490,6 +493,9 @@ namespace Zenmezo.ViewModels.WeekScheduler
                     if (CanSave())
                     {
                         NoteEditMode = false;
+                        // Editing ends before an empty entry leaves the week, so the week's dirty
+                        // flag still sees the change.
+                        IsEditing = false;
                         using (var unitOfWork = new UnitOfWork())
                         {
                             // An empty entry is deleted rather than saved, and it also leaves the

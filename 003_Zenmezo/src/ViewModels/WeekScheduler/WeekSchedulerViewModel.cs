@@ -373,6 +373,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
                 if (Settings.Default.MonFriWorking == value) return;
                 Settings.Default.MonFriWorking = value;
                 RaisePropertyChanged("OnlyWorkingDays");
+                RaisePropertyChanged("NumberOfColumns");
                 RefreshScheduleItemViewModels();
             }
         }

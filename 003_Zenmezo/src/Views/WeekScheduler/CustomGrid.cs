@@ -52,10 +52,9 @@ namespace Zenmezo.Views.WeekScheduler
 
 		public CustomGrid()
 		{
-			// The panel's DataContext is its own helper object, which exposes the context-menu
-			// commands. This means the children's inherited DataContext is replaced unless they
-			// set their own.
-			DataContext = new CustomGridDataContext(this);
+			// The helper object that exposes the context-menu commands is kept in Tag, where the
+			// panel's context menu takes it as its DataContext; the panel keeps the inherited one.
+			Tag = new CustomGridDataContext(this);
 			Background = new SolidColorBrush(Colors.White);
 			MouseMove += OnMouseMove;
 			MouseLeftButtonUp += OnMouseUp;

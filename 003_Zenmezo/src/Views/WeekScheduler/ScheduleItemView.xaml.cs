@@ -172,6 +172,7 @@ namespace Zenmezo.Views.WeekScheduler
 			// The wrapper exposes the Parent's commands to bindings that resolve through this
 			// control's DataContext.
 			this.DataContext = new ScheduleItemViewDataContext(this);
+			SubscribeToViewModelPropertyChanged();
 		}
 
 		/// <summary>
@@ -186,8 +187,21 @@ namespace Zenmezo.Views.WeekScheduler
 		{
 		}
 
+		/// <summary>
+		/// The template selector runs only when the content changes, so the template is picked
+		/// again whenever the item enters or leaves editing.
+		/// </summary>
 		private void SubscribeToViewModelPropertyChanged()
 		{
+			if (OriginalDataContext == null) return;
+			OriginalDataContext.PropertyChanged -= OnItemPropertyChanged;
+			OriginalDataContext.PropertyChanged += OnItemPropertyChanged;
+		}
+
+		private void OnItemPropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+		{
+			if (e.PropertyName == "IsEditing")
+				mainContent.ContentTemplate = mainContent.ContentTemplateSelector.SelectTemplate(OriginalDataContext, mainContent);
 		}
 
 		/// <summary>

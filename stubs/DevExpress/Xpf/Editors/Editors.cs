@@ -324,8 +324,8 @@ namespace DevExpress.Xpf.Editors
 
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
         {
-            base.OnSelectionChanged(e);
             EditValue = SelectionMode == SelectionMode.Single ? SelectedItem : new System.Collections.Generic.List<object>(System.Linq.Enumerable.Cast<object>(SelectedItems));
+            base.OnSelectionChanged(e);
         }
     }
 

@@ -203,6 +203,9 @@ namespace DevExpress.Xpf.Grid
 
     public class TableView : GridViewBase
     {
+        /// <summary>Declared for handlers bound to it; the stand-in groups no rows, so it is never raised.</summary>
+        public event EventHandler<RowAllowEventArgs> GroupRowExpanding;
+
         public bool AutoWidth { get; set; }
 
         public bool AllowBestFit { get; set; }
