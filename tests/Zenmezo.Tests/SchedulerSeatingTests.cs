@@ -10,9 +10,11 @@ namespace Zenmezo.Tests
 {
     /// <summary>
     /// The week scheduler and the seating plan read and write through the repositories the view
-    /// models call; the view models themselves hold WPF types and are followed through the code.
-    /// Pasting a week onto the next one is not tested: the week is moved only through
-    /// WeekSchedulerViewModel.CurrentDay, whose setter refreshes a GridControl.
+    /// models call; a lesson's edit is accepted through its view model, the other view models hold
+    /// WPF types and are followed through the code. Moving the week (and pasting a week onto the
+    /// next one) is not tested: the week is moved only through WeekSchedulerViewModel.CurrentDay,
+    /// whose setter refreshes a GridControl; the seating plan's view model builds
+    /// CollectionViewSources and PupilViewModels.
     /// </summary>
     [Collection("Data")]
     public class SchedulerSeatingTests
@@ -43,6 +45,21 @@ namespace Zenmezo.Tests
             {
                 Assert.Equal(monday.AddDays(2), uow.ScheduleItemRepository.LoadScheduleItems(null, null, monday, monday.AddDays(4)).Single().Day);
             }
+        }
+
+        [Fact]
+        public void AcceptingAnEditedLesson_StoresIt_AndEndsEditing()
+        {
+            DataAccessTests.NewDatabase();
+            var week = new Zenmezo.ViewModels.WeekScheduler.WeekSchedulerViewModel();
+            var lesson = new Zenmezo.ViewModels.WeekScheduler.ScheduleItemViewModel(new ScheduleItem { Day = new DateTime(2025, 3, 3), Hour = 1, Duration = 1 }, week) { IsEditing = true };
+            lesson.Caption = "Maths";
+
+            lesson.AcceptCommand.Execute(null);
+
+            Assert.False(lesson.IsEditing);
+            using (var uow = new UnitOfWork())
+                Assert.Equal("Maths", uow.ScheduleItemRepository.LoadScheduleItems(null, null, lesson.Day, lesson.Day).Single().Caption);
         }
 
         [Fact]
