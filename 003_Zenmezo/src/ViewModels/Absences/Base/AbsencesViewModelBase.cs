@@ -61,7 +61,7 @@ namespace Zenmezo.ViewModels.Absences.Base
         /// range, no pupil, and empty excused, unit and reason lists. Any one deviation makes it
         /// visible.
         /// </summary>
-        public virtual bool IsFilterVisible => FilterCriteria != null &&
+        public bool IsFilterVisible => FilterCriteria != null &&
                 (!FilterCriteria.FromDate.HasValue && !FilterCriteria.ToDate.HasValue &&
                  !FilterCriteria.PupilId.HasValue &&
                  (FilterCriteria.ExcusedTypes == null || !FilterCriteria.ExcusedTypes.Any()) &&
