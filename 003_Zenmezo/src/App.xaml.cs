@@ -170,6 +170,7 @@ namespace Zenmezo
                 {
                     Logger.Info("Version check failed.  Asking for new dir.");
                     LoginWindow logInWindow = new LoginWindow();
+                    logInWindow.dataBaseLocationEdit.Text = Paths.DatabasePath;
                     bool? result = logInWindow.ShowDialog();
                     if (result.HasValue && result.Value)
                     {

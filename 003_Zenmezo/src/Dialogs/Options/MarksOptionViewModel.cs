@@ -670,6 +670,8 @@ namespace Zenmezo.Dialogs.Options
                     if (!this.AllSubjectItemViewModels.Any(t => t.Item.Id == subject.Item.Id))
                     {
                         subject.Course = this.currentCourse;
+                        // Added as a new subject (an empty id gets a fresh one on save), so the chosen one stays in its course.
+                        subject.Item.Id = Guid.Empty;
                         using (var unitOfWork = new UnitOfWork())
                             unitOfWork.SubjectRepository.Save(subject.Item);
 

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Windows;
 using DevExpress.Xpf.Core;
+using Zenmezo.Configuration;
 using Zenmezo.DbSyncManager;
 using Zenmezo.ViewModels;
 
@@ -24,11 +25,16 @@ namespace Zenmezo.Dialogs.Options
         public OptionsWindow()
         {
             InitializeComponent();
-            marksOptionControl.DataContext = new MarksOptionViewModel { View = this };
+            marksOptionControl.DataContext = marksOptions = new MarksOptionViewModel { View = this };
+            // The tab control unloads the marks page (which clears its DataContext) whenever another tab is chosen.
+            marksOptionControl.Loaded += (sender, e) => marksOptionControl.DataContext = marksOptions;
+            generalTab.DataContext = UserSettings.Default;
             syncTab.DataContext = syncSettings;
         }
 
         private readonly SyncSettings syncSettings = ZenmezoService.Instance.GetSyncSettings();
+
+        private readonly MarksOptionViewModel marksOptions;
 
         /// <summary>
         /// Selects the tab of the given category.
@@ -37,9 +43,9 @@ namespace Zenmezo.Dialogs.Options
         {
             switch (category)
             {
-                case OptionCategory.SecurityOptions: categoryTabs.SelectedItem = securityTab; break;
                 case OptionCategory.Sync: categoryTabs.SelectedItem = syncTab; break;
-                case OptionCategory.Subjects: categoryTabs.SelectedItem = subjectsTab; break;
+                // Subjects are added and imported on the marks page.
+                case OptionCategory.Subjects:
                 case OptionCategory.Marks:
                 case OptionCategory.MarkOptions: categoryTabs.SelectedItem = marksTab; break;
                 default: categoryTabs.SelectedItem = generalTab; break;
@@ -68,18 +74,8 @@ namespace Zenmezo.Dialogs.Options
                 var main = MainWindowViewModel.TryToGetGlobalMainWindowViewModel();
                 if (main != null) main.SyncSettings = syncSettings;
             }
-            ((MarksOptionViewModel)marksOptionControl.DataContext).Save();
+            marksOptions.Save();
             DialogResult = true;
-        }
-
-        private void Subjects_Button_Click(object sender, RoutedEventArgs e)
-        {
-            new SubjectsOptionsWindow { Owner = this }.ShowDialog();
-        }
-
-        private void ImportSubjects_Button_Click(object sender, RoutedEventArgs e)
-        {
-            new ImportSubjectsWindow { Owner = this }.ShowDialog();
         }
     }
 }

@@ -896,6 +896,8 @@ namespace Zenmezo.ViewModels.Marks
             if (e.Key == Key.Enter)
             {
                 _markScaleTemplateService.SaveMarkScaleTemplate();
+                // Handled, so the window's default button does not also save and close it.
+                e.Handled = true;
             }
         }
 

@@ -64,6 +64,10 @@ namespace DevExpress.Xpf.Bars
     {
     }
 
+    public class BarSplitButtonItemLink : BarItemLink
+    {
+    }
+
     public class BarItemLinkCollection : ObservableCollection<BarItemLink>
     {
     }

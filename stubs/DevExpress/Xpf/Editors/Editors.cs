@@ -174,6 +174,8 @@ namespace DevExpress.Xpf.Editors
 
         public event EventHandler<ClosePopupEventArgs> PopupClosing;
 
+        public event EventHandler<ClosePopupEventArgs> PopupClosed;
+
         public object EditValue
         {
             get { return GetValue(EditValueProperty); }
@@ -235,6 +237,7 @@ namespace DevExpress.Xpf.Editors
         {
             PopupClosing?.Invoke(this, new ClosePopupEventArgs(PopupCloseMode.Normal));
             base.OnDropDownClosed(e);
+            PopupClosed?.Invoke(this, new ClosePopupEventArgs(PopupCloseMode.Normal));
         }
     }
 

@@ -87,10 +87,18 @@ namespace DevExpress.Xpf.Grid
 
         public ColumnBase CurrentColumn { get; set; }
 
-        /// <summary>The rows of ItemsSource in list order; a row handle is an index into it.</summary>
+        /// <summary>The field the rows are sorted by (ascending), if any.</summary>
+        public string DefaultSorting { get; set; }
+
+        /// <summary>The rows of ItemsSource in list order, or sorted by DefaultSorting; a row handle is an index into it.</summary>
         protected internal IList<object> Rows
         {
-            get { return (ItemsSource as IEnumerable)?.Cast<object>().ToList() ?? new List<object>(); }
+            get
+            {
+                var rows = (ItemsSource as IEnumerable)?.Cast<object>().ToList() ?? new List<object>();
+                return string.IsNullOrEmpty(DefaultSorting) ? rows
+                    : rows.OrderBy(row => row.GetType().GetProperty(DefaultSorting)?.GetValue(row, null)).ToList();
+            }
         }
 
         public int VisibleRowCount
