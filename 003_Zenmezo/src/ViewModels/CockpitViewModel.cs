@@ -18,10 +18,11 @@ namespace Zenmezo.ViewModels
         public CockpitViewModel()
         {
             Filter.SetTodayFilter();
-            // Like GlobalTasksViewModel: its own refresh and the task list's filter messages reload the list; a new
-            // criteria object makes the bound TaskControl load again.
+            // Like GlobalTasksViewModel: its own refresh, the task list's filter messages and a task added from a new
+            // task row reload the list; a new criteria object makes the bound TaskControl load again.
             Messenger.Default.Register<Messages.RefreshMessage>(this, message => { if (message.Sender == this) ApplyTaskFilter(Filter); });
             Messenger.Default.Register<Singletons.TaskFilterContext>(this, message => { if (message.Source == this) ApplyTaskFilter(message.Criteria); });
+            Messenger.Default.Register<Singletons.EmptySettingsContext>(this, message => ApplyTaskFilter(Filter));
         }
 
         private void ApplyTaskFilter(TaskFilterCriteria criteria)

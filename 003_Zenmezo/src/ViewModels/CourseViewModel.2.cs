@@ -242,7 +242,7 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
 
     internal void OnCurrentPupilPropertyChanged(object? sender, PropertyChangedEventArgs e)
     {
-        if (e.PropertyName == nameof(PupilViewModel.IsChecked))
+        if (e.PropertyName == nameof(PupilViewModel.IsChecked) || e.PropertyName == nameof(PupilViewModel.CurrentTabIndex))
             RefreshCommandStates();
     }
 

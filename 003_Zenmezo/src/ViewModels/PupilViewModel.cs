@@ -1391,8 +1391,8 @@ namespace Zenmezo.ViewModels
 
             set
             {
-                // The check compares references. Because the getter always returns a new copy, the
-                // ApplyTaskFilter round trip always passes this check and raises a change.
+                // The check compares references. Because ApplyTaskFilter always passes a new copy,
+                // it always passes this check and raises a change.
                 if (UserSettings.Default.PupilTaskFilterCriteria == value)
                     return;
 
@@ -1453,20 +1453,20 @@ namespace Zenmezo.ViewModels
         #endregion
 
         /// <summary>
-        /// As with tasks, a new copy forces bound note lists to filter again.
+        /// As with tasks, a new copy of the shared filter forces bound note lists to filter again.
         /// </summary>
         internal void ApplyNoteFilter()
         {
-            this.NoteFilterCriteria = new NoteFilterCriteria(this.NoteFilterCriteria);
+            this.NoteFilterCriteria = new NoteFilterCriteria(UserSettings.Default.PupilNoteFilterCriteria ?? new NoteFilterCriteria());
         }
 
         /// <summary>
-        /// Writing a copy of the current criteria back forces a property change, which makes bound
-        /// task lists filter again.
+        /// Writing a copy of the shared criteria back forces a property change, which makes bound
+        /// task lists filter again; the getter's pupil and school-year dates stay out of it.
         /// </summary>
         internal void ApplyTaskFilter()
         {
-            this.TaskFilterCriteria = new TaskFilterCriteria(this.TaskFilterCriteria);
+            this.TaskFilterCriteria = new TaskFilterCriteria(UserSettings.Default.PupilTaskFilterCriteria ?? new TaskFilterCriteria());
         }
 
         #endregion

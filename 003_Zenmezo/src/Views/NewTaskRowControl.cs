@@ -27,11 +27,11 @@ public partial class NewTaskRowControl : UserControl
         this.DataContext = _newTaskRowControlVM;
         
         InitializeComponent();
-        // Outside the designer the pupil and course column starts collapsed, whatever
-        // PupilAndCourse holds, until the property changes.
+        // Outside the designer the pupil and course column starts shown, as PupilAndCourse's
+        // default says; a row bound to false hides it through OnShowPupilAndCourse.
         if(!DesignerProperties.GetIsInDesignMode(this))
         {
-            SecondColumn.SetValue(ColumnDefinition.WidthProperty, new GridLength(0));
+            SecondColumn.SetValue(ColumnDefinition.WidthProperty, new GridLength(1, GridUnitType.Star));
             FirstColumn.SetValue(ColumnDefinition.WidthProperty, new GridLength(10));
         }            
 
@@ -83,7 +83,7 @@ public partial class NewTaskRowControl : UserControl
         // hidden sets both to 0 so the title takes all remaining width.
         if ((bool)e.NewValue)
         {
-            newTaskRowControl.SecondColumn.SetValue(ColumnDefinition.WidthProperty, new GridLength(1));
+            newTaskRowControl.SecondColumn.SetValue(ColumnDefinition.WidthProperty, new GridLength(1, GridUnitType.Star));
             newTaskRowControl.FirstColumn.SetValue(ColumnDefinition.WidthProperty, new GridLength(10));
         }
         else

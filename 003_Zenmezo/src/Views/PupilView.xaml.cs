@@ -94,6 +94,17 @@ namespace Zenmezo.Views
 			}
 		}
 		/// <summary>
+		/// Records the shown outer tab in the model. The outer tabs start with the general tab,
+		/// PupilTabIndex with the task tab, so the general tab is recorded as -1.
+		/// </summary>
+		private void OuterTabControl_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
+		{
+			PupilViewModel pupilViewModel = DataContext as PupilViewModel;
+			if (e.Source == OuterTabControl && pupilViewModel != null)
+				pupilViewModel.CurrentTabIndex = OuterTabControl.SelectedIndex - 1;
+		}
+
+		/// <summary>
 		/// Shows the second guardian tab from two guardians and the third from three; at three the
 		/// add tab is disabled, capping guardians at three. Everything is reset first, so a null or
 		/// non-pupil context leaves both extra tabs hidden and adding enabled.
@@ -260,6 +271,8 @@ namespace Zenmezo.Views
 			if (e.NewValue != null)
 			{
 				((PupilViewModel)e.NewValue).CurrentView = this;
+				// The tab this view shows is recorded for the new model too, not what an earlier view left.
+				((PupilViewModel)e.NewValue).CurrentTabIndex = OuterTabControl.SelectedIndex - 1;
 			}
 		}
 	}

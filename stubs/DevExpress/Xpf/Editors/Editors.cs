@@ -384,6 +384,15 @@ namespace DevExpress.Xpf.Editors
     public class DateNavigator : Calendar
     {
     }
+
+    public class BaseEditStyleSettings : DependencyObject
+    {
+    }
+
+    /// <summary>Lets a combo box's items be checked; its value is then a List&lt;object&gt; of them.</summary>
+    public class CheckedComboBoxStyleSettings : BaseEditStyleSettings
+    {
+    }
 }
 
 namespace DevExpress.Xpf.Editors.Settings
@@ -400,6 +409,26 @@ namespace DevExpress.Xpf.Editors.Settings
     public class TextEditSettings : BaseEditSettings
     {
         public string Mask { get; set; }
+    }
+
+    public class ComboBoxEditSettings : BaseEditSettings
+    {
+        public static readonly DependencyProperty ItemsSourceProperty = DependencyProperty.Register(
+            "ItemsSource", typeof(object), typeof(ComboBoxEditSettings), new PropertyMetadata(null));
+
+        public object ItemsSource
+        {
+            get { return GetValue(ItemsSourceProperty); }
+            set { SetValue(ItemsSourceProperty, value); }
+        }
+
+        public string DisplayMember { get; set; }
+
+        public string ValueMember { get; set; }
+
+        public string SeparatorString { get; set; }
+
+        public BaseEditStyleSettings StyleSettings { get; set; }
     }
 }
 
