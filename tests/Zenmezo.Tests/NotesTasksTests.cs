@@ -138,5 +138,49 @@ namespace Zenmezo.Tests
                 Assert.Equal(pupils.Select(p => p.Id).OrderBy(id => id), tasks.Select(t => t.PupilId.Value).OrderBy(id => id));
             }
         }
+
+        /// <summary>Sends one of the program's internal messages, as the new task and note rows send them.</summary>
+        static void SendAsTheRowsDo(string messageType)
+        {
+            var type = typeof(PupilViewModel).Assembly.GetType(messageType);
+            typeof(DevExpress.Mvvm.IMessenger).GetMethod("Send").MakeGenericMethod(type)
+                .Invoke(DevExpress.Mvvm.Messenger.Default, new[] { Activator.CreateInstance(type, true) });
+        }
+
+        [Fact]
+        public void NewTaskAndNote_LeaveTheSchoolYearOfAPupilsCourseOutOfTheSharedFilters()
+        {
+            DataAccessTests.NewDatabase();
+            SettingsService.Load();
+            Course course;
+            using (var uow = new UnitOfWork())
+                course = uow.CourseRepository.CreateCourse("5a", new DateTime(2024, 8, 1), new DateTime(2025, 7, 31), new MarkSystemConfig());
+            var pupil = new PupilViewModel(new Pupil { Name = "Anna" }) { CurrentCourseViewModel = new CourseViewModel(course) };
+            var settings = Configuration.UserSettings.Default;
+            settings.PupilTaskFilterCriteria = new TaskFilterCriteria();
+            settings.PupilNoteFilterCriteria = new NoteFilterCriteria();
+
+            // A saved new task or note makes every pupil apply its filters again.
+            SendAsTheRowsDo("Singletons.EmptySettingsContext");
+            SendAsTheRowsDo("Singletons.EmptyFilterContext");
+            pupil.UnsubscribeMessages();
+
+            Assert.Equal(new DateTime(2024, 8, 1), pupil.TaskFilterCriteria.FromDate);
+            Assert.Equal((null, null), (settings.PupilTaskFilterCriteria.FromDate, settings.PupilTaskFilterCriteria.ToDate));
+            Assert.Equal((null, null), (settings.PupilNoteFilterCriteria.FromDate, settings.PupilNoteFilterCriteria.ToDate));
+        }
+
+        [Fact]
+        public void CockpitTaskList_ReloadsAfterATaskFromItsNewRow()
+        {
+            var cockpit = new CockpitViewModel();
+            var filter = cockpit.Filter;
+
+            SendAsTheRowsDo("Singletons.EmptySettingsContext");
+
+            // A new criteria object makes the cockpit's TaskControl load its tasks again.
+            Assert.NotSame(filter, cockpit.Filter);
+            Assert.Equal(filter.FromDate, cockpit.Filter.FromDate);
+        }
     }
 }
