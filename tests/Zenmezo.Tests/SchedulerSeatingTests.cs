@@ -107,5 +107,52 @@ namespace Zenmezo.Tests
                 Assert.Equal((120.0, 80.0, 90.0, true), (seat.PosX, seat.PosY, seat.Angle, seat.IsAssigned));
             }
         }
+
+        [Fact]
+        public void ShorteningALesson_RedrawsItsSpan_AndStoresIt()
+        {
+            DataAccessTests.NewDatabase();
+            var item = new ScheduleItem { Day = new DateTime(2025, 3, 3), Hour = 1, Duration = 3, Caption = "Maths" };
+            using (var uow = new UnitOfWork())
+                uow.ScheduleItemRepository.Save(item);
+            var lesson = new Zenmezo.ViewModels.WeekScheduler.ScheduleItemViewModel(item, new Zenmezo.ViewModels.WeekScheduler.WeekSchedulerViewModel());
+            var changed = new List<string>();
+            lesson.PropertyChanged += (s, e) => changed.Add(e.PropertyName);
+
+            new Zenmezo.ViewModels.WeekScheduler.WeekControlViewModel().DecreaseDurationCommand.Execute(lesson);
+
+            // The grid's RowSpan is bound to Duration.
+            Assert.Contains("Duration", changed);
+            using (var uow = new UnitOfWork())
+                Assert.Equal(2, uow.ScheduleItemRepository.LoadScheduleItems(null, null, item.Day, item.Day).Single().Duration);
+        }
+
+        [Fact]
+        public void CancellingAnEditedLesson_RestoresCaptionCourseAndSubject()
+        {
+            DataAccessTests.NewDatabase();
+            var maths = new Course { Name = "5a" };
+            var art = new Course { Name = "6b" };
+            var algebra = new Subject { Name = "Algebra", Weight = 1 };
+            var painting = new Subject { Name = "Painting", Weight = 1 };
+            using (var uow = new UnitOfWork())
+            {
+                uow.CourseRepository.Save(maths);
+                uow.CourseRepository.Save(art);
+                algebra.CourseId = maths.Id;
+                painting.CourseId = art.Id;
+                uow.SubjectRepository.Save(algebra);
+                uow.SubjectRepository.Save(painting);
+            }
+            ZenmezoService.Instance.ClearSyncData();
+            var lesson = new Zenmezo.ViewModels.WeekScheduler.ScheduleItemViewModel(new ScheduleItem { Day = new DateTime(2025, 3, 3), Hour = 1, Duration = 1, Caption = "Maths", CourseId = maths.Id, SubjectId = algebra.Id }, new Zenmezo.ViewModels.WeekScheduler.WeekSchedulerViewModel()) { IsEditing = true };
+
+            lesson.Caption = "Art";
+            lesson.SelectedCourse = lesson.Courses.Single(c => c.Id == art.Id);
+            lesson.SelectedSubject = painting;
+            lesson.CancelCommand.Execute(null);
+
+            Assert.Equal(("Maths", (Guid?)maths.Id, (Guid?)algebra.Id), (lesson.Caption, lesson.CourseId, lesson.SubjectId));
+        }
     }
 }

@@ -33,7 +33,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
 
         private bool _isSelected;
 
-        private bool _isFiltered;
+        private bool _isFiltered = true;
 
         private ScheduleItem scheduleItem;
 
@@ -84,7 +84,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
                     
                     // ConvertFromString throws on a string it cannot parse. The stored value is
                     // the ToString form written by the setter.
-                    _Background = (Brush)ColorConverter.ConvertFromString(ScheduleItem.Background);
+                    _Background = new SolidColorBrush((Color)ColorConverter.ConvertFromString(ScheduleItem.Background));
                 }
 
                 return _Background; 
@@ -96,6 +96,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
                 _Background = null;
                 ScheduleItem.Background = value.ToString();
                 RaisePropertyChanged("ScheduleItem");
+                RaisePropertyChanged("Background");
             }
         }
 
@@ -161,7 +162,8 @@ namespace Zenmezo.ViewModels.WeekScheduler
             set { 
                 ScheduleItem.Duration = value;
                 RaisePropertyChanged("ScheduleItem");
-                RaisePropertyChanged("DurationDisplayText");
+                RaisePropertyChanged("Duration");
+                RaisePropertyChanged("DisplayDuration");
             }
         }
 
@@ -170,7 +172,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
             get { return ScheduleItem.Caption; }
             set
             {
-                RaisePropertyChanging("ScheduleItem");
+                RaisePropertyChanging("Caption");
                 ScheduleItem.Caption = value; 
                 RaisePropertyChanged("ScheduleItem");
                 RaisePropertyChanged("DisplayText");
@@ -189,7 +191,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
                 if (ScheduleItem.Note == value)
                     return;
 
-                RaisePropertyChanging("ScheduleItem");
+                RaisePropertyChanging("Note");
                 ScheduleItem.Note = value;
                 RaisePropertyChanged("ScheduleItem");
                 RaisePropertyChanged("NotePreview");
@@ -294,6 +296,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
                     return;
                 }
 
+                RaisePropertyChanging("SelectedCourse");
                 ScheduleItem.CourseId = value.Id;
                 // The subjects offered follow the chosen course.
                 RaisePropertyChanged("Subjects");
@@ -314,6 +317,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
                     return;
                 }
 
+                RaisePropertyChanging("SelectedSubject");
                 ScheduleItem.SubjectId = value.Id; 
             }
         }
@@ -395,7 +399,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
             {
                 return new DelegateCommand<Popup>(delegate(Popup x)
                 {
-                    RaisePropertyChanging("");
+                    RaisePropertyChanging("SelectedCourse");
                     _DisplayCaption = true;
                     // Clearing CourseId switches the entry to free text. The change is raised as a
                     // whole-object change so all dependent bindings refresh.
@@ -412,7 +416,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
             {
                 return new DelegateCommand<Popup>(delegate(Popup x)
                 {
-                    RaisePropertyChanging("");
+                    RaisePropertyChanging("Caption");
                     _DisplayCaption = false;
                     // Assigning through the Caption property raises its own notifications and
                     // clears any free text before the switch to course and subject.

@@ -6,6 +6,7 @@ using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Windows.Input;
 using DevExpress.Mvvm;
+using Zenmezo.DataAccess;
 using Action = System.Action;
 
 namespace Zenmezo.ViewModels.WeekScheduler
@@ -134,10 +135,13 @@ namespace Zenmezo.ViewModels.WeekScheduler
                         if (itemvm != null)
                         {
                             // Duration never drops below 1: 3 becomes 2, and 1 stays 1. A null
-                            // parameter does nothing.
+                            // parameter does nothing. The shortened lesson is stored at once, as a
+                            // resize on the grid is.
                             if (itemvm.Duration > 1)
                             {
                                 itemvm.Duration = itemvm.Duration - 1;
+                                using (var unitOfWork = new UnitOfWork())
+                                    unitOfWork.ScheduleItemRepository.Save(itemvm.ScheduleItem);
                             }
                         }
                     });

@@ -507,6 +507,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
                 {
                     scheduleItemViewModels = LoadScheduleItemViewModels(StartDay.Date, EndDay);
                     RefreshDayHeaders(StartDay.Date, EndDay.EndOfDay());
+                    ApplyFilterSettings();
                 }
                 return scheduleItemViewModels;
             }
