@@ -99,6 +99,7 @@ namespace Zenmezo.ViewModels
             {
                 if (this.isAssigned == value) return;
                 this.isAssigned = value;
+                this.IsModified = true;
                 this.RaisePropertyChanged(() => IsAssigned);
             }
         }

@@ -68,7 +68,7 @@ namespace Zenmezo.SeatingPlanner.View_Models
 		/// </summary>
 		/// <param name="pupil"></param>
 		/// <param name="point"></param>
-		public void DropToAssigned(PupilViewModel pupil, Point point)
+		public void DropToAssigned(ISeating pupil, Point point)
 		{
 			pupil.Angle = 0;
 			pupil.IsAssigned = true;
@@ -542,6 +542,7 @@ namespace Zenmezo.SeatingPlanner.View_Models
 
 					teacher.PosX = Plan.PosX;
 					teacher.PosY = Plan.PosY;
+					teacher.IsAssigned = Plan.IsAssigned;
 					teacher.SeatingId = Plan.Id;
 					teacher.Angle = Plan.Angle;
 					// IsDirty is cleared last because the setters above mark the item dirty;
@@ -1038,6 +1039,7 @@ namespace Zenmezo.SeatingPlanner.View_Models
 						newPlanner.CourseId = this.VM.Course.Id;
 						newPlanner.PosX = thisTeacher.PosX;
 						newPlanner.PosY = thisTeacher.PosY;
+						newPlanner.IsAssigned = thisTeacher.IsAssigned;
 						newPlanner.Angle = thisTeacher.Angle;
 						Planner = newPlanner;
 

@@ -852,7 +852,7 @@ namespace Zenmezo.SeatingPlanner.Views
                 if (mousePosition.Y >= pupilsBoxBounds.Y && mousePosition.Y <= pupilsBoxBounds.Y + pupilsBoxBounds.Height
                     && mousePosition.X >= pupilsBoxBounds.X && mousePosition.X <= pupilsBoxBounds.X  + pupilsBoxBounds.Width - 10)  //10 cuz scrollbar takes space!
                 {
-                    var pupil = (PupilViewModel)unassigned.DataContext;
+                    var pupil = (ISeating)unassigned.DataContext;
                     var VM = this.DataContext as SeatingPlannerViewModel;
                     var mousePositionInPupilsBox = e.GetPosition(this.pupilsBox);
                     // The item size is estimated as the pupil's width and height times the scale,
