@@ -22,9 +22,9 @@ namespace Zenmezo.Views.FilterControls
         {
             var viewModel = DataContext as IAbsencesViewModel;
             var selection = viewModel?.SelectedAbsenceFilterUnits as List<object>;
-            // No selection, or exactly two selected units, sets the filter to null rather than a
+            // No selection, or all three units selected, sets the filter to null rather than a
             // list, so views receive no unit restriction.
-            if (selection == null || (selection.Count == 0 || selection.Count == 2))
+            if (selection == null || (selection.Count == 0 || selection.Count == 3))
             {
                 viewModel.FilterCriteria.AbsenceUnits = null;
             }

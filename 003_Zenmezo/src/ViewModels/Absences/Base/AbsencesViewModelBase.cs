@@ -251,6 +251,8 @@ namespace Zenmezo.ViewModels.Absences.Base
         public void RefreshAbsences()
         {
             LoadAbsences();
+            // The shown rows are rebuilt from the reloaded absences, as after every change of Absences.
+            OnFilterCriteriaChanged();
             // Statistics are refreshed after the absences have been reloaded.
             this.UpdateStatisticsAsync();
         }
