@@ -218,8 +218,13 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
         {
             if (activePupil == value) return;
 
+            // The pupil left is saved with its absences before its absence view model is dropped.
             if (activePupil != null)
+            {
+                activePupil.AbsencesViewModel?.SaveModifiedAbsences();
+                activePupil.Save();
                 activePupil.OnDeactivated();
+            }
 
             if (activePupil != null)
             {
