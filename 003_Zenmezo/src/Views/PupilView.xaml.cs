@@ -60,8 +60,8 @@ namespace Zenmezo.Views
 		}
 
 		/// <summary>
-		/// Starts collapsed so an empty view is never shown; the DataContextChanged handler makes
-		/// it visible once a model arrives.
+		/// Starts collapsed so an empty view is never shown; the course view's IsNormalView binding
+		/// then shows the view, and the DataContextChanged handler shows its tabs once a model arrives.
 		/// </summary>
 		public PupilView()
 		{
@@ -247,7 +247,7 @@ namespace Zenmezo.Views
 
 		private void PupilView_OnDataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
 		{
-			Visibility = DataContext == null ? Visibility.Collapsed : Visibility.Visible;
+			OuterTabControl.Visibility = DataContext == null ? Visibility.Collapsed : Visibility.Visible;
 			RefreshTabVisibilities();
 			GeneralTabControl.SelectedIndex = 0;
 			NameEdit.Focus();
