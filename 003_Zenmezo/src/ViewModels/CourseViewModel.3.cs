@@ -154,6 +154,7 @@ namespace Zenmezo.ViewModels
 			ZenmezoService.Instance.AllActivePupils.Add(pupil);
 			ZenmezoService.Instance.AllCoursesToPupils.Add(courseToPupil);
 
+			Messenger.Default.Send(new ZenmezoServícePupilsChanged());
 			Messenger.Default.Send(new ZenmezoServíceActiveItemsChanged());
 
 			PupilViewModel pupilViewModel = new PupilViewModel(pupil) { CurrentCourseViewModel = this };
@@ -274,6 +275,7 @@ namespace Zenmezo.ViewModels
 			// ShowDialog can return null or false. Only an explicit true reloads the pupils.
 			if (saved == true)
 			{
+				Messenger.Default.Send(new ZenmezoServícePupilsChanged());
 				ResetPupils();
 				Messenger.Default.Send(new ZenmezoServíceActiveItemsChanged());
 			}
