@@ -189,5 +189,23 @@ namespace Zenmezo.Tests
                 Assert.Equal(("Eva", "Meyer", "Eva Meyer"), (read.Name, read.LastName, read.FullName));
             }
         }
+
+        [Fact]
+        public void TeacherCardEdit_IsSavedAfterTheTeachersAreReadAgain()
+        {
+            SettingsService.Load();
+            var teacher = new Teacher { Name = "Eva", LastName = "Berg", CourseId = course.Id };
+            using (var uow = new UnitOfWork())
+                uow.TeacherRepository.Save(teacher);
+            var courseViewModel = new CourseViewModel(course);
+
+            // The course view's teacher card edits, the seating plan reads the teachers, then save.
+            courseViewModel.Teachers.Single().LastName = "Meyer";
+            _ = courseViewModel.Teachers[0];
+            courseViewModel.Save();
+
+            using (var uow = new UnitOfWork())
+                Assert.Equal("Meyer", uow.TeacherRepository.Get(teacher.Id).LastName);
+        }
     }
 }

@@ -253,9 +253,12 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
 
     public ObservableCollection<TeacherViewModel> Teachers
     {
-        // Teachers are queried again on every read, and the stored field is replaced each time.
+        // Teachers are queried on the first read and kept, so the cards' edits stay in the list
+        // that Save writes; RefreshData clears it.
         get
         {
+            if (teachers != null) return teachers;
+
             using (var uow = new UnitOfWork())
             {
                 var repo = uow.TeacherRepository.GetAll()

@@ -83,8 +83,7 @@ namespace Zenmezo.ViewModels
 					UpdateStatistics();
 			}
 
-			// The list the view shows holds the edits; Teachers would query fresh copies.
-			foreach (TeacherViewModel teacher in teachers ?? Teachers)
+			foreach (TeacherViewModel teacher in Teachers)
 				teacher.Save();
 
 			if (CurrentPupilViewModel != null)
