@@ -218,8 +218,13 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
         {
             if (activePupil == value) return;
 
+            // The pupil left is saved with its absences before its absence view model is dropped.
             if (activePupil != null)
+            {
+                activePupil.AbsencesViewModel?.SaveModifiedAbsences();
+                activePupil.Save();
                 activePupil.OnDeactivated();
+            }
 
             if (activePupil != null)
             {
@@ -248,9 +253,12 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
 
     public ObservableCollection<TeacherViewModel> Teachers
     {
-        // Teachers are queried again on every read, and the stored field is replaced each time.
+        // Teachers are queried on the first read and kept, so the cards' edits stay in the list
+        // that Save writes; RefreshData clears it.
         get
         {
+            if (teachers != null) return teachers;
+
             using (var uow = new UnitOfWork())
             {
                 var repo = uow.TeacherRepository.GetAll()

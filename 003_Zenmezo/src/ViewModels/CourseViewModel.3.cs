@@ -83,8 +83,7 @@ namespace Zenmezo.ViewModels
 					UpdateStatistics();
 			}
 
-			// The list the view shows holds the edits; Teachers would query fresh copies.
-			foreach (TeacherViewModel teacher in teachers ?? Teachers)
+			foreach (TeacherViewModel teacher in Teachers)
 				teacher.Save();
 
 			if (CurrentPupilViewModel != null)
@@ -154,6 +153,7 @@ namespace Zenmezo.ViewModels
 			ZenmezoService.Instance.AllActivePupils.Add(pupil);
 			ZenmezoService.Instance.AllCoursesToPupils.Add(courseToPupil);
 
+			Messenger.Default.Send(new ZenmezoServícePupilsChanged());
 			Messenger.Default.Send(new ZenmezoServíceActiveItemsChanged());
 
 			PupilViewModel pupilViewModel = new PupilViewModel(pupil) { CurrentCourseViewModel = this };
@@ -274,6 +274,7 @@ namespace Zenmezo.ViewModels
 			// ShowDialog can return null or false. Only an explicit true reloads the pupils.
 			if (saved == true)
 			{
+				Messenger.Default.Send(new ZenmezoServícePupilsChanged());
 				ResetPupils();
 				Messenger.Default.Send(new ZenmezoServíceActiveItemsChanged());
 			}
