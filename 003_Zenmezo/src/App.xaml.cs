@@ -383,7 +383,8 @@ namespace Zenmezo
             try
             {
                 // Failures while building or showing the main window are only logged. The finally
-                // block still saves the view state of the active workspace, if there is one.
+                // block still saves the view state of the active workspace, if there is one, and
+                // the user settings.
                 ShowMainWindowUnsafe();
             }
             catch (Exception ex)
@@ -393,6 +394,7 @@ namespace Zenmezo
             finally
             {
                 SaveCachedViewStates();
+                Configuration.UserSettings.Save();
             }
         }
 

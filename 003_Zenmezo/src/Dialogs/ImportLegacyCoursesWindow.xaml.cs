@@ -259,7 +259,7 @@ namespace Zenmezo.Dialogs
                 return;
             }
 
-            // The dialog closes before converting, so any later failure reaches only the log.
+            // The dialog closes before converting, so a later failure is shown in the progress window.
             Close();
 
             // Converts the month name to a 1-based position, e.g. the first item gives 1; a null

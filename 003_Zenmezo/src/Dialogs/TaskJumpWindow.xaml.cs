@@ -109,11 +109,11 @@ public partial class TaskJumpWindow : DXWindow
 			task.PupilId = pupil.Pupil.Id;
 		}
 
-		// DateEdit reports DateTime.MinValue when no date is picked; that is stored as no due date
-		// rather than year 1.
+		// DateEdit reports DateTime.MinValue when no date is picked; that is stored as today, as the
+		// new task row starts its date, since the task lists leave out tasks without a date.
 		if (this.dueDateEdit.DateTime == DateTime.MinValue)
 		{
-			task.StartTime = null;
+			task.StartTime = DateTime.Today;
 		}
 		else
 		{
@@ -144,8 +144,8 @@ public partial class TaskJumpWindow : DXWindow
 
 		if (this.existingTask != null)
 		{
-			// Without a stored due date the editor keeps its empty state, which later maps back to
-			// null.
+			// Without a stored due date the editor keeps its empty state, which later maps to
+			// today.
 			if (this.existingTask.StartTime.HasValue)
 			{
 				this.dueDateEdit.DateTime = this.existingTask.StartTime.Value;

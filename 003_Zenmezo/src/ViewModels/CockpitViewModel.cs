@@ -26,6 +26,8 @@ namespace Zenmezo.ViewModels
 
         private void ApplyTaskFilter(TaskFilterCriteria criteria)
         {
+            // The list's edits are saved before it is loaded again.
+            Save();
             Filter = new TaskFilterCriteria(criteria);
             RaisePropertyChanged(nameof(Filter));
             RaisePropertyChanged(nameof(UpcomingBirthdays));
@@ -64,6 +66,7 @@ namespace Zenmezo.ViewModels
 
         public void Save()
         {
+            (CurrentView as CockpitView)?.taskControl.SaveTasks();
         }
 
         public bool Closed

@@ -111,9 +111,9 @@ namespace Zenmezo.ViewModels {
             // instead of matching anything. AllCourses is fetched again on every read.
             get => AllCourses.FirstOrDefault(c => this.TaskFilterCriteria.CourseId.HasValue && c.Id == this.TaskFilterCriteria.CourseId);
             set {
-                // A null course or one whose Id is Guid.Empty both clear the course filter, so an
-                // empty placeholder entry behaves like choosing "no course".
-                if (value != null && !Guid.Empty.Equals(value.Id)) {
+                // A null course, one whose Id is Guid.Empty and the "all courses" entry all clear
+                // the course filter, so a placeholder entry behaves like choosing "no course".
+                if (value != null && DataAccess.Guids.HigherThanZero(value.Id)) {
                     this.TaskFilterCriteria.CourseId = value.Id;
                 }
                 else {
@@ -132,7 +132,7 @@ namespace Zenmezo.ViewModels {
         public Pupil CurrentPupil {
             get => AllPupils.FirstOrDefault(c => this.TaskFilterCriteria.PupilId.HasValue && c.Id == this.TaskFilterCriteria.PupilId);
             set {
-                if (value != null && !Guid.Empty.Equals(value.Id)) {
+                if (value != null && DataAccess.Guids.HigherThanZero(value.Id)) {
                     this.TaskFilterCriteria.PupilId = value.Id;
                 }
                 else {

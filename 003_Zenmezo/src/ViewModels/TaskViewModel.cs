@@ -140,7 +140,7 @@ namespace Zenmezo.ViewModels
             set => Entity.CourseId = value;
         }
 
-        public string CourseDisplayName => Course != null ? Course.ToString() : string.Empty;
+        public string CourseDisplayName => Course != null ? Course.Name : string.Empty;
 
         public Guid? OriginalCourseId => Entity.OriginalCourseId;
 

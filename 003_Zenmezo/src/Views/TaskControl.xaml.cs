@@ -34,6 +34,8 @@ namespace Zenmezo.Views
         {
             InitializeComponent();
             LoadTasksAsync = false;
+            // The column set-up runs for the default value too, not only when it changes.
+            OnShowPupilAndCourse(this, new DependencyPropertyChangedEventArgs(ShowPupilAndCourseProperty, false, ShowPupilAndCourse));
 
             var filterCriteria = ShowPupilAndCourse
                 ? new Zenmezo.ViewModels.TaskFilterCriteria()

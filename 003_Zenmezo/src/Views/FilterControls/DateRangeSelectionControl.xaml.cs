@@ -246,10 +246,9 @@ namespace Zenmezo.Views.FilterControls
         private void UpcomingWeek()
         {
             var startDate = DateTime.Today.Date.FirstDayOfWeek(true);
-            // The end is computed from the current week's start plus seven days, so it lands on
-            // the first day of next week at 23:59, while the from date is shifted by seven full
-            // days.
-            var endDate = startDate.AddMinutes(1439).AddDays(7);
+            // Like the current week, the range covers next week's first day plus four more, ending
+            // at 23:59 of the fifth day.
+            var endDate = startDate.AddMinutes(1439).AddDays(11);
             this.fromDateEdit.DateTime = startDate.AddDays(7);
             this.toDateEdit.DateTime = endDate; 
         }

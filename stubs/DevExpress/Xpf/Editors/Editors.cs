@@ -316,6 +316,12 @@ namespace DevExpress.Xpf.Editors
             set { SetValue(EditValueProperty, value); }
         }
 
+        public string DisplayMember
+        {
+            get { return DisplayMemberPath; }
+            set { DisplayMemberPath = value; }
+        }
+
         void OnEditValueChanged(object newValue)
         {
             if (SelectionMode == SelectionMode.Single && !Equals(SelectedItem, newValue))
