@@ -138,5 +138,20 @@ namespace Zenmezo.Tests
                 Assert.Equal(pupils.Select(p => p.Id).OrderBy(id => id), tasks.Select(t => t.PupilId.Value).OrderBy(id => id));
             }
         }
+
+        [Fact]
+        public void GlobalTasks_AllCoursesAndBlankPupilEntries_ClearTheFilter()
+        {
+            DataAccessTests.NewDatabase();
+            ZenmezoService.Instance.ClearSyncData();
+            var tasks = new GlobalTasksViewModel();
+
+            tasks.CurrentCourse = tasks.AllCourses.Single(c => c.IsAllCourse);
+            tasks.CurrentPupil = tasks.AllPupils.Single(p => p.Id == Guids.OneMinus);
+
+            Assert.Null(tasks.TaskFilterCriteria.CourseId);
+            Assert.Null(tasks.TaskFilterCriteria.PupilId);
+        }
+
     }
 }

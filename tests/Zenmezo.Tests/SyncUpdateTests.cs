@@ -177,11 +177,22 @@ namespace Zenmezo.Tests
                 connection.Open();
 
             SqlCeToSqliteConverter.BackupFilePath = legacy;
-            var imported = SqlCeToSqliteConverter.CreateWithSelectedMonth(9).ConvertExportAsync(new Progress<ProgressMessage>()).Result;
+            var reports = new Reports();
+            var imported = SqlCeToSqliteConverter.CreateWithSelectedMonth(9).ConvertExportAsync(reports).Result;
 
             Assert.False(imported);
+            // The progress window shows only the texts of messages before the finished one.
+            Assert.Contains("Courses", reports.Messages.Last(m => m.IsFinished != true).Description);
+            Assert.True(reports.Messages.Last().IsFinished);
             using (var uow = new UnitOfWork())
                 Assert.Empty(uow.CourseRepository.GetAll());
+        }
+
+        class Reports : IProgress<ProgressMessage>
+        {
+            public readonly System.Collections.Generic.List<ProgressMessage> Messages = new System.Collections.Generic.List<ProgressMessage>();
+
+            public void Report(ProgressMessage value) => Messages.Add(value);
         }
     }
 }
