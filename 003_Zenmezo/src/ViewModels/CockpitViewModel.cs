@@ -26,8 +26,8 @@ namespace Zenmezo.ViewModels
 
         private void ApplyTaskFilter(TaskFilterCriteria criteria)
         {
-            // The list's edits are saved before it is loaded again.
-            Save();
+            // The list's edits are saved before it is loaded again, once the view is set.
+            if (CurrentView != null) Save();
             Filter = new TaskFilterCriteria(criteria);
             RaisePropertyChanged(nameof(Filter));
             RaisePropertyChanged(nameof(UpcomingBirthdays));
