@@ -182,5 +182,19 @@ namespace Zenmezo.Tests
             Assert.NotSame(filter, cockpit.Filter);
             Assert.Equal(filter.FromDate, cockpit.Filter.FromDate);
         }
+
+        [Fact]
+        public void GlobalTasks_AllCoursesAndBlankPupilEntries_ClearTheFilter()
+        {
+            DataAccessTests.NewDatabase();
+            ZenmezoService.Instance.ClearSyncData();
+            var tasks = new GlobalTasksViewModel();
+
+            tasks.CurrentCourse = tasks.AllCourses.Single(c => c.IsAllCourse);
+            tasks.CurrentPupil = tasks.AllPupils.Single(p => p.Id == Guids.OneMinus);
+
+            Assert.Null(tasks.TaskFilterCriteria.CourseId);
+            Assert.Null(tasks.TaskFilterCriteria.PupilId);
+        }
     }
 }

@@ -27,6 +27,8 @@ namespace Zenmezo.ViewModels
 
         private void ApplyTaskFilter(TaskFilterCriteria criteria)
         {
+            // The list's edits are saved before it is loaded again, once the view is set.
+            if (CurrentView != null) Save();
             Filter = new TaskFilterCriteria(criteria);
             RaisePropertyChanged(nameof(Filter));
             RaisePropertyChanged(nameof(UpcomingBirthdays));
@@ -65,6 +67,7 @@ namespace Zenmezo.ViewModels
 
         public void Save()
         {
+            (CurrentView as CockpitView)?.taskControl.SaveTasks();
         }
 
         public bool Closed

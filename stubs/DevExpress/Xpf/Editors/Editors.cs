@@ -319,6 +319,12 @@ namespace DevExpress.Xpf.Editors
             set { SetValue(EditValueProperty, value); }
         }
 
+        public string DisplayMember
+        {
+            get { return DisplayMemberPath; }
+            set { DisplayMemberPath = value; }
+        }
+
         void OnEditValueChanged(object newValue)
         {
             if (SelectionMode == SelectionMode.Single && !Equals(SelectedItem, newValue))
