@@ -22,6 +22,7 @@ namespace Zenmezo.Dialogs.Options
         private ObservableCollection<AreaGroupItemViewModel> allAreaGroupItemViewModels = new ObservableCollection<AreaGroupItemViewModel>();
         private ObservableCollection<SubjectAreaItemViewModel> allSubjectAreaItemViewModels = new ObservableCollection<SubjectAreaItemViewModel>();
         private ObservableCollection<SubjectItemViewModel> allSubjectItemViewModels = new ObservableCollection<SubjectItemViewModel>();
+        private readonly List<SubjectItemViewModel> deletedSubjectItemViewModels = new List<SubjectItemViewModel>();
         private DelegateCommand importSubjectsCommand;
         private DelegateCommand<DevExpress.Xpf.Grid.TableView> deleteSubjectAreaCommand;
         private DelegateCommand<DevExpress.Xpf.Grid.TableView> deleteSubjectCommand;
@@ -439,7 +440,7 @@ namespace Zenmezo.Dialogs.Options
             // This list is rebuilt on every read. Callers get a new List each time, so it must be
             // re-raised after AllSubjectAreaItemViewModels changes. Without a selected subject it
             // is empty.
-            get => this.AllSubjectAreaItemViewModels != null && this.selectedSubject != null ? this.AllSubjectAreaItemViewModels.Where(t => t.Item.SubjectId == this.selectedSubject.Item.Id).ToList() : new List<SubjectAreaItemViewModel>();
+            get => this.AllSubjectAreaItemViewModels != null && this.selectedSubject != null ? this.AllSubjectAreaItemViewModels.Where(t => t.Item.SubjectId == this.selectedSubject.Item.Id && !t.IsDeleted).ToList() : new List<SubjectAreaItemViewModel>();
         }
 
         public DelegateCommand EditMarkSystemConfigCommand => this.editMarkSystemConfigCommand
@@ -494,13 +495,17 @@ namespace Zenmezo.Dialogs.Options
                                                                                                  MessageBoxResult.Yes)
                                                                                              {
                                                                                                  // A deleted subject is flagged and taken out of the
-                                                                                                 // list. Its position is set to zero and it is no
+                                                                                                 // list, kept for Save together with its flagged
+                                                                                                 // areas. Its position is set to zero and it is no
                                                                                                  // longer groupable. Other listeners learn of it
                                                                                                  // through the message.
                                                                                                  viewModel.IsDeleted = true;
                                                                                                  viewModel.Position = 0;
                                                                                                  viewModel.UseGroupAvg = false;
                                                                                                  this.AllSubjectItemViewModels.Remove(viewModel);
+                                                                                                 this.deletedSubjectItemViewModels.Add(viewModel);
+                                                                                                 foreach (var area in this.AllSubjectAreaItemViewModels.Where(area => area.Item.SubjectId == viewModel.Item.Id))
+                                                                                                     area.IsDeleted = true;
                                                                                                  Messenger.Default.Send(new MarksOptionItemDeletedMessage(viewModel));
                                                                                                  int num = 0;
                                                                                                  // The remaining subjects of the same field type are
@@ -694,9 +699,9 @@ namespace Zenmezo.Dialogs.Options
                 MessageBoxResult.Yes)
             {
                 viewModel.IsDeleted = true;
-                // The area is only flagged as deleted, not removed from the collection. Refreshing
-                // the grid lets its filter hide the row.
-                t.DataControl.RefreshData();
+                // The area is only flagged as deleted, not removed from the collection. Raising the
+                // filtered list gives the grid a new list without the row.
+                this.RaisePropertyChanged(() => FilteredSubjectAreaItemViewModels);
                 this.IsDirty = true;
             }
         }, t => this.CanDeleteSubjectArea(t)));
@@ -735,7 +740,7 @@ namespace Zenmezo.Dialogs.Options
 
             using (var unitOfWork = UnitOfWorkFactory.CreateUnitOfWork())
             {
-                foreach (var item in this.allSubjectItemViewModels)
+                foreach (var item in this.allSubjectItemViewModels.Concat(this.deletedSubjectItemViewModels))
                     if (item.IsDeleted) unitOfWork.SubjectRepository.Delete(item.Model); else unitOfWork.SubjectRepository.Save(item.Model);
                 foreach (var item in this.allAreaGroupItemViewModels)
                     if (item.IsDeleted) unitOfWork.AreaGroupRepository.Delete(item.Model); else unitOfWork.AreaGroupRepository.Save(item.Model);
@@ -752,7 +757,10 @@ namespace Zenmezo.Dialogs.Options
             foreach (var item in this.allSubjectItemViewModels) item.IsDirty = false;
             foreach (var item in this.allAreaGroupItemViewModels) item.IsDirty = false;
             foreach (var item in this.allSubjectAreaItemViewModels) item.IsDirty = false;
+            this.deletedSubjectItemViewModels.Clear();
             this.IsDirty = false;
+            // The service reloads its subjects, areas and area groups, so the ribbon sees the saved ones.
+            Messenger.Default.Send(new MarksOptionChangedMessage());
         }
 
         private void BuildUp()

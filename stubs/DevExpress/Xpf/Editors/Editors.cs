@@ -142,7 +142,15 @@ namespace DevExpress.Xpf.Editors
 
     public class SpinEdit : TextEdit
     {
-        public bool IsFloatValue { get; set; }
+        public bool IsFloatValue { get; set; } = true;
+
+        /// <summary>Without float values only whole numbers can be typed.</summary>
+        protected override void OnPreviewTextInput(System.Windows.Input.TextCompositionEventArgs e)
+        {
+            if (!IsFloatValue && e.Text.Trim('-', '0', '1', '2', '3', '4', '5', '6', '7', '8', '9').Length > 0)
+                e.Handled = true;
+            base.OnPreviewTextInput(e);
+        }
 
         public decimal Increment { get; set; } = 1m;
 
@@ -191,6 +199,13 @@ namespace DevExpress.Xpf.Editors
             get { return Text; }
         }
 
+        /// <summary>The member of an item that EditValue holds; without one EditValue is the item itself.</summary>
+        public string ValueMember
+        {
+            get { return SelectedValuePath; }
+            set { SelectedValuePath = value; }
+        }
+
         public bool IsPopupOpen
         {
             get { return IsDropDownOpen; }
@@ -214,21 +229,27 @@ namespace DevExpress.Xpf.Editors
 
         public void AcceptPopupValue()
         {
-            EditValue = SelectedItem;
+            EditValue = string.IsNullOrEmpty(ValueMember) ? SelectedItem : SelectedValue;
         }
 
         protected virtual void OnEditValueChanged(object oldValue, object newValue)
         {
-            if (!Equals(SelectedItem, newValue))
-                SelectedItem = newValue;
+            if (string.IsNullOrEmpty(ValueMember))
+            {
+                if (!Equals(SelectedItem, newValue))
+                    SelectedItem = newValue;
+            }
+            else if (!Equals(SelectedValue, newValue))
+                SelectedValue = newValue;
             EditValueChanged?.Invoke(this, new EditValueChangedEventArgs(oldValue, newValue));
         }
 
         protected override void OnSelectionChanged(SelectionChangedEventArgs e)
         {
             base.OnSelectionChanged(e);
-            if (!Equals(EditValue, SelectedItem))
-                EditValue = SelectedItem;
+            var value = string.IsNullOrEmpty(ValueMember) ? SelectedItem : SelectedValue;
+            if (!Equals(EditValue, value))
+                EditValue = value;
         }
 
         protected override void OnDropDownClosed(EventArgs e)
@@ -408,5 +429,13 @@ namespace DevExpress.Xpf.Grid.LookUp
     public class LookUpEdit : Editors.ComboBoxEdit
     {
         public event Editors.ProcessNewValueEventHandler ProcessNewValue;
+
+        /// <summary>On leaving the editor, typed text that names no item is handed to ProcessNewValue.</summary>
+        protected override void OnIsKeyboardFocusWithinChanged(DependencyPropertyChangedEventArgs e)
+        {
+            base.OnIsKeyboardFocusWithinChanged(e);
+            if (!IsKeyboardFocusWithin && IsEditable && SelectedItem == null && !string.IsNullOrWhiteSpace(Text))
+                ProcessNewValue?.Invoke(this, new Editors.ProcessNewValueEventArgs { DisplayText = Text });
+        }
     }
 }
