@@ -33,6 +33,7 @@ namespace Zenmezo.ViewModels.Marks
             _markDisplayValue = TestItem.DisplayValue;
             _markValue = TestItem.Value;
             _score = TestItem.Score;
+            _scoreDisplayValue = System.Convert.ToString(_score, CultureInfo.CurrentCulture);
             _comment = TestItem.Comment;
             IsMarksScaleManagerUsed = isMarksScaleManagerUsed;
             isWriterAvailable = true;

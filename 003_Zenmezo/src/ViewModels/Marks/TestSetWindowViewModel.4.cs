@@ -78,6 +78,9 @@ namespace Zenmezo.ViewModels.Marks
                 this.view.DisplayFormat = MarksScaleManagerViewModel.GetMarkInputMask();
                 this.view.MarkScale = MarksScaleManagerViewModel.MarkScale;
                 this.view.RefreshColumns();
+                // The chart's axis follows the scale's mark system.
+                this.view.MarkSystem = MarksScaleManagerViewModel.MarkSystem;
+                this.view.UpdateChartSettings();
             }
         }
 

@@ -30,7 +30,8 @@ namespace Zenmezo.ViewModels.Marks
                     testItems.ForEach(item => item.IsMarksScaleManagerUsed = includeInactive);
 
                     // The warning appears only when switching on and some item holds a typed mark;
-                    // switching off never prompts.
+                    // switching off never prompts. Switching on recalculates every item against the
+                    // scale, which replaces the typed marks once confirmed.
                     if (includeInactive)
                     {
                         if (testItems.Any(taivm => !string.IsNullOrEmpty(taivm.MarkDisplayValue)))
@@ -38,13 +39,7 @@ namespace Zenmezo.ViewModels.Marks
                             StringBuilder sb = new StringBuilder();
                             sb.AppendLine(Global.Warning);
                             sb.AppendLine(Global.TypedMarksWillBeReplaced);
-                            if (DXMessageBox.Show(View, sb.ToString(), Global.Warning, MessageBoxButton.OK, MessageBoxImage.Hand, MessageBoxResult.OK, MessageBoxOptions.None, FloatingMode.Adorner) == MessageBoxResult.OK)
-                            {
-                                // Confirming recalculates every item against the scale, which
-                                // replaces the typed scores.
-                                OnMarkScaleChanged(this, null);
-                            }
-                            else
+                            if (DXMessageBox.Show(View, sb.ToString(), Global.Warning, MessageBoxButton.OK, MessageBoxImage.Hand, MessageBoxResult.OK, MessageBoxOptions.None, FloatingMode.Adorner) != MessageBoxResult.OK)
                             {
                                 // Re-entering the setter with false resets the items and raises
                                 // change notifications before returning from this call.
@@ -52,6 +47,8 @@ namespace Zenmezo.ViewModels.Marks
                                 return;
                             }
                         }
+
+                        OnMarkScaleChanged(this, null);
                     }
                 }
                 RaisePropertyChanged(() => IsMarksScaleManagerUsed);

@@ -118,14 +118,17 @@ namespace Zenmezo.ViewModels.Marks
         private void SaveTestSet()
         {
             // The header fields are copied from the dialog for new and stored test sets alike. The
-            // mark scale is saved first so the test set takes its id. SubjectAreaId becomes null
-            // when nothing is selected.
+            // mark scale in use is saved first, edited or not, so the test set takes its id; without
+            // the scale the test set keeps none. SubjectAreaId becomes null when nothing is selected.
             testSet.CourseId = course.Id;
             testSet.Name = TestSetName;
             testSet.Weight = (int)TestSetWeight;
             testSet.Comment = TestSetComment;
             testSet.Date = TestSetDate;
+            MarksScaleManagerViewModel.IsDirty |= IsMarksScaleManagerUsed;
             MarksScaleManagerViewModel.SaveMarkScale();
+            if (!IsMarksScaleManagerUsed)
+                testSet.MarkScaleId = null;
             testSet.SubjectAreaId = SelectedSubjectArea != null ? SelectedSubjectArea.Id : (Guid?)null;
 
             using (UnitOfWork unitOfWork = UnitOfWorkFactory.Create())

@@ -92,6 +92,8 @@ namespace Zenmezo.ViewModels.Marks
 
                 // A weight other than 1 makes the test set count as weighted.
                 isSaving = maxScore != 1.0m;
+                // A test set stored with a mark scale reopens with the scale in use.
+                includeInactive = testSet.MarkScaleId.HasValue;
             }
         }
 
