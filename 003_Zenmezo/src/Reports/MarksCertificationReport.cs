@@ -129,9 +129,9 @@ namespace Zenmezo.Reports
                             XmlElement subjectRoot = AppendNode(subjects, "Subject");
                             subjectRoot.SetAttribute("Id", subject.Id.ToString());
                             subjectCount = CalcHeaderHeight(subject.Name, subjectCount);
-                            // Only the first certification item for a subject is used, and any
-                            // later duplicates are ignored.
-                            var cert = pupil.PupilMarksViewModel.CertificationItemViewModels.FirstOrDefault(i => i.SubjectId == subject.Id);
+                            // Only the first certification item for a subject in the report's
+                            // period is used, and any later duplicates are ignored.
+                            var cert = pupil.PupilMarksViewModel.AllCertificationItemViewModels.FirstOrDefault(i => i.SubjectId == subject.Id && i.Period == _period);
                             if (cert != null)
                             {
                                 string markValue = cert.DisplayValue;

@@ -237,9 +237,9 @@ namespace Zenmezo.Reports
                     testNode.SetAttribute("Synchronized", false.ToString());
             }
             var markScaleManagerViewModel = _test.MarksScaleManagerViewModel;
-            var markScaleItemViewModels = markScaleManagerViewModel.MarkScaleItems;
+            var markScaleItemViewModels = markScaleManagerViewModel.MarkItems.Visible;
             // The Grades section is written only when the test is assessed with a scale and the
-            // scale has at least one item.
+            // scale has at least one row; each row gives its mark and its score.
             if (_test.IsMarksScaleManagerUsed && markScaleItemViewModels.Any())
             {
                 var grades = AppendNode(report_marks, "Grades");
@@ -249,8 +249,8 @@ namespace Zenmezo.Reports
                 foreach (var markScaleItemViewModel in  markScaleItemViewModels)
                 {
                     var item = AppendNode(grades, "Item");
-                    AppendNodeText(item, "Name", markScaleItemViewModel.Name);
-                    AppendNodeText(item, "Description", markScaleItemViewModel.MarkScaleType.ToString());
+                    AppendNodeText(item, "Name", markScaleItemViewModel.Mark?.DisplayValue);
+                    AppendNodeText(item, "Description", markScaleItemViewModel.ScoreDisplayValue);
                 }
                 
             }
