@@ -169,5 +169,72 @@ namespace Zenmezo.Tests
                 Assert.Equal("Oral", uow.AreaGroupRepository.GetBy(stored).Single().Name);
             }
         }
+
+        static (Course course, Subject math) StoreCourseWithMath()
+        {
+            DataAccessTests.NewDatabase();
+            var course = new Course { Name = "7a", FirstDayOfSchoolYear = new DateTime(2023, 8, 1) };
+            var math = new Subject { Name = "Math", Weight = 1 };
+            using (var uow = new UnitOfWork())
+            {
+                uow.CourseRepository.Save(course);
+                math.CourseId = course.Id;
+                uow.SubjectRepository.Save(math);
+                uow.SubjectAreaRepository.Save(new SubjectArea { Name = "Oral", SubjectId = math.Id });
+                uow.SubjectAreaRepository.Save(new SubjectArea { Name = "Written", SubjectId = math.Id });
+            }
+            return (course, math);
+        }
+
+        [Fact]
+        public void MarkOptionsHideAndDeleteAFlaggedSubjectArea()
+        {
+            var (course, math) = StoreCourseWithMath();
+            var options = new MarksOptionViewModel { CurrentCourse = course };
+
+            // As the delete command leaves the area: flagged, still in the page's list.
+            options.FilteredSubjectAreaItemViewModels.Single(area => area.Name == "Oral").IsDeleted = true;
+            Assert.Equal(new[] { "Written" }, options.FilteredSubjectAreaItemViewModels.Select(area => area.Name));
+
+            options.Save();
+            using (var uow = new UnitOfWork())
+                Assert.Equal(new[] { "Written" }, uow.SubjectAreaRepository.GetBy(math, null).Select(area => area.Name));
+        }
+
+        [Fact]
+        public void SavedMarkOptionsReachTheServiceSubjects()
+        {
+            var (course, math) = StoreCourseWithMath();
+            Assert.Equal("Math", ZenmezoService.Instance.AllSubjects.Single(subject => subject.Id == math.Id).Name);
+
+            // Adding a subject needs the mark-system registry, which scans WPF types; a rename
+            // takes the same way from the page's save to the service.
+            var options = new MarksOptionViewModel { CurrentCourse = course };
+            options.AllSubjectItemViewModels.Single().Name = "Algebra";
+            options.Save();
+
+            // The ribbon's marks items ask the service for the course's subjects.
+            Assert.Equal("Algebra", ZenmezoService.Instance.AllSubjects.Single(subject => subject.Id == math.Id).Name);
+        }
+
+        [Fact]
+        public void AStoredScoreIsShownWhenTheTestSetIsReopened()
+        {
+            var (course, math) = StoreCourseWithMath();
+            var testSet = new TestSet { CourseId = course.Id, SubjectId = math.Id, Name = "Quiz", Weight = 1 };
+            using (var uow = new UnitOfWork())
+            {
+                uow.TestSetRepository.Save(testSet);
+                uow.TestItemRepository.Save(new TestItem { TestSetId = testSet.Id, PupilId = Guid.NewGuid(), Score = 12.5 });
+            }
+
+            // As TestSetWindowViewModel.TestItemViewModels loads a stored test set's items (the window and its
+            // mark-scale manager need WPF, so none is handed in here).
+            using (var uow = UnitOfWorkFactory.Create())
+            {
+                var item = new TestItemViewModel(null, uow.TestItemRepository.GetBy(testSet).Single(), null, false);
+                Assert.Equal("12.5", item.ScoreDisplayValue);
+            }
+        }
     }
 }
