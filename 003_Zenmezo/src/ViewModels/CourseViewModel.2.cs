@@ -218,11 +218,15 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
         {
             if (activePupil == value) return;
 
-            // The pupil left is saved with its absences before its absence view model is dropped.
+            // The pupil left is saved with its absences before its absence view model is dropped,
+            // unless it has left the list (a deleted pupil).
             if (activePupil != null)
             {
-                activePupil.AbsencesViewModel?.SaveModifiedAbsences();
-                activePupil.Save();
+                if (pupils?.Contains(activePupil) != false)
+                {
+                    activePupil.AbsencesViewModel?.SaveModifiedAbsences();
+                    activePupil.Save();
+                }
                 activePupil.OnDeactivated();
             }
 

@@ -64,11 +64,11 @@ namespace Zenmezo.Views {
 			if (noteControl == null) {
 				return;
 			}
-			// True gives both columns a fixed width of 1 pixel and false collapses them to 0; this
-			// replaces the star widths set in the constructor.
+			// True gives both columns the star widths of the constructor again and false collapses
+			// them to 0.
 			if ((bool)e.NewValue) {
-				noteControl.FirstColumn.SetValue(ColumnDefinition.WidthProperty, new GridLength(1));
-				noteControl.SecondColumn.SetValue(ColumnDefinition.WidthProperty, new GridLength(1));
+				noteControl.FirstColumn.SetValue(ColumnDefinition.WidthProperty, new GridLength(1, GridUnitType.Star));
+				noteControl.SecondColumn.SetValue(ColumnDefinition.WidthProperty, new GridLength(1, GridUnitType.Star));
 			} else {
 				noteControl.FirstColumn.SetValue(ColumnDefinition.WidthProperty, new GridLength(0));
 				noteControl.SecondColumn.SetValue(ColumnDefinition.WidthProperty, new GridLength(0));
