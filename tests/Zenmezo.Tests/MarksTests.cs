@@ -144,15 +144,7 @@ namespace Zenmezo.Tests
         [Fact]
         public void MarkOptionsStoreTheAveragingSwitchesAndANewAreaGroupOnTheSubject()
         {
-            DataAccessTests.NewDatabase();
-            var course = new Course { Name = "7a", FirstDayOfSchoolYear = new DateTime(2023, 8, 1) };
-            var math = new Subject { Name = "Math", Weight = 1 };
-            using (var uow = new UnitOfWork())
-            {
-                uow.CourseRepository.Save(course);
-                math.CourseId = course.Id;
-                uow.SubjectRepository.Save(math);
-            }
+            var (course, math) = StoreCourseWithMath();
 
             // The averaging switches of the options page belong to the selected subject.
             var options = new MarksOptionViewModel { CurrentCourse = course };
