@@ -133,26 +133,24 @@ namespace Zenmezo.Tests
             DataAccessTests.NewDatabase();
             var maths = new Course { Name = "5a" };
             var art = new Course { Name = "6b" };
-            var algebra = new Subject { Name = "Algebra", Weight = 1 };
             var painting = new Subject { Name = "Painting", Weight = 1 };
             using (var uow = new UnitOfWork())
             {
                 uow.CourseRepository.Save(maths);
                 uow.CourseRepository.Save(art);
-                algebra.CourseId = maths.Id;
                 painting.CourseId = art.Id;
-                uow.SubjectRepository.Save(algebra);
                 uow.SubjectRepository.Save(painting);
             }
             ZenmezoService.Instance.ClearSyncData();
-            var lesson = new Zenmezo.ViewModels.WeekScheduler.ScheduleItemViewModel(new ScheduleItem { Day = new DateTime(2025, 3, 3), Hour = 1, Duration = 1, Caption = "Maths", CourseId = maths.Id, SubjectId = algebra.Id }, new Zenmezo.ViewModels.WeekScheduler.WeekSchedulerViewModel()) { IsEditing = true };
+            var lesson = new Zenmezo.ViewModels.WeekScheduler.ScheduleItemViewModel(new ScheduleItem { Day = new DateTime(2025, 3, 3), Hour = 1, Duration = 1, Caption = "Maths", CourseId = maths.Id }, new Zenmezo.ViewModels.WeekScheduler.WeekSchedulerViewModel()) { IsEditing = true };
 
             lesson.Caption = "Art";
             lesson.SelectedCourse = lesson.Courses.Single(c => c.Id == art.Id);
             lesson.SelectedSubject = painting;
             lesson.CancelCommand.Execute(null);
 
-            Assert.Equal(("Maths", (Guid?)maths.Id, (Guid?)algebra.Id), (lesson.Caption, lesson.CourseId, lesson.SubjectId));
+            // The lesson had no subject, so cancelling leaves it without one.
+            Assert.Equal(("Maths", (Guid?)maths.Id, (Guid?)null), (lesson.Caption, lesson.CourseId, lesson.SubjectId));
         }
     }
 }

@@ -285,6 +285,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
         public Guid? CourseId
         {
             get { return ScheduleItem.CourseId; }
+            private set { ScheduleItem.CourseId = value; }
         }
 
         public Course SelectedCourse
@@ -296,7 +297,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
                     return;
                 }
 
-                RaisePropertyChanging("SelectedCourse");
+                RaisePropertyChanging("CourseId");
                 ScheduleItem.CourseId = value.Id;
                 // The subjects offered follow the chosen course.
                 RaisePropertyChanged("Subjects");
@@ -306,6 +307,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
         public Guid? SubjectId
         {
             get { return ScheduleItem.SubjectId; }
+            private set { ScheduleItem.SubjectId = value; }
         }
 
         public Subject SelectedSubject
@@ -317,7 +319,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
                     return;
                 }
 
-                RaisePropertyChanging("SelectedSubject");
+                RaisePropertyChanging("SubjectId");
                 ScheduleItem.SubjectId = value.Id; 
             }
         }
@@ -399,7 +401,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
             {
                 return new DelegateCommand<Popup>(delegate(Popup x)
                 {
-                    RaisePropertyChanging("SelectedCourse");
+                    RaisePropertyChanging("CourseId");
                     _DisplayCaption = true;
                     // Clearing CourseId switches the entry to free text. The change is raised as a
                     // whole-object change so all dependent bindings refresh.
