@@ -228,5 +228,21 @@ namespace Zenmezo.Tests
                 Assert.Equal("12.5", item.ScoreDisplayValue);
             }
         }
+
+        [Fact]
+        public void ANewAreaGroupPickedForAnAreaIsStoredOnIt()
+        {
+            var (course, math) = StoreCourseWithMath();
+            var options = new MarksOptionViewModel { CurrentCourse = course };
+            options.AddNewAreaGroup("Tests");
+
+            // As the area-group column's lookup: the new group is picked for the area before saving.
+            var oral = options.FilteredSubjectAreaItemViewModels.Single(area => area.Name == "Oral");
+            oral.AreaGroup = oral.AreaGroups.Single().Item;
+            options.Save();
+
+            using (var uow = new UnitOfWork())
+                Assert.Equal(uow.AreaGroupRepository.GetBy(math).Single().Id, uow.SubjectAreaRepository.Get(oral.Item.Id).AreaGroupId);
+        }
     }
 }

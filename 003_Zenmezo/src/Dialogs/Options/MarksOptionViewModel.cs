@@ -897,6 +897,8 @@ namespace Zenmezo.Dialogs.Options
             Zenmezo.DataAccess.Entities.AreaGroup areaGroupItem = new Zenmezo.DataAccess.Entities.AreaGroup();
             areaGroupItem.Name = newAreaGroupName;
             areaGroupItem.SubjectId = selectedSubject.Item.Id;
+            // The id is given now, so an area that picks the group before the save stores it.
+            areaGroupItem.Id = Guid.NewGuid();
 
             AreaGroupItemViewModel viewModel = AreaGroupItemViewModel.CreateInstance(areaGroupItem);
             viewModel.Subject = selectedSubject.Item;
