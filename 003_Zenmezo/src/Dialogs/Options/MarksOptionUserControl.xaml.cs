@@ -21,7 +21,9 @@ namespace Zenmezo.Dialogs.Options
         public MarksOptionUserControl()
         {
             InitializeComponent();
-            Messenger.Default.Register<MarksOptionItemAddedMessage>(this, OnMessage);
+            // Registered on each load, as the Unloaded handler unregisters whenever the options'
+            // tab control takes the page away.
+            Loaded += (sender, e) => Messenger.Default.Register<MarksOptionItemAddedMessage>(this, OnMessage);
         }
 
         private void OnMessage(MarksOptionItemAddedMessage obj)
