@@ -29,6 +29,9 @@ namespace Zenmezo.Dialogs.Options
             // The tab control unloads the marks page (which clears its DataContext) whenever another tab is chosen.
             marksOptionControl.Loaded += (sender, e) => marksOptionControl.DataContext = marksOptions;
             generalTab.DataContext = UserSettings.Default;
+            // The General pickers write straight into the user settings, so a window closed without OK puts them back.
+            var (pupilFullNamePattern, pupilNumeration) = (UserSettings.Default.PupilFullNamePattern, UserSettings.Default.PupilNumeration);
+            Closed += (sender, e) => { if (DialogResult != true) (UserSettings.Default.PupilFullNamePattern, UserSettings.Default.PupilNumeration) = (pupilFullNamePattern, pupilNumeration); };
             syncTab.DataContext = syncSettings;
         }
 
