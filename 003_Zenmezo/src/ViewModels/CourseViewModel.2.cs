@@ -142,8 +142,8 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
 
     private void ResetPupils()
     {
-        // The current pupil is kept before the list is dropped and assigned back afterwards, but
-        // that instance may no longer be in the rebuilt list.
+        // The current pupil is kept before the list is dropped and assigned back afterwards; the
+        // rebuilt list holds a new instance of it, so it is matched by its entity's id when left.
         var selectedPupil = CurrentPupilViewModel;
 
         // Clearing the field makes the next read of Pupils reload from the unit of work.
@@ -222,7 +222,7 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
             // unless it has left the list (a deleted pupil).
             if (activePupil != null)
             {
-                if (pupils?.Contains(activePupil) != false)
+                if (pupils?.Any(p => p.Entity.Id == activePupil.Entity.Id) != false)
                 {
                     activePupil.AbsencesViewModel?.SaveModifiedAbsences();
                     activePupil.Save();

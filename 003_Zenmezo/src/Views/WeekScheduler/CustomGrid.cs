@@ -32,7 +32,7 @@ namespace Zenmezo.Views.WeekScheduler
 		// Attached dependency properties
 		public static readonly DependencyProperty ColumnProperty = DependencyProperty.RegisterAttached("Column", typeof(int), typeof(CustomGrid), new UIPropertyMetadata(0, OnAttachedPropertyChanged));
 		public static readonly DependencyProperty RowProperty = DependencyProperty.RegisterAttached("Row", typeof(int), typeof(CustomGrid), new UIPropertyMetadata(0, OnAttachedPropertyChanged));
-		public static readonly DependencyProperty RowSpanProperty = DependencyProperty.RegisterAttached("RowSpan", typeof(int), typeof(CustomGrid), new UIPropertyMetadata(1));
+		public static readonly DependencyProperty RowSpanProperty = DependencyProperty.RegisterAttached("RowSpan", typeof(int), typeof(CustomGrid), new UIPropertyMetadata(1, OnAttachedPropertyChanged));
 		public static readonly DependencyProperty CanBeDraggedProperty = DependencyProperty.RegisterAttached("CanBeDragged", typeof(bool), typeof(CustomGrid), new UIPropertyMetadata(true));
 		public static readonly DependencyProperty CanBeResizedProperty = DependencyProperty.RegisterAttached("CanBeResized", typeof(bool), typeof(CustomGrid), new UIPropertyMetadata(true));
 
