@@ -49,7 +49,7 @@ namespace Zenmezo.DataAccess.Entities
         {
             get
             {
-                return this.Day.AddHours(this.Duration);
+                return this.StartDate.AddHours(this.Duration);
             }
         }
     }
