@@ -18,7 +18,7 @@ namespace Zenmezo.DataAccess.Helpers
             foreach (byte b in bytes)
                 sb.AppendFormat("{0:X2}", b);
 
-            return "0x" + sb.ToString() + @"""";
+            return "0x" + sb.ToString();
         }
 
         /// <summary>
@@ -28,7 +28,7 @@ namespace Zenmezo.DataAccess.Helpers
         /// </summary>
         public static string DateTimeUtc(DateTime dt)
         {
-            return @"""" + dt.ToUniversalTime().ToString("yyyy-MM-dd HH:mm:ss") + @"""";
+            return @"""" + dt.ToUniversalTime().ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + @"""";
         }
     }
 }

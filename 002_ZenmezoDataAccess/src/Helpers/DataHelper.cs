@@ -46,6 +46,6 @@ namespace Zenmezo.DataAccess
         /// </summary>
         public static string DataProviderId(this System.Guid guid) => guid.ToString();
 
-        public static string DataProviderTime(this System.DateTime dateTime) => dateTime.ToString("yyyy-MM-dd HH:mm:ss");
+        public static string DataProviderTime(this System.DateTime dateTime) => dateTime.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
     }
 }
