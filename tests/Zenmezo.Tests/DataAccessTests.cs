@@ -174,6 +174,20 @@ namespace Zenmezo.Tests
         }
 
         [Fact]
+        public void UpcomingTeacherBirthdaysWrapPastNewYear()
+        {
+            NewDatabase();
+            // A window from today to 2 January next year: its end day wraps below its start day.
+            int nextDays = (new DateTime(DateTime.UtcNow.Year + 1, 1, 2) - DateTime.UtcNow.Date).Days;
+            using (var uow = new UnitOfWork())
+            {
+                uow.TeacherRepository.Save(new Teacher { Name = "Jan", CourseId = Guid.NewGuid(), DateOfBirth = new DateTime(1980, 1, 1) });
+                uow.TeacherRepository.Save(new Teacher { Name = "NoDate", CourseId = Guid.NewGuid() });
+                Assert.Equal(new[] { "Jan" }, uow.TeacherRepository.GetTeachersWithUpcomingBirthday(0, nextDays).Select(t => t.Name));
+            }
+        }
+
+        [Fact]
         public void AbsenceServiceAddsUpdatesAndRemovesAbsencesAndReasons()
         {
             NewDatabase();

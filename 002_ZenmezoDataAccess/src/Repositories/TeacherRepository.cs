@@ -14,18 +14,20 @@ namespace Zenmezo.DataAccess.Repositories
 
         public IEnumerable<Teacher> GetTeachersWithUpcomingBirthday(int previousDays = 0, int nextDays = 7)
         {
-            //Note: The comparison range is valid in a calendar year
+            //Note: The comparison range may wrap past the end of a calendar year
             var list = new List<Teacher>();
 
             // Window bounds are day-of-year numbers from UTC today; e.g. day 100 with previousDays
             // 3, nextDays 7 gives 97..107 inclusive.
             int day = DateTime.UtcNow.AddDays(-previousDays).DayOfYear;
             // If the window crosses a year boundary, this end wraps below the start and the
-            // inclusive range matches no teachers.
+            // range is matched as the days from the start to year end plus those up to this end;
+            // 0, stored for a teacher without a birth date, is left out.
             int dayOfYear = DateTime.UtcNow.AddDays(nextDays).DayOfYear;
             var query = uow.Connection
                 .GetTable<Teacher>()
-                .Where(x => x.DayOfYearOfBirthDate >= day && x.DayOfYearOfBirthDate <= dayOfYear);
+                .Where(x => (day <= dayOfYear && x.DayOfYearOfBirthDate >= day && x.DayOfYearOfBirthDate <= dayOfYear)
+                    || (day > dayOfYear && (x.DayOfYearOfBirthDate >= day || (x.DayOfYearOfBirthDate > 0 && x.DayOfYearOfBirthDate <= dayOfYear))));
             list.AddRange(query.ToList());
             return list;
         }
