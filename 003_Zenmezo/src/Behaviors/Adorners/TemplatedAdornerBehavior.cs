@@ -172,8 +172,8 @@ namespace Zenmezo.Behaviors.Adorners
 		{
 			base.OnAttached();
 
-			// The adorner is created before the mouse handlers are hooked. The handlers assume
-			// _Presenter exists when ShowOnMouseOver is true.
+			// The adorner is created before the mouse handlers are hooked. The handlers allow
+			// for _Presenter being null when no template was set.
 			var adorned = this._CreateAdorner();
 			// AssociatedObject must be a UIElement here, otherwise this dereferences null.
 			UIParent.MouseEnter += UIParent_MouseEnter;
@@ -203,7 +203,7 @@ namespace Zenmezo.Behaviors.Adorners
 			{
 				// Leaving the element onto the overlay itself keeps it shown. That is the overlay
 				// sitting in the adorner layer over the element.
-				if (!_Presenter.IsMouseOver)
+				if (_Presenter == null || !_Presenter.IsMouseOver)
 					HideAdornerCommand.Execute(sender);
 			}
 		}
