@@ -46,9 +46,8 @@ namespace Zenmezo.Behaviors
         }
 
         /// <summary>
-        /// Each change of the command adds another MouseDown handler holding that change's new
-        /// value, and no handler is removed here. Elements that are not a FrameworkElement are
-        /// ignored.
+        /// The element holds a single MouseDown handler, which reads the current command at
+        /// click time. Elements that are not a FrameworkElement are ignored.
         /// </summary>
         private static void OnDoubleClickToCommandBehaviourChanged(DependencyObject dependencyObject,
                                               DependencyPropertyChangedEventArgs e)
@@ -56,29 +55,36 @@ namespace Zenmezo.Behaviors
 
             if (dependencyObject is FrameworkElement)
             {
-                (dependencyObject as FrameworkElement).MouseDown += delegate(object sender, MouseButtonEventArgs args)
-                {
-                    // Only a click series of exactly two fires; a third click in the same series
-                    // has ClickCount 3.
-                    if (args.ClickCount == 2)
-                    {
-                        // When the new value is null, the handler does nothing.
-                        if (e.NewValue is ICommand)
-                        {
-                            ICommand command = e.NewValue as ICommand;
-                            // The parameter is read at click time, so later changes to it take
-                            // effect without re-subscribing.
-                            object commandParameter= dependencyObject.GetValue(DoubleClickToCommandBehaviourCommandParameterProperty);
-                            if (command.CanExecute(commandParameter))
-                            {
-                                command.Execute(commandParameter);
-                            }
-                        }
-                    }
-
-                };
+                (dependencyObject as FrameworkElement).MouseDown -= OnElementMouseDown;
+                (dependencyObject as FrameworkElement).MouseDown += OnElementMouseDown;
             }
 
+        }
+
+        private static void OnElementMouseDown(object sender, MouseButtonEventArgs args)
+        {
+            // Only a click series of exactly two fires; a third click in the same series
+            // has ClickCount 3.
+            if (args.ClickCount == 2)
+            {
+                DependencyObject dependencyObject = sender as DependencyObject;
+                if (dependencyObject == null)
+                {
+                    return;
+                }
+                // When the command is null, the handler does nothing.
+                ICommand command = GetDoubleClickToCommandBehaviour(dependencyObject);
+                if (command != null)
+                {
+                    // The parameter is read at click time, so later changes to it take
+                    // effect without re-subscribing.
+                    object commandParameter= dependencyObject.GetValue(DoubleClickToCommandBehaviourCommandParameterProperty);
+                    if (command.CanExecute(commandParameter))
+                    {
+                        command.Execute(commandParameter);
+                    }
+                }
+            }
         }
 
         #endregion
