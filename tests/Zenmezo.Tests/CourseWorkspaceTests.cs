@@ -86,6 +86,15 @@ namespace Zenmezo.Tests
         }
 
         [Fact]
+        public void MotherGuardian_GreetsBothParentsWithSeparators()
+        {
+            var guardian = new GuardianViewModel(new Guardian()) { LastName = "Berg", Role = "Mother" };
+            var greetings = guardian.LetterGreetingList;
+            Assert.Contains("Sehr geehrter Herr Berg, sehr geehrte Frau Berg", greetings);
+            Assert.DoesNotContain(greetings, g => g.Contains("BergSehr"));
+        }
+
+        [Fact]
         public void GuardianTabs_FollowAddingAndRemovingAGuardian()
         {
             SettingsService.Load();

@@ -93,9 +93,10 @@ namespace Zenmezo.Common
                     if (!string.IsNullOrEmpty(lastName))
                     {
                         var k = Join("Sehr geehrter", "Herr", lastName);
-                        var j = "Sehr geehrte Frau Moderatorin " + "Sehr geehrter Herr Moderator ";
+                        var j = "Sehr geehrte Frau Moderatorin, " + "sehr geehrter Herr Moderator";
                         var s = Join(Join("Sehr geehrte".ToLower(), "Frau", lastName));
-                        greetings.Add(k + j + s);
+                        greetings.Add(Join(k + ",", s));
+                        greetings.Add(j);
                         greetings.Add(Join("Sehr geehrter", role));
                     }
                 }
