@@ -16,7 +16,7 @@ namespace Zenmezo.Controls
 
 		protected override bool IsItemItsOwnContainerOverride(object item)
 		{
-			return true;
+			return item is System.Windows.Controls.Button;
 		}
 	}
 }
