@@ -43,9 +43,9 @@ namespace Zenmezo.Controls
 
         private static ImageSource RetrieveClipboardImage()
         {
-            // Reads the clipboard "PNG" format only when it comes back as a MemoryStream; any
-            // other shape yields null.
-            if (Clipboard.GetData("PNG") is MemoryStream s)
+            // Reads the clipboard device-independent bitmap format only when it comes back as a
+            // MemoryStream; any other shape yields null.
+            if (Clipboard.GetData(DataFormats.Dib) is MemoryStream s)
             {
                 var data = new byte[s.Length];
                 var res2 = s.Read(data, 0, data.Length);
@@ -114,9 +114,8 @@ namespace Zenmezo.Controls
                 // the field is not present.
                 typeof(SystemParameters).GetField("_cachedMenuDropAlignment", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, true);
                 _popup.Opened += Popup_Opened;
-                // RelativePoint places the popup's corner at the given point relative to the
-                // target.
-                _popup.Placement = System.Windows.Controls.Primitives.PlacementMode.RelativePoint;
+                // Custom places the popup at the point returned by the placement callback below.
+                _popup.Placement = System.Windows.Controls.Primitives.PlacementMode.Custom;
                 _popup.CustomPopupPlacementCallback += (popupSize, targetSize, offset) =>
                 {
                     CustomPopupPlacement[] ttplaces =
