@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
+using System.Windows.Media;
 
 namespace Zenmezo.Controls
 {
@@ -23,7 +24,7 @@ namespace Zenmezo.Controls
             "IsWatermark",
             typeof(bool),
             typeof(TextBoxWatermark),
-            new UIPropertyMetadata(null)
+            new UIPropertyMetadata(false)
         );
 
         public static readonly DependencyProperty IconProperty = DependencyProperty.Register(
@@ -70,13 +71,14 @@ namespace Zenmezo.Controls
 
         /// <summary>
         /// Runs during the tunnelling preview, before the inner ScrollViewer can consume the wheel.
-        /// Marking the event handled stops the inner ScrollViewer from scrolling. OnMouseWheel is
-        /// still called on this control, so wheel scrolling can reach an enclosing scroll area.
+        /// Marking the event handled stops the inner ScrollViewer from scrolling. A new wheel event
+        /// is raised on the visual parent, so wheel scrolling can reach an enclosing scroll area.
         /// </summary>
         private void Scroll_PreviewMouseWheel(object sender, MouseWheelEventArgs e)
         {
-            base.OnMouseWheel(e);
             e.Handled = true;
+            var parent = VisualTreeHelper.GetParent(this) as UIElement;
+            parent?.RaiseEvent(new MouseWheelEventArgs(e.MouseDevice, e.Timestamp, e.Delta) { RoutedEvent = UIElement.MouseWheelEvent, Source = this });
         }
 
         public object Watermark
