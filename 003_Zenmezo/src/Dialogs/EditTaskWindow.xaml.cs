@@ -74,7 +74,7 @@ namespace Zenmezo.Dialogs
         {
             using (var unitOfWork = new UnitOfWork())
             {
-                var task = CreateTask(this.task);
+                var task = CreateTask(this.task ?? new Task());
                 unitOfWork.TaskRepository.Save(task);
             }
             DialogResult = true;
