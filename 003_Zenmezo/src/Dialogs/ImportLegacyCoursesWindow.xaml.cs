@@ -243,19 +243,29 @@ namespace Zenmezo.Dialogs
             }
 
             SqlCeToSqliteConverter.BackupFilePath = BackupFilePath;
-            if (!ValidateSqlCeDatabasePassword())
+            try
             {
-                DXMessageBox.Show(Zenmezo.Strings.LoginWindow_PasswordDoesNotMatchWarning_Text,
-                    Zenmezo.Strings.Common_Warning_TitleText, MessageBoxButton.OK, MessageBoxImage.Exclamation);
-                return;
-            }
+                if (!ValidateSqlCeDatabasePassword())
+                {
+                    DXMessageBox.Show(Zenmezo.Strings.LoginWindow_PasswordDoesNotMatchWarning_Text,
+                        Zenmezo.Strings.Common_Warning_TitleText, MessageBoxButton.OK, MessageBoxImage.Exclamation);
+                    return;
+                }
 
-            if (!ValidateSchemaVersion())
+                if (!ValidateSchemaVersion())
+                {
+                    // The Yes/No answer is discarded; either choice cancels the import.
+                    DXMessageBox.Show(
+                        Zenmezo.Strings.LoginWindow_DatabaseVersionIsIncompatible_ConfirmCreationOfBackup_Text,
+                        Zenmezo.Strings.Common_Warning_TitleText, MessageBoxButton.YesNo, MessageBoxImage.Warning);
+                    return;
+                }
+            }
+            catch (Exception exc)
             {
-                // The Yes/No answer is discarded; either choice cancels the import.
-                DXMessageBox.Show(
-                    Zenmezo.Strings.LoginWindow_DatabaseVersionIsIncompatible_ConfirmCreationOfBackup_Text,
-                    Zenmezo.Strings.Common_Warning_TitleText, MessageBoxButton.YesNo, MessageBoxImage.Warning);
+                _log.Error(exc.Message);
+                DXMessageBox.Show(Zenmezo.Strings.ReportDialog_FileDoesNotHaveValidSdfFormat_Text, Zenmezo.Strings.Common_Error_TitleText,
+                    MessageBoxButton.OK, MessageBoxImage.Error);
                 return;
             }
 
