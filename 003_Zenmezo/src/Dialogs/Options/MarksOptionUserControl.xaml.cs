@@ -146,9 +146,9 @@ namespace Zenmezo.Dialogs.Options
                 var hitInfo = tableView.CalcHitInfo(e.OriginalSource as DependencyObject);
                 // Only a click on a data row cell in the Remark column renumbers; header or
                 // empty-area clicks are ignored.
-                if (hitInfo.HitTest == TableViewHitTest.Row)
+                if (hitInfo.HitTest == TableViewHitTest.RowCell)
                 {
-                    if (hitInfo.Column.FieldName == "Remark")
+                    if (hitInfo.Column?.FieldName == "Remark")
                     {
                         // 按照名称重新排序
                         ReOrderBySortOrder();
