@@ -82,7 +82,7 @@ namespace Zenmezo.Dialogs.Options
         {
             get
             {
-                return areaGroupWeight;
+                return areaGroup == null ? areaGroupWeight : areaGroup.Weight;
             }
             set
             {
