@@ -36,7 +36,7 @@ public partial class PrivacyInfoWindow : DXWindow
 	{
 		// Opens the link in the system's default handler; Handled stops the window itself from
 		// trying to navigate.
-		var _ = Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri));
+		var _ = Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri) { UseShellExecute = true });
 		e.Handled = true;
 	}
 
