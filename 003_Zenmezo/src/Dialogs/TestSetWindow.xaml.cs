@@ -65,10 +65,9 @@ namespace Zenmezo.Dialogs
         {
             if (_chartUpdate)
                 return;
-            _chartUpdate = true;
             if (Chart != null)
             {
-                _chartUpdate = false;
+                _chartUpdate = true;
                 Task.Factory.StartNew(
                     () =>
                     {
@@ -77,7 +76,7 @@ namespace Zenmezo.Dialogs
                         Application.Current.Dispatcher.BeginInvoke(new Action(() => { Chart.UpdateData(); }));
                         Console.WriteLine(@"Test " + _f++);
                         System.Threading.Thread.Sleep(2000);
-                        _chartUpdate = true;
+                        _chartUpdate = false;
                     });
             }
         }
