@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Media;
@@ -100,7 +101,7 @@ namespace Zenmezo.Reports
                                                         <Border.Effect>
                                                             <DropShadowEffect ShadowDepth='2' BlurRadius='2' Color='White'/>
                                                         </Border.Effect>
-                                                        <Label Content='{Binding Path=Text}' Background='White' Foreground='Black' FontSize='" + fontSizeConstant.ToString() + @"' />
+                                                        <Label Content='{Binding Path=Text}' Background='White' Foreground='Black' FontSize='" + fontSizeConstant.ToString(CultureInfo.InvariantCulture) + @"' />
                                                     </Border>
                                                 </DataTemplate>";
 
