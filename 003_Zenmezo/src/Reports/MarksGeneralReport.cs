@@ -141,15 +141,15 @@ namespace Zenmezo.Reports
                 foreach (PupilViewModel pupil in this._pupils)
                 {
                     XmlElement xmlElement3 = AppendNode(pupilListElement, Strings.MarksGeneralReport_PupilNode);
-                    // A test item with no PupilId passes this filter for every pupil, so it counts
-                    // toward each pupil's marks, not just one.
+                    // A test item with no PupilId passes this filter for no pupil, so it counts
+                    // toward nobody's marks.
                     List<Zenmezo.ViewModels.Marks.Mark> pupilMarks = this._testItems.Where(p =>
                     {
                         Guid? pupilId = p.TestItem.PupilId;
                         Guid id = pupil.Pupil.Id;
                         if (!pupilId.HasValue)
                         {
-                            return true;
+                            return false;
                         }
                         return pupilId.GetValueOrDefault() == id;
                     })
