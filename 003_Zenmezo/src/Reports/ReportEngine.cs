@@ -98,7 +98,9 @@ namespace Zenmezo.Reports {
                 report.LoadData();
                 ReportXmlGenerator.GenerateXml(report);
 
-                ConvertXmlToHtml(report.PrintPreviewXmlFilePath, report.PrintPreviewHtmlFilePath, report.PrintPreviewReportStyleResourceName);
+                if (!ConvertXmlToHtml(report.PrintPreviewXmlFilePath, report.PrintPreviewHtmlFilePath, report.PrintPreviewReportStyleResourceName)) {
+                    return;
+                }
 
                 HtmlToPdfResult resultPortrait = null;
                 HtmlToPdfResult resultLandscape = null;
@@ -162,13 +164,13 @@ namespace Zenmezo.Reports {
                         OpenPdfViewer(report.PrintPreviewPortraitPdfFilePath, report.PrintPreviewLandscapePdfFilePath, report.PrintPreviewReportPageOrientation, report.PrintPreviewSaveAsPath);
 
                     } else if (printerSettings != null && printerSettings.PrinterName == Resources.MultiPrinterName) {
-                        if (report.PrintPreviewReportPageOrientation == PageOrientation.Portrait) {
+                        if (renderPortrait) {
                             MultiPDFSaveAs(report.PrintPreviewPortraitPdfFilePath, report.PrintPreviewSaveAsPath);
                         } else {
                             MultiPDFSaveAs(report.PrintPreviewLandscapePdfFilePath, report.PrintPreviewSaveAsPath);
                         }
                     } else {
-                        if (report.PrintPreviewReportPageOrientation == PageOrientation.Portrait) {
+                        if (renderPortrait) {
                             PrintPdfFile(report.PrintPreviewPortraitPdfFilePath, printerSettings);
                         } else {
                             PrintPdfFile(report.PrintPreviewLandscapePdfFilePath, printerSettings);
