@@ -178,11 +178,11 @@ namespace Zenmezo.SeatingPlanner.Views
         {
             if (Keyboard.IsKeyDown(Key.LeftShift) || Keyboard.IsKeyDown(Key.RightShift))
             {
-                this.planScroller.ScrollToHorizontalOffset(this.planScroller.HorizontalOffset + (e.Delta / 120)*40);
+                this.planScroller.ScrollToHorizontalOffset(this.planScroller.HorizontalOffset - (e.Delta / 120)*40);
             }
             else if (!Keyboard.IsKeyDown(Key.LeftCtrl) && !Keyboard.IsKeyDown(Key.RightCtrl))
             {
-                this.planScroller.ScrollToVerticalOffset(this.planScroller.VerticalOffset + (e.Delta / 120) * 40);
+                this.planScroller.ScrollToVerticalOffset(this.planScroller.VerticalOffset - (e.Delta / 120) * 40);
             }
             else if (e.Delta > 0)
             {
