@@ -77,7 +77,7 @@ namespace Singletons
                 // before the tolerance comparison below.
                 var m_markValue = Math.Round(markValue % 0.1, 10);
                 var m_expectMark = getDecimalPart(ExpectMark);
-                var subMarkValue = Math.Round(1 - m_expectMark, 10);
+                var subMarkValue = Math.Round(0.1 - m_expectMark, 10);
                 // A remainder that matches the fractional part of ExpectMark marks a delete-symbol
                 // value. Flooring removes that offset before mirroring, so the symbol is appended
                 // to a whole number.
@@ -130,7 +130,7 @@ namespace Singletons
                 // text, so parsing fails.
                 if (markDisplayValue.Contains(MarkStringSymbolUtils.AddSymbol_Char))
                 {
-                    markDisplayValue = markDisplayValue.Replace(MarkStringSymbolUtils.AddSymbol_Char, ""); 
+                    markDisplayValue = markDisplayValue.Replace(MarkStringSymbolUtils.AddSymbol_Char.ToString(), ""); 
                     double.TryParse(markDisplayValue, out markValue);                    
                     // The add path subtracts the fractional part of ExpectMark and the delete path
                     // adds it. This is what encodes the trend into the stored value so
@@ -140,7 +140,7 @@ namespace Singletons
                 }                
                 else if (markDisplayValue.Contains(MarkStringSymbolUtils.DelSymbol_Char))
                 {
-                    markDisplayValue = markDisplayValue.Replace(MarkStringSymbolUtils.DelSymbol_Char, ""); 
+                    markDisplayValue = markDisplayValue.Replace(MarkStringSymbolUtils.DelSymbol_Char.ToString(), ""); 
                     double.TryParse(markDisplayValue, out markValue);                    
                     markValue = (ExpectMark + BestMark) - markValue + getDecimalPart(ExpectMark);                    
                 }
@@ -181,9 +181,8 @@ namespace Singletons
             double v = MinMark;            
             while (v <= MaxMark)
             {
-                // Each label is computed from the value 0.1 above its tick and shown as a plain
-                // number without trend symbols.
-                string lab = MarkValueToString(v + 0.1, false,default);
+                // Each label shows the value of its own tick as a plain number without trend symbols.
+                string lab = MarkValueToString(v, false,default);
                 CustomAxisLabel item = new CustomAxisLabel(v, lab);
                 labs.Add(item);
                 v += 0.1;
