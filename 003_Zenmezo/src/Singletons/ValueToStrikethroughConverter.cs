@@ -12,9 +12,8 @@ namespace Singletons
             // The value must be a boxed int, or the cast throws.
             if ((int)value != 1)
             {                
-                // DoNothing leaves the target's current decoration untouched instead of clearing
-                // it.
-                return System.Windows.Data.Binding.DoNothing;
+                // Null clears any decoration applied earlier.
+                return null;
             }
             else
             {   
