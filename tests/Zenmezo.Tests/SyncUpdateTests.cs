@@ -105,6 +105,16 @@ namespace Zenmezo.Tests
             Assert.Equal(Package, File.ReadAllBytes(localFile));
         }
 
+        // A remote version of two components ("99.0") is newer and must be announced too.
+        [Fact]
+        public void NewerTwoPartVersionIsAnnounced()
+        {
+            var info = CheckForUpdates("99.0", Md5(Package), out _);
+
+            Assert.NotNull(info);
+            Assert.Equal(new Version(99, 0), info.Version);
+        }
+
         [Fact]
         public void DownloadWithWrongChecksumIsRejected()
         {

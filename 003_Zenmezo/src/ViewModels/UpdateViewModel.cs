@@ -39,7 +39,7 @@ namespace Zenmezo.ViewModels
         public ICommand InstallUpdateCommand => _installUpdateCommand ?? (_installUpdateCommand = new DelegateCommand(() =>
         {
             var result = DXMessageBox.Show(string.Format(Constants.FormatUpdateWillBeInstalledMessage,
-                Constants.AppName, UpdateInfo.Version.ToString(3), Environment.NewLine), Constants.InstallUpdatesTitle,
+                Constants.AppName, UpdateInfo.Version.ToString(UpdateInfo.Version.Build < 0 ? 2 : 3), Environment.NewLine), Constants.InstallUpdatesTitle,
                 MessageBoxButton.OKCancel, MessageBoxImage.Question);
 
             if (result != MessageBoxResult.OK)

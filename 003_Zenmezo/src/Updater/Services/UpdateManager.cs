@@ -49,9 +49,8 @@ namespace Zenmezo.Updater.Services
                 UpdateInfo updateInfo = await GetUpdateInfoFromRemote();
                 if (IsNewerVersion(updateInfo.Version))
                 {
-                    // ToString(3) logs only major.minor.build; a remote version with fewer than
-                    // three components throws here and ends in the catch.
-                    _log.Info("Newer version findet! Remote: " + updateInfo.Version.ToString(3));
+                    // ToString() logs every component the remote version defines.
+                    _log.Info("Newer version findet! Remote: " + updateInfo.Version.ToString());
                     await DownloadAndPrepareUpdate(updateInfo);
                 }
                 else
