@@ -165,7 +165,7 @@ namespace Zenmezo.Utils {
             grid.Children.Add(_chart);
             var viewbox = new Viewbox() { Child = grid };
             viewbox.Stretch = Stretch.Uniform;
-            viewbox.Measure(new Size(Height, Width));
+            viewbox.Measure(new Size(Width, Height));
             viewbox.Arrange(new Rect(viewbox.DesiredSize));
             viewbox.UpdateLayout();
 
