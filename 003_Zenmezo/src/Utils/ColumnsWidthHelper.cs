@@ -18,7 +18,7 @@ namespace Zenmezo.Utils
             "UseCustomAutoWidth",
             typeof(bool),
             typeof(ColumnsWidthHelper),
-            new UIPropertyMetadata(true, UseCustomAutoWidthChangedCallBack));
+            new UIPropertyMetadata(false, UseCustomAutoWidthChangedCallBack));
 
     public static bool GetUseCustomAutoWidth(DependencyObject obj)
     {
@@ -31,7 +31,7 @@ namespace Zenmezo.Utils
     }
 
     /// <summary>
-    /// Attaches or detaches width recalculation when the attached value flips; the default is true,
+    /// Attaches or detaches width recalculation when the attached value flips; the default is false,
     /// but the callback only fires on an actual change.
     /// </summary>
     private static void UseCustomAutoWidthChangedCallBack(
