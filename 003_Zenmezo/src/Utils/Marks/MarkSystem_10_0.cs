@@ -80,7 +80,7 @@ namespace Zenmezo.Utils.Marks
                 double proposedFlooredMarkValue = FloorToPointFive((double)MaxMarkValue);
                 // The complementary fraction. A "+" mark sits this far above a whole stored value,
                 // a "-" mark sits the trend offset above it.
-                double proposedFlooredValue = Math.Round(10 - proposedFlooredMarkValue, 3);
+                double proposedFlooredValue = Math.Round(1 - proposedFlooredMarkValue, 3);
 
                 if (Math.Abs(flooredMarkValue - proposedFlooredMarkValue) < TOLERANCE)
                 {
