@@ -112,8 +112,8 @@ namespace Zenmezo.Utils.Marks
 
         public override double GetMarkValue(string markDisplayValue)
         {
-            // Fallback returned for blank input and when an exception is thrown inside the try
-            // block.
+            // Fallback returned for blank input, for text that cannot be parsed and when an
+            // exception is thrown inside the try block.
             double result = ConstantPool.ReadDouble(10176);
             if (string.IsNullOrWhiteSpace(markDisplayValue))
             {
@@ -128,9 +128,9 @@ namespace Zenmezo.Utils.Marks
                 if (markDisplayValue.Contains(StringPool.ReadInternedString(31409)))
                 {
                     markDisplayValue = markDisplayValue.Replace(StringPool.ReadInternedString(31409), "");
-                    // A failed parse leaves result at zero, which is still inverted and snapped,
-                    // so unreadable text becomes a valid grade instead of the fallback.
+                    // A failed parse returns the fallback instead of inverting and snapping zero.
                     bool success = double.TryParse(markDisplayValue, out result);
+                    if (!success) return ConstantPool.ReadDouble(10176);
                     result = ConstantPool.ReadDouble(10184) - result - MarkStep;
                 }
                 else
@@ -138,11 +138,13 @@ namespace Zenmezo.Utils.Marks
                 {
                     markDisplayValue = markDisplayValue.Replace(StringPool.ReadInternedString(3314), "");
                     bool success = double.TryParse(markDisplayValue, out result);
+                    if (!success) return ConstantPool.ReadDouble(10176);
                     result = ConstantPool.ReadDouble(10192) - result + MarkStep;
                 }
                 else
                 {
                     bool success = double.TryParse(markDisplayValue, out result);
+                    if (!success) return ConstantPool.ReadDouble(10176);
                     result = ConstantPool.ReadDouble(10200) - result;
                 }
 

@@ -108,8 +108,7 @@ namespace Zenmezo.Utils.Marks
 
         public override double GetMarkValue(string markDisplayValue)
         {
-            // Fallback for blank input or an exception; any parse failure inside the try still
-            // goes through snapping.
+            // Fallback for blank input, for text that cannot be parsed and for an exception.
             double result = ConstantPool.ReadDouble(10348);
             if (string.IsNullOrWhiteSpace(markDisplayValue))
             {
@@ -122,6 +121,7 @@ namespace Zenmezo.Utils.Marks
                 {
                     markDisplayValue = markDisplayValue.Replace(StringPool.ReadInternedString(31409), "");
                     bool success = double.TryParse(markDisplayValue, out result);
+                    if (!success) return ConstantPool.ReadDouble(10348);
                     // A mark stands for a value one MarkStep off the written grade, matching how
                     // MarkValueToString chose the mark.
                     result -= MarkStep;
@@ -131,13 +131,13 @@ namespace Zenmezo.Utils.Marks
                 {
                     markDisplayValue = markDisplayValue.Replace(StringPool.ReadInternedString(3314), "");
                     bool success = double.TryParse(markDisplayValue, out result);
+                    if (!success) return ConstantPool.ReadDouble(10348);
                     result += MarkStep;
                 }
                 else
                 {
-                    // An unparseable string yields zero here, which is then snapped to the nearest
-                    // step instead of returning the fallback.
                     bool success = double.TryParse(markDisplayValue, out result);
+                    if (!success) return ConstantPool.ReadDouble(10348);
                 }
 
                 return ConvertToNearestMarkSystemStep(result);
