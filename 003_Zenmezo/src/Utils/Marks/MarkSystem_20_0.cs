@@ -112,7 +112,7 @@ namespace Zenmezo.Utils.Marks
 
         /// <summary>
         /// Adds one label per whole unit from MinMarkValue to MaxMarkValue; the step argument is not read.
-        /// Each label is computed from v + 0.1, so with ExpectMark 10 a tick at 5 reads 24.9.
+        /// Each label is computed from v, so with ExpectMark 10 a tick at 5 reads 25.
         /// </summary>
         private CustomAxisLabelCollection createLabels(int step)
         {
@@ -120,7 +120,7 @@ namespace Zenmezo.Utils.Marks
             double v = MinMarkValue;
             while (v <= MaxMarkValue)
             {
-                string lab = MarkValueToString(v + 0.1,false);
+                string lab = MarkValueToString(v,false);
                 CustomAxisLabel item = new CustomAxisLabel(v, lab);
                 labs.Add(item);
                 v += 1;
