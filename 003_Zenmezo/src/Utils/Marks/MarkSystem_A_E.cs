@@ -46,7 +46,7 @@ namespace Zenmezo.Utils.Marks
             get
             {
                 MarkSystemConfig config = new MarkSystemConfig();
-                config.MarkSystemTypeId = MarkSystemTypeIds.Mark_1_5;
+                config.MarkSystemTypeId = MarkSystemTypeIds.Mark_A_E;
                 config.ChartMinScaleLineWidthRate = 1.1;
                 config.ChartUnifiedScale = 1;
                 config.IsChartFitMode = false;
@@ -97,7 +97,7 @@ namespace Zenmezo.Utils.Marks
                         double lowerLimit = CumulativeExamFactor;
                         double rounded = Math.Round(1 - lowerLimit, 2);
                         // The upper limit separates the "+" band from the "-" band, so the "-"
-                        // band only holds fractions above it and at most 1 - CumulativeExamFactor.
+                        // band only holds fractions above it and at least 1 - CumulativeExamFactor.
                         double upperLimit = HasFractionMax ? 0.99 : 0.95;
                         if (tempMarkValue >= lowerLimit && tempMarkValue <= upperLimit)
                         {
@@ -106,7 +106,7 @@ namespace Zenmezo.Utils.Marks
                             markValue = Math.Floor(markValue);
                             return $"{markValue}+";
                         }
-                        else if (tempMarkValue <= rounded && tempMarkValue > upperLimit)
+                        else if (tempMarkValue >= rounded && tempMarkValue > upperLimit)
                         {
                             // A fraction in the "-" band shows as the next whole mark with "-",
                             // e.g. 12.97 gives "13-".
