@@ -45,7 +45,7 @@ namespace Zenmezo.Utils.Marks
             get
             {
                 MarkSystemConfig config = new MarkSystemConfig();
-                config.MarkSystemTypeId = MarkSystemTypeIds.Mark_1_5;
+                config.MarkSystemTypeId = MarkSystemTypeIds.Mark_A_F;
                 config.ChartMinScaleLineWidthRate = 1.1;
                 config.ChartUnifiedScale = 1;
                 config.IsChartFitMode = false;
@@ -104,9 +104,9 @@ namespace Zenmezo.Utils.Marks
                             markValue = Math.Floor(markValue);
                             return $"{markValue}+";
                         }
-                        else if (tempMarkValue <= rounded && tempMarkValue > upperLimit)
+                        else if (tempMarkValue >= rounded && tempMarkValue > upperLimit)
                         {
-                            // The "-" band covers fractions above the upper limit and at most 1 -
+                            // The "-" band covers fractions above the upper limit and at least 1 -
                             // factor, shown as the next whole mark, e.g. 7.97 as "8-".
                             markValue = Math.Ceiling(markValue);
                             return $"{markValue}-";
