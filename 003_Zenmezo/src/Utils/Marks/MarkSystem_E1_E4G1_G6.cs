@@ -157,14 +157,14 @@ namespace Zenmezo.Utils.Marks
             double cOffsetToValue = 0.0;
             try
             {
-                if (markDisplayValue.Contains("5"))
+                if (CanUseTrendValues && EndsWithTrendSuffix(markDisplayValue, "5"))
                 {
-                    markDisplayValue = markDisplayValue.Replace("5", "");
+                    markDisplayValue = markDisplayValue.Substring(0, markDisplayValue.Length - 1);
                     cOffsetToValue = cOffsetToValue - this.CalculateEORLOffsetToZero();
                 }
-                if (markDisplayValue.Contains("0"))
+                if (CanUseTrendValues && EndsWithTrendSuffix(markDisplayValue, "0"))
                 {
-                    markDisplayValue = markDisplayValue.Replace("0", "");
+                    markDisplayValue = markDisplayValue.Substring(0, markDisplayValue.Length - 1);
                     cOffsetToValue = cOffsetToValue + this.CalculateEORLOffsetToZero();
                 }
                 // This check must come before the "R" check so that "RL" is not read as an R mark.
@@ -191,6 +191,21 @@ namespace Zenmezo.Utils.Marks
                 return result;
             }
 
+        }
+
+        private static bool EndsWithTrendSuffix(string value, string suffix)
+        {
+            if (!value.EndsWith(suffix, StringComparison.Ordinal))
+            {
+                return false;
+            }
+            string rest = value.Substring(0, value.Length - suffix.Length);
+            if (rest.EndsWith("L", StringComparison.Ordinal))
+            {
+                return true;
+            }
+            int sep = rest.LastIndexOf(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, StringComparison.Ordinal);
+            return sep >= 0 && sep < rest.Length - 1;
         }
         #endregion
 
