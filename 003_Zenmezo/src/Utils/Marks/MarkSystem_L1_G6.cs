@@ -101,18 +101,18 @@ namespace Zenmezo.Utils.Marks
             // chosen.
             markValue = ClipMarkValue(markValue, 2);
 
-            // Marks under 10 get a leading "0", marks 10 to 20 a leading "1" with 10 taken off,
-            // marks over 20 a leading "2" with 20 taken off; e.g. 13.5 shows as "13.5" and 7.25 as
+            // Marks under 10 get a leading "0", marks from 10 up to 20 a leading "1" with 10 taken off,
+            // marks from 20 a leading "2" with 20 taken off; e.g. 13.5 shows as "13.5" and 7.25 as
             // "07.25".
             if (markValue < 10)
             {
                 result = "0" + markValue.ToString(CultureInfo.InvariantCulture);
             }
-            if (markValue >= 10 && markValue <= 20)
+            if (markValue >= 10 && markValue < 20)
             {
                 result = "1" + (markValue - 10).ToString(CultureInfo.InvariantCulture);
             }
-            if (markValue > 20)
+            if (markValue >= 20)
             {
                 // An int plus a string concatenates here, so this yields "2" followed by the
                 // remainder, like the other branches.
@@ -134,38 +134,38 @@ namespace Zenmezo.Utils.Marks
 
             try
             {
-                // Only one flag is honoured; "□" wins over "*" and subtracts half the assignment,
-                // "*" adds it.
+                // Only one flag is stripped; "□" wins over "*". The digits already carry the full
+                // value, so the flag adds nothing.
                 if (markDisplayValue.Contains("□"))
                 {
                     markDisplayValue = markDisplayValue.Replace("□", "");
-                    omissionFlagValue = -CompulsoryExerciseAssignment / 2;
+                    omissionFlagValue = 0;
                 }
                 else if (markDisplayValue.Contains("*"))
                 {
                     markDisplayValue = markDisplayValue.Replace("*", "");
-                    omissionFlagValue = CompulsoryExerciseAssignment / 2;
+                    omissionFlagValue = 0;
                 }
 
-                // The checks run in order 0, 1, 2 and each removes every occurrence of its digit,
-                // not just the leading one; "13.5" has no "0", so "1" is stripped, 3.5 is parsed
+                // The checks run in order 0, 1, 2 on the leading digit and each removes only that
+                // digit; "13.5" starts with "1", so it is stripped, 3.5 is parsed
                 // and 10 is added, giving 13.5.
-                if (markDisplayValue.Contains("0"))
+                if (markDisplayValue.StartsWith("0", StringComparison.Ordinal))
                 {
-                    markDisplayValue = markDisplayValue.Replace("0", "");
+                    markDisplayValue = markDisplayValue.Substring(1);
                     // TryParse leaves result at 0 when the remaining text does not parse, so bad
                     // input yields 0 plus any flag value.
                     double.TryParse(markDisplayValue, out result);
                 }
-                else if (markDisplayValue.Contains("1"))
+                else if (markDisplayValue.StartsWith("1", StringComparison.Ordinal))
                 {
-                    markDisplayValue = markDisplayValue.Replace("1", "");
+                    markDisplayValue = markDisplayValue.Substring(1);
                     double.TryParse(markDisplayValue, out result);
                     result += 10;
                 }
-                else if (markDisplayValue.Contains("2"))
+                else if (markDisplayValue.StartsWith("2", StringComparison.Ordinal))
                 {
-                    markDisplayValue = markDisplayValue.Replace("2", "");
+                    markDisplayValue = markDisplayValue.Substring(1);
                     double.TryParse(markDisplayValue, out result);
                     result += 20;
                 }
@@ -220,12 +220,11 @@ namespace Zenmezo.Utils.Marks
         protected override CustomAxisLabelCollection GetYLabelCollection()
         {
             CustomAxisLabelCollection labelCollection = new CustomAxisLabelCollection();
-            // Positions 5 and 15 are deliberately given the texts for 15 and 5, so those two
-            // labels appear swapped against their positions.
+            // Each label shows the text for its own position.
             labelCollection.Add(new CustomAxisLabel(0, MarkValueToString(0, IsSum)));
-            labelCollection.Add(new CustomAxisLabel(5, MarkValueToString(15, IsSum)));
+            labelCollection.Add(new CustomAxisLabel(5, MarkValueToString(5, IsSum)));
             labelCollection.Add(new CustomAxisLabel(10, MarkValueToString(10, IsSum)));
-            labelCollection.Add(new CustomAxisLabel(15, MarkValueToString(5, IsSum)));
+            labelCollection.Add(new CustomAxisLabel(15, MarkValueToString(15, IsSum)));
             labelCollection.Add(new CustomAxisLabel(20, MarkValueToString(20, IsSum)));
             return labelCollection;
         }
