@@ -48,6 +48,7 @@ namespace Zenmezo.Tests
         [InlineData(typeof(MarkSystem_Sek2), 5, "10", "20", 0)]
         [InlineData(typeof(MarkSystem_E1_E4G1_G6), 12.5, "R2.5", "R2.25", 12.25)]
         [InlineData(typeof(MarkSystem_L1_G6), 7.05, "07.05", "03.1*", 3.1)]
+        [InlineData(typeof(MarkSystem_V1_V5G3_G5), 10, " IV", "3.1 V*", 3.1)]
         public void MarkValueAndDisplayRoundTripAndInputIsRoundedOrBounded(Type type, double value, string display, string input, double stored)
         {
             var markSystem = NewMarkSystem(type);

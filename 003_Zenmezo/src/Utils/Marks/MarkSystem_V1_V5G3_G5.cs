@@ -130,26 +130,28 @@ namespace Zenmezo.Utils.Marks
 
             try
             {
-                // Unlike the other scale both flags are checked, and "*" adds to any "□" value, so
-                // text holding both nets to zero.
+                // Both flags are stripped. The digits already carry the full value (MarkValueToString
+                // writes them unfloored), so the flag adds nothing.
                 if (markDisplayValue.Contains("□"))
                 {
                     markDisplayValue = markDisplayValue.Replace("□", "");
-                    omissionFlagValue = -CompulsoryExerciseAssignment / 2;
+                    omissionFlagValue = 0;
                 }
 
                 if (markDisplayValue.Contains("*"))
                 {
                     markDisplayValue = markDisplayValue.Replace("*", "");
-                    omissionFlagValue += CompulsoryExerciseAssignment / 2;
+                    omissionFlagValue = 0;
                 }
 
                 // For IV text every " V", "IV" and space is stripped first, leaving plain digits,
-                // so the " V" and " IV" checks below no longer match and result stays 0 with no 10
-                // added.
+                // which are parsed here with 10 added, so the " V" and " IV" checks below no longer
+                // match.
                 if (markDisplayValue.Contains(" IV"))
                 {
                     markDisplayValue = markDisplayValue.Replace(" V", "").Replace("IV", "").Replace(" ", "");
+                    double.TryParse(markDisplayValue, out result);
+                    result += 10;
                 }
 
                 if (markDisplayValue.Contains(" V"))
