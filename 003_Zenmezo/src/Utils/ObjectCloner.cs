@@ -6,8 +6,8 @@ using System.Reflection.Emit;
 namespace Zenmezo.Utils
 {
   /// <summary>
-  /// Copies objects field by field through a generated method, cached per type so the emitting
-  /// happens once per T.
+  /// Copies objects field by field through a generated method, cached per static and runtime type
+  /// so the emitting happens once per pair.
   /// </summary>
   public static class ObjectCloner
   {
@@ -19,13 +19,14 @@ namespace Zenmezo.Utils
       Delegate myExec=null;
       // The cache is a plain Dictionary with no locking, so concurrent first calls for the same T
       // can race on Add.
-      if (!_cachedIL.TryGetValue(typeof(T), out myExec))
+      Type cacheKey = typeof(Tuple<,>).MakeGenericType(typeof(T), myObject.GetType());
+      if (!_cachedIL.TryGetValue(cacheKey, out myExec))
       {
         // Create ILGenerator 
         string methodName = "c2f1b71cc6da1c11"+"380d3d33fb0ad51a";
         DynamicMethod dymMethod = new DynamicMethod(methodName, typeof(T), new Type[] { typeof(T) }, true);
         // Uses the runtime type of the instance, which needs a public parameterless constructor;
-        // the delegate is then reused for every later T.
+        // the delegate is then reused for every later call with the same T and runtime type.
         ConstructorInfo constructorInfoObj = myObject
                                                    .GetType()
                                                    .GetConstructor(
@@ -54,7 +55,7 @@ namespace Zenmezo.Utils
         generator.Emit(OpCodes.Ret);
 
         myExec = dymMethod.CreateDelegate(typeof(Func<T, T>));
-        _cachedIL.Add(typeof(T), myExec);
+        _cachedIL.Add(cacheKey, myExec);
       }
       return ((Func<T, T>)myExec)(myObject);
     }
