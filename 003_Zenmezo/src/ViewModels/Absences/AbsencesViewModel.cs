@@ -347,7 +347,7 @@ namespace Zenmezo.ViewModels.Absences
                     
                     // Only one absence per pupil per day is kept. An existing entry on the same
                     // date is deleted before the new one is stored.
-                    var duplicateAbsence = this.Absences.FirstOrDefault(y => y != absenceViewModel && y.Pupil.Pupil.Id == absenceViewModel.Pupil.Pupil.Id && y.Absence.Date.Value == absenceViewModel.Absence.Date.Value);
+                    var duplicateAbsence = this.Absences.FirstOrDefault(y => absenceViewModel.Absence.Date.HasValue && y.Absence.Date.HasValue && y != absenceViewModel && y.Pupil.Pupil.Id == absenceViewModel.Pupil.Pupil.Id && y.Absence.Date.Value == absenceViewModel.Absence.Date.Value);
 
                     if (duplicateAbsence != null)
                         RemoveAbsence(duplicateAbsence);
@@ -647,7 +647,7 @@ namespace Zenmezo.ViewModels.Absences
                                    where (this.FilterCriteria.FromDate == null || (x.Date != null && (DateTime)x.Date >= this.FilterCriteria.FromDate)) &&
                                          (this.FilterCriteria.ToDate == null || (x.Date != null && x.Date <= this.FilterCriteria.ToDate)) &&
                                          (this.FilterCriteria.PupilId == null || (x.Absence.PupilId != null && x.Absence.PupilId == this.FilterCriteria.PupilId)) &&
-                                         (this.FilterCriteria.AbsenceCategories == null || this.FilterCriteria.AbsenceCategories.FirstOrDefault(y => y.Name == x.ExcuseText) != null)
+                                         (this.FilterCriteria.AbsenceCategories == null || this.FilterCriteria.AbsenceCategories.Count == 0 || this.FilterCriteria.AbsenceCategories.FirstOrDefault(y => y.Name == x.ExcuseText) != null)
                                    select x;
 
             this.FilteredAbsences = new ObservableCollection<AbsenceItemViewModel>(filteredAbsences);
@@ -882,7 +882,7 @@ namespace Zenmezo.ViewModels.Absences
             var items = new ChartItemViewModel[monthCount];
             var startDate = new DateTime(this.FirstDate.Year, 9, 1);
 
-            for (int i = 1; i < monthCount; i++)
+            for (int i = 0; i < monthCount; i++)
             {
                 items[i] = new ChartItemViewModel(startDate.ToString("MMM yyyy"));
 
