@@ -50,7 +50,7 @@ namespace Zenmezo.ViewModels.Absences.Jump
         /// <summary>
         /// True if user wants to enter a range of days
         /// </summary>
-        private readonly bool _isMultipleDay;
+        private bool _isMultipleDay;
 
         #endregion
         #region Constructors
@@ -162,7 +162,15 @@ namespace Zenmezo.ViewModels.Absences.Jump
         /// <summary>
         /// True if user wants to enter a range of days
         /// </summary>
-        public bool IsMultipleDay => _isMultipleDay;
+        public bool IsMultipleDay
+        {
+            get => _isMultipleDay;
+            set
+            {
+                _isMultipleDay = value;
+                Set(value);
+            }
+        }
 
         /// <summary>
         /// Is reason for the absence
