@@ -39,13 +39,16 @@ namespace Zenmezo.ViewModels.Edit
 
          // Duration is kept as decimal here but as int on the item, so it is converted on load
          // and again on save.
-         _duration = (decimal)itemToEdit.Duration;
+         if (itemToEdit != null)
+         {
+            _duration = (decimal)itemToEdit.Duration;
+         }
          // A non-null pupil list turns the dialog into the pupil-choosing variant; see
          // IsAbsenceControl.
          if (pupils != null)
          {
             Pupils = new ObservableCollection<Pupil>(pupils);
-            if (itemToEdit.Pupil != null)
+            if (itemToEdit != null && itemToEdit.Pupil != null)
             {
                SelectedPupil = itemToEdit.Pupil;
             }
