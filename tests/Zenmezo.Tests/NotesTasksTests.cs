@@ -196,5 +196,26 @@ namespace Zenmezo.Tests
             Assert.Null(tasks.TaskFilterCriteria.CourseId);
             Assert.Null(tasks.TaskFilterCriteria.PupilId);
         }
+
+        [Fact]
+        public void GlobalTasks_ChoosingAnotherCourse_DropsAPupilNotInIt()
+        {
+            DataAccessTests.NewDatabase();
+            Course a, b;
+            using (var uow = new UnitOfWork())
+            {
+                a = uow.CourseRepository.CreateCourse("5a", new DateTime(2024, 8, 1), new DateTime(2025, 7, 31), new MarkSystemConfig());
+                b = uow.CourseRepository.CreateCourse("5b", new DateTime(2024, 8, 1), new DateTime(2025, 7, 31), new MarkSystemConfig());
+                uow.CourseToPupilRepository.Save(new CourseToPupil(a, NewPupil(uow, "Anna")));
+            }
+            ZenmezoService.Instance.ClearSyncData();
+            var tasks = new GlobalTasksViewModel();
+
+            tasks.CurrentCourse = tasks.AllCourses.Single(c => c.Id == a.Id);
+            tasks.CurrentPupil = tasks.AllPupils.Single(p => p.Name == "Anna");
+            tasks.CurrentCourse = tasks.AllCourses.Single(c => c.Id == b.Id);
+
+            Assert.Null(tasks.TaskFilterCriteria.PupilId);
+        }
     }
 }

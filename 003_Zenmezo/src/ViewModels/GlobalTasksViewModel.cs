@@ -121,8 +121,12 @@ namespace Zenmezo.ViewModels {
                 }
 
                 // Changing the course changes which pupils AllPupils returns, so the pupil list
-                // and the current pupil binding must be re-read. The pupil id itself is not
-                // cleared here.
+                // and the current pupil binding must be re-read. The pupil id is cleared when
+                // that pupil is not in the chosen course.
+                if (this.CurrentPupil == null) {
+                    this.TaskFilterCriteria.PupilId = null;
+                }
+
                 RaisePropertyChanged(nameof(CurrentPupil));
                 RaisePropertyChanged(nameof(AllPupils));
                 RaisePropertyChanged(nameof(ActiveTaskFilterCriteria));
