@@ -231,10 +231,8 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
                         Messenger.Default.Send(new MarkSystemChangedMessage(markSystem.MarkSystemTypeId));
             }
 
-            // A non-archived course with no pupils is opened read-only after warning the user;
-            // archived courses skip this check.
-            if (!viewModel.Pupils.Any())
-                if (!courseItemViewModel.Course.IsArchived)
+            // An archived course is opened read-only after warning the user.
+            if (courseItemViewModel.Course.IsArchived)
                 {
                     DXMessageBox.Show(View, StringResources.StrReadOnlyCourse,
                         StringResources.TitleReadOnlyCourse, MessageBoxButton.OK, MessageBoxImage.Exclamation);

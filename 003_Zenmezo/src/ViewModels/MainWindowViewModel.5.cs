@@ -52,6 +52,8 @@ namespace Zenmezo.ViewModels
 		{
 			// Archivierung des Kurses wurde rückgängig gemacht ... 
 			string subject = message.Course.Name;
+			// The restored course stays shown; it was opened read-only because it was archived.
+			message.Course.IsReadOnly = false;
 
             MessageBoxResult result = DXMessageBox.Show( owner: Application.Current.MainWindow,
                 messageBoxText: string.Format( Properties.Resources.UNDO_ARCHIVE_PUPIL_MESSAGE, subject), 
