@@ -120,7 +120,8 @@ namespace Zenmezo.ViewModels
             // The DataContext is detached before the content is removed, because
             // CurrentWorkspaceView reads the content panel and returns null once the content is
             // gone.
-            this.CurrentWorkspaceView.DataContext = null;
+            if ( this.CurrentWorkspaceView != null )
+                this.CurrentWorkspaceView.DataContext = null;
             this.MainWindow.ContentPanel.Content = null;
         }
 
@@ -197,6 +198,7 @@ namespace Zenmezo.ViewModels
 		{
 			// Only a view model that is both present and dirty asks the user; with no current
 			// workspace the prompt is skipped and the new one is installed directly.
+			bool discardChanges = false;
 			if ( Object.Equals(CurrentWorkspaceViewModel, null) == false)
 			{
 				if ( CurrentWorkspaceViewModel is CourseViewModel { IsModified: true } )
@@ -207,17 +209,22 @@ namespace Zenmezo.ViewModels
                         button:MessageBoxButton.YesNo, 
                         icon:MessageBoxImage.Question);
 
-					// Answering No leaves the changes unsaved here, but the unconditional
-					// SaveCurrentWorkspace call below still calls Save on the same view model.
+					// Answering No leaves the changes unsaved, and the SaveCurrentWorkspace call
+					// below is skipped as well.
 					if ( result == MessageBoxResult.Yes) 
 					{
 						CurrentWorkspaceViewModel.Save();
 					}
+					else
+					{
+						discardChanges = true;
+					}
 				}
 			}
 
-			// In jedem Falle wird der DirtyFlag Zurückgesetzt, da wir in ein neues Viewmodell gehen.
-			SaveCurrentWorkspace();
+			// Sofern nicht verworfen, wird der DirtyFlag Zurückgesetzt, da wir in ein neues Viewmodell gehen.
+			if ( !discardChanges )
+				SaveCurrentWorkspace();
 
 			// Die neue ViewModel wird installiert. 
 			// The DataContext is set before the view is placed in the content panel, so
