@@ -70,10 +70,13 @@ namespace Zenmezo.ViewModels.Marks
                 if (selectedSubjectArea == value) 
                     return;
                 selectedSubjectArea = value;
-                // Throws if value is null, since AreaGroupId is read from it; the group is set
+                // The group follows the area only when an area is selected; the group is set
                 // through its field so its own setter logic is skipped.
-                AreaGroup dfd = AreaGroups.FirstOrDefault(item => item.Id == selectedSubjectArea.AreaGroupId);
-                selectedAreaGroup = dfd;
+                if (selectedSubjectArea != null)
+                {
+                    AreaGroup dfd = AreaGroups.FirstOrDefault(item => item.Id == selectedSubjectArea.AreaGroupId);
+                    selectedAreaGroup = dfd;
+                }
                 RaisePropertyChanged(() => SelectedSubjectArea);
                 RaisePropertyChanged(() => SelectedAreaGroup);
                 IsDirty = true;
