@@ -277,13 +277,25 @@ namespace Zenmezo.ViewModels
                     pupilViewModel = courseViewModel.CurrentPupilViewModel;
 
                     // if any of them is archived, we need to set the archive flag
-                    if (pupilViewModel.IsArchived || courseViewModel.IsArchived)
+                    if ((pupilViewModel != null && pupilViewModel.IsArchived) || courseViewModel.IsArchived)
                     {
                         note.Note.ArchiveDate = DateTime.Today;
                     }
                 }
 
-                Messenger.Default.Send(new Singletons.NotePupilCourseContext { Note = note, Pupil = pupilViewModel, Course = courseViewModel });
+                if (pupilViewModel != null)
+                {
+                    Messenger.Default.Send(new Singletons.NotePupilCourseContext { Note = note, Pupil = pupilViewModel, Course = courseViewModel });
+                }
+                else
+                {
+                    // CourseViewModel.OnNoteMessage drops a message without a pupil, so the note
+                    // is stored here instead.
+                    using (var db = new UnitOfWork())
+                    {
+                        db.NoteRepository.Save(note.Note);
+                    }
+                }
             }
             else
             {
