@@ -40,14 +40,17 @@ namespace Zenmezo.ViewModels.WeekScheduler
 				}
 
 				Regex regex = new Regex(@"(http[s]?:\/\/www.[^\s]+)|(http[s]?:\/\/[^\s]+)|([^\s]+\.com\b)");
-				// Only the link-like matches are kept; text between them is not added to the
-				// inlines.
+				// Link-like matches are kept whole; text between them is split into words.
 				MatchCollection matches = regex.Matches(newValue);
 				List<string> segments = new List<string>();
+				int lastIndex = 0;
 				foreach (Match match in matches)
 				{
+					segments.AddRange(newValue.Substring(lastIndex, match.Index - lastIndex).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
 					segments.Add(match.Value);
+					lastIndex = match.Index + match.Length;
 				}
+				segments.AddRange(newValue.Substring(lastIndex).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
 
 				foreach (string segment in segments)
 				{
@@ -60,12 +63,12 @@ namespace Zenmezo.ViewModels.WeekScheduler
 
 		private static void ProcessSegment(HyperlinkTextBlock textBlock, string segment)
 		{
-			// Only the matched prefix, not the whole segment, becomes the link text and target.
+			// The whole segment becomes the link text and target.
 			MatchCollection regularexpressionMatchCollection = Regex.Matches(segment, @"(http[s]?:\/\/)|(www.)");
 			if (regularexpressionMatchCollection.Count > 0)
 			{
-				string uriString = regularexpressionMatchCollection[0].Value;
-				bool uriCreated = Uri.TryCreate(uriString, UriKind.RelativeOrAbsolute, out Uri uri);
+				string uriString = segment;
+				bool uriCreated = Uri.TryCreate(uriString, UriKind.Absolute, out Uri uri);
 				AddHyperlink(textBlock, uriString, uriCreated ? uri : new Uri(@"http://" + uriString));
 			}
 			else
@@ -102,9 +105,9 @@ namespace Zenmezo.ViewModels.WeekScheduler
 
 		private static bool ContainsLineBreak(string text)
 		{
-			// The pattern includes "$", which matches at the end of any string, so this returns
-			// true for every input.
-			Regex regex = new Regex(@"(\\r\\n)|$");
+			// Returns true when the text ends with a carriage return and line feed pair; a break
+			// inside a word still gets the separating space after it.
+			Regex regex = new Regex(@"(\r\n)$");
 			return regex.IsMatch(text);
 		}
 	}
