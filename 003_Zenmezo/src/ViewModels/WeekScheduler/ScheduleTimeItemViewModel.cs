@@ -21,9 +21,9 @@ namespace Zenmezo.ViewModels.WeekScheduler
             this.scheduleTimeItem = scheduleTimeItem;
             WeekSchedulerViewModel = weekSchedulerViewModel;
             // Subscribes to the shared settings instance so the hour-times flag re-raises on this
-            // item when changed elsewhere; the handler keeps this item reachable from
+            // item when changed elsewhere; the weak handler does not keep this item reachable from
             // Settings.Default.
-            Settings.Default.PropertyChanged += OnSettingsPropertyChanged;
+            PropertyChangedEventManager.AddHandler(Settings.Default, OnSettingsPropertyChanged, string.Empty);
         }
 
         void OnSettingsPropertyChanged(object sender, PropertyChangedEventArgs e)
