@@ -31,9 +31,9 @@ namespace Zenmezo.Views
         }
 
         /// <summary>
-        /// Scroll changes of 50 units or less are not mirrored to the side scrollers.
+        /// Scroll changes of zero are not mirrored to the side scrollers.
         /// </summary>
-        static double EpsilonScroll = 50;
+        static double EpsilonScroll = 0;
 
         public CockpitView()
         {
@@ -66,7 +66,7 @@ namespace Zenmezo.Views
             // contentScroller itself are mirrored.
             if (!Equals(e.OriginalSource, contentScroller)) return;
             // A vertical change of 60 moves verticalScroller by 60 too; a change of 40 moves it by
-            // nothing.
+            // 40.
             if (Math.Abs(e.VerticalChange) > EpsilonScroll)
                 verticalScroller.ScrollToVerticalOffset(
                     verticalScroller.VerticalOffset + e.VerticalChange);
