@@ -31,7 +31,7 @@ public partial class EMailEditControl : UserControl
     {
         Process sendMailProcess = new Process();
         sendMailProcess.StartInfo.UseShellExecute = true;
-        sendMailProcess.StartInfo.FileName = $"mailto://{EMail}";
+        sendMailProcess.StartInfo.FileName = $"mailto:{EMail}";
 
         sendMailProcess.Start();
     }
