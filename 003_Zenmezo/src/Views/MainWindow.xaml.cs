@@ -53,7 +53,7 @@ namespace Zenmezo.Views
                     MessageBoxButton.YesNo, MessageBoxImage.Question);
 
                 // This message is sent whenever access fails, whatever button the user pressed.
-                Messenger.Default.Send(new UnhandledDatabaseExceptionDetectedMessage { CloseApplicationOnOk = true });
+                Messenger.Default.Send(new UnhandledDatabaseExceptionDetectedMessage { CloseApplicationOnOk = result == MessageBoxResult.Yes });
             }
         }
 
