@@ -228,10 +228,10 @@ namespace Zenmezo.Views.WeekScheduler
 			// A row is therefore RowMinHeight high, or panelHeight / Rows when Rows is 1 or less.
 			var panelHeight = RowMinHeight;
 
-			// Dividing by Columns or Rows when they are 0 gives Infinity, so Math.Max then makes
-			// the cells infinite.
-			var internalColumnWidth = Math.Max(ColumnMinWidth, panelWidth / Columns);
-			var internalRowHeight = Math.Max(RowMinHeight, panelHeight / Rows);
+			// With no columns or rows (both default to 0) the cells take ColumnMinWidth and
+			// RowMinHeight; 0/0 would give NaN and x/0 Infinity.
+			var internalColumnWidth = Columns > 0 ? Math.Max(ColumnMinWidth, panelWidth / Columns) : ColumnMinWidth;
+			var internalRowHeight = Rows > 0 ? Math.Max(RowMinHeight, panelHeight / Rows) : RowMinHeight;
 
 			foreach (UIElement item in Children)
 			{
@@ -251,8 +251,8 @@ namespace Zenmezo.Views.WeekScheduler
 			// arrange.
 			itemsPositions = new UIElement[Rows, Columns];
 
-			var internalColumnWidth = Math.Max(ColumnMinWidth, finalSize.Width / Columns);
-			var internalRowHeight = Math.Max(RowMinHeight, finalSize.Height / Rows);
+			var internalColumnWidth = Columns > 0 ? Math.Max(ColumnMinWidth, finalSize.Width / Columns) : ColumnMinWidth;
+			var internalRowHeight = Rows > 0 ? Math.Max(RowMinHeight, finalSize.Height / Rows) : RowMinHeight;
 
 			foreach (UIElement item in Children)
 			{
@@ -528,7 +528,11 @@ namespace Zenmezo.Views.WeekScheduler
 			ResizedElement = GetChildThatHasMouseOver();
 
 			if (ResizedElement == null) return;
-			if ((bool)ResizedElement.GetValue(CanBeResizedProperty) == false) return;
+			if ((bool)ResizedElement.GetValue(CanBeResizedProperty) == false)
+			{
+				ResizedElement = null;
+				return;
+			}
 
 			resizeDirection = direction;
 			resizeRowSpan = (int)ResizedElement.GetValue(RowSpanProperty);
@@ -619,7 +623,11 @@ namespace Zenmezo.Views.WeekScheduler
 			var tmpPoint = Mouse.GetPosition(this);
 			DraggedElement = GetChildThatHasMouseOver();
 			if (DraggedElement == null) return;
-			if ((bool)DraggedElement.GetValue(CanBeDraggedProperty) == false) return;
+			if ((bool)DraggedElement.GetValue(CanBeDraggedProperty) == false)
+			{
+				DraggedElement = null;
+				return;
+			}
 
 			var row = (int)DraggedElement.GetValue(RowProperty);
 			var column = (int)DraggedElement.GetValue(ColumnProperty);
@@ -704,7 +712,7 @@ namespace Zenmezo.Views.WeekScheduler
 			{
 				object[] parameters =
 				{
-					DraggedElement, tmpActualElementRowIndex, tmpActualElementColumnIndex
+					DraggedElement, (int)DraggedElement.GetValue(RowProperty), (int)DraggedElement.GetValue(ColumnProperty)
 				};
 				if (MoveItemCommand != null)
 					if (MoveItemCommand.CanExecute(parameters))
