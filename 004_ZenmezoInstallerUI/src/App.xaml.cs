@@ -175,7 +175,7 @@ namespace Zenmezo.Installer.UI
       {
         // Startup failures are shown even in silent mode, since the message box ignores IsSilent.
         MessageBox.Show($"The Zenmezo setup application has encountered an error.{System.Environment.NewLine}{System.Environment.NewLine}{ex}");
-        Dispatcher?.InvokeShutdown();
+        Dispatcher?.BeginInvokeShutdown(DispatcherPriority.Normal);
       }
 
       // Blocks until the dispatcher is shut down, either by closing the window or through the
