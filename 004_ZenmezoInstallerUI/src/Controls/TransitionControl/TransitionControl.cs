@@ -199,23 +199,20 @@ namespace Zenmezo.Installer.UI.Controls.TransitionControl
         /// <param name="e">The <see cref="TransitionStatusChangedEventArgs"/> instance containing the event data.</param>
         private void OnContentPresenterTransitionStatusChanged(TransitionStatusChangedEventArgs e)
         {
-            if (TransitionStatusChanged != null)
+            switch (e.Status)
             {
-                switch (e.Status)
-                {
-                    // Only Started and Completed change IsTransitionIdle; any other status leaves
-                    // it as it was.
-                    case TransitionStatus.Started:
-                        this.IsTransitionIdle = false;
-                        break;
-                    case TransitionStatus.Completed:
-                        this.IsTransitionIdle = true;
-                        break;
-                }
-
-                // Handlers run after IsTransitionIdle has been updated, so they see the new value.
-                TransitionStatusChanged(this, e);
+                // Only Started and Completed change IsTransitionIdle; any other status leaves
+                // it as it was.
+                case TransitionStatus.Started:
+                    this.IsTransitionIdle = false;
+                    break;
+                case TransitionStatus.Completed:
+                    this.IsTransitionIdle = true;
+                    break;
             }
+
+            // Handlers run after IsTransitionIdle has been updated, so they see the new value.
+            TransitionStatusChanged?.Invoke(this, e);
         }
 
         /// <summary>
