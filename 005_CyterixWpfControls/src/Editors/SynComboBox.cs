@@ -58,7 +58,8 @@ namespace Cyterix.Wpf.Controls.Editors
 
                 if (e.NewValue == null)
                 {
-                    comboBox.FilteredItems = null;
+                    comboBox.FilteredItems = new ObservableCollection<SynAutoCompleteItem>();
+                    comboBox.AutoCompleteItems = null;
                     return;
                 }
 
@@ -156,7 +157,13 @@ namespace Cyterix.Wpf.Controls.Editors
             set { SetValue(DisplayMemberPathProperty, value); }
         }
 
-        public static DependencyProperty DisplayMemberPathProperty = DependencyProperty.Register("DisplayMemberPath", typeof(string), typeof(SynComboBox));
+        public static DependencyProperty DisplayMemberPathProperty = DependencyProperty.Register("DisplayMemberPath", typeof(string), typeof(SynComboBox),
+            new PropertyMetadata(null, (d, e) =>
+            {
+                IEnumerable items = ((SynComboBox)d).ItemsSource;
+                if (items != null)
+                    ItemsSourceProperty.GetMetadata(typeof(SynComboBox)).PropertyChangedCallback(d, new DependencyPropertyChangedEventArgs(ItemsSourceProperty, items, items));
+            }));
 
         public bool IsEditing
         {
@@ -398,7 +405,7 @@ namespace Cyterix.Wpf.Controls.Editors
         public SynComboBox()
         {
             // Starts as an empty collection so the search can clear and fill it; assigning a null
-            // ItemsSource sets it to null, after which a search would fail.
+            // ItemsSource replaces it with a new empty collection.
             FilteredItems = new ObservableCollection<SynAutoCompleteItem>();
             PreviewKeyDown += SynComboBox_PreviewKeyDown;
         }
@@ -573,9 +580,9 @@ namespace Cyterix.Wpf.Controls.Editors
 
         private void SynComboBox_PreviewKeyDown(object sender, KeyEventArgs e)
         {
-            // In non-editable mode the whole control handles keys itself and marks them handled,
-            // so no key reaches children, Tab included.
-            if (IsTextEditable) return;
+            // In non-editable mode the control handles the navigation keys itself and marks them
+            // handled; other keys, Tab included, pass on.
+            if (IsTextEditable || (e.Key != Key.Down && e.Key != Key.Up && e.Key != Key.Return)) return;
 
             HandleListboxNavigation(e);
             e.Handled = true;
