@@ -78,6 +78,8 @@ namespace Cyterix.Wpf.Controls.Editors
             passwordBox.PasswordChanged += PasswordBox_PasswordChanged;
 
             textBox = (SynTextBox) Template.FindName(PasswordBoxTextElement, this);
+            if (ShowPassword)
+                OnShowPassword();
         }
 
         /// <summary>
@@ -99,6 +101,8 @@ namespace Cyterix.Wpf.Controls.Editors
         private static void OnShowPasswordChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
             var obj = (SynPasswordBox)d;
+            if (obj.passwordBox == null || obj.textBox == null)
+                return;
 
             if ((bool) e.NewValue)
                 obj.OnShowPassword();
