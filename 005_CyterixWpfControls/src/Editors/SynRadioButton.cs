@@ -32,10 +32,10 @@ namespace Cyterix.Wpf.Controls.Editors
             DependencyProperty.Register("VectorStroke", typeof(Brush), typeof(SynRadioButton));
 
         /// <summary>
-        /// The owner type here is SynButton, unlike the other properties, which use SynRadioButton.
+        /// The owner type here is SynRadioButton, like the other properties.
         /// </summary>
         public static readonly DependencyProperty VectorMarginProperty =
-            DependencyProperty.Register("VectorMargin", typeof(Thickness), typeof(SynButton));
+            DependencyProperty.Register("VectorMargin", typeof(Thickness), typeof(SynRadioButton));
 
         public static readonly DependencyProperty TextMarginProperty =
             DependencyProperty.Register("TextMargin", typeof(Thickness), typeof(SynRadioButton));
