@@ -258,6 +258,8 @@ namespace Cyterix.Wpf.Controls.Editors
 
                 IsPopupOpen = false;
             }
+
+            e.Handled = true;
         }
 
         private void TextBoxIntellisense_TextChanged(object sender, TextChangedEventArgs e)
