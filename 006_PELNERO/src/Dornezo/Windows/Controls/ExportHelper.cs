@@ -47,8 +47,8 @@ namespace Dornezo.Windows.Controls
                 }
 
                 // Only reached once a main window exists; PresentationSource.FromVisual returns
-                // null for a window that has not been shown, so this would throw before then.
-                return TransformToDevice;
+                // null for a window that has not been shown, so the identity is kept until then.
+                return GetTransformToDeviceMatrix(Application.Current.MainWindow, Matrix.Identity);
             }
         }
 
