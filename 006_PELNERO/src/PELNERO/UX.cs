@@ -69,6 +69,7 @@ namespace PELNERO
                 catch (Exception exception)
                 {
                     MessageBox.Show(string.Format("The Zenmezo setup application has encountered an error.{0}{0}{1}", Environment.NewLine, exception.Message));
+                    Dispatcher.BeginInvokeShutdown(DispatcherPriority.Normal);
                 }
 
                 // This blocks until the dispatcher is shut down, normally when Main closes.
