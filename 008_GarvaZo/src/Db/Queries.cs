@@ -90,14 +90,11 @@ namespace GarvaZo.Db
         // SQL queries
         public int ExecuteNonQuery(string sql)
         {
-            // Runs the SQL as a scalar query, so the result is the first value returned, not a
-            // count of changed rows.
-            var ret = this.ExecuteScalar(sql);
-            // A null result gives 0; a value that is not an integer string makes int.Parse throw
-            // FormatException.
-            if (ret != null)
-                return int.Parse(ret.ToString());
-            return 0;
+            // Runs the SQL as an update on the session, so the result is the number of changed
+            // rows.
+            if (Logger != null)
+                Logger.ExecutingDbChanges(sql);
+            return this.Session.CreateSQLQuery(sql).ExecuteUpdate();
         }
         public abstract System.Collections.IList ExecuteQuery(string sql);
         public abstract object ExecuteScalar(string sql);
