@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Reflection.Emit;
@@ -143,6 +144,48 @@ namespace Zenmezo.Tests
             type.CreateType();
 
             Assert.Throws<MissingAttributeException>(() => Runner(assembly: module.Assembly).HasMigrations);
+        }
+
+        private static Queries MsSql(ISession session)
+        {
+            var db = (Queries)Activator.CreateInstance(typeof(Queries).Assembly.GetType("GarvaZo.Internals.Db.MsSqlQueries"), true);
+            typeof(Queries).GetProperty("Session", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(db, session);
+            return db;
+        }
+
+        [Fact]
+        public void InsertAndUpdateReturnTheChangedRowCount()
+        {
+            using (var session = factory.OpenSession())
+            {
+                var db = MsSql(session);
+                db.AddTable("Mark", new Column("Id", DbColumnType.Int));
+                Assert.Equal(1, db.Insert("Mark", new[] { "Id" }, new object[] { 1 }));
+                Assert.Equal(1, db.Insert("Mark", new[] { "Id" }, new object[] { 2 }));
+                Assert.Equal(2, db.Update("Mark", new[] { "Id" }, new object[] { 3 }));
+            }
+        }
+
+        [Fact]
+        public void InsertWritesDecimalsAndDatesAlikeInEveryCulture()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                using (var session = factory.OpenSession())
+                {
+                    var db = MsSql(session);
+                    db.AddTable("Mark", new Column("Value", DbColumnType.Decimal), new Column("Date", DbColumnType.DateTime));
+                    db.Insert("Mark", new[] { "Value", "Date" }, new object[] { 1.5m, new DateTime(2025, 3, 3, 8, 15, 0) });
+                }
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+            // SQLite keeps dates as text in the same form System.Data.SQLite writes them.
+            Assert.Equal("real 1.5 2025-03-03 08:15:00", Scalar("SELECT typeof(Value) || ' ' || Value || ' ' || Date FROM Mark"));
         }
 
         private class RecordingLogger : ILogger

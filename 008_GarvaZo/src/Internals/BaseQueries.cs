@@ -4,6 +4,7 @@ using GarvaZo.Db;
 using System;
 using System.Collections;
 using System.Data;
+using System.Globalization;
 using System.Text;
 
 namespace GarvaZo.Internals
@@ -35,7 +36,7 @@ namespace GarvaZo.Internals
         }
 
         /// <summary>
-        /// Formats a value as an SQL literal. Null becomes null, integers are written as is, bools
+        /// Formats a value as an SQL literal. Null becomes null, numbers are written as is, bools
         /// become 1/0, and everything else is quoted with ' doubled. Example: O'Hara becomes
         /// 'O''Hara'.
         /// </summary>
@@ -46,11 +47,19 @@ namespace GarvaZo.Internals
                 return "null";
             }
 
-            // Decimal, double and DateTime are not listed here, so they fall through to the quoted
-            // string branch and use ToString() in the current culture.
+            // Decimal, double, float and DateTime are written with the invariant culture so the
+            // literal does not depend on the current culture.
             if (value is int || value is long || value is short)
             {
                 return value.ToString();
+            }
+            else if (value is decimal || value is double || value is float)
+            {
+                return ((IFormattable)value).ToString(null, CultureInfo.InvariantCulture);
+            }
+            else if (value is DateTime)
+            {
+                return "'" + ((DateTime)value).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) + "'";
             }
             else if (value is SqlFunction)
             {
