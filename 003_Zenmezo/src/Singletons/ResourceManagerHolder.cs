@@ -3,7 +3,7 @@ namespace Singletons
     /// <summary>
     /// Hands out the ResourceManager of Zenmezo.Properties.Resources.
     /// </summary>
-    internal static class StateHolder20
+    internal static class ResourceManagerHolder
     {
         public static global::System.Resources.ResourceManager GetResourceManager()
         {
