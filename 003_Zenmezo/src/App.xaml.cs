@@ -326,7 +326,7 @@ namespace Zenmezo
             MessageBoxResult messageBoxResult4 = DXMessageBox.Show(Zenmezo.Properties.Resources.AppStartsNow, Zenmezo.Properties.Resources.FirstInstallationStep, MessageBoxButton.OK, MessageBoxImage.Asterisk);
             // These messages make the views load the courses that were just generated and open the
             // cockpit.
-            Messenger.Default.Send(new ZenmezoServíceCoursesChanged());
+            Messenger.Default.Send(new ZenmezoServiceCoursesChanged());
             Messenger.Default.Send(new CoursesChangedMessage());
             Messenger.Default.Send(new OpenCockpitMessage());
         }

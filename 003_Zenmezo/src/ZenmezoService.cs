@@ -78,7 +78,7 @@ using Zenmezo.DataAccess;
 
             // Each registration below clears only the caches that depend on the changed data; a
             // cleared cache reloads on its next read.
-            Messenger.Default.Register<ZenmezoServíceNoteTagsChanged>(
+            Messenger.Default.Register<ZenmezoServiceNoteTagsChanged>(
                 this,
                 msg =>
                 {
@@ -89,7 +89,7 @@ using Zenmezo.DataAccess;
 
             // Courses feed the active course ids and the active pupils, so a course change drops
             // the pupil and membership caches too.
-            Messenger.Default.Register<ZenmezoServíceCoursesChanged>(this,
+            Messenger.Default.Register<ZenmezoServiceCoursesChanged>(this,
                                                                      msg =>
                                                                      {
                                                                          allCourses = null;
@@ -100,7 +100,7 @@ using Zenmezo.DataAccess;
                                                                      });
             // Active pupils are derived from pupils and memberships, so they are cleared along
             // with them.
-            Messenger.Default.Register<ZenmezoServícePupilsChanged>(this,
+            Messenger.Default.Register<ZenmezoServicePupilsChanged>(this,
                                                                     msg =>
                                                                     {
                                                                         allPupils = null;
@@ -109,13 +109,13 @@ using Zenmezo.DataAccess;
                                                                     });
             // Active pupils are filtered through the course-to-pupil rows, so a membership change
             // invalidates them.
-            Messenger.Default.Register<ZenmezoServíceCourseToPupilsChanged>(this,
+            Messenger.Default.Register<ZenmezoServiceCourseToPupilsChanged>(this,
                                                                             msg =>
                                                                             {
                                                                                 allCoursesToPupils = null;
                                                                                 allActivePupils = null;
                                                                             });
-            Messenger.Default.Register<ZenmezoServíceActiveItemsChanged>(this,
+            Messenger.Default.Register<ZenmezoServiceActiveItemsChanged>(this,
                                                                          msg =>
                                                                              {
                                                                                  allActivePupils = null;
@@ -1294,7 +1294,7 @@ using Zenmezo.DataAccess;
                 noteTags.ToList().ForEach(tag => u.NoteTagRepository.Save(tag));
             }
 
-            Messenger.Default.Send(new ZenmezoServíceNoteTagsChanged());
+            Messenger.Default.Send(new ZenmezoServiceNoteTagsChanged());
         }
 
         private void UpdateAbsenceReasons()

@@ -28,9 +28,9 @@ namespace Singletons
             _control = control;
             // Tag and course/pupil lists are read live from the service, so a change notification
             // only needs to re-raise the property.
-            Messenger.Default.Register<ZenmezoServíceNoteTagsChanged>(this, _ => RaisePropertyChanged(() => AllNoteTags));
+            Messenger.Default.Register<ZenmezoServiceNoteTagsChanged>(this, _ => RaisePropertyChanged(() => AllNoteTags));
             Comment = string.Empty;
-            Messenger.Default.Register<ZenmezoServíceActiveItemsChanged>(this, m =>
+            Messenger.Default.Register<ZenmezoServiceActiveItemsChanged>(this, m =>
             {
                 RaisePropertyChanged(() => CourseList);
                 RaisePropertyChanged(() => PupilList);

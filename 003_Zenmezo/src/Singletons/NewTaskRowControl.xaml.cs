@@ -35,7 +35,7 @@ namespace Singletons
             _control = control;
             Comment = string.Empty;
 
-            Messenger.Default.Register<ZenmezoServíceActiveItemsChanged>(this, message =>
+            Messenger.Default.Register<ZenmezoServiceActiveItemsChanged>(this, message =>
             {
                 RaisePropertyChanged(() => CourseList);
                 RaisePropertyChanged(() => PupilList);

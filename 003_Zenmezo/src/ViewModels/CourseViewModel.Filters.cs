@@ -398,7 +398,7 @@ namespace Zenmezo.ViewModels
             // Ends the waiting state started for the background work, then tells listeners that
             // active items changed.
             Messenger.Default.Send(new EndWaitingContext());
-            Messenger.Default.Send(new ZenmezoServíceActiveItemsChanged());
+            Messenger.Default.Send(new ZenmezoServiceActiveItemsChanged());
         }
         #endregion
     }

@@ -135,7 +135,7 @@ namespace Zenmezo.ViewModels
             // Ends the waiting state shown while the background work ran, then tells other screens
             // that active items changed.
             Messenger.Default.Send(new EndWaitingContext());
-            Messenger.Default.Send(new ZenmezoServíceActiveItemsChanged());
+            Messenger.Default.Send(new ZenmezoServiceActiveItemsChanged());
         }
         #endregion
 

@@ -153,8 +153,8 @@ namespace Zenmezo.ViewModels
 			ZenmezoService.Instance.AllActivePupils.Add(pupil);
 			ZenmezoService.Instance.AllCoursesToPupils.Add(courseToPupil);
 
-			Messenger.Default.Send(new ZenmezoServícePupilsChanged());
-			Messenger.Default.Send(new ZenmezoServíceActiveItemsChanged());
+			Messenger.Default.Send(new ZenmezoServicePupilsChanged());
+			Messenger.Default.Send(new ZenmezoServiceActiveItemsChanged());
 
 			PupilViewModel pupilViewModel = new PupilViewModel(pupil) { CurrentCourseViewModel = this };
 			Pupils.Add(pupilViewModel);
@@ -166,7 +166,7 @@ namespace Zenmezo.ViewModels
 			Messenger.Default.Send(new EmptyReportContext());
 			pupilViewModel.Save();
 
-			Messenger.Default.Send(new ZenmezoServíceActiveItemsChanged());
+			Messenger.Default.Send(new ZenmezoServiceActiveItemsChanged());
 		}
 
 		public IEnumerable<GenderItem> GenderItemList => ZenmezoService.Instance.GenderItemList;
@@ -240,9 +240,9 @@ namespace Zenmezo.ViewModels
 			// imported. Closing it without importing leaves them as they are.
 			if (window.ArePupilsImported)
 			{
-				Messenger.Default.Send(new ZenmezoServícePupilsChanged());
+				Messenger.Default.Send(new ZenmezoServicePupilsChanged());
 				ResetPupils();
-				Messenger.Default.Send(new ZenmezoServíceActiveItemsChanged());
+				Messenger.Default.Send(new ZenmezoServiceActiveItemsChanged());
 			}
 		}
 
@@ -274,9 +274,9 @@ namespace Zenmezo.ViewModels
 			// ShowDialog can return null or false. Only an explicit true reloads the pupils.
 			if (saved == true)
 			{
-				Messenger.Default.Send(new ZenmezoServícePupilsChanged());
+				Messenger.Default.Send(new ZenmezoServicePupilsChanged());
 				ResetPupils();
-				Messenger.Default.Send(new ZenmezoServíceActiveItemsChanged());
+				Messenger.Default.Send(new ZenmezoServiceActiveItemsChanged());
 			}
 		}
 

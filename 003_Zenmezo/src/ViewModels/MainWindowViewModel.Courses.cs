@@ -259,7 +259,7 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
         {
             SelectedCourseItem = new CourseItemViewModel(courseViewModel.Course);
             OpenCourse(SelectedCourseItem);
-            Messenger.Default.Send(new ZenmezoServíceActiveItemsChanged());
+            Messenger.Default.Send(new ZenmezoServiceActiveItemsChanged());
             return;
         }
 

@@ -37,8 +37,8 @@ namespace Zenmezo.ViewModels
 
             // The service notifications are sent before the workspace is reset, so anyone
             // listening has the new course lists before the main window content is cleared.
-            Messenger.Default.Send( new ZenmezoServíceCoursesChanged() );
-            Messenger.Default.Send( new ZenmezoServíceActiveItemsChanged() );
+            Messenger.Default.Send( new ZenmezoServiceCoursesChanged() );
+            Messenger.Default.Send( new ZenmezoServiceActiveItemsChanged() );
             // The shown workspace may belong to the removed course, so it is cleared instead of
             // refreshed.
             this.ResetCurrentWorkspace();
@@ -61,8 +61,8 @@ namespace Zenmezo.ViewModels
                 button: MessageBoxButton.OK,
                 icon: MessageBoxImage.Information );
 
-            Messenger.Default.Send( new ZenmezoServíceCoursesChanged() );
-            Messenger.Default.Send( new ZenmezoServíceActiveItemsChanged() );
+            Messenger.Default.Send( new ZenmezoServiceCoursesChanged() );
+            Messenger.Default.Send( new ZenmezoServiceActiveItemsChanged() );
             // After a restore the current workspace stays in place and only gets a refresh
             // request; this may pass null when no workspace is shown.
             Messenger.Default.Send( new RefreshMessage( this.CurrentWorkspaceViewModel ) );
@@ -82,8 +82,8 @@ namespace Zenmezo.ViewModels
                 button: MessageBoxButton.OK,
                 icon: MessageBoxImage.Information);
 
-            Messenger.Default.Send( new ZenmezoServíceCoursesChanged() );
-            Messenger.Default.Send( new ZenmezoServíceActiveItemsChanged() );
+            Messenger.Default.Send( new ZenmezoServiceCoursesChanged() );
+            Messenger.Default.Send( new ZenmezoServiceActiveItemsChanged() );
             // An archived course must no longer be shown, so this handler resets the workspace
             // just like a deletion does.
             this.ResetCurrentWorkspace();

@@ -47,18 +47,18 @@ namespace Zenmezo.ViewModels
         public NewNoteRowViewModel(NewNoteRowControl control)
         {
             this._control = control;
-            Messenger.Default.Register<ZenmezoServíceNoteTagsChanged>(
+            Messenger.Default.Register<ZenmezoServiceNoteTagsChanged>(
                 this,
                 message => this.RaisePropertyChanged(() => this.AllNoteTags));
 
             this.Comment = string.Empty;
 
-            Messenger.Default.Register<ZenmezoServíceActiveItemsChanged>(this, this.OnZenmezoServíceArchiveChanged);
+            Messenger.Default.Register<ZenmezoServiceActiveItemsChanged>(this, this.OnZenmezoServiceArchiveChanged);
 
             Instances.Add(this, control);
         }
 
-        private void OnZenmezoServíceArchiveChanged(ZenmezoServíceActiveItemsChanged obj)
+        private void OnZenmezoServiceArchiveChanged(ZenmezoServiceActiveItemsChanged obj)
         {
             RaisePropertyChanged(() => CourseList);
             RaisePropertyChanged(() => PupilList);

@@ -1220,7 +1220,7 @@ namespace Zenmezo.ViewModels
                 {
                     tmpUnitOfWork.PupilRepository.Update(this.Pupil);
                 }
-                Messenger.Default.Send(new ZenmezoServícePupilsChanged());
+                Messenger.Default.Send(new ZenmezoServicePupilsChanged());
                 // The changed flag is cleared only after Update returns. If the repository throws,
                 // the flag stays set and the next Save tries again.
                 this.IsModified = false;

@@ -96,7 +96,7 @@ namespace Zenmezo.Views
 
             // The cache holds the tag list, so after a tag change the bound list is read again
             // from it rather than edited in place.
-            Messenger.Default.Register<ZenmezoServíceNoteTagsChanged>(this, n => AllNoteTags = ZenmezoService.Instance.AllNoteTags);
+            Messenger.Default.Register<ZenmezoServiceNoteTagsChanged>(this, n => AllNoteTags = ZenmezoService.Instance.AllNoteTags);
         }
 
         #region Filter

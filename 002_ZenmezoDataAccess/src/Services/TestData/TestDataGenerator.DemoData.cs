@@ -26,7 +26,7 @@ namespace Zenmezo.DataAccess.Services.TestData
             // today's date in UTC. Generating the data on a different day therefore shifts notes,
             // absences, tasks and the timetable by the same amount, so they keep their positions
             // relative to today.
-            var creationDate = Sentinel115.Call(DateTime.Today.ToUniversalTime(), EmbeddedResourceReader.ReadInt32(1328) != 0);
+            var creationDate = DateTime.Today.ToUniversalTime().FirstDayOfWeek(EmbeddedResourceReader.ReadInt32(1328) != 0);
 
             // create a course
             var course = CreateCourse(EmbeddedStringReader.ReadString(8565), firstDayOfSchoolYear, lastDayOfSchoolYear);
@@ -52,106 +52,106 @@ namespace Zenmezo.DataAccess.Services.TestData
 
             // All twelve enrolments share a single unit of work. The using block disposes it once
             // the last pupil has been added, before any guardian is created.
-            using (var unitOfWork = Sentinel096.Call())
+            using (var unitOfWork = new UnitOfWork())
             {
                 // Every pupil is added to the same course object. Nothing here checks for a pupil
                 // already being in the course, so running the generator twice on one database
                 // repeats these calls.
-                Sentinel111.Invoke(InstanceHolder0782.Invoke(unitOfWork), pupil1, course);
-                Sentinel111.Invoke(InstanceHolder0782.Invoke(unitOfWork), pupil2, course);
-                Sentinel111.Invoke(InstanceHolder0782.Invoke(unitOfWork), pupil3, course);
-                Sentinel111.Invoke(InstanceHolder0782.Invoke(unitOfWork), pupil4, course);
-                Sentinel111.Invoke(InstanceHolder0782.Invoke(unitOfWork), pupil5, course);
-                Sentinel111.Invoke(InstanceHolder0782.Invoke(unitOfWork), pupil6, course);
-                Sentinel111.Invoke(InstanceHolder0782.Invoke(unitOfWork), pupil7, course);
-                Sentinel111.Invoke(InstanceHolder0782.Invoke(unitOfWork), pupil8, course);
-                Sentinel111.Invoke(InstanceHolder0782.Invoke(unitOfWork), pupil9, course);
-                Sentinel111.Invoke(InstanceHolder0782.Invoke(unitOfWork), pupil10, course);
-                Sentinel111.Invoke(InstanceHolder0782.Invoke(unitOfWork), pupil11, course);
-                Sentinel111.Invoke(InstanceHolder0782.Invoke(unitOfWork), pupil12, course);
+                unitOfWork.PupilRepository.AddPupilToCourse(pupil1, course);
+                unitOfWork.PupilRepository.AddPupilToCourse(pupil2, course);
+                unitOfWork.PupilRepository.AddPupilToCourse(pupil3, course);
+                unitOfWork.PupilRepository.AddPupilToCourse(pupil4, course);
+                unitOfWork.PupilRepository.AddPupilToCourse(pupil5, course);
+                unitOfWork.PupilRepository.AddPupilToCourse(pupil6, course);
+                unitOfWork.PupilRepository.AddPupilToCourse(pupil7, course);
+                unitOfWork.PupilRepository.AddPupilToCourse(pupil8, course);
+                unitOfWork.PupilRepository.AddPupilToCourse(pupil9, course);
+                unitOfWork.PupilRepository.AddPupilToCourse(pupil10, course);
+                unitOfWork.PupilRepository.AddPupilToCourse(pupil11, course);
+                unitOfWork.PupilRepository.AddPupilToCourse(pupil12, course);
             }
 
             // create guardians for the pupils
-            CreateGuardian(maleFirstNames[EmbeddedResourceReader.ReadInt32(1572)], lastNames[EmbeddedResourceReader.ReadInt32(1576)], emailDomains[EmbeddedResourceReader.ReadInt32(1580)], InstanceHolder1332.Invoke(pupil1));
+            CreateGuardian(maleFirstNames[EmbeddedResourceReader.ReadInt32(1572)], lastNames[EmbeddedResourceReader.ReadInt32(1576)], emailDomains[EmbeddedResourceReader.ReadInt32(1580)], pupil1.Id);
             // Each pupil gets two guardians, one from each first-name list, except pupil5, who
             // gets only a female guardian. Guardians are linked through the pupil's id, so the
             // pupils must already exist at this point.
-            CreateGuardian(femaleFirstNames[EmbeddedResourceReader.ReadInt32(1584)], lastNames[EmbeddedResourceReader.ReadInt32(1588)], emailDomains[EmbeddedResourceReader.ReadInt32(1592)], InstanceHolder1332.Invoke(pupil1));
-            CreateGuardian(maleFirstNames[EmbeddedResourceReader.ReadInt32(1596)], lastNames[EmbeddedResourceReader.ReadInt32(1600)], emailDomains[EmbeddedResourceReader.ReadInt32(1604)], InstanceHolder1332.Invoke(pupil2));
-            CreateGuardian(femaleFirstNames[EmbeddedResourceReader.ReadInt32(1608)], lastNames[EmbeddedResourceReader.ReadInt32(1612)], emailDomains[EmbeddedResourceReader.ReadInt32(1616)], InstanceHolder1332.Invoke(pupil2));
-            CreateGuardian(maleFirstNames[EmbeddedResourceReader.ReadInt32(1620)], lastNames[EmbeddedResourceReader.ReadInt32(1624)], emailDomains[EmbeddedResourceReader.ReadInt32(1628)], InstanceHolder1332.Invoke(pupil3));
-            CreateGuardian(femaleFirstNames[EmbeddedResourceReader.ReadInt32(1632)], lastNames[EmbeddedResourceReader.ReadInt32(1636)], emailDomains[EmbeddedResourceReader.ReadInt32(1640)], InstanceHolder1332.Invoke(pupil3));
-            CreateGuardian(maleFirstNames[EmbeddedResourceReader.ReadInt32(1644)], lastNames[EmbeddedResourceReader.ReadInt32(1648)], emailDomains[EmbeddedResourceReader.ReadInt32(1652)], InstanceHolder1332.Invoke(pupil4));
-            CreateGuardian(femaleFirstNames[EmbeddedResourceReader.ReadInt32(1656)], lastNames[EmbeddedResourceReader.ReadInt32(1660)], emailDomains[EmbeddedResourceReader.ReadInt32(1664)], InstanceHolder1332.Invoke(pupil4));
-            CreateGuardian(femaleFirstNames[EmbeddedResourceReader.ReadInt32(1668)], lastNames[EmbeddedResourceReader.ReadInt32(1672)], emailDomains[EmbeddedResourceReader.ReadInt32(1676)], InstanceHolder1332.Invoke(pupil5));
-            CreateGuardian(maleFirstNames[EmbeddedResourceReader.ReadInt32(1680)], lastNames[EmbeddedResourceReader.ReadInt32(1684)], emailDomains[EmbeddedResourceReader.ReadInt32(1688)], InstanceHolder1332.Invoke(pupil6));
-            CreateGuardian(femaleFirstNames[EmbeddedResourceReader.ReadInt32(1692)], lastNames[EmbeddedResourceReader.ReadInt32(1696)], emailDomains[EmbeddedResourceReader.ReadInt32(1700)], InstanceHolder1332.Invoke(pupil6));
-            CreateGuardian(maleFirstNames[EmbeddedResourceReader.ReadInt32(1704)], lastNames[EmbeddedResourceReader.ReadInt32(1708)], emailDomains[EmbeddedResourceReader.ReadInt32(1712)], InstanceHolder1332.Invoke(pupil7));
-            CreateGuardian(femaleFirstNames[EmbeddedResourceReader.ReadInt32(1716)], lastNames[EmbeddedResourceReader.ReadInt32(1720)], emailDomains[EmbeddedResourceReader.ReadInt32(1724)], InstanceHolder1332.Invoke(pupil7));
-            CreateGuardian(maleFirstNames[EmbeddedResourceReader.ReadInt32(1728)], lastNames[EmbeddedResourceReader.ReadInt32(1732)], emailDomains[EmbeddedResourceReader.ReadInt32(1736)], InstanceHolder1332.Invoke(pupil8));
-            CreateGuardian(femaleFirstNames[EmbeddedResourceReader.ReadInt32(1740)], lastNames[EmbeddedResourceReader.ReadInt32(1744)], emailDomains[EmbeddedResourceReader.ReadInt32(1748)], InstanceHolder1332.Invoke(pupil8));
-            CreateGuardian(maleFirstNames[EmbeddedResourceReader.ReadInt32(1752)], lastNames[EmbeddedResourceReader.ReadInt32(1756)], emailDomains[EmbeddedResourceReader.ReadInt32(1760)], InstanceHolder1332.Invoke(pupil9));
-            CreateGuardian(femaleFirstNames[EmbeddedResourceReader.ReadInt32(1764)], lastNames[EmbeddedResourceReader.ReadInt32(1768)], emailDomains[EmbeddedResourceReader.ReadInt32(1772)], InstanceHolder1332.Invoke(pupil9));
-            CreateGuardian(maleFirstNames[EmbeddedResourceReader.ReadInt32(1776)], lastNames[EmbeddedResourceReader.ReadInt32(1780)], emailDomains[EmbeddedResourceReader.ReadInt32(1784)], InstanceHolder1332.Invoke(pupil10));
-            CreateGuardian(femaleFirstNames[EmbeddedResourceReader.ReadInt32(1788)], lastNames[EmbeddedResourceReader.ReadInt32(1792)], emailDomains[EmbeddedResourceReader.ReadInt32(1796)], InstanceHolder1332.Invoke(pupil10));
-            CreateGuardian(maleFirstNames[EmbeddedResourceReader.ReadInt32(1800)], lastNames[EmbeddedResourceReader.ReadInt32(1804)], emailDomains[EmbeddedResourceReader.ReadInt32(1808)], InstanceHolder1332.Invoke(pupil11));
-            CreateGuardian(femaleFirstNames[EmbeddedResourceReader.ReadInt32(1812)], lastNames[EmbeddedResourceReader.ReadInt32(1816)], emailDomains[EmbeddedResourceReader.ReadInt32(1820)], InstanceHolder1332.Invoke(pupil11));
-            CreateGuardian(maleFirstNames[EmbeddedResourceReader.ReadInt32(1824)], lastNames[EmbeddedResourceReader.ReadInt32(1828)], emailDomains[EmbeddedResourceReader.ReadInt32(1832)], InstanceHolder1332.Invoke(pupil12));
-            CreateGuardian(femaleFirstNames[EmbeddedResourceReader.ReadInt32(1836)], lastNames[EmbeddedResourceReader.ReadInt32(1840)], emailDomains[EmbeddedResourceReader.ReadInt32(1844)], InstanceHolder1332.Invoke(pupil12));
+            CreateGuardian(femaleFirstNames[EmbeddedResourceReader.ReadInt32(1584)], lastNames[EmbeddedResourceReader.ReadInt32(1588)], emailDomains[EmbeddedResourceReader.ReadInt32(1592)], pupil1.Id);
+            CreateGuardian(maleFirstNames[EmbeddedResourceReader.ReadInt32(1596)], lastNames[EmbeddedResourceReader.ReadInt32(1600)], emailDomains[EmbeddedResourceReader.ReadInt32(1604)], pupil2.Id);
+            CreateGuardian(femaleFirstNames[EmbeddedResourceReader.ReadInt32(1608)], lastNames[EmbeddedResourceReader.ReadInt32(1612)], emailDomains[EmbeddedResourceReader.ReadInt32(1616)], pupil2.Id);
+            CreateGuardian(maleFirstNames[EmbeddedResourceReader.ReadInt32(1620)], lastNames[EmbeddedResourceReader.ReadInt32(1624)], emailDomains[EmbeddedResourceReader.ReadInt32(1628)], pupil3.Id);
+            CreateGuardian(femaleFirstNames[EmbeddedResourceReader.ReadInt32(1632)], lastNames[EmbeddedResourceReader.ReadInt32(1636)], emailDomains[EmbeddedResourceReader.ReadInt32(1640)], pupil3.Id);
+            CreateGuardian(maleFirstNames[EmbeddedResourceReader.ReadInt32(1644)], lastNames[EmbeddedResourceReader.ReadInt32(1648)], emailDomains[EmbeddedResourceReader.ReadInt32(1652)], pupil4.Id);
+            CreateGuardian(femaleFirstNames[EmbeddedResourceReader.ReadInt32(1656)], lastNames[EmbeddedResourceReader.ReadInt32(1660)], emailDomains[EmbeddedResourceReader.ReadInt32(1664)], pupil4.Id);
+            CreateGuardian(femaleFirstNames[EmbeddedResourceReader.ReadInt32(1668)], lastNames[EmbeddedResourceReader.ReadInt32(1672)], emailDomains[EmbeddedResourceReader.ReadInt32(1676)], pupil5.Id);
+            CreateGuardian(maleFirstNames[EmbeddedResourceReader.ReadInt32(1680)], lastNames[EmbeddedResourceReader.ReadInt32(1684)], emailDomains[EmbeddedResourceReader.ReadInt32(1688)], pupil6.Id);
+            CreateGuardian(femaleFirstNames[EmbeddedResourceReader.ReadInt32(1692)], lastNames[EmbeddedResourceReader.ReadInt32(1696)], emailDomains[EmbeddedResourceReader.ReadInt32(1700)], pupil6.Id);
+            CreateGuardian(maleFirstNames[EmbeddedResourceReader.ReadInt32(1704)], lastNames[EmbeddedResourceReader.ReadInt32(1708)], emailDomains[EmbeddedResourceReader.ReadInt32(1712)], pupil7.Id);
+            CreateGuardian(femaleFirstNames[EmbeddedResourceReader.ReadInt32(1716)], lastNames[EmbeddedResourceReader.ReadInt32(1720)], emailDomains[EmbeddedResourceReader.ReadInt32(1724)], pupil7.Id);
+            CreateGuardian(maleFirstNames[EmbeddedResourceReader.ReadInt32(1728)], lastNames[EmbeddedResourceReader.ReadInt32(1732)], emailDomains[EmbeddedResourceReader.ReadInt32(1736)], pupil8.Id);
+            CreateGuardian(femaleFirstNames[EmbeddedResourceReader.ReadInt32(1740)], lastNames[EmbeddedResourceReader.ReadInt32(1744)], emailDomains[EmbeddedResourceReader.ReadInt32(1748)], pupil8.Id);
+            CreateGuardian(maleFirstNames[EmbeddedResourceReader.ReadInt32(1752)], lastNames[EmbeddedResourceReader.ReadInt32(1756)], emailDomains[EmbeddedResourceReader.ReadInt32(1760)], pupil9.Id);
+            CreateGuardian(femaleFirstNames[EmbeddedResourceReader.ReadInt32(1764)], lastNames[EmbeddedResourceReader.ReadInt32(1768)], emailDomains[EmbeddedResourceReader.ReadInt32(1772)], pupil9.Id);
+            CreateGuardian(maleFirstNames[EmbeddedResourceReader.ReadInt32(1776)], lastNames[EmbeddedResourceReader.ReadInt32(1780)], emailDomains[EmbeddedResourceReader.ReadInt32(1784)], pupil10.Id);
+            CreateGuardian(femaleFirstNames[EmbeddedResourceReader.ReadInt32(1788)], lastNames[EmbeddedResourceReader.ReadInt32(1792)], emailDomains[EmbeddedResourceReader.ReadInt32(1796)], pupil10.Id);
+            CreateGuardian(maleFirstNames[EmbeddedResourceReader.ReadInt32(1800)], lastNames[EmbeddedResourceReader.ReadInt32(1804)], emailDomains[EmbeddedResourceReader.ReadInt32(1808)], pupil11.Id);
+            CreateGuardian(femaleFirstNames[EmbeddedResourceReader.ReadInt32(1812)], lastNames[EmbeddedResourceReader.ReadInt32(1816)], emailDomains[EmbeddedResourceReader.ReadInt32(1820)], pupil11.Id);
+            CreateGuardian(maleFirstNames[EmbeddedResourceReader.ReadInt32(1824)], lastNames[EmbeddedResourceReader.ReadInt32(1828)], emailDomains[EmbeddedResourceReader.ReadInt32(1832)], pupil12.Id);
+            CreateGuardian(femaleFirstNames[EmbeddedResourceReader.ReadInt32(1836)], lastNames[EmbeddedResourceReader.ReadInt32(1840)], emailDomains[EmbeddedResourceReader.ReadInt32(1844)], pupil12.Id);
 
             // create notes
-            CreateNote(comments[EmbeddedResourceReader.ReadInt32(1848)], EmbeddedStringReader.ReadString(8580), InstanceHolder1332.Invoke(pupil1), InstanceHolder095.Invoke(course), creationDate.AddDays(EmbeddedResourceReader.ReadDouble(1852)), (Evaluation)EmbeddedResourceReader.ReadInt32(1860));
+            CreateNote(comments[EmbeddedResourceReader.ReadInt32(1848)], EmbeddedStringReader.ReadString(8580), pupil1.Id, course.Id, creationDate.AddDays(EmbeddedResourceReader.ReadDouble(1852)), (Evaluation)EmbeddedResourceReader.ReadInt32(1860));
             // Notes cover ten of the twelve pupils; pupil6 and pupil7 get none. The second
             // argument is a text read by key, and some keys are reused for several pupils. Each
             // date is creationDate plus a day offset read as a double.
-            CreateNote(comments[EmbeddedResourceReader.ReadInt32(1864)], EmbeddedStringReader.ReadString(8613), InstanceHolder1332.Invoke(pupil2), InstanceHolder095.Invoke(course), creationDate.AddDays(EmbeddedResourceReader.ReadDouble(1868)), (Evaluation)EmbeddedResourceReader.ReadInt32(1876));
-            CreateNote(comments[EmbeddedResourceReader.ReadInt32(1880)], EmbeddedStringReader.ReadString(8670), InstanceHolder1332.Invoke(pupil3), InstanceHolder095.Invoke(course), creationDate.AddDays(EmbeddedResourceReader.ReadDouble(1884)), (Evaluation)EmbeddedResourceReader.ReadInt32(1892));
-            CreateNote(comments[EmbeddedResourceReader.ReadInt32(1896)], EmbeddedStringReader.ReadString(8685), InstanceHolder1332.Invoke(pupil4), InstanceHolder095.Invoke(course), creationDate.AddDays(EmbeddedResourceReader.ReadDouble(1900)), (Evaluation)EmbeddedResourceReader.ReadInt32(1908));
-            CreateNote(comments[EmbeddedResourceReader.ReadInt32(1912)], EmbeddedStringReader.ReadString(8726), InstanceHolder1332.Invoke(pupil12), InstanceHolder095.Invoke(course), creationDate.AddDays(EmbeddedResourceReader.ReadDouble(1916)), (Evaluation)EmbeddedResourceReader.ReadInt32(1924));
+            CreateNote(comments[EmbeddedResourceReader.ReadInt32(1864)], EmbeddedStringReader.ReadString(8613), pupil2.Id, course.Id, creationDate.AddDays(EmbeddedResourceReader.ReadDouble(1868)), (Evaluation)EmbeddedResourceReader.ReadInt32(1876));
+            CreateNote(comments[EmbeddedResourceReader.ReadInt32(1880)], EmbeddedStringReader.ReadString(8670), pupil3.Id, course.Id, creationDate.AddDays(EmbeddedResourceReader.ReadDouble(1884)), (Evaluation)EmbeddedResourceReader.ReadInt32(1892));
+            CreateNote(comments[EmbeddedResourceReader.ReadInt32(1896)], EmbeddedStringReader.ReadString(8685), pupil4.Id, course.Id, creationDate.AddDays(EmbeddedResourceReader.ReadDouble(1900)), (Evaluation)EmbeddedResourceReader.ReadInt32(1908));
+            CreateNote(comments[EmbeddedResourceReader.ReadInt32(1912)], EmbeddedStringReader.ReadString(8726), pupil12.Id, course.Id, creationDate.AddDays(EmbeddedResourceReader.ReadDouble(1916)), (Evaluation)EmbeddedResourceReader.ReadInt32(1924));
             // This note is dated exactly on creationDate with no offset, unlike the others.
-            CreateNote(comments[EmbeddedResourceReader.ReadInt32(1928)], EmbeddedStringReader.ReadString(8825), InstanceHolder1332.Invoke(pupil11), InstanceHolder095.Invoke(course), creationDate, (Evaluation)EmbeddedResourceReader.ReadInt32(1932));
-            CreateNote(comments[EmbeddedResourceReader.ReadInt32(1936)], EmbeddedStringReader.ReadString(8580), InstanceHolder1332.Invoke(pupil9), InstanceHolder095.Invoke(course), creationDate.AddDays(EmbeddedResourceReader.ReadDouble(1940)), (Evaluation)EmbeddedResourceReader.ReadInt32(1948));
-            CreateNote(comments[EmbeddedResourceReader.ReadInt32(1952)], EmbeddedStringReader.ReadString(8670), InstanceHolder1332.Invoke(pupil10), InstanceHolder095.Invoke(course), creationDate.AddDays(EmbeddedResourceReader.ReadDouble(1956)), (Evaluation)EmbeddedResourceReader.ReadInt32(1964));
-            CreateNote(comments[EmbeddedResourceReader.ReadInt32(1968)], EmbeddedStringReader.ReadString(8846), InstanceHolder1332.Invoke(pupil8), InstanceHolder095.Invoke(course), creationDate.AddDays(EmbeddedResourceReader.ReadDouble(1972)), (Evaluation)EmbeddedResourceReader.ReadInt32(1980));
-            CreateNote(comments[EmbeddedResourceReader.ReadInt32(1984)], EmbeddedStringReader.ReadString(8670), InstanceHolder1332.Invoke(pupil5), InstanceHolder095.Invoke(course), creationDate.AddDays(EmbeddedResourceReader.ReadDouble(1988)), (Evaluation)EmbeddedResourceReader.ReadInt32(1996));
+            CreateNote(comments[EmbeddedResourceReader.ReadInt32(1928)], EmbeddedStringReader.ReadString(8825), pupil11.Id, course.Id, creationDate, (Evaluation)EmbeddedResourceReader.ReadInt32(1932));
+            CreateNote(comments[EmbeddedResourceReader.ReadInt32(1936)], EmbeddedStringReader.ReadString(8580), pupil9.Id, course.Id, creationDate.AddDays(EmbeddedResourceReader.ReadDouble(1940)), (Evaluation)EmbeddedResourceReader.ReadInt32(1948));
+            CreateNote(comments[EmbeddedResourceReader.ReadInt32(1952)], EmbeddedStringReader.ReadString(8670), pupil10.Id, course.Id, creationDate.AddDays(EmbeddedResourceReader.ReadDouble(1956)), (Evaluation)EmbeddedResourceReader.ReadInt32(1964));
+            CreateNote(comments[EmbeddedResourceReader.ReadInt32(1968)], EmbeddedStringReader.ReadString(8846), pupil8.Id, course.Id, creationDate.AddDays(EmbeddedResourceReader.ReadDouble(1972)), (Evaluation)EmbeddedResourceReader.ReadInt32(1980));
+            CreateNote(comments[EmbeddedResourceReader.ReadInt32(1984)], EmbeddedStringReader.ReadString(8670), pupil5.Id, course.Id, creationDate.AddDays(EmbeddedResourceReader.ReadDouble(1988)), (Evaluation)EmbeddedResourceReader.ReadInt32(1996));
 
             // The array length comes from the resources, at least the ten slots GenerateAbsences
             // reads, and only five slots are filled below. The remaining slots stay Guid.Empty and
             // get no absence. If an index read below is out of range, the assignment throws. If two
             // index reads are equal, the later assignment overwrites the earlier pupil.
             var absentPupilIds = new Guid[Math.Max(EmbeddedResourceReader.ReadInt32(2000), 10)];
-            absentPupilIds[EmbeddedResourceReader.ReadInt32(2004)] = InstanceHolder1332.Invoke(pupil5);
-            absentPupilIds[EmbeddedResourceReader.ReadInt32(2008)] = InstanceHolder1332.Invoke(pupil2);
-            absentPupilIds[EmbeddedResourceReader.ReadInt32(2012)] = InstanceHolder1332.Invoke(pupil10);
-            absentPupilIds[EmbeddedResourceReader.ReadInt32(2016)] = InstanceHolder1332.Invoke(pupil1);
-            absentPupilIds[EmbeddedResourceReader.ReadInt32(2020)] = InstanceHolder1332.Invoke(pupil7);
+            absentPupilIds[EmbeddedResourceReader.ReadInt32(2004)] = pupil5.Id;
+            absentPupilIds[EmbeddedResourceReader.ReadInt32(2008)] = pupil2.Id;
+            absentPupilIds[EmbeddedResourceReader.ReadInt32(2012)] = pupil10.Id;
+            absentPupilIds[EmbeddedResourceReader.ReadInt32(2016)] = pupil1.Id;
+            absentPupilIds[EmbeddedResourceReader.ReadInt32(2020)] = pupil7.Id;
 
             // Absences for the listed pupils are generated relative to creationDate. The order of
             // the ids follows the slot indices read above, not the order of these assignments.
-            InstanceHolder1432.Invoke(absenceGenerator, creationDate, absentPupilIds);
+            absenceGenerator.GenerateAbsences(creationDate, absentPupilIds);
 
             // create tasks
-            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2024)), EmbeddedStringReader.ReadString(8879), InstanceHolder1332.Invoke(pupil1), InstanceHolder095.Invoke(course), EmbeddedResourceReader.ReadInt32(2032));
+            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2024)), EmbeddedStringReader.ReadString(8879), pupil1.Id, course.Id, EmbeddedResourceReader.ReadInt32(2032));
             // Pupils 1 to 4 each get two tasks and pupils 5 to 12 one each. Several tasks reuse
             // the same text key. The last argument is an integer read from the resources per task.
-            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2036)), EmbeddedStringReader.ReadString(8920), InstanceHolder1332.Invoke(pupil2), InstanceHolder095.Invoke(course), EmbeddedResourceReader.ReadInt32(2044));
-            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2048)), EmbeddedStringReader.ReadString(8993), InstanceHolder1332.Invoke(pupil3), InstanceHolder095.Invoke(course), EmbeddedResourceReader.ReadInt32(2056));
-            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2060)), EmbeddedStringReader.ReadString(9036), InstanceHolder1332.Invoke(pupil4), InstanceHolder095.Invoke(course), EmbeddedResourceReader.ReadInt32(2068));
-            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2072)), EmbeddedStringReader.ReadString(8993), InstanceHolder1332.Invoke(pupil1), InstanceHolder095.Invoke(course), EmbeddedResourceReader.ReadInt32(2080));
-            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2084)), EmbeddedStringReader.ReadString(9036), InstanceHolder1332.Invoke(pupil2), InstanceHolder095.Invoke(course), EmbeddedResourceReader.ReadInt32(2092));
-            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2096)), EmbeddedStringReader.ReadString(9087), InstanceHolder1332.Invoke(pupil3), InstanceHolder095.Invoke(course), EmbeddedResourceReader.ReadInt32(2104));
-            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2108)), EmbeddedStringReader.ReadString(9087), InstanceHolder1332.Invoke(pupil4), InstanceHolder095.Invoke(course), EmbeddedResourceReader.ReadInt32(2116));
-            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2120)), EmbeddedStringReader.ReadString(9146), InstanceHolder1332.Invoke(pupil5), InstanceHolder095.Invoke(course), EmbeddedResourceReader.ReadInt32(2128));
-            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2132)), EmbeddedStringReader.ReadString(9146), InstanceHolder1332.Invoke(pupil6), InstanceHolder095.Invoke(course), EmbeddedResourceReader.ReadInt32(2140));
-            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2144)), EmbeddedStringReader.ReadString(8879), InstanceHolder1332.Invoke(pupil7), InstanceHolder095.Invoke(course), EmbeddedResourceReader.ReadInt32(2152));
-            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2156)), EmbeddedStringReader.ReadString(8879), InstanceHolder1332.Invoke(pupil8), InstanceHolder095.Invoke(course), EmbeddedResourceReader.ReadInt32(2164));
-            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2168)), EmbeddedStringReader.ReadString(8993), InstanceHolder1332.Invoke(pupil9), InstanceHolder095.Invoke(course), EmbeddedResourceReader.ReadInt32(2176));
-            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2180)), EmbeddedStringReader.ReadString(8993), InstanceHolder1332.Invoke(pupil10), InstanceHolder095.Invoke(course), EmbeddedResourceReader.ReadInt32(2188));
-            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2192)), EmbeddedStringReader.ReadString(8993), InstanceHolder1332.Invoke(pupil11), InstanceHolder095.Invoke(course), EmbeddedResourceReader.ReadInt32(2200));
-            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2204)), EmbeddedStringReader.ReadString(8993), InstanceHolder1332.Invoke(pupil12), InstanceHolder095.Invoke(course), EmbeddedResourceReader.ReadInt32(2212));
+            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2036)), EmbeddedStringReader.ReadString(8920), pupil2.Id, course.Id, EmbeddedResourceReader.ReadInt32(2044));
+            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2048)), EmbeddedStringReader.ReadString(8993), pupil3.Id, course.Id, EmbeddedResourceReader.ReadInt32(2056));
+            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2060)), EmbeddedStringReader.ReadString(9036), pupil4.Id, course.Id, EmbeddedResourceReader.ReadInt32(2068));
+            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2072)), EmbeddedStringReader.ReadString(8993), pupil1.Id, course.Id, EmbeddedResourceReader.ReadInt32(2080));
+            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2084)), EmbeddedStringReader.ReadString(9036), pupil2.Id, course.Id, EmbeddedResourceReader.ReadInt32(2092));
+            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2096)), EmbeddedStringReader.ReadString(9087), pupil3.Id, course.Id, EmbeddedResourceReader.ReadInt32(2104));
+            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2108)), EmbeddedStringReader.ReadString(9087), pupil4.Id, course.Id, EmbeddedResourceReader.ReadInt32(2116));
+            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2120)), EmbeddedStringReader.ReadString(9146), pupil5.Id, course.Id, EmbeddedResourceReader.ReadInt32(2128));
+            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2132)), EmbeddedStringReader.ReadString(9146), pupil6.Id, course.Id, EmbeddedResourceReader.ReadInt32(2140));
+            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2144)), EmbeddedStringReader.ReadString(8879), pupil7.Id, course.Id, EmbeddedResourceReader.ReadInt32(2152));
+            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2156)), EmbeddedStringReader.ReadString(8879), pupil8.Id, course.Id, EmbeddedResourceReader.ReadInt32(2164));
+            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2168)), EmbeddedStringReader.ReadString(8993), pupil9.Id, course.Id, EmbeddedResourceReader.ReadInt32(2176));
+            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2180)), EmbeddedStringReader.ReadString(8993), pupil10.Id, course.Id, EmbeddedResourceReader.ReadInt32(2188));
+            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2192)), EmbeddedStringReader.ReadString(8993), pupil11.Id, course.Id, EmbeddedResourceReader.ReadInt32(2200));
+            CreateTask(creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2204)), EmbeddedStringReader.ReadString(8993), pupil12.Id, course.Id, EmbeddedResourceReader.ReadInt32(2212));
 
             // create teacher
-            CreateTeacher(femaleFirstNames[EmbeddedResourceReader.ReadInt32(2216)], lastNames[EmbeddedResourceReader.ReadInt32(2220)], InstanceHolder095.Invoke(course), EmbeddedStringReader.ReadString(8427), sampleTextsF[EmbeddedResourceReader.ReadInt32(2224)], cities[EmbeddedResourceReader.ReadInt32(2228)]);
+            CreateTeacher(femaleFirstNames[EmbeddedResourceReader.ReadInt32(2216)], lastNames[EmbeddedResourceReader.ReadInt32(2220)], course.Id, EmbeddedStringReader.ReadString(8427), sampleTextsF[EmbeddedResourceReader.ReadInt32(2224)], cities[EmbeddedResourceReader.ReadInt32(2228)]);
 
             // create schedule
             CreateScheduleItem(EmbeddedStringReader.ReadString(9183), creationDate.AddDays(EmbeddedResourceReader.ReadDouble(2232)), EmbeddedStringReader.ReadString(9208), EmbeddedResourceReader.ReadInt32(2240), EmbeddedResourceReader.ReadInt32(2244));

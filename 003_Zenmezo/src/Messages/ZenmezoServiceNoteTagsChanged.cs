@@ -3,7 +3,7 @@ namespace Zenmezo.Messages
     /// <summary>
     /// Carries no data; ZenmezoService drops its note tag caches.
     /// </summary>
-    public class ZenmezoServíceNoteTagsChanged
+    public class ZenmezoServiceNoteTagsChanged
     {
     }
 }

@@ -3,7 +3,7 @@ namespace Zenmezo.Messages
     /// <summary>
     /// Carries no data; ZenmezoService drops its membership and active pupil caches.
     /// </summary>
-    public class ZenmezoServíceCourseToPupilsChanged
+    public class ZenmezoServiceCourseToPupilsChanged
     {
     }
 }

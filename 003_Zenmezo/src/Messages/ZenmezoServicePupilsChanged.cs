@@ -3,7 +3,7 @@ namespace Zenmezo.Messages
     /// <summary>
     /// Carries no data; ZenmezoService drops its pupil and membership caches.
     /// </summary>
-    public class ZenmezoServícePupilsChanged
+    public class ZenmezoServicePupilsChanged
     {
     }
 }

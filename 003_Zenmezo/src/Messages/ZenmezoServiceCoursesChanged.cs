@@ -3,7 +3,7 @@ namespace Zenmezo.Messages
     /// <summary>
     /// Carries no data; ZenmezoService drops its course, pupil and membership caches.
     /// </summary>
-    public class ZenmezoServíceCoursesChanged
+    public class ZenmezoServiceCoursesChanged
     {
     }
 }

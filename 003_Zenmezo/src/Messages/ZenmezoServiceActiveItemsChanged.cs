@@ -3,7 +3,7 @@ namespace Zenmezo.Messages
     /// <summary>
     /// Carries no data; ZenmezoService drops its active pupil and course caches.
     /// </summary>
-    public class ZenmezoServíceActiveItemsChanged
+    public class ZenmezoServiceActiveItemsChanged
     {
     }
 }
