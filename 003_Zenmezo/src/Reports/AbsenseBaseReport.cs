@@ -115,8 +115,6 @@ namespace Zenmezo.Reports
             AppendNodeCData(root, "Header", headerText);
 
             // Report Parameters
-            XmlElement parameters = root;
-
             // Each key is paired with the localized resource of the same name, so keys and
             // resources must stay in step.
             XmlElement paramsNode = CreateVariablesNode(new Dictionary<String, String>() {
@@ -134,7 +132,7 @@ namespace Zenmezo.Reports
                 { "ReportLabel12", Properties.Resources.ReportLabel12 },
                 { "ReportLabel13", Properties.Resources.ReportLabel13 },
                 { "ReportLabel14", Properties.Resources.ReportLabel14 } });
-            XmlNode param = parameters.AppendChild(paramsNode);
+            root.AppendChild(paramsNode);
             
             // Report Data
             XmlElement rootData = AppendNode(root, xmlRootPath);

@@ -108,7 +108,7 @@ namespace Zenmezo.Reports
             xRoot.SetAttribute(XmlAttributeType, GetType().ToString());
 
 
-            var xFilterNode = xRoot.AppendChild(CreatePageheaderNode(_filterCriteria, Resources.GradingReportCard));
+            xRoot.AppendChild(CreatePageheaderNode(_filterCriteria, Resources.GradingReportCard));
             xRoot.AppendChild(CreatePagefooterNode());
 
             var dictLabels = new Dictionary<string, string>
@@ -153,22 +153,22 @@ namespace Zenmezo.Reports
                         foreach (var mark in viewModels)
                         {
                             var xMarkNode = AppendNode(xMarkNodes, XmlTagMark);
-                            var xMarkCaption = AppendNodeText(xMarkNode, XmlMarkCaption,
+                            AppendNodeText(xMarkNode, XmlMarkCaption,
                                 mark.Period.ToString(CultureInfo.InvariantCulture));
-                            var xMarkNote = AppendNodeText(xMarkNode, XmlMarkNote, mark.Comment);
-                            var xMarkFeedback = AppendNodeText(xMarkNode, XmlMarkFeedback, mark.CurrentAverage);
+                            AppendNodeText(xMarkNode, XmlMarkNote, mark.Comment);
+                            AppendNodeText(xMarkNode, XmlMarkFeedback, mark.CurrentAverage);
                             // A missing mark is written as an empty string.
-                            var xNicknameShortKey = AppendNodeText(xMarkNode, XmlMarkSymbol, mark.DisplayValue == null ? string.Empty : mark.DisplayValue);
+                            AppendNodeText(xMarkNode, XmlMarkSymbol, mark.DisplayValue == null ? string.Empty : mark.DisplayValue);
                         }
                     }
                 }
                 // Largest mark count of any subject, used to size the mark columns.
-                var xMaxMarkCount = AppendNodeText(xSubjectNodes, XmlTagMaxMarks, maxCount.ToString(CultureInfo.InvariantCulture));
+                AppendNodeText(xSubjectNodes, XmlTagMaxMarks, maxCount.ToString(CultureInfo.InvariantCulture));
             }
 
             // The root is attached to the document only after all children are built, and the file
             // is saved right after.
-            var xReports = MainDocument.AppendChild(xRoot);
+            MainDocument.AppendChild(xRoot);
             MainDocument.Save(InputXmlFilePath);
         }
         #endregion

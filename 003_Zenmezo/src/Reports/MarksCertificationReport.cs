@@ -98,11 +98,11 @@ namespace Zenmezo.Reports
         {
             { "FullName", "[FullName]" }
         };
-            XmlNode main = report.AppendChild(this.CreateVariablesNode(attributes));
+            report.AppendChild(this.CreateVariablesNode(attributes));
 
 
             AppendNodeText(report, "MarkSystem", _markSystem.MarkSystemTypeId.ToString());
-            XmlElement mw = AppendNodeText(report, "MarkWithDigits",
+            AppendNodeText(report, "MarkWithDigits",
                 ShowPupilAndCourse.ToString(CultureInfo.InvariantCulture));
             XmlElement items = AppendNode(report, "Items");
             // With no pupils, the Items element stays empty and no averages are written.
@@ -169,9 +169,8 @@ namespace Zenmezo.Reports
 
                         // This element is written once for every pupil who has subjects. Its value
                         // is the count times 8, so a count of 12 gives 96.
-                        XmlElement mn =
-                            AppendNodeText(items, "maxSubjectText",
-                                (subjectCount * 8).ToString(CultureInfo.InvariantCulture));
+                        AppendNodeText(items, "maxSubjectText",
+                            (subjectCount * 8).ToString(CultureInfo.InvariantCulture));
                     }
 
                     AppendNodeText(pupilElement, "FullName", pupil.GetFullName(order));
@@ -186,7 +185,7 @@ namespace Zenmezo.Reports
                     {
                         var id = subject.Id.ToString();
                         XmlElement subjectRoot = AppendNode(averages, "Subject");
-                        XmlElement subjectElement = AppendNodeText(subjectRoot, "Title", subject.Name);
+                        AppendNodeText(subjectRoot, "Title", subject.Name);
                         subjectRoot.SetAttribute("Id", id);
                         // A subject that no pupil has a mark for gets no "All" element at all.
                         if (_subjectAverages.ContainsKey(id))
@@ -209,14 +208,14 @@ namespace Zenmezo.Reports
                             .DisplayValue;
                     }
 
-                    var allValue = AppendNodeText(lvAvg, "All", value);
+                    AppendNodeText(lvAvg, "All", value);
                     lvAvg.SetAttribute("Id", "All");
                 }
             }
 
             // The report element is attached to the document only after it is fully built, and
             // then the whole document is saved to the report file path.
-            XmlNode generalXml = this.MainDocument.AppendChild(report);
+            this.MainDocument.AppendChild(report);
             this.MainDocument.Save(this.InputXmlFilePath);
         }
 

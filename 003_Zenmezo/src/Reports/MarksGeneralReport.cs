@@ -104,7 +104,7 @@ namespace Zenmezo.Reports
             XmlElement xmlElement1 = this.MainDocument.CreateElement(Strings.MarksGeneralReport_XRT);
             xmlElement1.SetAttribute(Strings.MgrTypeAttr, this.GetType().ToString());
             string str = Strings.MarksGeneralReport_Title;
-            XmlNode xmlNode = xmlElement1.AppendChild((XmlNode)this.CreateVariablesNode());
+            xmlElement1.AppendChild((XmlNode)this.CreateVariablesNode());
             // The report covers the whole school year; no period is selected.
             int? period = null;
             int num1 = 1;
@@ -122,7 +122,7 @@ namespace Zenmezo.Reports
                     str += Strings.Course_SecondTerm_Suffix;
                 }
             }
-            XmlNode pageHeaderElement = xmlElement1.AppendChild((XmlNode)this.CreatePageheaderNode(this._filterCriteria, str));
+            xmlElement1.AppendChild((XmlNode)this.CreatePageheaderNode(this._filterCriteria, str));
             Dictionary<string, string> columnWidths = new Dictionary<string, string>()
       {
         {
@@ -130,8 +130,8 @@ namespace Zenmezo.Reports
           Strings.MarksGeneralReport_ColumnWidths
         }
       };
-            XmlNode columnWidthsNode = xmlElement1.AppendChild((XmlNode)this.CreateVariablesNode(columnWidths));
-            XmlElement markSystemElement = AppendNodeText(xmlElement1, Strings.Query_EntityType, this._markSystem.GetType().ToString());
+            xmlElement1.AppendChild((XmlNode)this.CreateVariablesNode(columnWidths));
+            AppendNodeText(xmlElement1, Strings.Query_EntityType, this._markSystem.GetType().ToString());
             AppendNodeText(xmlElement1, Strings.MarksGeneralReport_ShowPupilAndCourse, ShowPupilAndCourse.ToString());
             XmlElement xmlElement2 = AppendNode(xmlElement1, Strings.ReportElement_BODY);
             if (this._pupils.Any<PupilViewModel>())
@@ -210,7 +210,7 @@ namespace Zenmezo.Reports
                         string innerText = (num * 14).ToString((IFormatProvider)CultureInfo.InvariantCulture);
                         AppendNodeText(element, localName, innerText);
                     }
-                    XmlElement xmlElement7 = AppendNodeText(xmlElement3, Strings.MgrGeneralInfo, pupil.GetFullName(num3));
+                    AppendNodeText(xmlElement3, Strings.MgrGeneralInfo, pupil.GetFullName(num3));
                     num3++;
                 }
                 // The class-average row is written only when there are pupils and subjects,
@@ -225,14 +225,14 @@ namespace Zenmezo.Reports
                             Subject current = enumerator.Current;
                             string subjectId = current.Id.ToString();
                             XmlElement xmlElement3 = AppendNode(markListElement, Strings.MgrMark);
-                            XmlElement xmlElement4 = AppendNodeText(xmlElement3, Strings.MgrGeneralInfo, current.Name);
+                            AppendNodeText(xmlElement3, Strings.MgrGeneralInfo, current.Name);
                             xmlElement3.SetAttribute(Strings.MgrType, subjectId);
                             // A subject with no recorded marks gets its name but no WholeMark
                             // child.
                             if (this._subjectAverages.ContainsKey(subjectId))
                             {
                                 Zenmezo.ViewModels.Marks.Mark avgMark = new Zenmezo.Utils.Marks.MarkManager(this._subjectAverages[subjectId], this._markSystem).CalculateMarksAverage(this._subjectAverages[subjectId], this._maxDigitsDisplay);
-                                XmlElement xmlElement6 = AppendNodeText(xmlElement3, Strings.MarksGeneralReport_WholeMark, avgMark != null ? avgMark.ToString() : string.Empty);
+                                AppendNodeText(xmlElement3, Strings.MarksGeneralReport_WholeMark, avgMark != null ? avgMark.ToString() : string.Empty);
                             }
                         }
                     }
@@ -244,13 +244,13 @@ namespace Zenmezo.Reports
                     {
                         wholeAverage = new Zenmezo.Utils.Marks.MarkManager(this._subjectAverages[Strings.MarksGeneralReport_WholeMark], this._markSystem).CalculateMarksAverage(this._subjectAverages[Strings.MarksGeneralReport_WholeMark], this._maxDigitsDisplay).ToString();
                     }
-                    XmlElement xmlElement7 = AppendNodeText(xmlElement5, Strings.MarksGeneralReport_WholeMark, wholeAverage);
+                    AppendNodeText(xmlElement5, Strings.MarksGeneralReport_WholeMark, wholeAverage);
                     xmlElement5.SetAttribute(Strings.MgrType, Strings.MarksGeneralReport_WholeMark);
                 }
             }
             // The root is attached to the document only after its whole tree is built, then saved
             // to the report file path.
-            XmlNode xmlNode1 = (XmlNode)this.MainDocument.AppendChild((XmlNode)xmlElement1);
+            this.MainDocument.AppendChild((XmlNode)xmlElement1);
             this.MainDocument.Save(this.InputXmlFilePath);
         }
         /// <summary>

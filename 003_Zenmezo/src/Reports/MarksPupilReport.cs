@@ -158,7 +158,7 @@ namespace Zenmezo.Reports
             // already exists.
             c.Create();
             c.Save();
-            XmlElement node = AppendNodeText(parent, name, "images/" + fileName);
+            AppendNodeText(parent, name, "images/" + fileName);
         }
 
 
@@ -236,10 +236,10 @@ namespace Zenmezo.Reports
                         AppendNodeText(subjectNode, "TotalMark", markAndSubjectTotal.DisplayValue);
                     }
 
-                    var hasCertifications = AppendCertifications(subjectNode, subject, certificationItems);
+                    AppendCertifications(subjectNode, subject, certificationItems);
                     // This lists only marks attached directly to the subject, with neither an area
                     // group nor a subject area. Grouped marks are written by the two blocks below.
-                    var hasMarks          = AppendMarks(subjectNode, testItems.Where(x => x.SubjectId == subject.Id && x.AreaGroup == null && x.SubjectArea == null));
+                    AppendMarks(subjectNode, testItems.Where(x => x.SubjectId == subject.Id && x.AreaGroup == null && x.SubjectArea == null));
                     AppendAreaGroupMarks(testItems, subject, subjectMarks, subjectNode);
 
                     // The area list comes from all of the subject's marks, but the query below
@@ -283,8 +283,6 @@ namespace Zenmezo.Reports
             {
                 XmlElement certificationsNode = AppendNode(subjectNode, "Certifications");
 
-                var count = 1;
-
                 foreach (var certificationItem in items)
                 {
                     // A certification without a mark is still listed, shown as "n.a.".
@@ -292,8 +290,6 @@ namespace Zenmezo.Reports
 
                     // The Period element is 1-based, for example period 0 is written as "1".
                     AppendCertification(certificationsNode, value, certificationItem.Comment, (certificationItem.Period + 1).ToString(CultureInfo.InvariantCulture));
-
-                    count += 1;
                 }
 
                 bool empty = false;
@@ -393,7 +389,7 @@ namespace Zenmezo.Reports
             if (ma != null)
                 AppendNodeText(subjectAreaNode, "TotalMark", ma.DisplayValue);
 
-            var empty = AppendMarks(subjectAreaNode, tests);
+            AppendMarks(subjectAreaNode, tests);
         }
 
         private bool AppendMarks(XmlElement parent,  IEnumerable<PupilTestItemViewModel> tests)

@@ -161,11 +161,11 @@ namespace Zenmezo.Reports
                 file = "_2";
             }
 
-            XmlNode markGeneralNode = reportNode.AppendChild(CreatePageheaderNode(_filterCriteria, _subject.Name + file));
+            reportNode.AppendChild(CreatePageheaderNode(_filterCriteria, _subject.Name + file));
 
             AppendNodeText(reportNode, "MarkSystem", _markSystem.MarkSystemTypeId.ToString());
 
-            XmlElement markGeneralPupilsNodeIsFromPreviousSchoolYear = AppendNodeText(reportNode, "MarkGeneralPupilsNodeIsFromPreviousSchoolYear", (ShowPupilAndCourse ? true : false).ToString());
+            AppendNodeText(reportNode, "MarkGeneralPupilsNodeIsFromPreviousSchoolYear", (ShowPupilAndCourse ? true : false).ToString());
             XmlElement mainsubjectareapupilsgroupsNode = null;
 
             // The element name depends on the report type (see AppendPupilsNode).
@@ -306,7 +306,7 @@ namespace Zenmezo.Reports
                             // add nothing to the class average.
                             if (subjectareaMark != null)
                             {
-                                XmlElement subjectareaAvgMarkNode = AppendNodeText(pupilmarkNode, "markSubjectarea", subjectareaMark.ToString());
+                                AppendNodeText(pupilmarkNode, "markSubjectarea", subjectareaMark.ToString());
                                 if (!subjectareasAvgMarks.ContainsKey(subjectarea.Name))
                                 {
                                     subjectareasAvgMarks.Add(subjectarea.Name, new List<Mark>());
@@ -332,7 +332,7 @@ namespace Zenmezo.Reports
                                 XmlElement pupilmarkareaNode = AppendNode(pupilmarkgroupNode, Constants.MarkNode);
                                 pupilmarkareaNode.SetAttribute(Constants.SubjectArea, areagroup.Id.ToString());
 
-                                XmlElement avgtestresultNode = AppendNodeText(pupilmarkareaNode, "avgtestresult", areagroup.Name);
+                                AppendNodeText(pupilmarkareaNode, "avgtestresult", areagroup.Name);
 
                                 // A group header is added once, the first time any pupil has items
                                 // in that group.
@@ -345,7 +345,7 @@ namespace Zenmezo.Reports
 
                                 if (subjectGroupMark != null)
                                 {
-                                    XmlElement subjectGroupMarkNode = AppendNodeText(pupilmarkareaNode, "avgMarkSubjectarea", subjectGroupMark.ToString());
+                                    AppendNodeText(pupilmarkareaNode, "avgMarkSubjectarea", subjectGroupMark.ToString());
 
                                     if (!averageMarks.ContainsKey(areagroup.Id))
                                     {
@@ -378,7 +378,7 @@ namespace Zenmezo.Reports
 
                     // columnIndex counts pupils from 1 in course order and is used only for the
                     // display name.
-                    XmlElement pupilDisplayNameNode = AppendNodeText(mainpupilmarkNode, "pupilDisplayName",
+                    AppendNodeText(mainpupilmarkNode, "pupilDisplayName",
                         pupil.GetFullName(columnIndex));
                     columnIndex = columnIndex + 1;
                 }
@@ -522,7 +522,7 @@ namespace Zenmezo.Reports
                     }
 
                     subjectAreaNameNode.SetAttribute("numberOfPages", pageNr.ToString());
-                    XmlElement headerCountNode = AppendNodeText(subjectAreaHeaderNode, "count", headerCount.ToString());
+                    AppendNodeText(subjectAreaHeaderNode, "count", headerCount.ToString());
                     subjectAreaAverageNode = AppendNodeText(subjectAreaHeaderNode, "testitem", GetShortenedName(subjectAreaKey, 20));
                     subjectAreaAverageNode.SetAttribute("outPutType", "header_item");
                     subjectAreaAverageNode.SetAttribute("numberOfPages", pageNr.ToString());
@@ -636,11 +636,11 @@ namespace Zenmezo.Reports
                 AppendNodeText(mainsubjectareapupilsgroupsNode, Constants.MarkGeneral, globalPartialAverage.ToString());
 
                 // Count of required pages
-                XmlElement numberOfPagesElem = AppendNodeText(mainsubjectareapupilsgroupsNode, "numberOfPages", pageNr.ToString());
+                AppendNodeText(mainsubjectareapupilsgroupsNode, "numberOfPages", pageNr.ToString());
 
                 // ReportName and TotalPages both receive the page count.
-                XmlElement reportNameElement = AppendNodeText(reportNode, "ReportName", pageNr.ToString());
-                XmlElement totalPagesElement = AppendNodeText(reportNode, "TotalPages", pageNr.ToString());
+                AppendNodeText(reportNode, "ReportName", pageNr.ToString());
+                AppendNodeText(reportNode, "TotalPages", pageNr.ToString());
 
                 // Six units per character of the widest text, capped at 150. For example, a count
                 // of 20 gives 120, and a count of 30 or more gives 150.
@@ -648,7 +648,7 @@ namespace Zenmezo.Reports
                               ? 150
                               : count * 6;
 
-                XmlElement configreportNode = AppendNodeText(mainsubjectareapupilsgroupsNode, "ReportConfiguration", value.ToString(CultureInfo.InvariantCulture));
+                AppendNodeText(mainsubjectareapupilsgroupsNode, "ReportConfiguration", value.ToString(CultureInfo.InvariantCulture));
             }
             #endregion AddingData
             // The document is saved before the placeholder area is removed. The placeholder must
@@ -838,7 +838,7 @@ namespace Zenmezo.Reports
             }
 
             var averageTotalCertMarkManager = new MarkManager(averageTotalCertsPupilMarks, _markSystem);
-            XmlElement element2 = AppendNodeText(markGeneralPupilsNode, "averagetotalcert", averageTotalCertMarkManager.CalculateMarksAverage(_maxDigitsDisplay).ToString());
+            AppendNodeText(markGeneralPupilsNode, "averagetotalcert", averageTotalCertMarkManager.CalculateMarksAverage(_maxDigitsDisplay).ToString());
             CalculatePageNumber(ref columnIndex, 0, 3);
             certTotalAverageNode.SetAttribute("numberOfPages", pageNr.ToString());
             columnIndex += 3;
@@ -854,7 +854,7 @@ namespace Zenmezo.Reports
 
             certFirstHalfYearHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
             MarkManager averageCertsFirstHalfYearMarkManager = new MarkManager(averageCertsFirstHalfYearPupilMarks, _markSystem);
-            XmlElement element3 = AppendNodeText(markGeneralPupilsNode, "averagecertfirsthalfyear", averageCertsFirstHalfYearMarkManager.CalculateMarksAverage(_maxDigitsDisplay).ToString());
+            AppendNodeText(markGeneralPupilsNode, "averagecertfirsthalfyear", averageCertsFirstHalfYearMarkManager.CalculateMarksAverage(_maxDigitsDisplay).ToString());
             CalculatePageNumber(ref columnIndex, 0, 4);
             certFirstHalfYearHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
             columnIndex += 4;
@@ -870,7 +870,7 @@ namespace Zenmezo.Reports
 
             certSecondHalfYearHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
             MarkManager averageCertsSecondHalfYearMarkManager = new MarkManager(averageCertsSecondHalfYearPupilMarks, _markSystem);
-            XmlElement element4 = AppendNodeText(markGeneralPupilsNode, "averagecertsecondhalfyear", averageCertsSecondHalfYearMarkManager.CalculateMarksAverage(_maxDigitsDisplay).ToString());
+            AppendNodeText(markGeneralPupilsNode, "averagecertsecondhalfyear", averageCertsSecondHalfYearMarkManager.CalculateMarksAverage(_maxDigitsDisplay).ToString());
             CalculatePageNumber(ref columnIndex, 0, 4);
             certSecondHalfYearHeaderNode.SetAttribute("numberOfPages", pageNr.ToString());
             columnIndex += 4;
@@ -905,7 +905,7 @@ namespace Zenmezo.Reports
                         averageAveragesFirstHalfYearMarkValueToString = averageMarkForPrint;
                     }
 
-                    XmlElement markAveragesFirstHalfYear = AppendNodeText(pupilNode, "markaveragesfirsthalfyear", averageAveragesFirstHalfYearMarkValueToString);
+                    AppendNodeText(pupilNode, "markaveragesfirsthalfyear", averageAveragesFirstHalfYearMarkValueToString);
                     AddMarkToList(averageAveragesFirstHalfYearPupilMarks, averageAveragesFirstHalfYearMarkValueToString);
                     string averageAveragesSecondHalfYearMarkValueToString = string.Empty;
 
@@ -916,13 +916,13 @@ namespace Zenmezo.Reports
                         averageAveragesSecondHalfYearMarkValueToString = averageMarkForPrint;
                     }
 
-                    XmlElement markAveragesSecondHalfYear = AppendNodeText(pupilNode, "markaveragessecondhalfyear", averageAveragesSecondHalfYearMarkValueToString);
+                    AppendNodeText(pupilNode, "markaveragessecondhalfyear", averageAveragesSecondHalfYearMarkValueToString);
                     AddMarkToList(averageAveragesSecondHalfYearPupilMarks, averageAveragesSecondHalfYearMarkValueToString);
 
                     // The year total is computed from the certificate details.
                     string markTotalCertsValueToString = certificationDetailsWindowViewModel.GetTotalAverage(_subject, certificationItems, _maxDigitsDisplay);
 
-                    XmlElement markTotalCertification = AppendNodeText(pupilNode, "marktotalcert", markTotalCertsValueToString);
+                    AppendNodeText(pupilNode, "marktotalcert", markTotalCertsValueToString);
                     AddMarkToList(averageTotalCertsPupilMarks, markTotalCertsValueToString);
 
                     string certFirstHalfYearMarkValueToString = certificationItems[0].DisplayValue;
@@ -930,7 +930,7 @@ namespace Zenmezo.Reports
                     AddMarkToList(averageCertsFirstHalfYearPupilMarks, certFirstHalfYearMarkValueToString);
 
                     string certSecondHalfYearMarkValueToString = certificationItems[1].DisplayValue;
-                    XmlElement markCertSecondHalfYear = AppendNodeText(pupilNode, "marksecondcerticificationhalf", certSecondHalfYearMarkValueToString);
+                    AppendNodeText(pupilNode, "marksecondcerticificationhalf", certSecondHalfYearMarkValueToString);
                     AddMarkToList(averageCertsSecondHalfYearPupilMarks, certSecondHalfYearMarkValueToString);
                 }
             }

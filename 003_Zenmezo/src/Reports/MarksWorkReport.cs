@@ -208,7 +208,7 @@ namespace Zenmezo.Reports
             report_marks.SetAttribute("type", GetType().ToString());
             // The filter caption is the report header, then ": ", then the test date, for example
             // "Header: 5.3.2024".
-            XmlNode xmlFilter = report_marks.AppendChild(CreatePageheaderNode(_filterCriteria, Properties.Resources.MarksWorkReportHeader + ": " + _test.TestSetDate.ToShortDateString()));
+            report_marks.AppendChild(CreatePageheaderNode(_filterCriteria, Properties.Resources.MarksWorkReportHeader + ": " + _test.TestSetDate.ToShortDateString()));
             report_marks.AppendChild(CreateVariablesNode(mapping));
             AppendNodeText(report_marks, "ShowPupilAndCourse", showPupilAndCourse.ToString());
             report = AppendNode(report_marks, "Subject");

@@ -93,7 +93,7 @@ namespace Zenmezo.Reports
 				// The "yyy" format pads the year to at least three digits, so 5 March 2024 becomes
 				// "05.03.2024".
 				childXmlElement.InnerText = value.Value.ToString("dd.MM.yyy");
-				XmlNode sqlNode = parentXmlElement.AppendChild(childXmlElement);
+				parentXmlElement.AppendChild(childXmlElement);
 			}
 		}
 
@@ -117,13 +117,13 @@ namespace Zenmezo.Reports
 		{
 			XmlElement systemElement = MainDocument.CreateElement("system");
 			systemElement.SetAttribute("type", GetType().ToString());
-			XmlNode filterNode = systemElement.AppendChild(CreatePageheaderNode(_taskFilterCriteria, "filter"));
+			systemElement.AppendChild(CreatePageheaderNode(_taskFilterCriteria, "filter"));
 			systemElement.AppendChild(CreatePagefooterNode());
-			XmlNode colorNode = systemElement.AppendChild(CreateVariablesNode(new Dictionary<string, string> { { "primaryDark", "#404b5c" }, { "secondaryLight", "#e8f7fe" }, { "borderGreyLight", "#ececec" }, { StringPool.ReadInternedString(46919), StringPool.ReadInternedString(46960) }, { StringPool.ReadInternedString(10691), StringPool.ReadInternedString(47011) }, { StringPool.ReadInternedString(47022), StringPool.ReadInternedString(47041) }, { StringPool.ReadInternedString(47056), StringPool.ReadInternedString(47073) }, { StringPool.ReadInternedString(12700), StringPool.ReadInternedString(47090) }, { StringPool.ReadInternedString(12693), StringPool.ReadInternedString(47103) }, { StringPool.ReadInternedString(12713), StringPool.ReadInternedString(47128) }, { StringPool.ReadInternedString(12722), StringPool.ReadInternedString(47139) }, { StringPool.ReadInternedString(12653), StringPool.ReadInternedString(47148) }, { StringPool.ReadInternedString(12737), StringPool.ReadInternedString(47163) }, { StringPool.ReadInternedString(10812), StringPool.ReadInternedString(47174) }, { StringPool.ReadInternedString(47195), StringPool.ReadInternedString(47204) }, { StringPool.ReadInternedString(47221), StringPool.ReadInternedString(47234) }, { StringPool.ReadInternedString(47251), "" }, { StringPool.ReadInternedString(47266), StringPool.ReadInternedString(47283) }, { StringPool.ReadInternedString(45729), StringPool.ReadInternedString(47304) }, { StringPool.ReadInternedString(12402), StringPool.ReadInternedString(47317) } }));			
+			systemElement.AppendChild(CreateVariablesNode(new Dictionary<string, string> { { "primaryDark", "#404b5c" }, { "secondaryLight", "#e8f7fe" }, { "borderGreyLight", "#ececec" }, { StringPool.ReadInternedString(46919), StringPool.ReadInternedString(46960) }, { StringPool.ReadInternedString(10691), StringPool.ReadInternedString(47011) }, { StringPool.ReadInternedString(47022), StringPool.ReadInternedString(47041) }, { StringPool.ReadInternedString(47056), StringPool.ReadInternedString(47073) }, { StringPool.ReadInternedString(12700), StringPool.ReadInternedString(47090) }, { StringPool.ReadInternedString(12693), StringPool.ReadInternedString(47103) }, { StringPool.ReadInternedString(12713), StringPool.ReadInternedString(47128) }, { StringPool.ReadInternedString(12722), StringPool.ReadInternedString(47139) }, { StringPool.ReadInternedString(12653), StringPool.ReadInternedString(47148) }, { StringPool.ReadInternedString(12737), StringPool.ReadInternedString(47163) }, { StringPool.ReadInternedString(10812), StringPool.ReadInternedString(47174) }, { StringPool.ReadInternedString(47195), StringPool.ReadInternedString(47204) }, { StringPool.ReadInternedString(47221), StringPool.ReadInternedString(47234) }, { StringPool.ReadInternedString(47251), "" }, { StringPool.ReadInternedString(47266), StringPool.ReadInternedString(47283) }, { StringPool.ReadInternedString(45729), StringPool.ReadInternedString(47304) }, { StringPool.ReadInternedString(12402), StringPool.ReadInternedString(47317) } }));			
 			XmlElement pupilAndCourseElement = MainDocument.CreateElement("showPupilAndCourse");
 			// This is written as "True" or "False".
 			pupilAndCourseElement.InnerText = _showPupilAndCourse.ToString();
-			XmlNode pacNode = systemElement.AppendChild(pupilAndCourseElement);
+			systemElement.AppendChild(pupilAndCourseElement);
 			AppendSaveAsFileNameSuggestion(_pupilViewModel.FullName);
 
 			XmlElement pupilsOfCourseElement = MainDocument.CreateElement("pupilsOfCourse");			
@@ -146,9 +146,9 @@ namespace Zenmezo.Reports
 					// The report reads the photo from disk through a file URI, so the image
 					// element holds a path rather than the image bytes.
 					imageElement.InnerText = "file:///" + _pupilImageFilename;
-					XmlNode imageNode = pupilElement.AppendChild(imageElement);
+					pupilElement.AppendChild(imageElement);
 				}
-				XmlNode pupilNode = courseOfCourseElement.AppendChild(pupilElement);
+				courseOfCourseElement.AppendChild(pupilElement);
 				// Guardians
 				foreach (GuardianViewModel guardian in _pupilViewModel.Guardians)
 				{
@@ -158,16 +158,16 @@ namespace Zenmezo.Reports
 					XmlElement guardianElement = MainDocument.CreateElement("pupil");
 					appendContact(guardianElement, guardian.Name, guardian.LastName, guardian.Street, guardian.Zip, guardian.City, guardian.Country, guardian.Phone, guardian.EMail, guardian.Comment);
 					appendNodeCData(guardianElement, "relationship", guardian.Role);
-					XmlNode guardianNode = courseOfCourseElement.AppendChild(guardianElement);
+					courseOfCourseElement.AppendChild(guardianElement);
 				}
 
-				XmlNode courseOfCourseNode = pupilsOfCourseElement.AppendChild(courseOfCourseElement);
+				pupilsOfCourseElement.AppendChild(courseOfCourseElement);
 			}
-			XmlNode pupilsOfCourseNode = systemElement.AppendChild(pupilsOfCourseElement);
+			systemElement.AppendChild(pupilsOfCourseElement);
 
 			// The system element becomes the document root, so every child has to be attached
 			// before the document is saved.
-			XmlNode systemNode = MainDocument.AppendChild(systemElement);
+			MainDocument.AppendChild(systemElement);
 
 			MainDocument.Save(InputXmlFilePath);
 		}

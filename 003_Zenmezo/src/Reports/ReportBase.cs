@@ -198,7 +198,7 @@ namespace Zenmezo.Reports
 				string tmpPath = Paths.ReportsTemporaryDirectory;
 				if (!Directory.Exists(tmpPath))
 				{
-					DirectoryInfo diTmpPath = Directory.CreateDirectory(tmpPath);
+					Directory.CreateDirectory(tmpPath);
 				}
 
 				return tmpPath;
@@ -320,7 +320,7 @@ namespace Zenmezo.Reports
 			{
 				XmlElement elem = MainDocument.CreateElement(name);
 				XmlCDataSection cData = MainDocument.CreateCDataSection(value);
-				XmlNode nodeData = parentXmlElement.AppendChild(elem)
+				parentXmlElement.AppendChild(elem)
 					.AppendChild(cData);
 				return elem;
 			}
@@ -441,7 +441,7 @@ namespace Zenmezo.Reports
 				{
 					XmlElement variableNode = MainDocument.CreateElement(keyPair.Key);
 					XmlCDataSection cData = MainDocument.CreateCDataSection(keyPair.Value);
-					XmlNode variableNodeCData = variablesNode.AppendChild(variableNode).AppendChild(cData);
+					variablesNode.AppendChild(variableNode).AppendChild(cData);
 				}
 			}
 
@@ -457,14 +457,14 @@ namespace Zenmezo.Reports
 			_saveAsFileNameSuggestion = title;
 			XmlElement titleNode = MainDocument.CreateElement("Title");
 			XmlCDataSection titleCData = MainDocument.CreateCDataSection(title);
-			XmlNode titleNodeCData = pageHeaderNode.AppendChild(titleNode).AppendChild(titleCData);
+			pageHeaderNode.AppendChild(titleNode).AppendChild(titleCData);
 
 			var company = LicenseCheck.Company;
 			if (!string.IsNullOrEmpty(company))
 			{
 				XmlElement subTitleNode = MainDocument.CreateElement("SubTitle");
 				XmlCDataSection subTitleCData = MainDocument.CreateCDataSection(company);
-				XmlNode pageHeaderrNodeSubTitleCData = pageHeaderNode.AppendChild(subTitleNode).AppendChild(subTitleCData);
+				pageHeaderNode.AppendChild(subTitleNode).AppendChild(subTitleCData);
 			}
 
 			if (filterCriteria != null)
@@ -483,14 +483,14 @@ namespace Zenmezo.Reports
 								_filteredCourseName = entity.Name;
 								XmlElement courseNode = MainDocument.CreateElement("Course");
 								XmlCDataSection courseCData = MainDocument.CreateCDataSection(entity.Name);
-								XmlNode courseNodeCData = pageHeaderNode.AppendChild(courseNode).AppendChild(courseCData);
+								pageHeaderNode.AppendChild(courseNode).AppendChild(courseCData);
 								// The course's teacher is the teacher row that carries the course id.
 								var teacher = unitOfWork.TeacherRepository.GetAll().FirstOrDefault(t => t.CourseId == entity.Id);
 								if (teacher != null && !string.IsNullOrEmpty(teacher.LastName))
 								{
 									XmlElement courseTeacherNode = MainDocument.CreateElement("Teacher");
 									XmlCDataSection courseTeacherCData = MainDocument.CreateCDataSection(teacher.LastName);
-									XmlNode courseNodeTeacherCData = pageHeaderNode.AppendChild(courseTeacherNode).AppendChild(courseTeacherCData);
+									pageHeaderNode.AppendChild(courseTeacherNode).AppendChild(courseTeacherCData);
 								}
 							}
 						}
@@ -504,11 +504,11 @@ namespace Zenmezo.Reports
 								XmlElement pupilNode = MainDocument.CreateElement("Pupil");
 								XmlElement pupilNodeName = MainDocument.CreateElement("Name");
 								XmlCDataSection pupilCDataName = MainDocument.CreateCDataSection(pupil.LastName);
-								XmlNode pupilNodeNameCData = pupilNode.AppendChild(pupilNodeName).AppendChild(pupilCDataName);
+								pupilNode.AppendChild(pupilNodeName).AppendChild(pupilCDataName);
 								XmlElement pupilNodeFirstname = MainDocument.CreateElement("FirstName");
 								XmlCDataSection pupilCDataFirstname = MainDocument.CreateCDataSection(pupil.Name);
-								XmlNode pupilNodeFirstnameCData = pupilNode.AppendChild(pupilNodeFirstname).AppendChild(pupilCDataFirstname);
-								XmlNode pageHeaderNodePupil = pageHeaderNode.AppendChild(pupilNode);
+								pupilNode.AppendChild(pupilNodeFirstname).AppendChild(pupilCDataFirstname);
+								pageHeaderNode.AppendChild(pupilNode);
 							}
 						}
 					}
@@ -526,15 +526,15 @@ namespace Zenmezo.Reports
 					{
 						XmlElement dateRangeFrom = MainDocument.CreateElement("DateFrom");
 						dateRangeFrom.InnerText = filterCriteria.FromDate.Value.ToString(DateFormat);
-						XmlNode dateTermNodeCDataFrom = dateRangeNode.AppendChild(dateRangeFrom);
+						dateRangeNode.AppendChild(dateRangeFrom);
 					}
 					if (filterCriteria.ToDate != null)
 					{
 						XmlElement dateRangeTo = MainDocument.CreateElement("DateTo");
 						dateRangeTo.InnerText = filterCriteria.ToDate.Value.ToString(DateFormat);
-						XmlNode dateTermNodeCDataTo = dateRangeNode.AppendChild(dateRangeTo);
+						dateRangeNode.AppendChild(dateRangeTo);
 					}
-					XmlNode pageHeaderNodeCDataDateRange = pageHeaderNode.AppendChild(dateRangeNode);
+					pageHeaderNode.AppendChild(dateRangeNode);
 				}
 			}
 
@@ -551,7 +551,7 @@ namespace Zenmezo.Reports
 				variableNode.SetAttribute("name", hideFullName.ToString());
 				defaultVariables["name"] = Properties.Settings.Default.FullName;
 				defaultVariables["prename"] = Properties.Settings.Default.FirstName;
-				XmlNode variableNodeFooter = pageFooterNode.AppendChild(variableNode);
+				pageFooterNode.AppendChild(variableNode);
 			}
 			return pageFooterNode;
 		}
@@ -580,7 +580,7 @@ namespace Zenmezo.Reports
 		{
 			var doc = new XmlDocument();
 			XmlDeclaration xmldecl = doc.CreateXmlDeclaration("1.0", "UTF-8", null);
-			XmlNode xmlDecl = doc.AppendChild(xmldecl);
+			doc.AppendChild(xmldecl);
 			return doc;
 		}
 

@@ -29,15 +29,15 @@ namespace Zenmezo.Reports
         {
             XmlElement root = MainDocument.CreateElement("EsportaLavori");
             root.SetAttribute("type", this.GetType().ToString());
-            XmlNode filterNode = root.AppendChild(CreatePageheaderNode(taskFilterCriteria, Properties.Resources.TasksReport_Title_Tasks));
-            XmlNode visualizationsNode = root.AppendChild(CreatePagefooterNode());
-            XmlNode columnsNode = root.AppendChild(CreateVariablesNode(new Dictionary<string, string> { { "Status", "Aperto" } }));
+            root.AppendChild(CreatePageheaderNode(taskFilterCriteria, Properties.Resources.TasksReport_Title_Tasks));
+            root.AppendChild(CreatePagefooterNode());
+            root.AppendChild(CreateVariablesNode(new Dictionary<string, string> { { "Status", "Aperto" } }));
           
             XmlElement showPupilCourseNode = MainDocument.CreateElement("ShowPupilCourse");
             // Invariant culture keeps the flag as "True" or "False" whatever the machine's
             // language.
             showPupilCourseNode.InnerText = showPupilAndCourse.ToString(CultureInfo.InvariantCulture);
-            XmlNode showPupilCourseEntryNode = root.AppendChild(showPupilCourseNode);
+            root.AppendChild(showPupilCourseNode);
 
             XmlElement entriesNode = MainDocument.CreateElement("LavoriEntries");
             // A null task list still yields an empty LavoriEntries element, so the file keeps the
@@ -99,7 +99,7 @@ namespace Zenmezo.Reports
                     entriesNode.AppendChild(entryNode);
                 }
             }
-            XmlNode entriesEntriesNode = root.AppendChild(entriesNode);
+            root.AppendChild(entriesNode);
 
             // The root is attached to the document only after all children are built, and the file
             // is written to InputXmlFilePath in one save.

@@ -54,9 +54,9 @@ namespace Zenmezo.Reports
             root.SetAttribute("generated-by", GetType().ToString());
 
             // Written first so the end date is present regardless of what follows.
-            var reportEnd = root.AppendChild(CreatePageheaderNode(taskFilterCriteria, "end-date"));
+            root.AppendChild(CreatePageheaderNode(taskFilterCriteria, "end-date"));
 
-            var component = root.AppendChild(CreatePagefooterNode());
+            root.AppendChild(CreatePagefooterNode());
 
             var param = CreateVariablesNode(new Dictionary<string, string>
             {
@@ -64,7 +64,7 @@ namespace Zenmezo.Reports
                 {"percentile", "false"},
                 {"additional-descriptor-width", "100"}
             });
-            var paramNode = root.AppendChild(param);
+            root.AppendChild(param);
 
             var node = MainDocument.CreateElement("value");
             node.InnerText = showPupilAndCourse.ToString();
@@ -89,10 +89,10 @@ namespace Zenmezo.Reports
                         // Index i + 1 gives one-based numbering, e.g. the first row is passed 1.
                         appendNodeCData(pupilElement, "full-name", pupil.GetFullName(i + 1));
 
-                        var pupilNode = listGroup.AppendChild(pupilElement);
+                        listGroup.AppendChild(pupilElement);
                         // Re-appending moves the same listgroup, so the datasource keeps a single
                         // one.
-                        var datasourceNode = datasource.AppendChild(listGroup);
+                        datasource.AppendChild(listGroup);
                     }
                 }
             }
@@ -105,7 +105,7 @@ namespace Zenmezo.Reports
                 root.AppendChild(img);
             }
 
-            var datasourceNod = root.AppendChild(datasource);
+            root.AppendChild(datasource);
 
             MainDocument.AppendChild(root);
             MainDocument.Save(InputXmlFilePath);

@@ -57,15 +57,15 @@ namespace Zenmezo.Reports
 
             // Appended before the course is read, so the end date is written even if later steps
             // fail.
-            var reportEnd = root.AppendChild(CreatePageheaderNode(taskFilterCriteria, "end-date"));
+            root.AppendChild(CreatePageheaderNode(taskFilterCriteria, "end-date"));
 
-            var component = root.AppendChild(CreatePagefooterNode());
+            root.AppendChild(CreatePagefooterNode());
 
             var param = CreateVariablesNode(new Dictionary<string, string>
             {
                 {"showPupilAndCourse", "False"}
             });
-            var paramNode = root.AppendChild(param);
+            root.AppendChild(param);
 
             var node = MainDocument.CreateElement("value");
             node.InnerText = showPupilAndCourse.ToString();
@@ -90,10 +90,10 @@ namespace Zenmezo.Reports
                         var pupilElement = MainDocument.CreateElement("pupil");
                         appendNodeCData(pupilElement, "full-name", pupil.GetFullName(i + 1));
 
-                        var pupilNode = listGroup.AppendChild(pupilElement);
+                        listGroup.AppendChild(pupilElement);
                         // AppendChild on a node already in the tree moves it, so repeating this
                         // leaves one listgroup; with no pupils no listgroup is added.
-                        var datasourceNode = datasource.AppendChild(listGroup);
+                        datasource.AppendChild(listGroup);
                     }
                 }
 
@@ -105,12 +105,12 @@ namespace Zenmezo.Reports
                     // stays empty.
                     appendNodeCData(cell, "value", String.Empty);
 
-                    var cellNode = line.AppendChild(cell);
-                    var datasourceNode = datasource.AppendChild(line);
+                    line.AppendChild(cell);
+                    datasource.AppendChild(line);
                 }
             }
 
-            var datasourceNod = root.AppendChild(datasource);
+            root.AppendChild(datasource);
 
             MainDocument.AppendChild(root);
             MainDocument.Save(InputXmlFilePath);

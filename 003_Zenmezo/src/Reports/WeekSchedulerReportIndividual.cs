@@ -109,9 +109,9 @@ namespace Zenmezo.Reports
 			// then saved to the report's XML path.
 			var root = this.MainDocument.CreateElement("Root");
             root.SetAttribute("ReportType", this.GetType().ToString());
-            var header = root.AppendChild(CreatePageheaderNode(this.reportFilter, Properties.Resources.NavBarItem_WeekScheduler));
+            root.AppendChild(CreatePageheaderNode(this.reportFilter, Properties.Resources.NavBarItem_WeekScheduler));
                 
-			var pages = root.AppendChild(CreateVariablesNode(new Dictionary<string, string>
+			root.AppendChild(CreateVariablesNode(new Dictionary<string, string>
 			{
 				{"name", Properties.Settings.Default.FirstName },
 				{"lastName", Properties.Settings.Default.FullName },
@@ -121,13 +121,13 @@ namespace Zenmezo.Reports
             var intervalStartHasValue = reportFilter.FromDate.HasValue;
             // The flags record only whether each interval bound was given, not the bound values
             // themselves.
-            var filterDisplayStartTimeXmlElement = AppendNodeText(root, "IntervalStartHasValue", intervalStartHasValue.ToString());
+            AppendNodeText(root, "IntervalStartHasValue", intervalStartHasValue.ToString());
 
 
             var intervalEndHasValue = reportFilter.ToDate.HasValue;
-            var filterDisplayEndTimeXmlElement = AppendNodeText(root, "IntervalEndHasValue", intervalEndHasValue.ToString());
+            AppendNodeText(root, "IntervalEndHasValue", intervalEndHasValue.ToString());
 
-            var showTimesElement = AppendNodeText(root, "ShowTimesHasValue", _showTimes.ToString());
+            AppendNodeText(root, "ShowTimesHasValue", _showTimes.ToString());
 
             var All = this.MainDocument.CreateElement("All");
 
@@ -145,7 +145,7 @@ namespace Zenmezo.Reports
                     // The row count (Duration); 0 is treated as unset and omitted from the output.
                     if (scheduleItem.Duration != 0)
                     {
-                        var xmlRowNumberElement = iScheduleItem.AppendChild(this.MainDocument.CreateElement("RowNumber"))
+                        iScheduleItem.AppendChild(this.MainDocument.CreateElement("RowNumber"))
                             .AppendChild(this.MainDocument.CreateCDataSection(scheduleItem.Duration.ToString()));
                     }
 
@@ -179,7 +179,7 @@ namespace Zenmezo.Reports
     
                         var xmlRowIndexCdataSection = this.MainDocument.CreateCDataSection(rowIndexStr);
 
-                        var appendChild11 = iScheduleItem.AppendChild(xmlRowIndexElement).AppendChild(xmlRowIndexCdataSection);
+                        iScheduleItem.AppendChild(xmlRowIndexElement).AppendChild(xmlRowIndexCdataSection);
                     }
 
                     if (this._isColored)
@@ -200,7 +200,7 @@ namespace Zenmezo.Reports
                         var cdataSectionCustomerId = this.MainDocument.CreateCDataSection(customerId);
 
 
-                        var appendChild = iScheduleItem.AppendChild(xmlCustomerIdElement).AppendChild(cdataSectionCustomerId);
+                        iScheduleItem.AppendChild(xmlCustomerIdElement).AppendChild(cdataSectionCustomerId);
 
                     }
 
@@ -259,7 +259,7 @@ namespace Zenmezo.Reports
                         var xmlExternalIdElement = this.MainDocument.CreateElement("ExternalId");
                         var cdataSectionExternalId = this.MainDocument.CreateCDataSection(externalId);
 
-                        var appendChild7 = iScheduleItem.AppendChild(xmlExternalIdElement).AppendChild(cdataSectionExternalId);
+                        iScheduleItem.AppendChild(xmlExternalIdElement).AppendChild(cdataSectionExternalId);
                     }
 
                     // This second subject pass writes the subject's Abbreviation rather than
@@ -278,14 +278,14 @@ namespace Zenmezo.Reports
                         var xmlItemSubjectIdElement = this.MainDocument.CreateElement("ItemSubjectId");
                         var cdataSectionItemSubjectId = this.MainDocument.CreateCDataSection(itemsubjectDescription);
 
-                        var appendChild17 = iScheduleItem.AppendChild(xmlItemSubjectIdElement).AppendChild(cdataSectionItemSubjectId);
+                        iScheduleItem.AppendChild(xmlItemSubjectIdElement).AppendChild(cdataSectionItemSubjectId);
                     }
 
-                    var appendChild18 = All.AppendChild(iScheduleItem);
+                    All.AppendChild(iScheduleItem);
                 }
             }
 
-            var appendChild171 = root.AppendChild(All);
+            root.AppendChild(All);
 
             this.MainDocument.AppendChild(root);
             this.MainDocument.Save(InputXmlFilePath);
