@@ -104,7 +104,7 @@ namespace Zenmezo.Reports
             XmlElement xmlElement1 = this.MainDocument.CreateElement(Strings.MarksGeneralReport_XRT);
             xmlElement1.SetAttribute(Strings.MgrTypeAttr, this.GetType().ToString());
             string str = Strings.MarksGeneralReport_Title;
-            xmlElement1.AppendChild((XmlNode)this.CreateVariablesNode());
+            xmlElement1.AppendChild(this.CreateVariablesNode());
             // The report covers the whole school year; no period is selected.
             int? period = null;
             int num1 = 1;
@@ -122,7 +122,7 @@ namespace Zenmezo.Reports
                     str += Strings.Course_SecondTerm_Suffix;
                 }
             }
-            xmlElement1.AppendChild((XmlNode)this.CreatePageheaderNode(this._filterCriteria, str));
+            xmlElement1.AppendChild(this.CreatePageheaderNode(this._filterCriteria, str));
             Dictionary<string, string> columnWidths = new Dictionary<string, string>()
       {
         {
@@ -130,7 +130,7 @@ namespace Zenmezo.Reports
           Strings.MarksGeneralReport_ColumnWidths
         }
       };
-            xmlElement1.AppendChild((XmlNode)this.CreateVariablesNode(columnWidths));
+            xmlElement1.AppendChild(this.CreateVariablesNode(columnWidths));
             AppendNodeText(xmlElement1, Strings.Query_EntityType, this._markSystem.GetType().ToString());
             AppendNodeText(xmlElement1, Strings.MarksGeneralReport_ShowPupilAndCourse, ShowPupilAndCourse.ToString());
             XmlElement xmlElement2 = AppendNode(xmlElement1, Strings.ReportElement_BODY);
@@ -153,7 +153,7 @@ namespace Zenmezo.Reports
                         }
                         return pupilId.GetValueOrDefault() == id;
                     })
-                          .Where(i => (int?)i.Period == period || !period.HasValue)
+                          .Where(i => i.Period == period || !period.HasValue)
                           .ToList()
                           .Select(m => m.Mark)
                           .ToList();
@@ -207,7 +207,7 @@ namespace Zenmezo.Reports
                         string localName = Strings.MgrWidth;
                         // The width element is written once per pupil into the body, each time
                         // with 14 units per counted character.
-                        string innerText = (num * 14).ToString((IFormatProvider)CultureInfo.InvariantCulture);
+                        string innerText = (num * 14).ToString(CultureInfo.InvariantCulture);
                         AppendNodeText(element, localName, innerText);
                     }
                     AppendNodeText(xmlElement3, Strings.MgrGeneralInfo, pupil.GetFullName(num3));
@@ -250,7 +250,7 @@ namespace Zenmezo.Reports
             }
             // The root is attached to the document only after its whole tree is built, then saved
             // to the report file path.
-            this.MainDocument.AppendChild((XmlNode)xmlElement1);
+            this.MainDocument.AppendChild(xmlElement1);
             this.MainDocument.Save(this.InputXmlFilePath);
         }
         /// <summary>

@@ -80,7 +80,7 @@ namespace Zenmezo.Reports
 
                 for (var i = 0; i < lc.Count; i++)
                 {
-                    if ((lc.GetItemAt(i) as PupilViewModel) is PupilViewModel pupil)
+                    if (lc.GetItemAt(i) is PupilViewModel pupil)
                     {
                         var pupilElement = MainDocument.CreateElement("pupil");
                         // Runs for every pupil even when PrintImages is false, so photos are
@@ -121,8 +121,8 @@ namespace Zenmezo.Reports
                             "image.png";
             var filename = System.IO.Path.Combine(ReportTmpImagesPath, imageName);
             var encoder = new PngBitmapEncoder();
-            // The cast throws if Image is null or not a BitmapSource.
-            encoder.Frames.Add(BitmapFrame.Create((BitmapSource)pupil.Picture));
+            // BitmapFrame.Create throws if Picture is null.
+            encoder.Frames.Add(BitmapFrame.Create(pupil.Picture));
             // FileMode.Create replaces an existing file from an earlier run.
             using (var stream = new FileStream(filename, FileMode.Create))
             {

@@ -85,7 +85,7 @@ namespace Zenmezo.Reports
                 {
                     // Items that are not PupilViewModel are skipped, but i still advances, so
                     // numbering follows view position, not pupil count.
-                    if ((lc.GetItemAt(i) as PupilViewModel) is PupilViewModel pupil)
+                    if (lc.GetItemAt(i) is PupilViewModel pupil)
                     {
                         var pupilElement = MainDocument.CreateElement("pupil");
                         appendNodeCData(pupilElement, "full-name", pupil.GetFullName(i + 1));
