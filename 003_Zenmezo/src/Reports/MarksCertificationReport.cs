@@ -43,13 +43,13 @@ namespace Zenmezo.Reports
             _courseViewModel = course;
             _period = period;
             _pupils = course.Pupils.OfType<PupilViewModel>().ToList();
-            var ms = _courseViewModel.MarkSystemConfig;
-            _markSystem = ZenmezoService.Instance.GetMarkSystem(ms.MarkSystemTypeId);
+            var markSystemConfig = _courseViewModel.MarkSystemConfig;
+            _markSystem = ZenmezoService.Instance.GetMarkSystem(markSystemConfig.MarkSystemTypeId);
             _subjects = new UnitOfWork().SubjectRepository.GetAll().Where(IsCourseSubject).OrderBy(x => x.Position).ThenBy(x => x.Name)
                 .ToList();
             // Display digits above 5 are capped at 4, so 6 becomes 4 while 5 stays 5. Every
             // combined mark in the report uses this limit.
-            _maxDigitsDisplay = ms.Digits > 5 ? 4 : ms.Digits;
+            _maxDigitsDisplay = markSystemConfig.Digits > 5 ? 4 : markSystemConfig.Digits;
             _filterCriteria = new FilterCriteriaBase()
             {
                 CourseId = _courseViewModel.Course.Id
@@ -89,8 +89,8 @@ namespace Zenmezo.Reports
         {
             XmlElement report = this.MainDocument.CreateElement(GetType().Name);
             report.SetAttribute("Report", GetType().ToString());
-            var period = _period == 0 ? "Фамилия" : "Marks";
-            report.AppendChild(this.CreatePageheaderNode(_filterCriteria, period));
+            var title = _period == 0 ? "Фамилия" : "Marks";
+            report.AppendChild(this.CreatePageheaderNode(_filterCriteria, title));
 
             report.AppendChild(this.CreatePagefooterNode());
 
@@ -108,11 +108,11 @@ namespace Zenmezo.Reports
             // With no pupils, the Items element stays empty and no averages are written.
             if (_pupils.Any())
             {
-                XmlElement pupil1 = AppendNode(items, "Pupil1");
+                XmlElement pupilListElement = AppendNode(items, "Pupil1");
                 int order = 1;
                 foreach (var pupil in _pupils)
                 {
-                    XmlElement pupilElement = AppendNode(pupil1, "Pupil");
+                    XmlElement pupilElement = AppendNode(pupilListElement, "Pupil");
                     var marks = new List<Mark>();
                     // A fresh mark manager is created per pupil, so one pupil's combined mark is
                     // built only from that pupil's marks.
@@ -123,12 +123,12 @@ namespace Zenmezo.Reports
                         // The width count starts at the length of the "[FullName]" placeholder,
                         // which is 10 characters. Subject titles can only be measured against that
                         // starting value.
-                        int subjectCount = attributes["FullName"].Length;
+                        int maxNameLength = attributes["FullName"].Length;
                         foreach (var subject in _subjects)
                         {
                             XmlElement subjectRoot = AppendNode(subjects, "Subject");
                             subjectRoot.SetAttribute("Id", subject.Id.ToString());
-                            subjectCount = CalcHeaderHeight(subject.Name, subjectCount);
+                            maxNameLength = CalcHeaderHeight(subject.Name, maxNameLength);
                             // Only the first certification item for a subject in the report's
                             // period is used, and any later duplicates are ignored.
                             var cert = pupil.PupilMarksViewModel.AllCertificationItemViewModels.FirstOrDefault(i => i.SubjectId == subject.Id && i.Period == _period);
@@ -152,13 +152,13 @@ namespace Zenmezo.Reports
                             }
                         }
 
-                        XmlElement subject1 = AppendNode(subjects, "Subject");
-                        subject1.SetAttribute("Id", "All");
+                        XmlElement allSubjectElement = AppendNode(subjects, "Subject");
+                        allSubjectElement.SetAttribute("Id", "All");
                         Mark allMark = markManager.CalculateMarksAverage(marks, _maxDigitsDisplay);
                         if (allMark != null)
                         {
                             allMark.Weight = 100;
-                            subject1.InnerText = allMark.DisplayValue;
+                            allSubjectElement.InnerText = allMark.DisplayValue;
                             // Only a non-empty combined mark counts toward the class overall
                             // average. Pupils without any marks do not pull it down.
                             if (allMark.DisplayValue != string.Empty)
@@ -168,9 +168,9 @@ namespace Zenmezo.Reports
                         }
 
                         // This element is written once for every pupil who has subjects. Its value
-                        // is the count times 8, so a count of 12 gives 96.
+                        // is maxNameLength times 8, so a length of 12 gives 96.
                         AppendNodeText(items, "maxSubjectText",
-                            (subjectCount * 8).ToString(CultureInfo.InvariantCulture));
+                            (maxNameLength * 8).ToString(CultureInfo.InvariantCulture));
                     }
 
                     AppendNodeText(pupilElement, "FullName", pupil.GetFullName(order));
@@ -197,7 +197,7 @@ namespace Zenmezo.Reports
                         }
                     }
 
-                    XmlElement lvAvg = AppendNode(averages, "Subject");
+                    XmlElement allAverageElement = AppendNode(averages, "Subject");
                     var value = string.Empty;
                     // The "All" key exists only if at least one pupil had a non-empty combined
                     // mark. Otherwise the overall class value stays empty.
@@ -208,8 +208,8 @@ namespace Zenmezo.Reports
                             .DisplayValue;
                     }
 
-                    AppendNodeText(lvAvg, "All", value);
-                    lvAvg.SetAttribute("Id", "All");
+                    AppendNodeText(allAverageElement, "All", value);
+                    allAverageElement.SetAttribute("Id", "All");
                 }
             }
 

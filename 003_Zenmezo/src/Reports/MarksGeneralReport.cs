@@ -101,28 +101,28 @@ namespace Zenmezo.Reports
         }
         public override void CreateXml()
         {
-            XmlElement xmlElement1 = this.MainDocument.CreateElement(Strings.MarksGeneralReport_XRT);
-            xmlElement1.SetAttribute(Strings.MgrTypeAttr, this.GetType().ToString());
-            string str = Strings.MarksGeneralReport_Title;
-            xmlElement1.AppendChild(this.CreateVariablesNode());
+            XmlElement rootElement = this.MainDocument.CreateElement(Strings.MarksGeneralReport_XRT);
+            rootElement.SetAttribute(Strings.MgrTypeAttr, this.GetType().ToString());
+            string title = Strings.MarksGeneralReport_Title;
+            rootElement.AppendChild(this.CreateVariablesNode());
             // The report covers the whole school year; no period is selected.
             int? period = null;
-            int num1 = 1;
+            int firstTermPeriod = 1;
             // Period 1 and 2 add a term suffix to the title; any other value, or none, leaves the
             // plain title.
-            if (period.GetValueOrDefault() == num1 & period.HasValue)
+            if (period.GetValueOrDefault() == firstTermPeriod & period.HasValue)
             {
-                str += Strings.Course_FirstTerm_Suffix;
+                title += Strings.Course_FirstTerm_Suffix;
             }
             else
             {
-                int num2 = 2;
-                if (period.GetValueOrDefault() == num2 & period.HasValue)
+                int secondTermPeriod = 2;
+                if (period.GetValueOrDefault() == secondTermPeriod & period.HasValue)
                 {
-                    str += Strings.Course_SecondTerm_Suffix;
+                    title += Strings.Course_SecondTerm_Suffix;
                 }
             }
-            xmlElement1.AppendChild(this.CreatePageheaderNode(this._filterCriteria, str));
+            rootElement.AppendChild(this.CreatePageheaderNode(this._filterCriteria, title));
             Dictionary<string, string> columnWidths = new Dictionary<string, string>()
       {
         {
@@ -130,17 +130,17 @@ namespace Zenmezo.Reports
           Strings.MarksGeneralReport_ColumnWidths
         }
       };
-            xmlElement1.AppendChild(this.CreateVariablesNode(columnWidths));
-            AppendNodeText(xmlElement1, Strings.Query_EntityType, this._markSystem.GetType().ToString());
-            AppendNodeText(xmlElement1, Strings.MarksGeneralReport_ShowPupilAndCourse, ShowPupilAndCourse.ToString());
-            XmlElement xmlElement2 = AppendNode(xmlElement1, Strings.ReportElement_BODY);
+            rootElement.AppendChild(this.CreateVariablesNode(columnWidths));
+            AppendNodeText(rootElement, Strings.Query_EntityType, this._markSystem.GetType().ToString());
+            AppendNodeText(rootElement, Strings.MarksGeneralReport_ShowPupilAndCourse, ShowPupilAndCourse.ToString());
+            XmlElement bodyElement = AppendNode(rootElement, Strings.ReportElement_BODY);
             if (this._pupils.Any<PupilViewModel>())
             {
-                XmlElement pupilListElement = AppendNode(xmlElement2, Strings.MarksGeneralReport_PupilList);
-                int num3 = 1;
+                XmlElement pupilListElement = AppendNode(bodyElement, Strings.MarksGeneralReport_PupilList);
+                int pupilNumber = 1;
                 foreach (PupilViewModel pupil in this._pupils)
                 {
-                    XmlElement xmlElement3 = AppendNode(pupilListElement, Strings.MarksGeneralReport_PupilNode);
+                    XmlElement pupilElement = AppendNode(pupilListElement, Strings.MarksGeneralReport_PupilNode);
                     // A test item with no PupilId passes this filter for no pupil, so it counts
                     // toward nobody's marks.
                     List<Zenmezo.ViewModels.Marks.Mark> pupilMarks = this._testItems.Where(p =>
@@ -161,22 +161,22 @@ namespace Zenmezo.Reports
                     Zenmezo.Utils.Marks.MarkManager currentMarkManager = new Zenmezo.Utils.Marks.MarkManager(pupilMarks, this._markSystem);
                     if (this._subjects.Any<Subject>())
                     {
-                        XmlElement markListElement = AppendNode(xmlElement3, Strings.MgrMarkList);
+                        XmlElement markListElement = AppendNode(pupilElement, Strings.MgrMarkList);
                         // The width count starts from the length of the header-widths resource
                         // string; CalcHeaderHeight then grows it to the longest subject name.
-                        int num = columnWidths[Strings.MarksGeneralReport_HeaderWidths].Length;
+                        int maxNameLength = columnWidths[Strings.MarksGeneralReport_HeaderWidths].Length;
                         foreach (Subject subject in this._subjects)
                         {
-                            XmlElement xmlElement4 = AppendNode(markListElement, Strings.MgrMark);
-                            xmlElement4.SetAttribute(Strings.MgrType, subject.Id.ToString());
-                            num = this.CalcHeaderHeight(subject.Name, num);
+                            XmlElement markElement = AppendNode(markListElement, Strings.MgrMark);
+                            markElement.SetAttribute(Strings.MgrType, subject.Id.ToString());
+                            maxNameLength = this.CalcHeaderHeight(subject.Name, maxNameLength);
                             Zenmezo.ViewModels.Marks.Mark currentWholeMark = currentMarkManager.CalculateSubjectAverage(subject, this._maxDigitsDisplay);
                             // A subject with no whole mark leaves its cell empty and adds nothing
                             // to the averages, so class averages cover only pupils who have a mark
                             // there.
                             if (currentWholeMark != null)
                             {
-                                xmlElement4.InnerText = currentWholeMark.ToString();
+                                markElement.InnerText = currentWholeMark.ToString();
                                 // Only marks that print as non-empty text feed the subject average
                                 // and the pupil's own average, so blank marks never pull an
                                 // average down.
@@ -187,14 +187,14 @@ namespace Zenmezo.Reports
                                 }
                             }
                         }
-                        XmlElement xmlElement6 = AppendNode(markListElement, Strings.MgrMark);
-                        xmlElement6.SetAttribute(Strings.MgrType, Strings.MarksGeneralReport_WholeMark);
+                        XmlElement wholeMarkElement = AppendNode(markListElement, Strings.MgrMark);
+                        wholeMarkElement.SetAttribute(Strings.MgrType, Strings.MarksGeneralReport_WholeMark);
                         // The pupil's overall average is taken over the per-subject whole marks
                         // collected above, not over the raw test marks.
                         Zenmezo.ViewModels.Marks.Mark avgMark = currentMarkManager.CalculateMarksAverage(marksList, this._maxDigitsDisplay);
                         if (avgMark != null)
                         {
-                            xmlElement6.InnerText = avgMark.ToString();
+                            wholeMarkElement.InnerText = avgMark.ToString();
                             if (avgMark.ToString() != string.Empty)
                             {
                                 // Each pupil's overall average is stored under the WholeMark key,
@@ -203,40 +203,38 @@ namespace Zenmezo.Reports
                                 this.AddAverage(Strings.MarksGeneralReport_WholeMark, avgMark);
                             }
                         }
-                        XmlElement element = xmlElement2;
-                        string localName = Strings.MgrWidth;
                         // The width element is written once per pupil into the body, each time
                         // with 14 units per counted character.
-                        string innerText = (num * 14).ToString(CultureInfo.InvariantCulture);
-                        AppendNodeText(element, localName, innerText);
+                        string innerText = (maxNameLength * 14).ToString(CultureInfo.InvariantCulture);
+                        AppendNodeText(bodyElement, Strings.MgrWidth, innerText);
                     }
-                    AppendNodeText(xmlElement3, Strings.MgrGeneralInfo, pupil.GetFullName(num3));
-                    num3++;
+                    AppendNodeText(pupilElement, Strings.MgrGeneralInfo, pupil.GetFullName(pupilNumber));
+                    pupilNumber++;
                 }
                 // The class-average row is written only when there are pupils and subjects,
                 // matching the per-pupil mark lists.
                 if (this._subjects.Any<Subject>())
                 {
-                    XmlElement markListElement = AppendNode(xmlElement2, Strings.MgrMarkList);
+                    XmlElement markListElement = AppendNode(bodyElement, Strings.MgrMarkList);
                     using (List<Subject>.Enumerator enumerator = this._subjects.GetEnumerator())
                     {
                         while (enumerator.MoveNext())
                         {
                             Subject current = enumerator.Current;
                             string subjectId = current.Id.ToString();
-                            XmlElement xmlElement3 = AppendNode(markListElement, Strings.MgrMark);
-                            AppendNodeText(xmlElement3, Strings.MgrGeneralInfo, current.Name);
-                            xmlElement3.SetAttribute(Strings.MgrType, subjectId);
+                            XmlElement subjectAverageElement = AppendNode(markListElement, Strings.MgrMark);
+                            AppendNodeText(subjectAverageElement, Strings.MgrGeneralInfo, current.Name);
+                            subjectAverageElement.SetAttribute(Strings.MgrType, subjectId);
                             // A subject with no recorded marks gets its name but no WholeMark
                             // child.
                             if (this._subjectAverages.ContainsKey(subjectId))
                             {
                                 Zenmezo.ViewModels.Marks.Mark avgMark = new Zenmezo.Utils.Marks.MarkManager(this._subjectAverages[subjectId], this._markSystem).CalculateMarksAverage(this._subjectAverages[subjectId], this._maxDigitsDisplay);
-                                AppendNodeText(xmlElement3, Strings.MarksGeneralReport_WholeMark, avgMark != null ? avgMark.ToString() : string.Empty);
+                                AppendNodeText(subjectAverageElement, Strings.MarksGeneralReport_WholeMark, avgMark != null ? avgMark.ToString() : string.Empty);
                             }
                         }
                     }
-                    XmlElement xmlElement5 = AppendNode(markListElement, Strings.MgrMark);
+                    XmlElement wholeAverageElement = AppendNode(markListElement, Strings.MgrMark);
                     string wholeAverage = string.Empty;
                     // The overall class average stays empty when no pupil produced an overall
                     // average.
@@ -244,13 +242,13 @@ namespace Zenmezo.Reports
                     {
                         wholeAverage = new Zenmezo.Utils.Marks.MarkManager(this._subjectAverages[Strings.MarksGeneralReport_WholeMark], this._markSystem).CalculateMarksAverage(this._subjectAverages[Strings.MarksGeneralReport_WholeMark], this._maxDigitsDisplay).ToString();
                     }
-                    AppendNodeText(xmlElement5, Strings.MarksGeneralReport_WholeMark, wholeAverage);
-                    xmlElement5.SetAttribute(Strings.MgrType, Strings.MarksGeneralReport_WholeMark);
+                    AppendNodeText(wholeAverageElement, Strings.MarksGeneralReport_WholeMark, wholeAverage);
+                    wholeAverageElement.SetAttribute(Strings.MgrType, Strings.MarksGeneralReport_WholeMark);
                 }
             }
             // The root is attached to the document only after its whole tree is built, then saved
             // to the report file path.
-            this.MainDocument.AppendChild(xmlElement1);
+            this.MainDocument.AppendChild(rootElement);
             this.MainDocument.Save(this.InputXmlFilePath);
         }
         /// <summary>

@@ -81,10 +81,10 @@ namespace Zenmezo.Reports
             chart.Palette = palette;
 
             // Only the first series is styled as a line with markers.
-            var l1 = diagram.Series.FirstOrDefault() as Charts.LineSeries2D;
-            l1.MarkerVisible = true;
-            l1.MarkerSize    = 4;
-            l1.LineStyle     = new Charts.LineStyle(2);
+            var lineSeries = diagram.Series.FirstOrDefault() as Charts.LineSeries2D;
+            lineSeries.MarkerVisible = true;
+            lineSeries.MarkerSize    = 4;
+            lineSeries.LineStyle     = new Charts.LineStyle(2);
 
             diagram.BarDistance = 4;
 
@@ -182,7 +182,7 @@ namespace Zenmezo.Reports
 
             xmlData.AppendChild(CreatePageheaderNode(_filterCriteria, reportTitle));
 
-            XmlElement mainElement = CreateVariablesNode(
+            XmlElement variablesElement = CreateVariablesNode(
 
                     new Dictionary<string, string>
                     {
@@ -199,7 +199,7 @@ namespace Zenmezo.Reports
                         ["area11"] = "Certification Area",
                     });
 
-            xmlData.AppendChild(mainElement);
+            xmlData.AppendChild(variablesElement);
 
             AppendNodeText(xmlData, "ShowPupilAndCourse", showPupilAndCourse.ToString());
 
@@ -228,8 +228,8 @@ namespace Zenmezo.Reports
                 {
                     XmlElement subjectNode = AppendNode(subjectsNode, "Subject");
                     AppendNodeCData(subjectNode, "Name", subject.Name);
-                    var subj = new MarkManager(subjectMarks, _markSystem);
-                    var markAndSubjectTotal  = subj.CalculateSubjectAverage(subject, null);
+                    var markManager = new MarkManager(subjectMarks, _markSystem);
+                    var markAndSubjectTotal  = markManager.CalculateSubjectAverage(subject, null);
 
                     if (markAndSubjectTotal != null)
                     {
@@ -245,13 +245,13 @@ namespace Zenmezo.Reports
                     // The area list comes from all of the subject's marks, but the query below
                     // keeps only tests without an area group. An area used only inside groups
                     // therefore adds no SubjectArea node, and SubjectAreas can end up empty.
-                    var sas = subjectMarks.Select(s => s.SubjectArea).Distinct().Where(y => y != null).OrderBy(x => x.Name).ToList();
+                    var subjectAreas = subjectMarks.Select(s => s.SubjectArea).Distinct().Where(y => y != null).OrderBy(x => x.Name).ToList();
 
-                    if (sas.Any())
+                    if (subjectAreas.Any())
                     {
                         XmlElement areasNode = AppendNode(subjectNode, "SubjectAreas");
 
-                        foreach (var subjectArea in sas)
+                        foreach (var subjectArea in subjectAreas)
                         {
                             var tests = testItems.Where(p => p.SubjectId == subject.Id && p.SubjectArea != null && p.AreaGroup == null && p.SubjectArea.Id == subjectArea.Id);
                             AppendSubjectAreaMarks(areasNode, subjectArea,tests);
@@ -260,7 +260,7 @@ namespace Zenmezo.Reports
 
                     // Empty=false is written only when the subject has at least one subject area.
                     // Otherwise no Empty element is written for the subject.
-                    if (sas.Any() )
+                    if (subjectAreas.Any() )
                     {
                         AppendNodeText(subjectNode, "Empty", false.ToString());
                     }
@@ -328,30 +328,30 @@ namespace Zenmezo.Reports
 
             if (areaGroups.Any())
             {
-                XmlElement ags = AppendNode(subjectNode, "AreaGroups");
+                XmlElement areaGroupsNode = AppendNode(subjectNode, "AreaGroups");
 
                 foreach (var areaGroup in areaGroups)
                 {
-                    var _xmlElement = AppendNode(ags, "AreaGroup");
+                    var areaGroupNode = AppendNode(areaGroupsNode, "AreaGroup");
 
-                    var agms = subjectMarks.Where(x => x.AreaGroup != null && x.AreaGroup.Id == areaGroup.Id).ToList();
+                    var areaGroupMarks = subjectMarks.Where(x => x.AreaGroup != null && x.AreaGroup.Id == areaGroup.Id).ToList();
 
                     var text = areaGroup.Name;
 
-                    AppendNodeCData(_xmlElement, "Name", text);
+                    AppendNodeCData(areaGroupNode, "Name", text);
 
                     // The total covers only this group's marks. It is omitted when the average
                     // is null.
-                    var ma = new MarkManager(agms, _markSystem).CalculateAreaGroupAverage(areaGroup, null);
+                    var areaGroupAverage = new MarkManager(areaGroupMarks, _markSystem).CalculateAreaGroupAverage(areaGroup, null);
 
-                    if (ma != null)
-                        AppendNodeText(_xmlElement, "TotalMark", ma.DisplayValue);
+                    if (areaGroupAverage != null)
+                        AppendNodeText(areaGroupNode, "TotalMark", areaGroupAverage.DisplayValue);
 
-                    var areas = agms.Select(s => s.SubjectArea).Distinct().Where(y => y != null).OrderBy(x => x.Name).ToList();
+                    var areas = areaGroupMarks.Select(s => s.SubjectArea).Distinct().Where(y => y != null).OrderBy(x => x.Name).ToList();
 
                     if (areas.Any())
                     {
-                        XmlElement areasNode = AppendNode(_xmlElement, "SubjectAreas");
+                        XmlElement areasNode = AppendNode(areaGroupNode, "SubjectAreas");
 
                         foreach (var area in areas)
                         {
@@ -383,11 +383,11 @@ namespace Zenmezo.Reports
 
             AppendNodeCData(subjectAreaNode, "Name", text);
 
-            var ts = new MarkManager(subjectAreaMarks, _markSystem);
-            var ma = ts.CalculateSubjectAreaAverage(subjectArea, null);
+            var subjectAreaMarkManager = new MarkManager(subjectAreaMarks, _markSystem);
+            var subjectAreaAverage = subjectAreaMarkManager.CalculateSubjectAreaAverage(subjectArea, null);
 
-            if (ma != null)
-                AppendNodeText(subjectAreaNode, "TotalMark", ma.DisplayValue);
+            if (subjectAreaAverage != null)
+                AppendNodeText(subjectAreaNode, "TotalMark", subjectAreaAverage.DisplayValue);
 
             AppendMarks(subjectAreaNode, tests);
         }

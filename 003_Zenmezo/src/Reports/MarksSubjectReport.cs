@@ -741,9 +741,9 @@ namespace Zenmezo.Reports
         private int GetPageNumber(int columnIndex)
         {
             int minColumnIndex = columnIndex / _testsPerPage == 0 ? 1 : columnIndex / _testsPerPage;
-            int minColumnIndex2 = minColumnIndex * _testsPerPage;
+            int boundaryColumnIndex = minColumnIndex * _testsPerPage;
 
-            if (columnIndex == minColumnIndex2)
+            if (columnIndex == boundaryColumnIndex)
             {
                 return minColumnIndex;
             }

@@ -154,7 +154,7 @@ namespace Zenmezo.Reports
         }
         public override void CreateXml()
         {
-            XmlElement report;
+            XmlElement section;
             // These pairs map each report field key to its localized caption for the report
             // template.
             Dictionary<string,string> mapping = new Dictionary<string, string>
@@ -211,19 +211,19 @@ namespace Zenmezo.Reports
             report_marks.AppendChild(CreatePageheaderNode(_filterCriteria, Properties.Resources.MarksWorkReportHeader + ": " + _test.TestSetDate.ToShortDateString()));
             report_marks.AppendChild(CreateVariablesNode(mapping));
             AppendNodeText(report_marks, "ShowPupilAndCourse", showPupilAndCourse.ToString());
-            report = AppendNode(report_marks, "Subject");
-            AppendNodeText(report, "Name", _test.CourseName);
-            AppendNodeText(report, "NameNxtis", _test.CourseName);
-            AppendNodeText(report, "CourseNameOverriden", _test.CourseName);
-            AppendNodeText(report, "Year", _courseViewModel.Course.SchoolYearDisplayName);
+            section = AppendNode(report_marks, "Subject");
+            AppendNodeText(section, "Name", _test.CourseName);
+            AppendNodeText(section, "NameNxtis", _test.CourseName);
+            AppendNodeText(section, "CourseNameOverriden", _test.CourseName);
+            AppendNodeText(section, "Year", _courseViewModel.Course.SchoolYearDisplayName);
             // The flag is written as lowercase "true" or "false". The Synchronized attribute
             // below uses bool.ToString instead, which gives "True" or "False".
-            AppendNodeText(report, "WithAssessment", _test.IsMarksScaleManagerUsed ? "true" : "false");
-            report = AppendNode(report_marks, "Tests");
+            AppendNodeText(section, "WithAssessment", _test.IsMarksScaleManagerUsed ? "true" : "false");
+            section = AppendNode(report_marks, "Tests");
             // One item per pupil of the test set, with the pupil's mark.
             foreach (var test in _test.TestItemViewModels)
             {
-                var testNode = AppendNode(report, "Item");
+                var testNode = AppendNode(section, "Item");
                 AppendNodeText(testNode, "TestName", test.PupilFullName);
                 // The "d" format is the short date pattern of the current culture, so the output
                 // depends on that culture.

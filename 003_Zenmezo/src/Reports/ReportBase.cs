@@ -586,10 +586,10 @@ namespace Zenmezo.Reports
 
 		protected XmlElement AppendNode(XmlElement parent, string name)
 		{
-			XmlElement child1 = MainDocument.CreateElement(name);
-			parent.AppendChild(child1);
+			XmlElement child = MainDocument.CreateElement(name);
+			parent.AppendChild(child);
 
-			return child1;
+			return child;
 		}
 
 

@@ -104,7 +104,7 @@ namespace Zenmezo.Reports {
 
                 HtmlToPdfResult resultPortrait = null;
                 HtmlToPdfResult resultLandscape = null;
-                Thread rendertop;
+                Thread otherOrientationThread;
                 bool renderPortrait = true;
 
                 // Old PDFs are removed first so a failed conversion cannot leave a stale file that
@@ -113,31 +113,31 @@ namespace Zenmezo.Reports {
                 File.Delete(report.PrintPreviewLandscapePdfFilePath);
 
                 PageOrientation orientation;
-                PageOrientation pothread;
+                PageOrientation otherOrientation;
 
                 // Dynamic and unknown values render portrait first and landscape second, like
                 // Portrait; renderPortrait keeps its true default for them.
                 switch (report.PrintPreviewReportPageOrientation) {
                     case PageOrientation.Portrait: {
                             orientation = PageOrientation.Portrait;
-                            pothread = PageOrientation.Landscape;
+                            otherOrientation = PageOrientation.Landscape;
                             renderPortrait = true;
                             break;
                         }
                     case PageOrientation.Landscape: {
                             orientation = PageOrientation.Landscape;
-                            pothread = PageOrientation.Portrait;
+                            otherOrientation = PageOrientation.Portrait;
                             renderPortrait = false;
                             break;
                         }
                     case PageOrientation.Default: {
                             orientation = PageOrientation.Portrait;
-                            pothread = PageOrientation.Landscape;
+                            otherOrientation = PageOrientation.Landscape;
                             break;
                         }
                     default: {
                             orientation = PageOrientation.Portrait;
-                            pothread = PageOrientation.Landscape;
+                            otherOrientation = PageOrientation.Landscape;
                             break;
                         }
                 }
@@ -147,11 +147,11 @@ namespace Zenmezo.Reports {
                 // output.
                 if (renderPortrait) {
                     resultPortrait = ConvertHtmlToPdf(report.PrintPreviewHtmlFilePath, report.PrintPreviewPortraitPdfFilePath, report.ToHtmlToPdfOptions(orientation));
-                    rendertop = new Thread((() => resultLandscape = ConvertHtmlToPdf(report.PrintPreviewHtmlFilePath, report.PrintPreviewLandscapePdfFilePath, report.ToHtmlToPdfOptions(pothread))));
+                    otherOrientationThread = new Thread((() => resultLandscape = ConvertHtmlToPdf(report.PrintPreviewHtmlFilePath, report.PrintPreviewLandscapePdfFilePath, report.ToHtmlToPdfOptions(otherOrientation))));
 
                 } else {
                     resultLandscape = ConvertHtmlToPdf(report.PrintPreviewHtmlFilePath, report.PrintPreviewLandscapePdfFilePath, report.ToHtmlToPdfOptions(orientation));
-                    rendertop = new Thread((() => resultPortrait = ConvertHtmlToPdf(report.PrintPreviewHtmlFilePath, report.PrintPreviewPortraitPdfFilePath, report.ToHtmlToPdfOptions(pothread))));
+                    otherOrientationThread = new Thread((() => resultPortrait = ConvertHtmlToPdf(report.PrintPreviewHtmlFilePath, report.PrintPreviewPortraitPdfFilePath, report.ToHtmlToPdfOptions(otherOrientation))));
 
                 }
 
@@ -179,9 +179,9 @@ namespace Zenmezo.Reports {
 
                     // The join waits at most ThreadTimeout ms (500 by default); the wait ends once
                     // that passes even if rendering has not finished.
-                    rendertop.Priority = ThreadPriority.Lowest;
-                    rendertop.Start();
-                    rendertop.Join(ThreadTimeout);
+                    otherOrientationThread.Priority = ThreadPriority.Lowest;
+                    otherOrientationThread.Start();
+                    otherOrientationThread.Join(ThreadTimeout);
                 }
             } finally {
                 Messenger.Default.Send(new EndWaitingContext());
@@ -216,10 +216,10 @@ namespace Zenmezo.Reports {
         private void OpenPdfViewer(string portraitPdf, string landscapePdf, PageOrientation pageOrientation, string saveAsFilename = null) {
             Logger.Info("Trying to open PDF viewer");
             try {
-                Process startInfo = new Process();
-                startInfo.StartInfo.UseShellExecute = false;
+                Process viewerProcess = new Process();
+                viewerProcess.StartInfo.UseShellExecute = false;
                 Logger.Info(string.Format("Path to pdf viewer: {0}", Paths.SumatraPath));
-                startInfo.StartInfo.FileName = Paths.SumatraPath;
+                viewerProcess.StartInfo.FileName = Paths.SumatraPath;
                 string arguments = "" + "\"-bg-color\"" +
                                    " \"" + portraitPdf + "\"" + //path to file
                                    " \"-named-dest\"" +
@@ -252,8 +252,8 @@ namespace Zenmezo.Reports {
 
                 }
                 Logger.Info(string.Format("Arguments are: {0}", arguments));
-                startInfo.StartInfo.Arguments = arguments;
-                startInfo.Start();
+                viewerProcess.StartInfo.Arguments = arguments;
+                viewerProcess.Start();
             } catch (Exception e) {
                 Logger.Fatal("something went wrong after opening pdf viewer", e);
             }
