@@ -179,7 +179,7 @@ namespace Zenmezo
                         UnitOfWork.ConfigureDatabaseConnection(logInWindow.DataBaseLocation, logInWindow.Password);
                         if (!CheckVersion())
                         {
-                            MessageBoxResult panicResult = DXMessageBox.Show(Zenmezo.Properties.Resources.NoSuchFileSoCreateIt, Zenmezo.Properties.Resources.Title_LostDatabase, MessageBoxButton.YesNo, MessageBoxImage.Error);
+                            DXMessageBox.Show(Zenmezo.Properties.Resources.NoSuchFileSoCreateIt, Zenmezo.Properties.Resources.Title_LostDatabase, MessageBoxButton.YesNo, MessageBoxImage.Error);
                             // The answer to this box is not read; the method calls itself and
                             // shows the login window again, and it returns only once a compatible
                             // location is chosen or the dialog is cancelled.
@@ -190,7 +190,7 @@ namespace Zenmezo
                     }
                     // A cancelled or closed login window ends start-up: OnStartup then shuts down
                     // with exit code 2.
-                    MessageBoxResult cancelResult = DXMessageBox.Show(Zenmezo.Properties.Resources.Mes_DatabaseLostData, Zenmezo.Properties.Resources.Title_LostDatabase, MessageBoxButton.OK, MessageBoxImage.Error);
+                    DXMessageBox.Show(Zenmezo.Properties.Resources.Mes_DatabaseLostData, Zenmezo.Properties.Resources.Title_LostDatabase, MessageBoxButton.OK, MessageBoxImage.Error);
                     return false;
                 }
             }
@@ -323,7 +323,7 @@ namespace Zenmezo
             Logger.Info("TestCreateData()");
             Unity.UnityContainerExtensions.Resolve<TestDataGenerator>(Container).Generate(ZenmezoService.Instance.GetStartOfSchoolYear(DateTime.Today.Year), ZenmezoService.Instance.GetStartOfSchoolYear(DateTime.Today.Year + 1).AddDays(-1));
 
-            MessageBoxResult messageBoxResult4 = DXMessageBox.Show(Zenmezo.Properties.Resources.AppStartsNow, Zenmezo.Properties.Resources.FirstInstallationStep, MessageBoxButton.OK, MessageBoxImage.Asterisk);
+            DXMessageBox.Show(Zenmezo.Properties.Resources.AppStartsNow, Zenmezo.Properties.Resources.FirstInstallationStep, MessageBoxButton.OK, MessageBoxImage.Asterisk);
             // These messages make the views load the courses that were just generated and open the
             // cockpit.
             Messenger.Default.Send(new ZenmezoServiceCoursesChanged());
@@ -427,7 +427,7 @@ namespace Zenmezo
 
             // ShowDialog blocks until the main window closes, so OnStartup does not return until
             // then.
-            bool? dialogResult = mainWindow.ShowDialog();
+            mainWindow.ShowDialog();
         }
 
         public static void DoExitApplication(int exitCode = 0)
