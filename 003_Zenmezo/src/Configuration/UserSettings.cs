@@ -265,20 +265,18 @@ namespace Zenmezo.Configuration
             if (Default != null)
             {
                 Default.FirstDayOfSchoolYearDefault = new DateTime(year, 8, 1, 0, 0, 0, DateTimeKind.Utc);
-                var settings = Default;
                 now = Default.FirstDayOfSchoolYearDefault;
                 // The end is one year after the start minus one day. A start of 2024-08-01 gives
                 // an end of 2025-07-31, and both keep the Utc kind.
-                settings.LastDayOfSchoolYearDefault = now.AddYears(1).AddDays(-1);
+                Default.LastDayOfSchoolYearDefault = now.AddYears(1).AddDays(-1);
 
                 if (Default.LastDayOfSchoolYearDefault < DateTime.UtcNow)
                 {
                     now = DateTime.UtcNow;
                     year = now.Year;
                     Default.FirstDayOfSchoolYearDefault = new DateTime(year, 9, 1, 0, 0, 0, DateTimeKind.Utc);
-                    var settings_1 = Default;
                     now = Default.FirstDayOfSchoolYearDefault;
-                    settings_1.LastDayOfSchoolYearDefault = now.AddYears(1).AddDays(-1);
+                    Default.LastDayOfSchoolYearDefault = now.AddYears(1).AddDays(-1);
                 }
             }
             else throw new NullReferenceException("No Settings instantiated");
