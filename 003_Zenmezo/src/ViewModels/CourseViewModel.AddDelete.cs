@@ -170,14 +170,14 @@ namespace Zenmezo.ViewModels
     #region TaskTab++
     public bool IsPupilInputPanelVisible
     {
-      // This property reads and writes the isMarksTabEnabled field.
-      get { return isMarksTabEnabled; }
+      // This property reads and writes the isPupilInputPanelVisible field.
+      get { return isPupilInputPanelVisible; }
       set
       {
-        if (isMarksTabEnabled == value)
+        if (isPupilInputPanelVisible == value)
           return;
 
-        isMarksTabEnabled = value;
+        isPupilInputPanelVisible = value;
         RaisePropertyChanged("IsPupilInputPanelVisible");
       }
     }

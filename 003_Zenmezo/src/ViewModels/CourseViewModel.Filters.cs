@@ -22,8 +22,8 @@ namespace Zenmezo.ViewModels
         {
             get
             {
-                return clearSelectionCommand ??
-                    (clearSelectionCommand = new DelegateCommand(ShowPupilTab, CanClose));
+                return schoolYearCommand ??
+                    (schoolYearCommand = new DelegateCommand(ShowPupilTab, CanClose));
             }
         }
 

@@ -36,9 +36,9 @@ namespace Zenmezo.ViewModels
 		{
 			get
 			{
-				if (closeSeatingPlannerCommand == null)
-					closeSeatingPlannerCommand = new DelegateCommand(Save);
-				return closeSeatingPlannerCommand;
+				if (saveCommand == null)
+					saveCommand = new DelegateCommand(Save);
+				return saveCommand;
 			}
 		}
 
@@ -173,16 +173,16 @@ namespace Zenmezo.ViewModels
 
 		public string NewPupilLastName
 		{
-			get => displayName;
+			get => newPupilLastName;
 			set
 			{
 				// Typing in the new-pupil fields marks the whole course dirty, so Save then tries
 				// to update the course.
-				if (displayName == value)
+				if (newPupilLastName == value)
 					return;
 
 				IsModified = true;
-				displayName = value;
+				newPupilLastName = value;
 				RaisePropertyChanged(() => NewPupilLastName);
 			}
 		}
@@ -222,9 +222,9 @@ namespace Zenmezo.ViewModels
 		{
 			get
 			{
-				if (addAbsenceCommand == null)
-					addAbsenceCommand = new DelegateCommand(ImportPupilsFromClipboard, IsDisplayModeOne);
-				return addAbsenceCommand;
+				if (importPupilsFromClipboardCommand == null)
+					importPupilsFromClipboardCommand = new DelegateCommand(ImportPupilsFromClipboard, IsDisplayModeOne);
+				return importPupilsFromClipboardCommand;
 			}
 		}
 
@@ -260,9 +260,9 @@ namespace Zenmezo.ViewModels
 		{
 			get
 			{
-				if (deleteAbsenceCommand == null)
-					deleteAbsenceCommand = new DelegateCommand(InsertPupils, IsDisplayModeThree);
-				return deleteAbsenceCommand;
+				if (insertPupilsCommand == null)
+					insertPupilsCommand = new DelegateCommand(InsertPupils, IsDisplayModeThree);
+				return insertPupilsCommand;
 			}
 		}
 
@@ -324,9 +324,9 @@ namespace Zenmezo.ViewModels
 		{
 			get
 			{
-				if (exportMarksCommand == null)
-					exportMarksCommand = new DelegateCommand(SetIsEditing, IsEditingAllowed);
-				return exportMarksCommand;
+				if (showPupilInputPanelCommand == null)
+					showPupilInputPanelCommand = new DelegateCommand(SetIsEditing, IsEditingAllowed);
+				return showPupilInputPanelCommand;
 			}
 		}
 
@@ -334,9 +334,9 @@ namespace Zenmezo.ViewModels
 		{
 			get
 			{
-				if (importPupilsCommand == null)
-					importPupilsCommand = new DelegateCommand(ApplyBusyState, HasWorkerResult);
-				return importPupilsCommand;
+				if (selectAllPupilsCommand == null)
+					selectAllPupilsCommand = new DelegateCommand(ApplyBusyState, HasWorkerResult);
+				return selectAllPupilsCommand;
 			}
 		}
 
@@ -351,9 +351,9 @@ namespace Zenmezo.ViewModels
 		{
 			get
 			{
-				if (addMarkCommand == null)
-					addMarkCommand = new DelegateCommand(UndoArchivePupils, CanUndoArchivePupils);
-				return addMarkCommand;
+				if (undoArchivePupilsCommand == null)
+					undoArchivePupilsCommand = new DelegateCommand(UndoArchivePupils, CanUndoArchivePupils);
+				return undoArchivePupilsCommand;
 			}
 		}
 

@@ -125,14 +125,14 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
 
     public bool ShowArchivedPupils
     {
-        // This value is stored in isSchoolYearLocked. Changing it rebuilds the pupil list and its
+        // This value is stored in showArchivedPupils. Changing it rebuilds the pupil list and its
         // sorted view.
-        get => isSchoolYearLocked;
+        get => showArchivedPupils;
         set
         {
-            if (isSchoolYearLocked == value) return;
+            if (showArchivedPupils == value) return;
 
-            isSchoolYearLocked = value;
+            showArchivedPupils = value;
             RaisePropertyChanged(nameof(ShowArchivedPupils));
             ResetPupils();
         }

@@ -58,7 +58,7 @@ namespace Zenmezo.ViewModels
         {
             get
             {
-                return assignTeacherCommand ?? (assignTeacherCommand = 
+                return editCommand ?? (editCommand = 
                     new DevExpress.Mvvm.DelegateCommand(Edit, CanEditCourse));
                 
             }
@@ -117,7 +117,7 @@ namespace Zenmezo.ViewModels
         {
             get
             {
-                return removeCommandCache ?? (removeCommandCache =
+                return removeCommand ?? (removeCommand =
                     new DevExpress.Mvvm.DelegateCommand(Remove2, CanDeleteCourse));
             }
         }
@@ -185,7 +185,7 @@ namespace Zenmezo.ViewModels
         {
             get
             {
-                return openMarkSystemCommand ?? (openMarkSystemCommand =
+                return todayCommand ?? (todayCommand =
                     new DevExpress.Mvvm.DelegateCommand(Today, CanSaveChanges));
             }
         }
@@ -245,7 +245,7 @@ namespace Zenmezo.ViewModels
         {
             get
             {
-                return closeMarkSystemCommand ?? (closeMarkSystemCommand =
+                return thisWeekCommand ?? (thisWeekCommand =
                     new DevExpress.Mvvm.DelegateCommand(ThisWeek, CanPrintReport));
             }
         }
@@ -293,7 +293,7 @@ namespace Zenmezo.ViewModels
         {
             get
             {
-                return savePupilsCommand ?? (savePupilsCommand =
+                return thisMonthCommand ?? (thisMonthCommand =
                     new DevExpress.Mvvm.DelegateCommand(ThisMonth, CanLoadPupils));
             }
         }

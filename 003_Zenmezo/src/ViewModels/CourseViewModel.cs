@@ -30,7 +30,7 @@ namespace Zenmezo.ViewModels
         private bool seatingPlannerVisible;
         private bool absenceViewVisible;
 
-        private readonly MainWindowViewModel courseState;
+        private readonly MainWindowViewModel mainWindowViewModel;
 
         private int? currentSchoolYearOverride;
 
@@ -43,41 +43,41 @@ namespace Zenmezo.ViewModels
         private ObservableCollection<TeacherViewModel> teachers;
 
         private ICommand closeCommand;
-        private ICommand closeSeatingPlannerCommand;
+        private ICommand saveCommand;
 
         private bool closed;
 
         private Zenmezo.Views.GlobalCourseView globalCourseView;
 
-        private string displayName;
+        private string newPupilLastName;
         private string newPupilName;
 
-        private ICommand addAbsenceCommand;
+        private ICommand importPupilsFromClipboardCommand;
         private ICommand addPupilCommand;
-        private ICommand deleteAbsenceCommand;
+        private ICommand insertPupilsCommand;
         private DelegateCommand editMarkOptionsCommand;
         private ICommand openCourseInfoCommand;
-        private ICommand exportMarksCommand;
-        private ICommand importPupilsCommand;
-        private DelegateCommand addMarkCommand;
+        private ICommand showPupilInputPanelCommand;
+        private ICommand selectAllPupilsCommand;
+        private DelegateCommand undoArchivePupilsCommand;
         private DelegateCommand archivePupilsCommand;
         private ICommand deletePupilCommand;
-        private bool isMarksTabEnabled;
+        private bool isPupilInputPanelVisible;
         private DelegateCommand addCommand;
         public bool _isMarksTabVisible;
         private DelegateCommand addSingleTestSetCommand;
         private DelegateCommand addCourseTestSetCommand;
-        private DelegateCommand assignTeacherCommand;
-        private DelegateCommand removeCommandCache;
-        private DelegateCommand openMarkSystemCommand;
-        private DelegateCommand closeMarkSystemCommand;
-        private DelegateCommand savePupilsCommand;
-        private DelegateCommand clearSelectionCommand;
+        private DelegateCommand editCommand;
+        private DelegateCommand removeCommand;
+        private DelegateCommand todayCommand;
+        private DelegateCommand thisWeekCommand;
+        private DelegateCommand thisMonthCommand;
+        private DelegateCommand schoolYearCommand;
         private DelegateCommand clearCommand;
 
         private MarkSystemConfig markSystemCache;
 
-        private bool isSchoolYearLocked;
+        private bool showArchivedPupils;
 
         private Gender defaultGender = Gender.Male;
 
@@ -98,7 +98,7 @@ namespace Zenmezo.ViewModels
             Messenger.Default.Register<RefreshMarksMessage>(this, OnRefreshMarksMessage);
             // The shared main window state is fetched once and holds the settings and filter
             // watched below.
-            courseState = MainWindowViewModel.TryToGetGlobalMainWindowViewModel();
+            mainWindowViewModel = MainWindowViewModel.TryToGetGlobalMainWindowViewModel();
             Properties.Settings.Default.PropertyChanged += OnCoursePropertyChanged;
         }
 
