@@ -30,29 +30,29 @@ namespace Zenmezo.ViewModels
         /// Created on first access and cached, so every binding shares one instance. It is enabled
         /// only when CanPrintMarkSubjectOverview passes for the current course.
         /// </summary>
-        DelegateCommand<IWorkspaceView> focusWorkspaceCommand;
+        DelegateCommand<IWorkspaceView> printCertificationReportCardCommand;
         public DelegateCommand<IWorkspaceView> PrintCertificationReportCardCommand
         {
             get
             {
-                if (focusWorkspaceCommand == null)
+                if (printCertificationReportCardCommand == null)
                 {
-                    focusWorkspaceCommand = new DelegateCommand<IWorkspaceView>(PrintCourseSheet, CanPrintMarkSubjectOverview);
+                    printCertificationReportCardCommand = new DelegateCommand<IWorkspaceView>(PrintCourseSheet, CanPrintMarkSubjectOverview);
                 }
-                return focusWorkspaceCommand;
+                return printCertificationReportCardCommand;
             }
         }
 
-        ICommand refreshCommand;
+        ICommand printTeacherOverviewCommand;
         public ICommand PrintTeacherOverviewCommand
         {
             get
             {
-                if (refreshCommand == null)
+                if (printTeacherOverviewCommand == null)
                 {
-                    refreshCommand = new DelegateCommand(PrintTeacherOverview);
+                    printTeacherOverviewCommand = new DelegateCommand(PrintTeacherOverview);
                 }
-                return refreshCommand;
+                return printTeacherOverviewCommand;
             }
         }
 
@@ -80,28 +80,28 @@ namespace Zenmezo.ViewModels
         /// Cached like the other commands, and enabled by the same mark-subject check as
         /// PrintCertificationReportCardCommand.
         /// </summary>
-        DelegateCommand<IWorkspaceView> pinWorkspaceCommand;
+        DelegateCommand<IWorkspaceView> printMarkSubjectOverviewCommand;
         public DelegateCommand<IWorkspaceView> PrintMarkSubjectOverviewCommand
         {
             get
             {
-                if (pinWorkspaceCommand == null)
+                if (printMarkSubjectOverviewCommand == null)
                 {
-                    pinWorkspaceCommand = new DelegateCommand<IWorkspaceView>(ShowMarksReport, CanPrintMarkSubjectOverview);
+                    printMarkSubjectOverviewCommand = new DelegateCommand<IWorkspaceView>(ShowMarksReport, CanPrintMarkSubjectOverview);
                 }
-                return pinWorkspaceCommand;
+                return printMarkSubjectOverviewCommand;
             }
         }
-        DelegateCommand<IWorkspaceView> showWorkspaceCommand;
+        DelegateCommand<IWorkspaceView> printMarkSubjectCertReportCommand;
         public DelegateCommand<IWorkspaceView> PrintMarkSubjectCertReportCommand
         {
             get
             {
-                if (showWorkspaceCommand == null)
+                if (printMarkSubjectCertReportCommand == null)
                 {
-                    showWorkspaceCommand = new DelegateCommand<IWorkspaceView>(PreviewMarksReport, CanPrintMarkSubjectOverview);
+                    printMarkSubjectCertReportCommand = new DelegateCommand<IWorkspaceView>(PreviewMarksReport, CanPrintMarkSubjectOverview);
                 }
-                return showWorkspaceCommand;
+                return printMarkSubjectCertReportCommand;
             }
         }
 
@@ -109,92 +109,92 @@ namespace Zenmezo.ViewModels
         /// The pupil-based commands below share HasCoursePupils. Their enabled state therefore
         /// changes together whenever the current view or its pupil list changes.
         /// </summary>
-        DelegateCommand<IWorkspaceView> showCourseCommand;
+        DelegateCommand<IWorkspaceView> printPupilProfileCommand;
         public DelegateCommand<IWorkspaceView> PrintPupilProfileCommand
         {
             get
             {
-                if (showCourseCommand == null)
+                if (printPupilProfileCommand == null)
                 {
-                    showCourseCommand = new DelegateCommand<IWorkspaceView>(PrintCourse, CanPrintCoursePupils);
+                    printPupilProfileCommand = new DelegateCommand<IWorkspaceView>(PrintCourse, CanPrintCoursePupils);
                 }
-                return showCourseCommand;
+                return printPupilProfileCommand;
             }
         }
 
-        DelegateCommand<IWorkspaceView> showScheduleCommand;
+        DelegateCommand<IWorkspaceView> exportListOfPupilsCommand;
         public DelegateCommand<IWorkspaceView> ExportListOfPupilsCommand
         {
             get
             {
-                if (showScheduleCommand == null)
+                if (exportListOfPupilsCommand == null)
                 {
-                    showScheduleCommand = new DelegateCommand<IWorkspaceView>(SavePupils, CanExportListOfPupils);
+                    exportListOfPupilsCommand = new DelegateCommand<IWorkspaceView>(SavePupils, CanExportListOfPupils);
                 }
-                return showScheduleCommand;
+                return exportListOfPupilsCommand;
             }
         }
-        DelegateCommand<IWorkspaceView> closeWorkspaceCommand;
+        DelegateCommand<IWorkspaceView> exportListOfGuardiansCommand;
         public DelegateCommand<IWorkspaceView> ExportListOfGuardiansCommand
         {
             get
             {
-                if (closeWorkspaceCommand == null)
+                if (exportListOfGuardiansCommand == null)
                 {
-                    closeWorkspaceCommand = new DelegateCommand<IWorkspaceView>(SavePupilsAlt, CanExportListOfGuardians);
+                    exportListOfGuardiansCommand = new DelegateCommand<IWorkspaceView>(SavePupilsAlt, CanExportListOfGuardians);
                 }
-                return closeWorkspaceCommand;
+                return exportListOfGuardiansCommand;
             }
         }
 
-        DelegateCommand<IWorkspaceView> openWorkspaceCommand;
+        DelegateCommand<IWorkspaceView> printAbsenceCommand;
         public DelegateCommand<IWorkspaceView> PrintAbsenceCommand
         {
             get
             {
-                if (openWorkspaceCommand == null)
+                if (printAbsenceCommand == null)
                 {
-                    openWorkspaceCommand = new DelegateCommand<IWorkspaceView>(PrintAbsence,CanPrintCoursePupils);
+                    printAbsenceCommand = new DelegateCommand<IWorkspaceView>(PrintAbsence,CanPrintCoursePupils);
                 }
-                return openWorkspaceCommand;
+                return printAbsenceCommand;
             }
         }
 
-        DelegateCommand<IWorkspaceView> refreshWorkspaceCommand;
+        DelegateCommand<IWorkspaceView> printAbsenceDetailsCommand;
         public DelegateCommand<IWorkspaceView> PrintAbsenceDetailsCommand
         {
             get
             {
-                if (refreshWorkspaceCommand == null)
+                if (printAbsenceDetailsCommand == null)
                 {
-                    refreshWorkspaceCommand = new DelegateCommand<IWorkspaceView>(PrintAbsenceDetails, CanPrintCoursePupils);
+                    printAbsenceDetailsCommand = new DelegateCommand<IWorkspaceView>(PrintAbsenceDetails, CanPrintCoursePupils);
                 }
-                return refreshWorkspaceCommand;
+                return printAbsenceDetailsCommand;
             }
         }
-        DelegateCommand<IWorkspaceView> duplicateWorkspaceCommand;
+        DelegateCommand<IWorkspaceView> printTaskCommand;
         public DelegateCommand<IWorkspaceView> PrintTaskCommand
         {
             get
             {
-                if (duplicateWorkspaceCommand == null)
+                if (printTaskCommand == null)
                 {
-                    duplicateWorkspaceCommand = new DelegateCommand<IWorkspaceView>(PrintTask, CanPrintCoursePupils);
+                    printTaskCommand = new DelegateCommand<IWorkspaceView>(PrintTask, CanPrintCoursePupils);
                 }
-                return duplicateWorkspaceCommand;
+                return printTaskCommand;
             }
         }
 
-        DelegateCommand<IWorkspaceView> saveWorkspaceCommand;
+        DelegateCommand<IWorkspaceView> printNoteCommand;
         public DelegateCommand<IWorkspaceView> PrintNoteCommand
         {
             get
             {
-                if (saveWorkspaceCommand == null)
+                if (printNoteCommand == null)
                 {
-                    saveWorkspaceCommand = new DelegateCommand<IWorkspaceView>(PrintNote, CanPrintCoursePupils);
+                    printNoteCommand = new DelegateCommand<IWorkspaceView>(PrintNote, CanPrintCoursePupils);
                 }
-                return saveWorkspaceCommand;
+                return printNoteCommand;
             }
         }
 
@@ -203,7 +203,7 @@ namespace Zenmezo.ViewModels
         /// Enabled by SelectedPupils rather than Pupils, so a course can allow template printing while
         /// the pupil-based commands stay disabled, or the other way round.
         /// </summary>
-        DelegateCommand<IWorkspaceView> printWorkspaceCommand;
+        DelegateCommand<IWorkspaceView> printTemplateGeneralChecklistCommand;
         /// <summary>
         /// Command to print a general checklist
         /// </summary>
@@ -211,11 +211,11 @@ namespace Zenmezo.ViewModels
         {
             get
             {
-                if (printWorkspaceCommand == null)
+                if (printTemplateGeneralChecklistCommand == null)
                 {
-                    printWorkspaceCommand = new DelegateCommand<IWorkspaceView>(CloseWorkspaceView, CanPrintTemplateWithPupils);
+                    printTemplateGeneralChecklistCommand = new DelegateCommand<IWorkspaceView>(CloseWorkspaceView, CanPrintTemplateWithPupils);
                 }
-                return printWorkspaceCommand;
+                return printTemplateGeneralChecklistCommand;
             }
         }
         /// <summary>
@@ -231,28 +231,28 @@ namespace Zenmezo.ViewModels
             }
         }
 
-        DelegateCommand<IWorkspaceView> exportWorkspaceCommand;
+        DelegateCommand<IWorkspaceView> printTemplateMultiFunctionColumn20Command;
         public DelegateCommand<IWorkspaceView> PrintTemplateMultiFunctionColumn20Command
         {
             get
             {
-                if (exportWorkspaceCommand == null)
+                if (printTemplateMultiFunctionColumn20Command == null)
                 {
-                    exportWorkspaceCommand = new DelegateCommand<IWorkspaceView>(PrintColumnTemplate20, CanPrintTemplateWithPupils);
+                    printTemplateMultiFunctionColumn20Command = new DelegateCommand<IWorkspaceView>(PrintColumnTemplate20, CanPrintTemplateWithPupils);
                 }
-                return exportWorkspaceCommand;
+                return printTemplateMultiFunctionColumn20Command;
             }
         }
-        DelegateCommand<IWorkspaceView> renameWorkspaceCommand;
+        DelegateCommand<IWorkspaceView> printTemplateMultiFunctionColumn31Command;
         public DelegateCommand<IWorkspaceView> PrintTemplateMultiFunctionColumn31Command
         {
             get
             {
-                if (renameWorkspaceCommand == null)
+                if (printTemplateMultiFunctionColumn31Command == null)
                 {
-                    renameWorkspaceCommand = new DelegateCommand<IWorkspaceView>(PrintColumnTemplate31, CanPrintTemplateWithPupils);
+                    printTemplateMultiFunctionColumn31Command = new DelegateCommand<IWorkspaceView>(PrintColumnTemplate31, CanPrintTemplateWithPupils);
                 }
-                return renameWorkspaceCommand;
+                return printTemplateMultiFunctionColumn31Command;
             }
         }
 

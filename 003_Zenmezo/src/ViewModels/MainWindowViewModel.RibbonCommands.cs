@@ -29,16 +29,16 @@ namespace Zenmezo.ViewModels {
     public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase {
 
         /// <summary>
-        /// Backed by the isCockpitVisible field. It raises a change only when the value actually
+        /// Backed by the isGlobalTasksVisible field. It raises a change only when the value actually
         /// differs, so setting the same value twice notifies once.
         /// </summary>
         public bool IsGlobalTasksVisible {
             get {
-                return this.isCockpitVisible;
+                return this.isGlobalTasksVisible;
             }
             set {
-                if (this.isCockpitVisible != value) {
-                    this.isCockpitVisible = value;
+                if (this.isGlobalTasksVisible != value) {
+                    this.isGlobalTasksVisible = value;
                     this.RaisePropertyChanged("IsGlobalTasksVisible");
                 }
             }
@@ -58,8 +58,8 @@ namespace Zenmezo.ViewModels {
         /// </summary>
         public DelegateCommand EditOptionsCommand {
             get {
-                return this.closeCommand ??
-                               (this.closeCommand = new DelegateCommand(this.ShowOptions));
+                return this.editOptionsCommand ??
+                               (this.editOptionsCommand = new DelegateCommand(this.ShowOptions));
             }
         }
 
@@ -89,8 +89,8 @@ namespace Zenmezo.ViewModels {
 
         public DelegateCommand OpenAboutBoxCommand {
             get {
-                return this.logoutCommand ??
-                               (this.logoutCommand = new DelegateCommand(this.ShowSecondaryDialog));
+                return this.openAboutBoxCommand ??
+                               (this.openAboutBoxCommand = new DelegateCommand(this.ShowSecondaryDialog));
             }
         }
 
@@ -131,8 +131,8 @@ namespace Zenmezo.ViewModels {
 
         public ICommand StartLicenseManagerCommand {
             get {
-                return this.aboutCommand ??
-                       (this.aboutCommand =
+                return this.startLicenseManagerCommand ??
+                       (this.startLicenseManagerCommand =
                            new DelegateCommand(() => {
                                // The Name field is editable and takes its text from the
                                // application title. The customer name field is hidden.
@@ -211,16 +211,16 @@ namespace Zenmezo.ViewModels {
 
         public ICommand OpenGlobalNotesCommand {
             get {
-                return this.importCommand ??
-                                               (this.importCommand =
+                return this.openGlobalNotesCommand ??
+                                               (this.openGlobalNotesCommand =
                            new DelegateCommand(this.NotifyAndRefresh));
             }
         }
 
         public ICommand ExecuteAbsenceJumpCommand {
             get {
-                return this.backupCommand ??
-                       (this.backupCommand =
+                return this.executeAbsenceJumpCommand ??
+                       (this.executeAbsenceJumpCommand =
                            new DelegateCommand(() => {
                                CourseIdPupilSelection selection = this.CurrentCourseIdPupilSelection;
                                // Both arguments can be null when no course tab is active and no
@@ -238,8 +238,8 @@ namespace Zenmezo.ViewModels {
 
         public ICommand ExecuteDelayJumpCommand {
             get {
-                return this.archiveCommand ??
-                       (this.archiveCommand =
+                return this.executeDelayJumpCommand ??
+                       (this.executeDelayJumpCommand =
                            new DelegateCommand(this.ShowAbsencesJumpDialogWithFilter));
             }
         }
@@ -254,8 +254,8 @@ namespace Zenmezo.ViewModels {
 
         public ICommand OpenPrivacyNoticeCommand {
             get {
-                return this.deleteCommand ??
-                               (this.deleteCommand =
+                return this.openPrivacyNoticeCommand ??
+                               (this.openPrivacyNoticeCommand =
                                    new DelegateCommand(() => {
                                        Window window = new PrivacyInfoWindow();
                                        window.Owner = Application.Current.MainWindow;
@@ -266,16 +266,16 @@ namespace Zenmezo.ViewModels {
 
         public ICommand ExecuteTestCompletedJumpCommand {
             get {
-                return this.editCommand ??
-                       (this.editCommand =
+                return this.executeTestCompletedJumpCommand ??
+                       (this.executeTestCompletedJumpCommand =
                            new DelegateCommand(this.JumpToNote));
             }
         }
 
         public ICommand ExecuteForgotHomeworkJumpCommand {
             get {
-                return this.addCommand ??
-                       (this.addCommand =
+                return this.executeForgotHomeworkJumpCommand ??
+                       (this.executeForgotHomeworkJumpCommand =
                            new DelegateCommand(this.JumpToNewNote));
             }
         }

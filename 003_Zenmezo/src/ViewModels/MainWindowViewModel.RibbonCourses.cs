@@ -20,7 +20,7 @@ namespace Zenmezo.ViewModels
     public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
     {
         public ICommand ImportLegacyCoursesCommand =>
-            exitCommand ?? ( exitCommand = new DelegateCommand( ShowCurrentViewDialog ) );
+            importLegacyCoursesCommand ?? ( importLegacyCoursesCommand = new DelegateCommand( ShowCurrentViewDialog ) );
 
         void NotifyAndRefresh()
         {

@@ -52,28 +52,28 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
 
     public bool IsSyncing
     {
-        // Backed by isRefreshPending, so a change to that field made without this setter raises no
+        // Backed by isSyncing, so a change to that field made without this setter raises no
         // notification.
-        get => isRefreshPending;
+        get => isSyncing;
         set
         {
-            if (isRefreshPending == value)
+            if (isSyncing == value)
                 return;
-            isRefreshPending = value;
+            isSyncing = value;
             RaisePropertyChanged(() => IsSyncing);
         }
     }
 
     public bool NeedsSyncing
     {
-        // Backed by isStartupComplete; the setter raises NeedsSyncing only when the value actually
+        // Backed by needsSyncing; the setter raises NeedsSyncing only when the value actually
         // changes.
-        get => isStartupComplete;
+        get => needsSyncing;
         set
         {
-            if (isStartupComplete == value)
+            if (needsSyncing == value)
                 return;
-            isStartupComplete = value;
+            needsSyncing = value;
             RaisePropertyChanged(() => NeedsSyncing);
         }
     }

@@ -164,9 +164,9 @@ namespace Zenmezo.ViewModels
                 // The command is created once on first access and then reused, so CanSave is
                 // evaluated through the lambda each time rather than fixed when the command is
                 // built.
-                if ( openCourseCommand == null )
-                    openCourseCommand = new DelegateCommand( this.SaveCurrentWorkspace, () => CanSave );
-                return openCourseCommand;
+                if ( saveCommand == null )
+                    saveCommand = new DelegateCommand( this.SaveCurrentWorkspace, () => CanSave );
+                return saveCommand;
             }
         }
 
@@ -509,11 +509,11 @@ namespace Zenmezo.ViewModels
             get
             {
                 // Created lazily on first access and cached in this field for every later access.
-                if ( moveWorkspaceCommand == null )
-                    moveWorkspaceCommand = new DelegateCommand<IWorkspaceView>(
+                if ( printMarkGeneralOverviewCommand == null )
+                    printMarkGeneralOverviewCommand = new DelegateCommand<IWorkspaceView>(
                         SelectFirstPupil,
                         HasPupilsForSubject );
-                return moveWorkspaceCommand;
+                return printMarkGeneralOverviewCommand;
             }
         }
 

@@ -28,12 +28,12 @@ namespace Zenmezo.ViewModels
 {
 	public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
 	{
-		private bool isRefreshPending;
-		private bool isStartupComplete;
+		private bool isSyncing;
+		private bool needsSyncing;
 		private DelegateCommand closeApplicationCommand;
 		private ObservableCollection<DbSyncManager.SyncLog> logs;
 		private DbSyncManager.SyncSettings syncSettings;
-		private ICommand exitCommand;
+		private ICommand importLegacyCoursesCommand;
 		private DelegateCommand newCourseCommand;
 		private DelegateCommand closingMainWindowCommand;
 		private DelegateCommand<bool> printCurrentWeekCommand;
@@ -53,35 +53,35 @@ namespace Zenmezo.ViewModels
 		private static string dialogTitle;
 		private bool isCourseVisible;
 		private static string appVersionText;
-		private bool isCockpitVisible;
+		private bool isGlobalTasksVisible;
 		private static string localeKey;
 		private ICommand openWeekSchedulerCommand;
-		private DelegateCommand closeCommand;
+		private DelegateCommand editOptionsCommand;
 		private DelegateCommand buyMeCommand;
 		private DelegateCommand editSecurityOptionsCommand;
-		private DelegateCommand logoutCommand;
+		private DelegateCommand openAboutBoxCommand;
 		private DelegateCommand gotoHelpCommand;
 		private ICommand openGlobalTasksCommand;
-		private ICommand aboutCommand;
+		private ICommand startLicenseManagerCommand;
 		private ICommand startSupportCommand;
 		private ICommand createBackupCommand;
-		private ICommand importCommand;
-		private ICommand backupCommand;
-		private ICommand archiveCommand;
+		private ICommand openGlobalNotesCommand;
+		private ICommand executeAbsenceJumpCommand;
+		private ICommand executeDelayJumpCommand;
 		private ICommand executeIllnessJumpCommand;
-		private ICommand deleteCommand;
-		private ICommand editCommand;
-		private ICommand addCommand;
+		private ICommand openPrivacyNoticeCommand;
+		private ICommand executeTestCompletedJumpCommand;
+		private ICommand executeForgotHomeworkJumpCommand;
 		private ICommand executeGroupNoteJumpCommand;
 		private ICommand executeTaskJumpCommand;
 		private CockpitViewModel cockpitViewModel;
-		private ICommand openCourseCommand;
+		private ICommand saveCommand;
 		private string infoMessage;
 		private string newVersionMessage;
 		private DelegateCommand<IWorkspaceView> printCurrentViewCommand;
 		private DelegateCommand<IWorkspaceView> printIndividualCommand;
 		private DelegateCommand<IWorkspaceView> printWeekIndividualCommand;
-		private DelegateCommand<IWorkspaceView> moveWorkspaceCommand;
+		private DelegateCommand<IWorkspaceView> printMarkGeneralOverviewCommand;
 		private DelegateCommand<IWorkspaceView> printMarkPupilOverviewCommand;
 		private DelegateCommand<int> printMarksCertificationOverviewCommand;
 
