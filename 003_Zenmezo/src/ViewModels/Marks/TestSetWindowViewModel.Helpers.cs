@@ -56,7 +56,7 @@ namespace Zenmezo.ViewModels.Marks
 
         private void UpdateItemVisibility(TestItemViewModel testItemViewModel)
         {
-            testItemViewModel.IsMarksScaleManagerUsed = includeInactive;
+            testItemViewModel.IsMarksScaleManagerUsed = isMarksScaleManagerUsed;
         }
 
         private bool MatchesAreaGroup(AreaGroup areaGroup)

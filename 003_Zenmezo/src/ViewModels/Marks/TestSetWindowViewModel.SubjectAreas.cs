@@ -14,25 +14,25 @@ namespace Zenmezo.ViewModels.Marks
     public partial class TestSetWindowViewModel : ViewModelBase
     {
         /// <summary>
-        /// Backed by the includeInactive field; every test item is switched to the same mode
+        /// Backed by the isMarksScaleManagerUsed field; every test item is switched to the same mode
         /// whenever this changes.
         /// </summary>
         public bool IsMarksScaleManagerUsed 
         { 
-            get { return includeInactive; } 
+            get { return isMarksScaleManagerUsed; } 
             set 
             {
-                if (includeInactive == value)
+                if (isMarksScaleManagerUsed == value)
                     return;
-                includeInactive = value;
+                isMarksScaleManagerUsed = value;
                 if (testItems != null)
                 {
-                    testItems.ForEach(item => item.IsMarksScaleManagerUsed = includeInactive);
+                    testItems.ForEach(item => item.IsMarksScaleManagerUsed = isMarksScaleManagerUsed);
 
                     // The warning appears only when switching on and some item holds a typed mark;
                     // switching off never prompts. Switching on recalculates every item against the
                     // scale, which replaces the typed marks once confirmed.
-                    if (includeInactive)
+                    if (isMarksScaleManagerUsed)
                     {
                         if (testItems.Any(taivm => !string.IsNullOrEmpty(taivm.MarkDisplayValue)))
                         {

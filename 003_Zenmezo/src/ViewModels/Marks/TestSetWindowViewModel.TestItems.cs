@@ -283,6 +283,6 @@ namespace Zenmezo.ViewModels.Marks
         /// switched while there are unsaved edits. DelegateCommand evaluates this when the UI
         /// requeries it, so a change to IsDirty may need a requery to show.
         /// </summary>
-        public DelegateCommand SwitchMarkScaleTypeCommand => closeCommand ?? (closeCommand = new DelegateCommand(() => (MarksScaleManagerViewModel.IsTypeFault ? MarksScaleManagerViewModel.SwitchTypeScoreCommand : MarksScaleManagerViewModel.SwitchTypeFaultCommand).Execute(null), () => IsDirty == false));
+        public DelegateCommand SwitchMarkScaleTypeCommand => switchMarkScaleTypeCommand ?? (switchMarkScaleTypeCommand = new DelegateCommand(() => (MarksScaleManagerViewModel.IsTypeFault ? MarksScaleManagerViewModel.SwitchTypeScoreCommand : MarksScaleManagerViewModel.SwitchTypeFaultCommand).Execute(null), () => IsDirty == false));
     }
 }

@@ -59,9 +59,9 @@ namespace Zenmezo.ViewModels.Marks
         /// The command is created once on first access and cached in the field, so bindings always
         /// see the same instance.
         /// </summary>
-        public DelegateCommand SaveCommand => removeTestItemCommand ??= new DelegateCommand(() => Save(), () => true);
+        public DelegateCommand SaveCommand => saveCommand ??= new DelegateCommand(() => Save(), () => true);
 
-        public DelegateCommand CancelCommand => addTestItemCommand ??= new DelegateCommand(() => ConfirmClose(), () => true);
+        public DelegateCommand CancelCommand => cancelCommand ??= new DelegateCommand(() => ConfirmClose(), () => true);
 
         /// <summary>
         ///     Tell the view model which view it is bound to so that it can close it.
@@ -89,17 +89,17 @@ namespace Zenmezo.ViewModels.Marks
         /// </summary>
         public string TestSetName
         {
-            get => this.testSetCode;
+            get => this.testSetName;
             set
             {
                 // An unchanged value returns early, so assigning the same name neither raises a
                 // notification nor marks the view model dirty.
-                if (this.testSetCode == value)
+                if (this.testSetName == value)
                 {
                     return;
                 }
 
-                this.testSetCode = value;
+                this.testSetName = value;
                 RaisePropertyChanged(() => TestSetName);
                 IsDirty = true;
             }
@@ -110,17 +110,17 @@ namespace Zenmezo.ViewModels.Marks
         /// </summary>
         public bool ShowGroups
         {
-            get => this.isDirty;
+            get => this.showGroups;
             set
             {
                 // Raising GroupsRowHeight here keeps the groups row height, which is derived from
                 // ShowGroups, in step with the panel's visibility.
-                if (this.isDirty == value)
+                if (this.showGroups == value)
                 {
                     return;
                 }
 
-                this.isDirty = value;
+                this.showGroups = value;
                 RaisePropertyChanged(() => ShowGroups);
                 RaisePropertyChanged(() => GroupsRowHeight);
             }
@@ -237,15 +237,15 @@ namespace Zenmezo.ViewModels.Marks
         /// </summary>
         public decimal TestSetWeight
         {
-            get => this.maxScore;
+            get => this.testSetWeight;
             set
             {
-                if (this.maxScore == value)
+                if (this.testSetWeight == value)
                 {
                     return;
                 }
 
-                this.maxScore = value;
+                this.testSetWeight = value;
                 RaisePropertyChanged(() => TestSetWeight);
                 IsDirty = true;
             }
@@ -256,10 +256,10 @@ namespace Zenmezo.ViewModels.Marks
         /// </summary>
         public bool IsTestSetWeighted
         {
-            get => this.isSaving;
+            get => this.isTestSetWeighted;
             set
             {
-                if (this.isSaving == value)
+                if (this.isTestSetWeighted == value)
                 {
                     return;
                 }
@@ -267,7 +267,7 @@ namespace Zenmezo.ViewModels.Marks
                 // Turning weighting off only asks for confirmation when the weight differs from 1.
                 // If the user answers anything other than Yes, the flag stays as it was and the
                 // weight is left untouched.
-                if (!value && this.maxScore != 1)
+                if (!value && this.testSetWeight != 1)
                 {
                     StringBuilder sb = new();
                     sb.AppendLine(Global.IfYouWantToUnweightTestItemsPlease);
@@ -285,7 +285,7 @@ namespace Zenmezo.ViewModels.Marks
                     TestSetWeight = 1;
                 }
 
-                this.isSaving = value;
+                this.isTestSetWeighted = value;
                 RaisePropertyChanged(() => IsTestSetWeighted);
             }
         }

@@ -20,21 +20,21 @@ namespace Zenmezo.ViewModels.Marks
         private readonly CourseViewModel courseViewModel;
         private readonly List<PupilViewModel> allPupils;
         private readonly TestSet testSet;
-        private DelegateCommand addTestItemCommand;
-        private bool includeInactive = false;
-        private bool isSaving = false;
+        private DelegateCommand cancelCommand;
+        private bool isMarksScaleManagerUsed = false;
+        private bool isTestSetWeighted = false;
         private MarksScaleManagerViewModel marksScaleManager;
-        private DelegateCommand removeTestItemCommand;
+        private DelegateCommand saveCommand;
         private AreaGroup selectedAreaGroup;
         private Subject selectedSubject;
         private SubjectArea selectedSubjectArea;
         private TestItemViewModel selectedTestItem;
-        private bool isDirty = false;
+        private bool showGroups = false;
         private List<TestItemViewModel> testItems;
         private string testSetComment;
         private DateTime testDate;
-        private string testSetCode;
-        private decimal maxScore = 0m;
+        private string testSetName;
+        private decimal testSetWeight = 0m;
         private DateTime startOfSchoolYear;
         private DateTime endOfSchoolYear;
         private TestSetWindow view;
@@ -51,7 +51,7 @@ namespace Zenmezo.ViewModels.Marks
         private DelegateCommand<PupilViewModel> removePupilCommand;
         private bool busyState;
         private string busyMessageText;
-        private DelegateCommand closeCommand;
+        private DelegateCommand switchMarkScaleTypeCommand;
         private bool hasUnsavedChanges;
 
         public TestSetWindowViewModel(CourseViewModel courseViewModel, TestSet testSet, List<PupilViewModel> pupils)
@@ -75,9 +75,9 @@ namespace Zenmezo.ViewModels.Marks
             {
                 // initializes a test set by db stored data
                 testSetComment = testSet.Comment;
-                testSetCode = testSet.Name;
+                testSetName = testSet.Name;
                 // The stored weight is the test set's weight.
-                maxScore = testSet.Weight;
+                testSetWeight = testSet.Weight;
                 // A test set stored without a start date is shown with today's date.
                 testDate = testSet.Date ?? DateTime.Today;
 
@@ -91,9 +91,9 @@ namespace Zenmezo.ViewModels.Marks
                 }
 
                 // A weight other than 1 makes the test set count as weighted.
-                isSaving = maxScore != 1.0m;
+                isTestSetWeighted = testSetWeight != 1.0m;
                 // A test set stored with a mark scale reopens with the scale in use.
-                includeInactive = testSet.MarkScaleId.HasValue;
+                isMarksScaleManagerUsed = testSet.MarkScaleId.HasValue;
             }
         }
 
