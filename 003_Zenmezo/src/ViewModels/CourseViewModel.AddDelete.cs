@@ -309,9 +309,9 @@ namespace Zenmezo.ViewModels
 
     private bool CanAddCourseTestSet()
     {
-      // This mirrors CanAddSingleTestSet but needs at least one subject for which
-      // IsSubjectNotOfCourse holds, so the two test set commands depend on opposite subject sets.
-      if (!IsMarksTabVisible || !ZenmezoService.Instance.AllSubjects.Where(IsSubjectNotOfCourse).Any() || CurrentPupilViewModel == null || CurrentPupilViewModel.PupilMarksViewModel == null)
+      // This mirrors CanAddSingleTestSet: it also needs at least one subject for which
+      // IsSubjectOfCourse holds, so both test set commands depend on this course's subjects.
+      if (!IsMarksTabVisible || !ZenmezoService.Instance.AllSubjects.Where(IsSubjectOfCourse).Any() || CurrentPupilViewModel == null || CurrentPupilViewModel.PupilMarksViewModel == null)
         return false;
       return CurrentPupilViewModel.PupilMarksViewModel.AddCourseTestSetCommand.CanExecute(null);
     }
