@@ -23,7 +23,7 @@ namespace Zenmezo.ViewModels
             get
             {
                 return schoolYearCommand ??
-                    (schoolYearCommand = new DelegateCommand(ShowPupilTab, CanClose));
+                    (schoolYearCommand = new DelegateCommand(ShowPupilTab, CanShowPupilTab));
             }
         }
 
@@ -92,7 +92,7 @@ namespace Zenmezo.ViewModels
             get
             {
                 return clearCommand ??
-                       (clearCommand = new DelegateCommand(ClearPupilTab, CanRefresh));
+                       (clearCommand = new DelegateCommand(ClearPupilTab, CanClearPupilTab));
             }
         }
 

@@ -186,7 +186,7 @@ namespace Zenmezo.ViewModels
             get
             {
                 return todayCommand ?? (todayCommand =
-                    new DevExpress.Mvvm.DelegateCommand(Today, CanSaveChanges));
+                    new DevExpress.Mvvm.DelegateCommand(Today, CanToday));
             }
         }
 
@@ -246,7 +246,7 @@ namespace Zenmezo.ViewModels
             get
             {
                 return thisWeekCommand ?? (thisWeekCommand =
-                    new DevExpress.Mvvm.DelegateCommand(ThisWeek, CanPrintReport));
+                    new DevExpress.Mvvm.DelegateCommand(ThisWeek, CanThisWeek));
             }
         }
 
@@ -294,7 +294,7 @@ namespace Zenmezo.ViewModels
             get
             {
                 return thisMonthCommand ?? (thisMonthCommand =
-                    new DevExpress.Mvvm.DelegateCommand(ThisMonth, CanLoadPupils));
+                    new DevExpress.Mvvm.DelegateCommand(ThisMonth, CanThisMonth));
             }
         }
 
