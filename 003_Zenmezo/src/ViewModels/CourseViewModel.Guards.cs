@@ -58,31 +58,6 @@ namespace Zenmezo.ViewModels
             return IsAllowed(CanRemoveSelected());
         }
 
-        private bool CanSaveChanges()
-        {
-            return CanToday();
-        }
-
-        private bool CanPrintReport()
-        {
-            return CanThisWeek();
-        }
-
-        private bool CanLoadPupils()
-        {
-            return CanThisMonth();
-        }
-
-        private bool CanClose()
-        {
-            return CanShowPupilTab();
-        }
-
-        private bool CanRefresh()
-        {
-            return CanClearPupilTab();
-        }
-
         private void CloseReports()
         {
             ResetPupils();
