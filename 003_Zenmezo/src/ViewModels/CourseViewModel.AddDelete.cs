@@ -25,7 +25,7 @@ namespace Zenmezo.ViewModels
   {
     #region Events
 
-    private void ConfirmDeletePupils()
+    private void ArchivePupils()
     {
       // An empty or missing Pupils list returns without showing any dialog.
       if (Pupils == null || Pupils.Count == 0)
@@ -44,8 +44,8 @@ namespace Zenmezo.ViewModels
         // end the waiting state.
         Messenger.Default.Send(new WaitingMessageContext(waitMessage));
         BackgroundWorker worker = new BackgroundWorker();
-        worker.DoWork += AddPupilsInBackground;
-        worker.RunWorkerCompleted += OnAddPupilsCompleted;
+        worker.DoWork += ArchivePupilsInBackground;
+        worker.RunWorkerCompleted += OnArchivePupilsCompleted;
         worker.RunWorkerAsync();
       }
     }
@@ -86,8 +86,8 @@ namespace Zenmezo.ViewModels
         string waitMessage = (pupCount == 1) ? Properties.Resources.PUPIL_ONE_PUPIL_DELETE_PROCESS : Properties.Resources.PUPIL_MANY_PUPIL_DELETE_PROCESS;
         Messenger.Default.Send(new WaitingMessageContext(waitMessage));
         BackgroundWorker worker = new BackgroundWorker();
-        worker.DoWork += SavePupilAssignmentsInBackground;
-        worker.RunWorkerCompleted += OnSavePupilAssignmentsCompleted;
+        worker.DoWork += DeletePupilsInBackground;
+        worker.RunWorkerCompleted += OnDeletePupilsCompleted;
         worker.RunWorkerAsync();
       }
     }

@@ -23,11 +23,11 @@ namespace Zenmezo.ViewModels
             get
             {
                 return schoolYearCommand ??
-                    (schoolYearCommand = new DelegateCommand(ShowPupilTab, CanShowPupilTab));
+                    (schoolYearCommand = new DelegateCommand(SetSchoolYearFilter, CanSetSchoolYearFilter));
             }
         }
 
-        void ShowPupilTab()
+        void SetSchoolYearFilter()
         {
             try
             {
@@ -39,8 +39,8 @@ namespace Zenmezo.ViewModels
                     return;
                 }
 
-                // The active tab of the selected pupil decides which school-year entries are
-                // edited. Any tab other than the three below does nothing.
+                // The active tab of the selected pupil decides which list gets the school-year
+                // filter. Any tab other than the three below does nothing.
                 switch (CurrentPupilViewModel.CurrentTabIndexAsEnum)
                 {
                     default:
@@ -69,7 +69,7 @@ namespace Zenmezo.ViewModels
             }
         }
 
-        bool CanShowPupilTab()
+        bool CanSetSchoolYearFilter()
         {
             if (IsAbsenceViewVisible)
                 return ConstantPool.ReadInt32(3840) != 0;
@@ -92,16 +92,16 @@ namespace Zenmezo.ViewModels
             get
             {
                 return clearCommand ??
-                       (clearCommand = new DelegateCommand(ClearPupilTab, CanClearPupilTab));
+                       (clearCommand = new DelegateCommand(ClearFilters, CanClearFilters));
             }
         }
 
-        private void ClearPupilTab()
+        private void ClearFilters()
         {
             try
             {
                 // Same precedence as the school-year command. In course-absence mode the course's
-                // entries are deleted, not the pupil's.
+                // filters are cleared, not the pupil's.
                 if (IsAbsenceViewVisible && AbsencesVM != null)
                 {
                     AbsencesVM.ClearFiltersCommand.Execute(null);
@@ -110,8 +110,8 @@ namespace Zenmezo.ViewModels
 
                 switch (CurrentPupilViewModel.CurrentTabIndexAsEnum)
                 {
-                    // Tabs without school-year entries leave the method here. The finally block
-                    // still refreshes command states.
+                    // Tabs without filters leave the method here. The finally block still
+                    // refreshes command states.
                     default:
                         return;
                     case PupilViewModel.PupilTabIndex.TaskTab:
@@ -138,7 +138,7 @@ namespace Zenmezo.ViewModels
             }
         }
 
-        bool CanClearPupilTab()
+        bool CanClearFilters()
         {
             if (IsAbsenceViewVisible)
                 return ConstantPool.ReadInt32(3860) != 0;
@@ -160,9 +160,9 @@ namespace Zenmezo.ViewModels
         {
             pupils = null;
             teachers = null;
-            // Dispatcher.Invoke runs CloseReports on the UI thread and blocks until it finishes.
-            // This lets RefreshData be called from a non-UI thread.
-            Application.Current.Dispatcher.Invoke(CloseReports);
+            // Dispatcher.Invoke runs ResetPupilsAndFilters on the UI thread and blocks until it
+            // finishes. This lets RefreshData be called from a non-UI thread.
+            Application.Current.Dispatcher.Invoke(ResetPupilsAndFilters);
         }
 
         public void RefreshCourseAbsences()
@@ -359,7 +359,7 @@ namespace Zenmezo.ViewModels
             SetAllPupilsSelected(ConstantPool.ReadInt32(3908) != 0);
         }
 
-        bool HasWorkerResult()
+        bool HasPupils()
         {
             return Pupils != null;
         }
@@ -368,7 +368,7 @@ namespace Zenmezo.ViewModels
         /// Runs on the background worker. One unit of work covers the whole loop, so all pupils
         /// share the same data context.
         /// </summary>
-        void ProcessPupilsInBackground(object data, DoWorkEventArgs e)
+        void UndoArchivePupilsInBackground(object data, DoWorkEventArgs e)
         {
             using (var uow = new UnitOfWork())
             {
@@ -391,7 +391,7 @@ namespace Zenmezo.ViewModels
         /// Runs when the background work finishes. The pupil list is rebuilt before the search is
         /// cleared and the selected tab reloads its source.
         /// </summary>
-        void OnBackgroundWorkCompleted(object data, RunWorkerCompletedEventArgs e)
+        void OnUndoArchivePupilsCompleted(object data, RunWorkerCompletedEventArgs e)
         {
             ResetPupils();
 

@@ -58,7 +58,7 @@ namespace Zenmezo.ViewModels
             return IsAllowed(CanRemoveSelected());
         }
 
-        private void CloseReports()
+        private void ResetPupilsAndFilters()
         {
             ResetPupils();
             base.RaisePropertyChanged();
@@ -73,8 +73,8 @@ namespace Zenmezo.ViewModels
 
         #endregion
 
-        #region AddPupils
-        void AddPupilsInBackground(object sender, DoWorkEventArgs e)
+        #region ArchivePupils
+        void ArchivePupilsInBackground(object sender, DoWorkEventArgs e)
         {
             // One unit of work serves the whole batch and is disposed when the loop ends, even if
             // a call throws.
@@ -96,7 +96,7 @@ namespace Zenmezo.ViewModels
                 }
             }
         }
-        void OnAddPupilsCompleted(object sender, RunWorkerCompletedEventArgs e)
+        void OnArchivePupilsCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // The active pupil is cleared before the list is rebuilt so no stale reference
             // outlives the reset.
@@ -114,8 +114,8 @@ namespace Zenmezo.ViewModels
         }
         #endregion
 
-        #region SavePupilAssignments
-        void SavePupilAssignmentsInBackground(object sender, DoWorkEventArgs e)
+        #region DeletePupils
+        void DeletePupilsInBackground(object sender, DoWorkEventArgs e)
         {
             using (UnitOfWork uof = new UnitOfWork())
             {
@@ -143,7 +143,7 @@ namespace Zenmezo.ViewModels
                 }
             }
         }
-        void OnSavePupilAssignmentsCompleted(object sender, RunWorkerCompletedEventArgs e)
+        void OnDeletePupilsCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             // Same reset order as after adding, but other screens are not told that active items
             // changed.

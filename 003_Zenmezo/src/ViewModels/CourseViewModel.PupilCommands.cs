@@ -335,7 +335,7 @@ namespace Zenmezo.ViewModels
 			get
 			{
 				if (selectAllPupilsCommand == null)
-					selectAllPupilsCommand = new DelegateCommand(ApplyBusyState, HasWorkerResult);
+					selectAllPupilsCommand = new DelegateCommand(ApplyBusyState, HasPupils);
 				return selectAllPupilsCommand;
 			}
 		}
@@ -368,8 +368,8 @@ namespace Zenmezo.ViewModels
 			Messenger.Default.Send(new WaitingMessageContext(messageText));
 
 			BackgroundWorker backgroundWorker = new BackgroundWorker();
-			backgroundWorker.DoWork += ProcessPupilsInBackground;
-			backgroundWorker.RunWorkerCompleted += OnBackgroundWorkCompleted;
+			backgroundWorker.DoWork += UndoArchivePupilsInBackground;
+			backgroundWorker.RunWorkerCompleted += OnUndoArchivePupilsCompleted;
 			Save();
 			// The work runs on a BackgroundWorker thread. Its completion handler is raised back on
 			// the UI thread when the call starts from the dispatcher.
@@ -400,7 +400,7 @@ namespace Zenmezo.ViewModels
 			get
 			{
 				if (archivePupilsCommand == null)
-					archivePupilsCommand = new DelegateCommand(ConfirmDeletePupils, IsPupilAssignmentAllowed);
+					archivePupilsCommand = new DelegateCommand(ArchivePupils, IsPupilAssignmentAllowed);
 				return archivePupilsCommand;
 			}
 		}

@@ -118,14 +118,14 @@ namespace Zenmezo.ViewModels
             get
             {
                 return removeCommand ?? (removeCommand =
-                    new DevExpress.Mvvm.DelegateCommand(Remove2, CanDeleteCourse));
+                    new DevExpress.Mvvm.DelegateCommand(Remove, CanDeleteCourse));
             }
         }
 
         /// <summary>
         /// Removal is forwarded to the command behind the active tab, and each step is guarded by that command's CanExecute.
         /// </summary>
-        private void Remove2()
+        private void Remove()
         {
             // This switch has no default, so an unknown tab does nothing here, whereas the Can
             // methods throw for one.
