@@ -17,7 +17,7 @@ namespace Zenmezo.ViewModels
     {
         private sealed partial class AbsencesPrintContext
         {
-            public CourseViewModel Course3;
+            public CourseViewModel Course;
             public ReportEngine Engine;
             public PrintWindow Window;
 
@@ -31,7 +31,7 @@ namespace Zenmezo.ViewModels
                 if (pupil == null)
                     return;
 
-                var model = new PupilAbsencesViewModel(Course3, pupil);
+                var model = new PupilAbsencesViewModel(Course, pupil);
                 {
                     var detailReport = new AbsencesDetailsReport(model, model.Absences.ToList());
                     detailReport.DefaultPageOrientation = Window.PageOrientation == Reports.PageOrientation.Default ? detailReport.DefaultPageOrientation : Window.PageOrientation;

@@ -191,7 +191,7 @@ namespace Zenmezo.ViewModels
         public void PrintBatchAbsencesDetails()
         {
             var printBatchAbsenceDetails = new PrintWindow { Owner = Application.Current.MainWindow };
-            var printData = new AbsencesPrintContext { Course3 = this, Engine = new Reports.ReportEngine(), Window = printBatchAbsenceDetails };
+            var printData = new AbsencesPrintContext { Course = this, Engine = new Reports.ReportEngine(), Window = printBatchAbsenceDetails };
 
             // Takes a snapshot of the pupils shown when the dialog opens. Later changes to
             // DisplayPupils do not affect this print run.

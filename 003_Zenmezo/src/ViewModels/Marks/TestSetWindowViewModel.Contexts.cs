@@ -9,7 +9,7 @@ namespace Zenmezo.ViewModels.Marks
     /// </summary>
     public partial class TestSetWindowViewModel : ViewModelBase
     {
-        private sealed partial class NullableGuidHolder
+        private sealed partial class PupilIdFilterContext
         {
             internal Guid pupilId;
 
