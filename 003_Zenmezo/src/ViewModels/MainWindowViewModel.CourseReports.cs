@@ -20,7 +20,7 @@ namespace Zenmezo.ViewModels
     {
         #region Commands
 
-        private void SavePupils(IWorkspaceView viewModel)
+        private void ExportListOfPupils(IWorkspaceView view)
         {
 
             if (GetSelectedTab() is CourseViewModel courseViewModel)
@@ -46,7 +46,7 @@ namespace Zenmezo.ViewModels
 
         }
 
-        private void SavePupilsAlt(IWorkspaceView viewModel)
+        private void ExportListOfGuardians(IWorkspaceView view)
         {
             if (GetSelectedTab() is CourseViewModel courseViewModel)
             {
@@ -55,7 +55,7 @@ namespace Zenmezo.ViewModels
                 {
                     try
                     {
-                        // Same pupils as SavePupils, exported as the list of their guardians.
+                        // Same pupils as ExportListOfPupils, exported as the list of their guardians.
                         new ListOfGuardiansExcelReport(courseViewModel.Pupils.OfType<PupilViewModel>().ToList()).CreateExcelReport();
                     }
                     catch (Exception ex)
@@ -66,7 +66,7 @@ namespace Zenmezo.ViewModels
             }
         }
 
-        private void PrintCourse(IWorkspaceView viewModel)
+        private void PrintCourse(IWorkspaceView view)
         {
             if (GetSelectedTab() is CourseViewModel courseViewModel)
             {
@@ -105,7 +105,7 @@ namespace Zenmezo.ViewModels
 
         }
 
-        private void SelectFirstPupil(IWorkspaceView viewModel)
+        private void PrintMarkGeneralOverview(IWorkspaceView view)
         {
 
             if (GetSelectedTab() is CourseViewModel courseViewModel)
@@ -124,7 +124,7 @@ namespace Zenmezo.ViewModels
             }
         }
 
-        private void ShowMarksReport(IWorkspaceView viewModel)
+        private void ShowMarksReport(IWorkspaceView view)
         {
             if (GetSelectedTab() is CourseViewModel courseViewModel)
             {
@@ -146,7 +146,7 @@ namespace Zenmezo.ViewModels
             }
         }
 
-        private void PreviewMarksReport(IWorkspaceView viewModel)
+        private void PreviewMarksReport(IWorkspaceView view)
         {
             if (GetSelectedTab() is CourseViewModel courseViewModel)
             {
@@ -170,7 +170,7 @@ namespace Zenmezo.ViewModels
             }
         }
 
-        private void PrintPupils(IWorkspaceView viewModel)
+        private void PrintPupils(IWorkspaceView view)
         {
             var marksPrinter = new MarksPrinter();
             // A tab that is not a course gives a null Course, and then nothing is printed.
@@ -203,7 +203,7 @@ namespace Zenmezo.ViewModels
             }
         }
 
-        private void PrintCourseSheet(IWorkspaceView viewModel)
+        private void PrintCourseSheet(IWorkspaceView view)
         {
             var certificationCardPrinter = new CertificationCardPrinter();
             certificationCardPrinter.Course = GetSelectedTab() as CourseViewModel;
@@ -238,7 +238,7 @@ namespace Zenmezo.ViewModels
 
         private IWorkspaceViewModel? GetSelectedTab() => CurrentWorkspaceViewModel;
 
-        private bool CanExecuteCourseCommand(IWorkspaceView viewModel)
+        private bool CanExecuteCourseCommand(IWorkspaceView view)
         {
             // The selected tab's print command decides whether course commands are enabled. With no
             // tab selected they are always disabled.
@@ -257,7 +257,7 @@ namespace Zenmezo.ViewModels
                 : false;
         }
 
-        private void ExecuteCourseCommand(IWorkspaceView viewModel)
+        private void ExecuteCourseCommand(IWorkspaceView view)
         {
             if (GetSelectedTab() is not null)
             {
@@ -266,28 +266,28 @@ namespace Zenmezo.ViewModels
         }
 
 
-        private bool CanExecuteWeekCommand(IWorkspaceView viewModel)
+        private bool CanExecuteWeekCommand(IWorkspaceView view)
         {
             // Availability follows the individual print command only, and the week-individual
             // print command shares it.
             return WeekSchedulerViewModel is not null
-                ? WeekSchedulerViewModel.PrintIndividualCommand.CanExecute(viewModel)
+                ? WeekSchedulerViewModel.PrintIndividualCommand.CanExecute(view)
                 : false;
         }
 
-        private void ExecuteWeekCommand(IWorkspaceView viewModel)
+        private void ExecuteWeekCommand(IWorkspaceView view)
         {
             if (WeekSchedulerViewModel is not null)
-                WeekSchedulerViewModel.PrintIndividualCommand.Execute(viewModel);
+                WeekSchedulerViewModel.PrintIndividualCommand.Execute(view);
         }
 
         /// <summary>
         /// Prints the individual week planning, while ExecuteWeekCommand prints the individual planner.
         /// </summary>
-        private void ExecuteWeekSecondaryCommand(IWorkspaceView viewModel)
+        private void ExecuteWeekSecondaryCommand(IWorkspaceView view)
         {
             if (WeekSchedulerViewModel is not null)
-                WeekSchedulerViewModel.PrintWeekIndividualCommand.Execute(viewModel);
+                WeekSchedulerViewModel.PrintWeekIndividualCommand.Execute(view);
         }
 
         #endregion
@@ -350,7 +350,7 @@ namespace Zenmezo.ViewModels
         {
             // Only when asked does this jump to today's view. A plain refresh keeps the current
             // view.
-            if (switchToCockpit) HandleTodayUpdate();
+            if (switchToCockpit) ShowCockpit();
             RefreshGlobalTasks();
             RefreshGlobalNotes();
             SendRefreshMessage();

@@ -148,9 +148,9 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
 
     #endregion
 
-    #region ProcessCourse
+    #region DeleteCourse
 
-    private void ProcessCourse()
+    private void DeleteCourse()
     {
         var context = new DeleteCourseContext();
         context.Course = CurrentWorkspaceViewModel as CourseViewModel;
@@ -264,7 +264,7 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
         }
 
         // A message without a course view model falls back to the today view update.
-        HandleTodayUpdate();
+        ShowCockpit();
     }
 
     #endregion
@@ -284,7 +284,7 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
         Messenger.Default.Send(new RefreshMessage(CurrentWorkspaceViewModel));
     }
 
-    private void ShowCurrentViewDialog()
+    private void ShowImportLegacyCoursesDialog()
     {
         var window = new ImportLegacyCoursesWindow(this);
         window.Owner = Application.Current.MainWindow;
@@ -297,7 +297,7 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
     /// <summary>
     ///     Opens the about window.
     /// </summary>
-    private void ShowSecondaryDialog()
+    private void ShowAboutBox()
     {
         var aboutWindow = new AboutBox();
         aboutWindow.Owner = Application.Current.MainWindow;

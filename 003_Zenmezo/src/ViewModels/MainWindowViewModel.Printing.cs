@@ -129,7 +129,7 @@ namespace Zenmezo.ViewModels
             {
                 if (exportListOfPupilsCommand == null)
                 {
-                    exportListOfPupilsCommand = new DelegateCommand<IWorkspaceView>(SavePupils, CanExportListOfPupils);
+                    exportListOfPupilsCommand = new DelegateCommand<IWorkspaceView>(ExportListOfPupils, CanExportListOfPupils);
                 }
                 return exportListOfPupilsCommand;
             }
@@ -141,7 +141,7 @@ namespace Zenmezo.ViewModels
             {
                 if (exportListOfGuardiansCommand == null)
                 {
-                    exportListOfGuardiansCommand = new DelegateCommand<IWorkspaceView>(SavePupilsAlt, CanExportListOfGuardians);
+                    exportListOfGuardiansCommand = new DelegateCommand<IWorkspaceView>(ExportListOfGuardians, CanExportListOfGuardians);
                 }
                 return exportListOfGuardiansCommand;
             }
@@ -213,7 +213,7 @@ namespace Zenmezo.ViewModels
             {
                 if (printTemplateGeneralChecklistCommand == null)
                 {
-                    printTemplateGeneralChecklistCommand = new DelegateCommand<IWorkspaceView>(CloseWorkspaceView, CanPrintTemplateWithPupils);
+                    printTemplateGeneralChecklistCommand = new DelegateCommand<IWorkspaceView>(PrintTemplateGeneralChecklist, CanPrintTemplateWithPupils);
                 }
                 return printTemplateGeneralChecklistCommand;
             }
@@ -227,7 +227,7 @@ namespace Zenmezo.ViewModels
             // that reads the property twice gets two different instances.
             get
             {
-                return new DelegateCommand(CloseActiveWorkspace);
+                return new DelegateCommand(PrintTemplateGeneralChecklistWithImages);
             }
         }
 
@@ -401,14 +401,15 @@ namespace Zenmezo.ViewModels
         }
 
         /// <summary>
-        /// The flag defaults to false, so callers that pass only the view get the false behaviour.
+        /// printImages defaults to false, so callers that pass only the view get the checklist
+        /// without images.
         /// </summary>
-        void ApplyCourseChange(IWorkspaceView baseView, bool flag = false)
+        void PrintGeneralChecklist(IWorkspaceView baseView, bool printImages = false)
         {
             CourseViewModel currentCourse = CurrentWorkspaceViewModel as CourseViewModel;
             if (currentCourse != null)
             {
-                currentCourse.PrintTemplateGeneralCheckList(flag);
+                currentCourse.PrintTemplateGeneralCheckList(printImages);
             }
         }
 

@@ -48,7 +48,7 @@ namespace Zenmezo.ViewModels {
             get {
                 return this.openWeekSchedulerCommand ??
                        (this.openWeekSchedulerCommand =
-                           new DelegateCommand(this.HandleArchiveUpdate));
+                           new DelegateCommand(this.ShowWeekScheduler));
             }
         }
 
@@ -90,7 +90,7 @@ namespace Zenmezo.ViewModels {
         public DelegateCommand OpenAboutBoxCommand {
             get {
                 return this.openAboutBoxCommand ??
-                               (this.openAboutBoxCommand = new DelegateCommand(this.ShowSecondaryDialog));
+                               (this.openAboutBoxCommand = new DelegateCommand(this.ShowAboutBox));
             }
         }
 
@@ -213,7 +213,7 @@ namespace Zenmezo.ViewModels {
             get {
                 return this.openGlobalNotesCommand ??
                                                (this.openGlobalNotesCommand =
-                           new DelegateCommand(this.NotifyAndRefresh));
+                           new DelegateCommand(this.ShowGlobalNotes));
             }
         }
 

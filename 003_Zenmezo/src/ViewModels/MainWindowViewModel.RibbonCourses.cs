@@ -20,9 +20,9 @@ namespace Zenmezo.ViewModels
     public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
     {
         public ICommand ImportLegacyCoursesCommand =>
-            importLegacyCoursesCommand ?? ( importLegacyCoursesCommand = new DelegateCommand( ShowCurrentViewDialog ) );
+            importLegacyCoursesCommand ?? ( importLegacyCoursesCommand = new DelegateCommand( ShowImportLegacyCoursesDialog ) );
 
-        void NotifyAndRefresh()
+        void ShowGlobalNotes()
         {
             // switch to the global notes view
             Messenger.Default.Send( new InfoMessage( "Switching to Cockpit view", InfoMessageType.Info ) );
@@ -103,7 +103,7 @@ namespace Zenmezo.ViewModels
 
         public WeekSchedulerView WeekSchedulerView => weekSchedulerView;
 
-        void HandleTodayUpdate()
+        void ShowCockpit()
         {
             Messenger.Default.Send( new InfoMessage( "", InfoMessageType.Info ) );
 
@@ -123,7 +123,7 @@ namespace Zenmezo.ViewModels
             Messenger.Default.Send( new InfoMessage( "", InfoMessageType.Info ) );
         }
 
-        void HandleArchiveUpdate()
+        void ShowWeekScheduler()
         {
             Messenger.Default.Send( new InfoMessage( "", InfoMessageType.Info ) );
 

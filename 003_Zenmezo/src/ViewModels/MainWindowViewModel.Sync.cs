@@ -237,7 +237,7 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
 
     private void OnDeleteCourse(RibbonCourseItemDelete _)
     {
-        ProcessCourse();
+        DeleteCourse();
     }
 
     private void OnSelectCourseItem(RibbonCourseItemSelectCourse item)
@@ -246,16 +246,16 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
         OpenCourse(SelectedCourseItem);
     }
 
-    private void CloseWorkspaceView(IWorkspaceView view)
+    private void PrintTemplateGeneralChecklist(IWorkspaceView view)
     {
         // The second argument is false here (the checklist without images) and true in
-        // CloseActiveWorkspace (with images); a null view closes the active workspace.
-        ApplyCourseChange(view, false);
+        // PrintTemplateGeneralChecklistWithImages (with images); the view itself is not used.
+        PrintGeneralChecklist(view, false);
     }
 
-    private void CloseActiveWorkspace()
+    private void PrintTemplateGeneralChecklistWithImages()
     {
-        ApplyCourseChange(null, true);
+        PrintGeneralChecklist(null, true);
     }
 
     private void SendCloseWindowMessage()

@@ -42,7 +42,7 @@ namespace Zenmezo.ViewModels
             // The shown workspace may belong to the removed course, so it is cleared instead of
             // refreshed.
             this.ResetCurrentWorkspace();
-            this.HandleTodayUpdate();
+            this.ShowCockpit();
             RaisePropertyChanged(() => this.RibbonCourseItems);
             this.RefreshWeekScheduler();
 		}
@@ -87,7 +87,7 @@ namespace Zenmezo.ViewModels
             // An archived course must no longer be shown, so this handler resets the workspace
             // just like a deletion does.
             this.ResetCurrentWorkspace();
-            this.HandleTodayUpdate();
+            this.ShowCockpit();
             RaisePropertyChanged(() => this.RibbonCourseItems);
             this.RefreshWeekScheduler();
         }
@@ -511,7 +511,7 @@ namespace Zenmezo.ViewModels
                 // Created lazily on first access and cached in this field for every later access.
                 if ( printMarkGeneralOverviewCommand == null )
                     printMarkGeneralOverviewCommand = new DelegateCommand<IWorkspaceView>(
-                        SelectFirstPupil,
+                        PrintMarkGeneralOverview,
                         HasPupilsForSubject );
                 return printMarkGeneralOverviewCommand;
             }

@@ -110,7 +110,7 @@ namespace Zenmezo.ViewModels
 			// Handlers are registered before the background workers start, so messages those
 			// workers send are not missed.
 			RegisterMessengerHandlers();
-			HandleTodayUpdate();
+			ShowCockpit();
 			StartLogLoadWorker();
 			StartDataPreloadWorker();
 
@@ -239,8 +239,8 @@ namespace Zenmezo.ViewModels
 			Messenger.Default.Register<RestrictedActionMessage>(this, OnRestrictedAction);
 			Messenger.Default.Register<LicenseRefreshedMessage>(this, OnLicenseRefreshed);
 			Messenger.Default.Register<PrintReportMessage>(this, OnPrintReportMessage);
-			Messenger.Default.Register<WaitingMessageContext>(this, OnFirstMessageReceived);
-			Messenger.Default.Register<EndWaitingContext>(this, OnSecondMessageReceived);
+			Messenger.Default.Register<WaitingMessageContext>(this, OnWaitingStarted);
+			Messenger.Default.Register<EndWaitingContext>(this, OnWaitingEnded);
 			Messenger.Default.Register<StartSyncMessage>(this, OnStartSyncMessage);
 			Messenger.Default.Register<SubjectsChangedMessage>(this, OnSubjectsChangedMessage);
 		}
@@ -254,10 +254,10 @@ namespace Zenmezo.ViewModels
 
 		private void OnOpenCockpitMessage(OpenCockpitMessage msg)
 		{
-			HandleTodayUpdate();
+			ShowCockpit();
 		}
 
-		private void OnFirstMessageReceived(WaitingMessageContext message)
+		private void OnWaitingStarted(WaitingMessageContext message)
 		{
 			// WaitingMessageContext and EndWaitingContext form a pair. The end message clears the
 			// busy flag but still replaces the text.
@@ -265,7 +265,7 @@ namespace Zenmezo.ViewModels
 			BusyMessage = message.StartWaitingMessage;
 		}
 
-		private void OnSecondMessageReceived(EndWaitingContext message)
+		private void OnWaitingEnded(EndWaitingContext message)
 		{
 			IsBusy = false;
 			BusyMessage = message.EndWaitingMessage;
@@ -309,7 +309,7 @@ namespace Zenmezo.ViewModels
 			{
 				// The command is created on first access and can always run.
 				return openCockpitCommand ??
-				(openCockpitCommand = new DelegateCommand(HandleTodayUpdate, () => true));
+				(openCockpitCommand = new DelegateCommand(ShowCockpit, () => true));
 			}
 		}
 
