@@ -141,12 +141,12 @@ namespace Zenmezo.ViewModels
                 return item.Description;
             }
 
-            internal string GetCourseItemCode2(CourseItemViewModel item)
+            internal string GetCourseItemComment(CourseItemViewModel item)
             {
                 return item.Notes;
             }
 
-            internal bool IsCourseItemEnabled(CourseItemViewModel item)
+            internal bool IsArchivedCourseItem(CourseItemViewModel item)
             {
                 return item.IsArchived;
             }
