@@ -209,9 +209,9 @@ namespace Zenmezo.ViewModels
                         CurrentPupilViewModel.SetTodayFilterForNotes();
                         break;
                     case PupilViewModel.PupilTabIndex.AbsenceTab:
-                        PupilViewModel pivm = CurrentPupilViewModel;
-                        if (pivm == null) break;
-                        pivm.AbsencesViewModel.SetTodayFilter();
+                        PupilViewModel currentPupil = CurrentPupilViewModel;
+                        if (currentPupil == null) break;
+                        currentPupil.AbsencesViewModel.SetTodayFilter();
                         break;
                 }
             }
@@ -265,9 +265,9 @@ namespace Zenmezo.ViewModels
                     case PupilViewModel.PupilTabIndex.NoteTab:
                         CurrentPupilViewModel.SetThisWeekFilterForNotes(); break;
                     case PupilViewModel.PupilTabIndex.AbsenceTab:
-                        PupilViewModel pivm = CurrentPupilViewModel;
-                        if (pivm == null) break;
-                        pivm.AbsencesViewModel.SetWeekFilter(); break;
+                        PupilViewModel currentPupil = CurrentPupilViewModel;
+                        if (currentPupil == null) break;
+                        currentPupil.AbsencesViewModel.SetWeekFilter(); break;
                 }
             }
             finally
@@ -312,9 +312,9 @@ namespace Zenmezo.ViewModels
                     case PupilViewModel.PupilTabIndex.NoteTab:
                         CurrentPupilViewModel.SetThisMonthFilterForNotes(); break;
                     case PupilViewModel.PupilTabIndex.AbsenceTab:
-                        PupilViewModel pivm = CurrentPupilViewModel;
-                        if (pivm == null) break;
-                        pivm.AbsencesViewModel.SetMonthFilter(); break;
+                        PupilViewModel currentPupil = CurrentPupilViewModel;
+                        if (currentPupil == null) break;
+                        currentPupil.AbsencesViewModel.SetMonthFilter(); break;
                 }
             }
             finally

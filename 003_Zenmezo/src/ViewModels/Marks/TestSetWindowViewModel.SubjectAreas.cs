@@ -74,8 +74,7 @@ namespace Zenmezo.ViewModels.Marks
                 // through its field so its own setter logic is skipped.
                 if (selectedSubjectArea != null)
                 {
-                    AreaGroup dfd = AreaGroups.FirstOrDefault(item => item.Id == selectedSubjectArea.AreaGroupId);
-                    selectedAreaGroup = dfd;
+                    selectedAreaGroup = AreaGroups.FirstOrDefault(item => item.Id == selectedSubjectArea.AreaGroupId);
                 }
                 RaisePropertyChanged(() => SelectedSubjectArea);
                 RaisePropertyChanged(() => SelectedAreaGroup);
