@@ -77,7 +77,7 @@ namespace Zenmezo.ViewModels
             if (CurrentPupilViewModel == null)
                 return ConstantPool.ReadInt32(3836) != 0;
 
-            var tabIndex = (int)CurrentPupilViewModel.CurrentTabIndex;
+            var tabIndex = CurrentPupilViewModel.CurrentTabIndex;
 
             if (tabIndex != 0 && tabIndex != ConstantPool.ReadInt32(3824))
                 return tabIndex == ConstantPool.ReadInt32(3828);
@@ -146,7 +146,7 @@ namespace Zenmezo.ViewModels
             if (CurrentPupilViewModel == null)
                 return ConstantPool.ReadInt32(3856) != 0;
 
-            var tabIndex = (int)CurrentPupilViewModel.CurrentTabIndex;
+            var tabIndex = CurrentPupilViewModel.CurrentTabIndex;
 
             if (tabIndex != 0 && tabIndex != ConstantPool.ReadInt32(3844))
                 return tabIndex == ConstantPool.ReadInt32(3848);

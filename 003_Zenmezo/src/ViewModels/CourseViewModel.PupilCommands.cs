@@ -142,9 +142,8 @@ namespace Zenmezo.ViewModels
 				pupil = new Pupil();
 				pupil.Name = NewPupilName;
 				pupil.LastName = NewPupilLastName;
-				// The gender comes from the selected GenderItem's Gender, cast directly to Gender, so
-				// item Ids must match the enum values.
-				pupil.Gender = (Gender)NewPupilGenderItem.Gender;
+				// The gender comes from the selected GenderItem's Gender.
+				pupil.Gender = NewPupilGenderItem.Gender;
 				unitOfWork.PupilRepository.Save(pupil);
 
 				courseToPupil = new CourseToPupil(Course, pupil);
@@ -209,11 +208,11 @@ namespace Zenmezo.ViewModels
 			set
 			{
 				// Assigning null throws here, because value.Id is read before any check.
-				if (defaultGender == (Gender)value.Gender)
+				if (defaultGender == value.Gender)
 					return;
 
 				IsModified = true;
-				defaultGender = (Gender)value.Gender;
+				defaultGender = value.Gender;
 				RaisePropertyChanged("NewPupilGenderItem");
 			}
 		}

@@ -151,10 +151,10 @@ namespace Zenmezo.ViewModels {
                                // The license state is read after UpdateLicenseStatus, so the title
                                // reflects whatever was just entered in the dialog.
                                if (LicenseCheck.IsActivated) {
-                                   ((Window) this.MainWindow).Title = $"{Properties.Settings.Default.FullProductName} {Properties.Settings.Default.ProductVersion}";
+                                   this.MainWindow.Title = $"{Properties.Settings.Default.FullProductName} {Properties.Settings.Default.ProductVersion}";
                                }
                                else {
-                                   ((Window) this.MainWindow).Title = $"{Properties.Settings.Default.FullProductName} {Properties.Settings.Default.ProductVersion} (Nicht registriert)";
+                                   this.MainWindow.Title = $"{Properties.Settings.Default.FullProductName} {Properties.Settings.Default.ProductVersion} (Nicht registriert)";
                                }
 
                                // IsActivated has no backing field and raises no change by itself.

@@ -268,7 +268,7 @@ namespace Zenmezo.ViewModels.Marks
         public List<SeriesPoint> TestItemViewModelsHavingMarksGrouped => TestItemViewModels
             .Where(testItem => !string.IsNullOrEmpty(testItem.Mark?.DisplayValue))
             .GroupBy(testItem => (int)testItem.Mark.Value)
-            .Select(group => new SeriesPoint((string)FormatLabel(group.Key), group.Count()))
+            .Select(group => new SeriesPoint(FormatLabel(group.Key), group.Count()))
             .ToList();
         
         private string FormatLabel (int entryId)

@@ -30,7 +30,7 @@ namespace Zenmezo.ViewModels.Marks
                 markScaleTypeLabel = Global.SingleScale;
             }
 
-            string messageText = $"{Global.WouldYouLikeToCreateTestSet} \"{(string)markScaleTypeLabel}\"?";
+            string messageText = $"{Global.WouldYouLikeToCreateTestSet} \"{markScaleTypeLabel}\"?";
             string messageTitle = markScaleTypeLabel + " " + Global.NewTestSet;
             MessageBoxResult result = DXMessageBox.Show(this.View, messageText, messageTitle, MessageBoxButton.YesNo,
                 MessageBoxImage.Question, MessageBoxResult.Yes, MessageBoxOptions.None, FloatingMode.Window);
