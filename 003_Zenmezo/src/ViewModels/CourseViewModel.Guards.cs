@@ -127,12 +127,12 @@ namespace Zenmezo.ViewModels
                         uof.PupilRepository.DeletePupil(vPupil.Pupil, Entity);
                         // Drops this course's cached link rows for the pupil so the local store
                         // matches the database deletion.
-                        int rowsDeleted = ZenmezoService.Instance.AllCoursesToPupils.RemoveAll(x => x.PupilId == vPupil.Pupil.Id && x.CourseId == Entity.Id);
+                        ZenmezoService.Instance.AllCoursesToPupils.RemoveAll(x => x.PupilId == vPupil.Pupil.Id && x.CourseId == Entity.Id);
                         // The pupil leaves the cached pupil list only when no link to any course
                         // remains.
                         if (ZenmezoService.Instance.AllCoursesToPupils.All(x => x.PupilId != vPupil.Pupil.Id))
                         {
-                            bool removed = ZenmezoService.Instance.AllPupils.Remove(vPupil.Pupil);
+                            ZenmezoService.Instance.AllPupils.Remove(vPupil.Pupil);
                         }
                         if (this.Pupils != null)
                         {

@@ -295,7 +295,7 @@ namespace Zenmezo.ViewModels
 			window.Owner = Application.Current.MainWindow;
 			// The dialog result is not used. A RefreshMessage is sent however the options window
 			// was closed.
-			var dialogResult = window.ShowDialog(OptionsWindow.OptionCategory.Marks);
+			window.ShowDialog(OptionsWindow.OptionCategory.Marks);
 			Messenger.Default.Send(new RefreshMessage(this));
 		}
 
