@@ -311,7 +311,7 @@ namespace Zenmezo.ViewModels
                 // The course is removed from the list held by the shared instance before anything
                 // is deleted in storage, and the result of that removal is not checked, so
                 // deletion goes ahead even when the course was not in the list.
-                var removed = ZenmezoService.Instance.AllCourses.Remove(Course.Course);
+                ZenmezoService.Instance.AllCourses.Remove(Course.Course);
 
                 using (UnitOfWork unitOfWork = new UnitOfWork())
                 {

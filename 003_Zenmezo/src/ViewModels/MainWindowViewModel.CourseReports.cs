@@ -39,7 +39,7 @@ namespace Zenmezo.ViewModels
                     {
                         // Any failure while building or saving the report is shown to the user in
                         // German instead of ending the command.
-                        System.Windows.MessageBoxResult messageBoxResult = DXMessageBox.Show("Fehler beim Erstellen des Berichtes: " + ex.Message, "Zenmezo", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                        _ = DXMessageBox.Show("Fehler beim Erstellen des Berichtes: " + ex.Message, "Zenmezo", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
                     }
                 }
             }
@@ -60,7 +60,7 @@ namespace Zenmezo.ViewModels
                     }
                     catch (Exception ex)
                     {
-                        System.Windows.MessageBoxResult messageBoxResult = DXMessageBox.Show("Fehler beim Erstellen des Berichtes: " + ex.Message, "Zenmezo", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
+                        _ = DXMessageBox.Show("Fehler beim Erstellen des Berichtes: " + ex.Message, "Zenmezo", System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Error);
                     }
                 }
             }

@@ -301,7 +301,7 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
     {
         var aboutWindow = new AboutBox();
         aboutWindow.Owner = Application.Current.MainWindow;
-        var result = aboutWindow.ShowDialog();
+        aboutWindow.ShowDialog();
     }
 
     #endregion

@@ -231,7 +231,7 @@ namespace Zenmezo.ViewModels {
                                AbsencesJumpDialog dialog = new AbsencesJumpDialog();
                                dialog.DataContext = viewModel;
                                dialog.Owner = Application.Current.MainWindow;
-                               bool? result = dialog.ShowDialog();
+                               dialog.ShowDialog();
                            }));
             }
         }
@@ -259,7 +259,7 @@ namespace Zenmezo.ViewModels {
                                    new DelegateCommand(() => {
                                        Window window = new PrivacyInfoWindow();
                                        window.Owner = Application.Current.MainWindow;
-                                       bool? result = window.ShowDialog();
+                                       window.ShowDialog();
                                    }));
             }
         }

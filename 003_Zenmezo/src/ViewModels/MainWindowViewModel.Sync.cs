@@ -108,7 +108,7 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
         {
             var window = CreateProgressWindow();
             var progress = new Progress<ProgressMessage>(window.UpdateProgressWindow);
-            var task = vm.SyncAsync(progress);
+            _ = vm.SyncAsync(progress);
             // ShowDialog blocks until the progress window closes; the sync task is started before
             // it, so progress reports reach a window that is already open.
             _ = window.ShowDialog();

@@ -29,7 +29,7 @@ namespace Zenmezo.ViewModels
 			string subject = message.Course.Name;
 			
             // The result of the dialog is not used, since it only offers OK.
-            MessageBoxResult result = DXMessageBox.Show( owner: Application.Current.MainWindow, 
+            DXMessageBox.Show( owner: Application.Current.MainWindow, 
                 messageBoxText: string.Format(Properties.Resources.Message_The_course__0__is_deleted_, subject), 
                 caption: Properties.Resources.Caption_Course_deleted,
                 button: MessageBoxButton.OK,
@@ -55,7 +55,7 @@ namespace Zenmezo.ViewModels
 			// The restored course stays shown; it was opened read-only because it was archived.
 			message.Course.IsReadOnly = false;
 
-            MessageBoxResult result = DXMessageBox.Show( owner: Application.Current.MainWindow,
+            DXMessageBox.Show( owner: Application.Current.MainWindow,
                 messageBoxText: string.Format( Properties.Resources.UNDO_ARCHIVE_PUPIL_MESSAGE, subject), 
 				caption: Properties.Resources.UNDO_ARCHIVE_PUPIL_CAPTION,
                 button: MessageBoxButton.OK,
@@ -76,7 +76,7 @@ namespace Zenmezo.ViewModels
             // Kurs wurde archiviert ... 
             string subject = message.Course.Name;
 
-            MessageBoxResult result = DXMessageBox.Show(owner: Application.Current.MainWindow,
+            DXMessageBox.Show(owner: Application.Current.MainWindow,
                 messageBoxText: string.Format(Properties.Resources.ARCHIVE_PUPIL_MESSAGE, subject),
                 caption: Properties.Resources.ARCHIVE_PUPIL_CAPTION,
                 button: MessageBoxButton.OK,
