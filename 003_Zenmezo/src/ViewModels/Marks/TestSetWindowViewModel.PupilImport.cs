@@ -148,7 +148,7 @@ namespace Zenmezo.ViewModels.Marks
                     var stringBuilder = new StringBuilder();
                     if (failedCount > 0)
                     {
-                        var z = stringBuilder.AppendLine(string.Concat(Strings.Imported_All_Some_, failedCount.ToString(), Strings.ItemsImportSuccessful__));
+                        stringBuilder.AppendLine(string.Concat(Strings.Imported_All_Some_, failedCount.ToString(), Strings.ItemsImportSuccessful__));
                     }
 
                     if (duplicatesFound)
@@ -162,7 +162,7 @@ namespace Zenmezo.ViewModels.Marks
 
                     if (notFound)
                     {
-                        var z = stringBuilder.AppendLine(Strings._nPupilsNotFoundInTest);
+                        stringBuilder.AppendLine(Strings._nPupilsNotFoundInTest);
                         foreach (var failed in notFoundLines)
                         {
                             stringBuilder.AppendLine(Strings.cr5spaces_Failed_Colon_ + failed);
@@ -171,7 +171,7 @@ namespace Zenmezo.ViewModels.Marks
 
                     if (percentageIgnored)
                     {
-                        var _ = stringBuilder.AppendLine(Strings.cr5spaces_HasAlreadyBeenScored);
+                        stringBuilder.AppendLine(Strings.cr5spaces_HasAlreadyBeenScored);
                     }
 
                     var message = Strings.ClipBoardDataImportResult + Environment.NewLine + stringBuilder;
@@ -179,7 +179,7 @@ namespace Zenmezo.ViewModels.Marks
                 }
                 else
                 {
-                    var result = MessageBox.Show(Strings.ImportQuestionText, "?Pupils deleted from your quiz", MessageBoxButton.OK, MessageBoxImage.Question);
+                    MessageBox.Show(Strings.ImportQuestionText, "?Pupils deleted from your quiz", MessageBoxButton.OK, MessageBoxImage.Question);
                 }
             }
             catch (Exception)
@@ -187,7 +187,7 @@ namespace Zenmezo.ViewModels.Marks
                 // Any exception ends the import with one generic message. Examples are a row with
                 // fewer cells than a found column index, or double.Parse rejecting a value. Rows
                 // handled before the failure keep their new values.
-                var result = MessageBox.Show(Strings.FailedToImportPleaseCheckTheFormatInTheSourceFileAndTryAgain, Strings.XSeeBelowForAvailableClipboardItems, MessageBoxButton.OK, MessageBoxImage.Warning);
+                MessageBox.Show(Strings.FailedToImportPleaseCheckTheFormatInTheSourceFileAndTryAgain, Strings.XSeeBelowForAvailableClipboardItems, MessageBoxButton.OK, MessageBoxImage.Warning);
             }
         }
 
@@ -300,7 +300,7 @@ namespace Zenmezo.ViewModels.Marks
             deletablePupils.Add(pupilViewModel);
             if (removedItems.Contains(newViewModel))
             {
-                var _ = removedItems.Remove(newViewModel);
+                removedItems.Remove(newViewModel);
             }
 
             RaisePropertyChanged(() => TestItemViewModels);

@@ -25,7 +25,7 @@ namespace Zenmezo.ViewModels.Marks
                 // from. With an empty list, saving goes on without one.
                 if (SubjectAreas.Any())
                 {
-                    var result = DXMessageBox.Show(View, Global.SubjectAreaMissing, Properties.Resources.Error, MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.OK, MessageBoxOptions.None, FloatingMode.Window);
+                    DXMessageBox.Show(View, Global.SubjectAreaMissing, Properties.Resources.Error, MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.OK, MessageBoxOptions.None, FloatingMode.Window);
                     return false;
                 }
             }
@@ -41,7 +41,7 @@ namespace Zenmezo.ViewModels.Marks
             {
                 if (IsMarksScaleManagerUsed)
                 {
-                    var result = DXMessageBox.Show(View, Global.MarkScaleIncomplete, Properties.Resources.Error, MessageBoxButton.OK, MessageBoxImage.Question, MessageBoxResult.Yes, MessageBoxOptions.None, FloatingMode.Window);
+                    DXMessageBox.Show(View, Global.MarkScaleIncomplete, Properties.Resources.Error, MessageBoxButton.OK, MessageBoxImage.Question, MessageBoxResult.Yes, MessageBoxOptions.None, FloatingMode.Window);
                     return false;
                 }
             }
@@ -50,7 +50,7 @@ namespace Zenmezo.ViewModels.Marks
             // text says.
             if (View.DateEdit.HasValidationError)
             {
-                var result = DXMessageBox.Show(View, Global.InvalidTestSetDate, Properties.Resources.Error, MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.OK, MessageBoxOptions.None, FloatingMode.Window);
+                DXMessageBox.Show(View, Global.InvalidTestSetDate, Properties.Resources.Error, MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.OK, MessageBoxOptions.None, FloatingMode.Window);
                 return false;
             }
 
