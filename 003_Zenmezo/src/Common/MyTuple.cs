@@ -5,8 +5,8 @@ namespace Zenmezo.Common
 {
     public class MyTuple<T, U>
     {
-        private T _m_item1;
-        private U _m_item2;
+        private T _item1;
+        private U _item2;
 
         public MyTuple() { }
 
@@ -18,14 +18,14 @@ namespace Zenmezo.Common
 
         public virtual T Item1
         {
-            get { return this._m_item1; }
-            set { this._m_item1 = value; }
+            get { return this._item1; }
+            set { this._item1 = value; }
         }
 
         public virtual U Item2
         {
-            get { return this._m_item2; }
-            set { this._m_item2 = value; }
+            get { return this._item2; }
+            set { this._item2 = value; }
         }
 
         public override bool Equals(object obj)
@@ -47,14 +47,14 @@ namespace Zenmezo.Common
         /// </summary>
         protected bool Equals(MyTuple<T, U> other)
         {
-            return EqualityComparer<T>.Default.Equals(this._m_item1, other._m_item1) && EqualityComparer<U>.Default.Equals(this._m_item2, other._m_item2);
+            return EqualityComparer<T>.Default.Equals(this._item1, other._item1) && EqualityComparer<U>.Default.Equals(this._item2, other._item2);
         }
 
         public override int GetHashCode()
         {
             // Multiplication binds before XOR, so item hashes 1 and 2 give 1*397 ^ 2 = 399.
             // Changing an item changes the hash, so keep items fixed while the tuple is a key.
-            return EqualityComparer<T>.Default.GetHashCode(this._m_item1) * 397 ^ EqualityComparer<U>.Default.GetHashCode(this._m_item2);
+            return EqualityComparer<T>.Default.GetHashCode(this._item1) * 397 ^ EqualityComparer<U>.Default.GetHashCode(this._item2);
         }
 
         public static bool operator ==(MyTuple<T, U> tuple1, MyTuple<T, U> tuple2)

@@ -23,13 +23,13 @@ namespace Zenmezo.Converters
         {
             List<CourseFilterItem> lst=new List<CourseFilterItem>();
             // Null or any value that is not a List<object> gives an empty list, never null.
-            var ll=value as List<object>;
-            if (ll != null)
+            var selectedItems=value as List<object>;
+            if (selectedItems != null)
             {
-                foreach (var d in ll)
+                foreach (var item in selectedItems)
                 {
                     // Throws InvalidCastException if an element is not a CourseFilterItem.
-                    lst.Add((CourseFilterItem)d);
+                    lst.Add((CourseFilterItem)item);
                 }
             }
 

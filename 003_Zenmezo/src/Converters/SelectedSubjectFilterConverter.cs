@@ -23,13 +23,13 @@ namespace Zenmezo.Converters
             List<SubjectFilterItem> lst=new List<SubjectFilterItem>();
             // A direct cast: null passes and yields an empty list, but any other non-List<object>
             // value throws InvalidCastException.
-            var ll=(List<object>)value;
-            if (ll != null)
+            var selectedItems=(List<object>)value;
+            if (selectedItems != null)
             {
-                foreach (var d in ll)
+                foreach (var item in selectedItems)
                 {
                     // Throws InvalidCastException if an element is not a SubjectFilterItem.
-                    lst.Add((SubjectFilterItem)d);
+                    lst.Add((SubjectFilterItem)item);
                 }
             }
 

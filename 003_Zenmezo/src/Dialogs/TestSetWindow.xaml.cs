@@ -205,11 +205,11 @@ namespace Zenmezo.Dialogs
                         {
                             if (x.Value != null)
                             {
-                                int argLb;
-                                var isDigit = int.TryParse(x.Value.ToString(), out argLb);
+                                int labelArgument;
+                                var isDigit = int.TryParse(x.Value.ToString(), out labelArgument);
                                 if (isDigit)
                                 {
-                                    return argument == argLb;
+                                    return argument == labelArgument;
                                 }
                             }
 

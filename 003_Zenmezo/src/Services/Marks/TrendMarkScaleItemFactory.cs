@@ -61,7 +61,7 @@ namespace Zenmezo.Services.Marks
                     }
 
                     var markString = MarkSystem.MarkValueToString(markValue, true);
-                    var trendValue = GetTrendValueCalc1(baseItems, i, j, lastMarkCheck);
+                    var trendValue = CalculateTrendValue(baseItems, i, j, lastMarkCheck);
 
                     // Exact double comparison; true only when InitialValue is zero, since
                     // otherwise both values are offset from the base mark.
@@ -90,7 +90,7 @@ namespace Zenmezo.Services.Marks
             }
 
             var trendValues = AggregationStyle.DetailedValue.Split(';').ToList();
-            var mvstdValues = AggregationStyle.DetailedPercentage.Split(';').ToList();
+            var percentageValues = AggregationStyle.DetailedPercentage.Split(';').ToList();
 
             if (trendValues.Count != returnItems.Count)
             {
@@ -100,12 +100,12 @@ namespace Zenmezo.Services.Marks
             for (int i = 0; i < trendValues.Count; i++)
             {
                 var trend = System.Convert.ToDouble(trendValues[i], CultureInfo.InvariantCulture);
-                // Indexed by the trend list's length, so a shorter MVSTD list throws here.
-                var mvstd = System.Convert.ToDouble(mvstdValues[i], CultureInfo.InvariantCulture);
+                // Indexed by the trend list's length, so a shorter percentage list throws here.
+                var percentage = System.Convert.ToDouble(percentageValues[i], CultureInfo.InvariantCulture);
 
                 var item = returnItems[i];
 
-                item.Percentage = mvstd;
+                item.Percentage = percentage;
                 item.Score = trend;
             }
 
@@ -116,7 +116,7 @@ namespace Zenmezo.Services.Marks
         /// direction is -1 for the lower item and +1 for the upper one; any other value returns the
         /// base TrendValue unchanged.
         /// </summary>
-        private double GetTrendValueCalc1(List<MarkScaleItemViewModel> baseMarkItems,
+        private double CalculateTrendValue(List<MarkScaleItemViewModel> baseMarkItems,
             int baseMarkScaleItemIndex,
             int direction, bool isLastBaseMark)
         {

@@ -49,11 +49,11 @@ public partial class MarkManager
 
 		if (subject.UseGroupAvg)
 		{
-			foreach (var guest in groupByUe)
+			foreach (var areaGroupMarks in groupByUe)
 			{
 				// Marks with weight 0 or less are left out. A group with none left adds nothing to
 				// the sum or the divisor.
-				var ueMarks = guest.Where(m => m.Weight > 0).ToList();
+				var ueMarks = areaGroupMarks.Where(m => m.Weight > 0).ToList();
 				if (ueMarks.Any())
 				{
 					// All marks in a group share one area group, so the first mark's weight stands

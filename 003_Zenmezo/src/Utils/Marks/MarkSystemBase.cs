@@ -219,9 +219,9 @@ namespace Zenmezo.Utils.Marks
                     multiplier = GetMultipliedByTrend(factor, multiplier);
                 }
 
-                var mv = (double)multiplier;
+                var markValue = (double)multiplier;
 
-                return GetMarkDisplayValue(mv, outputItem.IsTrend);
+                return GetMarkDisplayValue(markValue, outputItem.IsTrend);
             }
             catch (Exception)
             {
@@ -232,8 +232,8 @@ namespace Zenmezo.Utils.Marks
         decimal GetMultipliedByTrend(decimal factor, decimal multiplier)
         {
             // Fractional part of the mark to one place; a whole mark needs no trend adjustment.
-            var temp0 = Math.Round(multiplier % 1, 1);
-            if (temp0 == 0)
+            var fraction = Math.Round(multiplier % 1, 1);
+            if (fraction == 0)
             {
                 return multiplier;
             }
@@ -241,24 +241,24 @@ namespace Zenmezo.Utils.Marks
             // When the fraction already sits on a trend position, German and other configurations
             // pull it to opposite trend positions. With factor 0.3 and multiplier 2.7, German
             // gives 2.7 and others give 2.3.
-            if (temp0 == factor || temp0 == 1 - factor)
+            if (fraction == factor || fraction == 1 - factor)
             {
                 if (IsGerman())
                 {
-                    multiplier = multiplier - (temp0 - (1 - factor));
+                    multiplier = multiplier - (fraction - (1 - factor));
                 }
                 else
                 {
-                    multiplier = multiplier - (temp0 - factor);
+                    multiplier = multiplier - (fraction - factor);
                 }
             }
-            else if (temp0 < 0.5m)
+            else if (fraction < 0.5m)
             {
-                multiplier = multiplier - (temp0 - factor);
+                multiplier = multiplier - (fraction - factor);
             }
             else
             {
-                multiplier = multiplier - (temp0 - (1 - factor));
+                multiplier = multiplier - (fraction - (1 - factor));
             }
             return Math.Round(multiplier, 2);
         }
@@ -434,8 +434,8 @@ namespace Zenmezo.Utils.Marks
             var markScaleList = new List<MarkScaleItemViewModel>();
             // Percentage width of one mark step; a scale with equal best and worst mark divides by
             // zero and gives infinity.
-            var hop = Math.Abs(BestMark - WorstMark);
-            double divisor = 100 / hop;
+            var markRange = Math.Abs(BestMark - WorstMark);
+            double divisor = 100 / markRange;
 
             // Elementar-Notenskala 1-8: Fallunterscheidung bei Mark_1_8
             var markScaleOutputItems = new List<double> { 0, 0.9, 1, 1.5, 1.9, 2, 2.5, 3 };

@@ -70,7 +70,7 @@ namespace Zenmezo.Utils.Marks
                 double step = MarkStep;
                 // Remainder a value has when it sits one step below a whole number; such a value
                 // is shown as the next whole grade with the opposite trend mark.
-                double mod2 = Math.Round(ConstantPool.ReadDouble(10132) - step, ConstantPool.ReadInt32(10140));
+                double modOneStepBelow = Math.Round(ConstantPool.ReadDouble(10132) - step, ConstantPool.ReadInt32(10140));
                 if (Math.Abs(mod - step) < TOLERANCE)
                 {
                     // Floor before inverting so the displayed base grade comes from the whole
@@ -81,7 +81,7 @@ namespace Zenmezo.Utils.Marks
                     return result + StringPool.ReadInternedString(3314);
                 }
                 else
-                    if (Math.Abs(mod - mod2) < TOLERANCE)
+                    if (Math.Abs(mod - modOneStepBelow) < TOLERANCE)
                 {
                     // Ceiling rounds up to the whole value the mark is a step below, then that
                     // whole value is inverted for display.

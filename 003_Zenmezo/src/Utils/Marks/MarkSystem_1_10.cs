@@ -74,7 +74,7 @@ namespace Zenmezo.Utils.Marks
                 double step = MarkStep;
                 // Remainder of a value one step below a whole grade; such values are shown as that
                 // whole grade with the other trend mark.
-                double mod2 = Math.Round(ConstantPool.ReadDouble(10336) - step, ConstantPool.ReadInt32(10344));
+                double modOneStepBelow = Math.Round(ConstantPool.ReadDouble(10336) - step, ConstantPool.ReadInt32(10344));
                 if (Math.Abs(mod - step) < TOLERANCE)
                 {
                     // A value one step above a whole grade is shown as that whole grade with the
@@ -84,7 +84,7 @@ namespace Zenmezo.Utils.Marks
                     return result + StringPool.ReadInternedString(3314);
                 }
                 else
-                    if (Math.Abs(mod - mod2) < TOLERANCE)
+                    if (Math.Abs(mod - modOneStepBelow) < TOLERANCE)
                 {
                     // A value one step below a whole grade rounds up to it before the mark is
                     // added.

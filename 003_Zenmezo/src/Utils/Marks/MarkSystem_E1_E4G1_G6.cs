@@ -107,23 +107,23 @@ namespace Zenmezo.Utils.Marks
         /// </summary>
         public override string MarkValueToString(double markValue, bool isTrend, int? displayValueDigits = default)
         {
-            string cStr = string.Empty;
+            string trendSuffix = string.Empty;
             string markDisplayValue = string.Empty;
 
             if (this.ShowTrendValueIfPossible(isTrend))
             {
                 // C# % keeps the sign of the dividend, so -2.3 % 1 is -0.3. Negative marks
                 // therefore give a negative fraction here.
-                double b = Math.Round(markValue % 1, 2);
-                double b0 = this.CalculateEORLOffsetToZero();
-                double b1 = Math.Round(1 - b0, 2);
-                if ((Math.Abs(b - b0) < TOLERANCE))
+                double fraction = Math.Round(markValue % 1, 2);
+                double offset = this.CalculateEORLOffsetToZero();
+                double oneMinusOffset = Math.Round(1 - offset, 2);
+                if ((Math.Abs(fraction - offset) < TOLERANCE))
                 {
-                    cStr = cStr + "0";
+                    trendSuffix = trendSuffix + "0";
                 }
-                else if ((Math.Abs(b - b1) < TOLERANCE))
+                else if ((Math.Abs(fraction - oneMinusOffset) < TOLERANCE))
                 {
-                    cStr = cStr + "5";
+                    trendSuffix = trendSuffix + "5";
                 }
             }
             markValue = base.RoundMarkIfNeeded(markValue, 1);
@@ -141,7 +141,7 @@ namespace Zenmezo.Utils.Marks
             {
                 markDisplayValue = "R" + (markValue - 10).ToString(CultureInfo.CurrentCulture);
             }
-            return markDisplayValue + cStr;
+            return markDisplayValue + trendSuffix;
         }
 
         /// <summary>

@@ -795,12 +795,12 @@ namespace Zenmezo.ViewModels.WeekScheduler
                 }
                 NewScheduleItemCreated = new ScheduleItemViewModel(newItem, this);
 
-                var sivm = NewScheduleItemCreated;
+                var newItemViewModel = NewScheduleItemCreated;
                 // LockScheduler is known to be false at this point because of the return above, so
                 // IsEditing starts as false until EditEventAt sets it.
-                sivm.IsEditing = Settings.Default.LockScheduler;
-                ScheduleItemViewModels.Add(sivm);
-                EditEventAt(sivm);
+                newItemViewModel.IsEditing = Settings.Default.LockScheduler;
+                ScheduleItemViewModels.Add(newItemViewModel);
+                EditEventAt(newItemViewModel);
             }
         }
 
@@ -1375,15 +1375,15 @@ namespace Zenmezo.ViewModels.WeekScheduler
                 {
                     foreach (ScheduleItemViewModel i in data.Data)
                     {
-                        DateTime? nullable = this.GetDayOfCurrentWeek(i.Day.DayOfWeek);
-                        if (nullable.HasValue)
+                        DateTime? dayOfCurrentWeek = this.GetDayOfCurrentWeek(i.Day.DayOfWeek);
+                        if (dayOfCurrentWeek.HasValue)
                         {
                             ScheduleItem scheduleItem = new ScheduleItem();
                             scheduleItem.Background = i.ScheduleItem.Background;
                             scheduleItem.Caption = Convert.ToString(i.Caption);
                             scheduleItem.CourseId = i.CourseId;
                             scheduleItem.SubjectId = i.SubjectId;
-                            scheduleItem.Day = nullable.Value;
+                            scheduleItem.Day = dayOfCurrentWeek.Value;
                             scheduleItem.Hour = i.Hour;
                             scheduleItem.Duration = i.Duration;
                             var item1 = scheduleItem;

@@ -87,8 +87,8 @@ namespace Zenmezo.Views.WeekScheduler
 		{
 			if (DataContext is WeekSchedulerViewModel)
 			{
-				var wc = DataContext as WeekSchedulerViewModel;
-				wc.OnClosed();
+				var viewModel = DataContext as WeekSchedulerViewModel;
+				viewModel.OnClosed();
 			}
 
 		}
