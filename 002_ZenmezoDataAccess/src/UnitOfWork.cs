@@ -997,8 +997,8 @@ namespace Zenmezo.DataAccess {
                 // check on day D, the backup runs on any call from day D + 7 onward. An interval
                 // of 0 runs on every call.
                 lastCheck = lastCheck.Date;
-                var bo = lastCheck.AddDays(AutoBackupInterval) <= DateTime.Today;
-                if (bo) {
+                var isBackupDue = lastCheck.AddDays(AutoBackupInterval) <= DateTime.Today;
+                if (isBackupDue) {
                     _logger.Info(NewCheckTime.Info04);
                     // Without a usable configured directory the backup goes to the backup directory.
                     var backupDirectory = AutoBackupFilePath;
@@ -1038,25 +1038,25 @@ namespace Zenmezo.DataAccess {
                 var fileName =
                     $"{DateTime.Now.ToString(Constants.BackupDateTimeFormatString)}{Constants.BackupSeparatingSign}{Paths.DatabaseName}{Constants.BackupFileExtension}";
 
-                var saveFileDialog1 = new Microsoft.Win32.SaveFileDialog();
+                var saveFileDialog = new Microsoft.Win32.SaveFileDialog();
 
                 if (!string.IsNullOrWhiteSpace(initialDirectory)) {
-                    saveFileDialog1.InitialDirectory = initialDirectory;
+                    saveFileDialog.InitialDirectory = initialDirectory;
                 } else if (AutoBackupFilePath != null) {
-                    saveFileDialog1.InitialDirectory = AutoBackupFilePath;
+                    saveFileDialog.InitialDirectory = AutoBackupFilePath;
                 }
 
-                saveFileDialog1.FileName = fileName;
-                saveFileDialog1.DefaultExt = Constants.BackupFileExtension;
-                saveFileDialog1.Filter = $@"Database files ({Constants.BackupFilter})|{Constants.BackupFilter}";
+                saveFileDialog.FileName = fileName;
+                saveFileDialog.DefaultExt = Constants.BackupFileExtension;
+                saveFileDialog.Filter = $@"Database files ({Constants.BackupFilter})|{Constants.BackupFilter}";
 
-                if (saveFileDialog1.ShowDialog() == true) {
-                    var poiDatabasePath = saveFileDialog1.FileName;
-                    if (!string.IsNullOrWhiteSpace(poiDatabasePath)) {
+                if (saveFileDialog.ShowDialog() == true) {
+                    var backupFilePath = saveFileDialog.FileName;
+                    if (!string.IsNullOrWhiteSpace(backupFilePath)) {
                         // The info messages bracket the copy. An exception from DoBackup leaves
                         // only the first message sent and shows no message box.
                         Messenger.Default.Send(new InfoMessage(NewCheckTime.Info08, InfoMessageType.Author));
-                        backupManager.DoBackup(poiDatabasePath);
+                        backupManager.DoBackup(backupFilePath);
                         Messenger.Default.Send(new InfoMessage(NewCheckTime.Info09, InfoMessageType.Author));
                         DXMessageBox.Show(NewCheckTime.Info09,
                                           Strings.Backup, MessageBoxButton.OK,
