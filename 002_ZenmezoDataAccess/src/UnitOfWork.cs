@@ -816,7 +816,7 @@ namespace Zenmezo.DataAccess {
 
             // A trailing chunk without a closing GO is still executed.
             if (!string.IsNullOrWhiteSpace(actual)) {
-                var result2 = ExecuteSql(databaseType, actual);
+                ExecuteSql(databaseType, actual);
             }
         }
 
@@ -865,7 +865,7 @@ namespace Zenmezo.DataAccess {
             try {
                 // This is the same Log probe used by IsBackupValid. Any exception is logged and
                 // reported as an invalid connection.
-                int test = dataConnection.Execute("Select Count(*) From Log");
+                dataConnection.Execute("Select Count(*) From Log");
                 result = true;
             } catch (Exception ex) {
                 _logger.Error(ex.Message);

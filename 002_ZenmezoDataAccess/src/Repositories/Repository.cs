@@ -81,7 +81,7 @@ namespace Zenmezo.DataAccess.Repositories
                 value.Id = Guid.NewGuid();
             }
             value.Modified = DateTime.UtcNow;
-            var res = UnitOfWork.GetDBContext().InsertOrReplace(value);
+            UnitOfWork.GetDBContext().InsertOrReplace(value);
         }
 
         public void Update(T value)
@@ -89,7 +89,7 @@ namespace Zenmezo.DataAccess.Repositories
             // Update writes only to an existing row and never assigns an Id, so an empty Guid is
             // not replaced here.
             value.Modified = DateTime.UtcNow; 
-            var res = UnitOfWork.GetDBContext().Update(value);
+            UnitOfWork.GetDBContext().Update(value);
         }
 
         internal const string DateTimeFormat = "yyyy-MM-dd HH:mm:ss.sss";

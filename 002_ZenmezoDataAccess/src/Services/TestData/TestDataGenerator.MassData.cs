@@ -17,7 +17,7 @@ namespace Zenmezo.DataAccess.Services.TestData
                 Console.WriteLine($"class {i}/{classes}");
 
                 Course clazz = CreateCourse("Class " + i.ToString(), firstDayOfSchoolYear, lastDayOfSchoolYear);
-                Teacher teacher = CreateTeacher(PickRandomItem(femaleFirstNames), PickRandomItem(lastNames), clazz.Id, "Street ", PickRandomItem(sampleTextsF), PickRandomItem(cities));
+                CreateTeacher(PickRandomItem(femaleFirstNames), PickRandomItem(lastNames), clazz.Id, "Street ", PickRandomItem(sampleTextsF), PickRandomItem(cities));
 
                 // Same step of five: pupilsPerClass = 12 creates pupils 1, 6 and 11.
                 for (int j = 1; j < pupilsPerClass; j += 5)
@@ -56,7 +56,7 @@ namespace Zenmezo.DataAccess.Services.TestData
                         }
                         else
                         {
-                            Guardian guardian = CreateGuardian(PickRandomItem(femaleFirstNames), PickRandomItem(lastNames), PickRandomItem(emailDomains), pupil.Id);
+                            CreateGuardian(PickRandomItem(femaleFirstNames), PickRandomItem(lastNames), PickRandomItem(emailDomains), pupil.Id);
                         }
                     }
 
