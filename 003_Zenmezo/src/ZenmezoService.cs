@@ -815,7 +815,7 @@ using Zenmezo.DataAccess;
                     tempFolder = Paths.TemporaryDirectory;
                     if (!Directory.Exists(tempFolder))
                     {
-                        var di = Directory.CreateDirectory(tempFolder);
+                        Directory.CreateDirectory(tempFolder);
                     }
                 }
 
@@ -852,7 +852,7 @@ using Zenmezo.DataAccess;
 
             if (!absenceReasonsExist)
             {
-                var result = DXMessageBox.Show(Texts.YouNeedToEnterPasswordForDatabaseAdministration, Texts.DatabaseAdministration, MessageBoxButton.OK, MessageBoxImage.Information);
+                DXMessageBox.Show(Texts.YouNeedToEnterPasswordForDatabaseAdministration, Texts.DatabaseAdministration, MessageBoxButton.OK, MessageBoxImage.Information);
                 return;
             }
 
@@ -877,7 +877,7 @@ using Zenmezo.DataAccess;
                 }
                 else
                 {
-                    var result = DXMessageBox.Show(MessagesResources.PasswordWrong, Texts.DatabaseAdministration, MessageBoxButton.OK, MessageBoxImage.Stop);
+                    DXMessageBox.Show(MessagesResources.PasswordWrong, Texts.DatabaseAdministration, MessageBoxButton.OK, MessageBoxImage.Stop);
                 }
             }
         }

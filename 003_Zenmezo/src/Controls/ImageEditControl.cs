@@ -48,7 +48,7 @@ namespace Zenmezo.Controls
             if (Clipboard.GetData(DataFormats.Dib) is MemoryStream s)
             {
                 var data = new byte[s.Length];
-                var res2 = s.Read(data, 0, data.Length);
+                s.Read(data, 0, data.Length);
                 // The stream bytes start with the info header, so the struct is read straight from
                 // the front of the buffer.
                 BitmapInfoHeader metadata = BinaryStructConverter.FromByteArray<BitmapInfoHeader>(data);

@@ -125,7 +125,7 @@ namespace Zenmezo.Controls
         PART_Editor.PreviewLostKeyboardFocus += PART_Editor_PreviewLostKeyboardFocus;
 
         PART_Editor.Focus();
-        IInputElement focusedControl = Keyboard.Focus(PART_Editor);
+        Keyboard.Focus(PART_Editor);
         // Puts the caret after existing tags, where a new tag is typed.
         MoveCaretToEnd();
       }
@@ -271,7 +271,7 @@ namespace Zenmezo.Controls
       for (var i = 0; i < tags.Length; i += 1)
       {
         var tag = tags[i];
-        var index = PART_ListBox.SelectedItems.Add(tag.Trim());
+        PART_ListBox.SelectedItems.Add(tag.Trim());
       }
     }
 

@@ -308,7 +308,7 @@ namespace Zenmezo.DbSyncManager
                 }
                 catch (Exception exception)
                 {
-                    var result = DXMessageBox.Show(string.Format(MessagesResources.YourDatabaseIsLockedLongformat, Environment.NewLine, exception.Message),
+                    DXMessageBox.Show(string.Format(MessagesResources.YourDatabaseIsLockedLongformat, Environment.NewLine, exception.Message),
                         MessagesResources.ErrorRestoringBackup, MessageBoxButton.OK, MessageBoxImage.Error);
                 }
             }
@@ -357,7 +357,7 @@ namespace Zenmezo.DbSyncManager
                         UnitOfWork.ConfigureRemoteDatabaseConnection(SyncSettings.DirectoryPath, _localDatabasePath, passwordDialog.Password);
                         if (!OpenDatabase())
                         {
-                            var result = DXMessageBox.Show(Zenmezo.DbSyncManager.Localization.SynchronizationResources.DatabaseIsUpdating,
+                            DXMessageBox.Show(Zenmezo.DbSyncManager.Localization.SynchronizationResources.DatabaseIsUpdating,
                                 MessagesResources.Attention, MessageBoxButton.OK, MessageBoxImage.Information);
                             // The method recurses until the database opens or the user cancels the
                             // password dialog. There is no limit on retries.
@@ -407,7 +407,7 @@ namespace Zenmezo.DbSyncManager
                 }
                 else
                 {
-                    var dialogResult = DXMessageBox.Show(MessagesResources.WrongPasswordIsEntered, MessagesResources.Attention, 
+                    DXMessageBox.Show(MessagesResources.WrongPasswordIsEntered, MessagesResources.Attention, 
                         MessageBoxButton.OK, MessageBoxImage.Information);
                     // Each wrong password asks again through recursion. Only cancelling the dialog
                     // ends the loop, returning false.

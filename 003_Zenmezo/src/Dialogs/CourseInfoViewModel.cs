@@ -273,7 +273,7 @@ namespace Zenmezo.Dialogs
             errorInfo = ((IDataErrorInfo)this)["FirstDayOfSchoolYear"];
             if (!string.IsNullOrWhiteSpace(errorInfo))
             {
-                var result = DevExpress.Xpf.Core.DXMessageBox.Show(errorInfo, Localize.Dialogs.CourseInfoWindow_Title, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Warning);
+                DevExpress.Xpf.Core.DXMessageBox.Show(errorInfo, Localize.Dialogs.CourseInfoWindow_Title, System.Windows.MessageBoxButton.OK, System.Windows.MessageBoxImage.Warning);
                 return;
             }
             errorInfo = ((IDataErrorInfo)this)["LastDayOfSchoolYear"];
@@ -392,7 +392,7 @@ namespace Zenmezo.Dialogs
             optionsWindow.Owner = View;
             // The result is ignored, so the flag below is set even when the options dialog is
             // cancelled.
-            bool? result = optionsWindow.ShowDialog(OptionsWindow.OptionCategory.MarkOptions);
+            optionsWindow.ShowDialog(OptionsWindow.OptionCategory.MarkOptions);
 
             IsMarkOptionsChanged = true;
         }

@@ -15,7 +15,7 @@ namespace Zenmezo.Dialogs
         
         private void PrintWeekIndividualReportWindow_OnLoaded(object sender, RoutedEventArgs e)
         {
-            var isInDesignMode = DesignerProperties.GetIsInDesignMode(this);
+            DesignerProperties.GetIsInDesignMode(this);
         }
 
         private void Cancel_Button_Click(object sender, RoutedEventArgs e)

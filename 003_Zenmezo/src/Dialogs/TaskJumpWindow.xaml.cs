@@ -85,7 +85,7 @@ public partial class TaskJumpWindow : DXWindow
 			}
 		}
 
-		var mBoxResult = DXMessageBox.Show(this,
+		DXMessageBox.Show(this,
 										   Properties.Resources.JumpMessage_No_pupils_selected,
 										   Properties.Resources.JumpMessage_Caption_No_pupils_selected,
 										   MessageBoxButton.OK,

@@ -148,7 +148,7 @@ namespace Zenmezo.Dialogs
                     var test = 0;
                     // A non-numeric argument leaves test at 0, so that point always falls in the
                     // first (green) band.
-                    var isDigit = int.TryParse(e.SeriesPoint.Argument, out test);
+                    int.TryParse(e.SeriesPoint.Argument, out test);
                     e.LabelText = e.SeriesPoint.Value.ToString()+@" Π";
                     // Colour bands scale with window width: each band spans width / 20 arguments.
                     // With ActualWidth 730, width is 600 and tmp is 30, so arguments up to 30 are

@@ -35,7 +35,7 @@ namespace Zenmezo.Utils
 
         ILGenerator generator = dymMethod.GetILGenerator();
         
-        LocalBuilder lbf = generator.DeclareLocal(typeof(T));
+        generator.DeclareLocal(typeof(T));
         generator.Emit(OpCodes.Newobj, constructorInfoObj);
         generator.Emit(OpCodes.Stloc_0);
 

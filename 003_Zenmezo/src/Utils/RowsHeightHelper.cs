@@ -65,7 +65,7 @@ namespace Zenmezo.Utils
             // Walks rows by visible index, so collapsed or filtered rows are not visited.
             for (int rowIndex = 0; rowIndex < grdView.Grid.VisibleRowCount; rowIndex++)
             {
-                var handle = grdView.Grid.GetRowHandleByVisibleIndex(rowIndex);
+                grdView.Grid.GetRowHandleByVisibleIndex(rowIndex);
             }
         }
     }

@@ -148,7 +148,7 @@ namespace Zenmezo.Utils {
                 // the worker thread.
                 synchContext.Send(x =>
                 {
-                    var focused = visualObject.Focus();
+                    visualObject.Focus();
                 }, null);
             };
 

@@ -440,16 +440,16 @@ namespace Zenmezo.ViewModels {
         /// CanExecuteChanged event is raised here.
         /// </summary>
         private void RaiseAllCommandsCanExecuteChanged() {
-            bool printCanExecute = this.PrintCommand.CanExecute(null);
-            bool refreshCanExecute = this.RefreshCommand.CanExecute(null);
-            bool clearTaskFilterCanExecute = this.ClearTaskFilterCommand.CanExecute(null);
-            bool filterTodayCanExecute = this.FilterTodayCommand.CanExecute(null);
-            bool filterThisWeekCanExecute = this.FilterThisWeekCommand.CanExecute(null);
-            bool filterThisMonthCanExecute = this.FilterThisMonthCommand.CanExecute(null);
-            bool filterSchoolYearCanExecute = this.FilterSchoolYearCommand.CanExecute(null);
-            bool addTaskCanExecute = this.AddTaskCommand.CanExecute(null);
-            bool removeTaskCanExecute = this.RemoveTaskCommand.CanExecute(null);
-            bool hideNewItemRowCanExecute = this.HideNewItemRow.CanExecute(null);
+            this.PrintCommand.CanExecute(null);
+            this.RefreshCommand.CanExecute(null);
+            this.ClearTaskFilterCommand.CanExecute(null);
+            this.FilterTodayCommand.CanExecute(null);
+            this.FilterThisWeekCommand.CanExecute(null);
+            this.FilterThisMonthCommand.CanExecute(null);
+            this.FilterSchoolYearCommand.CanExecute(null);
+            this.AddTaskCommand.CanExecute(null);
+            this.RemoveTaskCommand.CanExecute(null);
+            this.HideNewItemRow.CanExecute(null);
         }
 
         public ICommand AddTaskCommand {

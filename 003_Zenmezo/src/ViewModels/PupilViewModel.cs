@@ -1208,7 +1208,7 @@ namespace Zenmezo.ViewModels
         {
             if (currentView != null)
             {
-                bool result = currentView.NameEdit.Focus();
+                currentView.NameEdit.Focus();
             }
 
             // The pupil row is written only when this view model has changes. Guardians, tasks,
@@ -1634,7 +1634,7 @@ namespace Zenmezo.ViewModels
         /// </summary>
         private void executeRemoveTaskCommand()
         {
-            var result = this.CurrentTasks.Remove(this.SelectedTask);
+            this.CurrentTasks.Remove(this.SelectedTask);
         }
         #endregion
 
@@ -1704,7 +1704,7 @@ namespace Zenmezo.ViewModels
 
         private void executeRemoveNoteCommand()
         {
-            var tmp = this.CurrentNotes.Remove(this.SelectedNote);
+            this.CurrentNotes.Remove(this.SelectedNote);
         }
 
         #endregion
@@ -1753,7 +1753,7 @@ namespace Zenmezo.ViewModels
         public PupilAbsencesViewModel AbsencesViewModel
         {
             get { return this.Get<PupilAbsencesViewModel>("AbsencesViewModel"); }
-            set { var r = this.Set(value, "AbsencesViewModel"); }
+            set { this.Set(value, "AbsencesViewModel"); }
         }
 
         /// <summary>

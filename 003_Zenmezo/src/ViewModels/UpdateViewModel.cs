@@ -55,7 +55,7 @@ namespace Zenmezo.ViewModels
             }
             else
             {
-                var messageBoxResult = DXMessageBox.Show(string.Format(Constants.FormatUpdateDownloadDialogMessageFormat, Environment.NewLine, Constants.AppName));
+                DXMessageBox.Show(string.Format(Constants.FormatUpdateDownloadDialogMessageFormat, Environment.NewLine, Constants.AppName));
                 // Checking again lets the download continue or finish; the busy flag keeps this
                 // from overlapping a running check.
                 CheckForUpdates();

@@ -71,8 +71,7 @@ namespace Zenmezo.Views
             // main window.
             DXSplashScreen.Progress(1, 2);
             DXSplashScreen.Close();
-#pragma warning disable 168
-            bool result = Activate();
+            Activate();
             // Synchronisation starts only after the window has loaded and been activated.
             Messenger.Default.Send(new StartSyncMessage());
         }

@@ -65,10 +65,10 @@ public partial class NewTaskRowControl : UserControl
     /// </summary>
     public void SetFocus()
     {
-        DispatcherOperation operation = this.Dispatcher.BeginInvoke(DispatcherPriority.Input, new Action(() =>
+        this.Dispatcher.BeginInvoke(DispatcherPriority.Input, new Action(() =>
         {
-            var focused = TitleEdit.Focus();
-            var focus = Keyboard.Focus(TitleEdit);
+            TitleEdit.Focus();
+            Keyboard.Focus(TitleEdit);
         }));
     }
 

@@ -264,7 +264,7 @@ namespace Zenmezo.Views
             var notesObservableCollection = (NotesGrid.ItemsSource as ObservableCollection<NoteViewModel>);
             // Removing from the collection is what deletes the note:
             // NoteViewModelsCollectionChanged removes it from the database.
-            var removeIsSuccessful = notesObservableCollection?.Remove(selectedNoteViewModel);
+            notesObservableCollection?.Remove(selectedNoteViewModel);
         }
 
         private void NotesGridControl_OnItemsSourceChanged(object sender, ItemsSourceChangedEventArgs e)

@@ -334,7 +334,7 @@ namespace Zenmezo.Views
             var source = TasksGrid.ItemsSource as ObservableCollection<TaskViewModel>;
             if (source != null)
             {
-                bool removed = source.Remove(task);
+                source.Remove(task);
             }
         }
 

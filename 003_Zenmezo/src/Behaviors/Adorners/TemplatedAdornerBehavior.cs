@@ -79,12 +79,11 @@ namespace Zenmezo.Behaviors.Adorners
 							{
 								if (behavior.AssociatedObject is FrameworkElement f)
 								{
-									object oo= f.DataContext;
 									// The element's DataContext is copied only the first time it
 									// is shown. A later change to the element's DataContext does
 									// not reach the overlay.
 									if(behavior._Presenter.DataContext==null)
-										behavior._Presenter.DataContext=oo;
+										behavior._Presenter.DataContext=f.DataContext;
 								}
 								behavior._Presenter.Visibility = (Visibility)e.NewValue;
 							}
@@ -123,7 +122,7 @@ namespace Zenmezo.Behaviors.Adorners
 					_Presenter.Visibility = AdornerVisible;
 					// Binds by property name to this behavior so that later AdornerMargin changes
 					// move the overlay.
-					var dd = BindingOperations.SetBinding(_Adorner, FrameworkElement.MarginProperty, new Binding(Constants.AdornerMarginProperty) { Source = this });
+					BindingOperations.SetBinding(_Adorner, FrameworkElement.MarginProperty, new Binding(Constants.AdornerMarginProperty) { Source = this });
 				}
 			}
 
@@ -174,7 +173,7 @@ namespace Zenmezo.Behaviors.Adorners
 
 			// The adorner is created before the mouse handlers are hooked. The handlers allow
 			// for _Presenter being null when no template was set.
-			var adorned = this._CreateAdorner();
+			this._CreateAdorner();
 			// AssociatedObject must be a UIElement here, otherwise this dereferences null.
 			UIParent.MouseEnter += UIParent_MouseEnter;
 			UIParent.MouseLeave += UIParent_MouseLeave;
@@ -187,7 +186,7 @@ namespace Zenmezo.Behaviors.Adorners
 		{
 			base.OnDetaching();
 
-			var de = _DestroyAdorner();
+			_DestroyAdorner();
 
 			UIParent.MouseEnter -= UIParent_MouseEnter;
 			UIParent.MouseLeave -= UIParent_MouseLeave;

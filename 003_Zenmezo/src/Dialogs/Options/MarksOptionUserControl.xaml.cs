@@ -186,7 +186,7 @@ namespace Zenmezo.Dialogs.Options
             var vm = DataContext as MarksOptionViewModel;
             window.DataContext = vm;
             
-            var result = window.ShowDialog();
+            window.ShowDialog();
         }
     }
 }

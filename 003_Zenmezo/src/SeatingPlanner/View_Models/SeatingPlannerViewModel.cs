@@ -1131,7 +1131,7 @@ namespace Zenmezo.SeatingPlanner.View_Models
 			// carrying only the id is passed to Delete.
 			if (x.SeatingId == Guid.Empty)
 			{
-				var keyResult = this.SeatingMatches.TryGetValue(x.Entity.Id, out Planner);
+				this.SeatingMatches.TryGetValue(x.Entity.Id, out Planner);
 			}
 			else
 			{

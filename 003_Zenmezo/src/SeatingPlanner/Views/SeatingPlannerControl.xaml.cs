@@ -485,7 +485,7 @@ namespace Zenmezo.SeatingPlanner.Views
 
             mouseHandlingMode = MouseHandlingMode.Dragging;
             this.origContentMouseDownPoint = e.GetPosition(this.pupilsBox);
-            bool ok = Rectangle.CaptureMouse();
+            Rectangle.CaptureMouse();
             e.Handled = true;
 
         }
@@ -827,7 +827,7 @@ namespace Zenmezo.SeatingPlanner.Views
                 return;
 
             unassignedMouseHandlingMode = MouseHandlingMode.Dragging;
-            bool ok = unassigned.CaptureMouse();
+            unassigned.CaptureMouse();
             e.Handled = true;
         }
 

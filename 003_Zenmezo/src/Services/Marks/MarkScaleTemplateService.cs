@@ -50,7 +50,7 @@ namespace Zenmezo.Services.Marks
                 c.MarkScaleTemplateRepository.Save(markScaleTemplate);
             }
 
-            MessageBoxResult result = DXMessageBox.Show(TestSetWindow, "DefaultMarkScaleTemplateChangedCorrectly".GetTranslation(),
+            DXMessageBox.Show(TestSetWindow, "DefaultMarkScaleTemplateChangedCorrectly".GetTranslation(),
                 "ProcessFinished".GetTranslation(), MessageBoxButton.OK, MessageBoxImage.Information,
                 MessageBoxResult.None, MessageBoxOptions.None, FloatingMode.Window);
         }
@@ -143,7 +143,7 @@ namespace Zenmezo.Services.Marks
                 c.MarkScaleTemplateRepository.Insert(markScaleTemplateToBeSaved);
             }
 
-            MessageBoxResult result = DXMessageBox.Show(TestSetWindow, string.Concat("MarkTemplateChangedCorrectly".GetTranslation(), markScaleTemplateToBeSaved.Name, "\"!"),
+            DXMessageBox.Show(TestSetWindow, string.Concat("MarkTemplateChangedCorrectly".GetTranslation(), markScaleTemplateToBeSaved.Name, "\"!"),
                 "ProcessFinished".GetTranslation(), MessageBoxButton.OK, MessageBoxImage.Information,
                 MessageBoxResult.None, MessageBoxOptions.None, FloatingMode.Window);
 

@@ -84,7 +84,7 @@ namespace Zenmezo.Utils.Marks
             {
                 // The parse result is ignored. On failure TryParse sets result to 0, so unreadable
                 // input yields a stored value of 100 rather than the initial 70.
-                bool temp = double.TryParse(markDisplayValue, out result);
+                double.TryParse(markDisplayValue, out result);
 
                 result = 100 - result;
 

@@ -129,7 +129,7 @@ namespace Zenmezo.Utils.Marks
                 else if (markDisplayValue.Contains("-"))
                 {
                     markDisplayValue = markDisplayValue.Replace("-", "");
-                    var isParse = double.TryParse(markDisplayValue, out markValue);
+                    double.TryParse(markDisplayValue, out markValue);
                     markValue += MarkSystemBase.GetMarkGenerateValue(this.BestMark);
                 }
                 else

@@ -140,7 +140,7 @@ namespace Zenmezo.ViewModels.Absences
             }
             catch (Exception e)
             {
-                var result = DXMessageBox.Show(AbsenceResources.AbsenceRemoveFailedErrorMessage + Environment.NewLine + e.Message, AbsenceResources.AbsenceRemoveFailedErrorMessageTitle, MessageBoxButton.OK, MessageBoxImage.Error);
+                DXMessageBox.Show(AbsenceResources.AbsenceRemoveFailedErrorMessage + Environment.NewLine + e.Message, AbsenceResources.AbsenceRemoveFailedErrorMessageTitle, MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 

@@ -72,7 +72,7 @@ namespace Zenmezo.ViewModels.Absences
             }
             catch (Exception exception)
             {
-                var result = DXMessageBox.Show(AbsenceResources.AbsenceRemoveFailedErrorMessage + Environment.NewLine + exception.Message, AbsenceResources.AbsenceRemoveFailedErrorMessageTitle, MessageBoxButton.OK, MessageBoxImage.Error);
+                DXMessageBox.Show(AbsenceResources.AbsenceRemoveFailedErrorMessage + Environment.NewLine + exception.Message, AbsenceResources.AbsenceRemoveFailedErrorMessageTitle, MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
@@ -208,7 +208,7 @@ namespace Zenmezo.ViewModels.Absences
             }
             catch (Exception exception)
             {
-                var result = DXMessageBox.Show(AbsenceResources.AbsenceUpdateFailedErrorMessage + Environment.NewLine + exception.Message, AbsenceResources.AbsenceRemoveFailedErrorMessageTitle, MessageBoxButton.OK, MessageBoxImage.Error);
+                DXMessageBox.Show(AbsenceResources.AbsenceUpdateFailedErrorMessage + Environment.NewLine + exception.Message, AbsenceResources.AbsenceRemoveFailedErrorMessageTitle, MessageBoxButton.OK, MessageBoxImage.Error);
 
                 // After the message, the exception is rethrown so the caller can tell the update
                 // failed.
@@ -263,7 +263,7 @@ namespace Zenmezo.ViewModels.Absences
             }
 
 
-            var isAbsenceRemoved = Absences.Remove(absenceToRemove);
+            Absences.Remove(absenceToRemove);
 
             // Rebuild the filtered copy so the removed item disappears from the view.
             OnFilterCriteriaChanged();

@@ -899,7 +899,7 @@ namespace Zenmezo.ViewModels.Marks
                 this.RefreshCertificationItemViewModels();
             }
             var certificationItem = isFullYear ? this.CertificationItemViewModels[1] : this.CertificationItemViewModels[0];
-            var certificationMarkA = this.CalculateCertificationAverage(this.CertificationItemViewModels[0]);
+            this.CalculateCertificationAverage(this.CertificationItemViewModels[0]);
             this.CalculateCertificationAverage(this.CertificationItemViewModels[1]);
             var certificationDetailsWindowViewModel =
                             new CertificationDetailsWindowViewModel(this.CertificationItemViewModels, certificationItem, this.pupil, this.selectedSubject, this.MarkSystem, isFullYear);
@@ -913,7 +913,7 @@ namespace Zenmezo.ViewModels.Marks
                 window = certificationListWnd;
                 certificationDetailsWindowViewModel.View = window;
                 window.DataContext = certificationDetailsWindowViewModel;
-                bool? dialogResult = window.ShowDialog();
+                window.ShowDialog();
             }
             else
             {

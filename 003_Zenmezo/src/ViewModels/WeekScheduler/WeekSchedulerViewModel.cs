@@ -1069,7 +1069,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
         {
             if (IsDirty)
             {
-                bool isSuccess = SaveScheduleItems();
+                SaveScheduleItems();
             }
             if (DXMessageBox.Show(string.Format(MessagesResources.ScheduleViewConfirmDeleteSelectedItem, itemvm.Caption), MessagesResources.ConfirmHeader, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
             {
@@ -1099,7 +1099,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
         {
             if (IsDirty)
             {
-                bool isSuccess = SaveScheduleItems();
+                SaveScheduleItems();
             }
 
             ClipBoardData<ScheduleItemViewModel> data = new ClipBoardData<ScheduleItemViewModel>();
@@ -1127,7 +1127,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
         {
             if (IsDirty)
             {
-                bool isSuccess = SaveScheduleItems();
+                SaveScheduleItems();
             }
 
             ClipBoardData<ScheduleItemViewModel> data = new ClipBoardData<ScheduleItemViewModel>();
@@ -1158,7 +1158,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
         {
             if (IsDirty)
             {
-                bool isSuccess = SaveScheduleItems();
+                SaveScheduleItems();
             }
             // The grid passes the cell as row and column: item[0] is the hour and item[1] is the
             // column offset from StartDay.
@@ -1252,7 +1252,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
         {
             if (IsDirty)
             {
-                bool isSuccess = SaveScheduleItems();
+                SaveScheduleItems();
             }
             if (DXMessageBox.Show(MessagesResources.ScheduleViewConfirmDeleteAllItems, MessagesResources.ConfirmHeader, MessageBoxButton.YesNo) == MessageBoxResult.Yes)
             {
@@ -1312,7 +1312,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
         {
             if (IsDirty)
             {
-                bool isSuccess = SaveScheduleItems();
+                SaveScheduleItems();
             }
 
             // A snapshot array is copied, so later changes to the list do not change what is on
@@ -1342,7 +1342,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
         {
             if (IsDirty)
             {
-                bool isSuccess = SaveScheduleItems();
+                SaveScheduleItems();
             }
 
             // A whole week is pasted only into an empty week, which keeps pasted entries from
@@ -1386,13 +1386,12 @@ namespace Zenmezo.ViewModels.WeekScheduler
                             scheduleItem.Day = dayOfCurrentWeek.Value;
                             scheduleItem.Hour = i.Hour;
                             scheduleItem.Duration = i.Duration;
-                            var item1 = scheduleItem;
                             // With onlyWithCaptions the note and description are left out, so only
                             // the structure of the week is carried over.
                             if (!onlyWithCaptions)
                             {
-                                item1.Note = Convert.ToString(i.Note);
-                                item1.Description = Convert.ToString(i.Description);
+                                scheduleItem.Note = Convert.ToString(i.Note);
+                                scheduleItem.Description = Convert.ToString(i.Description);
                             }
                             unitOfWork.ScheduleItemRepository.Save(scheduleItem);
                             ScheduleItemViewModels.Add(new ScheduleItemViewModel(scheduleItem, this));
@@ -1443,12 +1442,12 @@ namespace Zenmezo.ViewModels.WeekScheduler
         {
             if (IsDirty)
             {
-                bool isSuccess = SaveScheduleItems();
+                SaveScheduleItems();
             }
 
             if (ScheduleItemViewModels.Count > 0)
             {
-                var result = DXMessageBox.Show(MessagesResources.ScheduleViewCanOnlyPasteOnePaste, MessagesResources.CopyHeader);
+                DXMessageBox.Show(MessagesResources.ScheduleViewCanOnlyPasteOnePaste, MessagesResources.CopyHeader);
                 return;
             }
             else
@@ -1586,12 +1585,11 @@ namespace Zenmezo.ViewModels.WeekScheduler
             while (currDay <= toDate)
             {
                 string dayCaption = Thread.CurrentThread.CurrentCulture.DateTimeFormat.DayNames[(int)currDay.DayOfWeek];
-                var item1 = dayHeaders;
                 DayHeader item = new DayHeader();
                 item.Caption = dayCaption;
                 item.SubCaption = currDay.Date.ToShortDateString();
                 item.Column = currColumn;
-                item1.Add(item);
+                dayHeaders.Add(item);
                 currDay = currDay.AddDays(1);
                 currColumn++;
             }
@@ -1923,7 +1921,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
         {
             if (IsDirty)
             {
-                bool isSuccess = SaveScheduleItems();
+                SaveScheduleItems();
                 return;
             }
             this.CreateEventAt(StartDay.AddDays((double)positions[1]), positions[0]);
@@ -1936,7 +1934,7 @@ namespace Zenmezo.ViewModels.WeekScheduler
         {
             if (IsDirty)
             {
-                bool isSuccess = SaveScheduleItems();
+                SaveScheduleItems();
                 return;
             }
             ListBoxItem result = parameters[0] as ListBoxItem;

@@ -21,8 +21,6 @@ namespace Zenmezo.Views.FilterControls
 
         private void DoFilter_Click(object sender, RoutedEventArgs e)
         {
-            ListBoxEdit listBox = this.ExcusedListBox;
-
             IAbsencesViewModel ViewModel = this.DataContext as IAbsencesViewModel;
             // Only a List of objects is read here; any other collection type counts as no
             // selection.

@@ -542,7 +542,7 @@ namespace Zenmezo.Views.WeekScheduler
 			lastMousePosY = tmpPoint.Y;
 			lastMouseMoveTime = e.Timestamp;
 			e.Handled = true;
-			var tmpBool = CaptureMouse();
+			CaptureMouse();
 		}
 
 		private void OnResize(MouseEventArgs e)
@@ -558,13 +558,11 @@ namespace Zenmezo.Views.WeekScheduler
 			if (Math.Abs(iDifX) > mouseDif || Math.Abs(iDifY) > mouseDif)
 				if (iTimeDif > mouseTimeDif)
 				{
-					var rowSpan = resizeRowSpan;
 					var row = resizeRowIndex;
 					// Exclusive end row of the resized element: resizeRowIndex + resizeRowSpan.
 					// Example: row 3, span 2 gives 5, so rows 3 and 4 are occupied.
 					var lastRow = resizeRowIndex + resizeRowSpan - 1 + 1;
 					var column = (int)ResizedElement.GetValue(ColumnProperty);
-					var tmpActualElementWidth = Math.Max(ColumnMinWidth, ActualWidth / Columns);
 					var tmpActualElementHeight = Math.Max(RowMinHeight, ActualHeight / Rows);
 					var tmpElementRowIndex = (int)(iCurrent.Y / tmpActualElementHeight);
 					if (column >= 0 && tmpElementRowIndex >= 0 && column < Columns && tmpElementRowIndex < Rows)
@@ -629,15 +627,11 @@ namespace Zenmezo.Views.WeekScheduler
 				return;
 			}
 
-			var row = (int)DraggedElement.GetValue(RowProperty);
-			var column = (int)DraggedElement.GetValue(ColumnProperty);
-			var tmpElementWidth = Math.Max(ColumnMinWidth, ActualWidth / Columns);
-			var tmpElementHeight = Math.Max(RowMinHeight, ActualHeight / Rows);
 			lastMousePosX = tmpPoint.X;
 			lastMousePosY = tmpPoint.Y;
 			lastMouseMoveTime = e.Timestamp;
 			e.Handled = true;
-			var tmpBool = CaptureMouse();
+			CaptureMouse();
 		}
 
 		private void OnDragOver(MouseEventArgs e)

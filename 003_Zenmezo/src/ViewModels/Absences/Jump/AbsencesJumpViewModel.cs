@@ -290,7 +290,7 @@ namespace Zenmezo.ViewModels.Absences.Jump
             {
                 // Each check throws on its first failure, so the user sees only one problem per
                 // save attempt, and nothing is saved.
-                var result = DXMessageBox.Show(ex.Message, "", MessageBoxButton.OK, MessageBoxImage.Warning);
+                DXMessageBox.Show(ex.Message, "", MessageBoxButton.OK, MessageBoxImage.Warning);
                 return false;
             }
         }
