@@ -64,7 +64,7 @@ namespace Zenmezo.Common
             // Casting to object avoids calling this operator again and dispatches to the
             // overridden Equals. Two nulls have already returned true above.
             if ((object)tuple1 != null)
-                return ((object)tuple1).Equals((object)tuple2);
+                return ((object)tuple1).Equals(tuple2);
             return false;
         }
 

@@ -14,7 +14,7 @@ namespace Zenmezo.Utils
       if (value == null)
         return null;
       // A non-evaluation value is treated as the first evaluation rather than throwing.
-      switch ((Evaluation)((value is Evaluation) ? (Evaluation)value : Evaluation.Green))
+      switch ((value is Evaluation) ? (Evaluation)value : Evaluation.Green)
       {
         case Evaluation.Green:
           var unevaluatedUri = Constants.di45e1a938a4329e8+Constants.d6501293a2bed5c45a6435ec0e16b3b9f;

@@ -406,7 +406,7 @@ namespace Zenmezo.ViewModels {
             return view?.TaskPanel?.TasksTableView != null
                    && view.TaskPanel.SelectedTasks != null
                    && view.TaskPanel.SelectedTasks.Any()
-                   && ((DevExpress.Xpf.Grid.DataControlBase)view.TaskPanel.TasksGrid).SelectedItems.Count > 0;
+                   && view.TaskPanel.TasksGrid.SelectedItems.Count > 0;
         }
 
         private void RemoveTask() {

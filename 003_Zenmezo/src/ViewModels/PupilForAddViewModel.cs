@@ -59,7 +59,7 @@ namespace Zenmezo.ViewModels
             {
                 // Unchecked rows are grey; checked ones are blue for gender value 2, red for any
                 // other value and black when gender is unknown.
-                if ((bool)IsChecked == true)
+                if (IsChecked == true)
                 {
                     if (Pupil.Gender.HasValue)
                     {

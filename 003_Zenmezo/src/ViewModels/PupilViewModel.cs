@@ -1620,7 +1620,7 @@ namespace Zenmezo.ViewModels
             {
                 if (view.TaskPanel?.TasksTableView != null && view.TaskPanel.ItemsSource != null)
                 {
-                    if (((IEnumerable<TaskViewModel>)view.TaskPanel.ItemsSource).Any())
+                    if (view.TaskPanel.ItemsSource.Any())
                     {
                         return view.TaskPanel.TasksGrid.SelectedItems.Count > 0;
                     }
@@ -1693,7 +1693,7 @@ namespace Zenmezo.ViewModels
                 TableView tblView = tmpNoteControl != null ? tmpNoteControl.NotesTableView : null;
                 if (tblView != null && view.NotePanel.ItemsSource != null)
                 {
-                    if (((IEnumerable<NoteViewModel>)view.NotePanel.ItemsSource).Any())
+                    if (view.NotePanel.ItemsSource.Any())
                     {
                         return view.NotePanel.NotesGrid.SelectedItems.Count > 0;
                     }

@@ -447,7 +447,7 @@ namespace Zenmezo.Dialogs.Options
                                                                 ?? (this.editMarkSystemConfigCommand = new DelegateCommand(() =>
                                                                     {
                                                                         MarkSystemConfigWindow markSystemConfigWindow = new MarkSystemConfigWindow();
-                                                                        markSystemConfigWindow.Owner = (Window)this.View;
+                                                                        markSystemConfigWindow.Owner = this.View;
                                                                         MarkSystemConfigWindow window = markSystemConfigWindow;
 
                                                                         var systemConfigWindowViewModel =
@@ -650,7 +650,7 @@ namespace Zenmezo.Dialogs.Options
             this.Save();
             ImportSubjectsWindow importSubjectsWindow = new ImportSubjectsWindow(this.currentCourse)
             {
-                Owner = (Window)this.View
+                Owner = this.View
             };
             // Cancelling the import reloads subjects, subject areas and area groups from the
             // database and rebuilds the page. Anything the import window changed before closing is

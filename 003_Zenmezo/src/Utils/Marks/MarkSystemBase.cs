@@ -152,7 +152,7 @@ namespace Zenmezo.Utils.Marks
                 // away from zero.
                 if (!IsGerman())
                 {
-                    d -= (decimal)1 / (decimal)Math.Pow(10, digits);
+                    d -= 1m / (decimal)Math.Pow(10, digits);
                 }
             }
             return (double)d;
@@ -209,7 +209,7 @@ namespace Zenmezo.Utils.Marks
 
                 // Step width rounded to two places; with factor 0.5 this is 2, so multiplier
                 // converts steps back into mark units.
-                var oneStep = Math.Round((decimal)1 / factor, 2);
+                var oneStep = Math.Round(1m / factor, 2);
                 var multiplier = Math.Round(temp / oneStep, 2, MidpointRounding.AwayFromZero);
 
                 // Only pre-symbol trend output snaps the value onto a trend position; otherwise

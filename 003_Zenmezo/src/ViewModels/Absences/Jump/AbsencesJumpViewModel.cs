@@ -358,7 +358,7 @@ namespace Zenmezo.ViewModels.Absences.Jump
             absence.PupilId = pupilId;
             absence.Date = day;
             absence.IsExcused = IsExcused;
-            absence.Unit = ((AbsenceUnitItem)SelectedAbsenceUnit).Unit;
+            absence.Unit = SelectedAbsenceUnit.Unit;
             absence.Duration = Duration;
             // Validation has already rejected a blank reason, so the reason is always stored here.
             // A blank comment is stored as null rather than as whitespace.
