@@ -14,7 +14,7 @@ namespace Zenmezo.DataAccess.Repositories
 
         public void DeleteBy(Guid markScaleId)
         {
-            var db = (this.UnitOfWork.ConnectionProvider.DataConnection as DataConnection)!;
+            var db = this.UnitOfWork.ConnectionProvider.DataConnection;
             var dbEntity = db.GetTable<MarkScale>();
             // If no mark scale has this id, no rows are deleted and no error is raised.
             dbEntity.Where(x => x.Id == markScaleId).Delete();

@@ -15,7 +15,7 @@ namespace Zenmezo.DataAccess.Repositories
 
         public IEnumerable<MarkScaleTemplate> GetBy(Guid markSystemTypeId, MarkScaleType markScaleType)
         {
-            var db = (this.UnitOfWork.ConnectionProvider.DataConnection as DataConnection)!;
+            var db = this.UnitOfWork.ConnectionProvider.DataConnection;
             var dbEntity = db.GetTable<MarkScaleTemplate>();
             // Only non-default templates are returned. An empty list means none exist for this
             // pair.
@@ -25,7 +25,7 @@ namespace Zenmezo.DataAccess.Repositories
 
         public MarkScaleTemplate? GetDefaultMarkScaleTemplate(Guid markSystemTypeId, MarkScaleType markScaleType)
         {
-            var db = (this.UnitOfWork.ConnectionProvider.DataConnection as DataConnection)!;
+            var db = this.UnitOfWork.ConnectionProvider.DataConnection;
             var dbEntity = db.GetTable<MarkScaleTemplate>();
             // Returns null when no default exists. If several defaults match, the first one the
             // database returns is taken.
@@ -40,7 +40,7 @@ namespace Zenmezo.DataAccess.Repositories
         /// </summary>
         public void DeleteBy(MarkScaleTemplate markScaleTemplate)
         {
-            var db = (this.UnitOfWork.ConnectionProvider.DataConnection as DataConnection)!;
+            var db = this.UnitOfWork.ConnectionProvider.DataConnection;
             var dbEntity = db.GetTable<MarkScaleTemplate>();
             dbEntity.Where(x => x.MarkSystemTypeId == markScaleTemplate.MarkSystemTypeId
                         && (int)x.MarkScaleType == (int)markScaleTemplate.MarkScaleType

@@ -14,7 +14,7 @@ namespace Zenmezo.DataAccess.Repositories
 
         public void DeleteBy(Guid id)
         {
-            var db = (this.UnitOfWork.ConnectionProvider.DataConnection as DataConnection)!;
+            var db = this.UnitOfWork.ConnectionProvider.DataConnection;
             var dbEntity = db.GetTable<MarkSystemConfig>();
             // If no configuration has this id, nothing is deleted and no error is raised.
             dbEntity.Where(x => x.Id == id).Delete();
@@ -22,7 +22,7 @@ namespace Zenmezo.DataAccess.Repositories
 
         public MarkSystemConfig? GetBy(Guid markSystemConfigId)
         {
-            var db = (this.UnitOfWork.ConnectionProvider.DataConnection as DataConnection)!;
+            var db = this.UnitOfWork.ConnectionProvider.DataConnection;
             var dbEntity = db.GetTable<MarkSystemConfig>();
             // Returns null when no configuration has this id, so callers must check the result.
             var config = dbEntity.Where(x => x.Id == markSystemConfigId).FirstOrDefault();

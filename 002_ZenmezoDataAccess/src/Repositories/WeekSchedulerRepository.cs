@@ -43,7 +43,7 @@ public class WeekSchedulerRepository(UnitOfWork uow)
             query = query.Where(x => x.SubjectId == subjectId);
 
         if (fromDate != null)
-            query = query.Where(x => x.Day >= (DateTime?)fromDate);
+            query = query.Where(x => x.Day >= fromDate);
 
         // An upper bound of the bare date would drop lessons later that same day; EndOfDay extends
         // the range to the last moment of toDate.
