@@ -233,7 +233,7 @@ namespace Cyterix.Wpf.Controls.Editors
 
         public object SelectedItem
         {
-            get { return (object)GetValue(SelectedItemProperty); }
+            get { return GetValue(SelectedItemProperty); }
             set { SetValue(SelectedItemProperty, value); }
         }
 
@@ -274,7 +274,7 @@ namespace Cyterix.Wpf.Controls.Editors
 
         public object SelectedAutoCompleteItem
         {
-            get { return (object)GetValue(SelectedAutoCompleteItemProperty); }
+            get { return GetValue(SelectedAutoCompleteItemProperty); }
             set { SetValue(SelectedAutoCompleteItemProperty, value); }
         }
 
