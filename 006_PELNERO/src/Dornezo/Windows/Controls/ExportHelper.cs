@@ -172,7 +172,7 @@ namespace Dornezo.Windows.Controls
         /// </summary>
         static Matrix GetTransformToDeviceMatrix(FrameworkElement element, Matrix matrix)
         {
-            Window parentWindow = Window.GetWindow(element) as Window;
+            Window parentWindow = Window.GetWindow(element);
 
             if (parentWindow != null)
             {
