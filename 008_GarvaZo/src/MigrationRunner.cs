@@ -126,7 +126,7 @@ namespace GarvaZo
                     {
                         defaults.Session = session;
 
-                        m.DB = (Queries)defaults;
+                        m.DB = defaults;
                         m.Session = session;
                         m.Factory = factory;
                         
