@@ -33,7 +33,7 @@ namespace Zenmezo.Tests
         /// <summary>As CourseViewModel.AddPupil: the pupil, then its link to the course.</summary>
         static Pupil AddPupil(UnitOfWork uow, Course course, string name, string lastName, GenderItem gender)
         {
-            var pupil = new Pupil { Name = name, LastName = lastName, Gender = (Gender)gender.Gender };
+            var pupil = new Pupil { Name = name, LastName = lastName, Gender = gender.Gender };
             uow.PupilRepository.Save(pupil);
             uow.CourseToPupilRepository.Save(new CourseToPupil(course, pupil));
             return pupil;
