@@ -83,15 +83,15 @@ namespace Zenmezo.DataAccess
     /// <summary>
     /// Messages of the backup and synchronisation-lock jobs, from the resources that hold them.
     /// </summary>
-    internal static class NewCheckTime
+    internal static class BackupAndSyncLockMessages
     {
-        public const string Info02 = "Automatic backup: checking.";
-        public const string Info03 = "Automatic backup is enabled.";
-        public const string Info04 = "Automatic backup is due.";
-        public const string Info05 = "Automatic backup: check finished.";
-        public const string Info07 = "Automatic backup is disabled.";
-        public static string Info08 => Resources.Message_Database_backup_is_started_now____;
-        public static string Info09 => Resources.Message_Database_backup_is_finished_;
-        public static string Error02 => Resources.Error_Another_Sync_Running_Please_Wait;
+        public const string AutoBackupChecking = "Automatic backup: checking.";
+        public const string AutoBackupEnabled = "Automatic backup is enabled.";
+        public const string AutoBackupDue = "Automatic backup is due.";
+        public const string AutoBackupCheckFinished = "Automatic backup: check finished.";
+        public const string AutoBackupDisabled = "Automatic backup is disabled.";
+        public static string BackupStarted => Resources.Message_Database_backup_is_started_now____;
+        public static string BackupFinished => Resources.Message_Database_backup_is_finished_;
+        public static string AnotherSyncRunning => Resources.Error_Another_Sync_Running_Please_Wait;
     }
 }

@@ -989,9 +989,9 @@ namespace Zenmezo.DataAccess {
         [SuppressMessage("Microsoft.Performance", "CA1822", Justification = "It is nonsense to make that method static.")]
 
         public void DoAutoBackup() {
-            _logger.Info(NewCheckTime.Info02);
+            _logger.Info(BackupAndSyncLockMessages.AutoBackupChecking);
             if (IsAutoBackupEnabled) {
-                _logger.Info(NewCheckTime.Info03);
+                _logger.Info(BackupAndSyncLockMessages.AutoBackupEnabled);
                 var lastCheck = AppSettings.Default.LastAutoBackup;
                 // Only whole days are compared. For example, with an interval of 7 and a last
                 // check on day D, the backup runs on any call from day D + 7 onward. An interval
@@ -999,7 +999,7 @@ namespace Zenmezo.DataAccess {
                 lastCheck = lastCheck.Date;
                 var isBackupDue = lastCheck.AddDays(AutoBackupInterval) <= DateTime.Today;
                 if (isBackupDue) {
-                    _logger.Info(NewCheckTime.Info04);
+                    _logger.Info(BackupAndSyncLockMessages.AutoBackupDue);
                     // Without a usable configured directory the backup goes to the backup directory.
                     var backupDirectory = AutoBackupFilePath;
                     if (string.IsNullOrWhiteSpace(AutoBackupFilePath) || !Directory.Exists(AutoBackupFilePath)) {
@@ -1025,9 +1025,9 @@ namespace Zenmezo.DataAccess {
                     AppSettings.Default.LastAutoBackup = DateTime.Today;
                 }
             } else {
-                _logger.Info(NewCheckTime.Info07);
+                _logger.Info(BackupAndSyncLockMessages.AutoBackupDisabled);
             }
-            _logger.Info(NewCheckTime.Info05);
+            _logger.Info(BackupAndSyncLockMessages.AutoBackupCheckFinished);
         }
 
         /// <summary>
@@ -1055,10 +1055,10 @@ namespace Zenmezo.DataAccess {
                     if (!string.IsNullOrWhiteSpace(backupFilePath)) {
                         // The info messages bracket the copy. An exception from DoBackup leaves
                         // only the first message sent and shows no message box.
-                        Messenger.Default.Send(new InfoMessage(NewCheckTime.Info08, InfoMessageType.Author));
+                        Messenger.Default.Send(new InfoMessage(BackupAndSyncLockMessages.BackupStarted, InfoMessageType.Author));
                         backupManager.DoBackup(backupFilePath);
-                        Messenger.Default.Send(new InfoMessage(NewCheckTime.Info09, InfoMessageType.Author));
-                        DXMessageBox.Show(NewCheckTime.Info09,
+                        Messenger.Default.Send(new InfoMessage(BackupAndSyncLockMessages.BackupFinished, InfoMessageType.Author));
+                        DXMessageBox.Show(BackupAndSyncLockMessages.BackupFinished,
                                           Strings.Backup, MessageBoxButton.OK,
                                           MessageBoxImage.Information);
                     }
@@ -1297,8 +1297,8 @@ namespace Zenmezo.DataAccess {
             // Another instance may have written its own text during the wait. If the file no
             // longer holds this session's text, synchronization is refused.
             if (string.IsNullOrWhiteSpace(lockText) || !Equals(lockText, currentLockText)) {
-                _logger.Error(NewCheckTime.Error02);
-                throw new Exception(NewCheckTime.Error02);
+                _logger.Error(BackupAndSyncLockMessages.AnotherSyncRunning);
+                throw new Exception(BackupAndSyncLockMessages.AnotherSyncRunning);
             }
         }
 
@@ -1319,8 +1319,8 @@ namespace Zenmezo.DataAccess {
                     // This session's own lock never blocks, so a retry after a failed release does
                     // not lock the session out.
                     if (!Equals(lockText, Constants.CurrentSessionLock.ToString())) {
-                        _logger.Error(NewCheckTime.Error02);
-                        throw new Exception(NewCheckTime.Error02);
+                        _logger.Error(BackupAndSyncLockMessages.AnotherSyncRunning);
+                        throw new Exception(BackupAndSyncLockMessages.AnotherSyncRunning);
                     }
                 }
             }
