@@ -13,7 +13,7 @@ namespace Zenmezo.Tests
 {
     /// <summary>
     /// The course operations of the main window's view model, through the calls its contexts make
-    /// (MainWindowViewModel.4/.9): the view model itself needs a window.
+    /// (MainWindowViewModel.Courses/.CommandActions): the view model itself needs a window.
     /// </summary>
     [Collection("Data")]
     public class MainWindowTests
