@@ -52,7 +52,7 @@ namespace Zenmezo.Dialogs
         public CertificationDetailsWindowViewModel(List<CertificationItemViewModel> certificationItemViewModels, CertificationItemViewModel certificationItemViewModel, Pupil pupil, Subject subject,MarkSystemBase markSystem, bool isFullYear)
         {
             _IsFullYear = isFullYear;
-            CourseVM = MainWindowViewModel.TryToGetGlobalMainWindowViewModel()?.CouseViewModel;
+            CourseVM = MainWindowViewModel.TryToGetGlobalMainWindowViewModel()?.ActiveCourseViewModel;
             // Only subjects of the same course are listed, sorted by short name, so previous and
             // next follow that order.
             using (var unitOfWork = new UnitOfWork())

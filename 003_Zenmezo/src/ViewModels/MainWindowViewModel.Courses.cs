@@ -214,7 +214,6 @@ public partial class MainWindowViewModel : DevExpress.Mvvm.ViewModelBase
                 return;
 
             // Only reached when the new workspace was actually shown.
-            CouseViewModel = viewModel;
             viewModel.SelectPupil();
             Messenger.Default.Send(
                 new InfoMessage(string.Format(StringResources.InfoIdLoadedCourse, courseItemViewModel.Course.Name)));
