@@ -66,7 +66,7 @@ namespace Zenmezo.ViewModels
             }
         }
 
-        private void PrintCourse(IWorkspaceView view)
+        private void PrintPupilProfiles(IWorkspaceView view)
         {
             if (GetSelectedTab() is CourseViewModel courseViewModel)
             {
@@ -124,7 +124,7 @@ namespace Zenmezo.ViewModels
             }
         }
 
-        private void ShowMarksReport(IWorkspaceView view)
+        private void PrintMarkSubjectOverview(IWorkspaceView view)
         {
             if (GetSelectedTab() is CourseViewModel courseViewModel)
             {
@@ -146,7 +146,7 @@ namespace Zenmezo.ViewModels
             }
         }
 
-        private void PreviewMarksReport(IWorkspaceView view)
+        private void PrintMarkSubjectCertReport(IWorkspaceView view)
         {
             if (GetSelectedTab() is CourseViewModel courseViewModel)
             {
@@ -170,7 +170,7 @@ namespace Zenmezo.ViewModels
             }
         }
 
-        private void PrintPupils(IWorkspaceView view)
+        private void PrintMarkPupilOverview(IWorkspaceView view)
         {
             var marksPrinter = new MarksPrinter();
             // A tab that is not a course gives a null Course, and then nothing is printed.
@@ -203,7 +203,7 @@ namespace Zenmezo.ViewModels
             }
         }
 
-        private void PrintCourseSheet(IWorkspaceView view)
+        private void PrintCertificationReportCards(IWorkspaceView view)
         {
             var certificationCardPrinter = new CertificationCardPrinter();
             certificationCardPrinter.Course = GetSelectedTab() as CourseViewModel;

@@ -37,7 +37,7 @@ namespace Zenmezo.ViewModels
             {
                 if (printCertificationReportCardCommand == null)
                 {
-                    printCertificationReportCardCommand = new DelegateCommand<IWorkspaceView>(PrintCourseSheet, CanPrintMarkSubjectOverview);
+                    printCertificationReportCardCommand = new DelegateCommand<IWorkspaceView>(PrintCertificationReportCards, CanPrintMarkSubjectOverview);
                 }
                 return printCertificationReportCardCommand;
             }
@@ -87,7 +87,7 @@ namespace Zenmezo.ViewModels
             {
                 if (printMarkSubjectOverviewCommand == null)
                 {
-                    printMarkSubjectOverviewCommand = new DelegateCommand<IWorkspaceView>(ShowMarksReport, CanPrintMarkSubjectOverview);
+                    printMarkSubjectOverviewCommand = new DelegateCommand<IWorkspaceView>(PrintMarkSubjectOverview, CanPrintMarkSubjectOverview);
                 }
                 return printMarkSubjectOverviewCommand;
             }
@@ -99,7 +99,7 @@ namespace Zenmezo.ViewModels
             {
                 if (printMarkSubjectCertReportCommand == null)
                 {
-                    printMarkSubjectCertReportCommand = new DelegateCommand<IWorkspaceView>(PreviewMarksReport, CanPrintMarkSubjectOverview);
+                    printMarkSubjectCertReportCommand = new DelegateCommand<IWorkspaceView>(PrintMarkSubjectCertReport, CanPrintMarkSubjectOverview);
                 }
                 return printMarkSubjectCertReportCommand;
             }
@@ -116,7 +116,7 @@ namespace Zenmezo.ViewModels
             {
                 if (printPupilProfileCommand == null)
                 {
-                    printPupilProfileCommand = new DelegateCommand<IWorkspaceView>(PrintCourse, CanPrintCoursePupils);
+                    printPupilProfileCommand = new DelegateCommand<IWorkspaceView>(PrintPupilProfiles, CanPrintCoursePupils);
                 }
                 return printPupilProfileCommand;
             }

@@ -554,7 +554,7 @@ namespace Zenmezo.ViewModels
             {
                 if ( printMarkPupilOverviewCommand == null )
                     printMarkPupilOverviewCommand = new DelegateCommand<IWorkspaceView>(
-                        PrintPupils,
+                        PrintMarkPupilOverview,
                         CanPrintMarkSubjectOverview);
                 return printMarkPupilOverviewCommand;
             }
