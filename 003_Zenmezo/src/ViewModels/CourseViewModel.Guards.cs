@@ -145,7 +145,7 @@ namespace Zenmezo.ViewModels
         }
         void OnDeletePupilsCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // Same reset order as after adding, but other screens are not told that active items
+            // Same reset order as after archiving, but other screens are not told that active items
             // changed.
             activePupil = null;
             ResetPupils();

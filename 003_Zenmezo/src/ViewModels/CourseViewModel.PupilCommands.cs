@@ -149,9 +149,6 @@ namespace Zenmezo.ViewModels
 				courseToPupil = new CourseToPupil(Course, pupil);
 				unitOfWork.CourseToPupilRepository.Save(courseToPupil);
 			}
-			ZenmezoService.Instance.AllActivePupils.Add(pupil);
-			ZenmezoService.Instance.AllCoursesToPupils.Add(courseToPupil);
-
 			Messenger.Default.Send(new ZenmezoServicePupilsChanged());
 			Messenger.Default.Send(new ZenmezoServiceActiveItemsChanged());
 

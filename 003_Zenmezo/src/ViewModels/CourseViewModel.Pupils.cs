@@ -228,10 +228,6 @@ public partial class CourseViewModel : EntityViewModelBase<Course>, IWorkspaceVi
                     activePupil.Save();
                 }
                 activePupil.OnDeactivated();
-            }
-
-            if (activePupil != null)
-            {
                 activePupil.UnsubscribeMessages();
                 activePupil.PropertyChanged -= OnCurrentPupilPropertyChanged;
             }
