@@ -261,6 +261,9 @@ namespace Zenmezo.ViewModels
                 note.PupilId = this.Pupil.Id;
             }
 
+            CourseViewModel courseViewModel = null;
+            PupilViewModel pupilViewModel = null;
+
             // here options are limited and we will decide, what to save
             if (this.Pupil == null && this.Course == null && !_control.PupilAndCourse)
             {
@@ -268,9 +271,7 @@ namespace Zenmezo.ViewModels
 
                 var mainWindow = MainWindowViewModel.TryToGetGlobalMainWindowViewModel();
                 // we are on a course
-                var courseViewModel = mainWindow.CurrentWorkspaceViewModel as CourseViewModel;
-
-                PupilViewModel pupilViewModel = null;
+                courseViewModel = mainWindow.CurrentWorkspaceViewModel as CourseViewModel;
 
                 if (courseViewModel != null)
                 {
@@ -282,20 +283,13 @@ namespace Zenmezo.ViewModels
                         note.Note.ArchiveDate = DateTime.Today;
                     }
                 }
+            }
 
-                if (pupilViewModel != null)
-                {
-                    Messenger.Default.Send(new Singletons.NotePupilCourseContext { Note = note, Pupil = pupilViewModel, Course = courseViewModel });
-                }
-                else
-                {
-                    // CourseViewModel.OnNoteMessage drops a message without a pupil, so the note
-                    // is stored here instead.
-                    using (var db = new UnitOfWork())
-                    {
-                        db.NoteRepository.Save(note.Note);
-                    }
-                }
+            // A note for the open course's current pupil goes to that course; CourseViewModel.OnNoteMessage
+            // drops a message without a pupil, so any other note is stored here.
+            if (pupilViewModel != null)
+            {
+                Messenger.Default.Send(new Singletons.NotePupilCourseContext { Note = note, Pupil = pupilViewModel, Course = courseViewModel });
             }
             else
             {

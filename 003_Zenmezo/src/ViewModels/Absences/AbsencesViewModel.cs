@@ -347,7 +347,7 @@ namespace Zenmezo.ViewModels.Absences
                     
                     // Only one absence per pupil per day is kept. An existing entry on the same
                     // date is deleted before the new one is stored.
-                    var duplicateAbsence = this.Absences.FirstOrDefault(y => absenceViewModel.Absence.Date.HasValue && y.Absence.Date.HasValue && y != absenceViewModel && y.Pupil.Pupil.Id == absenceViewModel.Pupil.Pupil.Id && y.Absence.Date.Value == absenceViewModel.Absence.Date.Value);
+                    var duplicateAbsence = this.Absences.FirstOrDefault(y => absenceViewModel.Absence.Date.HasValue && y != absenceViewModel && y.Pupil.Pupil.Id == absenceViewModel.Pupil.Pupil.Id && y.Absence.Date == absenceViewModel.Absence.Date);
 
                     if (duplicateAbsence != null)
                         RemoveAbsence(duplicateAbsence);

@@ -15,7 +15,7 @@ namespace Zenmezo.ViewModels.Marks
 
             internal bool MatchesPupil(Pupil pupil)
             {
-                // Compares against the Id held by this holder; a null pupil argument is not
+                // Compares against the Id held by this context; a null pupil argument is not
                 // guarded and would throw.
                 return pupil.Id == pupilId;
             }

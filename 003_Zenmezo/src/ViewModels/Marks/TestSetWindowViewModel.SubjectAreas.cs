@@ -27,7 +27,7 @@ namespace Zenmezo.ViewModels.Marks
                 isMarksScaleManagerUsed = value;
                 if (testItems != null)
                 {
-                    testItems.ForEach(item => item.IsMarksScaleManagerUsed = isMarksScaleManagerUsed);
+                    testItems.ForEach(UpdateItemVisibility);
 
                     // The warning appears only when switching on and some item holds a typed mark;
                     // switching off never prompts. Switching on recalculates every item against the

@@ -64,12 +64,10 @@ namespace Zenmezo.ViewModels.WeekScheduler
 		private static void ProcessSegment(HyperlinkTextBlock textBlock, string segment)
 		{
 			// The whole segment becomes the link text and target.
-			MatchCollection regularexpressionMatchCollection = Regex.Matches(segment, @"(http[s]?:\/\/)|(www.)");
-			if (regularexpressionMatchCollection.Count > 0)
+			if (Regex.IsMatch(segment, @"(http[s]?:\/\/)|(www.)"))
 			{
-				string uriString = segment;
-				bool uriCreated = Uri.TryCreate(uriString, UriKind.Absolute, out Uri uri);
-				AddHyperlink(textBlock, uriString, uriCreated ? uri : new Uri(@"http://" + uriString));
+				bool uriCreated = Uri.TryCreate(segment, UriKind.Absolute, out Uri uri);
+				AddHyperlink(textBlock, segment, uriCreated ? uri : new Uri(@"http://" + segment));
 			}
 			else
 			{

@@ -418,7 +418,6 @@ namespace Zenmezo.ViewModels.WeekScheduler
             {
                 return new DelegateCommand<Popup>(delegate(Popup x)
                 {
-                    RaisePropertyChanging("Caption");
                     _DisplayCaption = false;
                     // Assigning through the Caption property raises its own notifications and
                     // clears any free text before the switch to course and subject.

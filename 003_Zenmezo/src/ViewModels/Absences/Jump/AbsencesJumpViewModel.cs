@@ -47,11 +47,6 @@ namespace Zenmezo.ViewModels.Absences.Jump
         /// </summary>
         private CoursePupilsMultiSelectionControl _pupilSelectionControl;
 
-        /// <summary>
-        /// True if user wants to enter a range of days
-        /// </summary>
-        private bool _isMultipleDay;
-
         #endregion
         #region Constructors
 
@@ -164,12 +159,8 @@ namespace Zenmezo.ViewModels.Absences.Jump
         /// </summary>
         public bool IsMultipleDay
         {
-            get => _isMultipleDay;
-            set
-            {
-                _isMultipleDay = value;
-                Set(value);
-            }
+            get => Get<bool>();
+            set => Set(value);
         }
 
         /// <summary>
