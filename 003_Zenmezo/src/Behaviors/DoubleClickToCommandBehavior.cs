@@ -67,18 +67,15 @@ namespace Zenmezo.Behaviors
             // has ClickCount 3.
             if (args.ClickCount == 2)
             {
-                DependencyObject dependencyObject = sender as DependencyObject;
-                if (dependencyObject == null)
-                {
-                    return;
-                }
+                // The handler is only attached to FrameworkElements.
+                var dependencyObject = (DependencyObject)sender;
                 // When the command is null, the handler does nothing.
                 ICommand command = GetDoubleClickToCommandBehaviour(dependencyObject);
                 if (command != null)
                 {
                     // The parameter is read at click time, so later changes to it take
                     // effect without re-subscribing.
-                    object commandParameter= dependencyObject.GetValue(DoubleClickToCommandBehaviourCommandParameterProperty);
+                    object commandParameter = GetDoubleClickToCommandBehaviourCommandParameter(dependencyObject);
                     if (command.CanExecute(commandParameter))
                     {
                         command.Execute(commandParameter);

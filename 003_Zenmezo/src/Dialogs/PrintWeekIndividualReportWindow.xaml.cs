@@ -1,4 +1,3 @@
-using System.ComponentModel;
 using System.Windows;
 
 namespace Zenmezo.Dialogs
@@ -15,7 +14,6 @@ namespace Zenmezo.Dialogs
         
         private void PrintWeekIndividualReportWindow_OnLoaded(object sender, RoutedEventArgs e)
         {
-            DesignerProperties.GetIsInDesignMode(this);
         }
 
         private void Cancel_Button_Click(object sender, RoutedEventArgs e)

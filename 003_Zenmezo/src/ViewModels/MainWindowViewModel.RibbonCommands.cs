@@ -81,7 +81,7 @@ namespace Zenmezo.ViewModels {
                                               optionsWindow.ShowDialog(OptionsWindow.OptionCategory.SecurityOptions);
                                               // Sent after the modal dialog closes, whatever the
                                               // outcome, so the current tab rereads any changed
-                                              // security options.
+                                              // options.
                                               Messenger.Default.Send(new RefreshMessage(this.CurrentWorkspaceViewModel));
                                           }));
             }

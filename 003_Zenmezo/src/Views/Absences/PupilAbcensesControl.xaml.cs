@@ -140,7 +140,7 @@ namespace Zenmezo.Views.Absences
         private void RefreshSelectedAbsence()
         {
             var monthRow = AbsenceGrid.GetFocusedRow() as AbsenceMonthRow;
-            int dayIndex = this.absenceView.FocusedColumn != null ? this.absenceView.FocusedColumn.VisibleIndex : 0;
+            int dayIndex = this.absenceView.FocusedColumn?.VisibleIndex ?? 0;
 
             // Focus on the month column, or on no row, clears the selection instead of pointing at
             // a day.

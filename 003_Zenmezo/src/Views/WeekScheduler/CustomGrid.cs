@@ -225,7 +225,7 @@ namespace Zenmezo.Views.WeekScheduler
 		{
 			var panelWidth = double.IsInfinity(availableSize.Width) ? ActualWidth : availableSize.Width;
 			// The height passed to the children comes from RowMinHeight, not the available height.
-			// A row is therefore RowMinHeight high, or panelHeight / Rows when Rows is 1 or less.
+			// A row is therefore RowMinHeight high.
 			var panelHeight = RowMinHeight;
 
 			// With no columns or rows (both default to 0) the cells take ColumnMinWidth and
