@@ -120,7 +120,7 @@ namespace Zenmezo.Tests
             }
         }
 
-        class Reports : IProgress<ProgressMessage>
+        internal class Reports : IProgress<ProgressMessage>
         {
             public readonly List<ProgressMessage> Messages = new List<ProgressMessage>();
 

@@ -187,7 +187,7 @@ namespace Zenmezo.Tests
                 connection.Open();
 
             SqlCeToSqliteConverter.BackupFilePath = legacy;
-            var reports = new Reports();
+            var reports = new DataJobsTests.Reports();
             var imported = SqlCeToSqliteConverter.CreateWithSelectedMonth(9).ConvertExportAsync(reports).Result;
 
             Assert.False(imported);
@@ -196,13 +196,6 @@ namespace Zenmezo.Tests
             Assert.True(reports.Messages.Last().IsFinished);
             using (var uow = new UnitOfWork())
                 Assert.Empty(uow.CourseRepository.GetAll());
-        }
-
-        class Reports : IProgress<ProgressMessage>
-        {
-            public readonly System.Collections.Generic.List<ProgressMessage> Messages = new System.Collections.Generic.List<ProgressMessage>();
-
-            public void Report(ProgressMessage value) => Messages.Add(value);
         }
     }
 }

@@ -28,7 +28,7 @@ namespace Zenmezo.DataAccess.Helpers
         /// </summary>
         public static string DateTimeUtc(DateTime dt)
         {
-            return @"""" + dt.ToUniversalTime().ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + @"""";
+            return @"""" + dt.ToUniversalTime().DataProviderTime() + @"""";
         }
     }
 }

@@ -1,6 +1,5 @@
 using Zenmezo.DataAccess.Entities;
 using LinqToDB;
-using LinqToDB.Data;
 using System;
 using System.Linq;
 

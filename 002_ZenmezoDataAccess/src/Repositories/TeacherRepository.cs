@@ -24,10 +24,10 @@ namespace Zenmezo.DataAccess.Repositories
             // range is matched as the days from the start to year end plus those up to this end;
             // 0, stored for a teacher without a birth date, is left out.
             int dayOfYear = DateTime.UtcNow.AddDays(nextDays).DayOfYear;
-            var query = uow.Connection
-                .GetTable<Teacher>()
-                .Where(x => (day <= dayOfYear && x.DayOfYearOfBirthDate >= day && x.DayOfYearOfBirthDate <= dayOfYear)
-                    || (day > dayOfYear && (x.DayOfYearOfBirthDate >= day || (x.DayOfYearOfBirthDate > 0 && x.DayOfYearOfBirthDate <= dayOfYear))));
+            var teachers = uow.Connection.GetTable<Teacher>();
+            var query = day <= dayOfYear
+                ? teachers.Where(x => x.DayOfYearOfBirthDate >= day && x.DayOfYearOfBirthDate <= dayOfYear)
+                : teachers.Where(x => x.DayOfYearOfBirthDate >= day || (x.DayOfYearOfBirthDate > 0 && x.DayOfYearOfBirthDate <= dayOfYear));
             list.AddRange(query.ToList());
             return list;
         }

@@ -72,7 +72,7 @@ namespace Cyterix.Wpf.Controls.Editors
         {
             base.OnApplyTemplate();
 
-            // Both template parts must exist, since the handlers and ClearPassword use them
+            // Both template parts must exist, since the copy handlers and ClearPassword use them
             // without a null check.
             passwordBox = (PasswordBox)Template.FindName(PasswordBoxElement, this);
             passwordBox.PasswordChanged += PasswordBox_PasswordChanged;

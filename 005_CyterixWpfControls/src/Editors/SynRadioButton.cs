@@ -31,9 +31,6 @@ namespace Cyterix.Wpf.Controls.Editors
         public static readonly DependencyProperty VectorStrokeProperty =
             DependencyProperty.Register("VectorStroke", typeof(Brush), typeof(SynRadioButton));
 
-        /// <summary>
-        /// The owner type here is SynRadioButton, like the other properties.
-        /// </summary>
         public static readonly DependencyProperty VectorMarginProperty =
             DependencyProperty.Register("VectorMargin", typeof(Thickness), typeof(SynRadioButton));
 

@@ -232,7 +232,7 @@ namespace GarvaZo.Internals
 
         public override IList ExecuteQuery(string sql)
         {
-            // Runs without logging. Only ExecuteScalar reports the SQL to the logger.
+            // Runs without logging. Only ExecuteScalar and ExecuteNonQuery report the SQL to the logger.
             var query = this.Session.CreateSQLQuery(sql);
             return query.List();
         }

@@ -52,11 +52,6 @@ namespace Dornezo.Windows.Controls
             }
         }
 
-        static Matrix TransformToDevice
-        {
-            get { return PresentationSource.FromVisual(Application.Current.MainWindow).CompositionTarget.TransformToDevice; }
-        }
-
         /// <summary>
         /// Gets the image size.
         /// </summary>
