@@ -12,7 +12,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Report_Label_Daily_excused {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(104759), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(104759), resourceCulture);
             }
         }
         
@@ -21,7 +21,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Report_Label_Daily_not_excused {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(104812), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(104812), resourceCulture);
             }
         }
         
@@ -30,7 +30,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Report_Label_Date {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(104873), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(104873), resourceCulture);
             }
         }
         
@@ -39,7 +39,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Report_Label_Description {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(104908), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(104908), resourceCulture);
             }
         }
         
@@ -48,7 +48,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Report_Label_Due_date {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(104957), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(104957), resourceCulture);
             }
         }
         
@@ -57,7 +57,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Report_Label_Duration {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(105000), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(105000), resourceCulture);
             }
         }
         
@@ -66,7 +66,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Report_Label_Excused {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(105043), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(105043), resourceCulture);
             }
         }
         
@@ -75,7 +75,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Report_Label_Month {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(105084), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(105084), resourceCulture);
             }
         }
         
@@ -84,7 +84,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Report_Label_Not_excused {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(105121), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(105121), resourceCulture);
             }
         }
         
@@ -93,7 +93,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Report_Label_Partly {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(105170), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(105170), resourceCulture);
             }
         }
         
@@ -102,7 +102,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Report_Label_Partly_excused {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(105209), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(105209), resourceCulture);
             }
         }
         
@@ -111,7 +111,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Report_Label_Partly_not_excused {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(105264), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(105264), resourceCulture);
             }
         }
         
@@ -120,7 +120,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Report_Label_Pupil {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(105327), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(105327), resourceCulture);
             }
         }
         
@@ -129,7 +129,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Report_Label_Reason {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(105364), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(105364), resourceCulture);
             }
         }
         
@@ -138,7 +138,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Report_Label_Sum {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(105403), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(105403), resourceCulture);
             }
         }
         
@@ -147,7 +147,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Report_Label_Tag {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(105436), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(105436), resourceCulture);
             }
         }
         
@@ -156,7 +156,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Report_Label_Timespan {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(105469), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(105469), resourceCulture);
             }
         }
         
@@ -165,7 +165,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Report_Not_Licensed {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(105512), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(105512), resourceCulture);
             }
         }
         
@@ -174,7 +174,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Report_Page_of_total {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(105551), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(105551), resourceCulture);
             }
         }
         
@@ -183,7 +183,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Report_Title_Absences {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(105592), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(105592), resourceCulture);
             }
         }
         
@@ -192,7 +192,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Report_Title_Individual_Weekschedule {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(105635), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(105635), resourceCulture);
             }
         }
         
@@ -201,7 +201,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Report_Title_Teacher_Overview {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(105708), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(105708), resourceCulture);
             }
         }
         
@@ -210,7 +210,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Report_Title_Weekschedule {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(105767), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(105767), resourceCulture);
             }
         }
         
@@ -219,7 +219,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string RestoreCourse {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(105818), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(105818), resourceCulture);
             }
         }
         
@@ -228,7 +228,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string RestrictedActionMessage_Testversion_is_limited_to__0__items_ {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(105845), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(105845), resourceCulture);
             }
         }
         
@@ -237,7 +237,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string RestrictionMessage_AddNote_You_are_not_allowed_to_insert_additional_notes_ {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(105966), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(105966), resourceCulture);
             }
         }
         
@@ -246,7 +246,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string RestrictionMessage_AddPupil_You_are_not_allowed_to_insert_additional_absences_ {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(106116), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(106116), resourceCulture);
             }
         }
         
@@ -255,7 +255,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string RestrictionMessage_AddPupil_You_are_not_allowed_to_insert_additional_pupils_ {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(106274), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(106274), resourceCulture);
             }
         }
         
@@ -264,7 +264,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string RestrictionMessage_AddTask_You_are_not_allowed_to_insert_additional_tasks_ {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(106428), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(106428), resourceCulture);
             }
         }
         
@@ -273,7 +273,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string RestrictionMessage_AddTestSet_You_are_not_allowed_to_insert_additional_testsets {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(106578), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(106578), resourceCulture);
             }
         }
         
@@ -282,7 +282,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string RestrictionMessage_Weekschedulesl_You_are_not_allowed_to_insert_additional_weekschedules_ {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(106738), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(106738), resourceCulture);
             }
         }
         
@@ -291,7 +291,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string RestrictionMessage_You_are_not_allowed_to_insert_additional_items_ {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(106918), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(106918), resourceCulture);
             }
         }
         
@@ -300,7 +300,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string RestrictionMessageboxTitle_Demo_Mode {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(107052), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(107052), resourceCulture);
             }
         }
         
@@ -309,7 +309,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Ribbon_AddNote {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(107125), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(107125), resourceCulture);
             }
         }
         
@@ -318,7 +318,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Ribbon_AddTask {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(107154), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(107154), resourceCulture);
             }
         }
         
@@ -327,7 +327,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Ribbon_AllCourses {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(107183), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(107183), resourceCulture);
             }
         }
         
@@ -336,7 +336,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Ribbon_AllTasks {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(107218), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(107218), resourceCulture);
             }
         }
         
@@ -345,7 +345,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Ribbon_Category_Course {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(107249), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(107249), resourceCulture);
             }
         }
         
@@ -354,7 +354,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Ribbon_ClosedTasks {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(107294), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(107294), resourceCulture);
             }
         }
         
@@ -363,7 +363,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Ribbon_HideNewNoteRow {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(107331), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(107331), resourceCulture);
             }
         }
         
@@ -372,7 +372,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Ribbon_HideNewTaskRow {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(107374), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(107374), resourceCulture);
             }
         }
         
@@ -381,7 +381,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Ribbon_Note_ClearFilter {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(107417), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(107417), resourceCulture);
             }
         }
         
@@ -390,7 +390,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Ribbon_Note_SchoolYear {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(107464), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(107464), resourceCulture);
             }
         }
         
@@ -399,7 +399,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Ribbon_Note_ThisMonth {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(107509), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(107509), resourceCulture);
             }
         }
         
@@ -408,7 +408,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Ribbon_Note_ThisWeek {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(107552), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(107552), resourceCulture);
             }
         }
         
@@ -417,7 +417,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Ribbon_Note_Today {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(107593), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(107593), resourceCulture);
             }
         }
         
@@ -426,7 +426,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Ribbon_NoteFilterGroup {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(107628), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(107628), resourceCulture);
             }
         }
         
@@ -435,7 +435,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Ribbon_OpenedTasks {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(107673), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(107673), resourceCulture);
             }
         }
         
@@ -444,7 +444,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Ribbon_RemoveNote {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(107710), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(107710), resourceCulture);
             }
         }
         
@@ -453,7 +453,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Ribbon_RemoveTask {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(107745), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(107745), resourceCulture);
             }
         }
         
@@ -462,7 +462,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Ribbon_Task_ClearFilter {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(107780), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(107780), resourceCulture);
             }
         }
         
@@ -471,7 +471,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Ribbon_Task_SchoolYear {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(107827), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(107827), resourceCulture);
             }
         }
         
@@ -480,7 +480,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Ribbon_Task_ThisMonth {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(107872), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(107872), resourceCulture);
             }
         }
         
@@ -489,7 +489,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Ribbon_Task_ThisWeek {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(107915), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(107915), resourceCulture);
             }
         }
         
@@ -498,7 +498,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Ribbon_Task_Today {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(107956), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(107956), resourceCulture);
             }
         }
         
@@ -507,7 +507,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Ribbon_TaskFilterGroup {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(107991), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(107991), resourceCulture);
             }
         }
         
@@ -516,7 +516,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Ribbon_WeekScheduler_ClearFilter {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(108036), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(108036), resourceCulture);
             }
         }
         
@@ -525,7 +525,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string RibbonPage_Caption_Extras {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(108101), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(108101), resourceCulture);
             }
         }
         
@@ -534,7 +534,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string RibbonPage_Caption_Help {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(108152), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(108152), resourceCulture);
             }
         }
         
@@ -543,7 +543,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string RibbonPage_Caption_Home {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(108199), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(108199), resourceCulture);
             }
         }
         
@@ -552,7 +552,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string RibbonPage_Caption_Program {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(108246), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(108246), resourceCulture);
             }
         }
         
@@ -561,7 +561,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string RibbonPage_Caption_View {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(108299), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(108299), resourceCulture);
             }
         }
         
@@ -570,7 +570,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string RibbonPage_Course {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(108346), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(108346), resourceCulture);
             }
         }
         
@@ -579,7 +579,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string RibbonPageGroup_Course {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(108381), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(108381), resourceCulture);
             }
         }
         
@@ -588,7 +588,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string RibbonPageGroup_Edit {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(108426), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(108426), resourceCulture);
             }
         }
         
@@ -597,7 +597,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string RibbonPageGroup_Filter {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(108467), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(108467), resourceCulture);
             }
         }
         
@@ -606,7 +606,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string RibbonPageGroup_Jumps {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(108512), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(108512), resourceCulture);
             }
         }
         
@@ -615,7 +615,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string RibbonPageGroup_Program {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(108555), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(108555), resourceCulture);
             }
         }
         
@@ -624,7 +624,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string RibbonPageGroup_Pupils {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(108602), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(108602), resourceCulture);
             }
         }
         
@@ -633,7 +633,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Seating_Planner_Info {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(108647), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(108647), resourceCulture);
             }
         }
         
@@ -642,7 +642,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string SeatingPlannerViewModel_CancelChanges_Are_you_sure_you_want_to_cancel_all_changes_ {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(108688), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(108688), resourceCulture);
             }
         }
         
@@ -651,7 +651,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string SeatingPlannerViewModel_Header_CancelChanges_ {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(108854), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(108854), resourceCulture);
             }
         }
         
@@ -660,7 +660,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string SeatingPlannerViewModel_Header_RemoveSelected_Remove_selected_pupils_ {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(108945), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(108945), resourceCulture);
             }
         }
         
@@ -669,7 +669,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string SeatingPlannerViewModel_RemoveSelected_Are_you_sure_you_want_to_remove_the_selected_pupils_ {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(109085), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(109085), resourceCulture);
             }
         }
         
@@ -678,7 +678,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string ShowAllMarksLabel {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(109269), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(109269), resourceCulture);
             }
         }
         
@@ -687,7 +687,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string SplashScreen_Starting_Info {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(109304), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(109304), resourceCulture);
             }
         }
         
@@ -696,7 +696,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string SqlCeImport_BarButtonContent {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(109357), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(109357), resourceCulture);
             }
         }
         
@@ -705,7 +705,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string SqlCeImport_ImportButtonContent {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(109414), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(109414), resourceCulture);
             }
         }
         
@@ -714,7 +714,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string SqlCeImport_Step_Backup {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(109477), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(109477), resourceCulture);
             }
         }
         
@@ -723,7 +723,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string SqlCeImport_Step_Password {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(109524), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(109524), resourceCulture);
             }
         }
         
@@ -732,7 +732,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string SqlCeImport_Step_StartMonthOfSchoolYear {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(109575), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(109575), resourceCulture);
             }
         }
         
@@ -741,7 +741,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string SqlCeImport_WindowDescription {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(109654), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(109654), resourceCulture);
             }
         }
         
@@ -750,7 +750,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string SqlCeImport_WindowTitle {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(109713), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(109713), resourceCulture);
             }
         }
         
@@ -759,7 +759,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Student_Grade {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(109760), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(109760), resourceCulture);
             }
         }
         
@@ -768,7 +768,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Student_Grades {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(109787), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(109787), resourceCulture);
             }
         }
         
@@ -777,7 +777,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string SubjectOverview {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(109816), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(109816), resourceCulture);
             }
         }
         
@@ -786,7 +786,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string Support_Information_Text {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(109847), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(109847), resourceCulture);
             }
         }
         
@@ -795,7 +795,7 @@ namespace Zenmezo.Properties {
         /// </summary>
         public static string SycnViewModel_RefreshAfterSync {
             get {
-                return ResourceManagerHolder.GetResourceManager().GetString(StringPool.ReadInternedString(109896), resourceCulture);
+                return ResourceManager.GetString(StringPool.ReadInternedString(109896), resourceCulture);
             }
         }
     }

@@ -143,18 +143,8 @@ namespace Zenmezo.Reports
                     XmlElement pupilElement = AppendNode(pupilListElement, Strings.MarksGeneralReport_PupilNode);
                     // A test item with no PupilId passes this filter for no pupil, so it counts
                     // toward nobody's marks.
-                    List<Zenmezo.ViewModels.Marks.Mark> pupilMarks = this._testItems.Where(p =>
-                    {
-                        Guid? pupilId = p.TestItem.PupilId;
-                        Guid id = pupil.Pupil.Id;
-                        if (!pupilId.HasValue)
-                        {
-                            return false;
-                        }
-                        return pupilId.GetValueOrDefault() == id;
-                    })
+                    List<Zenmezo.ViewModels.Marks.Mark> pupilMarks = this._testItems.Where(p => p.TestItem.PupilId == pupil.Pupil.Id)
                           .Where(i => i.Period == period || !period.HasValue)
-                          .ToList()
                           .Select(m => m.Mark)
                           .ToList();
                     List<Zenmezo.ViewModels.Marks.Mark> marksList = new List<Zenmezo.ViewModels.Marks.Mark>();

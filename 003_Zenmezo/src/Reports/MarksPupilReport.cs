@@ -273,7 +273,7 @@ namespace Zenmezo.Reports
             MainDocument.Save(InputXmlFilePath);
         }
 
-        private bool AppendCertifications(XmlElement subjectNode, Subject subject, List<CertificationItemViewModel> certificationItems)
+        private void AppendCertifications(XmlElement subjectNode, Subject subject, List<CertificationItemViewModel> certificationItems)
         {
             // A certification without a subject maps to Guid.Empty. It matches only a subject
             // whose ID is Guid.Empty.
@@ -300,10 +300,7 @@ namespace Zenmezo.Reports
                     empty = true;
 
                 AppendNodeText(certificationsNode, "Empty", empty.ToString());
-
-                return true;
             }
-            return false;
         }
 
         private void AppendCertification(XmlElement certificationsNode, string value, string comment, string period)
@@ -320,7 +317,7 @@ namespace Zenmezo.Reports
         /// <summary>
         ///     Divide marks against groups in this method
         /// </summary>
-        private bool AppendAreaGroupMarks(System.Collections.ObjectModel.ObservableCollection<PupilTestItemViewModel> testItems, Subject subject, List<Mark> subjectMarks,
+        private void AppendAreaGroupMarks(System.Collections.ObjectModel.ObservableCollection<PupilTestItemViewModel> testItems, Subject subject, List<Mark> subjectMarks,
             XmlElement subjectNode)
         {
             // Groups are taken from the subject's marks, with nulls removed, and sorted by name.
@@ -362,10 +359,7 @@ namespace Zenmezo.Reports
                         }
                     }
                 }
-
-                return true;
             }
-            return false;
         }
 
         private void AppendSubjectAreaMarks(XmlElement parent, SubjectArea subjectArea, IEnumerable<PupilTestItemViewModel> tests)
@@ -392,12 +386,9 @@ namespace Zenmezo.Reports
             AppendMarks(subjectAreaNode, tests);
         }
 
-        private bool AppendMarks(XmlElement parent,  IEnumerable<PupilTestItemViewModel> tests)
+        private void AppendMarks(XmlElement parent,  IEnumerable<PupilTestItemViewModel> tests)
         {
-            // The Marks node is always created, even with no tests. The method returns true when
-            // nothing was written.
-            var empty = true;
-
+            // The Marks node is always created, even with no tests.
             XmlElement marksNode = AppendNode(parent, "Marks");
 
             // Marks are listed with the newest test first.
@@ -410,11 +401,7 @@ namespace Zenmezo.Reports
                 AppendNodeDate(markNode, "Date", testItem.TestDate);
                 AppendNodeText(markNode, "Weight", testItem.Mark.Weight.ToString(CultureInfo.InvariantCulture));
                 AppendNodeText(markNode, "Value", testItem.Mark.DisplayValue);
-
-                empty = false;
             }
-
-            return empty;
         }
     }
 }

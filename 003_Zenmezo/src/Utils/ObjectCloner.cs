@@ -11,15 +11,15 @@ namespace Zenmezo.Utils
   /// </summary>
   public static class ObjectCloner
   {
-    private static readonly Dictionary<Type, Delegate> _cachedIL =
-      new Dictionary<Type, Delegate>();
+    private static readonly Dictionary<(Type, Type), Delegate> _cachedIL =
+      new Dictionary<(Type, Type), Delegate>();
 
     public static T CloneObjectWithIL<T> (this T myObject)
     {
       Delegate myExec=null;
       // The cache is a plain Dictionary with no locking, so concurrent first calls for the same T
-      // can race on Add.
-      Type cacheKey = typeof(Tuple<,>).MakeGenericType(typeof(T), myObject.GetType());
+      // and runtime type can race on Add.
+      var cacheKey = (typeof(T), myObject.GetType());
       if (!_cachedIL.TryGetValue(cacheKey, out myExec))
       {
         // Create ILGenerator 

@@ -129,22 +129,19 @@ namespace Zenmezo.Utils.Marks
                 {
                     markDisplayValue = markDisplayValue.Replace(StringPool.ReadInternedString(31409), "");
                     // A failed parse returns the fallback instead of inverting and snapping zero.
-                    bool success = double.TryParse(markDisplayValue, out result);
-                    if (!success) return ConstantPool.ReadDouble(10176);
+                    if (!double.TryParse(markDisplayValue, out result)) return ConstantPool.ReadDouble(10176);
                     result = ConstantPool.ReadDouble(10184) - result - MarkStep;
                 }
                 else
                     if (markDisplayValue.Contains(StringPool.ReadInternedString(3314)))
                 {
                     markDisplayValue = markDisplayValue.Replace(StringPool.ReadInternedString(3314), "");
-                    bool success = double.TryParse(markDisplayValue, out result);
-                    if (!success) return ConstantPool.ReadDouble(10176);
+                    if (!double.TryParse(markDisplayValue, out result)) return ConstantPool.ReadDouble(10176);
                     result = ConstantPool.ReadDouble(10192) - result + MarkStep;
                 }
                 else
                 {
-                    bool success = double.TryParse(markDisplayValue, out result);
-                    if (!success) return ConstantPool.ReadDouble(10176);
+                    if (!double.TryParse(markDisplayValue, out result)) return ConstantPool.ReadDouble(10176);
                     result = ConstantPool.ReadDouble(10200) - result;
                 }
 

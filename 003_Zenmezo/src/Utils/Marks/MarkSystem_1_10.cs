@@ -120,8 +120,7 @@ namespace Zenmezo.Utils.Marks
                 if (markDisplayValue.Contains(StringPool.ReadInternedString(31409)))
                 {
                     markDisplayValue = markDisplayValue.Replace(StringPool.ReadInternedString(31409), "");
-                    bool success = double.TryParse(markDisplayValue, out result);
-                    if (!success) return ConstantPool.ReadDouble(10348);
+                    if (!double.TryParse(markDisplayValue, out result)) return ConstantPool.ReadDouble(10348);
                     // A mark stands for a value one MarkStep off the written grade, matching how
                     // MarkValueToString chose the mark.
                     result -= MarkStep;
@@ -130,14 +129,12 @@ namespace Zenmezo.Utils.Marks
                     if (markDisplayValue.Contains(StringPool.ReadInternedString(3314)))
                 {
                     markDisplayValue = markDisplayValue.Replace(StringPool.ReadInternedString(3314), "");
-                    bool success = double.TryParse(markDisplayValue, out result);
-                    if (!success) return ConstantPool.ReadDouble(10348);
+                    if (!double.TryParse(markDisplayValue, out result)) return ConstantPool.ReadDouble(10348);
                     result += MarkStep;
                 }
                 else
                 {
-                    bool success = double.TryParse(markDisplayValue, out result);
-                    if (!success) return ConstantPool.ReadDouble(10348);
+                    if (!double.TryParse(markDisplayValue, out result)) return ConstantPool.ReadDouble(10348);
                 }
 
                 return ConvertToNearestMarkSystemStep(result);

@@ -125,7 +125,6 @@ namespace Zenmezo.Utils.Marks
         public override double GetMarkValue(string markDisplayValue)
         {
             double result = 0;
-            double omissionFlagValue = 0;
 
             if (string.IsNullOrWhiteSpace(markDisplayValue))
             {
@@ -139,12 +138,10 @@ namespace Zenmezo.Utils.Marks
                 if (markDisplayValue.Contains("□"))
                 {
                     markDisplayValue = markDisplayValue.Replace("□", "");
-                    omissionFlagValue = 0;
                 }
                 else if (markDisplayValue.Contains("*"))
                 {
                     markDisplayValue = markDisplayValue.Replace("*", "");
-                    omissionFlagValue = 0;
                 }
 
                 // The checks run in order 0, 1, 2 on the leading digit and each removes only that
@@ -154,7 +151,7 @@ namespace Zenmezo.Utils.Marks
                 {
                     markDisplayValue = markDisplayValue.Substring(1);
                     // TryParse leaves result at 0 when the remaining text does not parse, so bad
-                    // input yields 0 plus any flag value.
+                    // input yields 0.
                     double.TryParse(markDisplayValue, out result);
                 }
                 else if (markDisplayValue.StartsWith("1", StringComparison.Ordinal))
@@ -173,8 +170,6 @@ namespace Zenmezo.Utils.Marks
                 {
                     double.TryParse(markDisplayValue, out result);
                 }
-
-                result += omissionFlagValue;
 
                 // Rounded rather than clipped, unlike the other mark scale.
                 return RoundMarkValue(result);

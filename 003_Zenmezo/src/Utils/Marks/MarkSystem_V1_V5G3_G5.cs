@@ -121,7 +121,6 @@ namespace Zenmezo.Utils.Marks
         public override double GetMarkValue(string markDisplayValue)
         {
             double result = 0;
-            double omissionFlagValue = 0;
 
             if (string.IsNullOrWhiteSpace(markDisplayValue))
             {
@@ -135,23 +134,11 @@ namespace Zenmezo.Utils.Marks
                 if (markDisplayValue.Contains("□"))
                 {
                     markDisplayValue = markDisplayValue.Replace("□", "");
-                    omissionFlagValue = 0;
                 }
 
                 if (markDisplayValue.Contains("*"))
                 {
                     markDisplayValue = markDisplayValue.Replace("*", "");
-                    omissionFlagValue = 0;
-                }
-
-                // For IV text every " V", "IV" and space is stripped first, leaving plain digits,
-                // which are parsed here with 10 added, so the " V" and " IV" checks below no longer
-                // match.
-                if (markDisplayValue.Contains(" IV"))
-                {
-                    markDisplayValue = markDisplayValue.Replace(" V", "").Replace("IV", "").Replace(" ", "");
-                    double.TryParse(markDisplayValue, out result);
-                    result += 10;
                 }
 
                 if (markDisplayValue.Contains(" V"))
@@ -168,8 +155,6 @@ namespace Zenmezo.Utils.Marks
                     double.TryParse(markDisplayValue, out result);
                     result += 10;
                 }
-
-                result += omissionFlagValue;
 
                 // Clipped rather than rounded, unlike the other mark scale.
                 return ClipMarkValue(result, 2);
