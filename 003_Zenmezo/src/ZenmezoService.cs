@@ -630,13 +630,13 @@ using Zenmezo.DataAccess;
         }
 
         /// <summary>
-        /// The configured start month is shifted by three and the day is fixed at the 11th. The sum
-        /// has to stay within 1–12, or DateTime throws.
+        /// The school year starts on the first day of the configured start month (1–12); the
+        /// default 8 gives 1 August.
         /// </summary>
         public DateTime GetStartOfSchoolYear(int startYear)
         {
-            var startMonth = UserSettings.Default.StartMonthIndex + 3;
-            return new DateTime(startYear, startMonth, 11);
+            var startMonth = UserSettings.Default.StartMonthIndex;
+            return new DateTime(startYear, startMonth, 1);
         }
 
         private List<string> allAbsenceReasons;

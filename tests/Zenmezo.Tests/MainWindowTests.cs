@@ -44,6 +44,14 @@ namespace Zenmezo.Tests
             }
         }
 
+        // The settings' default start month 8 starts a new course's school year on 1 August.
+        [Fact]
+        public void SchoolYearStartsOnTheFirstOfTheConfiguredMonth()
+        {
+            Assert.Equal(new DateTime(2024, 8, 1), ZenmezoService.Instance.GetStartOfSchoolYear(2024));
+            Assert.Equal(1, ZenmezoOptions.Instance.BeginOfSchoolYear.Day);
+        }
+
         [Fact]
         public void DeletingACourse_DeletesItsPupils_AndLeavesOtherCoursesPupils()
         {

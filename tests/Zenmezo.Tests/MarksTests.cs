@@ -233,6 +233,15 @@ namespace Zenmezo.Tests
         }
 
         [Fact]
+        public void ATestSetWithoutCourseGetsTheFallbackMarkSystemConfig()
+        {
+            // The constructor reads App.Current, so the manager is made without it; the getter reads only the test set.
+            var manager = (MarksScaleManagerViewModel)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(MarksScaleManagerViewModel));
+            typeof(MarksScaleManagerViewModel).GetField("_testSet", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(manager, new TestSet { Name = "Quiz" });
+            Assert.Equal(MarkSystemTypeIds.NotDefined, manager.MarkSystemConfig.MarkSystemTypeId);
+        }
+
+        [Fact]
         public void ANewAreaGroupPickedForAnAreaIsStoredOnIt()
         {
             var (course, math) = StoreCourseWithMath();

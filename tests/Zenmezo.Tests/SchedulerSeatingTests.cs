@@ -152,5 +152,15 @@ namespace Zenmezo.Tests
             // The lesson had no subject, so cancelling leaves it without one.
             Assert.Equal(("Maths", (Guid?)maths.Id, (Guid?)null), (lesson.Caption, lesson.CourseId, lesson.SubjectId));
         }
+
+        [Fact]
+        public void SubjectWithoutCourse_IsLeftOutOfTheSubjectFilter()
+        {
+            DataAccessTests.NewDatabase();
+            using (var uow = new UnitOfWork())
+                uow.SubjectRepository.Save(new Subject { Name = "Painting", Weight = 1 });
+
+            Assert.Empty(new Zenmezo.ViewModels.WeekScheduler.WeekSchedulerViewModel().SubjectFilterItems);
+        }
     }
 }

@@ -3,6 +3,8 @@ using System.Linq;
 using System.Reflection;
 using System.Threading;
 using Xunit;
+using Zenmezo.Configuration;
+using Zenmezo.Configuration.Services;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Components;
 using Zenmezo.DataAccess.Entities;
@@ -80,6 +82,23 @@ namespace Zenmezo.Tests
             }
 
             Assert.Equal(new[] { "Ada" }, ZenmezoService.Instance.PupilsFromCourse(course).Select(p => p.Name));
+        }
+
+        // A settings change is saved, then taken back and saved again.
+        [Fact]
+        public void UserSettingsChangedAndRevertedAfterLoading_AreStoredAsReverted()
+        {
+            DataAccessTests.NewDatabase();
+            UserSettingsService.SaveUserSettings(new UserSettings { StartMonthIndex = 8 });
+            SettingsService.Load();
+
+            UserSettings.Default.StartMonthIndex = 9;
+            UserSettings.Save();
+            UserSettings.Default.StartMonthIndex = 8;
+            UserSettings.Save();
+
+            SettingsService.Load();
+            Assert.Equal(8, UserSettings.Default.StartMonthIndex);
         }
 
         // ChangeApplicationLanguage stores the choice, then restarts through WinForms and WPF; the

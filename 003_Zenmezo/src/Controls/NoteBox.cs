@@ -315,7 +315,7 @@ namespace Zenmezo.Controls
     {
       CancelChanges = false;
       var selectedTags = new List<string>();
-      var aryList = Text.Split(new[] { SeparatorString }, StringSplitOptions.RemoveEmptyEntries).ToList();
+      var aryList = (Text ?? string.Empty).Split(new[] { SeparatorString }, StringSplitOptions.RemoveEmptyEntries).ToList();
       aryList.ForEach(a =>
       {
         if (!string.IsNullOrWhiteSpace(a))
@@ -323,8 +323,11 @@ namespace Zenmezo.Controls
       });
 
       // Replaces the tag being typed with the chosen one; "work, ho" plus "home" gives "work,
-      // home, ".
-      selectedTags[selectedTags.Count - 1] = item;
+      // home, ". An empty or blank line gets the chosen one as its only tag.
+      if (selectedTags.Count == 0)
+        selectedTags.Add(item);
+      else
+        selectedTags[selectedTags.Count - 1] = item;
 
       var text = string.Join(SeparatorString + " ", selectedTags);
 

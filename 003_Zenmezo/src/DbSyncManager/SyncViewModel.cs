@@ -171,6 +171,8 @@ namespace Zenmezo.DbSyncManager
                     SelectedCourseId = _mainWindowViewModel.SelectedCourseItem.Course.Id;
                 }
             }
+            // A run that fails before its own backup restores nothing, not an earlier run's file.
+            LastBackupFilePath = null;
             try
             {
                 UnitOfWork.WaitIfReportingOnServer();
@@ -186,8 +188,8 @@ namespace Zenmezo.DbSyncManager
                     Description = Zenmezo.DbSyncManager.Localization.SynchronizationResources.RemoteDatabaseFile
                 });
                 // The backup comes before any sync work, so a failure in the steps below can be
-                // rolled back to this state. If this call throws, LastBackupFilePath still names
-                // the previous run's file.
+                // rolled back to this state. If this call throws before the file is written,
+                // LastBackupFilePath stays null and nothing is restored.
                 CreateLocalBackup();
 
                 Log(MessagesResources.LocalDatabaseFile);

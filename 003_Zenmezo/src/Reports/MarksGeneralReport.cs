@@ -30,7 +30,7 @@ namespace Zenmezo.Reports
         /// </summary>
         private readonly Dictionary<string, List<Zenmezo.ViewModels.Marks.Mark>> _subjectAverages = new Dictionary<string, List<Zenmezo.ViewModels.Marks.Mark>>();
         private static bool ShowPupilAndCourse;
-        private static int MaxDigits;
+        private static int MaxDigits = 4;
         private readonly int _maxDigitsDisplay;
         public MarksGeneralReport(Zenmezo.ViewModels.CourseViewModel course)
         {
@@ -46,8 +46,7 @@ namespace Zenmezo.Reports
                  .OrderBy(x => x.Position)
                  .ThenBy(x => x.Name)
                  .ToList();
-            // MaxDigits is a static field that is never assigned here, so it holds zero and this
-            // clamp makes _maxDigitsDisplay the smaller of zero and the configured value.
+            // The configured display digits, at most MaxDigits (4).
             this._maxDigitsDisplay = ((markSystemConfig.Digits > MarksGeneralReport.MaxDigits) ? MarksGeneralReport.MaxDigits : markSystemConfig.Digits);
             this._filterCriteria = new FilterCriteriaBase
             {

@@ -35,7 +35,7 @@ namespace Zenmezo.Reports
         private readonly List<SubjectArea> _subjectareas;
         private readonly List<AreaGroup> _subjectgroups;
         private static bool ShowPupilAndCourse = false;
-        private static int MaxDigits = 0;
+        private static int MaxDigits = 4;
         private readonly bool _showGroupAvgs = false;
         private readonly int _maxDigitsDisplay;
         private readonly bool _hasSubjectAreas;
@@ -87,7 +87,7 @@ namespace Zenmezo.Reports
             // _testsPerPage.
             SetTestsPerPage();
             _subjectgroups = MarkSystemBase.GetAreaGroups().Where(c => c.SubjectId == _subject.Id).OrderBy(x => x.Name).ToList();
-            // Uses the smaller of the configured digit count and MaxDigits.
+            // The configured display digits, at most MaxDigits (4).
             _maxDigitsDisplay = markSystemConfiguration.Digits > MaxDigits ? MaxDigits : markSystemConfiguration.Digits;
             _filterCriteria = new FilterCriteriaBase { CourseId = _courseViewModel.Course.Id };
             _defaultPageOrientation = PageOrientation.Landscape;

@@ -83,9 +83,11 @@ namespace Zenmezo.Reports
                     if (lc.GetItemAt(i) is PupilViewModel pupil)
                     {
                         var pupilElement = MainDocument.CreateElement("pupil");
-                        // Runs for every pupil even when PrintImages is false, so photos are
-                        // always exported.
-                        AppendPupilImage(pupil, pupilElement);
+                        // Photos are written and linked only when PrintImages is set.
+                        if (PrintImages)
+                        {
+                            AppendPupilImage(pupil, pupilElement);
+                        }
                         // Index i + 1 gives one-based numbering, e.g. the first row is passed 1.
                         appendNodeCData(pupilElement, "full-name", pupil.GetFullName(i + 1));
 

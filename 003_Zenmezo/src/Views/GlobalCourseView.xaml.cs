@@ -34,11 +34,10 @@ namespace Zenmezo.Views
             if (viewModel != null)
             {
                 viewModel.CurrentView = this;
-                // Only when the current list holds more than one entry is the second row (index 1)
-                // selected, not the first.
-                if(viewModel.SortedPupils.Count > 1)
+                // When the current list holds any entry, the first row (index 0) is selected.
+                if(viewModel.SortedPupils.Count > 0)
                 {
-                    CascadeListBoxIndex(listCollectionView, 1);
+                    CascadeListBoxIndex(listCollectionView, 0);
                 }
             }
            

@@ -35,7 +35,7 @@ namespace Zenmezo.Configuration.Services
                         return GetDefaultUserSettings();
 
                     // The cache is what SaveUserSettings compares against, so it must hold the
-                    // last loaded state; it is not updated on the default path.
+                    // last loaded or saved state; it is not updated on the default path.
                     _cachedSettings = JsonConvert.DeserializeObject<UserSettings>(userSettingsItem.Value);
 
                     // Deserializes a second time so the caller gets a separate instance from the
@@ -92,8 +92,8 @@ namespace Zenmezo.Configuration.Services
 
         public static void SaveUserSettings(UserSettings userSettings)
         {
-            // Skips the database write when the settings equal the last loaded ones; this depends
-            // on how UserSettings implements Equals.
+            // Skips the database write when the settings equal the last loaded or saved ones; this
+            // depends on how UserSettings implements Equals.
             if (_cachedSettings?.Equals(userSettings) == true)
                 return;
 
@@ -113,6 +113,8 @@ namespace Zenmezo.Configuration.Services
                     configItem.Value = JsonConvert.SerializeObject(userSettings);
 
                     unitOfWork.ConfigItemRepository.Save(configItem);
+                    // A separate copy, so later edits of the saved instance still count as changes.
+                    _cachedSettings = JsonConvert.DeserializeObject<UserSettings>(configItem.Value);
                 }
             }
             catch (Exception e)

@@ -189,14 +189,14 @@ namespace Zenmezo.ViewModels.Marks
         }
         public MarkSystemConfig MarkSystemConfig
         {
-            // Loaded lazily and cached. A course with no mark system type, or a type with no
-            // config, falls back to a config whose type is NotDefined.
+            // Loaded lazily and cached. A test set with no course, a course with no mark system
+            // type, or a type with no config, falls back to a config whose type is NotDefined.
             get
             {
                 if (_markSystemConfig == null)
                 {
-                    // When the test set has no course, nothing is cached and null is returned.
-                    // Callers such as MarkSystem and MarkScaleOutputItems then dereference null.
+                    // When the test set has no course, no course is read and the fallback below
+                    // is cached.
                     if (_testSet.CourseId != null)
                     {
                         using (var unitOfWork = new UnitOfWork())
@@ -211,14 +211,14 @@ namespace Zenmezo.ViewModels.Marks
                                 }
                             }
                         }
+                    }
 
-                        if (_markSystemConfig == null)
+                    if (_markSystemConfig == null)
+                    {
+                        _markSystemConfig = new MarkSystemConfig
                         {
-                            _markSystemConfig = new MarkSystemConfig
-                            {
-                                MarkSystemTypeId = MarkSystemTypeIds.NotDefined
-                            };
-                        }
+                            MarkSystemTypeId = MarkSystemTypeIds.NotDefined
+                        };
                     }
                 }
 

@@ -1648,9 +1648,9 @@ namespace Zenmezo.ViewModels.WeekScheduler
             using (UnitOfWork unitOfWork = UnitOfWorkFactory.NewUnitOfWork())
             {
                 var subject = unitOfWork.SubjectRepository.Get(subjectId);
-                if (subject != null)
+                // A subject without a course gives null, so its filter item is skipped.
+                if (subject?.CourseId != null)
                 {
-                    // This assumes the subject has a CourseId. If it is null, .Value throws.
                     Course newCourse = unitOfWork.CourseRepository.Get(subject.CourseId.Value);
                     if (newCourse != null)
                     {
