@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using Xunit;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
@@ -236,8 +238,8 @@ namespace Zenmezo.Tests
         public void ATestSetWithoutCourseGetsTheFallbackMarkSystemConfig()
         {
             // The constructor reads App.Current, so the manager is made without it; the getter reads only the test set.
-            var manager = (MarksScaleManagerViewModel)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(MarksScaleManagerViewModel));
-            typeof(MarksScaleManagerViewModel).GetField("_testSet", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(manager, new TestSet { Name = "Quiz" });
+            var manager = (MarksScaleManagerViewModel)RuntimeHelpers.GetUninitializedObject(typeof(MarksScaleManagerViewModel));
+            typeof(MarksScaleManagerViewModel).GetField("_testSet", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(manager, new TestSet { Name = "Quiz" });
             Assert.Equal(MarkSystemTypeIds.NotDefined, manager.MarkSystemConfig.MarkSystemTypeId);
         }
 

@@ -195,8 +195,6 @@ namespace Zenmezo.ViewModels.Marks
             {
                 if (_markSystemConfig == null)
                 {
-                    // When the test set has no course, no course is read and the fallback below
-                    // is cached.
                     if (_testSet.CourseId != null)
                     {
                         using (var unitOfWork = new UnitOfWork())
