@@ -305,7 +305,17 @@ namespace Zenmezo
             isNewDatabase = !File.Exists(Paths.DatabasePath);
             using (Migrator migrator = new Migrator(DatabaseType.Local))
             {
-                migrator.Perform(null);
+                try
+                {
+                    migrator.Perform(null);
+                }
+                catch (Exception)
+                {
+                    // A failed migration ends start-up, as a rejected database does, instead of
+                    // opening the half-migrated schema; the handler logs the rethrown error.
+                    Current.Shutdown(2);
+                    throw;
+                }
             }
         }
 

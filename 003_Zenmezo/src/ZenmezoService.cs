@@ -993,8 +993,7 @@ using Zenmezo.DataAccess;
         private List<MarkScaleInputItem> markScaleScoreInputItems;
 
         /// <summary>
-        /// Display labels mapped to numeric scores. The values are not evenly spaced: 4 is absent
-        /// from this list.
+        /// Display labels mapped to numeric scores, 1 to 4 like the grades they name.
         /// </summary>
         public List<MarkScaleInputItem> MarkScaleScoreInputItems
         {
@@ -1007,7 +1006,7 @@ using Zenmezo.DataAccess;
                                                    new MarkScaleInputItem(MessagesResources.VeryGood, 1),
                                                    new MarkScaleInputItem(MessagesResources.Good, 2),
                                                    new MarkScaleInputItem(MessagesResources.Satisfactory, 3),
-                                                   new MarkScaleInputItem(MessagesResources.Adequate, 5),
+                                                   new MarkScaleInputItem(MessagesResources.Adequate, 4),
                                                };
                 }
 

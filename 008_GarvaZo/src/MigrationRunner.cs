@@ -115,6 +115,7 @@ namespace GarvaZo
 
             // If nothing runs, the stored version is written back unchanged.
             FinalVersion = InitialVersion;
+            bool versionWritten = false;
             try
             {
                 foreach (var m in migrations)
@@ -161,10 +162,13 @@ namespace GarvaZo
             {
                 // Runs on failure too, so the version of the last step reached is saved before the
                 // exception propagates.
-                versionHandler.SetVersion(FinalVersion);
+                versionWritten = versionHandler.SetVersion(FinalVersion);
                 if (logger != null)
                     logger.Finished(FinalVersion);
             }
+            // An unwritten version would make the next run apply the same migrations again.
+            if (!versionWritten)
+                throw new MigrationException("Version could not be written: " + FinalVersion);
         }
 
         /// <summary>

@@ -116,8 +116,9 @@ namespace Zenmezo.Tests
                 uow.ExecuteSql(DatabaseType.Local, "INSERT INTO SchemaInfo (Version) VALUES (2)");
             }
 
+            // The failure reaches the caller, which must not go on with the half-migrated schema.
             using (var migrator = new Migrator(DatabaseType.Local))
-                migrator.Migrate();
+                Assert.ThrowsAny<Exception>(() => migrator.Migrate());
 
             using (var uow = new UnitOfWork())
                 Assert.Equal(2, uow.GetDatabaseVersion());
@@ -213,6 +214,20 @@ namespace Zenmezo.Tests
             reasons.Save("Illness");
             reasons.InsertOrIgnore("Illness");
             Assert.Equal(new[] { "Illness" }, reasons.GetAbsenceReasons());
+        }
+
+        [Fact]
+        public void FailingVersionWriteReachesTheCaller()
+        {
+            NewDatabase(migrate: false);
+            using (var uow = new UnitOfWork())
+            {
+                uow.ExecuteSql(DatabaseType.Local, "CREATE TABLE SchemaInfo (Version INTEGER NOT NULL)");
+                uow.ExecuteSql(DatabaseType.Local, "CREATE TRIGGER NoVersionWrite BEFORE INSERT ON SchemaInfo BEGIN SELECT RAISE(ABORT, 'read only'); END");
+            }
+
+            using (var migrator = new Migrator(DatabaseType.Local))
+                Assert.ThrowsAny<Exception>(() => migrator.Migrate());
         }
     }
 }

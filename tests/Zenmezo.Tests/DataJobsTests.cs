@@ -170,5 +170,19 @@ namespace Zenmezo.Tests
             Assert.Contains(reports.Messages, m => m.Description != null);
             Assert.True(reports.Messages.Last().IsFinished);
         }
+
+        [Fact]
+        public void MassDataCreatesEveryClassWithEveryPupil()
+        {
+            DataAccessTests.NewDatabase();
+            new TestDataGenerator(new AbsenceGenerator()).GenerateMassTestData(2, 2, new DateTime(2024, 8, 1), new DateTime(2025, 7, 31));
+
+            using (var uow = new UnitOfWork())
+            {
+                var courses = uow.CourseRepository.GetAll().ToList();
+                Assert.Equal(2, courses.Count);
+                Assert.All(courses, c => Assert.Equal(2, uow.PupilRepository.GetPupilsOfCourse(c.Id).Count()));
+            }
+        }
     }
 }

@@ -201,5 +201,20 @@ namespace Zenmezo.Tests
             void ILogger.Finished(long finalVersion) => Finished = finalVersion;
             public void Log(string format, params object[] args) { }
         }
+
+        [Fact]
+        public void FailsWhenTheVersionCannotBeWritten()
+        {
+            // The migrations run, but the trigger refuses the write of the version.
+            using (var session = factory.OpenSession())
+            {
+                session.CreateSQLQuery("CREATE TABLE SchemaVersion (Version NUMERIC(20, 0))").ExecuteUpdate();
+                session.CreateSQLQuery("INSERT INTO SchemaVersion (Version) VALUES (-1)").ExecuteUpdate();
+                session.CreateSQLQuery("CREATE TRIGGER NoVersionWrite BEFORE UPDATE ON SchemaVersion BEGIN SELECT RAISE(ABORT, 'read only'); END").ExecuteUpdate();
+            }
+
+            Assert.Throws<MigrationException>(() => Runner().Run(null));
+            Assert.True(TableExists("Note"));
+        }
     }
 }

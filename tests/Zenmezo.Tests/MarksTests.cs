@@ -258,5 +258,31 @@ namespace Zenmezo.Tests
             using (var uow = new UnitOfWork())
                 Assert.Equal(uow.AreaGroupRepository.GetBy(math).Single().Id, uow.SubjectAreaRepository.Get(oral.Item.Id).AreaGroupId);
         }
+
+        [Fact]
+        public void AddingASubjectAreaWaitsForASelectedSubject()
+        {
+            DataAccessTests.NewDatabase();
+            var course = new Course { Name = "7a", FirstDayOfSchoolYear = new DateTime(2023, 8, 1) };
+            using (var uow = new UnitOfWork())
+                uow.CourseRepository.Save(course);
+
+            // A course without subjects selects none; the mark system comes from the registry, which needs WPF.
+            var options = new MarksOptionViewModel { CurrentCourse = course };
+            typeof(MarksOptionViewModel).GetField("currentMarkSystem", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(options, NewMarkSystem(typeof(MarkSystem_1_6)));
+            options.AddSubjectAreaCommand.Execute();
+            Assert.Empty(options.AllSubjectAreaItemViewModels);
+        }
+
+        [Fact]
+        public void ScoreInputsAndTheSek2DefaultScaleGiveEachStepItsOwnValue()
+        {
+            // Very good to Adequate score 1 to 4.
+            Assert.Equal(new double[] { 1, 2, 3, 4 }, ZenmezoService.Instance.MarkScaleScoreInputItems.Select(item => item.Value));
+            // Items run from 15 points down to 0; ModernState inverts against 16.
+            var markSystem = NewMarkSystem(typeof(MarkSystem_Sek2));
+            Assert.Equal(Enumerable.Range(0, 16).Reverse().Select(points => (double)points), markSystem.LoadDefaultMarksScale(MarkScaleType.Score).Select(item => item.Percentage));
+            Assert.Equal(Enumerable.Range(1, 16).Select(rank => (double)rank), markSystem.LoadDefaultMarksScale(MarkScaleType.ModernState).Select(item => item.Percentage));
+        }
     }
 }

@@ -2,11 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using Xunit;
 using Zenmezo.DataAccess;
 using Zenmezo.DataAccess.Entities;
+using Zenmezo.DataAccess.Enums;
 using Zenmezo.Reports;
 using Zenmezo.ViewModels;
+using Zenmezo.ViewModels.Absences;
+using Zenmezo.ViewModels.Absences.Base;
 using Task = Zenmezo.DataAccess.Entities.Task;
 using TaskStatus = Zenmezo.DataAccess.Entities.TaskStatus;
 
@@ -19,7 +24,8 @@ namespace Zenmezo.Tests
     /// marks: CourseViewModel/PupilViewModel and a DevExpress chart; absences: the absence view models
     /// resolve App.Container and AbsenceReport reads a GridControl), the week schedule (its week is set
     /// only through CurrentDay, whose setter refreshes a GridControl) and the xlsx exports (a
-    /// SaveFileDialog and a GridControl) are not tested here.
+    /// SaveFileDialog and a GridControl) are not printed here; the absence list's XML is read from a
+    /// course absence view model made without its constructor.
     /// </summary>
     [Collection("Data")]
     public class ReportsTests
@@ -96,6 +102,25 @@ namespace Zenmezo.Tests
             Assert.Contains("Kraus", html);
             // A teacher is listed only under the course whose id it carries.
             Assert.DoesNotContain("Lund", html);
+        }
+
+        [Fact]
+        public void AbsencesReport_MarksThatItHasRecords()
+        {
+            DataAccessTests.NewDatabase();
+            // The absence view model's constructor resolves App.Container, so it and its course view
+            // model are made without constructors; the report reads only the course and the statistics.
+            var courseVm = (CourseViewModel)RuntimeHelpers.GetUninitializedObject(typeof(CourseViewModel));
+            typeof(CourseViewModel).GetProperty("Entity").SetValue(courseVm, new Course { Name = "7a" });
+            var absencesVm = (CourseAbsencesViewModel)RuntimeHelpers.GetUninitializedObject(typeof(CourseAbsencesViewModel));
+            typeof(AbsencesViewModelBase).GetField("Course").SetValue(absencesVm, courseVm);
+            typeof(Cyterix.Wpf.Mvvm.BindableBase).GetField("values", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(absencesVm, new Dictionary<string, object>());
+            var absence = new AbsenceItemViewModel(new Absence { Date = new DateTime(2024, 9, 2), Unit = AbsenceUnit.Day, Duration = 1, Reason = "Ill" });
+
+            var report = new AllAbsencesReport(new List<AbsenceItemViewModel> { absence }, new FilterCriteriaBase(), absencesVm);
+            report.CreateXml();
+
+            Assert.Equal("True", report.MainDocument.SelectSingleNode("//HasRecords").InnerText);
         }
     }
 }

@@ -97,8 +97,7 @@ namespace Zenmezo.DataAccess.Components
         public void Migrate(Action doSystemBackup = null) => Perform(doSystemBackup);
 
         /// <summary>
-        /// Errors are logged and swallowed, so Perform goes on to the next migration even when
-        /// recording a version fails.
+        /// Errors are logged and rethrown, so Perform stops when recording a version fails.
         /// </summary>
         private void increaseVersion(long versionNumber)
         {
@@ -123,6 +122,7 @@ namespace Zenmezo.DataAccess.Components
                 StackFrame sfr = new StackFrame(0, true);
                 string logMsg = string.Format("File: {0} - Line: {1} - ex.Message: {2}", sfr.GetFileName(), sfr.GetFileLineNumber(), ex.Message);
                 _logger.Error(logMsg, ex);
+                throw;
             }
         }
 
@@ -175,8 +175,8 @@ namespace Zenmezo.DataAccess.Components
 
             try
             {
-                // The first migration that throws ends the loop. Later ones are skipped, and the
-                // stored version stays at the last one recorded.
+                // The first migration that throws ends the loop. Later ones are skipped, the
+                // stored version stays at the last one recorded, and the error goes on to the caller.
                 foreach (var migration in Migrations)
                 {
                     migration.Migrate();
@@ -192,6 +192,7 @@ namespace Zenmezo.DataAccess.Components
                 StackFrame sfr = new StackFrame(0, true);
                 string logMsg = string.Format("File: {0} - Line: {1} - ex.Message: {2}", sfr.GetFileName(), sfr.GetFileLineNumber(), ex.Message);
                 _logger.Error(logMsg, ex);
+                throw;
             }
         }
 

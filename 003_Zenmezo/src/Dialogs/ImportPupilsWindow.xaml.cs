@@ -49,11 +49,11 @@ namespace Zenmezo.Dialogs
         {
             var pupilViewModels = new List<PupilViewModel>();
             var iData = Clipboard.GetDataObject();
-            // Only UnicodeText presence is tested, but the text is read through DataFormats.Text;
-            // a null result yields an empty list.
+            // The text is read as UnicodeText, the format whose presence is tested; a null result
+            // yields an empty list.
             if (iData != null && iData.GetDataPresent(DataFormats.UnicodeText))
             {
-                var pasteData = (string)iData.GetData(DataFormats.Text);
+                var pasteData = (string)iData.GetData(DataFormats.UnicodeText);
                 if (pasteData == null)
                 {
                     return pupilViewModels;
@@ -64,10 +64,11 @@ namespace Zenmezo.Dialogs
                 var lines = pasteData.Split(Environment.NewLine.ToCharArray());
                 var newRecords = new List<Pupil>();
                 var itemArray = lines.First();
-                // Tab and semicolon both count as separators, so the header row and every data row
-                // must be split the same way, or the column indexes found here would not line up
-                // with the row values.
-                var headers = new List<string>(itemArray.Split('\t',';'));
+                // Tab is the separator when the header row holds one (a paste from a spreadsheet),
+                // else semicolon; the header row and every data row are split the same way, so the
+                // column indexes found here line up with the row values.
+                var separator = itemArray.IndexOf('\t') >= 0 ? '\t' : ';';
+                var headers = new List<string>(itemArray.Split(separator));
                 var nameIndex = GetNameIndex(headers);
                 var lastNameIndex = GetLastNameIndex(headers);
                 var dateOfBirthIndex = GetDateOfBirthIndex(headers);
@@ -101,9 +102,12 @@ namespace Zenmezo.Dialogs
                     if (!string.IsNullOrWhiteSpace(item))
                     {
                         // Indexes come from the header row, so a data row with fewer fields than
-                        // the header throws an index exception here and aborts reading the whole
-                        // paste.
-                        var parts = item.Split('\t', ';');
+                        // the header gets empty fields for the missing ones.
+                        var parts = item.Split(separator);
+                        if (parts.Length < headers.Count)
+                        {
+                            parts = parts.Concat(Enumerable.Repeat(string.Empty, headers.Count - parts.Length)).ToArray();
+                        }
                         if (dateOfBirthIndex >= 0)
                         {
                             dateOfBirth = GetDateTime(parts[dateOfBirthIndex]);
@@ -409,7 +413,7 @@ namespace Zenmezo.Dialogs
                             CancelRequested = false;
                             return;
                         }
-                        else if (errors > 2)
+                        else if (errors > 0)
                         {
                             var result = DXMessageBox.Show(this, LC.MsgImportCriticalFail, LC.WindowTitle, MessageBoxButton.OK,
                                 MessageBoxImage.Information, MessageBoxResult.OK, MessageBoxOptions.None, FloatingMode.Dialog);

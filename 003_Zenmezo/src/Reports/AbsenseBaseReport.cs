@@ -91,6 +91,7 @@ namespace Zenmezo.Reports
             AppendNodeText(absenceNode, "Description", absence.Reason);
             AppendNodeText(absenceNode, "SessionType", absence.DurationWithUnit);
             AppendNodeText(absenceNode, "Comment", absence.Comment);
+            hasRecords = true;
         }
 
         protected void CreateAbsenceXml(AbsenseBaseReport baseReport, FilterCriteriaBase filterCriteria, String title, String xmlRootPath)
@@ -144,8 +145,7 @@ namespace Zenmezo.Reports
             {
                 if (absences.Any())
                 {
-                    // ProcessAbsence never sets this flag, so HasRecords is always written as
-                    // "False" after the loop.
+                    // ProcessAbsence sets this flag for each absence it writes.
                     bool hasRecords = false;
                     foreach (var absence in absences)
                         ProcessAbsence(absence, absencesNode, ref hasRecords);

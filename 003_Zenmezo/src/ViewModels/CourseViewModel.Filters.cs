@@ -303,7 +303,7 @@ namespace Zenmezo.ViewModels
             var userId = teacher.CourseId;
             var courseUserId = Course.Id;
 
-            // A teacher with no user id does not take part in the id comparison and gets a fixed
+            // A teacher with no course id does not take part in the id comparison and gets a fixed
             // result.
             if (userId == null)
                 return ConstantPool.ReadInt32(3872) != 0;

@@ -677,7 +677,7 @@ namespace Cyterix.Wpf.Controls.Editors
                     if (x != null)
                     {
                         if (DisplayMemberPath != null)
-                            text = x.GetType().GetProperty(DisplayMemberPath)?.GetValue(x) as string;
+                            text = x.GetType().GetProperty(DisplayMemberPath)?.GetValue(x)?.ToString();
                         else
                             text = x.ToString();
                     }

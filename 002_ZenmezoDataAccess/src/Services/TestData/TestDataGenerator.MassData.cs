@@ -7,20 +7,18 @@ namespace Zenmezo.DataAccess.Services.TestData
     public partial class TestDataGenerator
     {
         /// <summary>
-        /// Only every fifth index is used, so classes = 20 yields classes 1, 6, 11 and 16, and
-        /// classes of 1 or less yields none.
+        /// Creates the given number of classes, numbered from 1, each with pupilsPerClass pupils.
         /// </summary>
         public void GenerateMassTestData(int classes, int pupilsPerClass, DateTime firstDayOfSchoolYear, DateTime lastDayOfSchoolYear)
         {
-            for (int i = 1; i < classes; i += 5)
+            for (int i = 1; i <= classes; i++)
             {
                 Console.WriteLine($"class {i}/{classes}");
 
                 Course clazz = CreateCourse("Class " + i.ToString(), firstDayOfSchoolYear, lastDayOfSchoolYear);
                 CreateTeacher(PickRandomItem(femaleFirstNames), PickRandomItem(lastNames), clazz.Id, "Street ", PickRandomItem(sampleTextsF), PickRandomItem(cities));
 
-                // Same step of five: pupilsPerClass = 12 creates pupils 1, 6 and 11.
-                for (int j = 1; j < pupilsPerClass; j += 5)
+                for (int j = 1; j <= pupilsPerClass; j++)
                 {
                     string firstName;
                     Gender gender;

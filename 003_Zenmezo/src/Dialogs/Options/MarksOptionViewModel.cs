@@ -624,7 +624,7 @@ namespace Zenmezo.Dialogs.Options
             });
 
             // Needs a selected subject, because the new area is attached to it. CanAddItems does
-            // not check the selection.
+            // not check the selection, so the command's predicate adds that check.
             subjectAreaItemViewModel.Item.SubjectId = this.SelectedSubject.Item.Id;
             subjectAreaItemViewModel.Subject = this.SelectedSubject.Item;
             subjectAreaItemViewModel.MarksOptionViewModel = this;
@@ -637,7 +637,7 @@ namespace Zenmezo.Dialogs.Options
 
             Messenger.Default.Send(new MarksOptionItemAddedMessage(subjectAreaItemViewModel, AddCategory.SubjectArea));
             this.IsDirty = true;
-        }, () => this.CanAddItems()));
+        }, () => this.CanAddItems() && this.IsSubjectSelected));
 
         public DelegateCommand GotoHelpCommand => this.gotoHelpCommand ?? (this.gotoHelpCommand = new DelegateCommand(() =>
         {

@@ -190,13 +190,13 @@ namespace Zenmezo.Utils.Marks
 			{
 				var diffMarkValue = MaxMarkValue - maxValue;
 				var displayName = GetDisplayMarkValueStep(diffMarkValue + MinMarkValue);
-				// The list is indexed by the integer value, not looked up by it. Index 3 gives
-				// 13.5, so only the first 16 entries are reached when the range is 0 to 15.
-				var currentValue = valueList.ElementAt((int)maxValue);
+				// The list runs down from 15 in half steps, so the item's own step (maxValue) sits at
+				// twice its distance from MaxMarkValue.
+				var currentValue = valueList.ElementAt((int)(diffMarkValue * 2));
 				if ((int)markScaleType == (int)MarkScaleType.ModernState)
 				{
-					// In ModernState the value is inverted against 16. For example, 13.5 becomes
-					// 2.5.
+					// In ModernState the value is inverted against 16. For example, 13 becomes
+					// 3.
 					currentValue = 16 - currentValue;
 				}
 				output.Add(new MarkScaleItemViewModel(displayName + " " + markSystemType, new Mark(diffMarkValue, 10, displayName), currentValue));

@@ -33,7 +33,7 @@ namespace Zenmezo.ViewModels.Marks
                 {
                     return;
                 }
-                var tsv = (string)iDataObject.GetData(DataFormats.Text);
+                var tsv = (string)iDataObject.GetData(DataFormats.UnicodeText);
                 if (tsv == null)
                 {
                     return;

@@ -117,9 +117,10 @@ END", table, column);
 
         public override void ChangeColumn(string table, Column column)
         {
-            // Reuses SqlColumn, so a DEFAULT clause or IDENTITY on the column ends up inside ALTER
-            // COLUMN.
-            string query = string.Format("ALTER TABLE {0} ALTER COLUMN {1}", StrTableName(table), SqlColumn(column));
+            // ALTER COLUMN takes only the type and NULL or NOT NULL; a default, key or identity
+            // of the column is left as it is.
+            string query = string.Format("ALTER TABLE {0} ALTER COLUMN {1} {2} {3}", StrTableName(table), StrColumnName(column.Name),
+                GetColumnType(column.Type, column.Size), (column.ColumnProperties & ColumnProperties.NotNull) == ColumnProperties.NotNull ? "NOT NULL" : "NULL");
             ExecuteScalar(query);
         }
 

@@ -92,9 +92,9 @@ namespace GarvaZo.Internals.Db
 
         public override Column[] GetColumns(string table)
         {
-            // Reads every column visible to the user, not only those of the table passed in.
-            string sql = string.Format("SELECT * FROM all_tab_columns");
-            var tableData = ExecuteQuery(sql);
+            // Unquoted names are stored in upper case; the table is looked up in the current schema.
+            var tableData = Session.CreateSQLQuery("SELECT * FROM user_tab_columns WHERE table_name = :tableName")
+                .SetString("tableName", table.ToUpperInvariant()).List();
             Column[] columns = new Column[tableData.Count];
             return columns;
         }
